@@ -1,0 +1,12 @@
+using System;
+
+namespace MAT
+{
+    internal class AssemblyInfoAttribute : Attribute
+    {
+        public AssemblyInfoAttribute(string str)
+        {
+
+        }
+    }
+}

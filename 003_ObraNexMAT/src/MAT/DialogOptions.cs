@@ -1,0 +1,787 @@
+using ObraNex.MAT.Models;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace MAT {
+	/// <summary>
+	/// Groups training units and caches their combined values; the cached totals stay valid only
+	/// after HideBitmap has rebuilt them from einheiten.
+	/// </summary>
+	public class DialogOptions {
+		private double dateiVersion;
+		private int colorCheck;
+		private double trainTime;
+		private double calcTrainTime;
+		private Guid hauptKat;
+		private DirectoryService lineToken;
+		private LineToken katVerteilung;
+		private Dictionary<Guid, double> kategorieIDdict, motorikDict, GeraetDict;
+		private List<TrainingEinheitModel> einheiten;
+		private bool _berechnet;
+		private bool _isReadOnly;
+		public DialogOptions() {
+			_berechnet = false;
+			_isReadOnly = false;
+			OrderPackage();
+		}
+		public DialogOptions(TrainingEinheitModel _te) {
+			_berechnet = false;
+			_isReadOnly = false;
+			if (_te != null) {
+				if (_te.HauptKategorie != null)
+					hauptKat = _te.HauptKategorie.ID;
+				trainTime = _te.calcWertEinheit();
+				lineToken = new DirectoryService(_te.Verteilung);
+				katVerteilung = new LineToken(_te.KatgorieVerteilung);
+				kategorieIDdict = new Dictionary<Guid, double>(_te.KategorieIDDict);
+				motorikDict = new Dictionary<Guid, double>(_te.MotorikDict);
+				GeraetDict = new Dictionary<Guid, double>(_te.GeraetDict);
+				calcTrainTime = _te.Winkel;
+				einheiten = new List<TrainingEinheitModel>();
+				einheiten.Add(_te);
+			}
+			else
+				OrderPackage();
+		}
+		public DialogOptions(DialogOptions _ct) {
+			_berechnet = false;
+			_isReadOnly = false;
+			if (_ct != null) {
+				dateiVersion = _ct.dateiVersion;
+				colorCheck = _ct.colorCheck;
+				trainTime = _ct.trainTime;
+				calcTrainTime = _ct.calcTrainTime;
+				hauptKat = _ct.hauptKat;
+				// The three dictionaries are shared with the source, not copied, but HideBitmap
+				// just below replaces them with fresh ones, so the source is not changed by later
+				// merges here.
+				kategorieIDdict = _ct.kategorieIDdict;
+				motorikDict = _ct.motorikDict;
+				GeraetDict = _ct.GeraetDict;
+				if (_ct.lineToken != null)
+					lineToken = new DirectoryService(_ct.lineToken.containerSet);
+				else
+					lineToken = new DirectoryService();
+				if (_ct.OrderDrive != null)
+					katVerteilung = new LineToken(_ct.OrderDrive);
+				else
+					katVerteilung = new LineToken();
+				if (_ct.einheiten != null) {
+					einheiten = new List<TrainingEinheitModel>(_ct.einheiten);
+				} else
+					einheiten = new List<TrainingEinheitModel>();
+				// Recomputes every total from the copied unit list, so the values copied above are
+				// overwritten whenever the list is not empty.
+				HideBitmap(false);
+			}
+			else
+				OrderPackage();
+		}
+		public DialogOptions(List<TrainingEinheitModel> _col) {
+			_berechnet = false;
+			_isReadOnly = false;
+			if (_col != null && _col.Count > 0) {
+				einheiten = new List<TrainingEinheitModel>(_col);
+				HideBitmap(false);
+			} else
+				OrderPackage();
+		}
+
+		/// <summary>
+		/// Builds a new group from this one's units; dateiVersion and colorCheck are carried over
+		/// even when the unit list is empty.
+		/// </summary>
+		public DialogOptions FreePackage(bool copyWinkel) {
+			DialogOptions _id = new DialogOptions();
+			_id.DetachDrive = dateiVersion;
+			_id.BatchBuildControl = colorCheck;
+			if (einheiten == null || einheiten.Count <= 0)
+				return _id;
+			foreach(TrainingEinheitModel _te in einheiten) {
+			TrainingEinheitModel _te2;
+				if (_te == null) continue;
+				if (copyWinkel)
+					_te2 = new TrainingEinheitModel(_te);
+				else {
+					// Without copyWinkel, a unit is copied only when it is calculated, not
+					// departed and not modifiable; every other unit is shared by reference with
+					// the new group.
+					_te2 = (_te.Berechnet == true && _te.Departed == false) ? (_te.ModifyAble == false)? new TrainingEinheitModel(_te) : _te : _te;
+				}
+				_id.einheiten.Add(_te2);
+			}
+			_id.HideBitmap(false);
+			return _id;
+		}
+		public double DetachDrive {
+			get {
+				return dateiVersion;
+			}
+			set {
+				dateiVersion = value;
+			}
+		}
+		public int BatchBuildControl {
+			get {
+				return colorCheck;
+			}
+			set {
+				colorCheck = value;
+			}
+		}
+		public double JoinDevice {
+			get {
+				return calcTrainTime;
+			}
+		}
+		public double FormatLine {
+			get {
+				return trainTime;
+			}
+		}
+		public Guid DetachServer {
+			get {
+				return hauptKat;
+			}
+			set {
+				hauptKat = value;
+			}
+		}
+		public DirectoryService RebuildFunction {
+			get {
+				return lineToken;
+			}
+		}
+		public LineToken OrderDrive {
+			get {
+				// Rebuilt from the units on every read, so this getter always replaces the cached
+				// katVerteilung.
+				katVerteilung = RemoveOptions();
+				return katVerteilung;
+			}
+		}
+		public Dictionary<Guid, double> SelectNode {
+			get {
+				return kategorieIDdict;
+			}
+		}
+		public Dictionary<Guid, double> SearchProject {
+			get {
+				return motorikDict;
+			}
+		}
+		public Dictionary<Guid, double> OpenDeployment {
+			get {
+				return GeraetDict;
+			}
+		}
+		public List<TrainingEinheitModel> EditAssembly {
+			get {
+				return einheiten;
+			}
+		}
+		/// <summary>
+		/// Recomputed on each read: true only when at least one unit is present.
+		/// </summary>
+		public bool NavigateMenuItem {
+			get {
+				if (einheiten == null || einheiten.Count < 1) _berechnet = false;
+				else
+				_berechnet = true;
+				return _berechnet;
+			}
+		}
+		/// <summary>
+		/// True only when the list is not empty and no non-null unit has Moveable false; null
+		/// entries do not count against it.
+		/// </summary>
+		public bool RebuildCommand {
+			get {
+				if (einheiten == null || einheiten.Count < 1) _isReadOnly = false;
+				else {
+					_isReadOnly = true; 
+					foreach(TrainingEinheitModel _te in einheiten) {
+						if (_te == null) continue;
+						if (_te.Moveable == false) _isReadOnly = false;
+					}
+				}
+				return _isReadOnly;
+			}
+		}
+		/// <summary>
+		/// Resets every field to its empty state; this is the state used for a null or empty
+		/// source.
+		/// </summary>
+		public void OrderPackage() {
+			DetachServer = Guid.Empty;
+			dateiVersion = 0;
+			BatchBuildControl = ColorCheckEnum.empty.toInt();
+			trainTime = 0;
+			calcTrainTime = 0;
+			lineToken = new DirectoryService();
+			katVerteilung = new LineToken();
+			einheiten = new List<TrainingEinheitModel>();
+			kategorieIDdict = new Dictionary<Guid, double>();
+			motorikDict = new Dictionary<Guid, double>();
+			GeraetDict = new Dictionary<Guid, double>();
+		}
+		/// <summary>
+		/// Adds one unit incrementally instead of recomputing everything, so kategorieIDdict,
+		/// motorikDict, GeraetDict and katVerteilung are not updated here.
+		/// </summary>
+		public void RegisterConnection(TrainingEinheitModel _te) {
+			if (_te == null || _te.TrainingsEinheit == null) return;
+			trainTime += _te.WertEinheit;
+			// The main category is cleared as soon as a unit has no main category or a different
+			// one; it is never set here, only kept or cleared.
+			if (_te.HauptKategorie == null)
+			DetachServer = Guid.Empty;
+			else if (hauptKat != _te.HauptKategorie.ID)
+			DetachServer = Guid.Empty;
+			bool newHauptKat = lineToken.DetachServer(_te.Verteilung);
+			// Here the calculated time is the lineToken result scaled by the Training value, while
+			// HideBitmap uses lineToken.JoinDevice(), so the two paths can give different numbers
+			// for the same units.
+			calcTrainTime = lineToken.BatchBuildControl() * ColorCheckEnum.Training.toInt();
+			einheiten.Add(_te);
+		}
+
+		/// <summary>
+		/// Merges another group's units and totals incrementally, with the same limits as the
+		/// single-unit overload.
+		/// </summary>
+		public void RegisterConnection(DialogOptions _ct) {
+			if (_ct == null || _ct.EditAssembly == null || _ct.EditAssembly.Count < 1) return;
+			trainTime += _ct.FormatLine;
+			if (hauptKat != _ct.DetachServer)
+			DetachServer = Guid.Empty;
+			bool newHauptKat = lineToken.DetachServer(_ct.RebuildFunction);
+			calcTrainTime = lineToken.BatchBuildControl() * ColorCheckEnum.Training.toInt();
+			einheiten.AddRange(_ct.EditAssembly);
+		}
+
+		public void RegisterConnection(List<TrainingEinheitModel> _col) {
+			if (_col == null || _col.Count < 1) return;
+			// Unlike the other overloads, this one recomputes everything through HideBitmap.
+			einheiten.AddRange(_col);
+			HideBitmap(false);
+		}
+		public void RebuildRegistry(TrainingEinheitModel _te) {
+			if (_te == null || _te.TrainingsEinheit == null || einheiten == null) return;
+			if (einheiten.Remove(_te)) {
+				HideBitmap(false);
+			}
+		}
+		public void RebuildRegistry(List<TrainingEinheitModel> _col) {
+			bool _remove = false;
+			if (_col == null || _col.Count < 1 || einheiten == null || einheiten.Count < 1) return;
+			foreach (TrainingEinheitModel _te in _col) {
+				// Uses |= so that the flag stays true once any removal succeeds; each call removes
+				// at most one occurrence of a duplicate.
+				_remove |= einheiten.Remove(_te);
+			}
+			if (_remove) {
+				HideBitmap(false);
+			}
+		}
+
+		public void RebuildRegistry(DialogOptions _ct) {
+			bool _remove = false;
+			if (_ct == null || _ct.EditAssembly == null || _ct.EditAssembly.Count < 1 || einheiten == null || einheiten.Count < 1) return;
+			foreach (TrainingEinheitModel _te in _ct.EditAssembly) {
+				_remove |= einheiten.Remove(_te);
+			}
+			if (_remove) {
+				HideBitmap(false);
+			}
+		}
+
+		/// <summary>
+		/// Only units with a non-null UebungsListe add to the category distribution.
+		/// </summary>
+		public LineToken RemoveOptions() {
+			LineToken _varKV = new LineToken();
+			foreach (TrainingEinheitModel _te in einheiten) {
+				if (_te == null) continue;
+				if (_te.UebungsListe == null) continue;
+				_varKV.BatchBuildControl(_te.KatgorieVerteilung);
+			}
+			return _varKV;
+		}
+		public Dictionary<Guid, double> ListDisk() {
+			Dictionary<Guid, double> _varKV = new Dictionary<Guid, double>();
+			foreach (TrainingEinheitModel _te in einheiten) {
+				if (_te == null) continue;
+				if (_te.UebungsListe == null) continue;
+				foreach (var kv in _te.KatgorieVerteilung) {
+					if (_varKV.ContainsKey(kv.Key))
+						_varKV[kv.Key] += kv.Value;
+					else
+						_varKV.Add(kv.Key, kv.Value);
+				}
+			}
+			return _varKV;
+		}
+
+		/// <summary>
+		/// When _var is true, each unit refreshes its own statistics first, so the totals come from
+		/// updated unit values.
+		/// </summary>
+		public void HideBitmap(bool _var) {
+			if (einheiten == null || einheiten.Count < 1) {
+				// An empty list resets everything, including dateiVersion and colorCheck.
+				OrderPackage();
+				return;
+			}
+			calcTrainTime = 0;
+			trainTime = 0;
+			DetachServer = Guid.Empty;
+			lineToken = new DirectoryService();
+			katVerteilung = new LineToken();
+			kategorieIDdict = new Dictionary<Guid, double>();
+			motorikDict = new Dictionary<Guid, double>();
+			GeraetDict = new Dictionary<Guid, double>();
+			foreach (TrainingEinheitModel _te in einheiten) {
+				if (_te == null) continue;
+				if (_var) {
+					_te.updateStatistik(false);
+				}
+				trainTime += _te.WertEinheit;
+				bool newHauptKat = lineToken.DetachServer(_te.Verteilung);
+				katVerteilung.BatchBuildControl(_te.KatgorieVerteilung);
+				DisconnectEditor(ref kategorieIDdict, _te.KategorieIDDict);
+				DisconnectEditor(ref motorikDict, _te.MotorikDict);
+				DisconnectEditor(ref GeraetDict, _te.GeraetDict);
+			}
+			if (kategorieIDdict.Count > 0) {
+				// The category with the largest summed share becomes the main category; on a tie,
+				// the first entry in dictionary order wins.
+				var maximum2 = kategorieIDdict.OrderByDescending(x => x.Value).First();
+				DetachServer = maximum2.Key;
+			} else
+				DetachServer = Guid.Empty;
+			calcTrainTime = lineToken.JoinDevice();
+		}
+		/// <summary>
+		/// Adds _second into _first key by key, for example {A:2} plus {A:1,B:3} gives {A:3,B:3}.
+		/// If _first is null it takes _second's instance, so later adds would change that unit's
+		/// dictionary.
+		/// </summary>
+		private void DisconnectEditor(ref Dictionary<Guid, double> _first, Dictionary<Guid, double> _second) {
+			if (_second == null || _second.Values == null || _second.Values.Count < 1) return;
+			if (_first == null) {
+				_first = _second;
+				return;
+			}
+			foreach (var m in _second) {
+				if (_first.ContainsKey(m.Key)) {
+					_first[m.Key] += m.Value;
+				} else {
+					_first.Add(m.Key, m.Value);
+				}
+			}
+		}
+
+		public List<UEbungModel> OrderRegistry(bool _berechnet) {
+			List<UEbungModel> _varUeb = new List<UEbungModel>();
+			if (einheiten == null || einheiten.Count < 1)
+				return _varUeb;
+			foreach (TrainingEinheitModel _te in einheiten) {
+				if (_te == null) continue;
+				if (_te.UebungsListe == null) continue;
+				if (_te.UebungsListe.Count < 1) continue;
+				if (_berechnet) {
+					if (_te.Berechnet == true) {
+						_varUeb.AddRange(_te.UebungsListe);
+					}
+				} else
+					_varUeb.AddRange(_te.UebungsListe);
+			}
+			return _varUeb;
+		}
+		public List<UEbungModel> FindOptions(bool _editable) {
+			List<UEbungModel> _varUeb = new List<UEbungModel>();
+			if (einheiten == null || einheiten.Count < 1)
+				return _varUeb;
+			foreach (TrainingEinheitModel _te in einheiten) {
+				if (_te == null) continue;
+
+				if (_te.UebungsListe == null) continue;
+				if (_te.UebungsListe.Count < 1) continue;
+				if (_editable) { 
+					if (_te.ModifyAble == true) {
+						_varUeb.AddRange(_te.UebungsListe);
+					}
+				} else
+					_varUeb.AddRange(_te.UebungsListe);
+			}
+			return _varUeb;
+		}
+		public void ClearDrive() {
+			if (einheiten == null || einheiten.Count < 1) return;
+			List<TrainingEinheitModel> _clean = new List<TrainingEinheitModel>();
+			foreach (TrainingEinheitModel _te in einheiten) {
+				if (_te == null) continue;
+				if (_te.TrainingsEinheit == null) continue;
+				_clean.Add(_te);
+			}
+			einheiten = _clean;
+		}
+		/// <summary>
+		/// True when both lists have the same length and every non-null unit here is also in the
+		/// other list; duplicates are not counted, so [a,a] matches [a,b].
+		/// </summary>
+		public bool ConnectNode(DialogOptions _ct) {
+			if (_ct == null)
+				return false;
+			if (_ct.EditAssembly == null) {
+				if (einheiten == null)
+					return false;
+				return false;
+			}
+			if (einheiten == null)
+				return false;
+			if (einheiten.Count != _ct.EditAssembly.Count)
+				return false;
+			foreach (TrainingEinheitModel _te in einheiten) {
+				if (_te == null)
+					continue;
+				if (!_ct.EditAssembly.Contains(_te))
+					return false;
+			}
+			return true;
+		}
+		public void JoinMethod() {
+			if (einheiten == null) return;
+			List<TrainingEinheitModel> newCol = new List<TrainingEinheitModel>();
+			foreach (TrainingEinheitModel _te in einheiten) {
+				if (_te == null) continue;
+				if (_te.Berechnet) continue;
+				newCol.Add(_te);
+			}
+			einheiten = newCol;
+			HideBitmap(false);
+		}
+		public void CloseMenuItem() {
+			if (einheiten == null) return;
+			List<TrainingEinheitModel> newCol = new List<TrainingEinheitModel>();
+			foreach (TrainingEinheitModel _te in einheiten) {
+				if (_te == null) continue;
+				if (!_te.Berechnet) continue;
+				newCol.Add(_te);
+			}
+			einheiten = newCol;
+			HideBitmap(false);
+		}
+
+		public void SelectStub(bool _pCalc) {
+			if (einheiten == null)
+				return;
+			foreach (TrainingEinheitModel _te in einheiten) {
+				if (_te == null)
+					continue;
+				_te.Berechnet = _pCalc;
+			}
+		}
+		public void CloseRegistry(bool _editable) {
+			if (einheiten == null)
+				return;
+			foreach (TrainingEinheitModel _te in einheiten) {
+				if (_te == null)
+					continue;
+				_te.ModifyAble = _editable;
+			}
+		}
+
+		public void JoinFunction(bool _change) {
+			if (einheiten == null)
+				return;
+			foreach (TrainingEinheitModel _te in einheiten) {
+				if (_te == null)
+					continue;
+				_te.MustInclude = _change;
+			}
+		}
+		public void UnregisterAssembly(bool _used) {
+			if (einheiten == null)
+				return;
+			foreach (TrainingEinheitModel _te in einheiten) {
+				if (_te == null)
+					continue;
+				_te.RefPlanUnit = _used;
+			}
+		}
+		public void ClearRegistry(bool _korrigiert) {
+			if (einheiten == null)
+				return;
+			foreach (TrainingEinheitModel _te in einheiten) {
+				if (_te == null)
+					continue;
+				_te.Departed = _korrigiert;
+			}
+		}
+
+		/// <summary>
+		/// ClearDrive runs first, so units with a null TrainingsEinheit are dropped before the
+		/// comparer reads its ID.
+		/// </summary>
+		public void ConnectIcon() {
+			if (einheiten == null || einheiten.Count < 1) return;
+			ClearDrive();
+			einheiten.Sort(delegate (TrainingEinheitModel _te1, TrainingEinheitModel _te2) {
+				return _te1.TrainingsEinheit.ID.CompareTo(_te2.TrainingsEinheit.ID);
+			});
+		}
+
+		public void UpdateTreeNode() {
+			if (einheiten == null || einheiten.Count < 1) return;
+			ClearDrive();
+			einheiten.Sort(ConfigStack.BuildPage);
+		}
+
+		public void FormatActivator() {
+			if (einheiten == null || einheiten.Count < 1) return;
+			ClearDrive();
+			einheiten.Sort(delegate (TrainingEinheitModel _te1, TrainingEinheitModel _te2) {
+				return _te1.Winkel.CompareTo(_te2.Winkel);
+			});
+		}
+
+		/// <summary>
+		/// Counts every equal-TEID pair: n copies of one unit give n*(n-1)/2 pairs, and each pair
+		/// whose first unit has Kurs adds the White value as well. Null entries would throw here.
+		/// </summary>
+		public int TestBitmap() {
+			if (einheiten == null || einheiten.Count < 1) return 0;
+			int _anzahl = 0;
+			for (int i = 0; i < einheiten.Count; i++) {
+				for (int j = i + 1; j < einheiten.Count; j++) {
+					if (einheiten[i].TEID == einheiten[j].TEID) {
+						_anzahl += 1;
+						if (einheiten[i].Kurs) {
+							_anzahl += ColorCheckEnum.White.toInt();
+						}
+					}
+				}
+			}
+			return _anzahl;
+		}
+		/// <summary>
+		/// Mean pairwise distribution difference over all unit pairs that have distributions.
+		/// Sorted copies are compared so that the originals keep their order; with fewer than two
+		/// usable units the result is 0.
+		/// </summary>
+		public double JoinAssembly() {
+			if (einheiten == null || einheiten.Count < 1) return ColorCheckEnum.Training.toInt();
+			LineToken _first = null;
+			LineToken _second = null;
+			double diff = 0;
+			int _anzahl = 0;
+			for (int k = 0; k < einheiten.Count; k++) {
+				for (int j = k + 1; j < einheiten.Count; j++) {
+					if (einheiten[k] == null) continue;
+					if (einheiten[j] == null) continue;
+					if (einheiten[k].KatgorieVerteilung == null) continue;
+					if (einheiten[j].KatgorieVerteilung == null) continue;
+					_first = new LineToken(einheiten[k].KatgorieVerteilung);
+					_second = new LineToken(einheiten[j].KatgorieVerteilung);
+					_first.SortEmulator();
+					_second.SortEmulator();
+					diff += _first.RebuildFunction(_second);
+					_anzahl += 1;
+				}
+			}
+			if (_anzahl > 0) diff = diff / _anzahl;
+			return diff;
+		}
+		/// <summary>
+		/// An empty group returns the Training value and not 0. The average divides by Count
+		/// including null entries.
+		/// </summary>
+		public double ClearServer(bool _average = false) {
+			double diff = ColorCheckEnum.Training.toInt();
+			if (einheiten == null || einheiten.Count < 1) return diff;
+
+			diff = 0;
+			foreach (var _te in einheiten) {
+				if (_te == null) continue;
+				diff += _te.PenaltyMotorik;
+			}
+			if (_average) {
+				return diff / einheiten.Count;
+			}
+			return diff;
+		}
+		public double ToggleDomain(bool _average = false) {
+			double diff = ColorCheckEnum.Training.toInt();
+			if (einheiten == null || einheiten.Count < 1) return diff;
+
+			diff = 0;
+			foreach (var _te in einheiten) {
+				if (_te == null) continue;
+				diff += _te.PenaltyAllreadyUsed;
+			}
+			if (_average) {
+				return diff / einheiten.Count;
+			}
+			return diff;
+		}
+		public double ShowPciture(bool _average = false) {
+			double diff = ColorCheckEnum.Training.toInt();
+			if (einheiten == null || einheiten.Count < 1) return diff;
+
+			diff = 0;
+			foreach (var _te in einheiten) {
+				if (_te == null) continue;
+				diff += _te.PenaltyBackupKatalog;
+			}
+			if (_average) {
+				return diff / einheiten.Count;
+			}
+			return diff;
+		}
+		public double FormatAddin(bool _average = false) {
+			double diff = ColorCheckEnum.Training.toInt();
+			if (einheiten == null || einheiten.Count < 1) return diff;
+
+			diff = 0;
+			foreach (var _te in einheiten) {
+				if (_te == null) continue;
+				diff += _te.PenaltyGeneral;
+			}
+			if (_average) {
+				return diff / einheiten.Count;
+			}
+			return diff;
+		}
+		/// <summary>
+		/// Same sum as FormatAddin without averaging.
+		/// </summary>
+		public double ReduceImage() {
+			double diff = ColorCheckEnum.Training.toInt();
+			if (einheiten == null || einheiten.Count < 1) return diff;
+
+			diff = 0;
+			foreach (var _te in einheiten) {
+				if (_te == null) continue;
+				diff += _te.PenaltyGeneral;
+			}
+			return diff;
+		}
+		public bool ExtractIcon() {
+			if (einheiten == null || einheiten.Count < 1) return false;
+			int _anzahl = einheiten.Count;
+			// Distinct uses the unit's own equality, so it removes repeated references unless the
+			// model overrides Equals; it returns true if anything was removed.
+			einheiten = einheiten.Distinct().ToList();
+			return _anzahl > einheiten.Count;
+		}
+		/// <summary>
+		/// True when the two lists differ in length, or differ in TrainingsEinheit at the same
+		/// position; order matters.
+		/// </summary>
+		public bool FormatPage(DialogOptions _ct) {
+			if (_ct == null || _ct.einheiten == null || einheiten == null)
+				return false;
+			if (einheiten.Count != _ct.EditAssembly.Count)
+				return true;
+			bool _anders = false;
+			for(int i = 0; i < einheiten.Count; i++) {
+				if (einheiten[i].TrainingsEinheit != _ct.EditAssembly[i].TrainingsEinheit) {
+					_anders = true;
+					break;
+				}
+			}
+			return _anders;
+		}
+		/// <summary>
+		/// True only if no unit here shares the candidate's BasisEinheitID; false for an empty
+		/// group.
+		/// </summary>
+		public bool RegisterPath(TrainingEinheitModel _te) {
+			if (_te == null || einheiten == null || einheiten.Count < 1) return false;
+			foreach (TrainingEinheitModel _te2 in einheiten) {
+				if(_te2 != null) {
+					if (_te2.BasisEinheitID == _te.BasisEinheitID) {
+						return false;
+					}
+				}
+			}
+			return true;
+		}
+		public List<TrainingEinheitModel> ShowAspect() {
+			if (einheiten == null) return new List<TrainingEinheitModel>();
+			return new List<TrainingEinheitModel>(einheiten);
+		}
+		public List<TrainingEinheitModel> AttachSelection() {
+			List<TrainingEinheitModel> _new = new List<TrainingEinheitModel>();
+			if (einheiten == null) return _new;
+			foreach (TrainingEinheitModel _te in einheiten) {
+				if (_te == null) continue;
+				if (_te.ModifyAble && !_te.MustInclude)
+					_new.Add(_te);
+			}
+			return _new;
+		}
+		public bool DisconnectForm(TrainingEinheitModel _te) {
+			if (einheiten == null || _te == null) return false;
+			return einheiten.Contains(_te);
+		}
+		public int NavigatePath(DialogOptions _ct) {
+			if (einheiten == null || _ct == null) return 0;
+			if (einheiten.Count < 1 || _ct.einheiten.Count < 1) return 0;
+			int _anzahl = 0;
+			foreach (TrainingEinheitModel _te in einheiten) {
+				if (_te == null) continue;
+				if(_ct.einheiten.Contains(_te)) {
+					_anzahl += 1;
+				}
+			}
+			return _anzahl;
+		}
+		/// <summary>
+		/// Counts all cross pairs with an equal BasisEinheitID, so two matching units on each side
+		/// give 4.
+		/// </summary>
+		public int SplitAssembly(DialogOptions _ct) {
+			if (_ct == null || _ct.EditAssembly == null || _ct.EditAssembly.Count < 1 || einheiten == null || einheiten.Count < 1) return 0;
+			int _gleich = 0;
+			foreach (TrainingEinheitModel _te in einheiten) {
+				foreach (TrainingEinheitModel _te2 in _ct.EditAssembly) {
+					if (_te != null && _te2 != null) {
+						if (_te.BasisEinheitID == _te2.BasisEinheitID) {
+							_gleich += 1;
+						}
+					}
+				}
+			}
+			return _gleich;
+		}
+		public bool SaveControl(Guid _guid) {
+			if (einheiten == null || einheiten.Count < 1) return false;
+			foreach (TrainingEinheitModel _te in einheiten) {
+				if (_te == null) continue;
+				if(_te.HauptKategorie != null) { 
+					if (_te.HauptKategorie.ID == _guid) {
+						return true;
+					}
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// Changes the devices of the units in _ct in place and returns the same instance; an empty
+		/// device list leaves it unchanged.
+		/// </summary>
+		public DialogOptions ViewBitmap(DialogOptions _ct, List<Guid> _geraete) {
+			if (_geraete == null || _geraete.Count < 1) return _ct;
+			foreach (TrainingEinheitModel _te in _ct.EditAssembly) {
+				if (_te == null) continue;
+				bool _changed = _te.changeDeviceTo(_geraete);
+			}
+			return _ct;
+		}
+	}
+}

@@ -1,0 +1,925 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ObraNex.Data.DBInterface;
+using ObraNex.Data.ORM;
+using ObraNex.MAT.Models;
+
+namespace MAT {
+    public class LineStream : TrainingBaseDataModel {
+        private TrainingsPlanTab queryHandle = new TrainingsPlanTab();
+        private Guid colorToken;
+        private Guid containerSet = Guid.Empty;
+        private string userData = "";
+        private string captionLength = "";
+        private DialogOptions[] cancelEnabled;
+        private int lockHeader = OutlineSettings.SelectWindow(112673);
+        private int queryDisposed;
+        private double categoryInstance;
+        private double handlerHandle;
+        private DirectoryService activeQuery;
+        private LineToken sessionEnabled;
+        private bool filterAvailable;
+        private TEMCacheModel childPath;
+        private DayOfWeek nameDisposed = (DayOfWeek)OutlineSettings.SelectWindow(112677);
+        private DateTime query = DateTime.Now;
+
+        public LineStream() {
+            JoinDevice();
+            DetachServer = Guid.NewGuid();
+        }
+
+        public LineStream(TrainingCommonDataModel queryHandle, ModelFactory colorToken, Guid containerSet) {
+            this.queryHandle = new TrainingsPlanTab();
+            this.containerSet = Guid.Empty;
+            userData = "";
+            captionLength = "";
+            lockHeader = OutlineSettings.SelectWindow(112681);
+            nameDisposed = (DayOfWeek)OutlineSettings.SelectWindow(112685);
+            query = DateTime.Now;
+            CommonDataModel = queryHandle;
+            MFactory = colorToken;
+            // The defaults are assigned before loading. If loading fails, the array is sized from
+            // the default day count and the requested id is kept as the new plan id.
+            if (!initFromDB(containerSet)) {
+                JoinDevice();
+                DetachServer = containerSet;
+            }
+        }
+
+        public LineStream(LineStream queryHandle, bool colorToken, Guid containerSet) {
+            this.queryHandle = new TrainingsPlanTab();
+            this.containerSet = Guid.Empty;
+            userData = "";
+            captionLength = "";
+            lockHeader = OutlineSettings.SelectWindow(112689);
+            nameDisposed = (DayOfWeek)OutlineSettings.SelectWindow(112693);
+            query = DateTime.Now;
+
+            if (queryHandle == null) {
+                if (lockHeader < OutlineSettings.SelectWindow(112697)) {
+                    // For a new empty plan, a day count below the threshold is raised to the
+                    // minimum.
+                    lockHeader = OutlineSettings.SelectWindow(112701);
+                }
+
+                JoinDevice();
+                return;
+            }
+
+            this.queryHandle = queryHandle.FormatLine;
+
+            DetachServer = queryHandle.DetachServer;
+            RebuildFunction = containerSet;
+
+            OrderDrive = queryHandle.OrderDrive;
+            SelectNode = queryHandle.SelectNode;
+
+            lockHeader = queryHandle.SearchProject;
+
+            nameDisposed = queryHandle.EditAssembly;
+            query = queryHandle.NavigateMenuItem;
+
+            filterAvailable = queryHandle.ListDisk;
+
+            JoinDevice();
+
+            // The array was sized from the source's day count just before this loop. If the source
+            // array were longer than that, the indexing would throw.
+            for (int a = OutlineSettings.SelectWindow(112705); a < queryHandle.OpenDeployment.Length; a += OutlineSettings.SelectWindow(112713)) {
+                if (queryHandle.OpenDeployment[a] != null) {
+                    if (colorToken) {
+                        // When the flag is set, each day gets its own copy through FreePackage.
+                        // Otherwise the same day objects are shared between both plans, and
+                        // changes show up in both.
+                        cancelEnabled[a] = queryHandle.OpenDeployment[a].FreePackage(OutlineSettings.SelectWindow(112709) != 0);
+                    } else {
+                        cancelEnabled[a] = queryHandle.OpenDeployment[a];
+                    }
+                }
+            }
+
+            // The cached summary fields are only refreshed here and by the other mutators that
+            // call CloseRegistry. Direct writes through the add methods leave them stale.
+            CloseRegistry();
+        }
+
+        public void JoinDevice() {
+            if (lockHeader <= OutlineSettings.SelectWindow(112161)) {
+                lockHeader = OutlineSettings.SelectWindow(112165);
+            }
+            // The array is always replaced. Any sessions held before the call are dropped, so
+            // callers that copy days must do so after this call.
+            cancelEnabled = new DialogOptions[lockHeader];
+        }
+
+        public TrainingsPlanTab FormatLine {
+            get { return queryHandle; }
+            set { queryHandle = value; }
+        }
+
+        /// <summary>
+        /// Reads refresh the cached id from the ORM row when one exists, so the row is the source
+        /// of truth, and the field only matters while there is no row.
+        /// </summary>
+        public Guid DetachServer {
+            get {
+                if (queryHandle != null)
+                    colorToken = queryHandle.ID;
+                return colorToken;
+            }
+            set {
+                colorToken = value;
+                if (queryHandle != null)
+                    queryHandle.ID = colorToken;
+            }
+        }
+        public Guid RebuildFunction {
+            get {
+                if (queryHandle != null)
+                    containerSet = queryHandle.OwnerID;
+                return containerSet;
+            }
+            set {
+                containerSet = value;
+                if (queryHandle != null)
+                    queryHandle.OwnerID = containerSet;
+            }
+        }
+        public string OrderDrive {
+            get {
+                if (queryHandle != null)
+                    userData = queryHandle.Name;
+                return userData;
+            }
+            set {
+                userData = value;
+                if (queryHandle != null)
+                    queryHandle.Name = userData;
+            }
+        }
+        public string SelectNode {
+            get {
+                if (queryHandle != null)
+                    captionLength = queryHandle.Beschreibung;
+                return captionLength;
+            }
+            set {
+                captionLength = value;
+                if (queryHandle != null)
+                    queryHandle.Beschreibung = captionLength;
+            }
+        }
+        /// <summary>
+        /// Values at or below the threshold are clamped. Resizing keeps the first days up to the
+        /// smaller of the old and new length, and days past the new length are discarded.
+        /// </summary>
+        public int SearchProject {
+            get { return lockHeader; }
+            set {
+                if (value <= OutlineSettings.SelectWindow(112169)) {
+                    lockHeader = OutlineSettings.SelectWindow(112173);
+                } else {
+                    lockHeader = value;
+                }
+
+                if (cancelEnabled == null) {
+                    cancelEnabled = new DialogOptions[lockHeader];
+                } else {
+                    DialogOptions[] tempOpts = new DialogOptions[lockHeader];
+                    int currentOptsLen = cancelEnabled.Length;
+                    if (currentOptsLen > lockHeader) {
+                        currentOptsLen = lockHeader;
+                    }
+                    for (int a = OutlineSettings.SelectWindow(112177); a < currentOptsLen; a += OutlineSettings.SelectWindow(112181)) {
+                        tempOpts[a] = cancelEnabled[a];
+                    }
+                    cancelEnabled = tempOpts;
+                }
+            }
+        }
+        public DialogOptions[] OpenDeployment {
+            get { return cancelEnabled; }
+        }
+        /// <summary>
+        /// This is derived from the start date every time it is read, so it cannot drift from the
+        /// start date.
+        /// </summary>
+        public DayOfWeek EditAssembly {
+            get {
+                nameDisposed = query.DayOfWeek;
+                return nameDisposed;
+            }
+        }
+        public DateTime NavigateMenuItem {
+            get { return query; }
+            set {
+                query = value;
+            }
+        }
+        /// <summary>
+        /// Counts days whose value is above the threshold, skipping empty slots. The result is
+        /// cached in a field but recomputed on every read.
+        /// </summary>
+        public int RebuildCommand {
+            get {
+                if (cancelEnabled == null || cancelEnabled.Length < OutlineSettings.SelectWindow(112185)) {
+                    queryDisposed = OutlineSettings.SelectWindow(112189);
+                } else {
+                    int results = OutlineSettings.SelectWindow(112193);
+                    foreach (DialogOptions p in cancelEnabled) {
+                        if (p != null) {
+                            if (p.FormatLine > OutlineSettings.UncheckContext(112201)) {
+                                results += OutlineSettings.SelectWindow(112209);
+                            }
+                        }
+                    }
+                    queryDisposed = results;
+                }
+                return queryDisposed;
+            }
+        }
+        public double OrderPackage {
+            get { return categoryInstance; }
+            set { categoryInstance = value; }
+        }
+
+        public double RegisterConnection {
+            get { return handlerHandle; }
+            set { handlerHandle = value; }
+        }
+        public DirectoryService RebuildRegistry {
+            get { return activeQuery; }
+            set { activeQuery = value; }
+        }
+        public LineToken RemoveOptions {
+            get { return sessionEnabled; }
+            set { sessionEnabled = value; }
+        }
+
+        public bool ListDisk {
+            get { return filterAvailable; }
+            set { filterAvailable = value; }
+        }
+        public TEMCacheModel HideBitmap {
+            get { return childPath; }
+            set { childPath = value; }
+        }
+
+        /// <summary>
+        /// Replaces the whole day entry, null included, rather than merging. It returns the
+        /// false-mapped constant when the index is outside the array.
+        /// </summary>
+        public bool DisconnectEditor(int queryHandle, DialogOptions colorToken) {
+            if (cancelEnabled == null || queryHandle < OutlineSettings.SelectWindow(112217) ||
+                cancelEnabled.Length <= queryHandle
+            ) { return OutlineSettings.SelectWindow(112221) != 0; }
+
+            cancelEnabled[queryHandle] = colorToken;
+            return OutlineSettings.SelectWindow(112225) != 0;
+        }
+
+        public bool DisconnectEditor(DayOfWeek queryHandle, DialogOptions colorToken) {
+            if (cancelEnabled == null) { return OutlineSettings.SelectWindow(112229) != 0; }
+            // The weekday is turned into a slot offset from the plan's start day. The sum is
+            // reduced by the modulus so the offset stays within one week. Because of that, a
+            // weekday can only reach slots inside the first week, even when the plan is longer.
+            int num = ((int)queryHandle + OutlineSettings.SelectWindow(112233) - ModelTools.getDayIndex(query)) %
+                      OutlineSettings.SelectWindow(112237);
+
+            if (num < OutlineSettings.SelectWindow(112241) || cancelEnabled.Length <= num)
+                return OutlineSettings.SelectWindow(112245) != 0;
+
+            cancelEnabled[num] = colorToken;
+            return OutlineSettings.SelectWindow(112249) != 0;
+        }
+
+        public bool DisconnectEditor(DateTime queryHandle, DialogOptions colorToken) {
+            if (cancelEnabled == null) { return OutlineSettings.SelectWindow(112253) != 0; }
+            // TimeSpan.Days truncates toward zero, so the time of day counts. With a start of
+            // Monday 10:00, Wednesday 09:00 gives 1 day 23 hours, so Days is 1 and the entry goes
+            // to the second slot, not the third. Any time before the start time counts as the
+            // start date itself, because it truncates to 0.
+            int num = (queryHandle - query).Days;
+            if (num < OutlineSettings.SelectWindow(112257) || cancelEnabled.Length <= num)
+                return OutlineSettings.SelectWindow(112261) != 0;
+
+            cancelEnabled[num] = colorToken;
+            return OutlineSettings.SelectWindow(112265) != 0;
+        }
+
+        /// <summary>
+        /// Merges into the day and creates the day entry on first use. Out-of-range indexes are
+        /// rejected without any change.
+        /// </summary>
+        public bool OrderRegistry(int queryHandle, TrainingEinheitModel colorToken) {
+            if (cancelEnabled == null || queryHandle < OutlineSettings.SelectWindow(112269) ||
+                cancelEnabled.Length <= queryHandle
+            ) { return OutlineSettings.SelectWindow(112273) != 0; }
+
+            if (cancelEnabled[queryHandle] == null)
+                cancelEnabled[queryHandle] = new DialogOptions();
+
+            cancelEnabled[queryHandle].RegisterConnection(colorToken);
+            return OutlineSettings.SelectWindow(112277) != 0;
+        }
+
+        public bool OrderRegistry(int queryHandle, DialogOptions colorToken) {
+            if (cancelEnabled == null || queryHandle < OutlineSettings.SelectWindow(112281) ||
+                cancelEnabled.Length <= queryHandle
+            ) { return OutlineSettings.SelectWindow(112285) != 0; }
+
+            if (cancelEnabled[queryHandle] == null)
+                cancelEnabled[queryHandle] = new DialogOptions();
+
+            cancelEnabled[queryHandle].RegisterConnection(colorToken);
+            return OutlineSettings.SelectWindow(112289) != 0;
+        }
+
+        public bool OrderRegistry(DayOfWeek queryHandle, TrainingEinheitModel colorToken) {
+            if (cancelEnabled == null) { return OutlineSettings.SelectWindow(112293) != 0; }
+            int num = ((int)queryHandle + OutlineSettings.SelectWindow(112297) - ModelTools.getDayIndex(query)) %
+                      OutlineSettings.SelectWindow(112301);
+
+            if (num < OutlineSettings.SelectWindow(112305) || cancelEnabled.Length <= num)
+                return OutlineSettings.SelectWindow(112309) != 0;
+
+            if (cancelEnabled[num] == null)
+                cancelEnabled[num] = new DialogOptions();
+
+            cancelEnabled[num].RegisterConnection(colorToken);
+            return OutlineSettings.SelectWindow(112313) != 0;
+        }
+
+        public bool OrderRegistry(DayOfWeek queryHandle, DialogOptions colorToken) {
+            if (cancelEnabled == null) { return OutlineSettings.SelectWindow(112317) != 0; }
+            int num = ((int)queryHandle + OutlineSettings.SelectWindow(112321) - ModelTools.getDayIndex(query)) %
+                      OutlineSettings.SelectWindow(112325);
+
+            if (num < OutlineSettings.SelectWindow(112329) || cancelEnabled.Length <= num)
+                return OutlineSettings.SelectWindow(112333) != 0;
+
+            if (cancelEnabled[num] == null)
+                cancelEnabled[num] = new DialogOptions();
+
+            cancelEnabled[num].RegisterConnection(colorToken);
+            return OutlineSettings.SelectWindow(112337) != 0;
+        }
+
+        public bool OrderRegistry(DateTime queryHandle, TrainingEinheitModel colorToken) {
+            if (cancelEnabled == null) { return OutlineSettings.SelectWindow(112341) != 0; }
+            int num = (queryHandle - query).Days;
+            if (num < OutlineSettings.SelectWindow(112345) || cancelEnabled.Length <= num)
+                return OutlineSettings.SelectWindow(112349) != 0;
+
+            if (cancelEnabled[num] == null)
+                cancelEnabled[num] = new DialogOptions();
+
+            cancelEnabled[num].RegisterConnection(colorToken);
+            return OutlineSettings.SelectWindow(112353) != 0;
+        }
+
+        public bool OrderRegistry(DateTime queryHandle, DialogOptions colorToken) {
+            if (cancelEnabled == null) { return OutlineSettings.SelectWindow(112357) != 0; }
+            int num = (queryHandle - query).Days;
+            if (num < OutlineSettings.SelectWindow(112361) || cancelEnabled.Length <= num)
+                return OutlineSettings.SelectWindow(112365) != 0;
+
+            if (cancelEnabled[num] == null)
+                cancelEnabled[num] = new DialogOptions();
+
+            cancelEnabled[num].RegisterConnection(colorToken);
+            return OutlineSettings.SelectWindow(112369) != 0;
+        }
+
+        public DialogOptions FindOptions(int queryHandle) {
+            if (cancelEnabled == null || queryHandle < OutlineSettings.SelectWindow(112373) ||
+                cancelEnabled.Length <= queryHandle
+            ) { return null; }
+
+            return cancelEnabled[queryHandle];
+        }
+
+        public List<TrainingEinheitModel> ClearDrive(int queryHandle) {
+            DialogOptions tOptions = FindOptions(queryHandle);
+
+            if (tOptions != null)
+                return tOptions.EditAssembly;
+
+            return null;
+        }
+
+        public DialogOptions FindOptions(DayOfWeek queryHandle) {
+            if (cancelEnabled == null) { return null; }
+            int num = ((int)queryHandle +
+                       OutlineSettings.SelectWindow(112377) -
+                       ModelTools.getDayIndex(query)) %
+                      OutlineSettings.SelectWindow(112381);
+
+            if (num < OutlineSettings.SelectWindow(112385) || cancelEnabled.Length <= num) {
+                return null;
+            }
+
+            return cancelEnabled[num];
+        }
+
+        public DialogOptions FindOptions(DateTime queryHandle) {
+            if (cancelEnabled == null) { return null; }
+            int num = (queryHandle - query).Days;
+            if (num < OutlineSettings.SelectWindow(112389) || cancelEnabled.Length <= num) {
+                return null;
+            }
+
+            return cancelEnabled[num];
+        }
+
+        public void ConnectNode(LineStream queryHandle, int colorToken) {
+            if (queryHandle == null || queryHandle.OpenDeployment == null || cancelEnabled == null)
+                return;
+
+            if (colorToken < OutlineSettings.SelectWindow(112393)) {
+                colorToken = OutlineSettings.SelectWindow(112397);
+            }
+
+            int a = colorToken;
+
+            if (a < OutlineSettings.SelectWindow(112401)) {
+                a = OutlineSettings.SelectWindow(112405);
+            }
+
+            // The copy window ends at the other plan's length plus the offset, and it is clipped
+            // to this plan's length. Days of the other plan that would fall past the end of this
+            // plan are dropped.
+            int b = queryHandle.OpenDeployment.Length + colorToken;
+
+            if (b > cancelEnabled.Length) {
+                b = cancelEnabled.Length;
+            }
+
+            for (int c = a; c < b; c += OutlineSettings.SelectWindow(112409)) {
+                // The source index counts from the offset, so target slot c receives source day c
+                // minus the offset. It is merged with RegisterConnection, so existing sessions in
+                // the target slot are kept.
+                int source = c - colorToken;
+                if (source >= 0 && queryHandle.OpenDeployment[source] != null) {
+                    if (cancelEnabled[c] == null) {
+                        cancelEnabled[c] = new DialogOptions();
+                    }
+
+                    cancelEnabled[c].RegisterConnection(queryHandle.OpenDeployment[source]);
+                }
+            }
+
+            CloseRegistry();
+        }
+
+        public void JoinMethod(LineStream queryHandle) {
+            if (queryHandle == null || queryHandle.OpenDeployment == null || cancelEnabled == null)
+                return;
+
+            // The start-date difference is reduced by the modulus, and a negative remainder is
+            // shifted back up. The other plan is then placed at a weekday-aligned offset rather
+            // than at its absolute date distance.
+            int a = (queryHandle.NavigateMenuItem - query).Days %
+                    OutlineSettings.SelectWindow(112413);
+
+            if (a < OutlineSettings.SelectWindow(112417)) {
+                a += OutlineSettings.SelectWindow(112421);
+            }
+
+            ConnectNode(queryHandle, a);
+        }
+
+        /// <summary>
+        /// Returns the first day whose entry matches the session, or the fallback constant when
+        /// none does. The match test itself belongs to DisconnectForm.
+        /// </summary>
+        public int CloseMenuItem(TrainingEinheitModel queryHandle) {
+            if (cancelEnabled == null || cancelEnabled.Length < OutlineSettings.SelectWindow(112425) ||
+                queryHandle == null
+            )
+                return OutlineSettings.SelectWindow(112429);
+
+            for (int a = OutlineSettings.SelectWindow(112433); a < cancelEnabled.Length; a += OutlineSettings.SelectWindow(112437)) {
+                if (cancelEnabled[a] != null) {
+                    if (cancelEnabled[a].DisconnectForm(queryHandle)) {
+                        return a;
+                    }
+                }
+            }
+
+            return OutlineSettings.SelectWindow(112441);
+        }
+        /// <summary>
+        /// Compares by reference, so an equal but separate day object is not found.
+        /// </summary>
+        public int SelectStub(DialogOptions queryHandle) {
+            if (cancelEnabled == null || cancelEnabled.Length < OutlineSettings.SelectWindow(112445) ||
+                queryHandle == null
+            )
+                return OutlineSettings.SelectWindow(112449);
+
+            for (int a = OutlineSettings.SelectWindow(112453); a < cancelEnabled.Length; a += OutlineSettings.SelectWindow(112457)) {
+                if (cancelEnabled[a] != null && cancelEnabled[a] == queryHandle) {
+                    return a;
+                }
+            }
+
+            return OutlineSettings.SelectWindow(112461);
+        }
+
+        public void CloseRegistry() {
+            DialogOptions a = JoinFunction();
+
+            categoryInstance = a.JoinDevice;
+            handlerHandle = a.FormatLine;
+            activeQuery = a.RebuildFunction;
+            sessionEnabled = new LineToken(a.RemoveOptions());
+        }
+
+        /// <summary>
+        /// Builds a new aggregate on every call. The plan's day objects are only read.
+        /// </summary>
+        public DialogOptions JoinFunction() {
+            DialogOptions results = new DialogOptions();
+            if (cancelEnabled != null)
+                if (cancelEnabled.Length != 0) {
+                    foreach (DialogOptions p in cancelEnabled) {
+                        if (p != null) results.RegisterConnection(p);
+                    }
+                }
+
+            results.HideBitmap(OutlineSettings.SelectWindow(112473) != 0);
+            return results;
+        }
+
+        public List<TrainingEinheitModel> UnregisterAssembly() {
+            List<TrainingEinheitModel> tEinheiten = new List<TrainingEinheitModel>();
+
+            if (cancelEnabled != null)
+                if (cancelEnabled.Length != 0) {
+                    foreach (DialogOptions p in cancelEnabled) {
+                        if (p != null) tEinheiten.AddRange(p.ShowAspect());
+                    }
+                }
+
+            return tEinheiten;
+        }
+
+        /// <summary>
+        /// Collects the sessions of days before the given index. The index is exclusive, and it may
+        /// exceed the array length.
+        /// </summary>
+        public List<TrainingEinheitModel> ClearRegistry(int queryHandle) {
+            List<TrainingEinheitModel> tEinheiten = new List<TrainingEinheitModel>();
+
+            if (cancelEnabled == null || cancelEnabled.Length < OutlineSettings.SelectWindow(112485) ||
+                queryHandle < OutlineSettings.SelectWindow(112489)
+            ) return tEinheiten;
+
+            for (int intI = OutlineSettings.SelectWindow(112493);
+                 intI < cancelEnabled.Length;
+                 intI += OutlineSettings.SelectWindow(112501)
+            ) {
+                if (intI < queryHandle && cancelEnabled[intI] != null)
+                    if (cancelEnabled[intI].EditAssembly != null)
+                        if (cancelEnabled[intI].EditAssembly.Count >
+                            OutlineSettings.SelectWindow(112497)
+                        ) {
+                            tEinheiten.AddRange(cancelEnabled[intI].EditAssembly);
+                        }
+            }
+
+            return tEinheiten;
+        }
+
+        /// <summary>
+        /// Collects the sessions from the given day to the end. A start below the threshold is
+        /// clamped first.
+        /// </summary>
+        public List<TrainingEinheitModel> ConnectIcon(int queryHandle) {
+            List<TrainingEinheitModel> tEinheiten = new List<TrainingEinheitModel>();
+
+            if (cancelEnabled == null ||
+                cancelEnabled.Length < OutlineSettings.SelectWindow(112505)) {
+                return tEinheiten;
+            }
+
+            if (queryHandle < OutlineSettings.SelectWindow(112509)) {
+                queryHandle = OutlineSettings.SelectWindow(112513);
+            }
+
+            for (int intI = queryHandle; intI < cancelEnabled.Length; intI += OutlineSettings.SelectWindow(112521)) {
+                if (cancelEnabled[intI] != null)
+                    if (cancelEnabled[intI].EditAssembly != null)
+                        if (cancelEnabled[intI].EditAssembly.Count >
+                            OutlineSettings.SelectWindow(112517)
+                        ) {
+                            tEinheiten.AddRange(cancelEnabled[intI].EditAssembly);
+                        }
+            }
+
+            return tEinheiten;
+        }
+
+        /// <summary>
+        /// Applies JoinMethod to each day from the index onward and then refreshes the cached
+        /// summaries. Indexes out of range do nothing.
+        /// </summary>
+        public void UpdateTreeNode(int queryHandle) {
+            if (cancelEnabled == null) return;
+
+            if (cancelEnabled.Length <= queryHandle ||
+                queryHandle < OutlineSettings.SelectWindow(112525)) return;
+
+            DialogOptions tOptions = null;
+
+            for (int a = queryHandle; a < cancelEnabled.Length; a += OutlineSettings.SelectWindow(112529)) {
+                tOptions = cancelEnabled[a];
+                if (tOptions != null) {
+                    tOptions.JoinMethod();
+                }
+            }
+
+            CloseRegistry();
+        }
+
+        public void FormatActivator(int queryHandle) {
+            if (cancelEnabled == null) return;
+
+            if (cancelEnabled.Length <= queryHandle ||
+                queryHandle < OutlineSettings.SelectWindow(112533)) return;
+
+            DialogOptions tOptions = null;
+
+            for (int a = queryHandle; a < cancelEnabled.Length; a += OutlineSettings.SelectWindow(112537)) {
+                tOptions = cancelEnabled[a];
+                if (tOptions != null) {
+                    tOptions.CloseMenuItem();
+                }
+            }
+
+            CloseRegistry();
+        }
+
+        public override bool initFromDB(Guid id) {
+            // An empty id is rejected before touching the database.
+            if (id == Guid.Empty) {
+                return OutlineSettings.SelectWindow(112541) != 0;
+            }
+
+            if (!DBSet) {
+                initDB();
+            }
+
+            if (DatabaseProvider?.TrTDataProvider == null) {
+                DataLoaded = OutlineSettings.SelectWindow(112545) != 0;
+                return OutlineSettings.SelectWindow(112549) != 0;
+            }
+
+            // The sync runs before the null check. When no plan row is found, the model fields
+            // keep their current values, and only the ORM object is replaced by a fresh one
+            // carrying the requested id.
+            queryHandle = DatabaseProvider.TrTDataProvider.getTrainingsPlanByID(id);
+
+            syncORMToModel();
+
+            if (queryHandle == null) {
+                queryHandle = new TrainingsPlanTab();
+                queryHandle.ID = id;
+                return OutlineSettings.SelectWindow(112553) != 0;
+            }
+
+            List<TrainingsPlanListTab> dbList =
+                DatabaseProvider.TrTDataProvider.getTrainingsPlanListByID(id);
+
+            // Plans without list rows get an array of the current default size.
+            if (dbList == null || dbList.Count < OutlineSettings.SelectWindow(112557)) {
+                JoinDevice();
+                return OutlineSettings.SelectWindow(112561) != 0;
+            }
+
+            int tag = OutlineSettings.SelectWindow(112565);
+
+            foreach (TrainingsPlanListTab p in dbList) {
+                if (p != null) {
+                    if (p.Tag > tag)
+                        tag = p.Tag;
+
+                    if (p.Tag < OutlineSettings.SelectWindow(112569))
+                        p.Tag = OutlineSettings.SelectWindow(112573);
+                }
+            }
+
+            // The day count comes from the highest stored tag, not from the number of rows, so
+            // gaps between days survive a reload.
+            lockHeader = tag + OutlineSettings.SelectWindow(112577);
+            JoinDevice();
+
+            // The session cache is required to resolve the stored ids into sessions. Without it,
+            // loading stops after the array is sized but before it is filled.
+            if (childPath == null) {
+                if (MFactory == null) {
+                    return OutlineSettings.SelectWindow(112581) != 0;
+                }
+
+                childPath = MFactory.TrTEMCache;
+
+                if (childPath == null) {
+                    return OutlineSettings.SelectWindow(112585) != 0;
+                }
+            }
+
+            for (int a = OutlineSettings.SelectWindow(112589); a < lockHeader; a += OutlineSettings.SelectWindow(112593)) {
+                cancelEnabled[a] = new DialogOptions();
+            }
+
+            TrainingEinheitModel tEinh = null;
+
+            foreach (TrainingsPlanListTab p in dbList) {
+                if (p != null) {
+                    if (p.TrainingsEinheitId != Guid.Empty) {
+                        tEinh = childPath.getTrainingEinheitModelById(p.TrainingsEinheitId);
+                        if (tEinh != null)
+                            cancelEnabled[p.Tag].RegisterConnection(tEinh);
+                    }
+                }
+            }
+
+            //reset empty options
+            for (int a = OutlineSettings.SelectWindow(112597);
+                 a < lockHeader;
+                 a += OutlineSettings.SelectWindow(112605)
+            ) {
+                if (cancelEnabled[a].EditAssembly != null)
+                    if (cancelEnabled[a].EditAssembly.Count <
+                        OutlineSettings.SelectWindow(112601)
+                    ) {
+                        cancelEnabled[a] = null;
+                    }
+            }
+
+            CloseRegistry();
+            return OutlineSettings.SelectWindow(112609) != 0;
+        }
+
+        public override void syncORMToModel() {
+            if (queryHandle == null) return;
+            colorToken = queryHandle.ID;
+            captionLength = queryHandle.Beschreibung;
+            userData = queryHandle.Name;
+            containerSet = queryHandle.OwnerID;
+        }
+
+        public override void syncModelToORM() {
+            if (queryHandle == null)
+                queryHandle = new TrainingsPlanTab();
+
+            queryHandle.ID = DetachServer;
+            queryHandle.OwnerID = containerSet;
+
+            queryHandle.Name = userData;
+            queryHandle.Beschreibung = captionLength;
+        }
+
+        public override bool saveToDB() {
+            // A missing ORM row is rebuilt from the model fields. An existing row is saved as it
+            // is, without a sync.
+            if (queryHandle == null) {
+                queryHandle = new TrainingsPlanTab();
+                syncModelToORM();
+            }
+
+            if (!DBSet) {
+                initDB();
+            }
+
+            if (DatabaseProvider?.TrTDataProvider == null) {
+                return OutlineSettings.SelectWindow(112613) != 0;
+            }
+
+            // commit into database
+            if (!DatabaseProvider.TrTDataProvider.updateTrainingsPlan(queryHandle)) {
+                return OutlineSettings.SelectWindow(112617) != 0;
+            }
+
+            List<TrainingsPlanListTab> listItems = new List<TrainingsPlanListTab>();
+            List<TrainingEinheitModel> trItems = new List<TrainingEinheitModel>();
+
+            TrainingsPlanListTab tempI = null;
+
+            if (cancelEnabled != null)
+                if (cancelEnabled.Length != 0) {
+                    int nummer = OutlineSettings.SelectWindow(112621);
+
+                    for (int a = OutlineSettings.SelectWindow(112625);
+                         a < cancelEnabled.Length;
+                         a += OutlineSettings.SelectWindow(112637)
+                    ) {
+                        if (cancelEnabled[a] != null)
+                            if (cancelEnabled[a].EditAssembly != null)
+                                if (cancelEnabled[a].EditAssembly.Count >
+                                    OutlineSettings.SelectWindow(112629)
+                                ) {
+                                    foreach (TrainingEinheitModel p in
+                                        cancelEnabled[a].EditAssembly
+                                    ) {
+                                        if (p != null) {
+                                            if (p.TEID != Guid.Empty) {
+                                                tempI = new TrainingsPlanListTab();
+
+                                                // The plan id comes from the backing field, not from
+                                                // the ORM row, so the field must be up to date. It
+                                                // is set through the id property or by
+                                                // syncORMToModel.
+                                                tempI.TrainingsPlanID = colorToken;
+                                                tempI.TrainingsEinheitId = p.TEID;
+                                                tempI.Tag = a;
+                                                // The sequence number runs across all days, not per
+                                                // day, so rows keep the overall order in which days
+                                                // and sessions were walked.
+                                                tempI.Reihenfolge = nummer;
+                                                listItems.Add(tempI);
+                                                trItems.Add(p);
+
+                                                nummer += OutlineSettings.SelectWindow(112633);
+                                            }
+                                        }
+                                    }
+                                }
+                    }
+                }
+
+            // Existing list rows for this plan are removed before the new ones are written, so the
+            // stored rows always mirror the current slot contents. The flag passed here also
+            // controls whether the linked sessions themselves are removed first.
+            TestBitmap(queryHandle.ID, OutlineSettings.SelectWindow(112641) != 0);
+
+            // The results of the individual saves are ignored, and the method returns the same
+            // constant whether or not any of them failed.
+            foreach (TrainingEinheitModel p in trItems) {
+                bool resX = p.saveToDB(OutlineSettings.SelectWindow(112645) != 0);
+            }
+
+            foreach (TrainingsPlanListTab p in listItems) {
+                bool resX = DatabaseProvider.TrTDataProvider.updateTrainingsPlanList(p);
+            }
+
+            return OutlineSettings.SelectWindow(112649) != 0;
+        }
+
+        private void TestBitmap(Guid id, bool targ) {
+            // This returns early when the provider is missing or does not implement the interface.
+            if (!((DatabaseProvider?.TrTDataProvider) is IDBTrTInterface provider)) return;
+
+            if (MFactory == null || CommonDataModel == null) {
+                // Without a factory or a common data model, the flag is overridden, which decides
+                // whether the linked sessions are removed along with the list rows.
+                targ = OutlineSettings.SelectWindow(112653) != 0;
+            }
+
+            List<TrainingsPlanListTab> dbList = DatabaseProvider.TrTDataProvider
+                                                                .getTrainingsPlanListByID(id);
+
+            if (dbList != null && dbList.Count > OutlineSettings.SelectWindow(112657)) {
+                foreach (TrainingsPlanListTab p in dbList) {
+                    if (p != null) {
+                        if (targ) {
+                            bool resX = DatabaseProvider.TrTDataProvider
+                                                        .removeTrainingseinheitByID(
+                                                             p.TrainingsEinheitId
+                                                         );
+                        }
+
+                        bool resY =
+                            DatabaseProvider.TrTDataProvider.deleteTrainingsPlanList(p);
+                    }
+                }
+            }
+        }
+
+        public override bool deleteFromDB() {
+            if (queryHandle == null) {
+                queryHandle = new TrainingsPlanTab();
+                syncModelToORM();
+            }
+
+            if (!DBSet) {
+                initDB();
+            }
+
+            if (DatabaseProvider?.TrTDataProvider == null) {
+                return OutlineSettings.SelectWindow(112661) != 0;
+            }
+
+            // The list rows, and possibly their sessions, are removed before the plan row itself.
+            // The result of deleting the plan is not checked.
+            TestBitmap(queryHandle.ID, OutlineSettings.SelectWindow(112665) != 0);
+
+            bool resX =
+                DatabaseProvider.TrTDataProvider.deleteTrainingsPlan(queryHandle.ID);
+
+            return OutlineSettings.SelectWindow(112669) != 0;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using DevExpress.Mvvm;
+
+namespace ObraNex.MAT.ViewModels
+{
+    /// <summary>
+    /// Holds no state or commands.
+    /// </summary>
+    class EmptyTrainingMainViewModel : BindableBase
+    {
+    }
+}

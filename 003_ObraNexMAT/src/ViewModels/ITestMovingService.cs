@@ -1,0 +1,12 @@
+using System;
+
+namespace ObraNex.MAT.ViewModels
+{
+    /// <summary>
+    /// Opens the dialog for moving a test.
+    /// </summary>
+    public interface ITestMovingService
+    {
+        void ShowMoveTestDialog(Guid testID);
+    }
+}

@@ -1,0 +1,12 @@
+using DevExpress.Mvvm;
+
+namespace ObraNex.MAT.ViewModels
+{
+    /// <summary>
+    /// Holds no state or commands.
+    /// </summary>
+    class TrainingseinheitEditorViewModel :
+        BindableBase
+    {
+    }
+}

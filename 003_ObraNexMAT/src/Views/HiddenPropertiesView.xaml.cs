@@ -1,0 +1,42 @@
+using ObraNex.MAT.ViewModels;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace ObraNex.MAT.Views
+{
+    /// <summary>
+    /// Interaction logic for HiddenPropertiesView.xaml
+    /// </summary>
+    public partial class HiddenPropertiesView : Window
+    {
+        public HiddenPropertiesView()
+        {
+            InitializeComponent();
+        }
+    }
+
+    /// <summary>
+    /// Holds an attached property so XAML can attach any value list to an element, for example as
+    /// an item source for a template.
+    /// </summary>
+    public class Attached : DependencyObject
+    {
+        /// <summary>
+        /// The default is null, so GetValues returns null on elements where no list was set.
+        /// </summary>
+        public static readonly DependencyProperty ValuesProperty =
+            DependencyProperty.RegisterAttached("Values", typeof(System.Collections.IEnumerable), typeof(Attached), new FrameworkPropertyMetadata(null));
+
+        public static void SetValues(UIElement element, System.Collections.IEnumerable value)
+        {
+            element.SetValue(ValuesProperty, value);
+        }
+
+        public static System.Collections.IEnumerable GetValues(UIElement element)
+        {
+            // The cast is unchecked against content, so any IEnumerable, including a string,
+            // passes through.
+            return (System.Collections.IEnumerable)element.GetValue(ValuesProperty);
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using DevExpress.Xpf.Core;
+using ObraNex.MAT.ViewModels;
+using System.Windows;
+
+namespace ObraNex.MAT.Views
+{
+    /// <summary>
+    /// Interaction logic for TrainingReportDialog.xaml
+    /// </summary>
+    public partial class TrainingReportDialog : ThemedWindow, IClosable
+    {
+        public TrainingReportDialog()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Explicit IClosable implementation so the view model can close the report window.
+        /// </summary>
+        void IClosable.Close()
+        {
+            Close();
+        }
+    }
+}

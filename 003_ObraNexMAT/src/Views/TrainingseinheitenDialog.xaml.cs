@@ -1,0 +1,25 @@
+using DevExpress.Mvvm;
+using DevExpress.Xpf.Core;
+using DevExpress.Xpf.Data;
+using ObraNex.MAT.Extensions;
+using ObraNex.MAT.Helpers;
+using ObraNex.MAT.ViewModels;
+using System.Windows;
+
+namespace ObraNex.MAT.Views
+{
+    /// <summary>
+    /// Interaction logic for TrainingseinheitenDialog.xaml
+    /// </summary>
+    internal partial class TrainingseinheitenDialog : ThemedWindow, IClosable
+    {
+        /// <summary>
+        /// Internal and IClosable; all editing behaviour comes from markup and bindings, none from
+        /// code-behind.
+        /// </summary>
+        public TrainingseinheitenDialog()
+        {
+            InitializeComponent();
+        }
+    }
+}
