@@ -102,7 +102,7 @@ namespace ObraNex.SPSLink
         }
         /// <summary>
         /// timeout is in milliseconds and is compared with the command stopwatch. On return it
-        /// holds the elapsed time measured last. If the state is already idle, this returns true
+        /// holds the elapsed time measured last. If the state is already ok, this returns true
         /// with cmdData still null.
         /// </summary>
         public static bool waitCMDAnswer(SPSLinkInterface device, ref double timeout, out byte[] cmdData)
@@ -112,7 +112,7 @@ namespace ObraNex.SPSLink
                 return false;
             if (timeout <= 0.0)
                 return false;
-            if (device.CmdState == SPSLinkInterface.SPSLinkCmdState.idle)
+            if (device.CmdState == SPSLinkInterface.SPSLinkCmdState.ok)
                 return true;
             if (device.CmdState == SPSLinkInterface.SPSLinkCmdState.fail)
                 return false;
@@ -124,8 +124,8 @@ namespace ObraNex.SPSLink
                 byte[] rxdata = null;
                 Double min_timeout = device.CmdStopWatch.ElapsedMilliseconds;
                 // The loop ends on a read error, when the elapsed time reaches timeout, or when
-                // the command becomes idle.
-                while ((status == SPSLinkInterface.SPSLinkInterfaceError.ok) && (min_timeout < timeout) && (device.CmdState != SPSLinkInterface.SPSLinkCmdState.idle))
+                // the command becomes ok.
+                while ((status == SPSLinkInterface.SPSLinkInterfaceError.ok) && (min_timeout < timeout) && (device.CmdState != SPSLinkInterface.SPSLinkCmdState.ok))
                 {
                     status = device.readBlock(out rxdata);
 
@@ -141,17 +141,17 @@ namespace ObraNex.SPSLink
                     min_timeout = device.CmdStopWatch.ElapsedMilliseconds;
                 }
                 timeout = min_timeout;
-                if (device.CmdState == SPSLinkInterface.SPSLinkCmdState.idle)
+                if (device.CmdState == SPSLinkInterface.SPSLinkCmdState.ok)
                 {
                     // The answer is taken from the last block read, which is the one that moved
-                    // the state to idle.
+                    // the state to ok.
                     cmdData = device.stripSPSLinkBlock(rxdata);
                     return true;
                 }
                 cmdData = null;
                 return false;
             }
-            // Any state other than idle, fail or pending is reported as success with no data.
+            // Any state other than ok, fail or pending is reported as success with no data.
             return true;
         }
 
