@@ -12,7 +12,6 @@ namespace ObraNex.ElroLin
     using System.Windows.Shapes;
     using ObraNex.Core.common;
     using ObraNex.ElroLin;
-    using ObraNex.ElroLin.Properties;
 
     /// <summary>
     /// Interaction logic for ObraNexCOP.xaml

@@ -1,0 +1,25 @@
+// Stand-in anchors for DevExpress namespaces that the project imports but takes nothing from.
+namespace DevExpress.Data.Filtering { internal static class NamespaceAnchor { } }
+namespace DevExpress.Data.Mask { internal static class NamespaceAnchor { } }
+namespace DevExpress.DataAccess.Excel { internal static class NamespaceAnchor { } }
+namespace DevExpress.DataProcessing { internal static class NamespaceAnchor { } }
+namespace DevExpress.Mvvm.ModuleInjection { internal static class NamespaceAnchor { } }
+namespace DevExpress.Mvvm.POCO { internal static class NamespaceAnchor { } }
+namespace DevExpress.Mvvm.UI.Interactivity { internal static class NamespaceAnchor { } }
+namespace DevExpress.Mvvm.Xpf { internal static class NamespaceAnchor { } }
+namespace DevExpress.Xpf.Bars { internal static class NamespaceAnchor { } }
+namespace DevExpress.Xpf.Controls { internal static class NamespaceAnchor { } }
+namespace DevExpress.Xpf.Core.ConditionalFormatting { internal static class NamespaceAnchor { } }
+namespace DevExpress.Xpf.Core.Serialization { internal static class NamespaceAnchor { } }
+namespace DevExpress.Xpf.Core.ServerMode { internal static class NamespaceAnchor { } }
+namespace DevExpress.Xpf.Data { internal static class NamespaceAnchor { } }
+namespace DevExpress.Xpf.Editors.Flyout { internal static class NamespaceAnchor { } }
+namespace DevExpress.Xpf.Grid.HitInfo { internal static class NamespaceAnchor { } }
+namespace DevExpress.Xpf.Grid.LookUp { internal static class NamespaceAnchor { } }
+namespace DevExpress.Xpf.Grid.Native { internal static class NamespaceAnchor { } }
+namespace DevExpress.Xpf.Layout.Core { internal static class NamespaceAnchor { } }
+namespace DevExpress.Xpf.Scheduling.Native { internal static class NamespaceAnchor { } }
+namespace DevExpress.Xpf.Scheduling.Reminders.Native { internal static class NamespaceAnchor { } }
+namespace DevExpress.XtraExport { internal static class NamespaceAnchor { } }
+namespace DevExpress.XtraPrinting.Export { internal static class NamespaceAnchor { } }
+namespace DevExpress.XtraReports.V2.RepositoryProviders { internal static class NamespaceAnchor { } }
