@@ -37,6 +37,23 @@ namespace ObraNex.MAT
     {
         public const string VERSION = "2.4.0";
 
+        // settings keys and values read and written at start-up
+        internal const string LOGINDISABLED = "LicenseCheckedForVersion";
+        internal const string SKIPPEDVERSIONS = "SkippedVersions";
+        internal const string LASTPOPUPVERSION = "LastPopupVersion";
+        internal const string HIDEVIDEOHINT = "DownloadTutorialVideos";
+        internal const string TRUE = "never";
+        internal const string MIGRATESQLDONE = "MigrateSqlDone";
+        internal const string SETLANGUAGEAFTERRESTART = "SetLanguageAfterRestart";
+        internal const string LANGUAGECODE = "LanguageCode";
+        internal const string DEFAULT_TRANSLATION = "de";
+
+        // files
+        private const string INSTALLERNAME = "ObraNexMAT_Setup_";
+        private const string VIDEOSEARCHPATTERN = "*.mp4";
+        private const string CEDATABASE = @"App-Data\MAT.sdf";
+        private const string DBSCRIPT = @"App-Data\MigrateToExpress.sql";
+
         private static readonly Mutex MUTEX;
 
         private readonly string _translationsActivePath;
@@ -170,8 +187,6 @@ namespace ObraNex.MAT
             initWnd.DisplayText = Strings.App_OnStartup_Init_CheckLicense;
             if (global.SettingsProvider.GetSettingsValue(LOGINDISABLED) != VERSION)
             {
-                global.SettingsProvider.SetSettingsValue(LOGINDISABLED, VERSION);
-
                 if (!global.LicenseInfo.IsValid)
                 {
                     Log.Information("No valid license. Entering serial number");
@@ -207,6 +222,11 @@ namespace ObraNex.MAT
                     {
                         DataContext = new EnterSerialNumberDialogViewModel(global.LicenseInfo),
                     }.ShowDialog();
+                }
+
+                if (global.LicenseInfo.IsValid)
+                {
+                    global.SettingsProvider.SetSettingsValue(LOGINDISABLED, VERSION);
                 }
             }
 

@@ -88,4 +88,29 @@ namespace ObraNex.MAT.Properties {
             }
         }
     }
+        
+        internal static string AthletTrainingSetupViewModel__fileNameRegex {
+            get {
+                return ResourceManager.GetString("AthletTrainingSetupViewModel__fileNameRegex", resourceCulture);
+            }
+        }
+        
+        internal static string AthletTrainingSetupViewModel_OnVorlageSpeichern_Preferences {
+            get {
+                return ResourceManager.GetString("AthletTrainingSetupViewModel_OnVorlageSpeichern_Preferences", resourceCulture);
+            }
+        }
+        
+        internal static string AthletTrainingSetupViewModel_OnVorlageSpeichern__json {
+            get {
+                return ResourceManager.GetString("AthletTrainingSetupViewModel_OnVorlageSpeichern__json", resourceCulture);
+            }
+        }
+        
+        internal static string AthletTrainingSetupViewModel_WeekDayDetail_Werteinheiten {
+            get {
+                return ResourceManager.GetString("AthletTrainingSetupViewModel_WeekDayDetail_Werteinheiten", resourceCulture);
+            }
+        }
+
 }

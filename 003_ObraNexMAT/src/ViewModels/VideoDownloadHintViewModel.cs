@@ -8,7 +8,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using DevExpress.Mvvm;
 using Serilog;
-using ObraNex.Data.Client.Extensions;
 using ObraNex.Data.DBInterface;
 
 namespace ObraNex.MAT.ViewModels
@@ -32,7 +31,7 @@ namespace ObraNex.MAT.ViewModels
             NeverCommand = new DelegateCommand<IClosable>(
                 x =>
                 {
-                    settingsProvider.SetSettingsValue("DownloadTutorialVideos", "never");
+                    settingsProvider.SetSettingsValue(App.HIDEVIDEOHINT, App.TRUE);
                     x.Close();
                 }
             ,
