@@ -97,7 +97,7 @@ namespace ObraNex.Data.DBInterface
         /// <summary>
         /// Eine Liste mit den Standartfarben der allgemeinen Termine
         /// </summary>
-        public static IReadOnlyList<Color> AllgemeinerTerminColors = new Color[] { Color.FromRgb(255, 229, 196), Color.FromRgb(168, 152, 130), Color.FromRgb(192, 196, 255), Color.FromRgb(115, 129, 168), Color.FromRgb(255, 194, 240), Color.FromRgb(168, 128, 158) };
+        public static IReadOnlyList<Color> AllgemeinerTerminColors => new Color[] { Color.FromRgb(255, 229, 196), Color.FromRgb(168, 152, 130), Color.FromRgb(192, 196, 255), Color.FromRgb(115, 129, 168), Color.FromRgb(255, 194, 240), Color.FromRgb(168, 128, 158) };
 
         /// <summary>
         /// ID der Kategorie Transferphase

@@ -14,7 +14,8 @@ namespace ObraNex.Data.DBInterface
     public enum DBWriteOpSelector
     {
         create,
-        update
+        update,
+        insert = create
     };
 
     /// <summary>

@@ -8,8 +8,6 @@ using System.Text;
 
 using BCrypt.Net;
 
-using CsInterface.Links;
-using CsInterface.PublicData;
 
 using Npgsql;
 

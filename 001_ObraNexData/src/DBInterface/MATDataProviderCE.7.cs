@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using ObraNex.Data.Log;
 using System.Data.SqlServerCe;
 using ObraNex.Data.ORM;
 

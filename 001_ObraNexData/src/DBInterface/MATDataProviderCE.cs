@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using System.Data.SqlServerCe;
 using System.IO;
 using System.Data;
-using SelreTix.ObraNex.Drg;
 using Serilog;
-using SelreTix.Core;
 
 namespace ObraNex.Data.DBInterface
 {

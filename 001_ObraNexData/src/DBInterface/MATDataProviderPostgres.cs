@@ -1193,28 +1193,35 @@ namespace ObraNex.Data.DBInterface
         /// one retry. If the retry also fails, the application is shut down. This makes a UI
         /// message box part of every data call.
         /// </summary>
-        private bool EnsureThatConnectionIsOpen()
+        private bool EnsureThatConnectionIsOpen() => EnsureThatConnectionIsOpen(_dBconn);
+
+        /// <summary>
+        /// Runs before every query, also for TrtDataProviderPostgres. It returns true when the
+        /// connection was not open on entry, meaning it had to be (re)opened. If the probe fails,
+        /// the user gets a modal warning and one retry. If the retry also fails, the application
+        /// is shut down. This makes a UI message box part of every data call.
+        /// </summary>
+        internal static bool EnsureThatConnectionIsOpen(NpgsqlConnection connection)
         {
             // parameter soll die frage beantworten, ob die verbindung neu aufgebaut wurde
             // prüfen, ob die verbindung noch steht
-            var attachment = _dBconn.State != System.Data.ConnectionState.Open;
+            var attachment = connection.State != System.Data.ConnectionState.Open;
 
-            if (!CheckConnection())
+            if (!CheckConnection(connection))
             {
                 Log.Warning("Die Verbindung ist ausgefallen");
 
                 // das versuchen wir jetzt erstmal zu lösen...
-                MessageBox.Show(Strings.MATDataProviderSQLServer_Error_CheckConnection_Message, Strings.MATDataProviderSQLServer_Error_CheckConnection_Caption, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                ShowConnectionMessage(false);
 
                 // wenn nicht klappt, dann brich das Programm hart ab und teille es mit.
-                if (!CheckConnection())
+                if (!CheckConnection(connection))
                 {
                     Log.Error("Die Verbindung konnte nicht wiederhergestellt werden");
-                    MessageBox.Show(Strings.MATDataProviderSQLServer_Error_ConnectionLost_Message,Strings.MATDataProviderSQLServer_Error_ConnectionLost_Caption, MessageBoxButton.OK, MessageBoxImage.Hand);
                     // Shutdown is requested, but this method still returns normally. The caller's
                     // query then runs against a connection that failed twice and will usually
                     // throw into its own catch.
-                    Application.Current.Shutdown();
+                    ShowConnectionMessage(true);
                 }
                 else
                 {
@@ -1229,22 +1236,35 @@ namespace ObraNex.Data.DBInterface
             return attachment;
         }
 
-        
+        /// <summary>
+        /// The WPF calls stand apart, so the connection check itself names no WPF type.
+        /// </summary>
+        private static void ShowConnectionMessage(bool lost)
+        {
+            if (!lost)
+            {
+                MessageBox.Show(Strings.MATDataProviderSQLServer_Error_CheckConnection_Message, Strings.MATDataProviderSQLServer_Error_CheckConnection_Caption, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                return;
+            }
+            MessageBox.Show(Strings.MATDataProviderSQLServer_Error_ConnectionLost_Message,Strings.MATDataProviderSQLServer_Error_ConnectionLost_Caption, MessageBoxButton.OK, MessageBoxImage.Hand);
+            Application.Current.Shutdown();
+        }
+
         /// <summary>
         /// Opens the connection if needed and probes it with SELECT 1. Any exception, or a result
         /// that is not the integer 1, counts as lost. On success the connection is left open for
         /// the caller.
         /// </summary>
-        private bool CheckConnection()
+        private static bool CheckConnection(NpgsqlConnection connection)
         {
             try
             {
-                if (_dBconn.State != System.Data.ConnectionState.Open)
+                if (connection.State != System.Data.ConnectionState.Open)
                 {
-                    _dBconn.Open();
+                    connection.Open();
                 }
 
-                using (var command = new NpgsqlCommand("SELECT 1", _dBconn))
+                using (var command = new NpgsqlCommand("SELECT 1", connection))
                 {
 
                     // ExecuteScalar returns object. The pattern match fails for any non-int
@@ -1264,6 +1284,12 @@ namespace ObraNex.Data.DBInterface
         }
 
         /// <summary>
+        /// The columns ReadAction reads by position, shared by GetActions, GetAction and
+        /// GetTestsAndActions.
+        /// </summary>
+        private const string ActionColumns = "\"mld.executedaction\".\"executedactionid\", \"mld.executedaction\".\"testexecutedid\", \"mld.executedaction\".\"weight\", \"executiontypeid\", \"p1\", \"p22\", \"p24\", \"p70\", \"p21\", \"p71\", \"p66\", \"p6\", \"p30\", \"p32\", \"p4\", \"p74\", \"p27\", \"p25\", \"p57\", \"p13\", \"p14\", \"p17\", \"isselectedasvalid\", \"p2\", \"samplerate\", \"objectcreateddatetime\", \"p26\", \"p30\", \"p112\", \"p150\", \"p62\", \"p60\", \"p151\", \"p154\", \"p5\", \"p152\", \"p153\", \"p35\", \"p1\", \"p73\", \"p74\", \"p2\", \"p5\", \"p11\", \"p12\", \"p15\", \"p16\", \"p18\", \"p19\", \"p20\", \"p23\", \"p28\", \"p29\", \"p31\", \"p33\", \"p34\", \"p36\", \"p37\", \"p38\", \"p39\", \"p40\", \"p41\", \"p42\", \"p43\", \"p44\", \"p45\", \"p46\", \"p47\", \"p48\", \"p49\", \"p50\", \"p51\", \"p52\", \"p53\", \"p54\", \"p55\", \"p56\", \"p58\", \"p59\", \"p61\", \"p63\", \"p64\", \"p65\", \"p72\", \"p77\", \"p78\", \"p79\", \"p80\", \"p81\", \"p82\", \"p83\", \"p84\", \"p85\", \"p86\", \"p87\", \"p109\", \"p111\", \"p66\", \"p67\", \"p68\", \"p71\", \"p70\"";
+
+        /// <summary>
         /// Loads all actions of one test. The SELECT lists columns in a fixed order that ReadAction
         /// reads purely by position. Adding, removing or reordering a column shifts every later
         /// index there. Some p-columns appear more than once on purpose to fill different targets.
@@ -1277,15 +1303,7 @@ namespace ObraNex.Data.DBInterface
 
                 var alist = new List<MldAction>();
                 var mta = new MldTestActions();
-                using (var commandAction = new NpgsqlCommand("SELECT \"executedactionid\", \"testexecutedid\", \"weight\", \"executiontypeid\", " +
-                    "\"p1\", \"p22\", \"p24\", \"p70\", \"p21\", \"p71\", \"p66\", \"p6\", \"p30\", \"p32\", \"p4\", \"p74\", \"p27\", \"p25\", \"p57\", \"p13\", \"p14\", \"p17\", " +
-                    
-                    "\"isselectedasvalid\", \"p2\", \"samplerate\", \"objectcreateddatetime\", \"p26\", \"p30\", \"p112\", \"p150\", \"p62\", \"p60\", \"p151\", \"p154\", \"p5\", " +
- 
-                    "\"p152\", \"p153\", \"p35\", \"p1\", \"p73\", \"p74\", \"p2\", \"p5\", \"p11\", \"p12\", \"p15\", \"p16\", " +
-                    "\"p18\", \"p19\", \"p20\", \"p23\", \"p28\", \"p29\", \"p31\", \"p33\", \"p34\", \"p36\", \"p37\", \"p38\", \"p39\", \"p40\", \"p41\", \"p42\", \"p43\", \"p44\", \"p45\", " +
-                    "\"p46\", \"p47\", \"p48\", \"p49\", \"p50\", \"p51\", \"p52\", \"p53\", \"p54\", \"p55\", \"p56\", \"p58\", \"p59\", \"p61\", \"p63\", \"p64\", \"p65\", \"p72\", \"p77\", \"p78\", " +
-                    "\"p79\", \"p80\", \"p81\", \"p82\", \"p83\", \"p84\", \"p85\", \"p86\", \"p87\", \"p109\", \"p111\", \"p66\", \"p67\", \"p68\", \"p71\", \"p70\"  " +
+                using (var commandAction = new NpgsqlCommand("SELECT " + ActionColumns + " " +
                     "FROM \"mld.executedaction\" WHERE (\"testexecutedid\" = @TID)", _dBconn))
                 {
                     var parameterTestExecution = new NpgsqlParameter

@@ -1,5 +1,4 @@
 using Serilog;
-using ObraNex.Data.DatabaseConfiguration;
 using ObraNex.Data.ORM;
 using System;
 using System.Collections.Generic;
@@ -844,60 +843,6 @@ namespace ObraNex.Data.DBInterface
             // Dispatcher.Invoke blocks until the lambda has finished, so ret is complete at the
             // return below. If the caller is already on the dispatcher thread, the lambda runs
             // inline.
-            Application.Current.Dispatcher.Invoke(act);
-            return ret;
-        }
-
-        /// <summary>
-        /// Liefert die Trainingseinheit zur angebenen ID
-        /// </summary>
-        /// <param name="ID">ID der Trainingseinheit / Termin</param>
-        /// <returns>Trainingseinheit, falls vorhanden, sonst null</returns>
-        public Trainingseinheit getTrainingsEinheit(Guid ID)
-        {
-            bool close = false;
-            Trainingseinheit ret = null;
-            // Same dispatcher pattern as the list overload. ret is assigned inside the lambda and
-            // read after the synchronous Invoke.
-            Action act = () =>
-            {
-                if (_dBconn != null)
-                {
-                    try
-                    {
-                        if (_dBconn.State != ConnectionState.Open)
-                        {
-                            _dBconn.Open();
-                            close = true;
-                        }
-                        SqlCeCommand sqlCmd = new SqlCeCommand("SELECT * FROM \"training.Trainingseinheit\" WHERE ID = @ID", _dBconn);
-                        sqlCmd.Parameters.AddWithValue("@ID", ID);
-                        SqlCeDataAdapter sqlData = new SqlCeDataAdapter();
-                        sqlData.SelectCommand = sqlCmd;
-                        DataTable table = new DataTable();
-                        sqlData.Fill(table);
-                        if ((table != null) && (table.Rows != null) && (table.Rows.Count > 0))
-                        {
-                            DataRow row = table.Rows[0];
-                            ret = dataRowToTrainingseinheit(row);
-                            table.Dispose();
-                            table = null;
-                        }
-                    }
-                    catch (Exception err)
-                    {
-                    }
-                    finally
-                    {
-                        if ((_dBconn != null) && (close))
-                        {
-                            _dBconn.Close();
-                        }
-                    }
-                }
-            };
-            // Invoke is synchronous, so ret holds the row or stays null by the time it is
-            // returned.
             Application.Current.Dispatcher.Invoke(act);
             return ret;
         }

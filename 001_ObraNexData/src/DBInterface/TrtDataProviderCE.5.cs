@@ -8,17 +8,6 @@ namespace ObraNex.Data.DBInterface
 {
     public partial class TrtDataProviderCE : SqlCeBase, IDisposable, IDBTrTInterface, ISettingsProvider
     {
-        public System.Collections.Generic.List<System.Guid> getTEPoolIDsForID(System.Guid mainID)
-        {
-            System.Collections.Generic.List<System.Guid> erg = new System.Collections.Generic.List<Guid>();
-            bool close = false;
-            Application.Current.Dispatcher.Invoke(delegate {
-                
-                return;
-            });
-            return erg;
-        }
-
         /// <summary>
         /// Returns the plan whose ID matches, or null when there is no connection, no matching row,
         /// or any exception is thrown while reading it.

@@ -119,10 +119,6 @@ namespace ObraNex.Data.DBInterface
             return deleteFromTable("training.UEbersetung", ID);
         }
 
-        public bool deleteTrainingsEinheit(Guid ID)
-        {
-            return deleteFromTable("training.Trainingseinheit", ID);
-        }
         public bool deleteTermin(Guid ID)
         {
             return deleteFromTable("training.Termin", ID);
@@ -687,9 +683,9 @@ namespace ObraNex.Data.DBInterface
         /// Returns every goal-to-session link as pairs. The list is empty when there is no
         /// connection and never null.
         /// </summary>
-        public IReadOnlyList<(Guid ZielID, Guid TEID)> GetAllZielTELinks()
+        public IReadOnlyList<(Guid ZielID, Guid TrainingseinheitID)> GetAllZielTELinks()
         {
-            var retVal = new List<(Guid ZielID, Guid TEID)>();
+            var retVal = new List<(Guid ZielID, Guid TrainingseinheitID)>();
 
             if (_dBconn == null)
             {

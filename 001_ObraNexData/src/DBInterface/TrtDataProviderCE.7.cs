@@ -398,11 +398,11 @@ namespace ObraNex.Data.DBInterface
         /// DELETE FROM [training.TrainingsEinheit] WHERE ID = @ID
         /// </summary>
         /// <param name="id"></param>
-        public void deleteTrainingsEinheit(Guid id)
+        public bool deleteTrainingsEinheit(Guid id)
         {
             // Exercises and goal links are removed first, then the unit row, all with the same @ID
-            // parameter and command text changed between steps. Errors are swallowed, so a failed
-            // step ends the method silently.
+            // parameter and command text changed between steps. The result is whether the unit row was
+            // deleted; a failed step ends the method with false.
             if (_dBconn != null)
             {
                 bool close = false;
@@ -425,9 +425,12 @@ namespace ObraNex.Data.DBInterface
 
 
                     command.CommandText = "DELETE FROM \"training.TrainingsEinheit\" WHERE ID = @ID";
-                    _ = command.ExecuteNonQuery();
+                    return command.ExecuteNonQuery() > 0;
                 }
-                catch { }
+                catch
+                {
+                    return false;
+                }
                 finally
                 {
                     if ((_dBconn != null) && (close == true))
@@ -436,6 +439,7 @@ namespace ObraNex.Data.DBInterface
                     }
                 }
             }
+            return false;
         }
         #region UEbung
         public bool updateUEbung(UEbung ueb)
@@ -757,7 +761,7 @@ TerminTypeID = @TerminTypeID,
         }
         #endregion
 
-        public bool updateZielTEListItem(ZieleTEListItem zte)
+        public bool updateZieleTEListItemListe(ZieleTEListItem zte)
         {
             bool erg = false;
             if (_dBconn != null)

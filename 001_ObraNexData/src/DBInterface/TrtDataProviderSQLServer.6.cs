@@ -878,11 +878,11 @@ namespace ObraNex.Data.DBInterface
             }
         }
 
-        public IReadOnlyList<(Guid ZielID, Guid TEID)> GetAllZielTELinks()
+        public IReadOnlyList<(Guid ZielID, Guid TrainingseinheitID)> GetAllZielTELinks()
         {
             // Reads all links with no filter. Errors propagate to the caller; the connection is
             // still closed in finally when this call opened it.
-            List<(Guid ZielID, Guid TEID)> ret = new List<(Guid ZielID, Guid TEID)>();
+            List<(Guid ZielID, Guid TrainingseinheitID)> ret = new List<(Guid ZielID, Guid TrainingseinheitID)>();
             if (_dBconn == null) { return ret; }
             var opened = EnsureThatConnectionIsOpen();
             try

@@ -4,10 +4,8 @@ using System.Data;
 using System.Data.SqlClient;
 
 using ObraNex.Data;
-using ObraNex.Data.HWSpecifics;
 using Serilog;
 using System.Data.SqlServerCe;
-using ObraNex.Data.Utility;
 
 namespace ObraNex.Data.DBInterface
 {

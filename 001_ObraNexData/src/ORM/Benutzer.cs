@@ -306,6 +306,11 @@ namespace ObraNex.Data.ORM {
     /// </summary>
     public class Trainingseinheit {
 
+        /// <summary>
+        /// Column ordinals of training.Trainingseinheit as the readers use them.
+        /// </summary>
+        public enum EStruktur { ID, Name, Beschreibung, Aktiv, Vorlage, Berechnet, DefaultZeit, Effektivierung, Entwicklung, BasisEinheitID, Kurs, PoolID, Anfaenger, System, LetzteAenderung, Wettkampf, Kommentar, Erledigt }
+
         private Guid _iD = Guid.Empty;
         private string _name = string.Empty;
         private string _beschreibung = string.Empty;
@@ -452,6 +457,11 @@ namespace ObraNex.Data.ORM {
     /// </summary>
     public class UEbung {
 
+        /// <summary>
+        /// Column ordinals of training.UEbung as the readers use them.
+        /// </summary>
+        public enum EStruktur { ID, VorlagenID, BelastungsbereichID, Name, Beschreibung1, Beschreibung2, WertEinheit1, WertEinheit2, ZusatzEingabeNum, ZusatzEingabeText, SequenzNummer, TrainingseinheitID, PauseZwischenZweiSerienInSekunden, PauseNachDerÜbungInSekunden, Kommentar, Erledigt }
+
         private Guid _iD = Guid.Empty;
         private Guid _vorlagenID = Guid.Empty;
         private Guid _belastungsbereichID = Guid.Empty;
@@ -558,6 +568,11 @@ namespace ObraNex.Data.ORM {
     }
 
     public class UEbersetzung {
+
+        /// <summary>
+        /// Column ordinals of training.UEbersetzungen as the readers use them.
+        /// </summary>
+        public enum EStruktur { ID, Name, Bereich1, Bereich2, Bereich3, Bereich4, Bereich5 }
 
         private Guid _iD = Guid.Empty;
         private string _name = string.Empty;

@@ -210,7 +210,9 @@ namespace ObraNex.Data.ORM
             einbeinLinks,
             einbeinRechts,
             armZug,
-            armDruck
+            armDruck,
+            // Bilateral isometric actions of old databases are read as ignore with ArrayData[21] = 70 or 100.
+            unbekannt = ignore
         }
 
 

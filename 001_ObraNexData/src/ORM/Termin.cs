@@ -10,6 +10,11 @@ namespace ObraNex.Data.ORM
     /// </summary>
 	public class Termin
 	{
+		/// <summary>
+		/// Column ordinals of training.Termin as the readers use them.
+		/// </summary>
+		public enum EStructure { ID, PersonenID, Name, Beschreibung, TerminType, DatenID, Anfang, Ende, TerminProperty, VorlageTermin, Extra1 }
+
 		Guid _iD = Guid.Empty;
 		Guid _personenID = Guid.Empty;
 		String _name = String.Empty;
@@ -177,4 +182,12 @@ namespace ObraNex.Data.ORM
 		}
 
 	} // public class Termin
+
+	/// <summary>
+	/// Values of training.Termin.TerminTypeID.
+	/// </summary>
+	public enum TerminType
+	{
+		Training = 1
+	}
 }
