@@ -1,5 +1,8 @@
 -- PostgreSQL schema of ObraNex MAT, used by MATDataProviderPostgres and TrtDataProviderPostgres.
--- Load into an empty database: psql -h localhost -U postgres -d obranex -f 001_ObraNexData/schema/obranex_postgres.sql
+-- Load into an empty database (the one App.config names):
+--   sudo -u postgres psql -c "CREATE ROLE obranex LOGIN PASSWORD 'obranex'"
+--   sudo -u postgres createdb -O obranex obranex
+--   psql "host=localhost dbname=obranex user=obranex password=obranex" -v ON_ERROR_STOP=1 -f 001_ObraNexData/schema/obranex_postgres.sql
 -- Each table is one quoted name with a dot ("trt.person") in schema public, as the providers name them.
 -- Tables read with SELECT * keep the column order the providers read by position.
 
