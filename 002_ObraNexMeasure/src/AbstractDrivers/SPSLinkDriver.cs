@@ -158,7 +158,7 @@ namespace ObraNex.Measure.AbstractDrivers
                     // This tests the full device list, not dInfoList, so a list whose devices all
                     // fail DeviceOk passes here and doWork later finds no devices.
                     if (_devList.Count < 1)
-                        throw new Exceptions.DriverBaseException("SPSLinkDriver: init -> kein lauffähiges Device");
+                        throw new Exceptions.DriverBaseException("SPSLinkDriver: init -> kein lauffähiges Device", null);
 
                     //warten bis Buffer sich stabilisiert hat.
                     int inBuffersize = 0;
@@ -192,9 +192,9 @@ namespace ObraNex.Measure.AbstractDrivers
                         // after the reset.
                         d.doCopyToDS = false;
                         d.DevInterface.ClearInputBuffer();
-                        if (d.DevInterface.sendCommand(cmdType, data) != SPSLinkInterface.SPSLinkInterfaceError.OK)
+                        if (d.DevInterface.sendCommand(cmdType, data) != SPSLinkInterface.SPSLinkInterfaceError.ok)
                         {
-                            throw new Exceptions.DriverBaseException("SPSLinkDriver: init -> kann Start nicht senden");
+                            throw new Exceptions.DriverBaseException("SPSLinkDriver: init -> kann Start nicht senden", null);
                         }
                     }
                 }
@@ -228,7 +228,7 @@ namespace ObraNex.Measure.AbstractDrivers
             
             // Samples come interleaved: value of channel ch at sample s is Messwerte[kanaele * s +
             // ch].
-            hasSamples=SPSLinkBlockUtilities.extractFloatSamples(data, ref Messwerte, ref kanaele, ref Samples, ref sampleNumbers);
+            hasSamples=SPSLinkBlockUtilities.extractFloatSamples(data, out Messwerte, out kanaele, out Samples, out sampleNumbers);
             if (hasSamples)
             {
                 int tempofs=0;
@@ -407,7 +407,7 @@ namespace ObraNex.Measure.AbstractDrivers
         {
             byte[] Parameter = null;
             UInt32 command = 0;
-            if (SPSLinkBlockUtilities.extractCommand(data, ref command, ref Parameter))
+            if (SPSLinkBlockUtilities.extractCommand(data, out command, out Parameter))
             {
                 // Command codes above 4000 are ignored without further processing.
                 if (command > 4000)
@@ -475,7 +475,7 @@ namespace ObraNex.Measure.AbstractDrivers
                 foreach (DeviceInfo d in _devInfoList)
                 {
                     d.newCounterReceived = false;
-                    if (d.DevInterface.sendCommand(commandType, null) != SPSLinkInterface.SPSLinkInterfaceError.OK)
+                    if (d.DevInterface.sendCommand(commandType, null) != SPSLinkInterface.SPSLinkInterfaceError.ok)
                     {
                         d.sendErrorCounter++;
                         if (d.sendErrorCounter > 5)
@@ -532,7 +532,7 @@ namespace ObraNex.Measure.AbstractDrivers
 
                         if (Math.Abs(MinSampleCounter) > 1)
                         {
-                            if (_devInfoList[c].DevInterface.sendCommand(commandType, Parameter) != SPSLinkInterface.SPSLinkInterfaceError.OK)
+                            if (_devInfoList[c].DevInterface.sendCommand(commandType, Parameter) != SPSLinkInterface.SPSLinkInterfaceError.ok)
                             {
                                 _devInfoList[c].sendErrorCounter++;
                                 if (_devInfoList[c].sendErrorCounter > 5)
@@ -585,16 +585,16 @@ namespace ObraNex.Measure.AbstractDrivers
                 // the others; below 320 buffered bytes it waits for more data.
                 while (d.DevInterface.getInputBufferLevel() > 320 && reads < 50)
                 {
-                    err = d.DevInterface.readBlock(ref block);
+                    err = d.DevInterface.readBlock(out block);
                     reads++;
-                    if (err == SPSLinkInterface.SPSLinkInterfaceError.OK)
+                    if (err == SPSLinkInterface.SPSLinkInterfaceError.ok)
                     {
                         d.readErroCounter = 0;
-                        err = d.DevInterface.operateBlockLocal(block, ref Type, ref subBlock);
+                        err = d.DevInterface.operateBlockLocal(block, out Type, out subBlock);
                         // Error Handling
-                        if (err == SPSLinkInterface.SPSLinkInterfaceError.OK)
+                        if (err == SPSLinkInterface.SPSLinkInterfaceError.ok)
                         {
-                            if (Type == SPSLinkInterface.SPSLinkFrameTypes.Sampledata) // Sampled Data
+                            if (Type == SPSLinkInterface.SPSLinkFrameTypes.SampleFrame) // Sampled Data
                             {
                                 // Sample blocks arriving before the reset acknowledge are dropped.
                                 if (d.resetDone)
@@ -606,7 +606,7 @@ namespace ObraNex.Measure.AbstractDrivers
                                     }
                                 }
                             }
-                            else if (Type == SPSLinkInterface.SPSLinkFrameTypes.Command) // Command Ack
+                            else if (Type == SPSLinkInterface.SPSLinkFrameTypes.commandAck) // Command Ack
                             {
                                 // auswerten falls nötig
                                 operateCommandAck(d, subBlock);
