@@ -87,7 +87,6 @@ namespace ObraNex.MAT.Properties {
                 return ((byte[])(obj));
             }
         }
-    }
         
         internal static string AthletTrainingSetupViewModel__fileNameRegex {
             get {
@@ -112,5 +111,29 @@ namespace ObraNex.MAT.Properties {
                 return ResourceManager.GetString("AthletTrainingSetupViewModel_WeekDayDetail_Werteinheiten", resourceCulture);
             }
         }
-
+        
+        internal static string batchBuildMenu99 {
+            get {
+                return ResourceManager.GetString("batchBuildMenu99", resourceCulture);
+            }
+        }
+        
+        internal static string batchBuildMenu102 {
+            get {
+                return ResourceManager.GetString("batchBuildMenu102", resourceCulture);
+            }
+        }
+        
+        internal static string batchBuildMenu161 {
+            get {
+                return ResourceManager.GetString("batchBuildMenu161", resourceCulture);
+            }
+        }
+        
+        internal static string batchBuildMenu164 {
+            get {
+                return ResourceManager.GetString("batchBuildMenu164", resourceCulture);
+            }
+        }
+    }
 }
