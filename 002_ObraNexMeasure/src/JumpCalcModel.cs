@@ -98,6 +98,11 @@ namespace ObraNex.Measure
         }
 
         /// <summary>
+        /// Slots of the marker list (ForceCurve.Times), in the column order the database stores them
+        /// </summary>
+        public enum timeMarkerType { triggeron, jumped, landed, Fmax, vmax, Pmax, smax, v0, F110, FLastHalbe, EndJump, vmin, Fmaxglobal, ruhePos }
+
+        /// <summary>
         /// Ergebnisstatus der Messungen
         /// </summary>
         public enum ResultStateEnum

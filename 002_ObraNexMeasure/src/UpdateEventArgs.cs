@@ -13,6 +13,7 @@ namespace ObraNex.Measure
         {
             TimeEvent = 0,
             DataEvent = 1,
+            PortSyncFailedButRetry = 2,
         }
         private int _select;
         private UpdateEventType _eventType;

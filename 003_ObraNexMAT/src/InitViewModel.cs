@@ -76,14 +76,14 @@ namespace ObraNex.MAT
 
         /// <summary>
         /// Login is shown until someone signs in, but only when login is enabled and a visible
-        /// non-Normal user exists; in every other case this stays true.
+        /// non-Administrator user exists; in every other case this stays true.
         /// </summary>
         public bool ShowLogin
         {
             get
             {
                 if ((_userManagement?.IsLoginEnabled ?? false) &&
-                    _userManagement.Users.Any(x => x.Role != UserRole.Normal && !x.IsHidden))
+                    _userManagement.Users.Any(x => x.Role != UserRole.Administrator && !x.IsHidden))
                     return _userManagement.CurrentUser == null;
 
                 return true;
@@ -91,7 +91,7 @@ namespace ObraNex.MAT
         }
 
         /// <summary>
-        /// True when login is disabled or no visible Normal user exists yet, so the first account
+        /// True when login is disabled or no visible Administrator user exists yet, so the first account
         /// can be created.
         /// </summary>
         public bool ShowInitialUser
@@ -100,7 +100,7 @@ namespace ObraNex.MAT
             {
                 if (_userManagement?.IsLoginEnabled ?? false)
                 {
-                    return !_userManagement.Users.Any(x => x.Role == UserRole.Normal && !x.IsHidden);
+                    return !_userManagement.Users.Any(x => x.Role == UserRole.Administrator && !x.IsHidden);
                 }
                 else
                 {
@@ -180,7 +180,7 @@ namespace ObraNex.MAT
             // message.
             if (_password == _repeatPassword)
             {
-                if (_userManagement.CreateUser(_userName, _password, UserRole.Admin, isHidden: false))
+                if (_userManagement.CreateUser(_userName, _password, UserRole.Administrator, isHidden: false))
                 {
                     // The new admin is signed in straight away; the login result is not checked.
                     var result = _userManagement.Login(_userName, _password);

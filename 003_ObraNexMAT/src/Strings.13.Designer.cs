@@ -402,5 +402,23 @@ namespace ObraNex.MAT {
                 return ResourceManager.GetString("ChangeDatabaseViewModel_NeueDatenbankNichtErzeugt_Message", resourceCulture);
             }
         }
+        
+        public static string Msg_slErstmalTeAssistent {
+            get {
+                return ResourceManager.GetString("Msg_slErstmalTeAssistent", resourceCulture);
+            }
+        }
+        
+        public static string ErrorLookupDb {
+            get {
+                return ResourceManager.GetString("ErrorLookupDb", resourceCulture);
+            }
+        }
+        
+        public static string EditTrainingseinheitenvorlageVM_SaveDataLog {
+            get {
+                return ResourceManager.GetString("EditTrainingseinheitenvorlageVM_SaveDataLog", resourceCulture);
+            }
+        }
     }
 }

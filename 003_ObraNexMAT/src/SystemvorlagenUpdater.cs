@@ -59,8 +59,8 @@ namespace ObraNex.MAT
           {
             vorlagenDB.Connect();//Suppress Failed Connect
             //Content Versions
-            vorlagenContentVersion = ((ISettingsProvider)vorlagenDB)?.GetSettingsValue(IDBSettingsProviderConst.CNST_KEY_CONTENT_VERSION_SYSTEMVORLAGEN);
-            lokaleContentVersion = (_trainingDatabase as ISettingsProvider)?.GetSettingsValue(IDBSettingsProviderConst.CNST_KEY_CONTENT_VERSION_SYSTEMVORLAGEN);
+            vorlagenContentVersion = ((ISettingsProvider)vorlagenDB)?.GetSettingsValue(CycDBConstants.ContentVersionKey);
+            lokaleContentVersion = (_trainingDatabase as ISettingsProvider)?.GetSettingsValue(CycDBConstants.ContentVersionKey);
 
             //Update Farben:
             var vorlagenKategorien = vorlagenDB.getKategorien();
@@ -74,7 +74,7 @@ namespace ObraNex.MAT
                 {
                   Serilog.Log.Information("Farbe Kategorie aktualisiert: " + lokaleKategorie.Name);
                   lokaleKategorie.Farbe = vorlagenKategorie.Farbe;
-                  _trainingDatabase.updateKategorie(lokaleKategorie, DBWriteOpSelector.LocalOnly);
+                  _trainingDatabase.updateKategorie(lokaleKategorie, DBWriteOpSelector.update);
                 }
               }
             }
@@ -96,8 +96,8 @@ namespace ObraNex.MAT
           Application.Current.Dispatcher.Invoke(() =>
           {
             //import die relevanten exportDaten, zuerst:
-            var vorlagenTrainingseinheiten = vorlagenDB.getTrainingsEinheit();
-            var toTrainingseinheiten = _trainingDatabase.getTrainingsEinheit();
+            var vorlagenTrainingseinheiten = vorlagenDB.getTrainingsEinheit(false);
+            var toTrainingseinheiten = _trainingDatabase.getTrainingsEinheit(false);
             var trainingseinheitenToTransfer = vorlagenTrainingseinheiten.Values.Where(fromTrainingseinheit =>
             {
               // Copies a workout only if the template copy has a LetzteAenderung and the local
@@ -111,7 +111,7 @@ namespace ObraNex.MAT
 
             var linksBetweenWorkoutAndTargetDefiniton = vorlagenDB.GetAllZielTELinks();
             exportTrainingseinheiten = trainingseinheitenToTransfer
-              .Select(x => ExportService.CreateExportWorkout(x, vorlagenDB.getUEbungsListe(x.ID), linksBetweenWorkoutAndTargetDefiniton))
+              .Select(x => ExportService.CreateExportWorkout(x, vorlagenDB.getUEbungsListe(x.ID), linksBetweenWorkoutAndTargetDefiniton, null, false))
               .ToArray();
 
             // Exercise templates used by a transferred workout are imported along with that
@@ -151,15 +151,13 @@ namespace ObraNex.MAT
               {
                 //Update
                 Serilog.Log.Information("Aktualisiere Systemvorlage Kategorie " + vorlagenKategorie.Name);
-                // Both branches call updateKategorie, so it is the write for existing and new
-                // categories alike.
-                _trainingDatabase.updateKategorie(vorlagenKategorie, DBWriteOpSelector.LocalOnly);
+                _trainingDatabase.updateKategorie(vorlagenKategorie, DBWriteOpSelector.update);
               }
               else
               {
                 //Neu
                 Serilog.Log.Information("Erstelle Systemvorlage Kategorie " + vorlagenKategorie.Name);
-                _trainingDatabase.updateKategorie(vorlagenKategorie, DBWriteOpSelector.LocalOnly);
+                _trainingDatabase.updateKategorie(vorlagenKategorie, DBWriteOpSelector.create);
               }
             }
             //Import Belastungsbereiche
@@ -170,12 +168,12 @@ namespace ObraNex.MAT
               if (fromBelastungsbereichen.ContainsKey(toBelastungsbereich.ID))
               {
                 Serilog.Log.Information("Aktualisiere Systemvorlage Belastungsbereich " + toBelastungsbereich.Name);
-                _trainingDatabase.updateBelastungsbereich(toBelastungsbereich, DBWriteOpSelector.LocalOnly);
+                _trainingDatabase.updateBelastungsbereich(toBelastungsbereich, DBWriteOpSelector.update);
               }
               else
               {
                 Serilog.Log.Information("Erstelle Systemvorlage Belastungsbereich " + toBelastungsbereich.Name);
-                _trainingDatabase.updateBelastungsbereich(toBelastungsbereich, DBWriteOpSelector.LocalOnly);
+                _trainingDatabase.updateBelastungsbereich(toBelastungsbereich, DBWriteOpSelector.create);
               }
             }
           });
@@ -212,7 +210,7 @@ namespace ObraNex.MAT
           {
             //Version in Trainigsdatabase schreiben / aktualisieren
             if (_trainingDatabase is ISettingsProvider settingsProvider)
-              settingsProvider.SetSettingsValue(IDBSettingsProviderConst.CNST_KEY_CONTENT_VERSION_SYSTEMVORLAGEN, vorlagenContentVersion);
+              settingsProvider.SetSettingsValue(CycDBConstants.ContentVersionKey, vorlagenContentVersion);
           });
         }
         finally

@@ -11,8 +11,20 @@ namespace DevExpress.Xpf.Grid
     {
         public const int InvalidRowHandle = int.MinValue + 1;
 
+        private DataViewBase _view;
+
         public IEnumerable ItemsSource { get; set; }
-        public DataViewBase View { get; set; }
+
+        public DataViewBase View
+        {
+            get => _view;
+            set
+            {
+                _view = value;
+                if (value != null)
+                    value.Grid = this;
+            }
+        }
 
         public object GetRow(int rowHandle)
             => rowHandle >= 0 && ItemsSource != null ? ItemsSource.Cast<object>().ElementAtOrDefault(rowHandle) : null;
@@ -28,7 +40,7 @@ namespace DevExpress.Xpf.Grid
 
     public abstract class DataViewBase : System.Windows.Controls.Control
     {
-        public GridControl Grid { get; set; }
+        public GridControl Grid { get; internal set; }
 
         public int GetRowHandleByMouseEventArgs(MouseEventArgs e)
             => Grid == null || !(e.OriginalSource is FrameworkElement element) ? GridControl.InvalidRowHandle : Grid.GetRowHandle(element.DataContext);

@@ -203,13 +203,6 @@ namespace DevExpress.Mvvm
         string GetFullFileName();
     }
 
-    public interface IOpenFileDialogService
-    {
-        string Filter { get; set; }
-        bool ShowDialog();
-        string GetFullFileName();
-    }
-
     public interface IFolderBrowserDialogService
     {
         bool ShowDialog();

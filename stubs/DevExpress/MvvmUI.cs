@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace DevExpress.Mvvm.UI
 {
-    public class OpenFileDialogService : IOpenFileDialogService
+    public class OpenFileDialogService
     {
         private string[] _fileNames = new string[0];
 

@@ -56,6 +56,7 @@ namespace DevExpress.XtraReports.UI
         public DevExpress.XtraPrinting.PaddingInfo Padding { get; set; }
         public StringTrimming TextTrimming { get; set; }
         public Color BackColor { get; set; }
+        public event System.Drawing.Printing.PrintEventHandler BeforePrint { add { } remove { } }
     }
 
     public class XRLabel : XRControl { }

@@ -11,6 +11,9 @@ namespace ObraNex.Data.DBInterface
         {
         }
 
+        /// <summary>Settings key of the system templates' content version.</summary>
+        public const string ContentVersionKey = "ContentVersion";
+
         public static readonly Guid LoadedJump = new Guid("22f3438e-3d9c-49c2-a92a-cfb462f0383f");
 
         public static readonly Guid BaseJump = new Guid("7e7b82b1-883d-436e-8249-f19469c7a364");

@@ -21,7 +21,7 @@ namespace ObraNex.Data.DBInterface
     /// <summary>
     /// Interface for the Diagnosis-Database-specific Functions
     /// </summary>
-    public interface IDBMATInterface
+    public interface IDBMATInterface : ISettingsProvider
     {
         /// <summary>
         /// Führt eine Reihe an Check-Abfragen durch (z.B: Vorsaison).

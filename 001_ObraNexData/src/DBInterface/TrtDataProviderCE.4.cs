@@ -42,9 +42,9 @@ namespace ObraNex.Data.DBInterface {
                     select.Parameters.AddWithValue("@from", startDate);
                     select.Parameters.AddWithValue("@to", endDate);
 
-                    // Only appointments of type 1 are selected. This must stay equal to the
+                    // Only training appointments are selected. This must stay equal to the
                     // TerminType set on each Termin below.
-                    select.Parameters.AddWithValue("@terminType", 1);
+                    select.Parameters.AddWithValue("@terminType", (int)TerminType.Training);
 
                     using (var reader = select.ExecuteReader()) {
                         while (reader.Read()) {
@@ -56,7 +56,7 @@ namespace ObraNex.Data.DBInterface {
                                 PersonenID = athleteId,
                                 Name = reader.Read<string>("TerminName"),
                                 Beschreibung = reader.Read<string>("TerminBeschreibung"),
-                                TerminType = 1,
+                                TerminType = (int)TerminType.Training,
                                 DatenID = reader.Read<Guid>("TrainingsEinheitID"),
 
                                 Anfang = reader.Read<DateTime>("TerminAnfang"),

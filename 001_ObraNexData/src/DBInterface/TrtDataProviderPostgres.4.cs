@@ -142,7 +142,7 @@ namespace ObraNex.Data.DBInterface
 					command.Parameters.AddWithValue("@PersonID", athleteId);
 					command.Parameters.AddWithValue("@from", startDate);
 					command.Parameters.AddWithValue("@to", endDate);
-					command.Parameters.AddWithValue("@terminType", 1);
+					command.Parameters.AddWithValue("@terminType", (int)TerminType.Training);
 					using (var reader = command.ExecuteReader())
 					{
 						while (reader.Read())
@@ -153,7 +153,7 @@ namespace ObraNex.Data.DBInterface
 								PersonenID = athleteId,
 								Name = reader.Read<string>("TerminName"),
 								Beschreibung = reader.Read<string>("TerminBeschreibung"),
-								TerminType = 1,
+								TerminType = (int)TerminType.Training,
 								DatenID = reader.Read<Guid>("TrainingsEinheitID"),
 								Anfang = reader.Read<DateTime>("TerminAnfang"),
 								Ende = reader.Read<DateTime>("TerminEnde"),

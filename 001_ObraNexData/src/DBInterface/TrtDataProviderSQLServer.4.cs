@@ -321,9 +321,9 @@ namespace ObraNex.Data.DBInterface
 					command.Parameters.AddWithValue("@PersonID", athleteId);
 					command.Parameters.AddWithValue("@from", startDate);
 					command.Parameters.AddWithValue("@to", endDate);
-					// Only appointments of type 1 are read; the Termin built below hard-codes
-					// TerminType = 1 to match.
-					command.Parameters.AddWithValue("@terminType", 1);
+					// Only training appointments are read; the Termin built below sets the same
+					// TerminType to match.
+					command.Parameters.AddWithValue("@terminType", (int)TerminType.Training);
 					using (var reader = command.ExecuteReader())
 					{
 						while (reader.Read())
@@ -337,7 +337,7 @@ namespace ObraNex.Data.DBInterface
 								PersonenID = athleteId,
 								Name = reader.Read<string>("TerminName"),
 								Beschreibung = reader.Read<string>("TerminBeschreibung"),
-								TerminType = 1,
+								TerminType = (int)TerminType.Training,
 								DatenID = reader.Read<Guid>("TrainingsEinheitID"),
 								Anfang = reader.Read<DateTime>("TerminAnfang"),
 								Ende = reader.Read<DateTime>("TerminEnde"),

@@ -868,7 +868,7 @@ namespace ObraNex.Data.DBInterface
                     cmd.Parameters.AddWithValue("@PersonID", athleteId);
                     cmd.Parameters.AddWithValue("@from", startDate);
                     cmd.Parameters.AddWithValue("@to", endDate);
-                    cmd.Parameters.AddWithValue("@terminType", 1);
+                    cmd.Parameters.AddWithValue("@terminType", (int)TerminType.Training);
                     return (int)cmd.ExecuteScalar();
                 }
             }

@@ -7,6 +7,7 @@ namespace ObraNex.Data.DBInterface
 	{
 		Kunde,
 		Trainer,
-		Administrator
+		Administrator,
+		Physiotherapeut
 	}
 }

@@ -8,6 +8,8 @@ namespace ObraNex.Data.ORM
     public class MldAction
     {
         public const int ArraySize = 94;
+        /// <summary>Lowest valid Vmax (m/s) of a jump.</summary>
+        public const double minVmax = 1.3;
         public static readonly IReadOnlyList<ParameterDescription> AllParameters = new[]
         {
             new ParameterDescription(0, Strings.MldAction_AllParameters_P21_Name, Strings.MldAction_AllParameters_P21_Unit, "0.0", 21)
@@ -211,10 +213,18 @@ namespace ObraNex.Data.ORM
             einbeinRechts,
             armZug,
             armDruck,
+            ONHands,
             // Bilateral isometric actions of old databases are read as ignore with ArrayData[21] = 70 or 100.
             unbekannt = ignore
         }
 
+
+        /// <summary>ArrayData slots of an isometric action: knee angle (70 or 100, as the readers set it) and maximal force.</summary>
+        public enum ArrayDataIndex
+        {
+            Winkel = 21,
+            MaxKraft = 24
+        }
 
         private ExecutionTypeEnum _Ausfuehrung;
 

@@ -188,6 +188,6 @@ namespace ObraNex.Data.ORM
 	/// </summary>
 	public enum TerminType
 	{
-		Training = 1
+		Training = 2
 	}
 }

@@ -547,8 +547,9 @@ namespace ObraNex.Measure.AbstractDrivers
                 }
                 else
                 {
-                    // Incomplete answers skip the correction for this cycle and are only counted.
+                    // Incomplete answers skip the correction for this cycle; they are counted and reported as a retry.
                     syncInfoData.missingCounterReceived++;
+                    onUpdateEvent(new UpdateEventArgs(UpdateEventArgs.UpdateEventType.PortSyncFailedButRetry, 0, syncInfoData.syncTimer, syncInfoData.missingCounterReceived));
                 }
             }
         }

@@ -723,7 +723,7 @@ namespace ObraNex.MAT.Controls
                 return;
             }
 
-            _teModel.UebungsListe = new List<UEbungModel>();
+            _teModel.UebungsListe.Clear();
 
             foreach (var umr in _uebungList)
             {

@@ -1,14 +1,9 @@
 using DevExpress.Mvvm.UI;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.HitInfo;
-using MAT.InlineAssets;
-using MAT.NETStandard.Resources.Loc;
 using Newtonsoft.Json.Linq;
-using ObraNex.Data.Data;
 using ObraNex.Data.ORM;
 using ObraNex.MAT.Models;
-using ObraNex.ModernUI.DataGrid;
-using ElroLin.Imaging;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -16,8 +11,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using PlanModel = ObraNex.Data.ORM.Plan;
-using Strings = MAT.NETStandard.Resources.Loc.Strings;
 
 namespace ObraNex.MAT.Controls
 {

@@ -350,7 +350,7 @@ namespace ObraNex.MAT.Controls
         {
             KategorieView = 2;
             // Precondition: the exercise has a template; only the category may be null.
-            Kategorie kat = _uebModel.VorlageModel.Kategorie;
+            Kategorien kat = _uebModel.VorlageModel.Kategorie;
             
             if(kat != null)
             {

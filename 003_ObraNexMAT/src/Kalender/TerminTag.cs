@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DevExpress.Mvvm;
 using MAT;
-using ObraNex.Data.Enumerations;
-using ObraNex.MAT.Events;
 using ObraNex.MAT.Models;
 
 namespace ObraNex.MAT.Kalender

@@ -158,7 +158,7 @@ namespace MAT
         {
             string ret = $"SollWE {SollWE}, MaxWE {MaxWE}";
             if (KategorieVerteilungDict != null)
-                ret += KategorieVerteilungDict.SelectNode() + ";";
+                ret += KategorieVerteilungDict.SelectNode(false) + ";";
             if (WiderstandsVerteilung != null)
                 ret += WiderstandsVerteilung.ToString() + ";";
             return ret;

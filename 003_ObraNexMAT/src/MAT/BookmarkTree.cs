@@ -1936,7 +1936,7 @@ namespace MAT
 
             // The checks are applied in sequence and later ones overwrite erg: category beats
             // motor skill, and motor skill beats device.
-            if (this.OrderRegistry)
+            if (this.UsesAlternativKatalog)
             {
                 // Katalogrestriction
                 if (this._hasDeviceRestriction)
@@ -1984,7 +1984,7 @@ namespace MAT
                 return ret += GroupSettings.BatchBuildMenu(340256);
             }
 
-            ret += this.OrderRegistry ? GroupSettings.BatchBuildMenu(340307) : string.Empty;
+            ret += this.UsesAlternativKatalog ? GroupSettings.BatchBuildMenu(340307) : string.Empty;
             ret += this._hasKategorieRestriction ? GroupSettings.BatchBuildMenu(340336) : string.Empty;
             ret += this._hasMotorikRestriction ? GroupSettings.BatchBuildMenu(340371) : string.Empty;
             ret += this._hasDeviceRestriction ? GroupSettings.BatchBuildMenu(340402) : string.Empty;

@@ -674,7 +674,7 @@ namespace MAT
 			List<int> indexITs = new List<int>();
 			foreach (BookmarkTree td in TrainingDays)
 			{
-				if (!td.OrderRegistry)
+				if (!td.UsesAlternativKatalog)
 					if(td.DisconnectEditor)
 						if (td.BestDayFit != null)
 							if (td.BestDayFit.RebuildCommand)

@@ -47,7 +47,7 @@ namespace MAT
                 // tree's weight for that category is above the configured threshold. Null or
                 // missing entries exclude it.
                 if (distr == null ||
-                    distr.ContainsKey(guid) == false ||
+                    distr.FindTreeNode.ContainsKey(guid) == false ||
                     thetree.FindTreeNode.ContainsKey(guid) == false ||
                     thetree.FindTreeNode[guid] <= OutlineSettings.UncheckContext(110669)
                     )

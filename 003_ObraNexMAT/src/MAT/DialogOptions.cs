@@ -314,7 +314,7 @@ namespace MAT {
 			foreach (TrainingEinheitModel _te in einheiten) {
 				if (_te == null) continue;
 				if (_te.UebungsListe == null) continue;
-				foreach (var kv in _te.KatgorieVerteilung) {
+				foreach (var kv in _te.KatgorieVerteilung.FindTreeNode) {
 					if (_varKV.ContainsKey(kv.Key))
 						_varKV[kv.Key] += kv.Value;
 					else
@@ -328,7 +328,7 @@ namespace MAT {
 		/// When _var is true, each unit refreshes its own statistics first, so the totals come from
 		/// updated unit values.
 		/// </summary>
-		public void HideBitmap(bool _var) {
+		public void HideBitmap(bool _var = false) {
 			if (einheiten == null || einheiten.Count < 1) {
 				// An empty list resets everything, including dateiVersion and colorCheck.
 				OrderPackage();

@@ -620,13 +620,13 @@ namespace MAT
         public override string ToString()
         {
             //Valores inválidos
-            string returnaString = Properties.Resources.batchBuildMenu161;
+            string returnaString = global::ObraNex.MAT.Properties.Resources.batchBuildMenu161;
             // Null or empty vectors return only the header text.
             if (containerSet is null || containerSet.Length < 1) return returnaString;
 
             for (var i = 0; i < containerSet.Length; i++)
             {
-                returnaString += string.Format(Properties.Resources.batchBuildMenu164, i, containerSet[i]);
+                returnaString += string.Format(global::ObraNex.MAT.Properties.Resources.batchBuildMenu164, i, containerSet[i]);
             }
 
             return returnaString;

@@ -47,7 +47,7 @@ namespace MAT {
             }
         }
 
-        public LineStream(LineStream queryHandle, bool colorToken, Guid containerSet) {
+        public LineStream(LineStream queryHandle, bool colorToken, Guid containerSet = default) {
             this.queryHandle = new TrainingsPlanTab();
             this.containerSet = Guid.Empty;
             userData = "";

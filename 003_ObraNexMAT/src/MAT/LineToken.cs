@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static AppContract.GroupSettings;
-using static AppContract.OutlineSettings;
+using static MAT.GroupSettings;
+using static MAT.OutlineSettings;
 
 namespace MAT
 {

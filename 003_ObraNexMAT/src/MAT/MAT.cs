@@ -133,12 +133,12 @@ namespace MAT
 
             foreach (MldTestActions testAction in queryHandle)
             {
-                if (lockHeader == TestFilterState.OnlyMessungen && testAction.Test.Training)
+                if (lockHeader == TestFilterState.KeinTraining && testAction.Test.Training)
                 {
                     continue;
                 }
 
-                if (lockHeader == TestFilterState.OnlyTrainings && !testAction.Test.Training)
+                if (lockHeader == TestFilterState.Training && !testAction.Test.Training)
                 {
                     continue;
                 }

@@ -332,9 +332,9 @@ namespace MAT
 		public void ClearRegistry()
 		{
 			lockHeader = OutlineSettings.UncheckContext (110901);
-			cancelEnabled = new DirectoryService (
+			cancelEnabled = new DirectoryService (new[] {
 				OutlineSettings.UncheckContext (110909), OutlineSettings.UncheckContext (110917), OutlineSettings.UncheckContext (110925)
-			);
+			});
 			nameDisposed = LineToken.SearchProject();
 			outputInstance = new List<TrainingEinheitModel> ();
 			firstOptions = new List<TrainingEinheitModel> ();

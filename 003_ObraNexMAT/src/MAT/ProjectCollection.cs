@@ -115,7 +115,7 @@ namespace MAT {
             maxIntensity = maximum;
             foreach (MldAction action in aktuelleMessung.ActionList) {
                 if (action.Gueltig) {
-                    if (action.Ausfuehrung == outputMode.Werte || action.Ausfuehrung == outputMode.ProgEnd) {
+                    if (action.Ausfuehrung == MldAction.ExecutionTypeEnum.elasto || action.Ausfuehrung == MldAction.ExecutionTypeEnum.reaktiv) {
                         // A flag is set only when the action lies within offset of its own target
                         // load and also within offset of the shared maximum or minimum. Example:
                         // with offset 5, maximum 90 and an Elasto max load of 80, an action at 80
@@ -133,7 +133,7 @@ namespace MAT {
                     }
                     // Aenderung actions feed the Stato flags; Werte and ProgEnd feed the Elasto
                     // flags.
-                    if (action.Ausfuehrung == outputMode.Aenderung) {
+                    if (action.Ausfuehrung == MldAction.ExecutionTypeEnum.stato) {
                         if (Math.Abs(action.LastinProzent - aktuelleMessung.StatomaxLoad) < offset) {
                             if (action.LastinProzent > maximum - offset) {
                                 statoMaxVorhanden = true;
@@ -175,7 +175,7 @@ namespace MAT {
             foreach (MldTestActions actions in list) {
                 foreach (MldAction action in actions.ActionList) {
                     if (action.Gueltig) {
-                        if (action.Ausfuehrung == outputMode.Werte || action.Ausfuehrung == outputMode.ProgEnd) {
+                        if (action.Ausfuehrung == MldAction.ExecutionTypeEnum.elasto || action.Ausfuehrung == MldAction.ExecutionTypeEnum.reaktiv) {
                             // Here the load is compared with the overall maximum and minimum, not
                             // with the per-kind loads used for the flags above.
                             if (Math.Abs(action.LastinProzent - maximum) < offset) {
@@ -201,7 +201,7 @@ namespace MAT {
                                 }
                             }
                         }
-                        if (action.Ausfuehrung == outputMode.Aenderung) {
+                        if (action.Ausfuehrung == MldAction.ExecutionTypeEnum.stato) {
                             if (Math.Abs(action.LastinProzent - maximum) < offset) {
                                 // Stato max uses indices 6, 7 and 8.
                                 for (int i = 6; i < 9; i++) {

@@ -217,7 +217,7 @@ namespace MAT
                 // The value is capped and a warning is logged, but weeksNeed is not used again
                 // after this point.
                 weeksNeed = daysFree;
-                warningMessage = Properties.Resources.batchBuildMenu99;
+                warningMessage = global::ObraNex.MAT.Properties.Resources.batchBuildMenu99;
                 this.logText += warningMessage;
                 console?.addTextNextLine(warningMessage, ConsoleReport.LinePriority.Caution);
             }
@@ -276,7 +276,7 @@ namespace MAT
 
 
             stopWatch.Stop();
-            warningMessage = string.Format(Properties.Resources.batchBuildMenu102, trainings.Count, bestOrganism.Count, stopWatch.ElapsedMilliseconds);
+            warningMessage = string.Format(global::ObraNex.MAT.Properties.Resources.batchBuildMenu102, trainings.Count, bestOrganism.Count, stopWatch.ElapsedMilliseconds);
             this.logText += warningMessage;
             console?.addTextNextLine(warningMessage, ConsoleReport.LinePriority.AddTry);
 

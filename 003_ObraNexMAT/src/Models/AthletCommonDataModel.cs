@@ -7,11 +7,9 @@ using System.Windows;
 using System.Windows.Media.Imaging;
 using DevExpress.Xpf.Grid.LookUp;
 using DevExpress.XtraReports.UI;
-using MAT.Models.Training;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
 using ObraNex.MAT.Models.Training;
-using ObraNexTMLHelper;
 using static QRCoder.PayloadGenerator;
 
 namespace ObraNex.MAT.Models
@@ -281,7 +279,7 @@ namespace ObraNex.MAT.Models
 					// Empty Guids for the two middle arguments are passed as they stand; the
 					// result is taken as every test of this athlete and each one is deleted by its
 					// executed ID.
-					List<MldTest> allTest = DatabaseProvider.MATDataProvider.getMldTests(AthletID, new Guid(), new Guid(), true);
+					List<MldTest> allTest = DatabaseProvider.MATDataProvider.getMldTests(AthletID, new Guid(), new Guid(), true, null, null);
 					if (allTest != null)
 					{
 						foreach (MldTest test in allTest)
@@ -307,7 +305,7 @@ namespace ObraNex.MAT.Models
 					if (DatabaseProvider?.TrTDataProvider != null)
 					{
 						// first all termines.
-						List<Termin> termines = DatabaseProvider.TrTDataProvider.getPersonTermine(AthletID, new DateTime(2000, 1, 1), new DateTime(3000, 12, 1));
+						List<Termin> termines = DatabaseProvider.TrTDataProvider.getPersonTermine(AthletID, new DateTime(2000, 1, 1), new DateTime(3000, 12, 1), -1);
 						if (termines != null)
 						{
 							foreach(Termin termin in termines)

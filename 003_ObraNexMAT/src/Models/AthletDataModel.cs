@@ -73,7 +73,7 @@ namespace ObraNex.MAT.Models
 
 
 
-        public TestFilterState TestFilterState { get; set; } = null;
+        public TestFilterState TestFilterState { get; set; } = TestFilterState.Alle;
 
 
 
@@ -561,12 +561,7 @@ namespace ObraNex.MAT.Models
             {
                 if (DatabaseProvider?.MATDataProvider != null)
                 {
-                    switch (Session.EditionManager.Edition)
-                    {
-                        default:
-                            ret = DatabaseProvider.MATDataProvider.updateProtocol(test.TestExecutedID, test.Protocol);
-                            break;
-                    }
+                    ret = DatabaseProvider.MATDataProvider.updateProtocol(test.TestExecutedID, test.Protocol);
                 }
             }
             return ret;
@@ -1053,14 +1048,14 @@ namespace ObraNex.MAT.Models
                         maxload = action.Load;
                     }
 
-                    if (action.Ausfuehrung == MldAction.ExecutionTypeEnum.Drophöhe)
+                    if (action.Ausfuehrung == MldAction.ExecutionTypeEnum.elasto)
                     {
                         if (action.Load > elasto)
                         {
                             elasto = action.Load;
                         }
                     }
-                    if (action.Ausfuehrung == MldAction.ExecutionTypeEnum.Squat)
+                    if (action.Ausfuehrung == MldAction.ExecutionTypeEnum.stato)
                     {
                         if (action.Load > stato)
                         {
@@ -1085,14 +1080,14 @@ namespace ObraNex.MAT.Models
             {
                 return null;
             }
-            if (Ausführung != MldAction.ExecutionTypeEnum.Drophöhe && Ausführung != MldAction.ExecutionTypeEnum.Squat)
+            if (Ausführung != MldAction.ExecutionTypeEnum.elasto && Ausführung != MldAction.ExecutionTypeEnum.stato)
             {
                 return null;
             }
             List<MldAction> result = new List<MldAction>();
             // Starting at zero means a trial with a load percent of zero or below is never chosen
             // as maxAction, even if it is in the list.
-            float max = 0.0F;
+            double max = 0.0;
             foreach (MldAction action in test.ActionList)
             {
                 if (action.Gueltig)

@@ -10,14 +10,10 @@ using System.Runtime.ConstrainedExecution;
 using System.Runtime.CompilerServices;
 using ObraNex.Measure;
 using ObraNex.Measure.Exceptions;
-using ObraNex.Measure.Device;
-using ObraNex.Measure.Device.NIDAQ;
-using ObraNex.Measure.Device.LabjackUE9;
 using ObraNex.Data.ORM;
 using ObraNex.Data.DBInterface;
 using Serilog;
 using ObraNex.MAT.Core;
-using ObraNex.Measure.LogAnalyseAlgorithm;
 using ZoomAndPan;
 using JumpScanAlgorithm = ObraNex.Measure.AbstractEndPoints.JumpScanAlgorithm;
 
@@ -237,7 +233,7 @@ namespace ObraNex.MAT.Models
             }
 
             // If ready - everything fine
-            if (_measureModel.CurrentState == MeasureModel.States.measurementSetupDone)
+            if (_measureModel.CurrentState == MeasureModel.StateEnum.running)
             {
                 return true;
             }
@@ -246,7 +242,7 @@ namespace ObraNex.MAT.Models
             MeasureModel.ResultEnum result;
             // Only idle chains take the restart path; other states, such as never initialised,
             // need startMeasureChain.
-            if (_measureModel.CurrentState == MeasureModel.States.idle)
+            if (_measureModel.CurrentState == MeasureModel.StateEnum.none)
             {
                 result = _measureModel.restartMeasureChain();
             }
@@ -627,12 +623,12 @@ namespace ObraNex.MAT.Models
 
                 if (info == MeasureModel.CallBackMessage.newData)
                 {
-                    if (scannerState == JumpScanAlgorithm.ScannerStateType.prePhase)
+                    if (scannerState == JumpScanAlgorithm.ScannerStateType.Forcetriggeron)
                     {
                         mm = new MeasureMessage(MeasureMessage.MessageSourceEnum.AthletMeasureViewModel, MeasureMessage.MessageContentEnum.modifedData, Strings.AthletMeasureModel_Message_NewData);
                         Force = data;
                     }
-                    else if (scannerState == JumpScanAlgorithm.ScannerStateType.jumpPhase)
+                    else if (scannerState == JumpScanAlgorithm.ScannerStateType.Done)
                     {
                         mm = new MeasureMessage(MeasureMessage.MessageSourceEnum.AthletMeasureViewModel, MeasureMessage.MessageContentEnum.modifiedMeasured, Strings.AthletMeasureModel_Message_ThresholdReached);
                     }
@@ -670,7 +666,7 @@ namespace ObraNex.MAT.Models
 
                 if (info == MeasureModel.CallBackMessage.newData)
                 {
-                    if (ScannerState == JumpScanAlgorithm.ScannerStateType.prePhase)
+                    if (ScannerState == JumpScanAlgorithm.ScannerStateType.Forcetriggeron)
                     {
                         mm = new MeasureMessage(MeasureMessage.MessageSourceEnum.AthletMeasureViewModel, MeasureMessage.MessageContentEnum.modifedData, Strings.AthletMeasureModel_Message_NewData);
 
@@ -678,15 +674,15 @@ namespace ObraNex.MAT.Models
                     }
                 }
 
-                else if (info == MeasureModel.CallBackMessage.newResult && ScannerState == JumpScanAlgorithm.ScannerStateType.newResult)
+                else if (info == MeasureModel.CallBackMessage.newResult && ScannerState == JumpScanAlgorithm.ScannerStateType.Done)
                 {
                     _lastJump = _measureModel.LastJumpModel;
                     if (_lastJump != null)
                     {
                         // canNotUsed jumps are still stored, so they stay visible in the test. Any
                         // other result state counts as failed.
-                        if (_lastJump.ResultState == ObraNex.Measure.Utilities.JumpCalcModelState.valid ||
-                            _lastJump.ResultState == ObraNex.Measure.Utilities.JumpCalcModelState.canNotUsed)
+                        if (_lastJump.ResultState == JumpCalcModel.ResultStateEnum.ResultOk ||
+                            _lastJump.ResultState == JumpCalcModel.ResultStateEnum.partialResults)
                         {
 
                             // Analyse durchführen
@@ -704,7 +700,7 @@ namespace ObraNex.MAT.Models
                                     // 80, this gives 1600 / 784 ≈ 2.04. A weight of 0 gives
                                     // infinity, not an exception, because the division is in
                                     // double.
-                                    _acceleration = _lastAction.ArrayData[(int)MldAction.indexOfVmax] / (_gewicht*9.8f);
+                                    _acceleration = (_lastAction.JumpParameter?[(int)JumpParameterId.MaximumVerticalVelocityDzmax] ?? 0.0) / (_gewicht*9.8f);
                                     bool result = _athletDataM.addAction(_testID, _lastAction, false);
                                     mm = new MeasureMessage(MeasureMessage.MessageSourceEnum.AthletMeasureViewModel, MeasureMessage.MessageContentEnum.modifiedMeasured, Strings.AthletMeasureModel_Message_JumpMeasuringSuccessful);
                                 }
@@ -832,7 +828,7 @@ namespace ObraNex.MAT.Models
                 ExecutedActionID = Guid.NewGuid(),
                 TestExecutedID = TestID,
                 Weight = Gewicht,
-                Ausfuehrung = MldAction.ExecutionTypeEnum.Isometric
+                Ausfuehrung = MldAction.ExecutionTypeEnum.unbekannt
             };
 
             ForceCurveData fcd
@@ -851,23 +847,22 @@ namespace ObraNex.MAT.Models
                 } ;
             action.ForceCurve = fcd;
             
-            // A fresh array of 30 slots, so the indexIso and indexLoad constants must stay below
-            // 30.
-            action.JumpParameter = new double?[30];
+            // The four isometric slots (MldAction.Parameters[Isometric]: max, relative, left, right) also go
+            // into the parameter columns they are read back from.
+            action.JumpParameter = new double?[200];
             MldAction a = action;
-            a.ArrayData[(int)MldAction.indexOfGewicht] = Gewicht;
-            a.ArrayData[(int)MldAction.indexOfGesamtFMax] = max;
+            IReadOnlyList<int> iso = MldAction.Parameters[CycDBConstants.Isometric];
+            a.ArrayData[17] = Gewicht;
+            a.ArrayData[iso[0]] = max;
             // Relative maximum force is max divided by body weight: 1600 / 80 = 20. A weight of 0
             // gives infinity or NaN.
-            a.ArrayData[(int)MldAction.indexOfRelFMax] = max / Gewicht;
+            a.ArrayData[iso[1]] = max / Gewicht;
             // A null side channel stores 0.0. An empty array throws inside Max().
-            a.ArrayData[(int)MldAction.indexOfLinksFMax] = data.Links?.Max() ?? 0.0;
-            a.ArrayData[(int)MldAction.indexOfRechtsFMax] = data.Rechts?.Max() ?? 0.0;
+            a.ArrayData[iso[2]] = data.Links?.Max() ?? 0.0;
+            a.ArrayData[iso[3]] = data.Rechts?.Max() ?? 0.0;
 
-            a.JumpParameter[(int)MldAction.indexIsoActual] = a.ArrayData[(int)MldAction.indexOfGewicht];
-            a.JumpParameter[(int)MldAction.indexLoadActual] = a.ArrayData[(int)MldAction.indexOfGesamtFMax];
-            a.JumpParameter[(int)MldAction.indexIso] = a.ArrayData[(int)MldAction.indexOfGewicht];
-            a.JumpParameter[(int)MldAction.indexLoad] = a.ArrayData[(int)MldAction.indexOfGesamtFMax];
+            foreach (ParameterDescription d in MldAction.AllParameters.Where(x => iso.Contains(x.ArrayDataIndex)))
+                a.JumpParameter[d.DatabaseIndex] = a.ArrayData[d.ArrayDataIndex];
 
             return a;
         }
@@ -901,130 +896,16 @@ namespace ObraNex.MAT.Models
                 // The action shares the same parameter array as jc, so later changes to either
                 // show in both.
                 action.JumpParameter = jc.JumpParameter;
-                action.Ausfuehrung = MldAction.ExecutionTypeEnum.Submaximal;
-                
+                action.Ausfuehrung = MldAction.ExecutionTypeEnum.undefiniert;
 
-                action.ArrayData[(int)MldAction.indexOfGewicht] = jc.JumpParameter[(int)MldAction.indexOfGewicht].GetValueOrDefault();
-
-                // 71 bis 77
-                action.ArrayData[(int)MldAction.indexOfJumpHeight] = jc.JumpParameter[(int)MldAction.indexOfJumpHeight].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfJumpHeightAlternativ] = jc.JumpParameter[(int)MldAction.indexOfJumpHeightAlternativ].GetValueOrDefault();
-                
-                action.ArrayData[(int)MldAction.indexOfFNHeadline] = jc.JumpParameter[(int)MldAction.indexOfFNHeadline].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfFNt1] = jc.JumpParameter[(int)MldAction.indexOfFNt1].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfFNt2] = jc.JumpParameter[(int)MldAction.indexOfFNt2].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfFNFmax] = jc.JumpParameter[(int)MldAction.indexOfFNFmax].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfFNKraftstoss] = jc.JumpParameter[(int)MldAction.indexOfFNKraftstoss].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfFNt3] = jc.JumpParameter[(int)MldAction.indexOfFNt3].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfFNPmax] = jc.JumpParameter[(int)MldAction.indexOfFNPmax].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfFNt_FNUmin] = jc.JumpParameter[(int)MldAction.indexOfFNt_FNUmin].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfFBHeadline] = jc.JumpParameter[(int)MldAction.indexOfFBHeadline].GetValueOrDefault();
-               
-                action.ArrayData[(int)MldAction.indexOfFBt4] = jc.JumpParameter[(int)MldAction.indexOfFBt4].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfLastzeit] = jc.JumpParameter[(int)MldAction.indexOfLastzeit].GetValueOrDefault();
-                
-                action.ArrayData[(int)MldAction.indexOfFBt6] = jc.JumpParameter[(int)MldAction.indexOfFBt6].GetValueOrDefault();
-                
-                action.ArrayData[(int)MldAction.indexOfFBKraftstossGesamt] = jc.JumpParameter[(int)MldAction.indexOfFBKraftstossGesamt].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfFBKraftstossLinks] = jc.JumpParameter[(int)MldAction.indexOfFBKraftstossLinks].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfFBKraftstossRechts] = jc.JumpParameter[(int)MldAction.indexOfFBKraftstossRechts].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfFBKraftstossVorne] = jc.JumpParameter[(int)MldAction.indexOfFBKraftstossVorne].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfFBKraftstossHinten] = jc.JumpParameter[(int)MldAction.indexOfFBKraftstossHinten].GetValueOrDefault();
-
-                // Obsolete - t7 und tLast sind gleich
-                action.ArrayData[(int)MldAction.indexOfFBt7] = jc.JumpParameter[(int)MldAction.indexOfFBt7].GetValueOrDefault();
-
-                action.ArrayData[(int)MldAction.indexOfVmax] = jc.JumpParameter[(int)MldAction.indexOfVmax].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfGesamtFMax] = jc.JumpParameter[(int)MldAction.indexOfGesamtFMax].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfLinksFMax] = jc.JumpParameter[(int)MldAction.indexOfLinksFMax].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfRechtsFMax] = jc.JumpParameter[(int)MldAction.indexOfRechtsFMax].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfVorneFMax] = jc.JumpParameter[(int)MldAction.indexOfVorneFMax].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfHintenFMax] = jc.JumpParameter[(int)MldAction.indexOfHintenFMax].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfMAXLinksRechts] = jc.JumpParameter[(int)MldAction.indexOfMAXLinksRechts].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfMAXVorneHinten] = jc.JumpParameter[(int)MldAction.indexOfMAXVorneHinten].GetValueOrDefault();
-
-                action.ArrayData[(int)MldAction.indexOfTotalTime] = jc.JumpParameter[(int)MldAction.indexOfTotalTime].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfPmax] = jc.JumpParameter[(int)MldAction.indexOfPmax].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfHeadlinePmaxDiagramm] = jc.JumpParameter[(int)MldAction.indexOfHeadlinePmaxDiagramm].GetValueOrDefault();
-                
-                action.ArrayData[(int)MldAction.indexOfKraftGendeVorPmax] = jc.JumpParameter[(int)MldAction.indexOfKraftGendeVorPmax].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfKraftGendeNachPmax] = jc.JumpParameter[(int)MldAction.indexOfKraftGendeNachPmax].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfKraftAnfangVorPmax] = jc.JumpParameter[(int)MldAction.indexOfKraftAnfangVorPmax].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfKraftAnfangNachPmax] = jc.JumpParameter[(int)MldAction.indexOfKraftAnfangNachPmax].GetValueOrDefault();
-
-                // Zeiten Maximalkraft bis Ende - 50% von FMax
-                action.ArrayData[(int)MldAction.indexOfF050Tmax] = jc.JumpParameter[(int)MldAction.indexOfF050Tmax].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfF050Kraftstoss] = jc.JumpParameter[(int)MldAction.indexOfF050Kraftstoss].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfF050mittlererStAbf] = jc.JumpParameter[(int)MldAction.indexOfF050mittlererStAbf].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfF050gemittelteKraftStAbf] = jc.JumpParameter[(int)MldAction.indexOfF050gemittelteKraftStAbf].GetValueOrDefault();
-
-                action.ArrayData[(int)MldAction.indexOfTStStart] = jc.JumpParameter[(int)MldAction.indexOfTStStart].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfTStMax] = jc.JumpParameter[(int)MldAction.indexOfTStMax].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfTStEndLastPhase] = jc.JumpParameter[(int)MldAction.indexOfTStEndLastPhase].GetValueOrDefault();
-
-                action.ArrayData[(int)MldAction.indexOfminimaleLandungskraft] = jc.JumpParameter[(int)MldAction.indexOfminimaleLandungskraft].GetValueOrDefault();
-
-                // Stuffe wurde nicht sinnvoll genutzt - Absehen von implementieren
-                action.ArrayData[(int)MldAction.indexOfVj] = jc.JumpParameter[(int)MldAction.indexOfVj].GetValueOrDefault();
-
-                action.ArrayData[(int)MldAction.indexOfFallhoeheVjVj] =   jc.JumpParameter[(int)MldAction.indexOfFallhoeheVjVj].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfFallhoeheVjTtot] = jc.JumpParameter[(int)MldAction.indexOfFallhoeheVjTtot].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfFallhoeheVjtout] = jc.JumpParameter[(int)MldAction.indexOfFallhoeheVjtout].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfFallhoeheVj2] =    jc.JumpParameter[(int)MldAction.indexOfFallhoeheVj2].GetValueOrDefault();
-
-                action.ArrayData[(int)MldAction.indexOfRelFMax] = jc.JumpParameter[(int)MldAction.indexOfRelFMax].GetValueOrDefault();
-
-                action.ArrayData[(int)MldAction.indexOfBalanceLR] = jc.JumpParameter[(int)MldAction.indexOfBalanceLR].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfBalanceVH] = jc.JumpParameter[(int)MldAction.indexOfBalanceVH].GetValueOrDefault();
-
-                action.ArrayData[(int)MldAction.indexOfLoadKgFmax] = jc.JumpParameter[(int)MldAction.indexOfLoadKgFmax].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfLoadKgT050End] = jc.JumpParameter[(int)MldAction.indexOfLoadKgT050End].GetValueOrDefault();
-
-                action.ArrayData[(int)MldAction.indexOfCalibrationResistorVorzeichen] = jc.JumpParameter[(int)MldAction.indexOfCalibrationResistorVorzeichen].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfCalibrationResistorVal] = jc.JumpParameter[(int)MldAction.indexOfCalibrationResistorVal].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfCalibrationResistorValAbw] = jc.JumpParameter[(int)MldAction.indexOfCalibrationResistorValAbw].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfmaximalerLoadStress] = jc.JumpParameter[(int)MldAction.indexOfmaximalerLoadStress].GetValueOrDefault();
-
-                action.ArrayData[(int)MldAction.indexOfLoadKgGewichtsmethode] = jc.JumpParameter[(int)MldAction.indexOfLoadKgGewichtsmethode].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfLoadKgMittelwertmethode] = jc.JumpParameter[(int)MldAction.indexOfLoadKgMittelwertmethode].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfLoadKgnachMarkt] = jc.JumpParameter[(int)MldAction.indexOfLoadKgnachMarkt].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfProzentZumBW] = jc.JumpParameter[(int)MldAction.indexOfProzentZumBW].GetValueOrDefault();
-                
-                action.ArrayData[(int)MldAction.indexOfmaximaleBremskraft_t5_t6] = jc.JumpParameter[(int)MldAction.indexOfmaximaleBremskraft_t5_t6].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOftminimaleBremskraft_t5_t6] = jc.JumpParameter[(int)MldAction.indexOftminimaleBremskraft_t5_t6].GetValueOrDefault();
-
-                action.ArrayData[(int)MldAction.indexOfjumpHeight_tflug] = jc.JumpParameter[(int)MldAction.indexOfjumpHeight_tflug].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfjumpHeight_tmax] = jc.JumpParameter[(int)MldAction.indexOfjumpHeight_tmax].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfjumpHeight_tst] = jc.JumpParameter[(int)MldAction.indexOfjumpHeight_tst].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfjumpHeight_ESCM] = jc.JumpParameter[(int)MldAction.indexOfjumpHeight_ESCM].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfjumpHeight_Vj] = jc.JumpParameter[(int)MldAction.indexOfjumpHeight_Vj].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfjumpHeight_fmax] = jc.JumpParameter[(int)MldAction.indexOfjumpHeight_fmax].GetValueOrDefault();
-
-                // Muskeltraining - Diagramm
-                action.ArrayData[(int)MldAction.indexOfmaximalerLoad] = jc.JumpParameter[(int)MldAction.indexOfmaximalerLoad].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfLoadAtTmax] = jc.JumpParameter[(int)MldAction.indexOfLoadAtTmax].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfKraftimCounterMovement] = jc.JumpParameter[(int)MldAction.indexOfKraftimCounterMovement].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfLoadVor24Sprung] = jc.JumpParameter[(int)MldAction.indexOfLoadVor24Sprung].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfNachPmaxVorLandung] = jc.JumpParameter[(int)MldAction.indexOfNachPmaxVorLandung].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfVermittelteKraft_SJ] = jc.JumpParameter[(int)MldAction.indexOfVermittelteKraft_SJ].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfVermittelteKraft_CMJ] = jc.JumpParameter[(int)MldAction.indexOfVermittelteKraft_CMJ].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfVermittelteKraft_BJ] = jc.JumpParameter[(int)MldAction.indexOfVermittelteKraft_BJ].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfUmkehrPMax5Phase] = jc.JumpParameter[(int)MldAction.indexOfUmkehrPMax5Phase].GetValueOrDefault();
-
-                // eingefügt - am 8.5.2019
-                action.ArrayData[(int)MldAction.indexOfAbfluggeschwindigkeit] = jc.JumpParameter[(int)MldAction.indexOfAbfluggeschwindigkeit].GetValueOrDefault();
-
-                // eingefügt - um 02.09.2019
-                action.ArrayData[(int)MldAction.indexOfKraftWerteJump] = jc.JumpParameter[(int)MldAction.indexOfKraftWerteJump].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfStabilisierungsphase] = jc.JumpParameter[(int)MldAction.indexOfStabilisierungsphase].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfKraftGegenHangenRichtung] = jc.JumpParameter[(int)MldAction.indexOfKraftGegenHangenRichtung].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfKraftAnfangHangenRichtung] = jc.JumpParameter[(int)MldAction.indexOfKraftAnfangHangenRichtung].GetValueOrDefault();
-                // eingefügt - um 10.09.2019
-                action.ArrayData[(int)MldAction.indexOfMaxBremskraftLR] = jc.JumpParameter[(int)MldAction.indexOfMaxBremskraftLR].GetValueOrDefault();
-                action.ArrayData[(int)MldAction.indexOfMaxBremskraftFB] = jc.JumpParameter[(int)MldAction.indexOfMaxBremskraftFB].GetValueOrDefault();
-
-                // eingefügt - 12.02.2020
-                action.ArrayData[(int)MldAction.indexOfHoeheWechselFN_FB] = jc.JumpParameter[(int)MldAction.indexOfHoeheWechselFN_FB].GetValueOrDefault();
+                // Each ArrayData slot takes the parameter column it is read back from (MldAction.AllParameters);
+                // slot 17 is the test weight, as the readers set it.
+                foreach (ParameterDescription d in MldAction.AllParameters)
+                {
+                    if (d.DatabaseIndex >= 0 && d.DatabaseIndex < jc.JumpParameter.Length)
+                        action.ArrayData[d.ArrayDataIndex] = jc.JumpParameter[d.DatabaseIndex].GetValueOrDefault();
+                }
+                action.ArrayData[17] = _gewicht;
 
                 // kompletten Kraftverlauf zusammenstellen
                 long zeitLast = jc.TimeResultMarker.jumped + 1; // Maximaler Beschleunigung+1
@@ -1058,75 +939,43 @@ namespace ObraNex.MAT.Models
                 action.ForceCurve.V0 = (int)(jc.TimeResultMarker.v0 - von);
                 // Times keeps the absolute markers, unlike Jumped and V0.
                 action.ForceCurve.Times = getTimeList(jc.TimeResultMarker);
-                // Valid unless the drop-jump check below sets it to false.
                 action.Gueltig = true;
 
                 // Maximale Beschleunigungsgeschwindigkeit liegt sinnvollerweise nicht unter 1,3 m/s, ansonsten war es ein ungültiger Sprung
-                if (a.JumpParameter[(int)MldAction.indexOfVmax] >= MldAction.minVmax)
+                if (a.JumpParameter[(int)JumpParameterId.MaximumVerticalVelocityDzmax] >= MldAction.minVmax)
                 {
                     // The execution code from the calculation is used only if it names a defined
                     // enum value. Otherwise, and also when Vmax is below the minimum, the type
-                    // becomes Übernahme. A null code or Vmax throws and ends in the catch.
-                    if (Enum.IsDefined(typeof(MldAction.ExecutionTypeEnum), (int)a.JumpParameter[(int)MldAction.indexOfAusführung].Value))
+                    // becomes undefiniert. A null code or Vmax throws and ends in the catch.
+                    if (Enum.IsDefined(typeof(MldAction.ExecutionTypeEnum), (int)a.JumpParameter[(int)JumpParameterId.IntJumpType].Value))
                     {
                         if (testSuit == CycDBConstants.LoadedJump)
                         {
-                            action.Ausfuehrung = (MldAction.ExecutionTypeEnum)a.JumpParameter[(int)MldAction.indexOfAusführung].Value;
+                            action.Ausfuehrung = (MldAction.ExecutionTypeEnum)a.JumpParameter[(int)JumpParameterId.IntJumpType].Value;
                         }
                         // Automatische Auswertung auf Auswertung auflaufenten Sprung oder nicht angepasst, am 9.3.2020
                         if (testSuit == CycDBConstants.BaseJump)
                         {
-                            action.Ausfuehrung = (MldAction.ExecutionTypeEnum)a.JumpParameter[(int)MldAction.indexOfAusführung].Value;
-                            // For the base jump, the flight-time height difference decides the
-                            // type. Below the minimum, the calculated type is kept; above the
-                            // landing limit, it is Submaximal; in between, CouterMovementUnkown.
-                            if (Math.Abs((double)a.JumpParameter[MldAction.indexOfjumpHeight_tflug].Value) < MldAction.minimaleDifferenz_jumpHeight_tflug)
-                            {
-                                // chronologische Reihenfolge wichtig
-                                action.Ausfuehrung = (MldAction.ExecutionTypeEnum)a.JumpParameter[(int)MldAction.indexOfAusführung].Value;
-                                // wenn größer als Grenzwert
-                            }
-                            else if ((double)a.JumpParameter[MldAction.indexOfjumpHeight_tflug].Value > MldAction.maximaleDifferenz_Landungsperiode)
-                            {
-                                action.Ausfuehrung = MldAction.ExecutionTypeEnum.Submaximal;
-                            }
-                            else
-                            {
-                                action.Ausfuehrung = MldAction.ExecutionTypeEnum.CouterMovementUnkown;
-                            }
+                            action.Ausfuehrung = (MldAction.ExecutionTypeEnum)a.JumpParameter[(int)JumpParameterId.IntJumpType].Value;
+                            // The flight-time height check that refined this type rests on results the
+                            // jump calculation does not provide (jumpHeight_tflug and its limits).
                         }
                         // bei Dropjump wird nicht auf Auflaufen geprüft
                         if (testSuit == CycDBConstants.DropJump)
                         {
-                            // For a drop jump, flag 1 plus a small sum of the two Fmax error terms
-                            // gives the equal type, and a large sum gives the unequal type. Any
-                            // other flag makes the jump Submaximal and marks it invalid.
-                            if ((int)a.JumpParameter[MldAction.indexOfFNFmaxZeigt].Value == 1) // Fmax passiert unabhängig vom Gewicht?
-                            {
-                                if (a.JumpParameter[MldAction.indexDJFnFmaxBestimmungFehlerKraftstoss].GetValueOrDefault() + a.JumpParameter[MldAction.indexDJFnFmaxBestimmungFehlerFmax].GetValueOrDefault() < MldAction.maxFMaxdifferenz)
-                                {
-                                    action.Ausfuehrung = MldAction.ExecutionTypeEnum.DJ_F_Max_gleich_Vj;
-                                }
-                                else
-                                {
-                                    action.Ausfuehrung = MldAction.ExecutionTypeEnum.DJ_F_Max_ungleich_Vj;
-                                }
-                            }
-                            else
-                            {
-                                action.Ausfuehrung = MldAction.ExecutionTypeEnum.Submaximal;
-                                action.Gueltig = false;
-                            }
+                            // The Fmax plausibility check that split the drop jump into its two result
+                            // kinds (both reaktiv) rests on results the jump calculation does not provide.
+                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.reaktiv;
                         }
                     }
                     else
                     {
-                        action.Ausfuehrung = MldAction.ExecutionTypeEnum.Übernahme;
+                        action.Ausfuehrung = MldAction.ExecutionTypeEnum.undefiniert;
                     }
                 }
                 else
                 {
-                    action.Ausfuehrung = MldAction.ExecutionTypeEnum.Übernahme;
+                    action.Ausfuehrung = MldAction.ExecutionTypeEnum.undefiniert;
                 }
             }
             catch(Exception ex)

@@ -12,6 +12,17 @@ namespace ObraNex.MAT.Models
     /// </summary>
     public class AthletProfileModel
     {
+        /// <summary>Loads, target forces and the allowed deviation the group profile compares tests with.</summary>
+        public static class GLOBAL_Constants
+        {
+            public const double LOAD_60P = 60;
+            public const double LOAD_60N = 60;
+            public const double TARGET_FORCE_20 = 20;
+            public const double TARGET_FORCE_70 = 70;
+            public const double TARGET_FORCE_100 = 100;
+            public const double DEVIATION = 1;
+        }
+
 
         /// <summary>
         /// Getter/Setter für die Modelle die im Profil verwendet werden
@@ -648,7 +659,7 @@ namespace ObraNex.MAT.Models
                     mean.NrTests++;
                     foreach (MldAction action in test.ActionList)
                     {
-                        if (action.Ausfuehrung == Ausführung)
+                        if ((double)action.Ausfuehrung == Ausführung)
                         {
                             // Actions count as the same load when they differ by less than
                             // DefaultTolerance.
@@ -699,9 +710,9 @@ namespace ObraNex.MAT.Models
             max = null;
             mean = null;
 
-            // Accepts the enum value 0, Konzentrisch or Exzentrisch; a knee angle must be
+            // Accepts the enum value 0 (both legs), einbeinLinks or einbeinRechts; a knee angle must be
             // positive.
-            bool ausfuehrung = Ausführung == 0 || Ausführung == MldAction.ExecutionTypeEnum.Konzentrisch || Ausführung == MldAction.ExecutionTypeEnum.Exzentrisch;
+            bool ausfuehrung = Ausführung == 0 || Ausführung == MldAction.ExecutionTypeEnum.einbeinLinks || Ausführung == MldAction.ExecutionTypeEnum.einbeinRechts;
             bool pLast = (kniewinkel > 0);
             bool pParamIndex = (ParamIndex < 9) && (ParamIndex >= 0);
 
@@ -786,7 +797,7 @@ namespace ObraNex.MAT.Models
             result = null;
             // The index is checked against AllParameters, not against the length of this action's
             // ArrayData.
-            if (TestId == Guid.Empty || ActionId == Guid.Empty || ParamIndex < 0 || ParamIndex >= MldAction.AllParameters.Length)
+            if (TestId == Guid.Empty || ActionId == Guid.Empty || ParamIndex < 0 || ParamIndex >= MldAction.AllParameters.Count)
             {
                 return false;
             }
@@ -852,9 +863,9 @@ namespace ObraNex.MAT.Models
                 Development = new System.Collections.ObjectModel.ObservableCollection<double>(),
                 ToolTipText = new System.Collections.ObjectModel.ObservableCollection<string>(),
                 ChartMarker = 0,
-                VerlaufLabelYOben = Properties.Strings.AthletProfileModel_Graph_YHighLabel,
-                VerlaufLabelYUnten = Properties.Strings.AthletProfileModel_Graph_YLowLabel,
-                XAchse = string.Format(Properties.Strings.AthletProfileModel_Graph_XLabel, MldAction.AllParameters[ParamIndex].Name)
+                VerlaufLabelYOben = Strings.AthletProfileModel_Graph_YHighLabel,
+                VerlaufLabelYUnten = Strings.AthletProfileModel_Graph_YLowLabel,
+                XAchse = string.Format(Strings.AthletProfileModel_Graph_XLabel, MldAction.AllParameters[ParamIndex].Name)
             };
 
             List<MldTestActions> calcTests;
@@ -916,7 +927,7 @@ namespace ObraNex.MAT.Models
                         {
                              // Other tests use the matching logic of AthletDataM with
                              // DefaultTolerance.
-                             action = AthletDataM.getMatchingAction(test, refAction, AthletDataM.DefaultTolerance);
+                             action = AthletDataM.getMatchingAction(test, refAction, AthletDataM.DefaultTolerance, false);
                         } 
 
                         if (action != null)
@@ -926,7 +937,7 @@ namespace ObraNex.MAT.Models
                             // above.
                             double verlauf = (action.ArrayData[ParamIndex] / maxValue) * 100.0;
                             returnValue.Development.Add(verlauf);
-                            returnValue.ToolTipText.Add(string.Format(Properties.Strings.AthletProfileModel_Tooltip,
+                            returnValue.ToolTipText.Add(string.Format(Strings.AthletProfileModel_Tooltip,
                                                                       test.Test.DisplayDatum,
                                                                       (action.ArrayData[ParamIndex] / maxValue) * 100.0,
                                                                       action.ArrayData[ParamIndex],

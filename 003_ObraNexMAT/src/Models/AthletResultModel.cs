@@ -5,7 +5,6 @@ using MAT;
 using ObraNex.MAT;
 using ObraNex.Data;
 using ObraNex.Data.ORM;
-using ObraNex.Measure.MATController;
 
 namespace ObraNex.MAT.Models
 {
@@ -325,19 +324,18 @@ namespace ObraNex.MAT.Models
         private bool IsReaktivJumpInRange(MldTestActions x) => x.Test.IsReaktivJump && x.Test.Datum <= CurrentTestActions.Test.Datum &&x.Test.Datum >= CurrentTestActions.Test.Datum - TimeSpan.FromDays(6 * Math.Abs(AthletDataM.DefaultLookBackMonths)) && FilterTest(x);
 
         /// <summary>
-        /// With the filter Off every test passes. TrainingsImport passes only tests with Training
-        /// == true. SchnelligkeitsTest passes only tests with Training == false. Any other filter
-        /// state rejects every test.
+        /// With the filter Alle every test passes. Training passes only tests with Training
+        /// == true. KeinTraining passes only tests with Training == false.
         /// </summary>
         private bool FilterTest(MldTestActions test)
         {
 
-            if (_athletDataM.TestFilterState != TestFilterState.Off)
+            if (_athletDataM.TestFilterState != ViewModels.TestFilterState.Alle)
             {
-                if (_athletDataM.TestFilterState == TestFilterState.TrainingsImport && test.Test.Training == true)
+                if (_athletDataM.TestFilterState == ViewModels.TestFilterState.Training && test.Test.Training == true)
                     return true;
 
-                if (_athletDataM.TestFilterState == TestFilterState.SchnelligkeitsTest)
+                if (_athletDataM.TestFilterState == ViewModels.TestFilterState.KeinTraining)
                     return test.Test.Training == false;
 
                 return false;
@@ -350,6 +348,18 @@ namespace ObraNex.MAT.Models
         /// Uses the same date window and filter as IsReaktivJumpInRange, but for isometric tests.
         /// </summary>
         private bool IsIsometricTestInRange(MldTestActions x) => x.Test.IsIsometricTest && x.Test.Datum <= CurrentTestActions.Test.Datum && x.Test.Datum >= CurrentTestActions.Test.Datum - TimeSpan.FromDays(6 * Math.Abs(AthletDataM.DefaultLookBackMonths)) && FilterTest(x);
+
+        /// <summary>
+        /// The athlete's tests of the current test's kind (isometric or reactive jump) inside the
+        /// look-back window, newest first; null without a current test.
+        /// </summary>
+        public List<MldTestActions> ComputeCalcActions()
+        {
+            if (_athletDataM?.TestActions == null || CurrentTestActions?.Test == null)
+                return null;
+            Func<MldTestActions, bool> inRange = CurrentTestActions.Test.IsIsometricTest ? (Func<MldTestActions, bool>)IsIsometricTestInRange : IsReaktivJumpInRange;
+            return _athletDataM.TestActions.Where(x => x?.Test != null && inRange(x)).OrderByDescending(x => x.Test.Datum).ToList();
+        }
 
         private void initAllResults()
         {
@@ -400,27 +410,27 @@ namespace ObraNex.MAT.Models
 
         private void updateDistribution()
         {
-            // GenderID falls back to 0 when no athlete or person is set. FreePackage carries the
+            // GenderID falls back to 0 when no athlete or person is set. MitToleranz carries the
             // Entwicklung flag.
             var context = new Context(_currentPerformance);
-            context.BatchBuildControl = _prevPerformance;
-            context.SortEmulator = TrainingTarget;
-            context.SaveDisk = 0;
-            context.FreePackage = _entwicklung == true;
+            context.VorherigerTest = _prevPerformance;
+            context.TrainingstagWert = TrainingTarget;
+            context.Kategorie = 0;
+            context.MitToleranz = _entwicklung == true;
 
             if (_athletDataM != null)
             {
                 if (_athletDataM.AthletPerson != null)
                 {
-                    context.SaveDisk = _athletDataM.AthletPerson.GenderID;
+                    context.Kategorie = _athletDataM.AthletPerson.GenderID;
                 }
             }  
 
-            context.JoinDevice = _kompassResult.Verlauf;
-            context.FormatLine = _kompassResult.VerlaufSteigung;
-            context.DetachServer();
+            context.Trainingsbelastungen = _kompassResult.Verlauf;
+            context.TestZeitpunkt = _kompassResult.VerlaufSteigung;
+            context.Berechnen();
 
-            _kompassResult.DistributionResults = context.OpenImage;
+            _kompassResult.DistributionResults = context.GesamtTage;
 
         }
 
@@ -584,14 +594,14 @@ namespace ObraNex.MAT.Models
 
                         // prev is the scope of the previous loop item even when that item was not
                         // plotted. The first item gets null.
-                        context.BatchBuildControl = prev;
-                        context.SortEmulator = TrainingTarget;
+                        context.VorherigerTest = prev;
+                        context.TrainingstagWert = TrainingTarget;
 
-                        context.JoinDevice = _kompassResult.Verlauf;
-                        context.FormatLine = _kompassResult.VerlaufSteigung;
-                        context.DetachServer();
+                        context.Trainingsbelastungen = _kompassResult.Verlauf;
+                        context.TestZeitpunkt = _kompassResult.VerlaufSteigung;
+                        context.Berechnen();
 
-                        var dataM = context.OpenImage;
+                        var dataM = context.GesamtTage;
 
                         // The strength value is (5 − (d[2] + d[5])) × 4. For example, d[2] = 1.5
                         // and d[5] = 2 give 6. When lockHeader is 1 or less it is forced to 0 and

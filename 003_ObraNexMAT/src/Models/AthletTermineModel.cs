@@ -132,7 +132,7 @@ namespace ObraNex.MAT.Models
             _terminList = DatabaseProvider.TrTDataProvider.getPersonTermine(
                 _athletId,
                 _firstTermin,
-                LastTermin, true);
+                LastTermin, -1);
 
             // Only athletes with a subgroup get group entries. These keep the group's id as
             // PersonenID, which TerminToTEM uses to flag them as group entries.
@@ -149,7 +149,7 @@ namespace ObraNex.MAT.Models
                 }
 
                 var grpTermins = DatabaseProvider.TrTDataProvider.getPersonTermine(subGroupId,startDate,
-                    LastTermin, true);
+                    LastTermin, -1);
                 foreach (var termin in grpTermins)
                 {
                     // Group entries that begin before the join date are moved forward by whole
@@ -355,7 +355,7 @@ namespace ObraNex.MAT.Models
         /// </summary>
         /// <param name="te"></param>
         /// <param name="inDB"></param>
-        public void addTermin(Termin te, bool inDB)
+        public void addTermin(Termin te, bool inDB = true)
         {
             // Entries without an ID are ignored and neither listed nor stored.
             if (te == null || te.ID == Guid.Empty)
@@ -538,7 +538,7 @@ namespace ObraNex.MAT.Models
         /// </summary>
         /// <param name="te"></param>
         /// <param name="inDB"></param>
-        public void deleteTermin(Termin te, bool inDB)
+        public void deleteTermin(Termin te, bool inDB = true)
         {
             if (te == null || _terminList == null)
                 return;
@@ -1144,7 +1144,7 @@ namespace ObraNex.MAT.Models
                 termine = DatabaseProvider.TrTDataProvider.getPersonTermine(_athletId,
                 from,
                 to,
-                    true);
+                    -1);
             }
             else
             {
@@ -1218,7 +1218,7 @@ namespace ObraNex.MAT.Models
                 termine = DatabaseProvider.TrTDataProvider.getPersonTermine(_athletId,
                     from,
                     to,
-                    true);
+                    -1);
             }
             else
             {
@@ -1267,7 +1267,7 @@ namespace ObraNex.MAT.Models
         /// <param name="to"></param>
         /// <param name="useDB"></param>
         /// <returns></returns>
-        public DialogOptions getTrainingEinheitAggregatorFromTo(DateTime from, DateTime to, bool useDB)
+        public DialogOptions getTrainingEinheitAggregatorFromTo(DateTime from, DateTime to, bool useDB = false)
         {            
             return new DialogOptions(getTrainingEinheitModelListFromTo(from,to,useDB));
         }

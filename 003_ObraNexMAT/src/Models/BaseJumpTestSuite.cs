@@ -19,25 +19,25 @@ namespace ObraNex.MAT.Models {
         }
 
 
-        public (string title, IReadOnlyList<string> todo, IReadOnlyList<string> done) GetTodo(MldTestActions ta) {
+        public (string ActionText, IReadOnlyList<string> ToDoText, IReadOnlyList<string> ToolTipText) GetTodo(MldTestActions ta) {
             var aktliste = ta?.ActionList;
             var l = new List<string>();
 
             // An entry is added only when no valid attempt exists, so the formatted count (1 -
             // zhl) is always 1. A null action list counts as zero, so all four entries appear.
-            var zhl = aktliste?.Count(x => x.Ausfuehrung == (int) Aktionen.BaseJumpBeidbeinigStato && x.Gueltig) ?? 0;
+            var zhl = aktliste?.Count(x => x.Ausfuehrung == MldAction.ExecutionTypeEnum.stato && x.Gueltig) ?? 0;
             if (zhl < 1)
                 l.Add(String.Format(Strings.BaseJumpTestSuite_Todo_BeidbeinigElasto, 1 - zhl));
 
-            zhl = aktliste?.Count(x => x.Ausfuehrung == (int) Aktionen.BaseJumpBeidbeinigElasto && x.Gueltig) ?? 0;
+            zhl = aktliste?.Count(x => x.Ausfuehrung == MldAction.ExecutionTypeEnum.elasto && x.Gueltig) ?? 0;
             if (zhl < 1)
                 l.Add(String.Format(Strings.BaseJumpTestSuite_Todo_BeidbeinigStato, 1 - zhl));
 
-            zhl = aktliste?.Count(x => x.Ausfuehrung == (int) Aktionen.BaseJumpLinks && x.Gueltig) ?? 0;
+            zhl = aktliste?.Count(x => x.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinLinks && x.Gueltig) ?? 0;
             if (zhl < 1)
                 l.Add(String.Format(Strings.BaseJumpTestSuite_Todo_Links, 1 - zhl));
 
-            zhl = aktliste?.Count(x => x.Ausfuehrung == (int) Aktionen.BaseJumpRechts && x.Gueltig) ?? 0;
+            zhl = aktliste?.Count(x => x.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinRechts && x.Gueltig) ?? 0;
             if (zhl < 1)
                 l.Add(String.Format(Strings.BaseJumpTestSuite_Todo_Rechts, 1 - zhl));
 
@@ -74,10 +74,10 @@ namespace ObraNex.MAT.Models {
             var currentAction = athletTestDescriptionModel.CurrentAction;
             // The four jump variants below are the only ones ranked against each other;
             // ComparableActionsInCurrentTest decides which attempts compete.
-            if ((currentAction.Ausfuehrung == (int) Aktionen.BaseJumpBeidbeinigStato) ||
-                (currentAction.Ausfuehrung == (int) Aktionen.BaseJumpBeidbeinigElasto) ||
-                (currentAction.Ausfuehrung == (int) Aktionen.BaseJumpLinks) ||
-                (currentAction.Ausfuehrung == (int) Aktionen.BaseJumpRechts)) {
+            if ((currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.stato) ||
+                (currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.elasto) ||
+                (currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinLinks) ||
+                (currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinRechts)) {
                 // A critical attempt is marked valid directly and skips the best-attempt
                 // comparison.
                 if (athletTestDescriptionModel.CurrentActionIsCritical) {
@@ -113,30 +113,33 @@ namespace ObraNex.MAT.Models {
         /// A variant with no valid attempt gets no key, so callers must not assume all four series
         /// are present.
         /// </summary>
+        public IReadOnlyCollection<ProfilDataPoint> GetDataPoints(AthletProfileModel athletProfileModel, string name, ParameterViewModel currentParameter, string testDatum) =>
+            TestModuleDataPoints.FromZielValues(this, athletProfileModel, name, currentParameter, testDatum);
+
         public IReadOnlyDictionary<string, double> GetZielValues(MldTestActions zielwertTestActions, ParameterViewModel currentParameter) {
             var d = new Dictionary<string, double>();
             // Only the first valid attempt per variant supplies the target. ArrayDataIndex must be
             // within range for that attempt's ArrayData.
             var zielwert = zielwertTestActions?.ActionList?.FirstOrDefault(x =>
-                x.Gueltig && x.Ausfuehrung == (int) Aktionen.BaseJumpBeidbeinigStato);
+                x.Gueltig && x.Ausfuehrung == MldAction.ExecutionTypeEnum.stato);
             if (zielwert != null) {
                 d[Strings.BaseJumpTestSuite_ProfilSeries_Stato] = zielwert.ArrayData[currentParameter.ArrayDataIndex];
             }
 
             zielwert = zielwertTestActions?.ActionList?.FirstOrDefault(x =>
-                x.Gueltig && x.Ausfuehrung == (int) Aktionen.BaseJumpBeidbeinigElasto);
+                x.Gueltig && x.Ausfuehrung == MldAction.ExecutionTypeEnum.elasto);
             if (zielwert != null) {
                 d[Strings.BaseJumpTestSuite_ProfilSeries_Elasto] = zielwert.ArrayData[currentParameter.ArrayDataIndex];
             }
 
             zielwert = zielwertTestActions?.ActionList?.FirstOrDefault(x =>
-                x.Gueltig && x.Ausfuehrung == (int) Aktionen.BaseJumpLinks);
+                x.Gueltig && x.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinLinks);
             if (zielwert != null) {
                 d[Strings.BaseJumpTestSuite_ProfilSeries_Links] = zielwert.ArrayData[currentParameter.ArrayDataIndex];
             }
 
             zielwert = zielwertTestActions?.ActionList?.FirstOrDefault(x =>
-                x.Gueltig && x.Ausfuehrung == (int) Aktionen.BaseJumpRechts);
+                x.Gueltig && x.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinRechts);
             if (zielwert != null) {
                 d[Strings.BaseJumpTestSuite_ProfilSeries_Rechts] = zielwert.ArrayData[currentParameter.ArrayDataIndex];
             }

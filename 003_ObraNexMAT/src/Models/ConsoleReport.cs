@@ -18,7 +18,9 @@ namespace ObraNex.MAT.Models
             niedrig = 1,
             mittel = 2,
             hoch = 3,
-            hoechste = 4
+            hoechste = 4,
+            verbose = niedrigste, Detail = niedrigste, low = niedrig, Additional = niedrig,
+            medium = mittel, Medium = mittel, AddTry = mittel, high = hoch, High = hoch, Caution = hoechste
         }
 
         /// <summary>

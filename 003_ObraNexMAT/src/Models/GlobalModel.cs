@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.Interfaces;
 using ObraNex.Data.Services;
-using ObraNex.Globalization.Lang;
 using ObraNex.MAT.Core;
 using ObraNex.MAT.Services;
 using ObraNex.MAT.ViewModels;
@@ -196,7 +195,7 @@ namespace ObraNex.MAT.Models
         /// </summary>
         private bool VerifyAndRepairDatabase()
         {
-            return MATDataProvider.VerifyAndRepair();
+            return MATDataProvider.VerifyAndRepair(false);
         }
 
         /// <summary>

@@ -5,6 +5,7 @@ using System.Windows;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
 using ObraNex.MAT.ViewModels;
+using static MoreLinq.Extensions.DistinctByExtension;
 
 namespace ObraNex.MAT.Models
 {
@@ -29,7 +30,7 @@ namespace ObraNex.MAT.Models
 
         #region [METHODS]
 
-        public (string Note, IReadOnlyList<string> Notes, IReadOnlyList<string> ProtocolNotes) GetTodo(MldTestActions ta)
+        public (string ActionText, IReadOnlyList<string> ToDoText, IReadOnlyList<string> ToolTipText) GetTodo(MldTestActions ta)
         {
             var elastoLaststufen = new Dictionary<int, bool>
                 {
@@ -63,7 +64,7 @@ namespace ObraNex.MAT.Models
             var empfohleneElastoLaststufen =
                 _athletMeasureModel.GetPreviousLoadPercents(
                         (1 + 30 / gewicht) * 100,
-                        MldAction.ExecutionTypeEnum.Elasto)
+                        MldAction.ExecutionTypeEnum.elasto)
                     .DistinctBy(x => GetLaststufeGerundet(x)).ToList();
             // When there is no earlier load, the list falls back to the 30 % stage and sets
             // recent. That flag later switches the heading text, and either execution type alone
@@ -77,7 +78,7 @@ namespace ObraNex.MAT.Models
             var empfohleneStatoLaststufen =
                 _athletMeasureModel.GetPreviousLoadPercents(
                         (1 + 30 / gewicht) * 100,
-                        MldAction.ExecutionTypeEnum.Stato)
+                        MldAction.ExecutionTypeEnum.stato)
                     .DistinctBy(x => GetLaststufeGerundet(x)).ToList();
             if (!empfohleneStatoLaststufen.Any())
             {
@@ -240,7 +241,7 @@ namespace ObraNex.MAT.Models
                     {
                         var success =
                             _athletDataModel.deleteAction(
-                                ba.ExecutedActionID);
+                                ba.ExecutedActionID, true);
                         StatusBarText = Strings.LoadedJumpTestModule_FirstAction_StatusText;
                         if (!success)
                             MessageBox.Show(Strings.LoadedJumpTestModule_FirstAction_DeleteFailed);
@@ -286,6 +287,9 @@ namespace ObraNex.MAT.Models
         public Guid TestSuiteID => CycDBConstants.LoadedJump;
         
         public int InitialParameterIndex => 3;
+
+        public IReadOnlyCollection<ProfilDataPoint> GetDataPoints(AthletProfileModel athletProfileModel, string name, ParameterViewModel currentParameter, string testDatum) =>
+            TestModuleDataPoints.FromZielValues(this, athletProfileModel, name, currentParameter, testDatum);
 
         public IReadOnlyDictionary<string, double> GetZielValues(MldTestActions zielwertTestActions, ParameterViewModel currentParameter)
         {

@@ -57,6 +57,21 @@ namespace ObraNex.MAT.Models
                 case "ExerciseFilterActivation":
                 case "ExerciseFilterCondition":
                 case "ExerciseFilterValue":
+                case App.SKIPPEDVERSIONS:
+                case App.LASTPOPUPVERSION:
+                case App.HIDEVIDEOHINT:
+                case App.MIGRATESQLDONE:
+                case App.SETLANGUAGEAFTERRESTART:
+                case App.LANGUAGECODE:
+                case App.LOGINDISABLED:
+                case Consts.SERIAL_NUMBER:
+                case Constants.MAT_FEEDBACK_FOLLOW_PARAMETER:
+                case "UserName":
+                case "CurrentUserName":
+                case "SelectedGroups":
+                case "PDFPath":
+                case "HeaderLogo":
+                case "FooterLogo":
                     return _localSettings;
                 case "ANIMediaViewApp":
                 case "DateFormat":
@@ -64,8 +79,11 @@ namespace ObraNex.MAT.Models
                 case "DateTimeFormat":
                 case "DateTimeFormatLong":
                 case "TimeFormat":
+                case UserManagement.LOGINENABLED:
                     return _globalSettings;
             }
+            if (key != null && key.StartsWith("Testergebnis."))
+                return _globalSettings;
 
             // Key names are matched exactly and case-sensitively. Unknown keys, including null,
             // end here.

@@ -22,7 +22,8 @@ namespace ObraNex.MAT.Models
             Gewicht = 5,
             Last = 6,
             SprungScan = 7,
-            SprungCalc = 8
+            SprungCalc = 8,
+            AthletMeasureViewModel = 9
         }
         public enum MessageContentEnum
         {
@@ -33,7 +34,10 @@ namespace ObraNex.MAT.Models
             DoneError = 4,
             iterrupted = 5,
             Error = 6,
-            Triggered = 7
+            Triggered = 7,
+            modifiedMeasured = 8,
+            modifedData = 9,
+            jumpFailed = 10
         }
         private MessageSourceEnum _messageSource; // Sender der Nachricht
         private MessageContentEnum _messageContent; //Nachricht

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Threading;
 
 using ObraNex.Measure;
-using ObraNex.Measure.AbstractEndPoints.Gewichtmess;
-using ObraNex.Measure.AbstractEndPoints.JumpScanAlgorithm;
+using static ObraNex.Measure.AbstractEndPoints.Gewichtmess;
+using static ObraNex.Measure.AbstractEndPoints.JumpScanAlgorithm;
 using ObraNex.DataStreams;
 
 namespace ObraNex.MAT.Models
@@ -69,7 +69,13 @@ namespace ObraNex.MAT.Models
             cantInitMeasureChain,
             noData,
             ResetError,
-            EndPointError
+            EndPointError,
+            fail_measurementAlreadyRunning,
+            done = ok,
+            fail_hardwareIsUnknown = noDevices,
+            fail_platformLostConnection = cantOpenDevices,
+            fail_internalError_startMeasureChainFailed = cantInitMeasureChain,
+            fail_measurementNotAlive = noData
         }
 
         /// <summary>
@@ -229,7 +235,7 @@ namespace ObraNex.MAT.Models
             {
                 // A chain that is still measuring is first stopped, together with any weight, jump
                 // or maximum-force run, and then rebuilt from the NoDevices state below.
-                if (measureProvider.CurrentMeasureProviderState == SPSLinkMeasureProvider.MeasureProviderState.Measuring)
+                if (measureProvider.CurrentMeasureProviderState == SPSLinkMeasureProvider.MeasureProviderState.running)
                 {
                     _running = false;
                     saveErrorMessage(false, Strings.MeasureModel_MeasuringStoppingBecauseOfError);
@@ -241,9 +247,9 @@ namespace ObraNex.MAT.Models
 
 
                 // Every path that tries to open the hardware needs the provider to be in
-                // NoDevices. Any other state that is not Measuring falls through to
+                // none. Any other state that is not running falls through to
                 // cantInitMeasureChain.
-                if (measureProvider.CurrentMeasureProviderState == SPSLinkMeasureProvider.MeasureProviderState.NoDevices)
+                if (measureProvider.CurrentMeasureProviderState == SPSLinkMeasureProvider.MeasureProviderState.none)
                 {
                     int loops = 0;
 
@@ -253,7 +259,7 @@ namespace ObraNex.MAT.Models
                     // Up to five open attempts. noDevices and canNotOpenDevice end the start at
                     // once with their own result. Any other error is logged with its attempt
                     // number and then retried.
-                    while ((loops < 5) && (result != SPSLinkMeasureProvider.MeasureProviderError.noError))
+                    while ((loops < 5) && (result != SPSLinkMeasureProvider.MeasureProviderError.ok))
                     {
                         result = measureProvider.getAndOpenSPSLinkDevices();
                         loops++;
@@ -263,13 +269,13 @@ namespace ObraNex.MAT.Models
                             saveErrorMessage(false, Strings.MeasureModel_NoDeviceFound);
                             return (_lastError);
                         }
-                        if (result == SPSLinkMeasureProvider.MeasureProviderError.canNotOpenDevice)
+                        if (result == SPSLinkMeasureProvider.MeasureProviderError.cantOpenDevices)
                         {
                             _lastError = ResultEnum.cantOpenDevices;
                             saveErrorMessage(false, Strings.MeasureModel_CannotOpenDevice);
                             return (_lastError);
                         }
-                        if (result != SPSLinkMeasureProvider.MeasureProviderError.noError)
+                        if (result != SPSLinkMeasureProvider.MeasureProviderError.ok)
                         {
                             saveErrorMessage(false, string.Format(Strings.MeasureModel_OpeningDevice, loops, result));
                         }
@@ -277,7 +283,7 @@ namespace ObraNex.MAT.Models
 
                     // Opening alone is not enough. The provider must also have reached
                     // ConfigurationLoaded before the chain is built.
-                    if ((result == SPSLinkMeasureProvider.MeasureProviderError.noError) && (measureProvider.CurrentMeasureProviderState == SPSLinkMeasureProvider.MeasureProviderState.ConfigurationLoaded)) //kann auch nach der Schleife noch in "CurrentState" sein
+                    if ((result == SPSLinkMeasureProvider.MeasureProviderError.ok) && (measureProvider.CurrentMeasureProviderState == SPSLinkMeasureProvider.MeasureProviderState.devsOpen)) //kann auch nach der Schleife noch in "CurrentState" sein
                     {
                         //Konfiguration Laden
                         if (measureProvider.buildMeasureChain())
@@ -339,7 +345,7 @@ namespace ObraNex.MAT.Models
                 }
                 // Reached after the stop above, in the case where the provider still or again
                 // reports Measuring.
-                if (measureProvider.CurrentMeasureProviderState == SPSLinkMeasureProvider.MeasureProviderState.Measuring)
+                if (measureProvider.CurrentMeasureProviderState == SPSLinkMeasureProvider.MeasureProviderState.running)
                 {
                     _lastError = ResultEnum.ok;
                     return (_lastError);
@@ -434,7 +440,7 @@ namespace ObraNex.MAT.Models
                     // Only hardware or maths errors switch the model into the error state.
                     // Configuration and processing errors are passed on as warnings and leave the
                     // state unchanged.
-                    if (e.ErrorType == ErrorEventArgs.EventErrorType.HardWareOrMath)
+                    if (e.ErrorType == ErrorEventArgs.EventErrorType.error)
                     {
                         _currentState = StateEnum.error;
                         // onErrorEvent writes the message to the log as an error, and the next
@@ -442,11 +448,11 @@ namespace ObraNex.MAT.Models
                         onErrorEvent(new AbstractMeasureEventArgs(AbstractMeasureEventArgs.AbstractMeasureEventType.error, e.Data, e.Message));
                         saveErrorMessage(true, e.Message);
                     }
-                    if (e.ErrorType == ErrorEventArgs.EventErrorType.ConfigurationInvalid)
+                    if (e.ErrorType == ErrorEventArgs.EventErrorType.warning)
                     {
                         onWarningEvent(new AbstractMeasureEventArgs(AbstractMeasureEventArgs.AbstractMeasureEventType.warning, e.Data, e.Message));
                     }
-                    else if (e.ErrorType == ErrorEventArgs.EventErrorType.Processing)
+                    else if (e.ErrorType == ErrorEventArgs.EventErrorType.info)
                     {
                         onWarningEvent(new AbstractMeasureEventArgs(AbstractMeasureEventArgs.AbstractMeasureEventType.warning, e.Data, e.Message));
                     }
@@ -489,7 +495,7 @@ namespace ObraNex.MAT.Models
 
                 // Only complete measurement updates are forwarded. Each guard below silently skips
                 // the refresh when its part is missing.
-                if (e.EventType == UpdateEventArgs.UpdateEventType.NewMeasureDone)
+                if (e.EventType == UpdateEventArgs.UpdateEventType.TimeEvent)
                 {
                     if (_copCB != null)
                         if (measureProvider != null)
@@ -529,7 +535,7 @@ namespace ObraNex.MAT.Models
                                                 // Streams whose block read or downsampling fails are
                                                 // left out, so the callback can get fewer coordinate
                                                 // arrays than there are streams.
-                                                if (ArrayTool.downSampleArray(row, 20, ref downSample))
+                                                if (ArrayTool.downSampleArray(row, 20, out downSample))
                                                     coordinates.Add(downSample);
                                             }
                                         }
@@ -683,7 +689,7 @@ namespace ObraNex.MAT.Models
                 _lastError = ResultEnum.noMeasureProvider;
                 return (_lastError);
             }
-            if (measureProvider.CurrentMeasureProviderState != SPSLinkMeasureProvider.MeasureProviderState.Measuring)
+            if (measureProvider.CurrentMeasureProviderState != SPSLinkMeasureProvider.MeasureProviderState.running)
             {
                 _lastError = ResultEnum.noDevices;
                 return (_lastError);
@@ -737,7 +743,7 @@ namespace ObraNex.MAT.Models
                 _lastError = ResultEnum.noMeasureProvider;
                 return (_lastError);
             }
-            if (measureProvider.CurrentMeasureProviderState != SPSLinkMeasureProvider.MeasureProviderState.Measuring)
+            if (measureProvider.CurrentMeasureProviderState != SPSLinkMeasureProvider.MeasureProviderState.running)
             {
                 _lastError = ResultEnum.noDevices;
                 return (_lastError);
@@ -757,7 +763,7 @@ namespace ObraNex.MAT.Models
                 // The callback is replaced even if the algorithm is already active. In that case
                 // the new limits below are not applied to the running measurement.
                 _weightCB = cb;
-                if (measureProvider.GewichtMessAlgorithm.State != Measure.AbstractMeasureAlgorithm.AbstractMeasureAlgorithmState.Active)
+                if (measureProvider.GewichtMessAlgorithm.State != Measure.AbstractMeasureAlgorithm.AbstractMeasureAlgorithmStateEnum.Running)
                 {
                     measureProvider.GewichtMessAlgorithm.MaxAllowedDeviation = maxDeviation;
                     measureProvider.GewichtMessAlgorithm.SmallestAllowedWeight = minWeight;
@@ -786,12 +792,12 @@ namespace ObraNex.MAT.Models
                 return (_lastError);
             }
             // With the chain not measuring, nothing is stopped and the callback is not notified.
-            if (measureProvider.CurrentMeasureProviderState != SPSLinkMeasureProvider.MeasureProviderState.Measuring)
+            if (measureProvider.CurrentMeasureProviderState != SPSLinkMeasureProvider.MeasureProviderState.running)
             {
                 _lastError = ResultEnum.noDevices;
                 return (_lastError);
             }
-            if (measureProvider.GewichtMessAlgorithm.State == Measure.AbstractMeasureAlgorithm.AbstractMeasureAlgorithmState.Active)
+            if (measureProvider.GewichtMessAlgorithm.State == Measure.AbstractMeasureAlgorithm.AbstractMeasureAlgorithmStateEnum.Running)
             {
                 measureProvider.GewichtMessAlgorithm.DoStop();
             }
@@ -822,7 +828,7 @@ namespace ObraNex.MAT.Models
             }
             if ((_weightCB != null) && (measureProvider.GewichtMessAlgorithm != null) && (e != null))
             {
-                if (e.EventType == UpdateEventArgs.UpdateEventType.NewMeasureDone)
+                if (e.EventType == UpdateEventArgs.UpdateEventType.TimeEvent)
                 {
                     _weightCB.Invoke(CallBackMessage.update, measureProvider.GewichtMessAlgorithm.GewichtMessResult);
                 }
@@ -890,7 +896,10 @@ namespace ObraNex.MAT.Models
             running,
             update,
             interrupted,
-            done
+            done,
+            newResult = done,
+            newData = update,
+            messageOnke = running
         }
 
         public delegate void GewichtmessCallBack(CallBackMessage message, GewichmessResultType result);
@@ -911,7 +920,7 @@ namespace ObraNex.MAT.Models
                 _lastError = ResultEnum.noMeasureProvider;
                 return (_lastError);
             }
-            if (measureProvider.CurrentMeasureProviderState != SPSLinkMeasureProvider.MeasureProviderState.Measuring)
+            if (measureProvider.CurrentMeasureProviderState != SPSLinkMeasureProvider.MeasureProviderState.running)
             {
                 _lastError = ResultEnum.noDevices;
                 return (_lastError);
@@ -932,7 +941,7 @@ namespace ObraNex.MAT.Models
                 _maximalkraftCallback = callback;
                 measureProvider.MaximalkraftAlgorithm.AnsprechschwelleInNewton = startThresholdInNewton;
                 measureProvider.MaximalkraftAlgorithm.AbschaltschwelleInNewton = stopThresholdInNewton;
-                if (measureProvider.MaximalkraftAlgorithm.State != Measure.AbstractMeasureAlgorithm.AbstractMeasureAlgorithmState.Active)
+                if (measureProvider.MaximalkraftAlgorithm.State != Measure.AbstractMeasureAlgorithm.AbstractMeasureAlgorithmStateEnum.Running)
                 {
                     measureProvider.MaximalkraftAlgorithm.DoStart();
                 }
@@ -973,11 +982,11 @@ namespace ObraNex.MAT.Models
         /// </summary>
         private void MaximalkraftAlgorithm_UpdateEvent(object sender, UpdateEventArgs e)
         {
-            if (e.EventType == UpdateEventArgs.UpdateEventType.NewMeasureDone)
+            if (e.EventType == UpdateEventArgs.UpdateEventType.TimeEvent)
             {
-                _maximalkraftCallback.Invoke(CallBackMessage.running, ScannerStateType.Scanning, e.DoubleData);
+                _maximalkraftCallback.Invoke(CallBackMessage.update, ScannerStateType.Forcetriggeron, e.DoubleData);
             }
-            else if (e.EventType == UpdateEventArgs.UpdateEventType.ResultReady)
+            else if (e.EventType == UpdateEventArgs.UpdateEventType.DataEvent)
             {
                 _maximalkraftCallback.Invoke(CallBackMessage.update, ScannerStateType.Done, 0);
             }
@@ -1079,7 +1088,7 @@ namespace ObraNex.MAT.Models
                 _lastError = ResultEnum.noMeasureProvider;
                 return (_lastError);
             }
-            if (measureProvider.CurrentMeasureProviderState != SPSLinkMeasureProvider.MeasureProviderState.Measuring)
+            if (measureProvider.CurrentMeasureProviderState != SPSLinkMeasureProvider.MeasureProviderState.running)
             {
                 _lastError = ResultEnum.noDevices;
                 return (_lastError);
@@ -1102,7 +1111,7 @@ namespace ObraNex.MAT.Models
                 // The athlete parameters are replaced even while a scan is active. Load is later
                 // used as the divisor of the score.
                 measureProvider.JumpScanAlgorithm.AthletParameter = param;
-                if (measureProvider.JumpScanAlgorithm.State != Measure.AbstractMeasureAlgorithm.AbstractMeasureAlgorithmState.Active)
+                if (measureProvider.JumpScanAlgorithm.State != Measure.AbstractMeasureAlgorithm.AbstractMeasureAlgorithmStateEnum.Running)
                 {
                     measureProvider.JumpScanAlgorithm.DoStart();
                 }
@@ -1152,11 +1161,11 @@ namespace ObraNex.MAT.Models
             }
             if ((_jumpCB != null) && (e != null))
             {
-                if (e.EventType == UpdateEventArgs.UpdateEventType.NewMeasureDone)
+                if (e.EventType == UpdateEventArgs.UpdateEventType.TimeEvent)
                 {
-                    _jumpCB.Invoke(CallBackMessage.update, ScannerStateType.Scanning, e.DoubleData);
+                    _jumpCB.Invoke(CallBackMessage.update, ScannerStateType.Forcetriggeron, e.DoubleData);
                 }
-                if (e.EventType == UpdateEventArgs.UpdateEventType.ResultReady)
+                if (e.EventType == UpdateEventArgs.UpdateEventType.DataEvent)
                 {
                     // Select 0 reports a scanner state change. Select 1 is the end of the scan,
                     // which triggers the evaluation.
@@ -1263,13 +1272,13 @@ namespace ObraNex.MAT.Models
                         // Score is impulse divided by load. Example: impulse 240 and load 80 give
                         // 3. It stays 0 unless a jump was detected and the impulse value exists.
                         double w = 0;
-                        if (_lastJumpModel.ResultState >= JumpCalcModel.JumpCalcResultType.DataProcessedJumpDetected)
+                        if (_lastJumpModel.ResultState >= JumpCalcModel.ResultStateEnum.partialResults)
                         {
                             if (_lastJumpModel.JumpParameter != null)
                             {
-                                if (_lastJumpModel.JumpParameter[(int)Kennwert.Imp].HasValue)
+                                if (_lastJumpModel.JumpParameter[(int)JumpParameterId.ImpulsMaxTakeOff].HasValue)
                                 {
-                                    w = (double)(_lastJumpModel.JumpParameter[(int)Kennwert.Imp] / (_lastJumpModel.AthletParameter.Load));
+                                    w = (double)(_lastJumpModel.JumpParameter[(int)JumpParameterId.ImpulsMaxTakeOff] / (_lastJumpModel.AthletParameter.Load));
                                 }
                             }
                         }

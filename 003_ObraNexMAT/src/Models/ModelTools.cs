@@ -8,19 +8,15 @@ using System.Windows.Media.Imaging;
 
 namespace ObraNex.MAT.Models
 {
-    public class ModelTools
+    public static class ModelTools
     {
-        public ModelTools()
-        {
-        }
-
         /// <summary>
         /// Returns null for null or empty input. Decoding is done on load, so the stream can be
         /// disposed on return; the frozen image may then be used from any thread. Only the decode
         /// width is set, so the height follows the aspect ratio. A maxWidth of 1 or less decodes at
         /// full size.
         /// </summary>
-        public static BitmapImage ByteArrayToBitmapImage(byte[] byteimage, int maxWidth = 1980)
+        public static BitmapImage ByteArrayToBitmapImage(this byte[] byteimage, int maxWidth = 1980)
         {
             if (byteimage == null || byteimage.Length == 0)
                 return null;
@@ -248,7 +244,7 @@ namespace ObraNex.MAT.Models
         /// <summary>
         /// Steps back to the Monday on or before the date and drops the time of day.
         /// </summary>
-        public static DateTime getFirstDayOfWeek(DateTime date)
+        public static DateTime getFirstDayOfWeek(this DateTime date)
         {
             while (date.DayOfWeek != System.DayOfWeek.Monday)
             {
@@ -262,7 +258,7 @@ namespace ObraNex.MAT.Models
         /// Returns the last tick of the Sunday on or after the date: one day past Sunday at
         /// midnight, minus one tick.
         /// </summary>
-        public static DateTime getLastDayOfWeek(DateTime date)
+        public static DateTime getLastDayOfWeek(this DateTime date)
         {
             while (date.DayOfWeek != System.DayOfWeek.Sunday)
             {
@@ -275,12 +271,12 @@ namespace ObraNex.MAT.Models
         /// Last tick of the Sunday of the same Monday-based week; the seven-day shift lands in the
         /// next week, whose Monday is one tick after.
         /// </summary>
-        public static DateTime getLastMomentOfWeek(DateTime date)
+        public static DateTime getLastMomentOfWeek(this DateTime date)
         {
             return getFirstDayOfWeek(date.AddDays(7)).AddTicks(-1);
         }
 
-        public static DateTime getFirstMomentOfDay(DateTime date)
+        public static DateTime getFirstMomentOfDay(this DateTime date)
         {
             return new DateTime(date.Year, date.Month, date.Day, 0, 0, 0);
         }
@@ -288,7 +284,7 @@ namespace ObraNex.MAT.Models
         /// <summary>
         /// The last tick of the date's own day, e.g. 23:59:59.9999999.
         /// </summary>
-        public static DateTime getLastMomentOfDay(DateTime date)
+        public static DateTime getLastMomentOfDay(this DateTime date)
         {
             DateTime _oTempDate = date.AddDays(1);
 
@@ -335,7 +331,7 @@ namespace ObraNex.MAT.Models
         /// Returns start itself when it already falls on dow; otherwise the next such day, keeping
         /// the time of day.
         /// </summary>
-        public static DateTime getDateForDOWAfterDate(DateTime start, DayOfWeek dow)
+        public static DateTime getDateForDOWAfterDate(this DateTime start, DayOfWeek dow)
         {
             DateTime retval;
 

@@ -29,7 +29,7 @@ namespace ObraNex.MAT.Models
                 {
                     // At most one server instance (maxNumberOfServerInstances 1). A new pipe is
                     // created for each connection because a server stream serves a single client.
-                    using (var namedPipeServerStream = new NamedPipeServerStream("testPipe", PipeDirection.In, 1))
+                    using (var namedPipeServerStream = new NamedPipeServerStream("ScopeOneImport", PipeDirection.In, 1))
                     {
                         // Dispose cancels this wait, which throws OperationCanceledException and
                         // ends the loop task.

@@ -12,7 +12,7 @@ namespace ObraNex.MAT.Models
         /// The kind tags how Value was obtained; min, max and mean are aggregates, while reference
         /// and current are single results.
         /// </summary>
-        public enum ResultTypeEnum { min, max, mean, reference, current}
+        public enum ResultTypeEnum { min, max, mean, reference, current, MIN = min, MAX = max, AVG = mean, LAST = reference, CURRENT = current }
 
         private ResultTypeEnum _resultType;
 

@@ -70,4 +70,11 @@ namespace ObraNex.MAT.Models
         /// </summary>
         public int RisikoStatus;
     }
+
+    /// <summary>Chart mark and status of the risk result: Low (-1) marks no line, Unknown no result yet.</summary>
+    public enum Risk
+    {
+        Low = -1,
+        Unknown
+    }
 }

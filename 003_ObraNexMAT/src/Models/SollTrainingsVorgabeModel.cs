@@ -1,12 +1,7 @@
 using MAT;
 using ObraNex.Data.ORM;
 using ObraNex.MAT.Controls;
-using ObraNex.MAT.DataProvider;
-using ObraNex.MAT.Helper;
-using ObraNex.MAT.Models.Athleten;
-using ObraNex.MAT.Models.Technik;
 using ObraNex.MAT.Models.Training;
-using ObraNex.Measure.SoSi.Data;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -43,6 +38,56 @@ namespace ObraNex.MAT.Models
         public SollTrainingsVorgabeModel()
         {
 
+        }
+
+        public SollTrainingsVorgabeModel(TrainingCommonDataModel cdm, ModelFactory mf, SollTrainingsVorgabenTab tab)
+        {
+            CommonDataModel = cdm;
+            MFactory = mf;
+            _sollVorgabe = tab;
+            syncORMToModel();
+        }
+
+        /// <summary>
+        /// Reads the row back in the layout syncModelToORM writes it.
+        /// </summary>
+        public override void syncORMToModel()
+        {
+            if (_sollVorgabe == null)
+                return;
+            _iD = _sollVorgabe.ID;
+            _athletId = _sollVorgabe.PersonID;
+            Manuell = _sollVorgabe.Manuell;
+            _ziel = _sollVorgabe.ZielID == Guid.Empty ? null : CommonDataModel?.getZielDefinition(_sollVorgabe.ZielID);
+            _validFrom = _sollVorgabe.GueltigVon;
+            _validTo = _sollVorgabe.GueltigBis;
+            _basiWerteinheiten = _sollVorgabe.BasisWE;
+            _testAnpassung = _sollVorgabe.TestAnpassung;
+            _zyklusAnpassung = _sollVorgabe.ZyklusAnpassung;
+            _trustLevel = _sollVorgabe.TrustLevel;
+            _sollKategorieVerteilung = new LineToken(_sollVorgabe.SollKraftAnteil, _sollVorgabe.SollKAAnteil, _sollVorgabe.SollAusdauerAnteil,
+                _sollVorgabe.SollAGTAnteil, _sollVorgabe.SollExtraAnteil, _sollVorgabe.SollExtraKatID);
+            _sollWiderstandsVerteilung = new DirectoryService(new[] { _sollVorgabe.Widerstand1, _sollVorgabe.Widerstand2, _sollVorgabe.Widerstand3, _sollVorgabe.Widerstand4 });
+            _wochenText = _sollVorgabe.WochenText;
+            _entwicklung = _sollVorgabe.Entwicklung;
+            TestSuiteID = _sollVorgabe.TestSuiteID;
+            Trainingstage = AthletTrainingDataModel.intToDayList(_sollVorgabe.TrainingsTage);
+            GerätIDs = null;
+            MotorikIDs = null;
+            KategorieIDs = null;
+            Belastungsstufe = null;
+            if (_sollVorgabe.Details == null)
+                return;
+            KonfigurationsTabDetails details;
+            using (var archive = new System.IO.Compression.ZipArchive(new System.IO.MemoryStream(_sollVorgabe.Details)))
+            using (var reader = new System.IO.StreamReader(archive.GetEntry("json").Open()))
+                details = Newtonsoft.Json.JsonConvert.DeserializeObject<KonfigurationsTabDetails>(reader.ReadToEnd());
+            // The lists are stored Monday first (see syncModelToORM); index i is (DayOfWeek)((i + 1) % 7).
+            Dictionary<DayOfWeek, T> byDay<T>(IEnumerable<T> list) => list?.Select((v, i) => (v, i)).ToDictionary(x => (DayOfWeek)((x.i + 1) % 7), x => x.v);
+            GerätIDs = byDay(details?.GeräteDaysList)?.ToDictionary(x => x.Key, x => (IReadOnlyCollection<Guid>)x.Value);
+            MotorikIDs = byDay(details?.MotorikenDaysList)?.ToDictionary(x => x.Key, x => (IReadOnlyCollection<Guid>)x.Value);
+            KategorieIDs = byDay(details?.KategorienDaysList)?.ToDictionary(x => x.Key, x => (IReadOnlyCollection<Guid>)x.Value);
+            Belastungsstufe = byDay(details?.BelastungsstufenDays);
         }
 
         public SollTrainingsVorgabenTab SollVorgabe

@@ -1,6 +1,5 @@
 using System;
 using ObraNex.Data.ORM;
-using ObraNex.Data.Helpers;
 
 namespace ObraNex.MAT.Models
 {
@@ -47,6 +46,22 @@ namespace ObraNex.MAT.Models
         }
 
         #endregion
+
+        // Termin.TerminType values (AthletTermineModel: 0 calendar entry, 2 training unit, 3 test,
+        // 4 planned test from a suite template); phase entries carry the phase kind above 4.
+        public const int IS_KALENDERTERMIN = 0;
+        public const int IS_PHASE = CalendarAthletenBezugOfGroupTermin.TerminEntwicklungsphase;
+        public const int IS_TRAINING = 2;
+        public const int IS_TEST = 3;
+        public const int IS_PLANNED_TEST = 4;
+        public const int IS_TRANSFER = 5;
+        public const int IS_SONSTIGEPHASE = 6;
+        public const int IS_PLATZHALTER = 7;
+
+        // Names of the scheduler appointments' custom fields.
+        public const string TrainingIDPropertyName = "TrainingID";
+        public const string TestIDPropertyName = "TestID";
+        public const string IsBestandteilTrainingPropertyName = "IsBestandteilTraining";
 
         public TerminModel()
         {

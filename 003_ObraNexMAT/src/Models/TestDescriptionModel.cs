@@ -482,7 +482,7 @@ namespace ObraNex.MAT.Models
             }
 
             // check exliminations arary values
-            if (a.Ausfuehrung == MldAction.ExecutionTypeEnum.Stossen)
+            if (a.Ausfuehrung == MldAction.ExecutionTypeEnum.armDruck)
             {
                 // Clean-and-jerk attempts must also agree within 100 on element 56; snatch,
                 // on-hands and untyped attempts are checked on element 53 instead.
@@ -492,7 +492,7 @@ namespace ObraNex.MAT.Models
                 }
             }
 
-            if (a.Ausfuehrung == MldAction.ExecutionTypeEnum.Reissen ||
+            if (a.Ausfuehrung == MldAction.ExecutionTypeEnum.armZug ||
                 a.Ausfuehrung == MldAction.ExecutionTypeEnum.ONHands ||
                 a.Ausfuehrung == 0) // take Action without Type
             {

@@ -25,9 +25,9 @@ namespace ObraNex.MAT.Models
 		/// no recorded action yet.
 		/// </summary>
 		public (
-			string ConditionalText,
-			IReadOnlyList<string> MaxValuesTodo,
-			IReadOnlyList<string> ZielValuesTodo
+			string ActionText,
+			IReadOnlyList<string> ToDoText,
+			IReadOnlyList<string> ToolTipText
 		) GetTodo(MldTestActions ta)
 		{
 			var actions = ta?.ActionList;
@@ -36,37 +36,37 @@ namespace ObraNex.MAT.Models
 
 			// When ta or its ActionList is null, Count yields null and "null < 1" is false, so no
 			// item is added and the returned lists are empty rather than listing every trial.
-			if (actions?.Count(x => x.Ausfuehrung is MldAction.ExecutionTypeEnum.Beidbeinig
+			if (actions?.Count(x => x.Ausfuehrung is MldAction.ExecutionTypeEnum.ignore
 				&& x.Gueltig
 				&& (Math.Abs(x.ArrayData[(int)RangeArrayTypeEnum.Ziel] - 70) < 1)) < 1)
 			{
 				list.Add(Strings.General_Isometric_Beidbeinig70);
 			}
-			if (actions?.Count(x => x.Ausfuehrung is MldAction.ExecutionTypeEnum.Beidbeinig
+			if (actions?.Count(x => x.Ausfuehrung is MldAction.ExecutionTypeEnum.ignore
 				&& x.Gueltig
 				&& (Math.Abs(x.ArrayData[(int)RangeArrayTypeEnum.Ziel] - 100) < 1)) < 1)
 			{
 				list.Add(Strings.General_Isometric_Beidbeinig100);
 			}
-			if (actions?.Count(x => x.Ausfuehrung is MldAction.ExecutionTypeEnum.Unilateral_Links
+			if (actions?.Count(x => x.Ausfuehrung is MldAction.ExecutionTypeEnum.einbeinLinks
 				&& x.Gueltig
 				&& (Math.Abs(x.ArrayData[(int)RangeArrayTypeEnum.Ziel] - 70) < 1)) < 1)
 			{
 				list.Add(Strings.General_Isometric_Links70);
 			}
-			if (actions?.Count(x => x.Ausfuehrung is MldAction.ExecutionTypeEnum.Unilateral_Rechts
+			if (actions?.Count(x => x.Ausfuehrung is MldAction.ExecutionTypeEnum.einbeinRechts
 				&& x.Gueltig
 				&& (Math.Abs(x.ArrayData[(int)RangeArrayTypeEnum.Ziel] - 70) < 1)) < 1)
 			{
 				list.Add(Strings.General_Isometric_Rechts70);
 			}
-			if (actions?.Count(x => x.Ausfuehrung is MldAction.ExecutionTypeEnum.Unilateral_Links
+			if (actions?.Count(x => x.Ausfuehrung is MldAction.ExecutionTypeEnum.einbeinLinks
 				&& x.Gueltig
 				&& (Math.Abs(x.ArrayData[(int)RangeArrayTypeEnum.Ziel] - 100) < 1)) < 1)
 			{
 				list.Add(Strings.General_Isometric_Links100);
 			}
-			if (actions?.Count(x => x.Ausfuehrung is MldAction.ExecutionTypeEnum.Unilateral_Rechts
+			if (actions?.Count(x => x.Ausfuehrung is MldAction.ExecutionTypeEnum.einbeinRechts
 				&& x.Gueltig
 				&& (Math.Abs(x.ArrayData[(int)RangeArrayTypeEnum.Ziel] - 100) < 1)) < 1)
 			{
@@ -105,6 +105,9 @@ namespace ObraNex.MAT.Models
 		/// Only the first valid action of each kind is used; later matches are ignored. The result
 		/// is empty when the list is null or nothing matches.
 		/// </summary>
+		public IReadOnlyCollection<ProfilDataPoint> GetDataPoints(AthletProfileModel athletProfileModel, string name, ParameterViewModel currentParameter, string testDatum) =>
+		    TestModuleDataPoints.FromZielValues(this, athletProfileModel, name, currentParameter, testDatum);
+
 		public IReadOnlyDictionary<string, double> GetZielValues(MldTestActions zielwertTestActions, ParameterViewModel currentParameter)
 		{
 			var dict = new Dictionary<string, double>();
@@ -112,7 +115,7 @@ namespace ObraNex.MAT.Models
 			// Unlike GetTodo, the two-leg trials here are matched on Weight, not on the Ziel
 			// entry.
 			var beidbeinig70 = zielwertTestActions?.ActionList?.FirstOrDefault(x => x.Gueltig
-			&& x.Ausfuehrung is MldAction.ExecutionTypeEnum.Beidbeinig
+			&& x.Ausfuehrung is MldAction.ExecutionTypeEnum.ignore
 			&& (Math.Abs(x.Weight - 70) < 1));
 			if (beidbeinig70 != null)
 			{
@@ -122,7 +125,7 @@ namespace ObraNex.MAT.Models
 			}
 
 			var beidbeinig100 = zielwertTestActions?.ActionList?.FirstOrDefault(x => x.Gueltig
-			&& x.Ausfuehrung is MldAction.ExecutionTypeEnum.Beidbeinig
+			&& x.Ausfuehrung is MldAction.ExecutionTypeEnum.ignore
 			&& (Math.Abs(x.Weight - 100) < 1));
 			if (beidbeinig100 != null)
 			{
@@ -131,14 +134,14 @@ namespace ObraNex.MAT.Models
 
 			// Any valid left-leg action matches here, whatever its weight.
 			var links100 = zielwertTestActions?.ActionList?.FirstOrDefault(x => x.Gueltig
-			&& x.Ausfuehrung is MldAction.ExecutionTypeEnum.Unilateral_Links);
+			&& x.Ausfuehrung is MldAction.ExecutionTypeEnum.einbeinLinks);
 			if (links100 != null)
 			{
 				dict[Strings.General_Isometric_Links100] = links100.ArrayData[currentParameter.ArrayDataIndex];
 			}
 
 			var rechts100 = zielwertTestActions?.ActionList?.FirstOrDefault(x => x.Gueltig
-			&& x.Ausfuehrung is MldAction.ExecutionTypeEnum.Unilateral_Rechts);
+			&& x.Ausfuehrung is MldAction.ExecutionTypeEnum.einbeinRechts);
 			if (rechts100 != null)
 			{
 				dict[Strings.General_Isometric_Rechts100] = rechts100.ArrayData[currentParameter.ArrayDataIndex];
@@ -155,28 +158,28 @@ namespace ObraNex.MAT.Models
 		#region public
 
 		public (
-			string ConditionalText,
-			IReadOnlyList<string> MaxValuesTodo,
-			IReadOnlyList<string> ZielValuesTodo
+			string ActionText,
+			IReadOnlyList<string> ToDoText,
+			IReadOnlyList<string> ToolTipText
 		 ) GetTodo(MldTestActions ta)
 		{
 			var actions = ta?.ActionList;
 
 			List<string> list = new List<string>();
 
-			if (actions?.Count(x => x.Ausfuehrung is MldAction.ExecutionTypeEnum.Drop20
+			if (actions?.Count(x => x.Ausfuehrung is MldAction.ExecutionTypeEnum.reaktiv
 				&& x.Gueltig
 				&& (Math.Abs(x.ArrayData[(int)RangeArrayTypeEnum.Ziel] - 1) < 0.01)) < 1)
 			{
 				list.Add(Strings.General_ReactiveJump_20);
 			}
-			if (actions?.Count(x => x.Ausfuehrung is MldAction.ExecutionTypeEnum.Drop40
+			if (actions?.Count(x => x.Ausfuehrung is MldAction.ExecutionTypeEnum.reaktiv
 				&& x.Gueltig
 				&& (Math.Abs(x.ArrayData[(int)RangeArrayTypeEnum.Ziel] - 1) < 0.01)) < 1)
 			{
 				list.Add(Strings.General_ReactiveJump_40);
 			}
-			if (actions?.Count(x => x.Ausfuehrung is MldAction.ExecutionTypeEnum.Drop60
+			if (actions?.Count(x => x.Ausfuehrung is MldAction.ExecutionTypeEnum.reaktiv
 				&& x.Gueltig
 				&& (Math.Abs(x.ArrayData[(int)RangeArrayTypeEnum.Ziel] - 1) < 0.01)) < 1)
 			{
@@ -210,12 +213,15 @@ namespace ObraNex.MAT.Models
 
 		public int InitialParameterIndex => 2;
 
+		public IReadOnlyCollection<ProfilDataPoint> GetDataPoints(AthletProfileModel athletProfileModel, string name, ParameterViewModel currentParameter, string testDatum) =>
+		    TestModuleDataPoints.FromZielValues(this, athletProfileModel, name, currentParameter, testDatum);
+
 		public IReadOnlyDictionary<string, double> GetZielValues(MldTestActions zielwertTestActions, ParameterViewModel currentParameter)
 		{
 			var dict = new Dictionary<string, double>();
 			// Only the first valid plain Drop action supplies the single profile-series value.
 			var action = zielwertTestActions?.ActionList?.FirstOrDefault(x => x.Gueltig
-				&& x.Ausfuehrung is MldAction.ExecutionTypeEnum.Drop);
+				&& x.Ausfuehrung is MldAction.ExecutionTypeEnum.reaktiv);
 			if (action != null)
 			{
 				dict[Strings.ReactiveJumpTestSuite_ProfilSeries] = action.ArrayData[currentParameter.ArrayDataIndex];

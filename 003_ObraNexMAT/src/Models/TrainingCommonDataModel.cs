@@ -656,7 +656,7 @@ namespace ObraNex.MAT.Models
 
                 if (inDB)
                     retVal = DatabaseProvider.TrTDataProvider.updateKategorie(data.Kategorie,
-                        DBWriteOpSelector.Update);
+                        DBWriteOpSelector.update);
             }
             else
             {
@@ -664,7 +664,7 @@ namespace ObraNex.MAT.Models
 
                 if (inDB)
                     retVal = DatabaseProvider.TrTDataProvider.updateKategorie(data.Kategorie,
-                        DBWriteOpSelector.New);
+                        DBWriteOpSelector.create);
             }
 
             return retVal;
@@ -688,7 +688,7 @@ namespace ObraNex.MAT.Models
 
                 if (inDB)
                     retVal = DatabaseProvider.TrTDataProvider.updateSportart(data,
-                        DBWriteOpSelector.Update);
+                        DBWriteOpSelector.update);
             }
             else
             {
@@ -696,7 +696,7 @@ namespace ObraNex.MAT.Models
 
                 if (inDB)
                     retVal = DatabaseProvider.TrTDataProvider.updateSportart(data,
-                        DBWriteOpSelector.New);
+                        DBWriteOpSelector.create);
             }
 
             return retVal;
@@ -722,7 +722,7 @@ namespace ObraNex.MAT.Models
 
                 if (inDB)
                     retVal = DatabaseProvider.TrTDataProvider.updateBelastungsbereich(data,
-                        DBWriteOpSelector.Update);
+                        DBWriteOpSelector.update);
             }
             else
             {
@@ -730,7 +730,7 @@ namespace ObraNex.MAT.Models
 
                 if (inDB)
                     retVal = DatabaseProvider.TrTDataProvider.updateBelastungsbereich(data,
-                        DBWriteOpSelector.New);
+                        DBWriteOpSelector.create);
 
                 // If the category is not cached, the new area is stored only in the flat
                 // dictionary, and it reaches a container on the next updateKategorieDict.
@@ -764,7 +764,7 @@ namespace ObraNex.MAT.Models
 
                 if (inDB)
                     retVal = DatabaseProvider.TrTDataProvider.updateUEbersetzung(data,
-                        DBWriteOpSelector.Update);
+                        DBWriteOpSelector.update);
             }
             else
             {
@@ -772,7 +772,7 @@ namespace ObraNex.MAT.Models
 
                 if (inDB)
                     retVal = DatabaseProvider.TrTDataProvider.updateUEbersetzung(data,
-                        DBWriteOpSelector.New);
+                        DBWriteOpSelector.create);
             }
 
             return retVal;
@@ -851,7 +851,7 @@ namespace ObraNex.MAT.Models
 
                 if (inDB)
                     retVal = DatabaseProvider.TrTDataProvider.updateZielDefinition(data,
-                        DBWriteOpSelector.Update);
+                        DBWriteOpSelector.update);
             }
             else
             {
@@ -859,7 +859,7 @@ namespace ObraNex.MAT.Models
 
                 if (inDB)
                     retVal = DatabaseProvider.TrTDataProvider.updateZielDefinition(data,
-                        DBWriteOpSelector.New);
+                        DBWriteOpSelector.create);
             }
 
             return retVal;

@@ -12,11 +12,18 @@ namespace ObraNex.MAT.Models
     {
         public enum MessageSource
         {
-            none, Termin, Trainingseinheit, Trainingsplan, Referenzplan, SollVorgaben, WochenVorgaben, SetUp, AthletData
+            none, Termin, Trainingseinheit, Trainingsplan, Referenzplan, SollVorgaben, WochenVorgaben, SetUp, AthletData,
+            AddingNewApp, AddingNewTE, AthletTrainingMainModel, AutoCommit, AutomatikSchalter, EditManualSV, EditPhases, ForceModelUpdate,
+            KalenderOwner, PlanAutoCalculator, PlanWeekCalculator, PreferenceSelector, Professor, ProgressTracker, RefPlanCalculator,
+            RefPlanSwapper, SollChangeDialog, SollMapping, SollNodeRetraining, TestModel, TrainingModel,
+            Undefined = none, TrainingsEinheit = Trainingseinheit, Termine = Termin, Soll = SollVorgaben
         }
         public enum MessageContent
         {
-            none, add, delete, update, start, error, done
+            none, add, delete, update, start, error, done,
+            Stop, Close, CalculationAborted, EndCalculation, ForceUpdateAll, FullPlanUpdate, FullRefPlanUpdate, FullTestUpdate,
+            FullWeekUpdate, ListUpdated, ModelChanged, RestrictedUpdateRequest, TerminAdded, TerminOrderUpdated,
+            Add = add, Start = start
         }
 
         private MessageSource _source = MessageSource.none;

@@ -1,5 +1,4 @@
 using ObraNex.Data.ORM;
-using ObraNex.Data.SQLite;
 using System;
 using System.ComponentModel;
 
@@ -500,6 +499,11 @@ namespace ObraNex.MAT.Models
                 bool passend = checkBelastungsbereichWithVorlage(true);
                 _kategorie = _vorlageModel.Kategorie;
             }
+        }
+
+        /// <summary>The properties write through to the record, so there is nothing left to copy.</summary>
+        public override void syncModelToORM()
+        {
         }
 
         public void copyVorlageToUebung()

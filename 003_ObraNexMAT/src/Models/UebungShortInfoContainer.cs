@@ -133,7 +133,7 @@ namespace ObraNex.MAT.Models
         /// Builds a display line for an exercise. sel 0 selects the compact form; other values
         /// format pulse values from the load range.
         /// </summary>
-        public string getShortText(int sel)
+        public string getShortText(int sel = 0)
         {
             var ret = string.Empty;
 
@@ -290,6 +290,15 @@ namespace ObraNex.MAT.Models
             _werteinheiten = _werteinheiten + cont.Werteinheiten;
 
             return this;
+        }
+    }
+
+    internal static class tabData
+    {
+        /// <summary>Kategorien.Darstellung and getShortText selections; HohleNurNameUndZusTxt shows only name and extra text.</summary>
+        internal enum TEDarstellung
+        {
+            HohleNurNameUndZusTxt = 2
         }
     }
 }

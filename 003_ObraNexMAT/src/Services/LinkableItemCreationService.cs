@@ -36,20 +36,20 @@ namespace ObraNex.MAT.Services
     }
 
     /// <summary>
-    /// Coach gets a flat athlete list where at most one entry stays checked; Sportler gets a group,
+    /// Kunde gets a flat athlete list where at most one entry stays checked; Trainer gets a group,
     /// subgroup, athlete tree; every other role gets an empty list.
     /// </summary>
     public IReadOnlyList<ILinkableItemViewModel> CreateLinkableItems(UserRole role, User user)
     {
       switch (role)
       {
-        case UserRole.Coach:
+        case UserRole.Kunde:
           var allSingleSelectPersons = new List<SingleSelectPersonViewModel>();
           // The list is passed to each item before it is filled so that checking one athlete can
           // uncheck all the others in the same list.
           allSingleSelectPersons.AddRange(_allPersons.Select(person => new SingleSelectPersonViewModel(person.Vorname + " " + person.Nachname, person.ID, allSingleSelectPersons, IsLinked(user, person))));
           return allSingleSelectPersons;
-        case UserRole.Sportler:
+        case UserRole.Trainer:
           return _allGroups
                  .Select(group =>
                  {

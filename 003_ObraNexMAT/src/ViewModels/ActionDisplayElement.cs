@@ -4,7 +4,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using DevExpress.Mvvm;
 using ObraNex.Data.ORM;
-using ObraNex.MAT.Globals;
 using ObraNex.MAT.Models;
 
 namespace ObraNex.MAT.ViewModels

@@ -1,12 +1,10 @@
 using DevExpress.Mvvm;
 using GongSolutions.Wpf.DragDrop;
 using Serilog;
-using ObraNex.Data.Collections;
 using ObraNex.Data.ORM;
 using ObraNex.MAT.Controls;
 using ObraNex.MAT.Models;
 using ObraNex.MAT.Models.Training;
-using ObraNex.MAT.ViewModels.Converter;
 using ObraNex.MAT.Views;
 using System;
 using System.Collections.Generic;
@@ -43,6 +41,90 @@ namespace ObraNex.MAT.ViewModels
         private bool _nurWettkampfeinheiten;
 
         #endregion
+
+        /// <summary>
+        /// Catalogue of training-unit templates: insertTime gives the date a unit added from here
+        /// gets; without a training main model (the catalogue editor) units can only be edited.
+        /// </summary>
+        public AddTrainingseinheitDialogViewModel(TrainingCommonDataModel trainingCommonDataModel, Func<DateTime> insertTime,
+            Dictionary<Guid, Trainingseinheit> trainingsEinheiten, AthletTrainingMainModel trainingMainModel, TEMCacheModel temCacheModel,
+            ModelFactory modelFactory, bool isGruppenplaner, string gruppenname)
+        {
+            _trainingCommonDataModel = trainingCommonDataModel;
+            _getInsertTime = insertTime;
+            _trainingsEinheitDict = trainingsEinheiten;
+            _trainingMainModel = trainingMainModel;
+            _temCacheModel = temCacheModel;
+            // Every usage kind is shown at first, so the whole catalogue is listed.
+            _nichtVerwendet = true;
+            _vorlageVerwendet = true;
+            _kalenderVerwendet = true;
+
+            CloseMeCommand = new DelegateCommand(() => OnCloseDialog?.Invoke(), () => CanClose);
+            CloseDialogCommand = new DelegateCommand(() => DialogViewModel = null);
+            ZoomChanged = new DelegateCommand<RoutedZoomEventArg>(x =>
+            {
+                if (x.ZommState)
+                    _aufgeklappt.Add(x.TrainingseinheitID);
+                else
+                    _aufgeklappt.Remove(x.TrainingseinheitID);
+            });
+            AddUebungCommand = new DelegateCommand<SelectableTrainingEinheitViewModel>(x =>
+            {
+                SelectedTE = x;
+                DialogViewModel = new SelectUebungDialogViewModel(trainingCommonDataModel, trainingMainModel, modelFactory)
+                {
+                    Trainingseinheit = x.TrainingseinheitModel,
+                    CanAdd = true
+                };
+            }, x => x != null);
+            AddTEToTerminCommand = new DelegateCommand<SelectableTrainingEinheitViewModel>(
+                x => _trainingMainModel.addTEMToTermin(x.TrainingseinheitModel, _getInsertTime(), TimeSpan.FromHours(1), false, isGruppenplaner, Guid.Empty),
+                x => x != null && CanAddTrainingseinheit && _trainingMainModel != null);
+            VorlageErzeugenCommand = new DelegateCommand(() => VorlageBearbeiten(new TrainingEinheitModel(modelFactory, trainingCommonDataModel) { Vorlage = true }, modelFactory));
+            VorlageDuplizierenCommand = new DelegateCommand(() =>
+            {
+                var kopie = DuplicateTrainingseinheit(_selectedTe.TrainingseinheitModel.TrainingsEinheit, modelFactory, trainingCommonDataModel, temCacheModel);
+                if (kopie != null)
+                    VorlageBearbeiten(kopie, modelFactory);
+            }, () => _selectedTe != null);
+            VorlageBearbeitenCommand = new DelegateCommand(() => VorlageBearbeiten(_selectedTe.TrainingseinheitModel, modelFactory), () => _selectedTe != null);
+            VorlageLöschenCommand = new DelegateCommand(() =>
+            {
+                var te = _selectedTe.TrainingseinheitModel;
+                te.deleteFromDB();
+                _trainingsEinheitDict.Remove(te.TEID);
+                _temCacheModel?.initCache();
+                SelectedTE = null;
+                RaisePropertyChanged(() => Trainingseinheiten);
+            }, () => _selectedTe != null);
+
+            if (trainingCommonDataModel == null)
+                return;
+            // The Guid.Empty entry must stay first; NurWettkampfeinheiten falls back to First().
+            AlleKategorien = new[] { new IdAndName(Guid.Empty, Strings.SelectUebungDialogViewModel_AlleKategorien) }
+                .Concat(trainingCommonDataModel.KategorieNameDict.Select(x => new IdAndName(x.Key, x.Value)))
+                .ToArray();
+            _selectedKategorie = AlleKategorien.First();
+            _selectedZiel = AlleZiele.First();
+        }
+
+        /// <summary>
+        /// Edits a template in its dialog; a change is written there, so afterwards the catalogue
+        /// and the unit cache are read again.
+        /// </summary>
+        private void VorlageBearbeiten(TrainingEinheitModel trainingseinheit, ModelFactory modelFactory)
+        {
+            var viewModel = new EditTrainingseinheitenvorlageDialogViewModel(trainingseinheit, _trainingCommonDataModel,
+                modelFactory.GlobalModel.TrTDataProvider, _temCacheModel, _trainingsEinheitDict);
+            new EditTrainingseinheitenvorlageDialog { DataContext = viewModel }.ShowDialog();
+            if (!viewModel.DataChanged)
+                return;
+            if (trainingseinheit.TrainingsEinheit != null)
+                _trainingsEinheitDict[trainingseinheit.TEID] = trainingseinheit.TrainingsEinheit;
+            _temCacheModel?.initCache();
+            RaisePropertyChanged(() => Trainingseinheiten);
+        }
 
         public static TrainingEinheitModel DuplicateTrainingseinheit(Trainingseinheit trainingseinheit,
             ModelFactory modelFactory, TrainingCommonDataModel trainingCommonDataModel,
@@ -659,14 +741,14 @@ namespace ObraNex.MAT.ViewModels
                 if (_selectedUebung != null)
                 {
                     return _trainingMainModel?.getSprechblasenText(_getInsertTime(), DateBau.Date_Time, false,
-                            _selectedTe.TrainingseinheitModel, _selectedUebung.UebungModel) ??
+                            _selectedTe.TrainingseinheitModel, _selectedUebung.UebungModel, false) ??
                         Strings.AddTrainingseinheitDialogViewModel_SelectionHint_Trainingseinheit;
                 }
 
                 if (_selectedTe != null)
                 {
                     var spBla = _trainingMainModel?.getSprechblasenText(_getInsertTime(), DateBau.Date_Time, false,
-                        _selectedTe.TrainingseinheitModel);
+                        _selectedTe.TrainingseinheitModel, null, false);
                     if (spBla == null)
                     {
                         return Strings.AddTrainingseinheitDialogViewModel_SelectionHint_Trainingseinheit;

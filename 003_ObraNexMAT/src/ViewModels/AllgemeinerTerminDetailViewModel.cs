@@ -2,9 +2,11 @@ namespace ObraNex.MAT.ViewModels
 {
     using System;
     using System.ComponentModel;
+    using System.Linq;
     using DevExpress.Mvvm;
     using ObraNex.Data.DBInterface;
     using ObraNex.Data.ORM;
+    using ObraNex.MAT.Models.Training;
 
     /// <summary>
     /// Editor for a general appointment that writes every change to both the stored record and the
@@ -16,6 +18,18 @@ namespace ObraNex.MAT.ViewModels
         private readonly ITrainingViewModel _trainingViewModel;
         private readonly Termin _termin;
         private bool _isAllDay;
+
+        public AllgemeinerTerminDetailViewModel(TerminViewModel terminViewModel, AthletTrainingMainModel athletTrainingMainModel, ITrainingViewModel trainingViewModel)
+        {
+            _terminViewModel = terminViewModel;
+            _trainingViewModel = trainingViewModel;
+            // Throws if the athlete's appointment list holds no entry with this ID.
+            _termin = athletTrainingMainModel.AthletTrTermin.TerminList.First(x => x.ID == terminViewModel.ID);
+            _isAllDay = terminViewModel.ShowAsAllDay;
+            // Weak event registration, so the TerminViewModel does not keep this detail view
+            // alive.
+            PropertyChangedEventManager.AddHandler(_terminViewModel, OnTerminViewModelChanged, string.Empty);
+        }
 
         public string Name
         {

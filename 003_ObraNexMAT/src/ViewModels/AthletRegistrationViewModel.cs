@@ -154,6 +154,8 @@ namespace ObraNex.MAT.ViewModels
             }
         }
 
+        private bool _isLocked;
+
         public AthletRegistrationModel RegistrationModel
         {
             get { return _registrationModel; }
@@ -401,7 +403,7 @@ namespace ObraNex.MAT.ViewModels
                         // An existing account is only taken over if it is unlinked or already
                         // belongs to this athlete, and has the Athlete role.
                         return (user.PersonID == Guid.Empty || user.PersonID == _registrationModel.AthletData.AthleId) //Darf leer sein, oder wenn neu. In diesem Fall übernehmen wir den Nutzer, wenn der Athlet gespeichert wird.
-                            && user.Role == UserRole.Athlete; //muss ggf normaler Athlet sein, also hat null pw -> kein login möglich bzw. ein vorher gesetztes pw gemerkt
+                            && user.Role == UserRole.Kunde; //muss ggf normaler Athlet sein, also hat null pw -> kein login möglich bzw. ein vorher gesetztes pw gemerkt
                     }
                     else
                     {
@@ -430,6 +432,43 @@ namespace ObraNex.MAT.ViewModels
         /// confirmation returns without writing anything.
         /// </summary>
         [Command]
+        /// <summary>
+        /// Fills the dialog from the registration model: the athlete's data and the subgroups
+        /// offered, each shown with its group.
+        /// </summary>
+        public void update()
+        {
+            if (_registrationModel == null)
+                return;
+
+            GroupList = new ObservableCollection<GroupLine>((_registrationModel.Subgroups ?? new MLDSubGroup[0])
+                .Select(x => new GroupLine(_registrationModel.Groups?.FirstOrDefault(y => y.GroupID == x.GroupID), x))
+                .OrderBy(x => x.Name));
+            var person = _registrationModel.AthletData;
+            if (person == null)
+                return;
+
+            _firstName = person.FirstName;
+            _lastName = person.LastName;
+            _sexMaleChecked = person.AthleId != Guid.Empty && person.GenderID == 1;
+            _sexFemaleChecked = person.AthleId != Guid.Empty && person.GenderID == 2;
+            if (person.BirthDay.HasValue)
+                _geburtsdatum = person.BirthDay.Value;
+            _image = person.IsDefaultImage ? null : person.Image;
+            _isDefaultImage = person.IsDefaultImage;
+            _selectedGroup = GroupList.FirstOrDefault(x => x.Id == person.SubGroupId);
+            RaisePropertiesChanged(nameof(FirstName), nameof(LastName), nameof(SexMaleChecked), nameof(SexFemaleChecked), nameof(Geburtsdatum), nameof(Image), nameof(GroupList), nameof(SelectedGroup));
+        }
+
+        /// <summary>
+        /// Set while accounts are being merged into this athlete; the dialog shows it read-only.
+        /// </summary>
+        public bool IsLocked
+        {
+            get => _isLocked;
+            set => SetValue(ref _isLocked, value);
+        }
+
         public void Anlegen()
         {
             // Messages are collected so that all errors are shown together in one box, one per
@@ -577,7 +616,7 @@ namespace ObraNex.MAT.ViewModels
                     var existingUser = _mFactory.GlobalModel.UserManagement.Users.FirstOrDefault(x => x.Name == _userName);
                     if (existingUser == null)
                     {
-                        var userId = _mFactory.GlobalModel.MATDataProvider.CreateUser(_userName, _password, UserRole.Athlete, true, person.AthleId, null, null);
+                        var userId = _mFactory.GlobalModel.MATDataProvider.CreateUser(_userName, _password, UserRole.Kunde, true, person.AthleId, null, null);
                     }
                     else
                     {

@@ -72,7 +72,7 @@ namespace ObraNex.MAT.ViewModels
 
         public AthletTrainingSetupViewModel(AthletTrainingMainModel trainingMainModel, TrainingViewModel trainingViewModel, ConsoleReport workLog)
         {
-            _fileNameRegex = new Regex(Resources.AthletTrainingSetupViewModel__fileNameRegex, RegexOptions.IgnoreCase);
+            _fileNameRegex = new Regex(Properties.Resources.AthletTrainingSetupViewModel__fileNameRegex, RegexOptions.IgnoreCase);
             VorlagenList = new ObservableCollection<string>();
             Variations = new[]
             {
@@ -180,8 +180,8 @@ namespace ObraNex.MAT.ViewModels
             }
 
             var directory = Path.GetDirectoryName(Assembly.GetEntryAssembly()?.Location) ?? string.Empty;
-            var targetDirectory = Path.Combine(directory, Resources.AthletTrainingSetupViewModel_OnVorlageSpeichern_Preferences, (zielEinstellung?.ID ?? Guid.Empty).ToString());
-            var fileName = Path.Combine(targetDirectory, _vorlageName + Resources.AthletTrainingSetupViewModel_OnVorlageSpeichern__json);
+            var targetDirectory = Path.Combine(directory, Properties.Resources.AthletTrainingSetupViewModel_OnVorlageSpeichern_Preferences, (zielEinstellung?.ID ?? Guid.Empty).ToString());
+            var fileName = Path.Combine(targetDirectory, _vorlageName + Properties.Resources.AthletTrainingSetupViewModel_OnVorlageSpeichern__json);
             
             // nur aktiv ist, wenn die Datei existiert
             return File.Exists(fileName);
@@ -194,12 +194,12 @@ namespace ObraNex.MAT.ViewModels
         private void OnVorlageLöschen()
         {
             var directory = Path.GetDirectoryName(Assembly.GetEntryAssembly()?.Location) ?? string.Empty;
-            var targetDirectory = Path.Combine(directory, Resources.AthletTrainingSetupViewModel_OnVorlageSpeichern_Preferences, (zielEinstellung?.ID ?? Guid.Empty).ToString());
+            var targetDirectory = Path.Combine(directory, Properties.Resources.AthletTrainingSetupViewModel_OnVorlageSpeichern_Preferences, (zielEinstellung?.ID ?? Guid.Empty).ToString());
             if (!Directory.Exists(targetDirectory))
             {
                 Directory.CreateDirectory(targetDirectory);
             }
-            var fileName = Path.Combine(targetDirectory, _vorlageName + Resources.AthletTrainingSetupViewModel_OnVorlageSpeichern__json);
+            var fileName = Path.Combine(targetDirectory, _vorlageName + Properties.Resources.AthletTrainingSetupViewModel_OnVorlageSpeichern__json);
             if (File.Exists(fileName))
             {
                 File.Delete(fileName);
@@ -226,7 +226,7 @@ namespace ObraNex.MAT.ViewModels
         private void OnVorlageSpeichern()
         {
             var directory = Path.GetDirectoryName(Assembly.GetEntryAssembly()?.Location) ?? string.Empty;
-            var targetDirectory = Path.Combine(directory, Resources.AthletTrainingSetupViewModel_OnVorlageSpeichern_Preferences, (zielEinstellung?.ID ?? Guid.Empty).ToString());
+            var targetDirectory = Path.Combine(directory, Properties.Resources.AthletTrainingSetupViewModel_OnVorlageSpeichern_Preferences, (zielEinstellung?.ID ?? Guid.Empty).ToString());
             if (!Directory.Exists(targetDirectory))
             {
                 Directory.CreateDirectory(targetDirectory);
@@ -241,7 +241,7 @@ namespace ObraNex.MAT.ViewModels
 
             // VorlageName nicht nötig, da FileName verwendet wird
             var exportConfig = ExportService.CreateExportTrainingConfiguration(lta.KonfigurationsTab, null);
-            File.WriteAllText(Path.Combine(targetDirectory, _vorlageName + Resources.AthletTrainingSetupViewModel_OnVorlageSpeichern__json), JsonConvert.SerializeObject(exportConfig, Formatting.Indented));
+            File.WriteAllText(Path.Combine(targetDirectory, _vorlageName + Properties.Resources.AthletTrainingSetupViewModel_OnVorlageSpeichern__json), JsonConvert.SerializeObject(exportConfig, Formatting.Indented));
 
             if (!VorlagenList.Contains(_vorlageName))
             {
@@ -250,6 +250,50 @@ namespace ObraNex.MAT.ViewModels
         }
 
         public ObservableCollection<string> VorlagenList { get; }
+
+        private string VorlagenVerzeichnis => Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly()?.Location) ?? string.Empty,
+            Properties.Resources.AthletTrainingSetupViewModel_OnVorlageSpeichern_Preferences, (zielEinstellung?.ID ?? Guid.Empty).ToString());
+
+        /// <summary>
+        /// Lists the settings templates saved for the selected goal.
+        /// </summary>
+        private void InitVorlagen()
+        {
+            if (!Directory.Exists(VorlagenVerzeichnis))
+                return;
+
+            var suffix = Properties.Resources.AthletTrainingSetupViewModel_OnVorlageSpeichern__json;
+            foreach (var file in Directory.EnumerateFiles(VorlagenVerzeichnis, "*" + suffix).OrderBy(x => x))
+            {
+                var name = Path.GetFileName(file);
+                name = name.Substring(0, name.Length - suffix.Length);
+                if (!VorlagenList.Contains(name))
+                    VorlagenList.Add(name);
+            }
+        }
+
+        /// <summary>
+        /// Loads a saved settings template into the dialog, the same way the group settings are
+        /// taken over; nothing is stored until the dialog is confirmed.
+        /// </summary>
+        private void VorlageLaden(string name)
+        {
+            var fileName = Path.Combine(VorlagenVerzeichnis, name + Properties.Resources.AthletTrainingSetupViewModel_OnVorlageSpeichern__json);
+            if (!File.Exists(fileName))
+                return;
+
+            var konfiguration = ImportService.ReadExportTrainingConfiguration(_athletTrMainModel.AthletId,
+                JsonConvert.DeserializeObject<ExportTrainingConfiguration>(File.ReadAllText(fileName)));
+            var vorlage = new AthletTrainingDataModel
+            {
+                KonfigurationsTab = konfiguration,
+                CommonDataModel = _athletTrMainModel.CommonDataModel,
+            };
+            vorlage.syncORMToModel();
+            // The field is set directly so the confirmation prompt in Werteinheiten is bypassed.
+            _werteinheiten = konfiguration.Werteinheiten;
+            init(vorlage);
+        }
 
         /// <summary>
         /// Picking a non-empty template loads it immediately. Selecting the same name again does
@@ -811,7 +855,7 @@ namespace ObraNex.MAT.ViewModels
             {
                 // Belastungsstufe is used as an index into a four-entry array, so only loads 1 to
                 // 3 are expected here.
-                item.a.WerteinheitenText = string.Format(Resources.AthletTrainingSetupViewModel_WeekDayDetail_Werteinheiten, werteinheitenTexte[item.a.Belastungsstufe], _werteinheiten * item.b);
+                item.a.WerteinheitenText = string.Format(Properties.Resources.AthletTrainingSetupViewModel_WeekDayDetail_Werteinheiten, werteinheitenTexte[item.a.Belastungsstufe], _werteinheiten * item.b);
             }
         }
 
@@ -819,6 +863,43 @@ namespace ObraNex.MAT.ViewModels
         /// Out-of-range stored values are clamped and written back into the settings object. For
         /// example, a variance of 5 becomes 2, the last index of Variations.
         /// </summary>
+        /// <summary>
+        /// Offers every goal; the athlete's goal is selected, else the first one. The field is set
+        /// directly, init runs KatalogChanged afterwards.
+        /// </summary>
+        private void initKatalogList(AthletPreferenceSettings athletPreferenceSettings)
+        {
+            _katalogList = new ObservableCollection<IdStringContainer>(_athletTrMainModel.CommonDataModel.ZielDefinitionDict.Values
+                .OrderBy(x => x.Name).Select(x => new IdStringContainer { ID = x.ID, Name = x.Name }));
+            _selectedKatalog = _katalogList.FirstOrDefault(x => x.ID == athletPreferenceSettings?.Ziel?.ID) ?? _katalogList.FirstOrDefault();
+            RaisePropertiesChanged(nameof(KatalogList), nameof(SelectedKatalog));
+        }
+
+        /// <summary>
+        /// Builds the choice lists of a day: every category, the goal's motor skills (narrowed to
+        /// the day's category) and the goal's devices. With alleGleichen the days sharing the day's
+        /// category get the same lists.
+        /// </summary>
+        private void UpdateWeekDayListen(SetupDayViewModel day, bool alleGleichen)
+        {
+            var kategorieID = day.SelectedKategorie?.ID ?? Guid.Empty;
+            var motoriken = (IReadOnlyCollection<IdAndName>)_motorikenDesZiels ?? Array.Empty<IdAndName>();
+            if (kategorieID != Guid.Empty)
+            {
+                var verfügbar = _athletTrMainModel.MFactory.GlobalModel.TrTDataProvider.VerfügbareMotorikenEinerKategorie(kategorieID);
+                motoriken = motoriken.Where(x => verfügbar.Contains(x.ID)).ToArray();
+            }
+            var geräte = _geräteDesZiels == null ? GeräteList : GeräteList.Where(x => _geräteDesZiels.Contains(x.ID)).ToArray();
+
+            foreach (var tag in alleGleichen ? WeekDays.Where(x => (x.SelectedKategorie?.ID ?? Guid.Empty) == kategorieID) : new[] { day })
+            {
+                tag.Kategorien ??= _athletTrMainModel.CommonDataModel.KategorieNameDict.Select(x => new SelectableIdAndName(x.Key, x.Value)).OrderBy(x => x.Name).ToArray();
+                tag.Motoriken = motoriken;
+                tag.Geräte = geräte;
+                tag.SelectedMotoriken = tag.SelectedMotoriken ?? new List<object>();
+            }
+        }
+
         private void initComboBoxTexte(AthletPreferenceSettings athletPreferenceSettings)
         {
             _trainingLevelList = new ObservableCollection<IntStringContainer>();

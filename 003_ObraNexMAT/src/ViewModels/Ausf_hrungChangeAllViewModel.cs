@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using DevExpress.Data;
 using DevExpress.Mvvm;
-using Helpers;
 using ObraNex.MAT.Models;
 using ObraNex.MAT.Views;
-using MelmeLin;
-using MelmeLin.ORM;
-using MelmeLin.ORM.CNV;
 
 namespace ObraNex.MAT.ViewModels
 {

@@ -24,6 +24,8 @@ namespace ObraNex.MAT.ViewModels
 
         private readonly TestDescriptionModel _athletTestDescriptionModel;
 
+        public MldAction.ExecutionTypeEnum ExecutedAusfuehrung => _ausfuehrung;
+
         public AusfuehrungViewModel(Guid testSuiteID, MldAction.ExecutionTypeEnum ausfuehrung, double parameter, TestDescriptionModel athletTestDescriptionModel, int? initialAusführung)
         {
             _testSuiteID = testSuiteID;
@@ -32,22 +34,22 @@ namespace ObraNex.MAT.ViewModels
             _athletTestDescriptionModel = athletTestDescriptionModel;
             switch (ausfuehrung)
             {
-                case MldAction.ExecutionTypeEnum.Stato:
+                case MldAction.ExecutionTypeEnum.stato:
                     Name = Strings.AusfuehrungViewModel_Stato;
                     break;
-                case MldAction.ExecutionTypeEnum.Elasto:
+                case MldAction.ExecutionTypeEnum.elasto:
                     Name = Strings.AusfuehrungViewModel_Elasto;
                     break;
-                case MldAction.ExecutionTypeEnum.Links:
+                case MldAction.ExecutionTypeEnum.einbeinLinks:
                     Name = testSuiteID == CycDBConstants.Isometric ? string.Format(Strings.AusfuehrungViewModel_LinksMitKniewinkel, _parameter) : Strings.AusfuehrungViewModel_Links;
                     break;
-                case MldAction.ExecutionTypeEnum.Rechts:
+                case MldAction.ExecutionTypeEnum.einbeinRechts:
                     Name = testSuiteID == CycDBConstants.Isometric ? string.Format(Strings.AusfuehrungViewModel_RechtsMitKniewinkel, _parameter) : Strings.AusfuehrungViewModel_Rechts;
                     break;
-                case MldAction.ExecutionTypeEnum.Reaktiv:
+                case MldAction.ExecutionTypeEnum.reaktiv:
                     Name = string.Format(Strings.AusfuehrungViewModel_Reaktiv, parameter);
                     break;
-                case MldAction.ExecutionTypeEnum.Beidbeinig:
+                case MldAction.ExecutionTypeEnum.unbekannt:
                     // A negative parameter means the knee angle is unknown, so the label omits it.
                     Name = _parameter < 0 ? Strings.AusfuehrungViewModel_BeidbeinigMitUnbekanntemKniewinkel : string.Format(Strings.AusfuehrungViewModel_BeidbeinigMitKniewinkel, _parameter);
                     break;
@@ -67,7 +69,7 @@ namespace ObraNex.MAT.ViewModels
             _athletTestDescriptionModel.AthletDataM.setActionExecutionType(action.ExecutedActionID, action.Ausfuehrung, false);
             // Drop-jump options carry the target drop height in slot 22; isometric options carry
             // the knee angle in slot 23. Both the array and the stored value are updated.
-            if (_ausfuehrung == MldAction.ExecutionTypeEnum.DropJump)
+            if (_ausfuehrung == MldAction.ExecutionTypeEnum.reaktiv)
             {
                 action.ArrayData[22] = _parameter;
                 _athletTestDescriptionModel.AthletDataM.SetSollabsprunghoehe(action.ExecutedActionID, _parameter);
@@ -89,7 +91,7 @@ namespace ObraNex.MAT.ViewModels
             {
                 // Compared against the absolute stored value with a 0.001 tolerance, so a sign
                 // difference or rounding noise still matches.
-                if (_testSuiteID != CycDBConstants.DropJump || action.Ausfuehrung == MldAction.ExecutionTypeEnum.Reaktiv || Math.Abs(_parameter - Math.Abs(action.ArrayData[22])) < 0.001)
+                if (_testSuiteID != CycDBConstants.DropJump || action.Ausfuehrung == MldAction.ExecutionTypeEnum.reaktiv || Math.Abs(_parameter - Math.Abs(action.ArrayData[22])) < 0.001)
                 {
                     return _testSuiteID == CycDBConstants.Isometric ? Math.Abs(_parameter - Math.Abs(action.ArrayData[23])) < 0.001 : true;
                 }

@@ -1,6 +1,5 @@
 using DevExpress.Data;
 using DevExpress.Mvvm;
-using ObraNex.Data.Enums;
 using ObraNex.Data.ORM;
 using ObraNex.MAT.Models;
 using System;

@@ -9,7 +9,7 @@ using ObraNex.MAT.ViewModels;
 using DevExpress.Xpf.Grid;
 using System.Windows.Media;
 using ObraNex.ElroLin;
-using ObraNex.ElroLin.ObraNexCOP;
+using static ObraNex.ElroLin.ObraNexCOP;
 using DevExpress.Mvvm.DataAnnotations;
 using ObraNex.MAT.Views;
 using ObraNex.Measure;

@@ -14,7 +14,6 @@ using ObraNex.Data.DBInterface;
 using ObraNex.Data.DTO;
 using ObraNex.Data.Interfaces;
 using ObraNex.Data.ORM;
-using ObraNex.Data.SqlCE;
 
 namespace ObraNex.MAT.ViewModels
 {
@@ -55,12 +54,12 @@ namespace ObraNex.MAT.ViewModels
                 // Only on a successful connect does the dialog close with NewDatabase set; on
                 // failure both handles are disposed and reset so no half-open connection is left
                 // behind.
-                if(await databaseFactory.ConnectAsync(NewDatabase.matDbFormatA, NewDatabase.trtDbFormatA))
+                if(await databaseFactory.ConnectAsync(NewDatabase.MATDataProvider, NewDatabase.TrTDataProvider))
                     x.Close();
                 else
                 {
-                    NewDatabase.matDbFormatA?.Dispose();
-                    NewDatabase.trtDbFormatA?.Dispose();
+                    NewDatabase.MATDataProvider?.Dispose();
+                    NewDatabase.TrTDataProvider?.Dispose();
                     NewDatabase = (null, null);
                     ShowWaitIndicator = false;
                 }
@@ -68,7 +67,7 @@ namespace ObraNex.MAT.ViewModels
             NeueDatenbankCommand = new DelegateCommand(OnNeueDatenbank);
         }
 
-        public (IDBMATInterface matDbFormatA, IDBTrTInterface trtDbFormatA) NewDatabase { get; private set; }
+        public (IDBMATInterface MATDataProvider, IDBTrTInterface TrTDataProvider) NewDatabase { get; private set; }
 
         public string Title { get; }
 

@@ -2,7 +2,6 @@ using DevExpress.Mvvm;
 using DevExpress.Mvvm.UI;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
-using ObraNex.MAT.Entities;
 using ObraNex.MAT.Services;
 using System.Windows;
 
@@ -60,9 +59,9 @@ namespace ObraNex.MAT.ViewModels
             // cannot tell the two cases apart.
             if (_password == _repeatPassword)
             {
-                // The first account gets the Trainer, Sportwissenschaft and Systemadministrator
-                // roles combined, so it can administer further users.
-                var erfolg = _userManagement.CreateUser(_userName, _password, UserRole.Trainer | UserRole.Sportwissenschaft | UserRole.Systemadministrator, true);
+                // The first account gets the Administrator role (all rights),
+                // so it can administer further users.
+                var erfolg = _userManagement.CreateUser(_userName, _password, UserRole.Administrator, true);
                 if (erfolg)
                 {
                     var login = _userManagement.Login(_userName, _password);

@@ -292,7 +292,7 @@ namespace ObraNex.MAT.ViewModels
 
     private void TransferData(IClosable dialog)
     {
-      var sourceTrainings = this._sourceTrainingMainModel.AthletTrTermin.getTrainingEinheitModelListFromTo(this._startDate, this._endDate);
+      var sourceTrainings = this._sourceTrainingMainModel.AthletTrTermin.getTrainingEinheitModelListFromTo(this._startDate, this._endDate, true);
       // Only manually set weekly targets are copied. Targets derived from the cycle are left to
       // the target athlete's own plan.
       var sourceZyklusAnpassung = this._trainingDatabase.getSollTrainingsVorgabenByPersonID(this._sourceTrainingMainModel.AthletId, this._startDate, this._endDate).Where(x => x.Manuell).ToArray();
@@ -315,13 +315,13 @@ namespace ObraNex.MAT.ViewModels
         {
           if (this._transferTrainingseinheiten)
           {
-            foreach (var sourceTraining in personTrMain.AthletTrTermin.getTrainingEinheitModelListFromTo(this._startDate + shiftDays, this._endDate + shiftDays))
+            foreach (var sourceTraining in personTrMain.AthletTrTermin.getTrainingEinheitModelListFromTo(this._startDate + shiftDays, this._endDate + shiftDays, true))
               personTrMain.removeTEMFromTermin(sourceTraining);
           }
           if (this._transferTermine)
           {
             foreach (var sourceTermin in personTrMain.AthletTrTermin.getTerminModelList(this._startDate + shiftDays, this._endDate + shiftDays).Where(x => x.TerminType == Properties.Settings.Default.DBTrTTerminType_Termin_ID).ToArray())
-              personTrMain.AthletTrTermin.deleteTermin(sourceTermin.Termin);
+              personTrMain.AthletTrTermin.deleteTermin(sourceTermin.Termin, true);
           }
         }
 
@@ -354,14 +354,14 @@ namespace ObraNex.MAT.ViewModels
               coverEndingPhase.Anfang = sourcePhase.Ende.Date;
               this._trainingDatabase.updateTermin(coverEndingPhase);
             }
-            personTrMain.AthletTrTermin.addTermin(new ObraNex.Data.ORM.Termin(sourcePhase.Termin) { PersonenID = person.ID, Anfang = sourcePhase.Anfang + shiftDays, Ende = sourcePhase.Ende + shiftDays });
+            personTrMain.AthletTrTermin.addTermin(new ObraNex.Data.ORM.Termin(sourcePhase.Termin) { PersonenID = person.ID, Anfang = sourcePhase.Anfang + shiftDays, Ende = sourcePhase.Ende + shiftDays }, true);
           }
         }
 
         if (this._transferTrainingseinheiten)
         {
           foreach (var sourceTraining in sourceTrainings)
-            personTrMain.addTEMToTermin(sourceTraining, sourceTraining.PlanedDateTime + shiftDays, TimeSpan.FromMinutes(30), person.ID != this._sourceTrainingMainModel.AthletId);
+            personTrMain.addTEMToTermin(sourceTraining, sourceTraining.PlanedDateTime + shiftDays, TimeSpan.FromMinutes(30), person.ID != this._sourceTrainingMainModel.AthletId, false, Guid.Empty);
 
           var personSVT = this._trainingDatabase.getSollTrainingsVorgabenByPersonID(person.ID, this._startDate + shiftDays, this._endDate + shiftDays);
           foreach (var svt in sourceZyklusAnpassung)
@@ -402,7 +402,7 @@ namespace ObraNex.MAT.ViewModels
         if (this._transferTermine)
         {
           foreach (var sourceTermin in sourceTermine)
-            personTrMain.AthletTrTermin.addTermin(new ObraNex.Data.ORM.Termin(sourceTermin.Termin) { PersonenID = person.ID, Anfang = sourceTermin.Anfang + shiftDays, Ende = sourceTermin.Ende + shiftDays });
+            personTrMain.AthletTrTermin.addTermin(new ObraNex.Data.ORM.Termin(sourceTermin.Termin) { PersonenID = person.ID, Anfang = sourceTermin.Anfang + shiftDays, Ende = sourceTermin.Ende + shiftDays }, true);
         }
 
         // Each target model is notified and then released from the factory, so the next athlete is

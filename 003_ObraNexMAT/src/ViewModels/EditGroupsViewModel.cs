@@ -46,7 +46,7 @@ namespace ObraNex.MAT.ViewModels
             bool isAdministrator =
                 userManagement.IsLoginEnabled &&
                 userManagement.CurrentUser != null &&
-                userManagement.CurrentUser.Role == Roles.Administrator;
+                userManagement.CurrentUser.Role == UserRole.Administrator;
 
             Groups = new ObservableCollection<GroupViewModel>(database.getGroups().Select(x =>
             {
@@ -54,7 +54,7 @@ namespace ObraNex.MAT.ViewModels
                 // subgroup-to-group lookup. Athletes whose subgroup is not in the lookup are
                 // ignored.
                 var hasLoginUsers = athletes.Any(y => groupLookUp.TryGetValue(y.SubGroupID, out var subGroupId) && subGroupId == x.GroupID);
-                var hasExplicitCoachLinks = allGroupLinks.Any(y => y.GroupID == x.GroupID);
+                var hasExplicitCoachLinks = allGroupLinks.Any(y => y.Item1 == x.GroupID);
                 // Only administrators may delete, and only groups with no athletes and no coach
                 // links. Otherwise the group gets a null delete callback.
                 var allowDelete = !hasLoginUsers && !hasExplicitCoachLinks && isAdministrator;
@@ -360,7 +360,8 @@ namespace ObraNex.MAT.ViewModels
                                         },
                                                           existingTest,
                                                           exportedAction.JumpParameter,
-                                                          new long[0]);
+                                                          new long[0],
+                                                          null);
                                     }
                                 }
                             }

@@ -45,28 +45,50 @@ namespace ObraNex.MAT.ViewModels
             {
                 new TestSuiteViewModel2(Strings.General_LoadedJump,
                     _zielpersonID, name, CycDBConstants.LoadedJump, database,
-                    new ActionDescription(Strings.EditGroupsViewModel_LoadedJump_Stato100, MldAction.ExecutionTypeEnum.Repeat, 100),
-                    new ActionDescription(Strings.EditGroupsViewModel_LoadedJump_Elasto100, MldAction.ExecutionTypeEnum.Elastocord, 100),
-                    new ActionDescription(Strings.EditGroupsViewModel_LoadedJump_StatoLoad, MldAction.ExecutionTypeEnum.Repeat),
-                    new ActionDescription(Strings.EditGroupsViewModel_LoadedJump_ElastoLoad, MldAction.ExecutionTypeEnum.Elastocord)),
+                    new ActionDescription(Strings.EditGroupsViewModel_LoadedJump_Stato100, MldAction.ExecutionTypeEnum.stato, 100),
+                    new ActionDescription(Strings.EditGroupsViewModel_LoadedJump_Elasto100, MldAction.ExecutionTypeEnum.elasto, 100),
+                    new ActionDescription(Strings.EditGroupsViewModel_LoadedJump_StatoLoad, MldAction.ExecutionTypeEnum.stato),
+                    new ActionDescription(Strings.EditGroupsViewModel_LoadedJump_ElastoLoad, MldAction.ExecutionTypeEnum.elasto)),
                 new TestSuiteViewModel2(Strings.General_BaseJump,
                     _zielpersonID, name, CycDBConstants.BaseJump, database,
-                    new ActionDescription(Strings.EditGroupsViewModel_BaseJump_Stato, MldAction.ExecutionTypeEnum.Repeat),
-                    new ActionDescription(Strings.EditGroupsViewModel_BaseJump_Elasto, MldAction.ExecutionTypeEnum.Elastocord),
-                    new ActionDescription(Strings.EditGroupsViewModel_BaseJump_Links, MldAction.ExecutionTypeEnum.SingleLeg),
-                    new ActionDescription(Strings.EditGroupsViewModel_BaseJump_Rechts, MldAction.ExecutionTypeEnum.SingleLeg)),
+                    new ActionDescription(Strings.EditGroupsViewModel_BaseJump_Stato, MldAction.ExecutionTypeEnum.stato),
+                    new ActionDescription(Strings.EditGroupsViewModel_BaseJump_Elasto, MldAction.ExecutionTypeEnum.elasto),
+                    new ActionDescription(Strings.EditGroupsViewModel_BaseJump_Links, MldAction.ExecutionTypeEnum.einbeinLinks),
+                    new ActionDescription(Strings.EditGroupsViewModel_BaseJump_Rechts, MldAction.ExecutionTypeEnum.einbeinRechts)),
                 new TestSuiteViewModel2(Strings.General_ReactiveJump,
                     _zielpersonID, name, CycDBConstants.DropJump, database,
-                    new ActionDescription(Strings.EditGroupsViewModel_ReactiveJump_Reaktiv, MldAction.ExecutionTypeEnum.Repeat)),
+                    new ActionDescription(Strings.EditGroupsViewModel_ReactiveJump_Reaktiv, MldAction.ExecutionTypeEnum.reaktiv)),
                 new TestSuiteViewModel2(Strings.General_Isometric,
                     _zielpersonID, name, CycDBConstants.Isometric, database,
-                    new ActionDescription(Strings.EditGroupsViewModel_Isometric_Beidbeinig70, MldAction.ExecutionTypeEnum.Isometric),
-                    new ActionDescription(Strings.EditGroupsViewModel_Isometric_Beidbeinig100, MldAction.ExecutionTypeEnum.Isometric),
-                    new ActionDescription(Strings.EditGroupsViewModel_Isometric_Links70, MldAction.ExecutionTypeEnum.Isometric),
-                    new ActionDescription(Strings.EditGroupsViewModel_Isometric_Rechts70, MldAction.ExecutionTypeEnum.Isometric),
-                    new ActionDescription(Strings.EditGroupsViewModel_Isometric_Links100, MldAction.ExecutionTypeEnum.Isometric),
-                    new ActionDescription(Strings.EditGroupsViewModel_Isometric_Rechts100, MldAction.ExecutionTypeEnum.Isometric))
+                    new ActionDescription(Strings.EditGroupsViewModel_Isometric_Beidbeinig70, MldAction.ExecutionTypeEnum.unbekannt),
+                    new ActionDescription(Strings.EditGroupsViewModel_Isometric_Beidbeinig100, MldAction.ExecutionTypeEnum.unbekannt),
+                    new ActionDescription(Strings.EditGroupsViewModel_Isometric_Links70, MldAction.ExecutionTypeEnum.einbeinLinks),
+                    new ActionDescription(Strings.EditGroupsViewModel_Isometric_Rechts70, MldAction.ExecutionTypeEnum.einbeinRechts),
+                    new ActionDescription(Strings.EditGroupsViewModel_Isometric_Links100, MldAction.ExecutionTypeEnum.einbeinLinks),
+                    new ActionDescription(Strings.EditGroupsViewModel_Isometric_Rechts100, MldAction.ExecutionTypeEnum.einbeinRechts))
             };
+        }
+
+        /// <summary>
+        /// An existing subgroup; without an onDelete callback it cannot be deleted.
+        /// </summary>
+        public SubGroupViewModel(MLDSubGroup subGroup, IDBMATInterface database, Action<SubGroupViewModel> onDelete,
+            AthletCommonDataModel athletCommonDataModel, ModelFactory modelFactory)
+            : this(database, subGroup.SubGroupId, subGroup.GroupID, subGroup.Name, athletCommonDataModel, modelFactory)
+        {
+            DeleteCommand = new DelegateCommand(() => onDelete(this), () => onDelete != null);
+        }
+
+        /// <summary>
+        /// A new subgroup of the group; it is written on Save and counts as changed from the start.
+        /// </summary>
+        public SubGroupViewModel(string name, Guid groupId, IDBMATInterface database, Action<SubGroupViewModel> onDelete,
+            AthletCommonDataModel athletCommonDataModel, ModelFactory modelFactory)
+            : this(database, Guid.NewGuid(), groupId, name, athletCommonDataModel, modelFactory)
+        {
+            _isNew = true;
+            _isDirty = true;
+            DeleteCommand = new DelegateCommand(() => onDelete(this), () => onDelete != null);
         }
 
         public bool IsDirty => _isDirty || TestSuites.Any(x => x.IsDirty);
@@ -78,7 +100,7 @@ namespace ObraNex.MAT.ViewModels
             var zielPersonID = _database.GetOrCreateZielpersonID(_id);
             // The target person's athlete data is removed before the subgroup row, both derived
             // from the same subgroup id.
-            _athletCommonDataModel.DeleteAthlet(zielPersonID);
+            _athletCommonDataModel.DeleteAthlet(zielPersonID, true);
             _database.DeleteSubGroup(_id);
         }
 
@@ -128,7 +150,7 @@ namespace ObraNex.MAT.ViewModels
             }, (athleteId) =>
             {
                 return new AthletPersonDataModel() { AthleId = athleteId };
-            }, false, false, false, false, DateTime.MinValue, DateTime.MaxValue, null, null, this._database, default(Guid?), false, false);
+            }, false, false, false, false, DateTime.MinValue, DateTime.MaxValue, null, null, this._database, null, false);
             return new ExportSubGroup
             {
                 ID = _id,
@@ -182,7 +204,7 @@ namespace ObraNex.MAT.ViewModels
             _database = database;
             Name = name;
             // Both null and empty results fall through to creating actions with no stored action.
-            var zws = database.getMldTests(zielpersonID, testSuiteID, Guid.Empty, false);
+            var zws = database.getMldTests(zielpersonID, testSuiteID, Guid.Empty, false, null, null);
             if (zws != null)
             {
                 if (zws.Any())

@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 
-using ObraNex.Data.Enums;
 using ObraNex.MAT.Models;
 using ObraNex.MAT.Models.Training;
 
@@ -25,6 +24,57 @@ namespace ObraNex.MAT.ViewModels
 		double _extraWert;
 
 		bool _enableSpeichern;
+
+		/// <summary>
+		/// Edits the targets of the week containing date; a week that has already ended can be
+		/// changed only while CanChangePastSollvorgaben is set. onReload rebuilds the dialog after a
+		/// reset.
+		/// </summary>
+		public EditSollVorgabenDialogViewModel(DateTime date, AthletTrainingMainModel athletTrainingMainModel, Action onReload)
+		{
+			Date = date;
+			_athletTrainingMainModel = athletTrainingMainModel;
+			_onReload = onReload;
+			_sollVorgaben = athletTrainingMainModel.GetSollVorgaben(date);
+			IsEnabled = CanChangePastSollvorgaben || ModelTools.getLastMomentOfWeek(date) >= DateTime.Now;
+			BasisWerteinheiten = _sollVorgaben.BasisWerteinheiten;
+
+			_kraftWert = _sollVorgaben.SollKategorieVerteilung.FindTreeNode[WerteinheitenCategoriesModel.IdKraft] * 100 / KategorieVerteilungSumme;
+			_kraftAusdauerWert = _sollVorgaben.SollKategorieVerteilung.FindTreeNode[WerteinheitenCategoriesModel.IdKraftAusdauer] * 100 / KategorieVerteilungSumme;
+			_ausdauerWert = _sollVorgaben.SollKategorieVerteilung.FindTreeNode[WerteinheitenCategoriesModel.IdAusdauer] * 100 / KategorieVerteilungSumme;
+			_agtWert = _sollVorgaben.SollKategorieVerteilung.FindTreeNode[WerteinheitenCategoriesModel.IdAgt] * 100 / KategorieVerteilungSumme;
+			var ziel = _sollVorgaben.Ziel;
+			HasExtra = ziel != null && ziel.ExtraKategorieID != Guid.Empty;
+			if (HasExtra)
+			{
+				_extraWert = _sollVorgaben.SollKategorieVerteilung.FindTreeNode[ziel.ExtraKategorieID] * 100 / KategorieVerteilungSumme;
+				ExtraName = athletTrainingMainModel.CommonDataModel.KategorieNameDict.TryGetValue(ziel.ExtraKategorieID, out var name) ? name : string.Empty;
+			}
+
+			// Every share can take the whole distribution.
+			KraftMaximum = KraftAusdauerMaximum = AusdauerMaximum = AGTMaximum = ExtraMaximum = 100;
+
+			GeräteList = athletTrainingMainModel.CommonDataModel.GeraetDict.Select(x => new IdAndName(x.Key, x.Value)).OrderBy(x => x.Name).ToArray();
+			MotorikList = athletTrainingMainModel.CommonDataModel.MotorikDict.Select(x => new SelectableIdAndName(x.Key, x.Value)).OrderBy(x => x.Name).ToArray();
+
+			CloseMeCommand = new DelegateCommand(() => OnCloseDialog?.Invoke(), () => CanClose);
+			ResetCommand = new DelegateCommand(OnReset, () => IsEnabled && _sollVorgaben.Manuell);
+
+			// The week starts on Monday; the days are filled before saving is switched on, so
+			// loading them writes nothing.
+			Trainingstage = Enumerable.Range(0, 7).Select(x => (DayOfWeek)((x + Trainingstag.Montag) % 7)).Select(tag =>
+			{
+				var trainingstag = new TrainingstagViewModel(tag, this)
+				{
+					Aktiv = _sollVorgaben.Trainingstage?.Contains(tag) ?? false,
+					Belastungsstufe = _sollVorgaben.Belastungsstufe != null && _sollVorgaben.Belastungsstufe.TryGetValue(tag, out var stufe) ? stufe : 2
+				};
+				PropertyChangedEventManager.AddHandler(trainingstag, CheckForBelastungsstufeOrAktivChanged, string.Empty);
+				return trainingstag;
+			}).ToArray();
+			UpdateWeekDaysWerteinheiten();
+			_enableSpeichern = IsEnabled;
+		}
 
 		public void Dispose()
 		{

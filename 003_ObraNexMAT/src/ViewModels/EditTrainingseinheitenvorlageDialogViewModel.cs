@@ -106,7 +106,7 @@ namespace ObraNex.MAT.ViewModels
                     // The new goal is written to the database and added to the shared definition
                     // dictionary straight away, so it persists even if this dialog is later
                     // cancelled.
-                    trainingDatabase.updateZielDefinition(viewModel.NeuesZiel, DBWriteOpSelector.DBWW);
+                    trainingDatabase.updateZielDefinition(viewModel.NeuesZiel, DBWriteOpSelector.create);
                     trainingCommonDataModel.ZielDefinitionDict[viewModel.NeuesZiel.ID] = viewModel.NeuesZiel;
 
                     var neuesZiel = new SelectableZielViewModel(viewModel.NeuesZiel, false, trainingseinheit.TrainingsEinheit.PoolID == Guid.Empty);

@@ -5,6 +5,7 @@ using System.Linq;
 using DevExpress.Mvvm;
 using System.IO;
 using ObraNex.MAT.Models;
+using ObraNex.MAT.Properties;
 using ObraNex.Data.ORM;
 
 namespace ObraNex.MAT.ViewModels

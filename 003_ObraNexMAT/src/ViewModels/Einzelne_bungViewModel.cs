@@ -44,7 +44,11 @@ namespace ObraNex.MAT.ViewModels
             get { return _übungen; }
             private set { SetValue(ref _übungen, value); }
         }
-        public ÜbungViewModel? SelectedÜbung => _selectedÜbung;
+        public ÜbungViewModel? SelectedÜbung
+        {
+            get { return _selectedÜbung; }
+            set { SetValue(ref _selectedÜbung, value); }
+        }
 
         public void OnÜbungChanged()
         {

@@ -15,14 +15,14 @@ namespace ObraNex.MAT.ViewModels
             // Counted once at construction; hidden admins are excluded both here and in the
             // password check.
             AdminCount = userManagement.Users
-                .Count(x => x.Role == UserRoles.Admin && x.IsHidden == false);
+                .Count(x => x.Role == UserRole.Administrator && x.IsHidden == false);
             // With no visible admin, login can be enabled without any password.
             NoAdmin = AdminCount == 0;
             CancelCommand = new DelegateCommand<IClosable>(x => x.Close());
             EnableLoginCommand = new DelegateCommand<IClosable>(x =>
             {
                 // Any visible admin's password is accepted; it need not belong to a specific user.
-                if ( NoAdmin || userManagement.Users.Any(y => y.IsHidden == false && y.Role == UserRoles.Admin && y.CheckPassword(_password)) )
+                if ( NoAdmin || userManagement.Users.Any(y => y.IsHidden == false && y.Role == UserRole.Administrator && y.CheckPassword(_password)) )
                 {
                     userManagement.IsLoginEnabled = true;
                     x.Close();

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ObraNex.Data.ORM;
 using ObraNex.Data.DBInterface;
-using ObraNex.MAT.Models.DB;
 
 namespace ObraNex.MAT.ViewModels
 {

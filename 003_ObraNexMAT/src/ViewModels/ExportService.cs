@@ -1,13 +1,10 @@
-using MAT.BaseUtilities;
 using Newtonsoft.Json;
 using Serilog;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
 using ObraNex.Data.ORM.Mld;
 using ObraNex.MAT.Models;
-using ObraNex.MAT.Models.Mld;
 using ObraNex.MAT.Models.Training;
-using ObraNex.MAT.Resources.Language;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -90,7 +87,7 @@ namespace ObraNex.MAT.ViewModels
                     SubGroup = athleteDataModel.AthletPerson.SubGroup,
                     SubGroupId = athleteDataModel.AthletPerson.SubGroupId,
                     JoinDate = athleteDataModel.AthletPerson.Gruppenbeitritt,
-                    Image = athleteDataModel.AthletPerson.IsDefaultImage ? null : ModelTools.BitmapImageToByteArray(athleteDataModel.AthletPerson.Image, ImageFormat.Jpeg),
+                    Image = athleteDataModel.AthletPerson.IsDefaultImage ? null : ModelTools.BitmapImageToByteArray(athleteDataModel.AthletPerson.Image),
                     StartDate = startDate,
                     EndDate = endDate,
                 };
@@ -829,16 +826,16 @@ namespace ObraNex.MAT.ViewModels
                                                 curveLength = curve.Data.Length;
 
                                             // ForceCurveData
-                                            if (curve.CurvePosition == (Int32)MesswertKurveReferenzierung.VerteilungVorne)
+                                            if (curve.CurvePosition == ObraNex.Data.ORM.Mld.Enums.CurvePosition.A)
                                                 action.ForceCurve.FVorne = curve.Data;
 
-                                            if (curve.CurvePosition == (Int32)MesswertKurveReferenzierung.VerteilungHinten)
+                                            if (curve.CurvePosition == ObraNex.Data.ORM.Mld.Enums.CurvePosition.B)
                                                 action.ForceCurve.FHinten = curve.Data;
 
-                                            if (curve.CurvePosition == (Int32)MesswertKurveReferenzierung.VerteilungLinks)
+                                            if (curve.CurvePosition == ObraNex.Data.ORM.Mld.Enums.CurvePosition.One)
                                                 action.ForceCurve.FLinks = curve.Data;
 
-                                            if (curve.CurvePosition == (Int32)MesswertKurveReferenzierung.VerteilungRechts)
+                                            if (curve.CurvePosition == ObraNex.Data.ORM.Mld.Enums.CurvePosition.Two)
                                                 action.ForceCurve.FRechts = curve.Data;
                                         }
 

@@ -159,7 +159,7 @@ namespace ObraNex.MAT.ViewModels
 				// start day is included. Workouts with no change date are skipped.
 				var workouts = allEins.Values
 					.Where(y => y.System && y.LetzteAenderung.HasValue && y.LetzteAenderung.Value.Date >= _startDate.Date)
-					.Select(y => ExportService.CreateExportWorkout(y, _modelFactory.GlobalModel.TrTDataProvider.getUEbungsListe(y.ID), linksBetweenWorkoutAndTargetDefiniton))
+					.Select(y => ExportService.CreateExportWorkout(y, _modelFactory.GlobalModel.TrTDataProvider.getUEbungsListe(y.ID), linksBetweenWorkoutAndTargetDefiniton, null, false))
 					.ToArray();
 				ExportService.WriteObjectToZipAsJson(archive, Strings.ExportSystemVorlagenViewModel_zip_Workouts, workouts);
 

@@ -104,7 +104,7 @@ namespace ObraNex.MAT.ViewModels
                 // When only tests are selected and the test type is at or below Baseline, the .cyc
                 // export is offered only if phases are also exported; every other selection with
                 // at least one athlete enables it.
-                if (_exportSelectionPageViewModel.Tests <= Models.Test.TestType.Baseline &&
+                if (_exportSelectionPageViewModel.Tests <= 0 &&
                     _exportSelectionPageViewModel.ExportTests && 
                     !_exportSelectionPageViewModel.ExportTraining)
                 {
@@ -200,7 +200,7 @@ namespace ObraNex.MAT.ViewModels
                     // CSV export is the counterpart of CanExportCYC: it requires tests only, a
                     // test type above Baseline and phases switched off. Any other combination
                     // returns false.
-                    if (_exportSelectionPageViewModel.Tests > Models.Test.TestType.Baseline &&
+                    if (_exportSelectionPageViewModel.Tests > 0 &&
                         _exportSelectionPageViewModel.ExportTests && 
                         !_exportSelectionPageViewModel.ExportTraining)
                     {

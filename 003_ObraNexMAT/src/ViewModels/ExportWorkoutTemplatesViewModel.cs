@@ -42,7 +42,7 @@ namespace ObraNex.MAT.ViewModels
                 // targets are matched by display name rather than by ID.
                 var selectedTarget = targets.Single(y => y.Value.Name == _selectedTarget).Value;
                 var workoutTemplateIDs = modelFactory.GlobalModel.TrTDataProvider.getTEIDForZiel(selectedTarget.ID);
-                var workouts = modelFactory.GlobalModel.TrTDataProvider.getTrainingsEinheit();
+                var workouts = modelFactory.GlobalModel.TrTDataProvider.getTrainingsEinheit(true);
                 var linksBetweenWorkoutAndTargetDefiniton = modelFactory.GlobalModel.TrTDataProvider.GetAllZielTELinks();
                 var templates = modelFactory.GlobalModel.TrTDataProvider.getUEbungsvorlage();
 

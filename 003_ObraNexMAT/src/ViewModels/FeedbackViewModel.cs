@@ -62,7 +62,7 @@ namespace ObraNex.MAT.ViewModels
 
             // A running measurement is left untouched; otherwise the chain is started and tared so
             // the screen shows zeroed data on open.
-            if (_measureModel.CurrentState != MeasureModel.MeasureState.Running)
+            if (_measureModel.CurrentState != MeasureModel.StateEnum.running)
             {
                 Tare();
             }
@@ -183,7 +183,7 @@ namespace ObraNex.MAT.ViewModels
         /// </summary>
         private void Tare()
         {
-            if (_measureModel.CurrentState == MeasureModel.MeasureState.Running)
+            if (_measureModel.CurrentState == MeasureModel.StateEnum.running)
             {
                 MeasureModel.ResultEnum restartMeasureResult = _measureModel.restartMeasureChain();
             }

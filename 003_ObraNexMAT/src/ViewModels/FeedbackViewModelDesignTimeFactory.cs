@@ -17,7 +17,7 @@ namespace ObraNex.MAT.ViewModels
                 SelectedMiniGameIndex = 1
             };
 
-            var recording = new Recording(visible: true, ViewModel, null, System.TimeSpan.Zero);
+            var recording = new Recording(0, ViewModel, null, System.TimeSpan.Zero);
             // The recording's timer is stopped at once so the designer instance does not keep
             // ticking.
             recording._timer.Stop();

@@ -1,4 +1,3 @@
-using ObraNex.Data.Enums;
 using ObraNex.MAT.Models;
 using DevExpress.Data;
 using System;

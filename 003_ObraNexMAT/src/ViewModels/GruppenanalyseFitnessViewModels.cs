@@ -1,8 +1,6 @@
 using DevExpress.Mvvm;
 using ObraNex.Data.ORM;
-using ObraNex.MAT.Misc;
 using ObraNex.MAT.Models;
-using ObraNex.MAT.Services.TestItemProvider;
 using System;
 using System.Collections.Generic;
 using System.Linq;

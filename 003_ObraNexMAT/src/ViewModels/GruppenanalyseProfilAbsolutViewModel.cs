@@ -2,9 +2,7 @@ using DevExpress.Mvvm;
 using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.Grid;
 using ObraNex.Data.ORM;
-using ObraNex.Data.Zugriff;
 using ObraNex.MAT.Controls;
-using ObraNex.MAT.Log;
 using ObraNex.MAT.Models;
 using System;
 using System.Collections.Concurrent;
@@ -55,7 +53,7 @@ namespace ObraNex.MAT.ViewModels
 						// between calls, so all of them match valid, 100 % load actions of this
 						// test.
 						var temp = new MldAction() {
-							Ausfuehrung = MldAction.ExecutionTypeEnum.Elasto,
+							Ausfuehrung = MldAction.ExecutionTypeEnum.elasto,
 							Gueltig = true,
 							LastinProzent = 100,
 							TestExecutedID = currentTestID
@@ -63,31 +61,31 @@ namespace ObraNex.MAT.ViewModels
 
 						profileModel.CurrentElastoAction = profileModel.AthletDataM.getMatchingAction(currentTestActions, temp, 0, true);
 
-						temp.Ausfuehrung = MldAction.ExecutionTypeEnum.Stato;
+						temp.Ausfuehrung = MldAction.ExecutionTypeEnum.stato;
 						profileModel.CurrentStatoAction = profileModel.AthletDataM.getMatchingAction(currentTestActions, temp, 0, true);
 
-						temp.Ausfuehrung = MldAction.ExecutionTypeEnum.EinbeinigLinks;
+						temp.Ausfuehrung = MldAction.ExecutionTypeEnum.einbeinLinks;
 						profileModel.CurrentEinbeinigLinksAction = profileModel.AthletDataM.getMatchingAction(currentTestActions, temp, 0, true);
 
-						temp.Ausfuehrung = MldAction.ExecutionTypeEnum.EinbeinigRechts;
+						temp.Ausfuehrung = MldAction.ExecutionTypeEnum.einbeinRechts;
 						profileModel.CurrentEinbeinigRechtsAction = profileModel.AthletDataM.getMatchingAction(currentTestActions, temp, 0, true);
 
-						temp.Ausfuehrung = MldAction.ExecutionTypeEnum.Reaktiv;
+						temp.Ausfuehrung = MldAction.ExecutionTypeEnum.reaktiv;
 						profileModel.CurrentReaktivAction = profileModel.AthletDataM.getMatchingAction(currentTestActions, temp, 0, true);
 
 						// Keeps actions whose value is strictly within the tolerance of 70. If
 						// several qualify, the one with the highest value wins.
-						profileModel.CurrentIsometricBeidbeinig70Action = currentTestActions.ActionList?.Where(xvalue => xvalue.Ausfuehrung == 0 && Math.Abs(xvalue.ArrayData[2] - 70) < MAT.Settings.TestSettings.TestsAngleTolerance).OrderByDescending(x => x.ArrayData[2]).FirstOrDefault();
-						profileModel.CurrentIsometricBeidbeinig100Action = currentTestActions.ActionList?.Where(xvalue => xvalue.Ausfuehrung == 0 && Math.Abs(xvalue.ArrayData[2] - 100) < MAT.Settings.TestSettings.TestsAngleTolerance).OrderByDescending(x => x.ArrayData[2]).FirstOrDefault();
+						profileModel.CurrentIsometricBeidbeinig70Action = currentTestActions.ActionList?.Where(xvalue => xvalue.Ausfuehrung == 0 && Math.Abs(xvalue.ArrayData[2] - 70) < TestSettings.TestsAngleTolerance).OrderByDescending(x => x.ArrayData[2]).FirstOrDefault();
+						profileModel.CurrentIsometricBeidbeinig100Action = currentTestActions.ActionList?.Where(xvalue => xvalue.Ausfuehrung == 0 && Math.Abs(xvalue.ArrayData[2] - 100) < TestSettings.TestsAngleTolerance).OrderByDescending(x => x.ArrayData[2]).FirstOrDefault();
 						// The one-legged isometric lookups read the left and right values from
 						// their own array slots.
-						profileModel.CurrentIsometricEinbeinigLinks100Action = currentTestActions.ActionList?.Where(xvalue => xvalue.Ausfuehrung == MldAction.ExecutionTypeEnum.Stato && Math.Abs(xvalue.ArrayData[8] - 100) < MAT.Settings.TestSettings.TestsAngleTolerance).OrderByDescending(x => x.ArrayData[8]).FirstOrDefault();
-						profileModel.CurrentIsometricEinbeinigRechts100Action = currentTestActions.ActionList?.Where(xvalue => xvalue.Ausfuehrung == MldAction.ExecutionTypeEnum.Stato && Math.Abs(xvalue.ArrayData[11] - 100) < MAT.Settings.TestSettings.TestsAngleTolerance).OrderByDescending(x => x.ArrayData[11]).FirstOrDefault();
+						profileModel.CurrentIsometricEinbeinigLinks100Action = currentTestActions.ActionList?.Where(xvalue => xvalue.Ausfuehrung == MldAction.ExecutionTypeEnum.stato && Math.Abs(xvalue.ArrayData[8] - 100) < TestSettings.TestsAngleTolerance).OrderByDescending(x => x.ArrayData[8]).FirstOrDefault();
+						profileModel.CurrentIsometricEinbeinigRechts100Action = currentTestActions.ActionList?.Where(xvalue => xvalue.Ausfuehrung == MldAction.ExecutionTypeEnum.stato && Math.Abs(xvalue.ArrayData[11] - 100) < TestSettings.TestsAngleTolerance).OrderByDescending(x => x.ArrayData[11]).FirstOrDefault();
 
-						profileModel.AthletDataM.getLoadedActions(currentTestActions, MldAction.ExecutionTypeEnum.Elasto, 0, out var actionLoad);
+						profileModel.AthletDataM.getLoadedActions(currentTestActions, MldAction.ExecutionTypeEnum.elasto, 0, out var actionLoad);
 						profileModel.CurrentElastoLastAction = actionLoad;
 
-						var temp2 = profileModel.AthletDataM.getLoadedActions(currentTestActions, MldAction.ExecutionTypeEnum.Stato, 0, out actionLoad);
+						var temp2 = profileModel.AthletDataM.getLoadedActions(currentTestActions, MldAction.ExecutionTypeEnum.stato, 0, out actionLoad);
 						profileModel.CurrentStatoLastAction = actionLoad;
 						profileModel.ParameterIndex = _currentParameter.ArrayDataIndex;
 						profileModel.updateMinMax();

@@ -46,7 +46,7 @@ namespace ObraNex.MAT.ViewModels
                         // receives.
                         MldAction actionMatch = new MldAction()
                         {
-                            Ausfuehrung = MldAction.ExecutionTypeEnum.Beidbeinig,
+                            Ausfuehrung = MldAction.ExecutionTypeEnum.elasto,
                             Gueltig = true,
                             LastinProzent = 0,
                             TestExecutedID = testId,
@@ -54,43 +54,41 @@ namespace ObraNex.MAT.ViewModels
 
                         x.CurrentElastoAction = x.AthletDataM.getMatchingAction(testAction, actionMatch, 20, false);
 
-                        actionMatch.Ausfuehrung = MldAction.ExecutionTypeEnum.Statisch;
+                        actionMatch.Ausfuehrung = MldAction.ExecutionTypeEnum.stato;
                         x.CurrentStatoAction = x.AthletDataM.getMatchingAction(testAction, actionMatch, 20, false);
 
-                        actionMatch.Ausfuehrung = MldAction.ExecutionTypeEnum.Einbeinig_links;
+                        actionMatch.Ausfuehrung = MldAction.ExecutionTypeEnum.einbeinLinks;
                         x.CurrentEinbeinigLinksAction = x.AthletDataM.getMatchingAction(testAction, actionMatch, 20, false);
 
-                        actionMatch.Ausfuehrung = MldAction.ExecutionTypeEnum.Einbeinig_rechts;
+                        actionMatch.Ausfuehrung = MldAction.ExecutionTypeEnum.einbeinRechts;
                         x.CurrentEinbeinigRechtsAction = x.AthletDataM.getMatchingAction(testAction, actionMatch, 20, false);
 
-                        actionMatch.Ausfuehrung = MldAction.ExecutionTypeEnum.Beinwechsel;
+                        actionMatch.Ausfuehrung = MldAction.ExecutionTypeEnum.reaktiv;
                         x.CurrentReaktivAction = x.AthletDataM.getMatchingAction(testAction, actionMatch, 20, false);
 
                         // The isometric fields pick, among actions of the given execution type
                         // whose stored load lies within 5 of 70 or 100, the one with the highest
                         // force; an empty list gives null.
                         x.CurrentIsometricBeidbeinig70Action =
-                            testAction.ActionList?.Where(action => action.Ausfuehrung == MldAction.ExecutionTypeEnum.Beidbeinig && Math.Abs(action.ArrayData[(int)MladuaServer.TestValues.Konzentrische_20_Nendoarayindex - 1] - 70) < 5)
+                            testAction.ActionList?.Where(action => action.Ausfuehrung == MldAction.ExecutionTypeEnum.unbekannt && Math.Abs(action.ArrayData[(int)MladuaServer.TestValues.Konzentrische_20_Nendoarayindex - 1] - 70) < 5)
                                                  .OrderByDescending(action => action.ArrayData[(int)MladuaServer.TestValues.FmaxBeide - 1])
                                                  .FirstOrDefault();
                         x.CurrentIsometricBeidbeinig100Action =
-                            testAction.ActionList?.Where(action => action.Ausfuehrung == MldAction.ExecutionTypeEnum.Beidbeinig && Math.Abs(action.ArrayData[(int)MladuaServer.TestValues.Konzentrische_20_Nendoarayindex - 1] - 100) < 5)
+                            testAction.ActionList?.Where(action => action.Ausfuehrung == MldAction.ExecutionTypeEnum.unbekannt && Math.Abs(action.ArrayData[(int)MladuaServer.TestValues.Konzentrische_20_Nendoarayindex - 1] - 100) < 5)
                                                  .OrderByDescending(action => action.ArrayData[(int)MladuaServer.TestValues.FmaxBeide - 1])
                                                  .FirstOrDefault();
                         x.CurrentIsometricEinbeinigLinks100Action =
-                            testAction.ActionList?.Where(action => action.Ausfuehrung == MldAction.ExecutionTypeEnum.Einbeinig_links && Math.Abs(action.ArrayData[(int)MladuaServer.TestValues.Konzentrische_20_Nendoarayindex - 1] - 100) < 5)
+                            testAction.ActionList?.Where(action => action.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinLinks && Math.Abs(action.ArrayData[(int)MladuaServer.TestValues.Konzentrische_20_Nendoarayindex - 1] - 100) < 5)
                                                  .OrderByDescending(action => action.ArrayData[(int)MladuaServer.TestValues.Fmax_Links - 1])
                                                  .FirstOrDefault();
                         x.CurrentIsometricEinbeinigRechts100Action =
-                            testAction.ActionList?.Where(action => action.Ausfuehrung == MldAction.ExecutionTypeEnum.Einbeinig_rechts && Math.Abs(action.ArrayData[(int)MladuaServer.TestValues.Konzentrische_20_Nendoarayindex - 1] - 100) < 5)
+                            testAction.ActionList?.Where(action => action.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinRechts && Math.Abs(action.ArrayData[(int)MladuaServer.TestValues.Konzentrische_20_Nendoarayindex - 1] - 100) < 5)
                                                  .OrderByDescending(action => action.ArrayData[(int)MladuaServer.TestValues.Fmax_Rechts - 1])
                                                  .FirstOrDefault();
 
-                        // actionMatch.Ausfuehrung still holds Beinwechsel from the last assignment
-                        // above, so the elasto last action is looked up with that type.
-                        x.AthletDataM.getLoadedActions(testAction, actionMatch.Ausfuehrung, 20, out MldAction elastoLastAction);
+                        x.AthletDataM.getLoadedActions(testAction, MldAction.ExecutionTypeEnum.elasto, 20, out MldAction elastoLastAction);
                         x.CurrentElastoLastAction = elastoLastAction;
-                        x.AthletDataM.getLoadedActions(testAction, MldAction.ExecutionTypeEnum.Statisch, 20, out MldAction statoLastAction);
+                        x.AthletDataM.getLoadedActions(testAction, MldAction.ExecutionTypeEnum.stato, 20, out MldAction statoLastAction);
                         x.CurrentStatoLastAction = statoLastAction;
 
                         // This dereferences _currentParameter, so ChartData needs a parameter set

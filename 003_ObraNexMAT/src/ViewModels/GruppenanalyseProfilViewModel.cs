@@ -24,10 +24,10 @@ namespace ObraNex.MAT.ViewModels
         {
             TestSuites = new ITestModule[]
             {
-                new LoadedJumpTestModule(MATPluginImpl.Instance.UserSettings, MATPluginImpl.Instance.AthleteSettings),
-                new BaseJumpTestSuite(MATPluginImpl.Instance.UserSettings, MATPluginImpl.Instance.AthleteSettings),
+                new LoadedJumpTestModule(null, null),
+                new BaseJumpTestSuite(null, null),
                 new ReactiveJumpTestSuite(),
-                new IsometricTestSuite(MATPluginImpl.Instance.AthleteSettings)
+                new IsometricTestSuite(null)
             };
 
             // All three pages share the same athlete model instances, and the relative page writes

@@ -5,7 +5,6 @@ using DevExpress.Mvvm;
 using ObraNex.MAT.Models;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
-using ObraNex.Data.ORM.Migration;
 
 namespace ObraNex.MAT.ViewModels
 {
@@ -69,7 +68,7 @@ namespace ObraNex.MAT.ViewModels
                         // validity and test id.
                         var action = new MldAction()
                         {
-                            Ausfuehrung = MldAction.ExecutionTypeEnum.Maximal,
+                            Ausfuehrung = MldAction.ExecutionTypeEnum.elasto,
                             Gueltig = true,
                             LastinProzent = AthletProfileModel.GLOBAL_Constants.LOAD_60P,
                             TestExecutedID = test,
@@ -77,31 +76,31 @@ namespace ObraNex.MAT.ViewModels
 
                         model.CurrentElastoAction = model.AthletDataM.getMatchingAction(testActions, action, AthletProfileModel.GLOBAL_Constants.TARGET_FORCE_20, true);
 
-                        action.Ausfuehrung = MldAction.ExecutionTypeEnum.Isometrisch;
+                        action.Ausfuehrung = MldAction.ExecutionTypeEnum.stato;
                         model.CurrentStatoAction = model.AthletDataM.getMatchingAction(testActions, action, AthletProfileModel.GLOBAL_Constants.TARGET_FORCE_20, true);
 
-                        action.Ausfuehrung = MldAction.ExecutionTypeEnum.SubMaximal1L;
+                        action.Ausfuehrung = MldAction.ExecutionTypeEnum.einbeinLinks;
                         model.CurrentEinbeinigLinksAction = model.AthletDataM.getMatchingAction(testActions, action, AthletProfileModel.GLOBAL_Constants.TARGET_FORCE_20, true);
 
-                        action.Ausfuehrung = MldAction.ExecutionTypeEnum.SubMaximal1R;
+                        action.Ausfuehrung = MldAction.ExecutionTypeEnum.einbeinRechts;
                         model.CurrentEinbeinigRechtsAction = model.AthletDataM.getMatchingAction(testActions, action, AthletProfileModel.GLOBAL_Constants.TARGET_FORCE_20, true);
 
-                        action.Ausfuehrung = MldAction.ExecutionTypeEnum.Reaktiv;
+                        action.Ausfuehrung = MldAction.ExecutionTypeEnum.reaktiv;
                         model.CurrentReaktivAction = model.AthletDataM.getMatchingAction(testActions, action, AthletProfileModel.GLOBAL_Constants.TARGET_FORCE_20, true);
 
                         // These pick the isometric or one-legged action whose ArrayData value at
                         // index 0 or 2 lies within DEVIATION of the target force, taking the
                         // largest such value when several match.
-                        model.CurrentIsometricBeidbeinig70Action = testActions.ActionList?.Where(x => (x.Ausfuehrung == MldAction.ExecutionTypeEnum.Isometrisch && Math.Abs(x.ArrayData[0] - AthletProfileModel.GLOBAL_Constants.TARGET_FORCE_70) < AthletProfileModel.GLOBAL_Constants.DEVIATION)).OrderByDescending(x => x.ArrayData[0])?.FirstOrDefault();
-                        model.CurrentIsometricBeidbeinig100Action = testActions.ActionList?.Where(x => (x.Ausfuehrung == MldAction.ExecutionTypeEnum.Isometrisch && Math.Abs(x.ArrayData[2] - AthletProfileModel.GLOBAL_Constants.TARGET_FORCE_100) < AthletProfileModel.GLOBAL_Constants.DEVIATION)).OrderByDescending(x => x.ArrayData[2])?.FirstOrDefault();
-                        model.CurrentIsometricEinbeinigLinks100Action = testActions.ActionList?.Where(x => (x.Ausfuehrung == MldAction.ExecutionTypeEnum.SubMaximal1L && Math.Abs(x.ArrayData[2] - AthletProfileModel.GLOBAL_Constants.TARGET_FORCE_100) < AthletProfileModel.GLOBAL_Constants.DEVIATION)).OrderByDescending(x => x.ArrayData[2])?.FirstOrDefault();
-                        model.CurrentIsometricEinbeinigRechts100Action = testActions.ActionList?.Where(x => (x.Ausfuehrung == MldAction.ExecutionTypeEnum.SubMaximal1R && Math.Abs(x.ArrayData[2] - AthletProfileModel.GLOBAL_Constants.TARGET_FORCE_100) < AthletProfileModel.GLOBAL_Constants.DEVIATION)).OrderByDescending(x => x.ArrayData[2])?.FirstOrDefault();
+                        model.CurrentIsometricBeidbeinig70Action = testActions.ActionList?.Where(x => (x.Ausfuehrung == MldAction.ExecutionTypeEnum.unbekannt && Math.Abs(x.ArrayData[0] - AthletProfileModel.GLOBAL_Constants.TARGET_FORCE_70) < AthletProfileModel.GLOBAL_Constants.DEVIATION)).OrderByDescending(x => x.ArrayData[0])?.FirstOrDefault();
+                        model.CurrentIsometricBeidbeinig100Action = testActions.ActionList?.Where(x => (x.Ausfuehrung == MldAction.ExecutionTypeEnum.unbekannt && Math.Abs(x.ArrayData[2] - AthletProfileModel.GLOBAL_Constants.TARGET_FORCE_100) < AthletProfileModel.GLOBAL_Constants.DEVIATION)).OrderByDescending(x => x.ArrayData[2])?.FirstOrDefault();
+                        model.CurrentIsometricEinbeinigLinks100Action = testActions.ActionList?.Where(x => (x.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinLinks && Math.Abs(x.ArrayData[2] - AthletProfileModel.GLOBAL_Constants.TARGET_FORCE_100) < AthletProfileModel.GLOBAL_Constants.DEVIATION)).OrderByDescending(x => x.ArrayData[2])?.FirstOrDefault();
+                        model.CurrentIsometricEinbeinigRechts100Action = testActions.ActionList?.Where(x => (x.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinRechts && Math.Abs(x.ArrayData[2] - AthletProfileModel.GLOBAL_Constants.TARGET_FORCE_100) < AthletProfileModel.GLOBAL_Constants.DEVIATION)).OrderByDescending(x => x.ArrayData[2])?.FirstOrDefault();
 
                         MldAction lastAction;
-                        model.AthletDataM.getLoadedActions(testActions, MldAction.ExecutionTypeEnum.Maximal, AthletProfileModel.GLOBAL_Constants.LOAD_60N, out lastAction);
+                        model.AthletDataM.getLoadedActions(testActions, MldAction.ExecutionTypeEnum.elasto, AthletProfileModel.GLOBAL_Constants.LOAD_60N, out lastAction);
                         model.CurrentElastoLastAction = lastAction;
 
-                        model.AthletDataM.getLoadedActions(testActions, MldAction.ExecutionTypeEnum.Isometrisch, AthletProfileModel.GLOBAL_Constants.TARGET_FORCE_20, out lastAction);
+                        model.AthletDataM.getLoadedActions(testActions, MldAction.ExecutionTypeEnum.stato, AthletProfileModel.GLOBAL_Constants.TARGET_FORCE_20, out lastAction);
                         model.CurrentStatoLastAction = lastAction;
 
                         // The parameter index is set before updateMinMax so the range is computed
@@ -196,7 +195,7 @@ namespace ObraNex.MAT.ViewModels
                 {
                   // Selecting a suite loads the first target test recorded for the target person
                   // under that suite; a null value here throws.
-                  var testListe = this._database.getMldTests(_zielwertPersonID, value.TestSuiteID);
+                  var testListe = this._database.getMldTests(_zielwertPersonID, value.TestSuiteID, Guid.Empty, false, null, null);
                   this._zielwertTestActions = this._database.getTestListActions(testListe).FirstOrDefault();
                 }
             }

@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using DevExpress.Mvvm;
-using ObraNex.Data.Interfaces.MATModelProvider;
-using ObraNex.Data.ORM.SqlServer;
 using ObraNex.MAT.Models;
 using ObraNex.MAT.Models.Training;
 using ObraNex.MAT.Services;
-using ObraNex.MAT.ViewModels.Gruppenanalyse;
 
 namespace ObraNex.MAT.ViewModels
 {
@@ -48,7 +45,7 @@ namespace ObraNex.MAT.ViewModels
                 var athletProfileModel = modelFactory.GetAthletProfileModel(x.AthleId);
                 // A weak handler lets each athlete's data model trigger a refresh of all pages
                 // without the models keeping this view model alive.
-                WeakEventManager<AthletDataModel, EventArgs>.AddHandler(athletDataModel, nameof(AthletDataModel.DatumBlattUpdated), (sender, args) =>
+                WeakEventManager<AthletDataModel, EventArgs>.AddHandler(athletDataModel, nameof(AthletDataModel.ActionChanged), (sender, args) =>
                 {
                     UpdatePages();
                 });

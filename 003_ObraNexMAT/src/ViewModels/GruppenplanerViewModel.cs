@@ -5,9 +5,7 @@ using Newtonsoft.Json;
 using Serilog;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
-using ObraNex.MAT.CalculationStuff;
 using ObraNex.MAT.Models;
-using ObraNex.MAT.Models.Statistik;
 using ObraNex.MAT.Models.Training;
 using ObraNex.MAT.Views;
 using System;
@@ -173,7 +171,8 @@ namespace ObraNex.MAT.ViewModels
                 trainingDatabase,
                 temCacheModel,
                 modelFactory,
-                this);
+                this,
+                null);
 
             NeuerAllgemeinerTerminCommand = new DelegateCommand<DateTimeRange>(this.OnAddAllgemeinerTermin);
             NeuerGeplanterTestCommand = new DelegateCommand<DateTimeRange>(x => OnNeuerGeplanterTest(x), x => x.Start.Date > DateTime.Now.Date);
@@ -189,7 +188,7 @@ namespace ObraNex.MAT.ViewModels
             UebungChangedCommand = new DelegateCommand<TrainingEinheitModel>(this.OnUebungChangedCommand);
             VisibleIntervalsChangedCommand = new DelegateCommand<VisibleIntervalsChangedEventArgs>(this.OnVisibleIntervalsChanged);
             MonatsansichtCommand = new DelegateCommand<DateTimeRange>(x => KalenderModus = new Monatsansicht(x, _weekCount, this, _trainingMainModel, trainingDatabase, Termine, this));
-            WochenansichtCommand = new DelegateCommand<DateTimeRange>(x => KalenderModus = new Wochenansicht(x, _trainingMainModel, trainingDatabase, temCacheModel, modelFactory, this));
+            WochenansichtCommand = new DelegateCommand<DateTimeRange>(x => KalenderModus = new Wochenansicht(x, _trainingMainModel, trainingDatabase, temCacheModel, modelFactory, this, null));
             TestAnzeigenCommand = new DelegateCommand<AppointmentWindowShowingEventArgs>(args => { args.Cancel = true; args.Window.DataContext = null; });
             askProfessorCommand = new DelegateCommand(OnAutoplaner);
 
@@ -341,9 +340,9 @@ namespace ObraNex.MAT.ViewModels
                 Anfang = interval.Start,
                 Ende = interval.End,
                 Name = Strings.GruppenplanerViewModel_PhaseName_Default,
-                TerminType = CycDBConstants.CYC_PHASE,
+                TerminType = TerminModel.IS_PHASE,
                 DatenID = CycDBConstants.TransferphaseKategorie,
-                TerminProperty = CycDBConstants.CYC_NORMAL,
+                TerminProperty = (int)TerminModel.TerminProperty.simple,
             };
 
             _trainingMainModel.AthletTrTermin.addTermin(termin, false);
@@ -370,7 +369,7 @@ namespace ObraNex.MAT.ViewModels
 
         public void WochenansichtAnzeigen(DateTimeRange days)
         {
-            KalenderModus = new Wochenansicht(days, _trainingMainModel, _trainingDatabase, _temCacheModel, _modelFactory, this);
+            KalenderModus = new Wochenansicht(days, _trainingMainModel, _trainingDatabase, _temCacheModel, _modelFactory, this, null);
         }
 
         public void GruppenphaseBearbeiten(TerminViewModel termin)
@@ -517,8 +516,8 @@ namespace ObraNex.MAT.ViewModels
                 Ende = end,
                 Name = Strings.GruppenplanerViewModel_TerminName_Default,
                 Beschreibung = String.Empty,
-                TerminType = CycDBConstants.CYC_TERMIN,
-                TerminProperty = CycDBConstants.CYC_NORMAL,
+                TerminType = TerminModel.IS_KALENDERTERMIN,
+                TerminProperty = (int)TerminModel.TerminProperty.simple,
             };
             _trainingMainModel.AthletTrTermin.addTermin(termin, false);
             var termineViewModel = new TerminViewModel(termin, null, _temCacheModel);
@@ -536,8 +535,8 @@ namespace ObraNex.MAT.ViewModels
                 Name = Strings.GruppenplanerViewModel_GeplanterTestName,
                 Anfang = selectedInterval.Start + offSet,
                 Ende = selectedInterval.Start + offSet + TimeSpan.FromMinutes(30),
-                TerminType = CycDBConstants.CYC_GEPLANTER_TEST,
-                TerminProperty = CycDBConstants.CYC_NORMAL,
+                TerminType = TerminModel.IS_PLANNED_TEST,
+                TerminProperty = (int)TerminModel.TerminProperty.simple,
             };
             _trainingMainModel.AthletTrTermin.addTermin(termin, false);
             Termine.Add(new TerminViewModel(termin, null, _temCacheModel));
@@ -670,12 +669,12 @@ namespace ObraNex.MAT.ViewModels
                 : insertRange.Start - termine.Min(x => x.Anfang);
             var deltaTime = insertRange.Start - termine.Min(x => x.Anfang).Date;
 
-            foreach (var termin in termine.Where(x => x.TerminType == CycDBConstants.CYC_TERMIN))
+            foreach (var termin in termine.Where(x => x.TerminType == TerminModel.IS_KALENDERTERMIN))
             {
                 var newTermin = new Termin(termin)
                 {
                     PersonenID = _trainingMainModel.AthletId,
-                    TerminProperty = CycDBConstants.CYC_ZEIT_BLOCKENDE_TERMIN,
+                    TerminProperty = (int)TerminModel.TerminProperty.temporary,
                 };
 
                 newTermin.Anfang += deltaFull;
@@ -685,12 +684,12 @@ namespace ObraNex.MAT.ViewModels
                 Termine.Add(new TerminViewModel(newTermin, null, _temCacheModel));
             }
 
-            foreach (var termin in termine.Where(x => x.TerminType == CycDBConstants.CYC_GEPLANTER_TEST))
+            foreach (var termin in termine.Where(x => x.TerminType == TerminModel.IS_PLANNED_TEST))
             {
                 var newTerminV = new Termin(termin)
                 {
                     PersonenID = _trainingMainModel.AthletId,
-                    TerminProperty = CycDBConstants.CYC_NORMAL,
+                    TerminProperty = (int)TerminModel.TerminProperty.simple,
                 };
 
                 newTerminV.Anfang += deltaFull;
@@ -703,7 +702,7 @@ namespace ObraNex.MAT.ViewModels
                 }
             }
 
-            foreach (var termin in termine.Where(x => x.TerminType == CycDBConstants.CYC_TRAINING))
+            foreach (var termin in termine.Where(x => x.TerminType == TerminModel.IS_TRAINING))
             {
                 var trainingseinheit = termin;
 
@@ -714,15 +713,15 @@ namespace ObraNex.MAT.ViewModels
                     {
                         Berechnet = false,
                     };
-                var addedTermin = this._trainingMainModel.addTEMToTermin(neue, termin.Anfang + deltaFull, termin.Ende - termin.Anfang, termin.PersonenID != _trainingMainModel.AthletId);
+                var addedTermin = this._trainingMainModel.addTEMToTermin(neue, termin.Anfang + deltaFull, termin.Ende - termin.Anfang, termin.PersonenID != _trainingMainModel.AthletId, false, Guid.Empty);
             }
 
-            foreach (var termin in termine.Where(x => x.TerminType == CycDBConstants.CYC_PHASE))
+            foreach (var termin in termine.Where(x => x.TerminType == TerminModel.IS_PHASE))
             {
                 var newTermin = new Termin(termin)
                 {
                     PersonenID = _trainingMainModel.AthletId,
-                    TerminProperty = CycDBConstants.CYC_NORMAL,
+                    TerminProperty = (int)TerminModel.TerminProperty.simple,
                 };
 
                 newTermin.Anfang += deltaTime;
@@ -790,7 +789,7 @@ namespace ObraNex.MAT.ViewModels
 
                         if (terminModel != null)
                         {
-                            if (terminModel.TerminType == CycDBConstants.CYC_PHASE)
+                            if (terminModel.TerminType == TerminModel.IS_PHASE)
                             {
                                 if (CycDBConstants.IsEmptyOrTestSuite(terminModel.DatenID) && (terminModel.Anfang + delta).Date <= DateTime.Now.Date)
                                 {
@@ -846,13 +845,13 @@ namespace ObraNex.MAT.ViewModels
                             }
                             else
                             {
-                                if (terminModel.TerminType == CycDBConstants.CYC_TERMIN ||
-                                    terminModel.TerminType == CycDBConstants.CYC_ZEIT_BLOCKENDE_TERMIN)
+                                if (terminModel.TerminType == TerminModel.IS_KALENDERTERMIN ||
+                                    terminModel.TerminProperty == (int)TerminModel.TerminProperty.temporary)
                                 {
                                     var terminNew = new Termin(terminModel)
                                     {
                                         PersonenID = _trainingMainModel.AthletId,
-                                        TerminProperty = CycDBConstants.CYC_TERMIN,
+                                        TerminProperty = (int)TerminModel.TerminProperty.simple,
                                     };
 
                                     terminNew.Anfang += delta;
@@ -861,7 +860,7 @@ namespace ObraNex.MAT.ViewModels
                                     _trainingMainModel.AthletTrTermin.addTermin(terminNew, false);
                                     Termine.Add(new TerminViewModel(terminNew, null, _temCacheModel));
                                 }
-                                else if (terminModel.TerminType == CycDBConstants.CYC_TRAINING)
+                                else if (terminModel.TerminType == TerminModel.IS_TRAINING)
                                 {
                                     var trainingseinheit = terminModel;
 
@@ -872,16 +871,16 @@ namespace ObraNex.MAT.ViewModels
                                         {
                                             Berechnet = false,
                                         };
-                                    var addedTermin = this._trainingMainModel.addTEMToTermin(neue, terminModel.Anfang + delta, terminModel.Ende - terminModel.Anfang, terminModel.PersonenID != _trainingMainModel.AthletId);
+                                    var addedTermin = this._trainingMainModel.addTEMToTermin(neue, terminModel.Anfang + delta, terminModel.Ende - terminModel.Anfang, terminModel.PersonenID != _trainingMainModel.AthletId, false, Guid.Empty);
                                 }
-                                else if (terminModel.TerminType == CycDBConstants.CYC_PHASE)
+                                else if (terminModel.TerminType == TerminModel.IS_PHASE)
                                 {
                                     if (CycDBConstants.IsEmptyOrTestSuite(terminModel.DatenID))
                                     {
                                         var terminNew = new Termin(terminModel)
                                         {
                                             PersonenID = _trainingMainModel.AthletId,
-                                            TerminProperty = CycDBConstants.CYC_NORMAL,
+                                            TerminProperty = (int)TerminModel.TerminProperty.simple,
                                         };
 
                                         terminNew.Anfang += delta;
@@ -925,7 +924,7 @@ namespace ObraNex.MAT.ViewModels
 
                 if (terminModel != null)
                 {
-                    if (terminModel.TerminType == CycDBConstants.CYC_TRAINING)
+                    if (terminModel.TerminType == TerminModel.IS_TRAINING)
                     {
                         var trainingseinheit = this._temCacheModel.getTrainingEinheitModelById(terminModel.DatenID);
                         if (trainingseinheit != null)
@@ -933,12 +932,12 @@ namespace ObraNex.MAT.ViewModels
                             this._trainingMainModel.removeTEMFromTermin(trainingseinheit);
                         }
                     }
-                    else if (terminModel.TerminType == CycDBConstants.CYC_TERMIN ||
-                             terminModel.TerminType == CycDBConstants.CYC_ZEIT_BLOCKENDE_TERMIN)
+                    else if (terminModel.TerminType == TerminModel.IS_KALENDERTERMIN ||
+                             terminModel.TerminProperty == (int)TerminModel.TerminProperty.temporary)
                     {
                         _trainingMainModel.AthletTrTermin.deleteTermin(terminModel, false);
                     }
-                    else if (terminModel.TerminType == CycDBConstants.CYC_PHASE)
+                    else if (terminModel.TerminType == TerminModel.IS_PHASE)
                     {
                         if (CycDBConstants.IsEmptyOrTestSuite(terminModel.DatenID))
                         {

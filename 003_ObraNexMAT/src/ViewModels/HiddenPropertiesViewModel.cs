@@ -53,7 +53,7 @@ namespace ObraNex.MAT.ViewModels
         /// Goal catalogue editing starts enabled only in admin mode; selecting a unit then sets it
         /// by whether the unit has a pool link.
         /// </summary>
-        private bool _zielKatalogEnabled = App.GlobalModel.IsAdminMode;
+        private bool _zielKatalogEnabled = App.GlobalModel.UserManagement.IsAdministrator;
         private Trainingseinheit _selectedTrainingsEinheit;
         private KategorieContainer _selectedKategorie;
         private Belastungsbereich _selectedBelastungsbereich;
@@ -811,8 +811,8 @@ namespace ObraNex.MAT.ViewModels
                 int currentContentVersion;
                 // The content version is read, increased by one and written back; a missing or
                 // non-numeric value is replaced by "1".
-                sp.SetSettingsValue(Data.DBInterface.ISettingsProvider.ContentVersionKey,
-                                    int.TryParse(sp.GetSettingsValue(Data.DBInterface.ISettingsProvider.ContentVersionKey),
+                sp.SetSettingsValue(Data.DBInterface.CycDBConstants.ContentVersionKey,
+                                    int.TryParse(sp.GetSettingsValue(Data.DBInterface.CycDBConstants.ContentVersionKey),
                                                  out currentContentVersion)
                                         ? (currentContentVersion + 1).ToString()
                                         :"1");
@@ -824,7 +824,7 @@ namespace ObraNex.MAT.ViewModels
         /// </summary>
         private bool CanBumpContentVersion() => !MFactory.GlobalModel.TrTDataProvider.DBPath.Contains("Client_")
                                                 &&
-                                                App.GlobalModel.IsAdminMode;
+                                                App.GlobalModel.UserManagement.IsAdministrator;
 
         private void UpdateBumpContentVersionCaption()
         {
@@ -838,7 +838,7 @@ namespace ObraNex.MAT.ViewModels
             if (MFactory.GlobalModel.TrTDataProvider is ObraNex.Data.DBInterface.ISettingsProvider sp)
             {
                 BumpContentVersionCaption = "Die Contentversion auf dem Stützpunkt für SyncDatabase ist "
-                                            + (sp.GetSettingsValue(Data.DBInterface.ISettingsProvider.ContentVersionKey) ?? "nicht gesetzt.");
+                                            + (sp.GetSettingsValue(Data.DBInterface.CycDBConstants.ContentVersionKey) ?? "nicht gesetzt.");
                 return;
             }
             BumpContentVersionCaption = "Der Server stellt keine Contentversion bereit";
@@ -855,7 +855,7 @@ namespace ObraNex.MAT.ViewModels
         {
             IFolderBrowserDialogService diag = new FolderBrowserDialogService()
             {
-                ShowNewFolderButton = App.GlobalModel.IsAdminMode,
+                ShowNewFolderButton = App.GlobalModel.UserManagement.IsAdministrator,
                 StartPath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments)
             };
             if (diag.ShowDialog() == false)
@@ -873,7 +873,7 @@ namespace ObraNex.MAT.ViewModels
             try
             {
                 var vorlage = new Übungsinfo(file).ÜbungsvorlageErzeugen();
-                var result = MFactory.GlobalModel.TrTDataProvider.updateUEbungsVorlage(vorlage, App.GlobalModel.IsAdminMode);
+                var result = MFactory.GlobalModel.TrTDataProvider.updateUEbungsVorlage(vorlage, App.GlobalModel.UserManagement.IsAdministrator);
             }
             catch (Exception ex)
             {
@@ -994,7 +994,7 @@ namespace ObraNex.MAT.ViewModels
 
             var hrh = e.RowHandle;
 
-            var dataModel = new TrainingBaseDataModel();
+            var dataModel = new UEbungsVorlageModel();
             dataModel.MFactory = this._mFactory;
             dataModel.CommonDataModel = this._trtCommonModel;
 
@@ -1506,12 +1506,12 @@ namespace ObraNex.MAT.ViewModels
             }
             if (SelectedTrainingsEinheit == null)
             {
-                var res = MessageBox.Show(Properties.Strings.Msg_slErstmalTeAssistent);
+                var res = MessageBox.Show(Strings.Msg_slErstmalTeAssistent);
                 return;
             }
             if (uvm == null)
             {
-                MessageBox.Show(Properties.Strings.ErrorLookupDb);
+                MessageBox.Show(Strings.ErrorLookupDb);
                 return;
             }
 

@@ -1,4 +1,4 @@
-using ObraNex.ElroLin.ObraNexCOP;
+using static ObraNex.ElroLin.ObraNexCOP;
 
 namespace ObraNex.MAT.ViewModels
 {

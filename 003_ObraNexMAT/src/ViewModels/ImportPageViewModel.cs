@@ -104,7 +104,7 @@ namespace ObraNex.MAT.ViewModels
           // never overwritten.
           var existingExerciseTemplates = _modelFactory.GlobalModel.TrTDataProvider.getUEbungsvorlage();
           foreach (var exerciseTemplate in exerciseTemplates.Where(x => !existingExerciseTemplates.ContainsKey(x.ID)))
-            ImportService.ImportExerciseTemplate(exerciseTemplate, _modelFactory.GlobalModel.TrTDataProvider);
+            ImportService.ImportExerciseTemplate(exerciseTemplate, _modelFactory.GlobalModel.TrTDataProvider, null);
           // Images are passed the full template list together with the dictionary read before the
           // inserts, so templates that already existed are included as well.
           ImportService.AddImages(exerciseTemplates, existingExerciseTemplates, _modelFactory.GlobalModel.TrTDataProvider);
@@ -203,7 +203,7 @@ namespace ObraNex.MAT.ViewModels
           Bereich3 = translation.Range3,
           Bereich4 = translation.Range4,
           Bereich5 = translation.Range5
-        }, DBWriteOpSelector.All);
+        }, DBWriteOpSelector.create);
       }
     }
 
@@ -226,7 +226,7 @@ namespace ObraNex.MAT.ViewModels
           Darstellung = category.DisplayType,
           TEDarstellung = category.WorkoutDisplayType,
           TEDarstellungName = category.WorkoutDisplayName
-        }, DBWriteOpSelector.All);
+        }, DBWriteOpSelector.create);
       }
     }
 
@@ -251,7 +251,7 @@ namespace ObraNex.MAT.ViewModels
           ZusatzEingabeNumMin = range.ExtraMin,
           ZusatzEingabeNumMax = range.ExtraMax,
           ZusatzEingabeNumDefault = range.ExtraDefault
-        }, DBWriteOpSelector.All);
+        }, DBWriteOpSelector.create);
       }
     }
 

@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using DevExpress.Mvvm;
 using ObraNex.MAT.Properties;
 
@@ -30,6 +32,10 @@ namespace ObraNex.MAT.ViewModels
     public int Tests => _person.Tests.Value?.Count ?? 0;
 
     public int Trainings => _person.Trainings;
+
+    public DateTime? FirstTestDate => _person.Tests.Value?.Count > 0 ? _person.Tests.Value.Min() : (DateTime?)null;
+
+    public DateTime? LastTestDate => _person.Tests.Value?.Count > 0 ? _person.Tests.Value.Max() : (DateTime?)null;
 
     /// <summary>
     /// Shows "-" when there is no test date.

@@ -1,9 +1,7 @@
 using Serilog;
-using ObraNex.Classes;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
 using ObraNex.MAT.Models;
-using ObraNex.Properties;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -57,7 +55,7 @@ namespace ObraNex.MAT.ViewModels
                 };
                 Application.Current.Dispatcher.Invoke(() =>
                 {
-                    athleteCommonDataModel.createAthlet(athlete);
+                    athleteCommonDataModel.createAthlet(athlete, true);
                 });
                 if (onPersonCreated != null)
                 {
@@ -68,7 +66,7 @@ namespace ObraNex.MAT.ViewModels
 
                 // A user account is created only together with a new athlete, with an empty second
                 // argument and the athlete role. The returned ID is not used.
-                Guid userID = Application.Current.Dispatcher.Invoke(() => database.CreateUser(string.Format(Strings.AthletRegistrationViewModel_Benutzername_Default, data.FirstName, data.LastName), String.Empty, UserRole.ATHLETE, false, data.ID));
+                Guid userID = Application.Current.Dispatcher.Invoke(() => database.CreateUser(string.Format(Strings.AthletRegistrationViewModel_Benutzername_Default, data.FirstName, data.LastName), String.Empty, UserRole.Kunde, false, data.ID, null, null));
             }
             else
             {
@@ -85,7 +83,7 @@ namespace ObraNex.MAT.ViewModels
             {
                 Log.Debug("Import has tests.");
                 List<ObraNex.Data.ORM.MldTest> existingTests = null;
-                Application.Current.Dispatcher.Invoke(() => existingTests = database.getMldTests(data.ID, Guid.Empty, Guid.Empty, false));
+                Application.Current.Dispatcher.Invoke(() => existingTests = database.getMldTests(data.ID, Guid.Empty, Guid.Empty, false, null, null));
 
                 foreach (var testData in data.Tests)
                 {
@@ -215,7 +213,7 @@ namespace ObraNex.MAT.ViewModels
                                 // MldAction's default.
                                 if (actionData.JumpTime != null)
                                 {
-                                    action.JumpTime = (int)actionData.JumpTime;
+                                    action.JumpTime = actionData.JumpTime.Value;
                                 }
                                 // A missing force curve is passed as an empty array of times and
                                 // null bytes rather than as null for both.
@@ -263,7 +261,7 @@ namespace ObraNex.MAT.ViewModels
                     if (clearCalendar && data.StartDate.HasValue && data.EndDate.HasValue)
                     {
                         Log.Debug("Read start and end date of import: {@StartDate} - {@EndDate}. Clearing calendar...", data.StartDate, data.EndDate);
-                        Application.Current.Dispatcher.Invoke(() => database.deleteAllTermine(data.ID, data.StartDate.Value, data.EndDate.Value));
+                        Application.Current.Dispatcher.Invoke(() => trainingDatabase.getPersonTermine(data.ID, data.StartDate.Value, data.EndDate.Value, -1).ForEach(x => trainingDatabase.deleteTermin(x.ID)));
                     }
                     else
                     {
@@ -310,11 +308,11 @@ namespace ObraNex.MAT.ViewModels
                             PersonenID = data.ID,
                             Name = trainingEvent.Name,
                             Beschreibung = trainingEvent.Description,
-                            TerminType = (int)Termin.TrainingseventType.TRAINING,
+                            TerminType = (int)DorraTiaAT_AppointmentType.Training,
                             DatenID = trainingEvent.Workout.ID,
                             Anfang = trainingEvent.Start,
                             Ende = trainingEvent.End,
-                            TerminProperty = (int)Termin.TrainingseventState.DONE,
+                            TerminProperty = (int)TerminModel.TerminProperty.simple,
                             VorlageTermin = trainingEvent.GroupAppointmentID,
                             Extra1 = trainingEvent.Extra
                         };
@@ -386,7 +384,7 @@ namespace ObraNex.MAT.ViewModels
                             PersonenID = data.ID,
                             Name = appointment.Name,
                             Beschreibung = appointment.Description,
-                            TerminType = appointment.TestSuite.HasValue ? (int)Termin.TrainingseventType.MEESUNG : appointment.PhaseTypeID.HasValue ? (int)Termin.TrainingseventType.PERIODISIERUNG : (int)Termin.TrainingseventType.TERMIN,
+                            TerminType = appointment.TestSuite.HasValue ? (int)DorraTiaAT_AppointmentType.TestSuite : appointment.PhaseTypeID.HasValue ? (int)DorraTiaAT_AppointmentType.PhaseType : (int)DorraTiaAT_AppointmentType.Termin,
                             Anfang = appointment.Start,
                             Ende = appointment.End,
                             VorlageTermin = appointment.GroupAppointmentID
@@ -402,7 +400,7 @@ namespace ObraNex.MAT.ViewModels
                             {
                                 newTermin.DatenID = appointment.PhaseTypeID.Value;
                                 // alle Phasentermine löschen, die innerhalb der neuen anzulegenden Phase liegen, überlappende auf passende Länge kürzen
-                                var phasen = trainingDatabase.getPersonTermine(data.ID, appointment.Start, appointment.End, (int)Termin.TrainingseventType.PERIODISIERUNG);
+                                var phasen = trainingDatabase.getPersonTermine(data.ID, appointment.Start, appointment.End, (int)DorraTiaAT_AppointmentType.PhaseType);
                                 // A stored phase lying entirely within the new phase's dates is
                                 // removed; the two loops below trim the ones that stick out at
                                 // either end.
@@ -652,7 +650,7 @@ namespace ObraNex.MAT.ViewModels
                     ExtraKategorieID = x.ExtraCategoryID,
                     ExtraKategorieAnteil = x.ExtraRatio,
                     System = x.System
-                }, existingTargetDefinitions.ContainsKey(x.ID) ? DBWriteOpSelector.BOTH : DBWriteOpSelector.LOWER);
+                }, existingTargetDefinitions.ContainsKey(x.ID) ? DBWriteOpSelector.update : DBWriteOpSelector.create);
             }
 
         }

@@ -90,8 +90,8 @@ namespace ObraNex.MAT.ViewModels
                 // category gets one short info built by adding up its exercises' infos.
                 var shortInfos = ekaZusammenfassung.EditAssembly.SelectMany(x => x.UebungsListe ?? Enumerable.Empty<UEbungModel>()).Where(x => x?.Kategorie != null && x.Kategorie.ID != System.Guid.Empty).GroupBy(x => x.Kategorie.ID).ToDictionary(x => x.Key, x =>
                 {
-                    var first = x.First().getShortInfo();
-                    return x.Skip(1).Aggregate(first, (c, ü) => c.add(ü.getShortInfo()));
+                    var first = x.First().getShortInfo(false);
+                    return x.Skip(1).Aggregate(first, (c, ü) => c.add(ü.getShortInfo(false)));
                 });
 
                 var verteilungung = week.IstWerte.KatVerteilung.FindTreeNode.Select(x =>
@@ -102,7 +102,7 @@ namespace ObraNex.MAT.ViewModels
 
                     return new KategorieverteilungDataPoint(
                         kategorieContainer.Kategorie.Name,
-                        shortInfos.TryGetValue(x.Key, out var shortInfo) ? "  •  " + shortInfo.getShortText() : string.Empty,
+                        shortInfos.TryGetValue(x.Key, out var shortInfo) ? "  •  " + shortInfo.getShortText(0) : string.Empty,
                         (x.Value / istTotal) * 100.0,
                         kategorieContainer.FarbeColor);
                 });

@@ -118,5 +118,19 @@ namespace ObraNex.MAT.ViewModels
 
         public DelegateCommand<ChartControl> LoadedCommand { get; }
         private ChartControl _viewHack;
+
+        /// <summary>
+        /// The point lists raise no change notice, so the loaded chart is rebound by hand; does
+        /// nothing until the chart has loaded.
+        /// </summary>
+        private void UpdateViewHack()
+        {
+            if (_viewHack == null)
+                return;
+
+            _viewHack.DataBind();
+            _viewHack.InvalidateMeasure();
+            _viewHack.UpdateLayout();
+        }
     }
 }

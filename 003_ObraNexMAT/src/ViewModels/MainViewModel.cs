@@ -15,7 +15,6 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Core.Native;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
-using ObraNex.MAT.Model.MATData;
 using ObraNex.Measure;
 
 namespace ObraNex.MAT.ViewModels
@@ -614,7 +613,7 @@ namespace ObraNex.MAT.ViewModels
                 model.SelectedCurve == null)
                 return false;
 
-            var executions = model.GetAusführungen(model.AthletDataM.getTest(model.SelectedTest.TestId));
+            var executions = model.GetAusführungen(model.AthletDataM.getTest(model.SelectedTest.TestId), model.AthletDataM.getActionGlobal(model.SelectedCurve.ID));
 
             if (aktionsformIndex < 0 || aktionsformIndex >= executions.Count) 
                 return false;

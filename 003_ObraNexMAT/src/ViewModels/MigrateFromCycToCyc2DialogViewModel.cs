@@ -1,11 +1,9 @@
 using DevExpress.Mvvm;
-using MAT.OptionPanels;
 using ObraNex.Data.DBInterface;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Windows;
 
-using Cyc_v2 = ObraNex.Data.CycInterface.v2;
 
 namespace ObraNex.MAT.ViewModels
 {

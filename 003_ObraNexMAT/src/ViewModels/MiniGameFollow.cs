@@ -5,7 +5,8 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Serilog;
 using ObraNex.Data.DBInterface;
-using ObraNex.ElroLin.ObraNexCOP;
+using ObraNex.ElroLin;
+using static ObraNex.ElroLin.ObraNexCOP;
 
 namespace ObraNex.MAT.ViewModels
 {

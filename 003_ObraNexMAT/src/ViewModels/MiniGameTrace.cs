@@ -5,7 +5,8 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Mvvm;
-using ObraNex.ElroLin.ObraNexCOP;
+using ObraNex.ElroLin;
+using static ObraNex.ElroLin.ObraNexCOP;
 
 namespace ObraNex.MAT.ViewModels
 {

@@ -77,7 +77,7 @@ namespace ObraNex.MAT.ViewModels
                     .Where(x => x != null && x.Kategorie is object && x.Kategorie.ID != Guid.Empty)
                     .GroupBy(x => x.Kategorie.ID)
                     .ToDictionary(x => x.Key, x => x.Skip(1)
-                        .Aggregate(x.First().getShortInfo(), (c, ü) => c.add(ü.getShortInfo())));
+                        .Aggregate(x.First().getShortInfo(false), (c, ü) => c.add(ü.getShortInfo(false))));
 
                 foreach (var item in weeks
                         .SelectMany(x => x.IstWerte.KatVerteilung.FindTreeNode)
@@ -88,7 +88,7 @@ namespace ObraNex.MAT.ViewModels
                                 // KategorieContainerDict, or the indexer throws.
                                 var kategorieContainer = this._trainingCommonDataModel.KategorieContainerDict[x.Key];
                                 var name = kategorieContainer.Kategorie.Name;
-                                var shortText = shortInfos.TryGetValue(x.Key, out var shortInfo) ? " " + shortInfo.getShortText(includeKm: true) : string.Empty;
+                                var shortText = shortInfos.TryGetValue(x.Key, out var shortInfo) ? " " + shortInfo.getShortText(0) : string.Empty;
                                 // The share is a percentage of the total over all weeks. A value
                                 // of 30 out of a total of 120 gives 25.
                                 var anteil = x.Value / istTotal * 100;

@@ -315,7 +315,7 @@ namespace ObraNex.MAT.ViewModels
     public DelegateCommand NeuerWettkampfCommand { get; }
     public DelegateCommand<AppointmentWindowShowingEventArgs> DoppelklickComand { get; }
 
-    public (DateTime? start, DateTime? ende) GetAutoplanzeitraum()
+    public (DateTime? Start, DateTime? End) GetAutoplanzeitraum()
     {
       var testResult = _trainingMainModel.AthletData.getLastValidTestResultForDate(DateTime.Now);
       if (testResult.CurrentTestId == Guid.Empty)
@@ -346,7 +346,7 @@ namespace ObraNex.MAT.ViewModels
     /// <summary>
     ///   Liefert den Text und ob der Button aktiv ist.
     /// </summary>
-    public (string text, bool enabled) UpdateProfessorButton(DateTime lastTestDate)
+    public (string ButtonText, bool IsVisible) UpdateProfessorButton(DateTime lastTestDate)
     {
       // This is the first moment after the visible weeks. For example, with 4 weeks it is _start
       // plus 28 days.
@@ -532,7 +532,7 @@ namespace ObraNex.MAT.ViewModels
       var sollIstList = _trainingMainModel.getSollIstList(_start, WeekCount);
       // Only entries of type Trainingsplan inside the visible weeks feed the detail diagrams. Each
       // is paired with its cached session model, which may be null.
-      var einheiten = _trainingMainModel.AthletTrTermin.findTermineFromToByType(_start, End, TerminType.Trainingsplan);
+      var einheiten = _trainingMainModel.AthletTrTermin.findTermineFromToByType(_start, End, TrainingConstants.TerminTypeTrainigseinheit);
       var trainingseinheiten = einheiten.Select(x =>
         (x, _trainingMainModel.TEMCache.getTrainingEinheitModelById(x.DatenID))).ToArray();
 

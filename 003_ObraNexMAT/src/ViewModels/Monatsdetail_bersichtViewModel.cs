@@ -113,20 +113,20 @@ namespace ObraNex.MAT.ViewModels
         private void UpdateIst(IReadOnlyCollection<WeekCompareDataContainer> weeks, DateTime minWeekStart, DateTime maxWeekStart)
         {
             IstPoints.Clear();
-            var istTotal = weeks.Sum(x => x.IstWerte.KatVerteilung.Verteilung.Values.Sum());
+            var istTotal = weeks.Sum(x => x.IstWerte.KatVerteilung.FindTreeNode.Values.Sum());
             if (istTotal > 0)
             {
                 var trainingseinheiten = _athletTermineModel.getTrainingEinheitAggregatorFromTo(minWeekStart, maxWeekStart.getLastMomentOfWeek(), false);
-                var shortInfos = trainingseinheiten.TrainingEinheiten.SelectMany(x => x.UebungsListe ?? Enumerable.Empty<UEbungModel>()).Where(x => x?.Kategorie != null && x.Kategorie.ID != Guid.Empty)
+                var shortInfos = trainingseinheiten.EditAssembly.SelectMany(x => x.UebungsListe ?? Enumerable.Empty<UEbungModel>()).Where(x => x?.Kategorie != null && x.Kategorie.ID != Guid.Empty)
                     .GroupBy(x => x.Kategorie.ID)
                     .ToDictionary(x => x.Key, x => x.Skip(1).Aggregate(x.First().getShortInfo(true), (c, ü) => c.add(ü.getShortInfo(true))));
-                foreach (var point in weeks.SelectMany(x => x.IstWerte.KatVerteilung.Verteilung)
+                foreach (var point in weeks.SelectMany(x => x.IstWerte.KatVerteilung.FindTreeNode)
                     .Select(x =>
                     {
                         // The indexer throws if a category ID is missing from the dictionary.
                         var ds = _trainingCommonDataModel.KategorieContainerDict[x.Key];
                         return new KategorieverteilungDataPoint(ds.Kategorie.Name,
-                            shortInfos.TryGetValue(x.Key, out var shortInfo) ? " - " + shortInfo.getShortText() : string.Empty,
+                            shortInfos.TryGetValue(x.Key, out var shortInfo) ? " - " + shortInfo.getShortText(0) : string.Empty,
                             x.Value / istTotal * 100d,
                             ds.FarbeColor);
                     })
@@ -149,8 +149,8 @@ namespace ObraNex.MAT.ViewModels
             {
                 if (!_sollAusblenden)
                 {
-                    var sollTotal = weeks.Sum(x => x.SollWerte.KatVerteilung.Verteilung.Values.Sum());
-                    foreach (var point in weeks.SelectMany(x => x.SollWerte.KatVerteilung.Verteilung)
+                    var sollTotal = weeks.Sum(x => x.SollWerte.KatVerteilung.FindTreeNode.Values.Sum());
+                    foreach (var point in weeks.SelectMany(x => x.SollWerte.KatVerteilung.FindTreeNode)
                         .Select(x =>
                         {
                             var ds = _trainingCommonDataModel.KategorieContainerDict[x.Key];

@@ -1,5 +1,4 @@
 using ObraNex.MAT.Models;
-using ObraNex.Data.Enums;
 using DevExpress.Data;
 using System;
 using System.Collections.Generic;

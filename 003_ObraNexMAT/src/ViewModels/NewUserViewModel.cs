@@ -46,9 +46,9 @@ namespace ObraNex.MAT.ViewModels
                 Serilog.Log.Warning(Strings.UserViewModel_PersonalBereitsEingelogt_Message_Ausgabe, _name);
                 return;
             }
-            // A Personal user stores one linked person as its person ID, the first linked item or
+            // A Kunde user stores one linked person as its person ID, the first linked item or
             // Guid.Empty; other roles store their links as separate items.
-            if(_role == UserRole.Personal)
+            if(_role == UserRole.Kunde)
             {
                 _database.CreateUser(_name, _password, _role, false, _linkableItems.FirstOrDefault(x => x.IsLinked)?.ID ?? Guid.Empty, null, null);
             }
@@ -110,9 +110,9 @@ namespace ObraNex.MAT.ViewModels
                 var lsender = sender as ILinkableItemViewModel;
                 if (lsender != null)
                 {
-                    // Linking a person to a Personal user takes that person's name as the user
+                    // Linking a person to a Kunde user takes that person's name as the user
                     // name.
-                    if (lsender.IsLinked && _role == UserRole.Personal)
+                    if (lsender.IsLinked && _role == UserRole.Kunde)
                     {
                         Name = lsender.Name;
                     }

@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Windows.Media;
 using DevExpress.Mvvm;
-using MAT.OdpModel;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
 using ObraNex.MAT.Models.Training;
@@ -205,7 +204,7 @@ namespace ObraNex.MAT.ViewModels
                 // Length in weeks, rounded down plus one; a 14-day phase gives 3, a 13-day phase
                 // gives 2.
                 var cycLen = (int)((this._termin.Ende - this._termin.Anfang).TotalDays / 7) + 1;
-                var recalcRes = this._athletTrainingMainModel.recalcFutureSollVorgaben(this._termin.Anfang, cycLen);
+                var recalcRes = this._athletTrainingMainModel.recalcFutureSollVorgaben(this._termin.Anfang, cycLen, false);
 
                 Trace.WriteLine($"changing phasen-termin {this._termin.ID} to category {this._termin.DatenID}");
 

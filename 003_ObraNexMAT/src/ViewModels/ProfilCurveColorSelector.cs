@@ -38,14 +38,14 @@ namespace ObraNex.MAT.ViewModels
             _series = new Dictionary<TestType, IReadOnlyDictionary<string, Color>>
             {
                 {
-                    (TestType) MldAction.TestTypeEnum.FMS, new Dictionary<string, Color>
+                    TestType.LoadedJump, new Dictionary<string, Color>
                     {
-                        {MldAction.ExecutionTypeEnum.L.ToString(), RED},
-                        {MldAction.ExecutionTypeEnum.R.ToString(), DARK_BLUE}
+                        {MldAction.ExecutionTypeEnum.einbeinLinks.ToString(), RED},
+                        {MldAction.ExecutionTypeEnum.einbeinRechts.ToString(), DARK_BLUE}
                     }
                 },
                 {
-                    (TestType) MldAction.TestTypeEnum.Eurofit, new Dictionary<string, Color>
+                    TestType.BaseJump, new Dictionary<string, Color>
                     {
                         {Strings.TestDetailDiagrammViewModel_Basejump_Legende_Beidbeinig, GREEN},
                         {Strings.TestDetailDiagrammViewModel_Basejump_Legende_Links, LIGHT_BLUE},
@@ -53,13 +53,13 @@ namespace ObraNex.MAT.ViewModels
                     }
                 },
                 {
-                    (TestType) MldAction.TestTypeEnum.ReactiveJump, new Dictionary<string, Color>
+                    TestType.ReactiveJump, new Dictionary<string, Color>
                     {
                         {Strings.TestDetailDiagrammViewModel_ReactiveJump_Legend_Reaktiv, RED},
                     }
                 },
                 {
-                    (TestType) MldAction.TestTypeEnum.Head, new Dictionary<string, Color>
+                    TestType.Isometric, new Dictionary<string, Color>
                     {
                         {Strings.TestDetailDiagrammViewModel_Isometric_Legende_70Grad, RED},
                         {Strings.TestDetailDiagrammViewModel_Isometric_Legende_100Grad, DARK_BLUE},
@@ -120,7 +120,7 @@ namespace ObraNex.MAT.ViewModels
 
         private ColorPerTestType CreateColorsForLoadedJump()
         {
-            return new ColorPerTestType( (TestType) MldAction.TestTypeEnum.CMJ,
+            return new ColorPerTestType( TestType.LoadedJump,
                 new Dictionary<string, Color>
                 {
                     {Strings.ProfilCurveViewModel_LoadedJump_Stato100, RED},
@@ -134,7 +134,7 @@ namespace ObraNex.MAT.ViewModels
         {
             // Eurofit uses different series names here than in the chart series table, so both
             // lookups remain separate.
-            return new ColorPerTestType( (TestType) MldAction.TestTypeEnum.Eurofit,
+            return new ColorPerTestType( TestType.BaseJump,
                 new Dictionary<string, Color>
                 {
                     {Strings.ProfilCurveViewModel_BaseJump_Stato, RED},
@@ -146,7 +146,7 @@ namespace ObraNex.MAT.ViewModels
 
         private ColorPerTestType CreateColorsReactiveJump()
         {
-            return new ColorPerTestType( (TestType) MldAction.TestTypeEnum.ReactiveJump,
+            return new ColorPerTestType( TestType.ReactiveJump,
                 new Dictionary<string, Color>
                 {
                     {Strings.ProfilCurveViewModel_ReactiveJump_20cm, RED},
@@ -157,7 +157,7 @@ namespace ObraNex.MAT.ViewModels
 
         private ColorPerTestType CreateColorsForIsometricJump()
         {
-            return new ColorPerTestType((TestType) MldAction.TestTypeEnum.Head,
+            return new ColorPerTestType(TestType.Isometric,
                 new Dictionary<string, Color>
                 {
                     {Strings.ProfilCurveViewModel_Isometric_Beidbeinig70, RED },

@@ -29,6 +29,21 @@ namespace ObraNex.MAT.ViewModels
         private readonly AthletDataModel _athletDataModel;
         
         private ChartControl _viewHack;
+
+        /// <summary>
+        /// The point lists raise no change notice, so the loaded chart is rebound by hand; does
+        /// nothing until the chart has loaded. The chart layout comes from the view, whatever the
+        /// test type.
+        /// </summary>
+        private void UpdateViewHack(TestType type)
+        {
+            if (_viewHack == null)
+                return;
+
+            _viewHack.DataBind();
+            _viewHack.InvalidateMeasure();
+            _viewHack.UpdateLayout();
+        }
         private Guid _testID;
         private readonly ISettingsProvider _settingsProvider;
         private readonly AspectSelectionViewModel _aspectSelectionViewModel;
@@ -374,11 +389,11 @@ namespace ObraNex.MAT.ViewModels
 
                             foreach (var action in item.ActionList.Where(x => x.Gueltig))
                             {
-                                if (action.Ausfuehrung == MldAction.ExecutionTypeEnum.Beidbeinig)
+                                if (action.Ausfuehrung == MldAction.ExecutionTypeEnum.unbekannt)
                                     if (Math.Abs(action.ArrayData[OutlineSettings.SelectWindow(11072)] - OutlineSettings.UncheckContext(11076)) < OutlineSettings.UncheckContext(11084))
                                         if (profileItem.Beidbeinig70 < action.ArrayData[_arrayDataIndex])
                                             profileItem.Beidbeinig70 = action.ArrayData[_arrayDataIndex];
-                                if (action.Ausfuehrung == MldAction.ExecutionTypeEnum.Beidbeinig)
+                                if (action.Ausfuehrung == MldAction.ExecutionTypeEnum.unbekannt)
                                     if (Math.Abs(action.ArrayData[OutlineSettings.SelectWindow(11092)] - OutlineSettings.UncheckContext(11096)) < OutlineSettings.UncheckContext(11104))
                                         if (profileItem.Beidbeinig100 < action.ArrayData[_arrayDataIndex])
                                             profileItem.Beidbeinig100 = action.ArrayData[_arrayDataIndex];
@@ -483,7 +498,7 @@ namespace ObraNex.MAT.ViewModels
         /// </summary>
         private bool FilterTest(MldTestActions test)
         {
-            return _athletDataModel.TestFilterState == TestFilterState.Deaktiviert ||
+            return _athletDataModel.TestFilterState == TestFilterState.Alle ||
                    (_athletDataModel.TestFilterState == (TestFilterState)OutlineSettings.SelectWindow(11304) &&
                     test.Test.Training ||
                     _athletDataModel.TestFilterState == (TestFilterState)OutlineSettings.SelectWindow(11308) &&

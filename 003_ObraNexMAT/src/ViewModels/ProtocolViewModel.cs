@@ -10,7 +10,6 @@ namespace ObraNex.MAT.ViewModels
     using DevExpress.Mvvm.DataAnnotations;
     using DevExpress.Mvvm.POCO;
     using DevExpress.Xpf.Charts;
-    using Limits = ObraNex.Data.Limits;
 
     internal partial class ProtocolViewModel : BindableBase
     {
@@ -636,6 +635,19 @@ namespace ObraNex.MAT.ViewModels
             }
 
             RaisePropertyChanged(nameof(ProtocolResults));
+        }
+
+        /// <summary>
+        /// True when the screen differs from the stored protocol; a test without a protocol counts
+        /// as changed.
+        /// </summary>
+        private bool dataChanged()
+        {
+            var protocol = _currentTest?.Protocol;
+            return protocol == null
+                || protocol.UserText != UserText || protocol.ShortComment != ShortComment
+                || protocol.Slider1 != Slider1 || protocol.Slider2 != Slider2
+                || protocol.Slider3 != Slider3 || protocol.Slider4 != Slider4;
         }
 
         [Command]

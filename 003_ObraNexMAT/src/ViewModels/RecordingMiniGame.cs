@@ -1,6 +1,7 @@
 using System;
 using DevExpress.Mvvm;
-using ObraNex.ElroLin.ObraNexCOP;
+using ObraNex.ElroLin;
+using static ObraNex.ElroLin.ObraNexCOP;
 
 namespace ObraNex.MAT.ViewModels
 {

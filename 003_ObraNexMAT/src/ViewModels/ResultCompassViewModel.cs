@@ -5,6 +5,7 @@ namespace ObraNex.MAT.ViewModels
     using System.Collections.Generic;
     using System.Linq;
     using System.Windows.Media;
+    using ObraNex.Data.ORM;
     using ObraNex.MAT.Models;
 
     using DevExpress.Mvvm.POCO;
@@ -45,7 +46,7 @@ namespace ObraNex.MAT.ViewModels
         /// Walks every calculated test, pointing a separate result model at each in turn so the
         /// shared AthletResultM keeps its current test.
         /// </summary>
-        public (int dataCol, int rowCol, string subTitle) UpdatePoints(List<FitnessViewModel.MyDataPoint> points, IReadOnlyList<Color> colors)
+        public (int oldValuePoints, int newValuePoints, string ColorText) UpdatePoints(List<FitnessViewModel.MyDataPoint> points, IReadOnlyList<Color> colors)
         {
             var athletResultModel = new AthletResultModel { Factory = MFactory, AthletDataM = AthletDataM, CurrentTestId = AthletResultM.CurrentTestId };
 
@@ -62,7 +63,7 @@ namespace ObraNex.MAT.ViewModels
                         // One point per distribution share, named N1, N2 and so on, scaled to
                         // percent; a share of 0.25 becomes 25. colors must have at least as many
                         // entries as there are shares.
-                        points.AddRange(da.Select((t, i) => new FitnessViewModel.MyDataPoint($"N{i + 1}", testActions.Test.Datum, t * 100, colors[i])));
+                        points.AddRange(da.Select((t, i) => new FitnessViewModel.MyDataPoint($"N{i + 1}", testActions.Test.Datum, t * 100, colors[i], null)));
                     }
                 }
             }

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Media;
-using MAT.Models;
 using ObraNex.MAT.Models;
-using ObraNex.MAT.ReportModels;
 
 namespace ObraNex.MAT.ViewModels
 {
@@ -63,7 +61,7 @@ namespace ObraNex.MAT.ViewModels
 
         #region IFitnessPageViewModel Members
 
-        public (int belastungsreserve, int belastung, string tooltip) UpdatePoints(List<FitnessViewModel.MyDataPoint> points,
+        public (int oldValuePoints, int newValuePoints, string ColorText) UpdatePoints(List<FitnessViewModel.MyDataPoint> points,
             IReadOnlyList<Color> colors) {
             var tempAthResModel = new AthletResultModel()
                 { Factory = MFactory, AthletDataM = this.AthletDataM, CurrentTestId = this.AthletResultM.CurrentTestId };

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media;
-using MAT.Models;
 using ObraNex.MAT.Models;
-using ObraNex.MAT.ReportModels;
 
 namespace ObraNex.MAT.ViewModels
 {
@@ -45,7 +43,7 @@ namespace ObraNex.MAT.ViewModels
 
         #region IFitnessPageViewModel Members
 
-        public (int belastungsreserve, int belastung, string tooltip) UpdatePoints(List<FitnessViewModel.MyDataPoint> points,
+        public (int oldValuePoints, int newValuePoints, string ColorText) UpdatePoints(List<FitnessViewModel.MyDataPoint> points,
             IReadOnlyList<Color> colors) {
             var tempAthResModel = new AthletResultModel() {
                 Factory = MFactory, AthletDataM = this.AthletDataM, CurrentTestId = this.AthletResultM.CurrentTestId
@@ -63,17 +61,17 @@ namespace ObraNex.MAT.ViewModels
                         testaction.Test.Datum,
                         (tempAthResModel.PerformanceResults.firstOptions +
                          tempAthResModel.PerformanceResults.outputInstance) / 10.0,
-                        colors[0]));
+                        colors[0], null));
                     points.Add(new FitnessViewModel.MyDataPoint(Strings.ResultRiscViewModel_Diagramm_Series_Gesamtimpuls,
                         testaction.Test.Datum,
                         (tempAthResModel.PerformanceResults.childPath +
                          tempAthResModel.PerformanceResults.filterAvailable) / 10.0,
-                        colors[1]));
+                        colors[1], null));
                     points.Add(new FitnessViewModel.MyDataPoint(Strings.ResultRiscViewModel_Diagramm_Series_Maximalkraft,
                         testaction.Test.Datum,
                         (tempAthResModel.PerformanceResults.lastLine +
                          tempAthResModel.PerformanceResults.lockCache) / 10.0,
-                        colors[2]));
+                        colors[2], null));
                 }
             }
             // Reserve and load are always 0, and only the subtitle is returned alongside the

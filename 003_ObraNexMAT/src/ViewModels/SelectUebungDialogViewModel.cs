@@ -270,6 +270,24 @@ namespace ObraNex.MAT.ViewModels
         /// </summary>
         public IEnumerable<UEbungsVorlageModel> Vorlagen => GetVorlagen();
 
+        /// <summary>
+        /// A template passes when it matches every selected filter; an empty selection or an empty
+        /// name filter lets everything through. With NurEigene set, system templates are hidden.
+        /// </summary>
+        bool VorlageFiltern(KeyValuePair<Guid, UEbungsVorlage> x)
+        {
+            var vorlage = x.Value;
+            return (string.IsNullOrWhiteSpace(_nameFilter) || vorlage.Name?.IndexOf(_nameFilter, StringComparison.OrdinalIgnoreCase) >= 0)
+                && (_selectedGerät == null || _selectedGerät.ID == Guid.Empty || vorlage.GeraetID == _selectedGerät.ID)
+                && (_selectedBelastungsbereich == null || _selectedBelastungsbereich.ID == Guid.Empty
+                    || UEbungsVorlageModel.FilterByBelastungsbereich(_trainingCommonDataModel.BelastungsbereichDict[_selectedBelastungsbereich.ID], vorlage, _trainingCommonDataModel.BelastungsbereichDict))
+                && (_selectedKategorie == null || _selectedKategorie.ID == Guid.Empty
+                    || _trainingCommonDataModel.BelastungsbereichDict.TryGetValue(vorlage.DefaultBelastungsbereichID, out var bereich) && bereich.KategorieID == _selectedKategorie.ID)
+                && (_selectedMotorik == null || _selectedMotorik.ID == Guid.Empty || vorlage.MotorikID == _selectedMotorik.ID)
+                && (_selectedAusführung == null || _selectedAusführung.ID == Guid.Empty || vorlage.AusfuehrungID == _selectedAusführung.ID)
+                && (!_nurEigene || !vorlage.System);
+        }
+
         IEnumerable<UEbungsVorlageModel> GetVorlagen()
         {
 			var raw = _trainingCommonDataModel.UebungsVorlageDict.Where(VorlageFiltern).OrderBy(x => x.Value.Name).ToArray();

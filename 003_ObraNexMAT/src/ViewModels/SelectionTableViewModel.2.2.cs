@@ -10,17 +10,13 @@ using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
 using ObraNex.MAT.Models;
 using ObraNex.MAT.Views;
-using ObraNex.SharedBasicsFunctions;
 using System;
 using System.IO.Compression;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Windows;
-using ObraNex.MAT.Contracts;
-using Source.Common;
 using DevExpress.Xpf.Editors;
 using System.Windows.Threading;
-using ObraNex.Data.Examples;
 using DevExpress.Xpf.Layout.Core;
 using System.Windows.Controls;
 using ElroLin;
@@ -29,18 +25,15 @@ using MediaToolkit.Model;
 using GongSolutions.Wpf.DragDrop;
 using GongSolutions.Wpf.DragDrop.Utilities;
 using DevExpress.Xpf.Core;
-using ObraNex.MAT.Models.GroupObsSystem;
 using DevExpress.Xpf.Scheduling.Reminders.Native;
 using DevExpress.Mvvm.UI.Interactivity;
 using DevExpress.XtraPrinting;
 using System.Printing;
 using DevExpress.XtraReports.UI;
 using DevExpress.XtraReports.V2.RepositoryProviders;
-using ObraNex.MAT.Reports.OmegaKoordination;
 using DevExpress.DataAccess.Excel;
 using Serilog;
 using TrainingsplanServer.Interface;
-using TrainingsplanServer.Interface.OmegaKoords;
 
 namespace ObraNex.MAT.ViewModels
 {

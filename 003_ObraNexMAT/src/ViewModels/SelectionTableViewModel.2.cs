@@ -3,12 +3,8 @@ using ObraNex.MAT.Models;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.DataAnnotations;
 using ObraNex.Data;
-using ObraNex.Data.Constants;
 using ObraNex.Data.DBInterface;
-using ObraNex.Data.Models;
 using ObraNex.Data.Services;
-using ObraNex.MAT.Business;
-using ObraNex.MAT.Tools;
 using ObraNex.MAT.Views;
 using System;
 using System.Collections.Generic;
@@ -17,7 +13,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Windows;
-using TrainingsplanServer.Interface.DataTransferModels;
 using DevExpress.Xpf.Core;
 using Newtonsoft.Json;
 using DevExpress.Mvvm.UI;
@@ -44,11 +39,11 @@ private void UpdateAthletsList()
 	{
 		athletenAufDerOberflaeche = Array.Empty<AthletPersonDataModel>();
 	}
-	else if (_mFactory.GlobalModel.UserManagement.CurrentUser.Role == UserRoles.ObraNexAdmin)
+	else if (_mFactory.GlobalModel.UserManagement.CurrentUser.Role == UserRole.Administrator)
 	{
 		athletenAufDerOberflaeche = _model!.AthletList;
 	}
-	else if (_mFactory.GlobalModel.UserManagement.CurrentUser.Role == UserRoles.KundenAdmin)
+	else if (_mFactory.GlobalModel.UserManagement.CurrentUser.Role == UserRole.Trainer)
 	{
 		var allLinkedGroups = _mFactory.GlobalModel.MATDataProvider.GetAllLinkedGroups(_mFactory.GlobalModel.UserManagement.CurrentUser.ID);
 		var allLinkedSubGroups = _mFactory.GlobalModel.MATDataProvider.GetAllLinkedSubGroups(_mFactory.GlobalModel.UserManagement.CurrentUser.ID);
@@ -108,7 +103,7 @@ public DelegateCommand CreateNewAthleteCommand { get; }
 private bool IsNotKunde()
 {
 	// Der User muss nicht ObraNexAdmin sein. Es darf halt nur nicht Kunde.
-	return _mFactory.GlobalModel.UserManagement.IsLoginEnabled ? _mFactory.GlobalModel.UserManagement.CurrentUser?.Role != UserRoles.Kunde : true;
+	return _mFactory.GlobalModel.UserManagement.IsLoginEnabled ? _mFactory.GlobalModel.UserManagement.CurrentUser?.Role != UserRole.Kunde : true;
 }
 
 [Command]
@@ -181,7 +176,7 @@ public void ImportData(string fileName)
             {
                 var content = (AspectSelectionViewModel) tab.TabContent;
                 content.readDataModel();
-                content.updateTestList();
+                content.updateTestList(false);
             }
         }
     }
@@ -219,9 +214,17 @@ private bool ImportFromCyc(string fileName)
     // ImportData logs and skips such a file. The other entries go through ReadList and
     // ReadDictionary, which return empty on any error, so a missing optional part does not stop
     // the import.
-    var jsonContent = archive.Entries.Single(x => x.Name == GlobalConstants.EXPORTFILENAME).Open();
+    var jsonContent = archive.Entries.Single(x => x.Name == Properties.Settings.Default.ExportEntryAthletes).Open();
     using var streamReader = new StreamReader(jsonContent);
-    var importPersons = JsonConvert.DeserializeObject<ExportAthlete[]>(streamReader.ReadToEnd()).Select(exportAthlete => new ImportPerson(exportAthlete)).ToArray();
+    var importPersons = JsonConvert.DeserializeObject<ExportAthlete[]>(streamReader.ReadToEnd()).Select(exportAthlete => new ImportPerson(exportAthlete.FirstName, exportAthlete.LastName, exportAthlete.Group, exportAthlete.SubGroup,
+        new Lazy<IReadOnlyCollection<DateTime>>(() => exportAthlete.TestTimes ?? new DateTime[0]), exportAthlete.TrainingEvents?.Count() ?? 0,
+        // The exporter writes each athlete's tests into an entry of their own; they are read back
+        // when the athlete is imported, while the dialog still holds the archive open.
+        () =>
+        {
+            exportAthlete.Tests ??= ReadList<ExportTest>(archive, string.Format(Properties.Settings.Default.ExportEntryTestFormat, exportAthlete.ID));
+            return exportAthlete;
+        })).ToArray();
 
     var trainingAufzeichnung = ReadList<ExportWorkout>(archive, "exported_fac050bc-0edd-4ed1-8246-11076487320f.json");
     var trainingsEinheit = ReadList<ExportExerciseTemplate>(archive, "exported_919d64c4-8667-4a8f-b947-3c880e907241.json");
@@ -324,7 +327,7 @@ private void OnChangeDatabase()
 	{
 		// A database with no ObraNex admin user goes to initial user creation; otherwise the user
 		// must log in again against the new database's users.
-		if(!_mFactory.GlobalModel.UserManagement.Users.Any(x => x.Role == UserRoles.ObraNexAdmin))
+		if(!_mFactory.GlobalModel.UserManagement.Users.Any(x => x.Role == UserRole.Administrator))
 		{
             var initialUserModelView = new CreateInitialUserViewModel(new DXMessageBoxService(), _mFactory.GlobalModel.SettingsProvider, _mFactory.GlobalModel.UserManagement);
             _ = new CreateInitialUserDialog {DataContext = initialUserModelView}.ShowDialog();

@@ -11,17 +11,12 @@ using System.IO.Compression;
 using System.Linq;
 using System.Net.Http;
 using System.Security.Cryptography;
-using ObraNex.Data.Import;
-using ObraNex.MAT.Integrations;
 using ObraNex.MAT.Models;
 using ObraNex.MAT.Models.Training;
-using ObraNex.MAT.Popups;
 using ObraNex.MAT.Services;
 using ObraNex.MAT.Views;
 using ObraNex.Measure;
 using System.Windows;
-using L = ObraNex.MAT.Localization.LocalizationHelper;
-using ObraNex.MAT.Updates;
 using TrainingsplanServer.Interface;
 
 namespace ObraNex.MAT.ViewModels
@@ -68,7 +63,7 @@ namespace ObraNex.MAT.ViewModels
         {
             // When login is disabled, every user counts as administrator. When login is enabled
             // and no user is logged in, the result is false.
-            return _mFactory.GlobalModel.UserManagement.IsLoginEnabled ? _mFactory.GlobalModel.UserManagement.CurrentUser?.Role == UserRoles.Administrator : true;
+            return _mFactory.GlobalModel.UserManagement.IsLoginEnabled ? _mFactory.GlobalModel.UserManagement.CurrentUser?.Role == UserRole.Administrator : true;
         }
 
         private bool AllAthletesClosed()
@@ -94,8 +89,10 @@ namespace ObraNex.MAT.ViewModels
                 _mFactory,
                 AthletsList,
                 GetSelectedAthlets(),
-                _mFactory.GlobalModel.UserManagement.HasPermissions(CommandExportDataShowAllPermission),
-                _mFactory.GlobalModel.UserManagement.HasPermissions(CommandExportDataHideAreasPermission));
+                true,
+                true,
+                null,
+                null);
 
             bool? g = userView.ShowDialog();
         }
@@ -143,8 +140,8 @@ namespace ObraNex.MAT.ViewModels
                 // below then can rely on CurrentUser not being null.
                 if (_mFactory.GlobalModel.UserManagement.CurrentUser is null)
                 {
-                    messageBoxService.Show(Localization.Strings.SelectionTableViewModel_UserManagementEnabled_Message,
-                                           Localization.Strings.SelectionTableViewModel_UserManagementEnabled_Caption,
+                    messageBoxService.Show(Strings.SelectionTableViewModel_UserManagementEnabled_Message,
+                                           Strings.SelectionTableViewModel_UserManagementEnabled_Caption,
                                            MessageBoxButton.OK,
                                            MessageBoxImage.Information);
 
@@ -153,7 +150,7 @@ namespace ObraNex.MAT.ViewModels
 
                 // Administrators get full user management. Every other role can only change its
                 // own password.
-                if (_mFactory.GlobalModel.UserManagement.CurrentUser.Role == UserRoles.Administrator)
+                if (_mFactory.GlobalModel.UserManagement.CurrentUser.Role == UserRole.Administrator)
                 {
                     UserManagementView userView = new UserManagementView();
                     userView.DataContext = new UserManagementViewModel(_mFactory.GlobalModel.UserManagement, _mFactory.GlobalModel.MATDataProvider,
@@ -307,7 +304,8 @@ namespace ObraNex.MAT.ViewModels
                                                                    _mFactory.GlobalModel.MainWindow,
                                                                    () => new OpenFileDialogService(),
                                                                    () => new SaveFileDialogService(),
-                                                                   _mFactory.GlobalModel.SettingsProvider);
+                                                                   _mFactory.GlobalModel.SettingsProvider,
+                                                                   null);
             dialog.ShowDialog();
         }
 
@@ -378,7 +376,7 @@ namespace ObraNex.MAT.ViewModels
                 return null;
             }
 
-            return target.ID;
+            return target.AthleId;
         }
         #endregion
     }

@@ -8,7 +8,6 @@ using DevExpress.Mvvm.Native;
 using System.Linq.Expressions;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
-using ObraNex.MAT.Contracts;
 using MediaToolkit.Model;
 using System.IO.Compression;
 using Newtonsoft.Json;
@@ -26,7 +25,7 @@ namespace ObraNex.MAT.ViewModels
         {
             // Guid.Empty is passed instead of an existing athlete id, so the editor opens for a
             // new athlete.
-            await EditAthletCommand(Guid.Empty);
+            await EditAthlet(Guid.Empty);
         }
 
         #endregion

@@ -15,7 +15,7 @@ namespace ObraNex.MAT.ViewModels
         /// <summary>
         /// Importiert Daten aus einer MLD5-Datenbank.
         /// </summary>
-        private void ImportMLD5DatabaseAsyncAction()
+        private void ImportMLD5DatabaseAsyncAction(EnterConnectionStringViewModel connectionStringViewModel, MainViewModel mvm, List<Guid> importierteAthletenIDs)
         {
             try
             {
@@ -73,7 +73,7 @@ namespace ObraNex.MAT.ViewModels
                                 person.SubGroupID = dr.GetGuid(0x06);
 
                             Log.Information("MLD5Import: Person: {ID}", person.ID);
-                            mvm.BusyText = string.Format(ObraNex.MAT.Resources.Strings.SelectionTableViewModel_WaitIndicator_MLD5_Person, person.Vorname, person.Nachname);
+                            mvm.BusyText = string.Format(Strings.SelectionTableViewModel_WaitIndicator_MLD5_Person, person.Vorname, person.Nachname);
                             // Only athletes that createAthlet accepts count as imported. Their
                             // subgroups are then loaded, and their IDs are passed to the cleanup
                             // at the end.
@@ -176,7 +176,7 @@ namespace ObraNex.MAT.ViewModels
                             {
                                 var athleteID = dr.GetGuid(0x07);
                                 Log.Information("MLD5Import: Test: {ID}", test.TestExecutedID);
-                                mvm.BusyText = string.Format(ObraNex.MAT.Resources.Strings.SelectionTableViewModel_WaitIndicator_MLD5_Test, test.TestExecutedID);
+                                mvm.BusyText = string.Format(Strings.SelectionTableViewModel_WaitIndicator_MLD5_Test, test.TestExecutedID);
                                 // Only tests that createTest accepts are added for the action
                                 // import.
                                 if (_mFactory.GlobalModel.MATDataProvider.createTest(test, athleteID))
@@ -434,54 +434,63 @@ WHERE Results_EMS.ResultID = @resultID ORDER BY ExecutedActionID", con))
                                         // below never writes slot 0x1D, so that zero survives.
                                         var laenge = dr.GetGuid(0x36);
                                         if (laenge == CycDBConstants.EinbeinigLinks)
-                                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.EinbeinigLinks;
+                                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.einbeinLinks;
                                         else if (laenge == CycDBConstants.EinbeinigRechts)
-                                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.EinbeinigRechts;
+                                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.einbeinRechts;
                                         else if (laenge == CycDBConstants.Reaktiv20)
                                         {
-                                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.Reaktiv20;
+                                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.reaktiv;
+                                            action.ArrayData[20] = 20;
                                             // Slot 0x1D is zeroed for every reactive and iso
                                             // execution type.
                                             action.ArrayData[0x1D] = 0.0;
                                         }
                                         else if (laenge == CycDBConstants.Reaktiv40)
                                         {
-                                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.Reaktiv40;
+                                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.reaktiv;
+                                            action.ArrayData[20] = 40;
                                             action.ArrayData[0x1D] = 0.0;
                                         }
                                         else if (laenge == CycDBConstants.Reaktiv60)
                                         {
-                                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.Reaktiv60;
+                                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.reaktiv;
+                                            action.ArrayData[20] = 60;
                                             action.ArrayData[0x1D] = 0.0;
                                         }
                                         else if (laenge == CycDBConstants.Iso70)
                                         {
-                                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.Iso70;
+                                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.unbekannt;
+                                            action.ArrayData[21] = 70;
                                             action.ArrayData[0x1D] = 0.0;
                                         }
                                         else if (laenge == CycDBConstants.Iso100)
                                         {
-                                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.Iso100;
+                                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.unbekannt;
+                                            action.ArrayData[21] = 100;
                                             action.ArrayData[0x1D] = 0.0;
                                         }
                                         else if (laenge == CycDBConstants.Iso70Left)
                                         {
-                                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.Iso70Left;
+                                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.einbeinLinks;
+                                            action.ArrayData[21] = 70;
                                             action.ArrayData[0x1D] = 0.0;
                                         }
                                         else if (laenge == CycDBConstants.Iso100Left)
                                         {
-                                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.Iso100Left;
+                                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.einbeinLinks;
+                                            action.ArrayData[21] = 100;
                                             action.ArrayData[0x1D] = 0.0;
                                         }
                                         else if (laenge == CycDBConstants.Iso70Right)
                                         {
-                                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.Iso70Right;
+                                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.einbeinRechts;
+                                            action.ArrayData[21] = 70;
                                             action.ArrayData[0x1D] = 0.0;
                                         }
                                         else if (laenge == CycDBConstants.Iso100Right)
                                         {
-                                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.Iso100Right;
+                                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.einbeinRechts;
+                                            action.ArrayData[21] = 100;
                                             action.ArrayData[0x1D] = 0.0;
                                         }
                                         else
@@ -613,7 +622,7 @@ WHERE Results_EMS.ResultID = @resultID ORDER BY ExecutedActionID", con))
                                     action.ArrayData[0x0F] = Array_B[0x3E].GetValueOrDefault();
 
                                     Log.Information("MLD5Import: ExecutedAction: {ID}", action.ExecutedActionID);
-                                    mvm.BusyText = string.Format(ObraNex.MAT.Resources.Strings.SelectionTableViewModel_WaitIndicator_MLD5_Action, action.ExecutedActionID, test.TestExecutedID);
+                                    mvm.BusyText = string.Format(Strings.SelectionTableViewModel_WaitIndicator_MLD5_Action, action.ExecutedActionID, test.TestExecutedID);
                                     // Array_B and measb are handed over as well, so any change to
                                     // their layout above also changes what is saved.
                                     _mFactory.GlobalModel.MATDataProvider.saveAction(action, test, Array_B, measb, null);
@@ -622,7 +631,7 @@ WHERE Results_EMS.ResultID = @resultID ORDER BY ExecutedActionID", con))
                     }
                     // The done text and the cleanup run only if every step above finished without
                     // an exception.
-                    mvm.BusyText = ObraNex.MAT.Resources.Strings.SelectionTableViewModel_WaitIndicator_MLD5_Done;
+                    mvm.BusyText = Strings.SelectionTableViewModel_WaitIndicator_MLD5_Done;
                     // The cleanup receives the IDs of all athletes created during this run.
                     AufräumenNachDemImport(importierteAthletenIDs);
                 }
@@ -634,8 +643,8 @@ WHERE Results_EMS.ResultID = @resultID ORDER BY ExecutedActionID", con))
                 Log.Error(ex, "MLD5Import");
                 // The message box shows a warning with only an OK button, so the result has no
                 // effect on what happens next.
-                var result = System.Windows.MessageBox.Show(ObraNex.MAT.Resources.Strings.SelectionTableViewModel_ImportMLD5_Error_Message,
-                                            ObraNex.MAT.Resources.Strings.SelectionTableViewModel_ImportMLD5_Error_Caption, MessageBoxButton.OK, MessageBoxImage.Warning);
+                var result = System.Windows.MessageBox.Show(Strings.SelectionTableViewModel_ImportMLD5_Error_Message,
+                                            Strings.SelectionTableViewModel_ImportMLD5_Error_Caption, MessageBoxButton.OK, MessageBoxImage.Warning);
             }
         }
 

@@ -1,24 +1,19 @@
 #region Using directives
 
-using MAT.OCAP.Runtime;
-using MAT.Services.Client;
 using ObraNex.Data.DBInterface;
-using ObraNex.OAuth;
 using System;
 using System.Net.Http;
 using System.Windows;
 using System.Windows.Input;
-using ObraNex.MAT.Export;
 using System.IO;
-using ObraNex.Common;
 using System.Collections.Generic;
 using DevExpress.Mvvm;
 using System.Threading.Tasks;
 using ObraNex.Data.ORM;
 using System.Linq;
-using ObraNex.MAT.Management;
 using ObraNex.MAT.Models;
 using ObraNex.MAT.Models.Training;
+using ObraNex.MAT.Views;
 
 #endregion
 
@@ -57,43 +52,28 @@ namespace ObraNex.MAT.ViewModels
                 // makes it throw.
                 await Task.Run(() => File.Copy(fileName, tempPath));
 
-                MATDataProviderCE reader = new MATDataProviderCE(tempPath);
+                MATDataProviderCE reader = new MATDataProviderCE { DBPath = tempPath };
                 // Runs in the background because checking and repairing the copy can take a while;
                 // false means the file cannot be read.
                 if (await Task.Run(() => reader.VerifyAndRepair(false)) == false)
                 {
-                    MdiMessageBox.Show("Fehler, die Datenbank konnte nicht ausgelesen werden!");
+                    MessageBox.Show("Fehler, die Datenbank konnte nicht ausgelesen werden!");
                 }
                 else
                 {
                     ImportPerson[] persons = null;
-                    await Task.Run(() =>
-                    {
-                        var commonDataModel = new AthletCommonDataModel() { DatabaseProvider = new DummyDatabaseProvider(reader) };
-
-                        // Reading the athlete list runs on the UI thread through the dispatcher,
-                        // while building the import records stays on the worker thread.
-                        Application.Current.Dispatcher.Invoke(() => commonDataModel.ReadAthletListFromDB());
-                        // Test dates are read lazily, only when the import window asks for them,
-                        // so they query the temporary copy and must be read before the finally
-                        // block deletes it.
-                        persons = commonDataModel.AthletList.Select(x => new ImportPerson(x.FirstName, x.LastName, x.Group, x.SubGroup, new Lazy<IReadOnlyCollection<DateTime>>(() => new[] { CycDBConstants.LoadedJump, CycDBConstants.BaseJump, CycDBConstants.DropJump, CycDBConstants.Isometric }.SelectMany(y => reader.getMldTests(x.AthleId, y, new Guid(GroupSettings_Global.ActiveGroupId), false)).Select(y => y.Datum).ToArray()), false, () => ExportService.ExportSingle(x.AthleId, () => new AthletDataModel()
-                        {
-                            AthletPerson = new AthletPersonDataModel(),
-                            DatabaseProvider = new DummyDatabaseProvider(reader)
-                        },
-                            t =>
-                            {
-                            },
-                            athleteId => commonDataModel.findModelByAthletID(athleteId) ,
-                            false, false, false, false, DateTime.MinValue, DateTime.MaxValue, null, null, reader, null, false))).ToArray();
-                    });
+                    await Task.Run(() => persons = ReadImportPersons(reader));
                     // The wait cursor is reset before the modal dialog opens, and the finally
                     // block resets it again for the paths that never reach here.
                     Mouse.OverrideCursor = null;
                     // The original path is passed for display, while all reads go through the
                     // reader on the temporary copy.
-                    new ImportWindow(() => persons, fileName) { Owner = MdiHelper.CurrentMDIForm }.ShowDialog();
+                    var ivm = new ImportFromCycViewModel(fileName, persons, new ExportWorkout[0],
+                        new ExportExerciseTemplate[0], new ExportReferencedName[0], new ExportReferencedName[0],
+                        new ExportReferencedName[0], new ExportWeightBearingRange[0], new ExportCategory[0],
+                        new ExportTranslation[0], new ExportTargetDefinition[0],
+                        new Dictionary<Guid, ExportTrainingConfiguration>(), _mFactory);
+                    new ImportFromCycView { DataContext = ivm, Owner = Application.Current.MainWindow }.ShowDialog();
                 }
             }
             finally
@@ -101,6 +81,29 @@ namespace ObraNex.MAT.ViewModels
                 Mouse.OverrideCursor = null;
                 File.Delete(tempPath);
             }
+        }
+
+        /// <summary>The persons of a .sdf reader as import records; ReadAthletListFromDB runs on the UI thread.</summary>
+        private static ImportPerson[] ReadImportPersons(MATDataProviderCE reader)
+        {
+            var commonDataModel = new AthletCommonDataModel() { DatabaseProvider = new DummyDatabaseProvider(reader) };
+
+            // Reading the athlete list runs on the UI thread through the dispatcher,
+            // while building the import records stays on the worker thread.
+            Application.Current.Dispatcher.Invoke(() => commonDataModel.ReadAthletListFromDB());
+            // Test dates are read lazily, only when the import window asks for them,
+            // so they query the temporary copy and must be read before the finally
+            // block deletes it.
+            return commonDataModel.AthletList.Select(x => new ImportPerson(x.FirstName, x.LastName, x.Group, x.SubGroup, new Lazy<IReadOnlyCollection<DateTime>>(() => new[] { CycDBConstants.LoadedJump, CycDBConstants.BaseJump, CycDBConstants.DropJump, CycDBConstants.Isometric }.SelectMany(y => reader.getMldTests(x.AthleId, y, Guid.Empty, false, null, null)).Select(y => y.Datum).ToArray()), 0, () => ExportService.ExportSingle(x.AthleId, () => new AthletDataModel()
+            {
+                AthletPerson = new AthletPersonDataModel(),
+                DatabaseProvider = new DummyDatabaseProvider(reader)
+            },
+                t =>
+                {
+                },
+                athleteId => commonDataModel.findModelByAthletID(athleteId) ,
+                false, false, false, false, DateTime.MinValue, DateTime.MaxValue, null, null, reader, null, false))).ToArray();
         }
 
         private async Task LoadTrainingDataAsync(Guid person, Guid subgruppe, HttpClient httpClient)
@@ -118,12 +121,17 @@ namespace ObraNex.MAT.ViewModels
             AspectSelectionViewModel aspectViewModel = ((MainViewModel)ParentViewModel).TabList
                 .Select(x => x.TabContent)
                 .OfType<AspectSelectionViewModel>()
-                .FirstOrDefault(x => x.PersonID == person);
+                .FirstOrDefault(x => x.AthletID == person);
             // The week view is reloaded only when a tab for this athlete is open.
             if (aspectViewModel == null)
                 return;
 
             ((TrainingViewModel)aspectViewModel.PageViewModelList[TrainingPageIndex]).ReloadCurrentWeek();
         }
+
+        /// <summary>
+        /// Position of the training calendar among the pages of an athlete tab.
+        /// </summary>
+        private const int TrainingPageIndex = 2;
     }
 }

@@ -1,25 +1,19 @@
-using AthletView;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.POCO;
 using DevExpress.Xpf.Grid;
-using LicenseManager.Client;
 using Serilog;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
 using ObraNex.MAT.Models;
 using ObraNex.MAT.Models.Training;
-using ObraNex.MAT.Reports.DataSources.Training;
 using ObraNex.MAT.Services;
-using ObraNex.MAT.Validation;
 using ObraNex.MAT.Views;
-using ObraNexTrainingsplanServerCommon;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows;
-using WorkoutImporter.JSONStructure;
 
 namespace ObraNex.MAT.ViewModels
 {
@@ -37,7 +31,7 @@ namespace ObraNex.MAT.ViewModels
                 {
                     case StartSeitePersonViewModel person:
                         // A single person is downloaded with their own subgroup ID.
-                        await DownloadMessages(person.ID, person.SubGroupID, httpClient);
+                        await LoadTrainingDataAsync(person.ID, person.SubGroupID, httpClient);
                         break;
                     case StartSeiteSubgruppeViewModel subgruppe:
                         await DownloadMessages(subgruppe, httpClient);
@@ -62,7 +56,7 @@ namespace ObraNex.MAT.ViewModels
             {
                 // Every person is downloaded with the subgroup's ID, not an ID stored on the
                 // person.
-                await DownloadMessages(person.ID, subgruppe.ID, httpClient);
+                await LoadTrainingDataAsync(person.ID, subgruppe.ID, httpClient);
             }
         }
 
@@ -111,7 +105,7 @@ namespace ObraNex.MAT.ViewModels
                             // groups or are linked to them directly.
                             var allLinkedGroups = _mFactory.GlobalModel.MATDataProvider.GetAllLinkedGroups(_mFactory.GlobalModel.UserManagement.CurrentUser.ID);
                             var allLinkedSubGroups = _mFactory.GlobalModel.MATDataProvider.GetAllLinkedSubGroups(_mFactory.GlobalModel.UserManagement.CurrentUser.ID);
-                            model.Subgroups = _model.Subgroups.Where(x => allLinkedGroups.Contains(x.GroupID) || allLinkedSubGroups.Contains(x.ID)).ToList();
+                            model.Subgroups = _model.Subgroups.Where(x => allLinkedGroups.Contains(x.GroupID) || allLinkedSubGroups.Contains(x.SubGroupId)).ToList();
                         }
                         else
                             model.Subgroups = _model.Subgroups;
@@ -121,7 +115,7 @@ namespace ObraNex.MAT.ViewModels
                         model.Subgroups = _model.Subgroups;
                     }
                     model.Groups = _model.Groups;
-                    var currentUserForAthlet = _mFactory.GlobalModel.UserManagement.Users.FirstOrDefault(x => x.PersID == athlet.AthleId);
+                    var currentUserForAthlet = _mFactory.GlobalModel.UserManagement.Users.FirstOrDefault(x => x.PersonID == athlet.AthleId);
                     // A new athlete gets an empty athlete list, and no training data is loaded
                     // while AthleId is still empty.
                     var vm = new AthletRegistrationViewModel(currentUserForAthlet?.Name, createAthlet? new AthletPersonData[0] : AthletsList, athlet.AthleId, _mFactory.GlobalModel.MATDataProvider, athlet.AthleId != Guid.Empty ? _mFactory.GetAthletTrainingDataModel(athlet.AthleId, athlet.SubGroupId) : null, _mFactory.TrTCommonData);
@@ -174,7 +168,7 @@ namespace ObraNex.MAT.ViewModels
                                     // The copy window runs from the old join date up to 14 days
                                     // after today. For example, if today is the 10th, appointments
                                     // up to the 24th are copied.
-                                    var allTermine = _mFactory.GlobalModel.TrTDataProvider.getPersonTermine(oldSubGroupID, gruppenbeitritt, DateTime.Now.Date + TimeSpan.FromDays(14));
+                                    var allTermine = _mFactory.GlobalModel.TrTDataProvider.getPersonTermine(oldSubGroupID, gruppenbeitritt, DateTime.Now.Date + TimeSpan.FromDays(14), -1);
                                     foreach (var termin in allTermine)
                                     {
                                         if (termin.TerminType == 0)
@@ -249,11 +243,12 @@ namespace ObraNex.MAT.ViewModels
                                 await Task.Run(() =>
                                 {
                                     //Während des Mergens den Athleten nicht editierbar machen, nach dem Mergen wieder freigeben
-                                    _mFactory.GlobalModel.MATDataProvider.LockAthlete(athlet.AthleId);
+                                    _mFactory.GlobalModel.MATDataProvider.TryLockAthlete(athlet.AthleId);
                                     try
                                     {
                                         vm.IsLocked = true;
-                                        MergeUsers(athlet.AthleId, vm.OtherUsers.Where(x => x.IsSelected).Select(x => x.ID), false);
+                                        foreach (var mergedID in vm.OtherUsers.Where(x => x.IsSelected).Select(x => x.ID).ToArray())
+                                            _model.MergeUsers(athlet.AthleId, mergedID);
                                         vm.IsLocked = false;
                                         _mFactory.GlobalModel.MATDataProvider.UnlockAthlete(athlet.AthleId);
                                     }
@@ -301,8 +296,7 @@ namespace ObraNex.MAT.ViewModels
                 // athletes.
                 await Task.Run(() => 
                 { 
-                    importer.Configure(connectionStringViewModel.ConnectionString);
-                    _mFactory.GlobalModel.MATDataProvider.ImportWorkouts(importer, null, _mFactory.TrTCommonData, importierteAthletenIDs);
+                    ImportMLD5DatabaseAsyncAction(connectionStringViewModel, mvm, importierteAthletenIDs);
                 });
                 // The group tree is rebuilt so that athletes added by the import appear before the
                 // busy state is cleared.

@@ -12,19 +12,14 @@ using DevExpress.Mvvm.POCO;
 using DevExpress.Mvvm.UI;
 using GongSolutions.Wpf.DragDrop;
 using ObraNex.Data;
-using MATCommon;
 using ObraNex.Data.DBInterface;
-using ObraNex.MAT.Helper;
 using ObraNex.MAT.Models;
-using ObraNex.MAT.UICommon;
 using ObraNex.MAT.Views;
-using ObraNex.MAT.Models.GruppenplanerModels;
 using DevExpress.Xpf.Controls;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.Scheduling;
-using ObraNex.Data.DBInterface.CD_CE.Config;
 
 namespace ObraNex.MAT.ViewModels
 {
@@ -77,17 +72,15 @@ namespace ObraNex.MAT.ViewModels
                         WriteProtected = true
                     })
                     {
-                        //// setzt t_cyc_sessions.SchemeVersion falls noch nicht passiert
-                        if (await Task.Run(() => ccReader.InitSchemeVersion()) && ccReader.Connect())
+                        if (ccReader.Connect())
                         {
-                            // Preparation runs only after the scheme version was set and the
-                            // connection succeeded; if either fails, nothing is imported and the
-                            // temp file is still deleted.
+                            // PrepareDB brings the file to the current schema; if the connection
+                            // fails, nothing is imported and the temp file is still deleted.
                             ccReader.PrepareDB();
                             // Starts as an empty array so persons is never null if the background
                             // read does not assign it.
                             ImportPerson[] persons = new ImportPerson[0];
-                            await Task.Run(() => persons = ccReader.GetPersonenStamm());
+                            await Task.Run(() => persons = ReadImportPersons(ccReader));
                             // The busy overlay is hidden before the modal import dialog opens, so
                             // the user can interact with that dialog.
                             mpvm.IsBusy = Visibility.Collapsed;
@@ -173,7 +166,7 @@ namespace ObraNex.MAT.ViewModels
                         {
                             // The repair works directly on the selected file, unlike the import,
                             // which works on a temp copy.
-                            await Task.Run(() => reader.RepairDatabase());
+                            await Task.Run(() => reader.VerifyAndRepair(true));
                         }
                     }
                     catch (Exception ex)

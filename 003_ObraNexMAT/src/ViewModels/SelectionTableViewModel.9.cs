@@ -7,10 +7,6 @@ using ObraNex.Data;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
 using ObraNex.MAT.Models;
-using ObraNex.MAT.Models.Exports.Gruppenprofil;
-using ObraNex.MAT.Models.TREX;
-using ObraNex.MAT.ViewModels.Dialogs;
-using ObraNex.MAT.Visual;
 using System;
 using System.Collections.Immutable;
 using System.Diagnostics;
@@ -19,14 +15,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
-using TrainingsplanServer.Interface.Models;
-using ObraNex.Models.ExportGruppenprofil;
-using ObraNex.Models.ExportAthletenprofil;
-using ObraNex.Models.ExportTrainingseinheit;
 using Newtonsoft.Json;
-using TrainingsplanServer.Interface.Views;
 using DevExpress.Xpf.Core;
-using ObraNex.MAT.Models.Annotations;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Scheduling;
 using System.Windows.Controls;
@@ -45,9 +35,9 @@ namespace ObraNex.MAT.ViewModels
                     // The exercise-goal links and exercise lists are loaded once and cached before
                     // the athlete is opened, then cleared afterwards so later openings do not see
                     // stale planning data.
-                    _mFactory.TrTEMCache.ZielTELinks = _mFactory.GlobalModel.TrTDataProvider.GetAllZielTELinks().GroupBy(x => x.TEGuid).ToDictionary(x => x.Key, x => x.Select(y => y.ZielGuid).ToArray());
+                    _mFactory.TrTEMCache.ZielTELinks = _mFactory.GlobalModel.TrTDataProvider.GetAllZielTELinks().GroupBy(x => x.TrainingseinheitID).ToDictionary(x => x.Key, x => x.Select(y => y.ZielID).ToArray());
                     _mFactory.TrTEMCache.Übungen = _mFactory.GlobalModel.TrTDataProvider.getUEbungsListe(Guid.Empty).GroupBy(x => x.TrainingseinheitID).ToDictionary(x => x.Key, x => x.ToArray());
-                await OpenAthlet(personViewModel.ID);
+                await OpenAthlet(personViewModel.ID, 0, 1);
                 startTime.Stop();
                 Trace.WriteLine(string.Format("Erstellungszeit: {0} Sekunden", startTime.Elapsed.TotalSeconds));
                 // The cache is cleared only when OpenAthlet completes; if it throws, the cached
@@ -68,7 +58,7 @@ namespace ObraNex.MAT.ViewModels
                     startTime.Start();
                     // The cache is filled once for the whole subgroup rather than for each
                     // athlete, and each athlete is opened in turn against the same data.
-                    _mFactory.TrTEMCache.ZielTELinks = _mFactory.GlobalModel.TrTDataProvider.GetAllZielTELinks().GroupBy(x => x.TEGuid).ToDictionary(x => x.Key, x => x.Select(y => y.ZielGuid).ToArray());
+                    _mFactory.TrTEMCache.ZielTELinks = _mFactory.GlobalModel.TrTDataProvider.GetAllZielTELinks().GroupBy(x => x.TrainingseinheitID).ToDictionary(x => x.Key, x => x.Select(y => y.ZielID).ToArray());
                     _mFactory.TrTEMCache.Übungen = _mFactory.GlobalModel.TrTDataProvider.getUEbungsListe(Guid.Empty).GroupBy(x => x.TrainingseinheitID).ToDictionary(x => x.Key, x => x.ToArray());
                     for (int i = 0; i < ids.Length; i++)
                     {

@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using ObraNex.Data;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
-using ObraNex.Import;
 using ObraNex.MAT.Services;
 using ObraNex.MAT.Views;
 using System;
@@ -26,28 +25,19 @@ using ICommand = System.Windows.Input.ICommand;
 using System.Windows.Controls;
 using System.Windows.Interop;
 using DevExpress.Xpf.Bars;
-using ObraNex.Data.DBInterface.Util;
 using TrainingsplanServer.Interface;
-using ObraNex.MLD6CONVERT;
-using ObraNex.MAT.Helpers;
-using MLDCNV = MLD6CONVERT;
 using WinForms = System.Windows.Forms;
 using ObraNex.MAT.Models;
 
-using ObraNex.Measure.Data;
 using System.Reflection;
-using static ObraNex.MAT.Helpers.LanguageHelper;
 using System.Windows.Documents;
-using ObraNex.Measure.BaseClasses;
 using MediaToolkit.Model;
 using MediaToolkit;
 using DevExpress.Xpf.Grid;
 using System.ComponentModel.Design;
-using ObraNex.MAT.Helpers.VideoDownload;
 using System.Windows.Media.Media3D;
 using ZoomAndPan;
 using Serilog;
-using ObraNex.MAT.Report.PowerPoint;
 
 namespace ObraNex.MAT.ViewModels
 {
@@ -97,27 +87,21 @@ namespace ObraNex.MAT.ViewModels
             // Each command's CanExecute predicate holds the role rule. Administrators alone may
             // import, edit templates, switch language or repair the database.
             ImportDataCommand = new DelegateCommand(OnImportData, IsAdministrator);
-            CreateNewAthleteCommand = new DelegateCommand(() =>
+            CreateNewAthleteCommand = new DelegateCommand(async () =>
             {
-                if (new NewAthleteDialog
-                {
-                    DataContext = new NewAthleteViewModel(_mFactory, athletCommonModel, mainViewModel.SelectedMenuItem)
-                }.ShowDialog() == true)
-                {
-                    // After a new athlete is created, the tree and the day's appointments are
-                    // rebuilt so the athlete appears in both.
-                    GruppenbaumAufbauen();
-                    TermineLaden();
-                }
+                // EditAthlet with an empty ID registers a new athlete and rebuilds the tree; the
+                // day's appointments are reloaded so the athlete appears in both.
+                await EditAthlet(Guid.Empty);
+                TermineLaden();
             }, IsNotKunde);
 
-            ImportMLD6DataCommand = new DelegateCommand(ImportMLD6Data, IsAdministrator);
-            ImportMLD5DataCommand = new DelegateCommand(ImportMLD5Data, IsAdministrator);
+            ImportMLD6DataCommand = new DelegateCommand(OnImport, IsAdministrator);
+            ImportMLD5DataCommand = new DelegateCommand(ImportWorkoutsAuto, IsAdministrator);
             EditGroupsCommand = new DelegateCommand(EditGroups, IsNotKunde);
             UserSettingsCommand = new DelegateCommand(UserSettings);
-            ShowManualCommand = new DelegateCommand(() => WindowsHelpers.ShowDocument(AppSettingsProvider.GetServerFileServiceURL() + _mFactory.GlobalModel.HandbookServerRelativePath));
+            ShowManualCommand = new DelegateCommand(() => Process.Start(Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly()?.Location) ?? string.Empty, Strings.SelectionTableViewModel_HandbuchPdf_FileName)));
 #pragma warning disable FG0003 // Possible capture of disposable variable
-            ShowTutorialVideoCommand = new DelegateCommand(() => WindowsHelpers.ShowDocument(AppSettingsProvider.GetServerFileServiceURL() + _mFactory.GlobalModel.VsoHandbookServerRelativePath));
+            ShowTutorialVideoCommand = new DelegateCommand(() => Process.Start(Path.Combine(_mFactory.GlobalModel.GetVideoPath(), Strings.SelectionTableViewModel_Video_FileName)));
 #pragma warning restore FG0003 // Possible capture of disposable variable
             LicenseCommand = new DelegateCommand(ShowLicenseDialog, IsAdministrator);
             InfoCommand = new DelegateCommand(ShowInfoDialog);
@@ -135,30 +119,26 @@ namespace ObraNex.MAT.ViewModels
 
             TrainingseinheiteneditorCommand = new DelegateCommand(() =>
             {
-                if (new TrainingEinheitenView()
+                new TrainingseinheitenDialog
                 {
                     DataContext =
-                        new TrainingstemplateEditViewModel(_mFactory.TrTCommonData, _mFactory.RevisionManager)
-                }.ShowDialog() == true)
-                {
-                    GruppenbaumAufbauen();
-                    TermineLaden();
-                    // The template editor changes the training units themselves, so these are
-                    // reloaded in addition to the tree and appointments.
-                    OnReloadTrainingseinheiten();
-                }
+                        new TrainingseinheitenDialogViewModel(_mFactory.TrTCommonData, _mFactory.TrTEMCache, _mFactory)
+                }.ShowDialog();
+                GruppenbaumAufbauen();
+                TermineLaden();
+                // The template editor changes the training units themselves, so these are
+                // reloaded in addition to the tree and appointments.
+                OnReloadTrainingseinheiten();
             }, IsAdministrator);
             ÜbungseditorCommand = new DelegateCommand(() =>
             {
-                if (new ÜbungenView { DataContext = new ÜbungenViewModel(_mFactory.TrTCommonData)}.ShowDialog() != true)
-                    return;
+                new ÜbungenDialog { DataContext = new ÜbungenDialogViewModel(_mFactory.TrTCommonData, _mFactory) }.ShowDialog();
 
                 OnReloadTrainingseinheiten();
             }, IsAdministrator);
             ZieleditorCommand = new DelegateCommand(() =>
             {
-                if (new ZieleView() { DataContext = new ZieleViewModel(_mFactory) }.ShowDialog() != true)
-                    return;
+                new ZieleDialog { DataContext = new ZieleDialogViewModel(_mFactory.TrTCommonData, _mFactory.GlobalModel.TrTDataProvider) }.ShowDialog();
 
                 OnReloadTrainingseinheiten();
             }, IsAdministrator);
@@ -168,9 +148,9 @@ namespace ObraNex.MAT.ViewModels
             
             NeueDatenbankCommand = new DelegateCommand(OnNeueDatenbank);
            
-            OpenAthletCommand = new DelegateCommand(OpenAthlet, () => SelectedItem is StartSeitePersonViewModel);
-            DownloadMessagesCommand = new DelegateCommand(DownloadMessages);
-            OpenGruppenanalyseCommand = new DelegateCommand(OpenGruppenanalyse, () => SelectedItem is StartSeiteGruppeViewModel);
+            OpenAthletCommand = new DelegateCommand(LoadUebungen, () => SelectedItem is StartSeitePersonViewModel);
+            DownloadMessagesCommand = new DelegateCommand(SendMessagesAsync);
+            OpenGruppenanalyseCommand = new DelegateCommand(OpenGruppenanalyse, () => SelectedItem is StartSeiteSubgruppeViewModel);
 
             TerminDoppelklickCommand = new DelegateCommand<AppointmentWindowShowingEventArgs>(OnTerminDoppelklick);
 
@@ -192,7 +172,7 @@ namespace ObraNex.MAT.ViewModels
             // A weak handler keeps UserManagement from holding this view model alive; the tree is
             // rebuilt whenever the current user changes, because the links are filtered per user.
             WeakEventManager<UserManagement, PropertyChangedEventArgs>.AddHandler(_mFactory.GlobalModel.UserManagement, nameof(UserManagement.CurrentUser), (s, e) => GruppenbaumAufbauen());
-            _reload += () => _mFactory.GlobalModel.MATDataProvider.ReloadTestData();
+            _reload += TermineLaden;
 
             // Starts the import server with ImportData as the callback for incoming data.
             _mFactory.GlobalModel.StartImportServer(ImportData);
@@ -257,19 +237,19 @@ namespace ObraNex.MAT.ViewModels
 
             // Only groups and subgroups that contain at least one listed athlete appear. Distinct
             // comes before ToDictionary, so a duplicate entry would make ToDictionary throw.
-            var verwendeteGruppen = verwendetePersonen.Select(x => x.Gruppe).Where(x => x != null).Distinct().ToDictionary(x => x.GroupID, x => x);
-            var verwendeteSubgruppen = verwendetePersonen.Select(x => x.Subgruppe).Where(x => x != null).Distinct().ToDictionary(x => x.SubGroupId, x => x);
+            var verwendeteGruppen = verwendetePersonen.Select(x => x.GroupID).Distinct().Where(alleGruppen.ContainsKey).ToDictionary(x => x, x => alleGruppen[x]);
+            var verwendeteSubgruppen = verwendetePersonen.Select(x => x.SubGroupID).Distinct().Where(alleSubgruppen.ContainsKey).ToDictionary(x => x, x => alleSubgruppen[x]);
 
             // CurrentUser must be set whenever login is enabled; otherwise this throws.
             var userID = _mFactory.GlobalModel.UserManagement.IsLoginEnabled ? _mFactory.GlobalModel.UserManagement.CurrentUser.ID : Guid.Empty;
 
-            var allGroupLinks = _mFactory.GlobalModel.MATDataProvider.GetAllGroupLinks().Where(x => x.User == userID || userID == Guid.Empty).ToArray();
-            var allSubGroupLinks = _mFactory.GlobalModel.MATDataProvider.GetAllSubGroupLinks().Where(x => x.User == userID || userID == Guid.Empty).ToArray();
-            var allPersonLinks = _mFactory.GlobalModel.MATDataProvider.GetAllPersonLinks().Where(x => x.User == userID || userID == Guid.Empty).ToArray();
+            var allGroupLinks = _mFactory.GlobalModel.MATDataProvider.GetAllGroupLinks().Where(x => x.Item2 == userID || userID == Guid.Empty).ToArray();
+            var allSubGroupLinks = _mFactory.GlobalModel.MATDataProvider.GetAllSubGroupLinks().Where(x => x.Item2 == userID || userID == Guid.Empty).ToArray();
+            var allPersonLinks = _mFactory.GlobalModel.MATDataProvider.GetAllPersonLinks().Where(x => x.Item2 == userID || userID == Guid.Empty).ToArray();
             var allUsers = _mFactory.GlobalModel.MATDataProvider.GetUsers().ToDictionary(x => x.ID, x => x);
 
             foreach (var gruppe in verwendeteGruppen.Values
-                    .Select(x => new StartSeiteGruppeViewModel(_mFactory, _model, _parent, x, alleGruppen, alleSubgruppen, verwendeteGruppen, verwendeteSubgruppen, verwendetePersonen, allGroupLinks, allSubGroupLinks, allPersonLinks, allUsers))
+                    .Select(x => new StartSeiteGruppeViewModel(x, verwendeteSubgruppen, verwendetePersonen, _mFactory.GlobalModel.SettingsProvider, alleGruppen, allGroupLinks, allSubGroupLinks, allPersonLinks, allUsers, _mFactory))
                     .OrderBy(x => x.Name))
 
                 Gruppen.Add(gruppe);
@@ -287,159 +267,27 @@ namespace ObraNex.MAT.ViewModels
 
         public DelegateCommand<AppointmentWindowShowingEventArgs> TerminDoppelklickCommand { get; }
 
+        private AppointmentWindowShowingEventArgs _lastAppointmentWindowShowingEventArgs;
+        private TimeSpan lastAppointmentWindowShowingEventArgsDuration;
+
         private async void OnTerminDoppelklick(AppointmentWindowShowingEventArgs args)
         {
             // Das Event wird unendlich oft angezeigt - wir müssen das hier verhindern
             if (_lastAppointmentWindowShowingEventArgs == null || _lastAppointmentWindowShowingEventArgs != args || args.Duration != lastAppointmentWindowShowingEventArgsDuration)
             {
                 _lastAppointmentWindowShowingEventArgs = args;
-                
-
                 lastAppointmentWindowShowingEventArgsDuration = args.Duration;
 
-                // Suppresses the scheduler's own appointment window; the appointment ID decides
-                // which dialog or view opens instead.
+                // Suppresses the scheduler's own appointment window; the appointment's person
+                // decides what opens instead: the athlete, or the group analysis of a subgroup.
                 args.CreateWindow = false;
 
-                if (args.SourceAppointment.Id is string id)
+                if (args.SourceAppointment?.Id is Guid id && Termine.FirstOrDefault(x => x.ID == id) is StartSeiteTerminViewModel termin)
                 {
-                    MLDGroup group = null;
-
-                    // With login disabled, userID is Guid.Empty, and the link filters below then
-                    // accept the links of every user.
-                    var userID = _mFactory.GlobalModel.UserManagement.IsLoginEnabled ? _mFactory.GlobalModel.UserManagement.CurrentUser.ID : Guid.Empty;
-                    var allGroupLinks = _mFactory.GlobalModel.MATDataProvider.GetAllGroupLinks().Where(x => x.User == userID || userID == Guid.Empty);
-                    var allSubGroupLinks = _mFactory.GlobalModel.MATDataProvider.GetAllSubGroupLinks().Where(x => x.User == userID || userID == Guid.Empty);
-                    var allPersonLinks = _mFactory.GlobalModel.MATDataProvider.GetAllPersonLinks().Where(x => x.User == userID || userID == Guid.Empty);
-
-                    // The prefixes are checked one after another without else, so an ID that
-                    // matches more than one prefix is handled by each matching branch in turn.
-                    if (id.StartsWith(CycDBConstants.GruppenTerminUrlPrefix))
-                    {
-                        var groupSelection = id.Substring(CycDBConstants.GruppenTerminUrlPrefix.Length);
-                        // Guid.Parse throws on a malformed suffix; only the analysis branch uses
-                        // TryParse and logs the error.
-                        var groupGuid = Guid.Parse(groupSelection);
-                        group = _mFactory.GlobalModel.MATDataProvider.GetGroupByID(groupGuid, userID);
-                        if (group != null)
-                        {
-                            var d = new MLDGroupSettingsViewModel(_mFactory, group, IsAdministratorOrTrainerFn(group));
-                            var result = new ObraNex.MAT.Views.MLDGroupSettingsView { DataContext = d }.ShowDialog();
-                            if (result == true)
-                            {
-                                // The group is saved only when the dialog is confirmed. Trainings
-                                // left without athletes are then deleted, because a group edit can
-                                // remove members.
-                                MLD.ObjectToMLDFactory.Save(group, _mFactory.GlobalModel.MATDataProvider);
-                                // Geändert bzw. überschrieben wurden nur gültige MLD4-Testarten (und entsprechende Attributwerte) sowie MLD6-Workouts 
-                                // Durch die GroupSettingsView werden auch geänderte Personendaten und varioCOACH-Ziele gespeichert
-                                _mFactory.GlobalModel.MATDataProvider.DeleteTrainingsWithoutAthleten();
-                            }
-                            // The tree and appointments are rebuilt even after a cancelled dialog.
-                            // Send runs the rebuild synchronously on the UI context.
-                            _parent.SyncContext.Send(_ => { GruppenbaumAufbauen(); TermineLaden(); }, null);
-                        }
-                    }
-                    if (id.StartsWith(CycDBConstants.UnterGruppenTerminUrlPrefix))
-                    {
-                        var groupSelection = id.Substring(CycDBConstants.UnterGruppenTerminUrlPrefix.Length);
-                        var groupGuid = Guid.Parse(groupSelection);
-                        var subGroup = _mFactory.GlobalModel.MATDataProvider.GetSubGroupByID(groupGuid, userID);
-
-                        if (subGroup == null)
-                        {
-                            NotificationService.ShowNotification(new Notification("Termin kann nicht geöffnet werden!", $"Die angeforderte Untergruppe wurde nicht gefunden. Möglicherweise ist die Uhrzeit falsch eingestellt. {Environment.NewLine} richtige Zeit(UTC universal time): {DateTime.Now.ToUniversalTime().ToLongTimeString()} {Environment.NewLine} Gruppen-GUID: {groupGuid} {Environment.NewLine} ggf. User-GUID: {userID}"));
-                        }
-
-                        if (subGroup != null)
-                        {
-                            // Wenn eine Untergruppe übergeben wird, sollen alle Athleten dieser Untergruppe geöffnet werden
-                            var allPersonenId = allPersonLinks?.Select(x => x.Athlete);
-                            var subGroupTrainings = _mFactory.GlobalModel.MATDataProvider.GetPersonenTrainingsMitVaterMutter(subGroup.StartTime, subGroup.EndTime, subGroup.Repeat)
-                                .Where(x => x.Personendaten.SubGroupId == subGroup.SubGroupId || (allPersonenId != null && allPersonenId.Contains(x.Personendaten.Id)));
-
-                            var anyOpened = false;
-                            foreach (var personTraining in subGroupTrainings)
-                            {
-                                if (_mFactory.GlobalModel.MATDataProvider.GetAthletByIDNIU(personTraining.Personendaten.Id) is Personendaten athlet)
-                                {
-                                    anyOpened = true;
-                                    _mFactory.GlobalModel.AvoidRedownload = true;
-                                    _parent.OpenAthlet(athlet, personTraining);
-                                }
-                            }
-
-                            // When at least one athlete was opened, the subgroup settings dialog
-                            // is skipped; it only appears for a subgroup with no openable
-                            // trainings.
-                            if (anyOpened)
-                                return;
-
-                            var d = new MLDSubGroupSettingsViewModel(_mFactory, subGroup, allGroupLinks.Select(x => x.User), allSubGroupLinks.Select(x => x.User))
-                            {
-                                ShowDates = subGroup.Repeat > 0
-                            };
-                            var result = new MLDSubGroupSettingsView { DataContext = d }.ShowDialog();
-                            if (result == true)
-                            {
-                                MLD.ObjectToMLDFactory.Save(subGroup, _mFactory.GlobalModel.MATDataProvider);
-                                // Geändert bzw. überschrieben wurden nur gültige MLD4-Testarten (und entsprechende Attributwerte) sowie MLD6-Workouts 
-                                // Durch die SubGroupSettingsView werden auch geänderte Personendaten und varioCOACH-Ziele gespeichert
-                            }
-
-                            _parent.SyncContext.Send(_ => { GruppenbaumAufbauen(); TermineLaden(); }, null);
-                        }
-                    }
-
-                    if (id.StartsWith(CycDBConstants.AnalyseterminUrlPrefix))
-                    {
-                        var analyseSelection = id.Substring(CycDBConstants.AnalyseterminUrlPrefix.Length);
-                        TestResult result = null;
-                        // The ID is first read as a stored test result GUID holding JSON. If that
-                        // finds nothing, it falls back to a lookup by URL, whose data is XML.
-                        if (Guid.TryParse(analyseSelection, out Guid testResultID))
-                        {
-                            var testResult = _mFactory.GlobalModel.MATDataProvider.getTestergebnisByID(testResultID);
-                            if (testResult != null)
-                                result = JsonConvert.DeserializeObject<TestResult>(testResult);
-                        }
-                        else
-                        {
-                            Log.Logger.Error("{where}: Invalid GUID in URL: {url}", nameof(SelectionTableViewModel), analyseSelection);
-                        }
-
-                        if (result == null)
-                        {
-                            var junitResult = _mFactory.GlobalModel.MATDataProvider.GetTestergebnisByUrl(analyseSelection);
-                            if (junitResult != null)
-                                result = TestResult.DeserializeXML(junitResult.Data);
-                        }
-
-                        if (result != null)
-                        {
-                            // This subscribes to the parent's RequestSelectMenuItem before the
-                            // statistics menu item is selected. First() throws when no statistics
-                            // item exists.
-                            WeakEventManager<MainViewModel, RequestSelectMenuItem>.AddHandler(_parent, nameof(MainViewModel.RequestSelectMenuItem), _parent_RequestSelectMenuItem1);
-                            _parent.SelectedMenuItem = _parent.MenuItems.OfType<StatistikMenuItemViewModel>().First();
-                            _parent.MenuItems.OfType<StatistikMenuItemViewModel>().First().SelectDataTesttype(result);
-                        }                        
-                    }
-
-                    if (id.StartsWith(CycDBConstants.TerminUrlPrefix))
-                    {
-                        var athleteSelection = id.Substring(CycDBConstants.TerminUrlPrefix.Length);
-                        var athlet = _mFactory.GlobalModel.MATDataProvider.GetAthletByStr(athleteSelection);
-                        // GetAthletByStr must return an athlete, because athlet.ID is read without
-                        // a null check. Only athletes in the current tree are opened.
-                        if (FindPerson(athlet.ID) is StartSeitePersonViewModel personVM)
-                        {
-                            var personAthlet = _mFactory.GlobalModel.MATDataProvider.GetAthletByIDNIU(personVM.Id);
-                            var sel = _mFactory.GlobalModel.MATDataProvider.GetTrainingByIDNIU(athleteSelection);
-                            var personTraining = new PersonenTraining() { Personendaten = personAthlet, Trainingseinheit = sel };
-                            _parent.OpenAthlet(personTraining.Personendaten, personTraining);
-                        }
-                    }
+                    if (AthletsList.Any(x => x.AthleId == termin.PersonID))
+                        await OpenAthlet(termin.PersonID, 0, 1);
+                    else if (AthletsList.Any(x => x.SubGroupID == termin.PersonID))
+                        await OpenGruppenanalyse(termin.PersonID);
                 }
             }
         }
@@ -447,65 +295,28 @@ namespace ObraNex.MAT.ViewModels
 
         private void TermineLaden()
         {
-            // Athlete IDs and subgroup IDs share one set, so a training participant passes the
-            // filter if their ID matches either an athlete or a subgroup in AthletsList.
-            var verwendetePersonenUndSubgruppen =
-                new HashSet<Guid>(this.AthletsList.SelectMany(x => new Guid[] { x.AthleId, x.SubGroupID }));
-            // All work runs on the UI dispatcher because Termine is an ObservableCollection bound
-            // to the scheduler; Invoke blocks the caller until the list has been rebuilt.
+            // Athlete IDs and subgroup IDs share one set: group appointments are stored under the
+            // subgroup ID. Ungrouped, only the athletes' own appointments are listed.
+            var verwendetePersonenUndSubgruppen = new HashSet<Guid>(AthletsList.SelectMany(x => Gruppiert ? new[] { x.AthleId, x.SubGroupID } : new[] { x.AthleId }));
+            var allePersonen = _mFactory.GlobalModel.MATDataProvider.getAthlets().Where(x => verwendetePersonenUndSubgruppen.Contains(x.ID)).ToDictionary(x => x.ID, x => x);
+            var alleSubgruppen = _mFactory.GlobalModel.MATDataProvider.getSubGroups().Where(x => verwendetePersonenUndSubgruppen.Contains(x.SubGroupId)).ToDictionary(x => x.SubGroupId, x => x);
+            var termine = _mFactory.GlobalModel.TrTDataProvider.getPersonTermine(Guid.Empty, Datum.Date, Datum.Date.AddDays(1), -1)
+                .Where(x => verwendetePersonenUndSubgruppen.Contains(x.PersonenID))
+                .Select(x => new StartSeiteTerminViewModel(x, _mFactory.TrTEMCache, allePersonen, alleSubgruppen, true))
+                .Concat(_mFactory.GlobalModel.MATDataProvider.getMldTests(Guid.Empty, Guid.Empty, Guid.Empty, false, Datum.Date, Datum.Date.AddDays(1))
+                .Where(x => allePersonen.ContainsKey(x.PersonID))
+                .Select(x => new StartSeiteTerminViewModel(x, _mFactory.TrTEMCache, allePersonen, alleSubgruppen, true)))
+                .OrderBy(x => x.Anfang)
+                .ToArray();
+            // All work on the list runs on the UI dispatcher because Termine is an
+            // ObservableCollection bound to the scheduler; Invoke blocks the caller until the list
+            // has been rebuilt.
             Application.Current.Dispatcher.Invoke(() =>
             {
-                var isAdmin = _mFactory.GlobalModel.UserManagement.IsAdministratorOrMitarbeiter;
-                // Die Start-Seite (d.h. hier "SelectionTableViewModel") wird immer wieder neu befüllt, sobald Trainings- bzw. Testeinheiten dieses Sportlers aktualisiert werden,
-                // er bei einer Gruppe ist oder seine Gruppe oder Untergruppe verändert wird.
-
                 Termine.Clear();
-                var statistikView = _parent.MenuItems.OfType<StatistikMenuItemViewModel>().FirstOrDefault();
-                var tverwaltungView = _parent.MenuItems.OfType<TrainingsverwaltungMenuItemViewModel>().FirstOrDefault();
-
-                var userID = _mFactory.GlobalModel.UserManagement.IsLoginEnabled ? _mFactory.GlobalModel.UserManagement.CurrentUser.ID : Guid.Empty;
-
-
-                // Ungrouped mode compares Datum with itself, so the date filter is always true and
-                // every granted testing is taken; grouped mode keeps only testings that start on
-                // Datum.
-                foreach (var testung in (statistikView?.Testungen ?? _mFactory.GlobalModel.MATDataProvider.GetTestungen())
-                    .Where(x => (Gruppiert ? x.Start.Date : Datum.Date) == Datum.Date)
-                    .Where(x => _mFactory.GlobalModel.UserManagement.UserIsGranted(StatistikMenuItemViewModel.GetSecurityDescriptorForKey(x.TestForm.TestKey), doLogon: false)))
-                {
-                    // Grouped mode adds one appointment per testing, holding its participants
-                    // after HandleGroupLink; ungrouped mode adds one appointment per participating
-                    // person.
-                    if (Gruppiert)
-                        Termine.Add(new StartSeiteTestungViewModel(testung, HandleGroupLink(testung.Testpersonen.Select(x => x.Personendaten).Where(x => verwendetePersonenUndSubgruppen.Contains(x.Id)), isAdmin)));
-                    else
-                        foreach (var term in testung.Testpersonen.Where(x => verwendetePersonenUndSubgruppen.Contains(x.Personendaten.Id)))
-                            Termine.Add(new StartSeiteTestungViewModel(term));
-                }
-
-                // Trainings follow the same date rule as testings: grouped mode matches StartZeit
-                // to Datum, ungrouped mode takes all granted trainings.
-                foreach (var training in _mFactory.GlobalModel.MATDataProvider.GetTrainings()
-    .Where(x => (Gruppiert ? x.StartZeit.Date : Datum.Date) == Datum.Date)
-    .Where(x => _mFactory.GlobalModel.UserManagement.UserIsGranted(TrackTestingViewModel.GetSecurityDescriptorForTraining(x), doLogon: false)))
-                {
-                    Termine.AddRange(Gruppiert
-                        ? HandleGroupLink(Personendaten.GetPersonendaten_aus_Training(training), isAdmin).Select(x => new StartSeiteTrainingViewModel(training, x))
-                        : _model.TrainingsInPerson(training).Where(x => verwendetePersonenUndSubgruppen.Contains(x.Personendaten.Id)).Select(x => new StartSeiteTrainingViewModel(training, x)));
-                }
-
-                // The coach trainings are queried for exactly one day, from midnight of Datum to
-                // midnight of the next day. For example, Datum 2 gives the range 2 00:00 to 3
-                // 00:00.
-                foreach (var mycyctarget in _mFactory.GlobalModel.MATDataProvider.GetAllVariocoachTrainingsMitVaterMutter(start: Datum.Date + new TimeSpan(0, 0, 0), end: Datum.Date + new TimeSpan(1, 0, 0, 0)))
-                {
-                    if (_mFactory.GlobalModel.UserManagement.UserIsGranted(TrackTestingViewModel.GetSecurityDescriptorForTraining(mycyctarget), doLogon: false))
-                        Termine.AddRange(Gruppiert
-                            ? HandleGroupLink(Personendaten.GetPersonendaten_aus_Training(mycyctarget), isAdmin).Select(x => new StartSeiteTrainingViewModel(mycyctarget, x))
-                            : _model.TrainingsInPerson(mycyctarget).Select(x => new StartSeiteTrainingViewModel(mycyctarget, x)));
-                }
+                foreach (var termin in termine)
+                    Termine.Add(termin);
             });
-
         }
 
         public System.Collections.Generic.IReadOnlyCollection<Personendaten> Personen
@@ -554,7 +365,7 @@ namespace ObraNex.MAT.ViewModels
 
             if(vm.NeueSprache != null)
             {
-                _mFactory.GlobalModel.SettingsProvider.SetSettingsValue(CycDBConstants.UsedLanguageSetting, vm.NeueSprache.Code);
+                _mFactory.GlobalModel.SettingsProvider.SetSettingsValue(App.SETLANGUAGEAFTERRESTART, vm.NeueSprache.Code);
                 // The language code is also written as the whole content of the config file next
                 // to the entry assembly. Without an entry assembly the path falls back to the
                 // working directory.

@@ -7,6 +7,9 @@ namespace ObraNex.MAT.ViewModels
     {
         Default,
         Combo,
-        Slim
+        Slim,
+        BoolValue,
+        TextValue,
+        CheckBox
     }
 }

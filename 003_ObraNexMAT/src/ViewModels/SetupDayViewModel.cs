@@ -112,7 +112,11 @@ namespace ObraNex.MAT.ViewModels
         }
 
         private SelectableIdAndName _selectedKategorie;
-        public SelectableIdAndName SelectedKategorie => _selectedKategorie;
+        public SelectableIdAndName SelectedKategorie
+        {
+            get => _selectedKategorie;
+            set => SetValue(ref _selectedKategorie, value, nameof(SelectedKategorie));
+        }
 
 
         private string _werteinheitenText;

@@ -23,7 +23,7 @@ namespace ObraNex.MAT.ViewModels
 		{
 			_onSelected = onSelected;
 			// Only selectable tests are counted, filtered by this fixed id.
-			System.Collections.Generic.List<MldTest> list = database.getMldTests(personendaten.ID, Guid.Empty, new Guid("263E72B8-8DF3-48B4-B27A-375740BBF6A5"), onlySelectable: true);
+			System.Collections.Generic.List<MldTest> list = database.getMldTests(personendaten.ID, Guid.Empty, new Guid("263E72B8-8DF3-48B4-B27A-375740BBF6A5"), false, null, null);
 			Tests = list.Count;
 			// Dates stay null when there are no tests, and the title then uses the format without
 			// a test count.

@@ -7,7 +7,6 @@ using DevExpress.Mvvm;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
 using ObraNex.MAT.Models;
-using ObraNex.MAT.Models.Athlets;
 using Serilog;
 
 namespace ObraNex.MAT.ViewModels
@@ -258,7 +257,7 @@ namespace ObraNex.MAT.ViewModels
                     foreach (var belastungsbereich in belastungsBereiche.Where(x => !toBelastungsbereiche.ContainsKey(x.ID)))
                     {
                         var result = _to.TrainingDatabase.updateBelastungsbereich(belastungsbereich,
-                                                                           DBWriteOpSelector.INSERT_ONLY);
+                                                                           DBWriteOpSelector.create);
                     }
 
                     var fromCategories = _from.TrainingDatabase.getKategorien();
@@ -278,7 +277,7 @@ namespace ObraNex.MAT.ViewModels
                     foreach (var category in categories)
                     {
                         var result = _to.TrainingDatabase.updateKategorie(category,
-                                                                   DBWriteOpSelector.INSERT_ONLY);
+                                                                   DBWriteOpSelector.create);
                     }
 
                     var fromUebersetzungen = _from.TrainingDatabase.getUEbersetzung();
@@ -295,7 +294,7 @@ namespace ObraNex.MAT.ViewModels
                     foreach (var uebersetzung in uebersetzungen)
                     {
                         var result = _to.TrainingDatabase.updateUEbersetzung(uebersetzung,
-                                                                      DBWriteOpSelector.INSERT_ONLY);
+                                                                      DBWriteOpSelector.create);
                     }
 
                     var fromZieldefinitionen = _from.TrainingDatabase.getZielDefinition();
@@ -311,7 +310,7 @@ namespace ObraNex.MAT.ViewModels
                     foreach (var zielDefinition in zielDefinitionen)
                     {
                         var result = _to.TrainingDatabase.updateZielDefinition(zielDefinition,
-                                                                         DBWriteOpSelector.INSERT_ONLY);
+                                                                         DBWriteOpSelector.create);
                     }
                 });
 

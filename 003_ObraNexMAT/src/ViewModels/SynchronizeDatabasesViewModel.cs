@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.UI;
 using DevExpress.Xpf.Core;
-using EmpirumWPF;
 using ObraNex.MAT.Views;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.DTO;
@@ -54,7 +53,7 @@ namespace ObraNex.MAT.ViewModels
             // is not an administrator; otherwise they stay null, which the panes receive as "no
             // restriction" alongside the loaded collections.
             if (userManagement.IsLoginEnabled && userManagement.CurrentUser != null &&
-                userManagement.CurrentUser.Role != Data.ORM.Type.TypeUserRole.Administrator)
+                userManagement.CurrentUser.Role != UserRole.Administrator)
             {
                 _allLinkedGroups = database.GetAllLinkedGroups(userManagement.CurrentUser.ID);
                 _allLinkedSubGroups = database.GetAllLinkedSubGroups(userManagement.CurrentUser.ID);
@@ -427,7 +426,7 @@ namespace ObraNex.MAT.ViewModels
                         IReadOnlyCollection<Guid> allLinkedGroups = null;
                         IReadOnlyCollection<Guid> allLinkedSubGroups = null;
                         IReadOnlyCollection<Guid> allLinkedPersons = null;
-                        if (userManagement.CurrentUser.Role != Data.ORM.Type.TypeUserRole.Administrator)
+                        if (userManagement.CurrentUser.Role != UserRole.Administrator)
                         {
                             allLinkedGroups = db.GetAllLinkedGroups(userManagement.CurrentUser.ID);
                             allLinkedSubGroups = db.GetAllLinkedSubGroups(userManagement.CurrentUser.ID);
@@ -481,6 +480,14 @@ namespace ObraNex.MAT.ViewModels
         /// Creates database and training database based on the settings provided by the user.
         /// </summary>
         /// <returns>The database and training database.</returns>
+        /// <summary>
+        /// A local file needs its path, a server its type and connection string.
+        /// </summary>
+        private bool CanConnectRightPane()
+        {
+            return _useSqlCe ? !string.IsNullOrWhiteSpace(_sqlCePath) : _useSqlServer && _selectedServerType != null && !string.IsNullOrWhiteSpace(_sqlServerConnectionString);
+        }
+
         private (IDBMATInterface db, IDBTrTInterface trainingDb) CreateDatabase()
         {
             // For a SQL CE file no server type is passed and the connection value is the file
@@ -502,7 +509,7 @@ namespace ObraNex.MAT.ViewModels
             // reported as a possible change.
             DataChanged = true;
             ActiveSynchronization = new SynchronizationViewModel(from, to, _startDate, _endDate, _overwriteTemplates);
-            _activeSynchronization.Synchronize();
+            _activeSynchronization.Synchronize(false);
             // The active synchronization exists only while copying; clearing it lets the view hide
             // its progress.
             ActiveSynchronization = null;

@@ -205,11 +205,25 @@ namespace ObraNex.MAT.ViewModels
         public DateTime Anfang
         {
             get { return _anfang; }
+            set
+            {
+                if (SetValue(ref _anfang, value))
+                {
+                    _isDirty = true;
+                }
+            }
         }
 
         public DateTime Ende
         {
             get { return _ende; }
+            set
+            {
+                if (SetValue(ref _ende, value))
+                {
+                    _isDirty = true;
+                }
+            }
         }
 
         public Guid Kategorie
@@ -322,6 +336,26 @@ namespace ObraNex.MAT.ViewModels
         {
             if (_tem != null)
                 Update(_tem);
+        }
+
+        /// <summary>
+        /// Takes name, description, category and planning flags from the training session; the
+        /// appointment itself does not become dirty by this.
+        /// </summary>
+        public void Update(TrainingEinheitModel tem)
+        {
+            var isDirty = _isDirty;
+            _tem = tem;
+            Status = "Training";
+            Name = tem.Name;
+            Beschreibung = string.Format(Strings.StartSeiteTerminViewModel_Trainingseinheit_Description, tem.UebungsListe?.Count ?? 0, tem.WertEinheit);
+            Professor = tem.Berechnet;
+            Manuell = !tem.Berechnet;
+            IsWettkampf = tem.Wettkampf;
+            // Competitions always take the competition category, whatever main category the
+            // session has.
+            Kategorie = tem.Wettkampf ? CycDBConstants.WettkampfKategorie : (tem.HauptKategorie?.ID ?? CycDBConstants.TrainingseinheitKategorie);
+            _isDirty = isDirty;
         }
     }
 }

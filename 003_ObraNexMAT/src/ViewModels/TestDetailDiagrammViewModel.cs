@@ -10,6 +10,7 @@ using System.Collections.ObjectModel;
 using DevExpress.Mvvm.DataAnnotations;
 using ObraNex.MAT.Models;
 
+using MAT;
 namespace ObraNex.MAT.ViewModels
 {
     partial class TestDetailDiagrammViewModel : DiagramWithHeaderViewModel
@@ -18,6 +19,24 @@ namespace ObraNex.MAT.ViewModels
 
         public ObservableCollection<TestDetailDiagrammDataPoint> Points { get; } = new ObservableCollection<TestDetailDiagrammDataPoint>();
         private ChartControl _viewHack;
+        /// <summary>
+        /// appSettings key naming the loaded-jump parameter the diagram shows.
+        /// </summary>
+        private const string LICENSE_DIAGRAM_LOADED_JUMP_INDEX = "LicenseDiagramLoadedJumpIndex";
+
+        /// <summary>
+        /// The point lists raise no change notice, so the loaded chart is rebound by hand; does
+        /// nothing until the chart has loaded.
+        /// </summary>
+        private void UpdateViewHack()
+        {
+            if (_viewHack == null)
+                return;
+
+            _viewHack.DataBind();
+            _viewHack.InvalidateMeasure();
+            _viewHack.UpdateLayout();
+        }
 
         private bool _stack;
         private bool _line;
@@ -94,9 +113,9 @@ namespace ObraNex.MAT.ViewModels
                     {
                         if (filtered.Any())
                         {
-                            var beidbeinig = filtered.Where(x => x.Ausfuehrung == MldAction.ExecutionTypeEnum.Bilateral).ToArray();
-                            var einbeinigLinks = filtered.Where(x => x.Ausfuehrung == MldAction.ExecutionTypeEnum.Left).ToArray();
-                            var einbeinigRechts = filtered.Where(x => x.Ausfuehrung == MldAction.ExecutionTypeEnum.Right).ToArray();
+                            var beidbeinig = filtered.Where(x => x.Ausfuehrung == MldAction.ExecutionTypeEnum.elasto).ToArray();
+                            var einbeinigLinks = filtered.Where(x => x.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinLinks).ToArray();
+                            var einbeinigRechts = filtered.Where(x => x.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinRechts).ToArray();
 
                             // Each average is null when its execution kind has no valid attempts,
                             // so that group gets no point and is excluded from the comparison.
@@ -162,12 +181,12 @@ namespace ObraNex.MAT.ViewModels
                             // Prepend(0) makes Max return 0 instead of throwing when no attempt
                             // matches, so all six bars are always added. Angles count as matching
                             // within less than 1 of 70 or 100, so 69.5 matches 70 and 71 does not.
-                            var beidbeinig70Grad = filtered.Where(x => x.Ausfuehrung == MldAction.ExecutionTypeEnum.Bilateral && Math.Abs(x.ArrayData[2] - 70) < 1).Select(x => x.ArrayData[0]).Prepend(0).Max();
-                            var beidbeinig100Grad = filtered.Where(x => x.Ausfuehrung == MldAction.ExecutionTypeEnum.Bilateral && Math.Abs(x.ArrayData[2] - 100) < 1).Select(x => x.ArrayData[0]).Prepend(0).Max();
-                            var links70Grad = filtered.Where(x => x.Ausfuehrung == MldAction.ExecutionTypeEnum.Left && Math.Abs(x.ArrayData[2] - 70) < 1).Select(x => x.ArrayData[0]).Prepend(0).Max();
-                            var links100Grad = filtered.Where(x => x.Ausfuehrung == MldAction.ExecutionTypeEnum.Left && Math.Abs(x.ArrayData[2] - 100) < 1).Select(x => x.ArrayData[0]).Prepend(0).Max();
-                            var rechts70Grad = filtered.Where(x => x.Ausfuehrung == MldAction.ExecutionTypeEnum.Right && Math.Abs(x.ArrayData[2] - 70) < 1).Select(x => x.ArrayData[0]).Prepend(0).Max();
-                            var rechts100Grad = filtered.Where(x => x.Ausfuehrung == MldAction.ExecutionTypeEnum.Right && Math.Abs(x.ArrayData[2] - 100) < 1).Select(x => x.ArrayData[0]).Prepend(0).Max();
+                            var beidbeinig70Grad = filtered.Where(x => x.Ausfuehrung == MldAction.ExecutionTypeEnum.unbekannt && Math.Abs(x.ArrayData[2] - 70) < 1).Select(x => x.ArrayData[0]).Prepend(0).Max();
+                            var beidbeinig100Grad = filtered.Where(x => x.Ausfuehrung == MldAction.ExecutionTypeEnum.unbekannt && Math.Abs(x.ArrayData[2] - 100) < 1).Select(x => x.ArrayData[0]).Prepend(0).Max();
+                            var links70Grad = filtered.Where(x => x.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinLinks && Math.Abs(x.ArrayData[2] - 70) < 1).Select(x => x.ArrayData[0]).Prepend(0).Max();
+                            var links100Grad = filtered.Where(x => x.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinLinks && Math.Abs(x.ArrayData[2] - 100) < 1).Select(x => x.ArrayData[0]).Prepend(0).Max();
+                            var rechts70Grad = filtered.Where(x => x.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinRechts && Math.Abs(x.ArrayData[2] - 70) < 1).Select(x => x.ArrayData[0]).Prepend(0).Max();
+                            var rechts100Grad = filtered.Where(x => x.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinRechts && Math.Abs(x.ArrayData[2] - 100) < 1).Select(x => x.ArrayData[0]).Prepend(0).Max();
 
                             Points.Add(new TestDetailDiagrammDataPoint(Strings.TestDetailDiagrammViewModel_Isometric_Legende_Beidbeinig, beidbeinig70Grad, Strings.TestDetailDiagrammViewModel_Isometric_Legende_70Grad));
                             Points.Add(new TestDetailDiagrammDataPoint(Strings.TestDetailDiagrammViewModel_Isometric_Legende_Beidbeinig, beidbeinig100Grad, Strings.TestDetailDiagrammViewModel_Isometric_Legende_100Grad));

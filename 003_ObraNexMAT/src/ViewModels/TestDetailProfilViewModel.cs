@@ -91,7 +91,8 @@ namespace ObraNex.MAT.ViewModels
             if (_column != null && _action != null && _athletProfileModel.CurrentTestActions != null)
             {
                 _athletProfileModel.CurrentDetailAction = _action.Action;
-                var container = _athletProfileModel.updateGraph(_column.ArrayDataIndex, _action.Action);
+                // The selected action's own value is the 100 % scale, over the latest tests only.
+                var container = _athletProfileModel.updateGraph(_column.ArrayDataIndex, _action.Action, _action.Action.ArrayData[_column.ArrayDataIndex], false);
                 // Datum and Development are read with the same index; Development sets the point
                 // count.
                 for (int i = 0; i < container.Development.Count; i++)

@@ -5,25 +5,9 @@ using DevExpress.XtraPrinting;
 using Serilog;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
-using ObraNex.MAT.DataProvider;
-using ObraNex.MAT.DataProvider.PrintSupport;
-using ObraNex.MAT.DataProvider.ReportPageProvider;
-using ObraNex.MAT.EventServices;
-using ObraNex.MAT.MatReferenceValues;
 using ObraNex.MAT.Models;
 using ObraNex.MAT.Models.Training;
-using ObraNex.MAT.Print.FlashProfil;
-using ObraNex.MAT.Print.TestInfo;
-using ObraNex.MAT.TestStoreProvider;
-using ObraNex.MAT.ViewModels.Training.TrainingMainView;
 using ObraNex.MAT.Views;
-using ObraNex.MAT.Views.FlashProfile;
-using ObraNex.MAT.Views.Training.TrainingMainView;
-using ObraNex.Measure.TestStore;
-using ObraNex.ReportPage;
-using ObraNex.ReportPage.Utils;
-using ObraNex.ReportService.Login;
-using ObraNex.ProfileCurveDesigner;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -35,9 +19,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using ObraNex.SPSControls.Common;
 using TrainingsplanServer.Interface;
-using ObraNex.Data.ORM.GroupManager;
 using System.Diagnostics.CodeAnalysis;
 using static ObraNex.MAT.Models.AthletMeasureModel;
 
@@ -60,8 +42,8 @@ namespace ObraNex.MAT.ViewModels
                     // The columns are rebuilt from scratch each time a non-null test is set; a
                     // null value only raises the change notification.
                     Columns.Clear();
-                    Columns.Add(new ColumnViewModel(i++, this) { FieldName = nameof(ActionDisplayElement.Valid), Header = Strings.TestMainViewModel_Spalte_Gültig_Header, Settings = SettingsType.BoolValue, ReadOnly = false, CanSelect = false });
-                    Columns.Add(new ColumnViewModel(i++, this) { FieldName = nameof(ActionDisplayElement.Aktionsform), Header = Strings.TestMainViewModel_Spalte_Aktionsform_Header, Settings = SettingsType.TextValue, ReadOnly = false, CanSelect = false });
+                    Columns.Add(new ColumnViewModel(i++, this) { FieldName = nameof(ActionDisplayElement.Gültig), Header = Strings.TestMainViewModel_Spalte_Gültig_Header, Settings = SettingsType.BoolValue, ReadOnly = false, CanSelect = false });
+                    Columns.Add(new ColumnViewModel(i++, this) { FieldName = nameof(ActionDisplayElement.Ausführung), Header = Strings.TestMainViewModel_Spalte_Aktionsform_Header, Settings = SettingsType.TextValue, ReadOnly = false, CanSelect = false });
                     // Isometric tests get no load column, which moves all later column indices
                     // down by one.
                     if (value.TestSuiteID != CycDBConstants.Isometric)
@@ -293,7 +275,7 @@ namespace ObraNex.MAT.ViewModels
                                             {
                                                 _athletMeasureModel.reactivateTest(t);
                                                 MeasuringActive = true;
-                                                AspectSelectionVM.updateTestList();
+                                                AspectSelectionVM.updateTestList(false);
                                                 break;
                                             }
                                         }
@@ -387,13 +369,13 @@ namespace ObraNex.MAT.ViewModels
         {
 
 
-            if (state == MeasureModelState.New)
+            if (state == MeasureModelState.newTestDone)
             {
                 NewTestEnabled = true;
                 MeasureButtonEnabled = false;
                 IsWeightKnown = false;
             }
-            if (state == MeasureModelState.Weigthmeasured)
+            if (state == MeasureModelState.WeightDone)
             {
                 NewTestEnabled = true;
                 MeasureButtonEnabled = true;
@@ -434,12 +416,12 @@ namespace ObraNex.MAT.ViewModels
                 RaisePropertyChanged(nameof(ToDoList));
                 return;
             }
-            if (_athletMeasureModel.State == MeasureModelState.New)
+            if (_athletMeasureModel.State == MeasureModelState.newTestDone)
             {
                 _toDoList.Add(Strings.TestMainViewModel_ToDo_NewTest_Zeile1);
                 _toDoList.Add(Strings.TestMainViewModel_ToDo_NewTest_Zeile2);
             }
-            if (_athletMeasureModel.State == MeasureModelState.Weigthmeasured)
+            if (_athletMeasureModel.State == MeasureModelState.WeightDone)
             {
                 _toDoList.Add(Strings.TestMainViewModel_ToDo_GewichtMessen_Zeile1);
                 _toDoList.Add(Strings.TestMainViewModel_ToDo_GewichtMessen_Zeile2);

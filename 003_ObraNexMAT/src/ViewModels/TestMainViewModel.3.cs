@@ -13,20 +13,10 @@ using DevExpress.Xpf.Accordion;
 using DevExpress.Xpf.Scheduling;
 using GongSolutions.Wpf.DragDrop;
 using MAT;
-using MAT.Calculation;
-using MAT.Controls;
-using MAT.Models;
 using Newtonsoft.Json;
-using ObraNex.Configuration;
 using ObraNex.Data;
 using ObraNex.Data.ORM;
-using ObraNex.Models;
-using ObraNex.Models.Et96X;
-using ObraNex.OperatingSystem;
-using ObraNex.Printing;
-using ObraNex.Properties;
 using ElroLin;
-using Strings = MAT.Properties.Strings;
 using System.Windows.Threading;
 using System.Windows.Media.Effects;
 using System.CodeDom;
@@ -94,7 +84,7 @@ namespace ObraNex.MAT.ViewModels
                 // At least two actions are needed for a table. With zero or one action, nothing is
                 // added here, and the final selection step also finds an empty list.
                 if (testAction?.ActionList == null || (testAction.ActionList.Count < 2)) return;
-                List<Tests> tests = _athletTestDescriptionModel.OlderTestList;
+                List<MldTestActions> tests = _athletTestDescriptionModel.OlderTestList;
                 // A history of fewer than two older tests is treated like no history.
                 // calcMinMaxActions then receives null and works without earlier tests.
                 if (tests != null && tests.Count < 2) tests = null;
@@ -134,16 +124,16 @@ namespace ObraNex.MAT.ViewModels
                     // below.
                     if (testAction.Test.IsLoadedJump)
                     {
-                        if ((int)action.Ausfuehrung == (int)Ausfuehrungen.Undefiniert)
+                        if ((int)action.Ausfuehrung == (int)MldAction.ExecutionTypeEnum.undefiniert)
                         {
                             actionDisplayElement.Ausführung = Strings.ActionDisplayElement_Ausführung_Undefiniert;
                         }
-                        if ((int)action.Ausfuehrung == (int)Ausfuehrungen.Elasto)
+                        if ((int)action.Ausfuehrung == (int)MldAction.ExecutionTypeEnum.elasto)
                         {
                             actionDisplayElement.Ausführung = Strings.ActionDisplayElement_Ausführung_Elasto;
                         }
 
-                        if ((int)action.Ausfuehrung == (int)Ausfuehrungen.Stato)
+                        if ((int)action.Ausfuehrung == (int)MldAction.ExecutionTypeEnum.stato)
                         {
                             actionDisplayElement.Ausführung = Strings.ActionDisplayElement_Ausführung_Stato;
                         }
@@ -176,7 +166,7 @@ namespace ObraNex.MAT.ViewModels
                     // The previous test's matching attempt is looked up again for every row. A
                     // null prevAction means no trend text and no arrows for that row.
                     MldTestActions prevTestAction = AthletDataM.getPrevTestAction(TestId);
-                    MldAction prevAction = AthletDataM.getMatchingAction(prevTestAction, action, 500);
+                    MldAction prevAction = AthletDataM.getMatchingAction(prevTestAction, action, 500, false);
                     // Plain branch: each slot from 12 to 93 of ArrayData is formatted with a fixed
                     // number of decimals per column. The slot-to-property mapping must match the
                     // else branch exactly, including the order P111, P066, P067, P068, P071, P070.

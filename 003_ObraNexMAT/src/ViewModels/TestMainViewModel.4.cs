@@ -2,11 +2,9 @@ using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
 using ObraNex.Data.ORM.Mld;
 using ObraNex.MAT.Models;
-using ObraNex.MAT.ModelsForTests;
-using ObraNex.MAT.DebugTimer;
 using ObraNex.MAT.Properties;
 using ObraNex.MAT.Views;
-using ObraNex.ElroLin.DorraTiaeasureChart;
+using static ObraNex.ElroLin.DorraTiaeasureChart;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,7 +20,6 @@ using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.WindowsUI.Navigation;
 using ObraNex.DataStreams;
-using ObraNex.MSR.Resources;
 using ObraNex.ElroLin;
 
 namespace ObraNex.MAT.ViewModels
@@ -70,10 +67,10 @@ namespace ObraNex.MAT.ViewModels
 				}
 				else
 				{
-					var parameter = MldAction.AllParameters.FirstOrDefault(p => p.Index == attribute.Index);
+					var parameter = MldAction.AllParameters.FirstOrDefault(p => p.ArrayDataIndex == attribute.Index);
 					if (parameter != null)
 					{
-						return sortedList.OrderBy(x => x.ArrayData[parameter.Index]);
+						return sortedList.OrderBy(x => x.ArrayData[parameter.ArrayDataIndex]);
 					}
 				}
 			}
@@ -180,8 +177,8 @@ namespace ObraNex.MAT.ViewModels
 					displayElement.SelectedAusfuehrung.ApplyTo(actionToChange);
 					actionToChange.Gueltig = (int)actionToChange.Ausfuehrung == 0; // Gültig wird geändert, 
 					_athletTestDescriptionModel.AthletDataM.setActionValid(actionToChange.ExecutedActionID,
-						actionToChange.Gueltig);
-					Application.Current.Dispatcher.BeginInvoke(new Action(refreshActionDisplay));
+						actionToChange.Gueltig, true);
+					Application.Current.Dispatcher.BeginInvoke(new Action(updateActionDisplay));
                 }
 			}
 			else if (e.PropertyName == "Gültig")
@@ -196,7 +193,7 @@ namespace ObraNex.MAT.ViewModels
 					if (actionToChange == null) return;
 					actionToChange.Gueltig = displayElement.Gültig;
 					_athletTestDescriptionModel.AthletDataM.setActionValid(actionToChange.ExecutedActionID,
-						actionToChange.Gueltig);
+						actionToChange.Gueltig, true);
 					updateAll();
 				}
 			}

@@ -12,15 +12,10 @@ using DevExpress.Mvvm.DataAnnotations;
 using DevExpress.Xpf.WindowsUI.Navigation;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
-using ObraNex.DataModel;
 using ObraNex.Measure;
 using ObraNex.MAT.Models;
 using ObraNex.MAT.Models.Training;
-using ObraNex.MAT.ViewModels.Common;
-using ObraNex.MAT.ViewModels.Frame.FramePageHandling;
-using ObraNex.ElroLin.DorraTiaeasureChart;
-using ObraNex.ElroLin.DorraTiaeasureChart.Surveillance;
-using ObraNex.ElroLin.VisualisableModules;
+using static ObraNex.ElroLin.DorraTiaeasureChart;
 
 namespace ObraNex.MAT.ViewModels
 {
@@ -44,14 +39,15 @@ namespace ObraNex.MAT.ViewModels
 
                 if (args.Message != null)
                 {
-                    if (args.Message.MessageSource == MeasureModelMessageClientEnum.TestSuiteManager)
+                    var schritt = ÜbersetzeMeldung(args.Message);
+                    if (schritt?.Source == MeasureModelMessageClientEnum.TestSuiteManager)
                     {
-                        if (args.Message.MessageContent == MeasureModelMessageTypeEnum.MessageContent.Test_Reset_Done)
+                        if (schritt?.Content == MeasureModelMessageTypeEnum.MessageContent.Test_Reset_Done)
                         {
                             Trace.WriteLine("Message das test reseted wurde von Model kam");
                             Status = _athletMeasureModel.TestSuite?.GetResetDoneStatus();
                         }
-                        if (args.Message.MessageContent ==
+                        if (schritt?.Content ==
                             MeasureModelMessageTypeEnum.MessageContent.Test_Reset_Start)
                         {
                             Trace.WriteLine("Message das test reset gestartet starten Von testmainviewmodel");
@@ -61,9 +57,9 @@ namespace ObraNex.MAT.ViewModels
                         }
                     }
 
-                    if (args.Message.MessageSource == MeasureModelMessageClientEnum.MeasureManager)
+                    if (schritt?.Source == MeasureModelMessageClientEnum.MeasureManager)
                     {
-                        if (args.Message.MessageContent == MeasureModelMessageTypeEnum.MessageContent.Check_WaitPosition)
+                        if (schritt?.Content == MeasureModelMessageTypeEnum.MessageContent.Check_WaitPosition)
                         {
                             Trace.WriteLine("Message das wait position korrekt ist Von testmainviewmodel");
                             ShowDeviation = false;
@@ -71,7 +67,7 @@ namespace ObraNex.MAT.ViewModels
                             Status = new RuhigStehen(Strings.TestMainViewModel_Status_GewichtMessen);
                         }
 
-                        if (args.Message.MessageContent == MeasureModelMessageTypeEnum.MessageContent.Measure_WaitPosition)
+                        if (schritt?.Content == MeasureModelMessageTypeEnum.MessageContent.Measure_WaitPosition)
                         {
                             if (System.Math.Abs(_athletMeasureModel.Gewicht) > 0)
                                 DeviationText = string.Format(
@@ -94,7 +90,7 @@ namespace ObraNex.MAT.ViewModels
                             DeviationText = DeviationGradient.ToString("0.0");
                         }
 
-                        if (args.Message.MessageContent == MeasureModelMessageTypeEnum.MessageContent.Check_WaitPositionDone)
+                        if (schritt?.Content == MeasureModelMessageTypeEnum.MessageContent.Check_WaitPositionDone)
                         {
                             Trace.WriteLine("Message das wait position done ist. Von testmainviewmodel");
                             ShowDeviation = true;
@@ -120,7 +116,6 @@ namespace ObraNex.MAT.ViewModels
                             // Gewicht wurde verändert. TraningsParamter nochmal neu bestimmen
                             if (_alteTestanpassung != null)
                             {
-                                var optioneFinder = new TrainingslevelOptimiererStatic();
 
                                 // Copies the stored preference settings so the scaling below
                                 // changes only the new copy, which is then saved. With an old
@@ -134,9 +129,7 @@ namespace ObraNex.MAT.ViewModels
                                 _trainingMainModel.cleanFuturTrainingsplan(DateTime.Now);
                                 //neue parameter berechnen.
                                 double kacl =
-                                      _trainingMainModel.recalcFutureSollVorgaben(DateTime.Now,
-                                          optioneFinder.getMaximumAnzahlTrainingseinheitenPerDay(),
-                                          optioneFinder.getSpeedUpTraining());
+                                      _trainingMainModel.recalcFutureSollVorgaben(DateTime.Now, 1, false);
 
                                 // The old adjustment is cleared after one use, so a later
                                 // weight-done message does not scale the base units a second time.
@@ -173,7 +166,7 @@ namespace ObraNex.MAT.ViewModels
                             TestInProgress = true;
                         }
 
-                        if (args.Message.MessageContent == MeasureModelMessageTypeEnum.MessageContent.Test_Aborted)
+                        if (schritt?.Content == MeasureModelMessageTypeEnum.MessageContent.Test_Aborted)
                         {
                             Trace.WriteLine("Message test Aborted. Von testmainviewmodel");
                             ShowDeviation = true;
@@ -184,9 +177,9 @@ namespace ObraNex.MAT.ViewModels
                     }
 
 
-                    if (args.Message.MessageSource == MeasureModelMessageClientEnum.LoadManager)
+                    if (schritt?.Source == MeasureModelMessageClientEnum.LoadManager)
                     {
-                        if (args.Message.MessageContent == MeasureModelMessageTypeEnum.MessageContent.Measure_LastPosition)
+                        if (schritt?.Content == MeasureModelMessageTypeEnum.MessageContent.Measure_LastPosition)
                         {
                             Trace.WriteLine("Message das last wait position monieren Von Testmainviewmodel");
                             Status = new RuhigStehen(Strings.TestMainViewModel_Status_LastMessen);
@@ -194,7 +187,7 @@ namespace ObraNex.MAT.ViewModels
                             DeviationGradient = 0.0;
                         }
 
-                        if (args.Message.MessageContent == MeasureModelMessageTypeEnum.MessageContent.Check_LastPosition)
+                        if (schritt?.Content == MeasureModelMessageTypeEnum.MessageContent.Check_LastPosition)
                         {
                             if (System.Math.Abs(_athletMeasureModel.Load) > 0)
                                 DeviationText = string.Format(
@@ -210,7 +203,7 @@ namespace ObraNex.MAT.ViewModels
                                         DeviationGradient = 0.0;
                         }
 
-                        if (args.Message.MessageContent ==
+                        if (schritt?.Content ==
                             MeasureModelMessageTypeEnum.MessageContent.Measure_LastPositionDone)
                         {
                             Trace.WriteLine("Message das last wait position done ist");
@@ -231,7 +224,7 @@ namespace ObraNex.MAT.ViewModels
                                 _athletMeasureModel.Gewicht, lastLoadWeight,
                                 lastFactor);
 
-                            if (_athletMeasureModel.State >= AthletMeasureModel.MeasureModelState.TestStarted)
+                            if (_athletMeasureModel.State >= AthletMeasureModel.MeasureModelState.newTestDone)
                             {
                                 DeviationText = string.Format(Strings.ActionDisplayElement_Parameter_KeineNachkommastelle,
                                     _athletMeasureModel.Deviation);
@@ -249,7 +242,7 @@ namespace ObraNex.MAT.ViewModels
                                 _athletMeasureModel.getJump(AthletMeasureModel.JumpTypeEnum.Half, scanner);
                             }
                         }
-                        if (args.Message.MessageContent == MeasureModelMessageTypeEnum.MessageContent.Test_Aborted)
+                        if (schritt?.Content == MeasureModelMessageTypeEnum.MessageContent.Test_Aborted)
                         {
                             Trace.WriteLine("Message test set Last position Aborted. Von testmainviewmodel");
                             ShowDeviation = true;
@@ -260,9 +253,9 @@ namespace ObraNex.MAT.ViewModels
                         }
                     }
 
-                    if (args.Message.MessageSource == MeasureModelMessageClientEnum.TestResultAnalysator)
+                    if (schritt?.Source == MeasureModelMessageClientEnum.TestResultAnalysator)
                     {
-                        if (args.Message.MessageContent == MeasureModelMessageTypeEnum.MessageContent.Analysis_LevelNormal)
+                        if (schritt?.Content == MeasureModelMessageTypeEnum.MessageContent.Analysis_LevelNormal)
                         {
                             Trace.WriteLine("Message Analysis_LevelNormal");
                         }
@@ -270,7 +263,7 @@ namespace ObraNex.MAT.ViewModels
                         // This condition repeats the check above on purpose so that the trace and
                         // the load bar update stay separate. Both branches run on
                         // Analysis_LevelNormal.
-                        if (args.Message.MessageContent == MeasureModelMessageTypeEnum.MessageContent.Analysis_LevelNormal)
+                        if (schritt?.Content == MeasureModelMessageTypeEnum.MessageContent.Analysis_LevelNormal)
                         {
                             if (_athletMeasureModel.TestSuite is IsometricTestSuite)
                             {
@@ -288,14 +281,14 @@ namespace ObraNex.MAT.ViewModels
                             }
                         }
 
-                        if (args.Message.MessageContent == MeasureModelMessageTypeEnum.MessageContent.Analysis_Started)
+                        if (schritt?.Content == MeasureModelMessageTypeEnum.MessageContent.Analysis_Started)
                         {
                             Trace.WriteLine("Message Analysis_Started");
                             _maximalkraftmesskurve = null;
                             Status = Strings.TestMainViewModel_Status_AuswertungStartet;
                         }
 
-                        if (args.Message.MessageContent == MeasureModelMessageTypeEnum.MessageContent.Analysis_Aborted)
+                        if (schritt?.Content == MeasureModelMessageTypeEnum.MessageContent.Analysis_Aborted)
                         {
                             Trace.WriteLine("Message Analysis_Aborted");
                             _measuringInterrupted = true;
@@ -303,7 +296,7 @@ namespace ObraNex.MAT.ViewModels
                             TestInProgress = false;
                         }
 
-                        if (args.Message.MessageContent == MeasureModelMessageTypeEnum.MessageContent.Analysis_NewData) 
+                        if (schritt?.Content == MeasureModelMessageTypeEnum.MessageContent.Analysis_NewData) 
                         {
                             Trace.WriteLine("Message Analysis_NewData");
                             // This dereferences the curve without a null check. Analysis_Started
@@ -312,9 +305,9 @@ namespace ObraNex.MAT.ViewModels
                         }
                     }
 
-                    if (args.Message.MessageSource == MeasureModelMessageClientEnum.ControlModule)
+                    if (schritt?.Source == MeasureModelMessageClientEnum.ControlModule)
                     {
-                        if (args.Message.MessageContent == MeasureModelMessageTypeEnum.MessageContent.Analysis_Done)
+                        if (schritt?.Content == MeasureModelMessageTypeEnum.MessageContent.Analysis_Done)
                         {
                             Trace.WriteLine("Message Control_Module: Analysis_Done " + args.Message.MessageText);
                             LoadBarIndicatorText = string.Format(Strings.TestMainViewModel_LoadBarIndicator,
@@ -347,7 +340,7 @@ namespace ObraNex.MAT.ViewModels
                     }
 
                     // ERROR is matched regardless of message source.
-                    if (args.Message.MessageContent == MeasureModelMessageTypeEnum.MessageContent.ERROR)
+                    if (schritt?.Content == MeasureModelMessageTypeEnum.MessageContent.ERROR)
                     {
                         Trace.WriteLine("Message ControlModul: ERROR : " + args.Message.MessageText);
 
@@ -373,6 +366,53 @@ namespace ObraNex.MAT.ViewModels
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// AthletMeasureModel reports only "measured", "new data" and "jump failed"; the step of
+        /// the running measurement decides which message of the test page that is. Messages
+        /// from other senders give no step (null).
+        /// </summary>
+        private (MeasureModelMessageClientEnum Source, MeasureModelMessageTypeEnum.MessageContent Content)? ÜbersetzeMeldung(MeasureMessage message)
+        {
+            if (message.MessageSource != MeasureMessage.MessageSourceEnum.AthletMeasureViewModel && message.MessageSource != MeasureMessage.MessageSourceEnum.none)
+                return null;
+
+            var neueDaten = message.MessageContent == MeasureMessage.MessageContentEnum.modifedData;
+            var gemessen = message.MessageContent == MeasureMessage.MessageContentEnum.modifiedMeasured;
+            (MeasureModelMessageClientEnum Source, MeasureModelMessageTypeEnum.MessageContent Content)? schritt = null;
+            switch (_currentMeasure)
+            {
+                case CurrentMeasureEnum.Gewicht:
+                    if (neueDaten)
+                        schritt = (MeasureModelMessageClientEnum.MeasureManager, MeasureModelMessageTypeEnum.MessageContent.Measure_WaitPosition);
+                    else if (gemessen && _athletMeasureModel.State == AthletMeasureModel.MeasureModelState.WeightDone)
+                    {
+                        // The weight is reported once; later messages of the finished weighing
+                        // give no step.
+                        schritt = (MeasureModelMessageClientEnum.MeasureManager, MeasureModelMessageTypeEnum.MessageContent.Check_WaitPositionDone);
+                        _currentMeasure = CurrentMeasureEnum.None;
+                    }
+                    break;
+                case CurrentMeasureEnum.Measure:
+                    // MeasureCommand sets Load to 0 before the load measurement starts.
+                    if (neueDaten)
+                        schritt = (MeasureModelMessageClientEnum.LoadManager, MeasureModelMessageTypeEnum.MessageContent.Check_LastPosition);
+                    else if (gemessen && _athletMeasureModel.Load > 0)
+                        schritt = (MeasureModelMessageClientEnum.LoadManager, MeasureModelMessageTypeEnum.MessageContent.Measure_LastPositionDone);
+                    break;
+                case CurrentMeasureEnum.Jump:
+                case CurrentMeasureEnum.Maximalkraft:
+                    if (neueDaten)
+                        schritt = (MeasureModelMessageClientEnum.TestResultAnalysator, MeasureModelMessageTypeEnum.MessageContent.Analysis_LevelNormal);
+                    else if (message.MessageContent == MeasureMessage.MessageContentEnum.jumpFailed)
+                        schritt = (MeasureModelMessageClientEnum.TestResultAnalysator, MeasureModelMessageTypeEnum.MessageContent.Analysis_Aborted);
+                    else if (gemessen && _athletMeasureModel.LastAction != null && _athletMeasureModel.LastAction.ExecutedActionID != _currentActionID)
+                        schritt = (MeasureModelMessageClientEnum.ControlModule, MeasureModelMessageTypeEnum.MessageContent.Analysis_Done);
+                    break;
+            }
+
+            return schritt;
         }
 
         public object Status
@@ -644,7 +684,6 @@ namespace ObraNex.MAT.ViewModels
                 // the flag was computed before the delete.
                 if (MTMTestAngepast)
                 {
-                    var optioneFinder = new TrainingslevelOptimiererStatic();
 
                     var PreferenceSettingNeu = new AthletPreferenceSettings(_trainingMainModel.AthletTrainingData.PreferenceSettings);
                     // This divides by the same factor the weight-done path multiplies by. With
@@ -657,9 +696,7 @@ namespace ObraNex.MAT.ViewModels
                     _trainingMainModel.cleanFuturTrainingsplan(DateTime.Now);
                     //neue parameter berechnen.
                     double kacl =
-                          _trainingMainModel.recalcFutureSollVorgaben(DateTime.Now,
-                              optioneFinder.getMaximumAnzahlTrainingseinheitenPerDay(),
-                              optioneFinder.getSpeedUpTraining());
+                          _trainingMainModel.recalcFutureSollVorgaben(DateTime.Now, 1, false);
                 }
             }
         }
@@ -693,7 +730,7 @@ namespace ObraNex.MAT.ViewModels
             // This takes the actions of every other test. The loop starts at 1, so the first of
             // them is neither moved nor deleted.
             MldTestActions[] actionsToMove = AthletDataM.TestActions
-                .Where((actions) => (actions.TestExecutedID != currentTest.TestExecutedID))
+                .Where((actions) => (actions.Test.TestExecutedID != currentTest.TestExecutedID))
                 .ToArray();
 
             for (int i = 1; i < actionsToMove.Length; i++)

@@ -9,24 +9,15 @@ using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
 using ObraNex.Measure;
 using ObraNex.MAT.Models;
-using ObraNex.MAT.ModelViews;
 using ObraNex.MAT.Services;
-using ObraNex.MAT.Util;
 using ObraNex.MAT.Views;
-using ElroLin.Chart.Model;
-using ElroLin.Chart.ModelView;
-using ElroLin.Chart.Views;
-using ObraNexWindow;
 using Strings = ObraNex.MAT.Properties.Resources;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Interop;
-using ObraNex.MAT.Debug;
 using DevExpress.Xpf.Grid;
-using ObraNex.Measure.Device;
-using static ObraNex.MAT.Models.TestSuiteBase;
 using System.Runtime.CompilerServices;
 using System.Configuration;
 using ZoomAndPan;
@@ -46,10 +37,10 @@ namespace ObraNex.MAT.ViewModels
 						var messageBoxResult = System.Windows.MessageBox.Show(String.Format(Strings.TestMainViewModel_ConfirmTestComplete_Message, CycDBConstants.GetTestSuiteName(laufendeTest.TestSuiteID)), Strings.TestMainViewModel_ConfirmTestComplete_Caption, MessageBoxButton.OKCancel, MessageBoxImage.Question);
 						if (messageBoxResult == MessageBoxResult.OK)
 						{
-								// If the weight has not been taken yet (TestBeginn), the test
+								// If the weight has not been taken yet (newTestDone), the test
 								// holds no measurements. It is deleted rather than closed, and the
 								// test list is refreshed.
-								if (_athletMeasureModel.State == AthletMeasureModel.MeasureModelState.TestBeginn)
+								if (_athletMeasureModel.State == AthletMeasureModel.MeasureModelState.newTestDone)
 								{
 										var deleteResult = _athletMeasureModel.deleteMeasuredTest(testID);
 										AspectSelectionVM.updateTestList(true);
@@ -82,7 +73,7 @@ namespace ObraNex.MAT.ViewModels
 					// abort command handles that case.
 					if (
 							AthletDataM.getTest(testID) == null ||
-							_athletMeasureModel.State == AthletMeasureModel.MeasureModelState.TestBeginn
+							_athletMeasureModel.State == AthletMeasureModel.MeasureModelState.newTestDone
 					)
 					{
 							return false;
@@ -117,9 +108,9 @@ namespace ObraNex.MAT.ViewModels
 								}
 						}
 
-						// In the Running state no test exists yet, so one is created first. If
+						// In the none state no test exists yet, so one is created first. If
 						// creation fails, measuring stays active and the method stops.
-						if (_athletMeasureModel.State == AthletMeasureModel.MeasureModelState.Running)
+						if (_athletMeasureModel.State == AthletMeasureModel.MeasureModelState.none)
 						{
 								if (!_athletMeasureModel.createNewTest(testSuite))
 								{
@@ -144,13 +135,13 @@ namespace ObraNex.MAT.ViewModels
 										return;
 								}
 						}
-						// Only a new test in TestBeginn starts the weight measurement. A failed
+						// Only a new test in newTestDone starts the weight measurement. A failed
 						// weighing is reported, and the test stays open.
-						if (_athletMeasureModel.State == AthletMeasureModel.MeasureModelState.TestBeginn)
+						if (_athletMeasureModel.State == AthletMeasureModel.MeasureModelState.newTestDone)
 						{
 								TestInProgress = true;
 								_currentMeasure = CurrentMeasureEnum.Gewicht;
-								if (!_athletMeasureModel.getGewicht(true))
+								if (!_athletMeasureModel.getGewicht(false))
 								{
 										System.Windows.MessageBox.Show(Strings.TestMainViewModel_Error_GewichtNichtGemessen_Message, Strings.TestMainViewModel_Error_GewichtNichtGemessen_Caption, MessageBoxButton.OK, MessageBoxImage.Error);
 								}
@@ -202,10 +193,10 @@ namespace ObraNex.MAT.ViewModels
 								return false;
 						}
 
-						// A test still in TestBeginn is removed entirely. Otherwise only the
+						// A test still in newTestDone is removed entirely. Otherwise only the
 						// current attempt is stopped, and the status falls back to the weight-done
 						// state.
-						if (_athletMeasureModel.State == AthletMeasureModel.MeasureModelState.TestBeginn)
+						if (_athletMeasureModel.State == AthletMeasureModel.MeasureModelState.newTestDone)
 						{
 								var deleteResult = _athletMeasureModel.deleteMeasuredTest(_currentSelectedTest);
 								AspectSelectionVM.updateTestList(true);
@@ -235,7 +226,7 @@ namespace ObraNex.MAT.ViewModels
 						// Measurements are stopped before the device state is checked. The state
 						// must still be Measure, otherwise the device is not running.
 						_athletMeasureModel.stopMeasurements();
-						if (_athletMeasureModel.MeasureModel.CurrentState != MeasureData.States.Measure)
+						if (_athletMeasureModel.MeasureModel.CurrentState != MeasureModel.StateEnum.running)
 						{
 								var result = System.Windows.MessageBox.Show(Strings.TestMainViewModel_Error_DeviceNotRunning_Message, Strings.TestMainViewModel_Error_DeviceNotRunning_Caption, MessageBoxButton.OK, MessageBoxImage.Error);
 								return true;
@@ -244,15 +235,15 @@ namespace ObraNex.MAT.ViewModels
 						{
 								DoReset();
 						}
-						// A measurement needs an existing test (not Running) whose weight is known
-						// (not TestBeginn). These cases are reported and return true, meaning
+						// A measurement needs an existing test (not none) whose weight is known
+						// (not newTestDone). These cases are reported and return true, meaning
 						// handled, not measured.
-						if (_athletMeasureModel.State == AthletMeasureModel.MeasureModelState.Running)
+						if (_athletMeasureModel.State == AthletMeasureModel.MeasureModelState.none)
 						{
 								var result = System.Windows.MessageBox.Show(Strings.TestMainViewModel_Error_NoTest_Message, Strings.TestMainViewModel_Error_NoTest_Caption, MessageBoxButton.OK, MessageBoxImage.Error);
 								return true;
 						}
-						if (_athletMeasureModel.State == ObraNex.MAT.Models.AthletMeasureModel.MeasureModelState.TestBeginn)
+						if (_athletMeasureModel.State == ObraNex.MAT.Models.AthletMeasureModel.MeasureModelState.newTestDone)
 						{
 								var result = System.Windows.MessageBox.Show(Strings.TestMainViewModel_Error_UnknownWeight_Message, Strings.TestMainViewModel_Error_UnknownWeight_Caption, MessageBoxButton.OK, MessageBoxImage.Error);
 								return true;
@@ -282,7 +273,7 @@ namespace ObraNex.MAT.ViewModels
 							}
 							else
 							{
-								var gewichtOk = _athletMeasureModel.getGewicht(false);
+								var gewichtOk = _athletMeasureModel.getGewicht(true);
 							}
 						}
 						else
@@ -454,7 +445,7 @@ namespace ObraNex.MAT.ViewModels
             var targetAction = new MldAction(sourceAction);
             if (targetAction.JumpParameter == null)
             {
-                targetAction.JumpParameter = MFactory.GlobalModel.MATDataProvider.ReadJumpParameter(sourceAction);
+                targetAction.JumpParameter = MFactory.GlobalModel.MATDataProvider.ReadJumpParameter(sourceAction, false);
             }
             if (targetAction.ForceCurve == null)
             {
@@ -474,10 +465,10 @@ namespace ObraNex.MAT.ViewModels
                 {
                     targetAction.ForceCurve = new ForceCurveData();
                 }
-                targetAction.ForceCurve.Times = MFactory.GlobalModel.MATDataProvider.ReadForceCurveDataTimes(sourceAction.ExecutedActionID);
+                targetAction.ForceCurve.Times = MFactory.GlobalModel.MATDataProvider.ReadForceCurveDataTimes(sourceAction.ExecutedActionID, false);
             }
 
-            var result = AthletDataM.addAction(_currentSelectedTest, targetAction);
+            var result = AthletDataM.addAction(_currentSelectedTest, targetAction, true);
             updateActionTable(_currentSelectedTest);
         }
 
@@ -533,7 +524,7 @@ namespace ObraNex.MAT.ViewModels
                 // Unless free copying is enabled, the source action must belong to a test of this
                 // athlete. That test must fall on the same calendar day, have a weight within 0.01
                 // of the target's, and be of the same test suite.
-                var sourceTestAction = AthletDataM.TestActions.FirstOrDefault(ta => ta.ExecutedActionID == sourceAction.ExecutedActionID);
+                var sourceTestAction = AthletDataM.TestActions.FirstOrDefault(ta => ta.ActionList?.Any(a => a.ExecutedActionID == sourceAction.ExecutedActionID) == true);
                 if (sourceTestAction == null)
                 {
                     Serilog.Log.Information("Quell-Test nicht gefunden!");
@@ -604,7 +595,7 @@ namespace ObraNex.MAT.ViewModels
                     // The flag is toggled in memory first, then stored. The stored result is not
                     // checked, and the view is rebuilt either way.
                     action.Gueltig = !action.Gueltig;
-                    bool ok = _athletTestDescriptionModel.AthletDataM.setActionValid(action.ExecutedActionID, action.Gueltig);
+                    bool ok = _athletTestDescriptionModel.AthletDataM.setActionValid(action.ExecutedActionID, action.Gueltig, true);
                     updateAll(true);
                 }
             }
@@ -635,29 +626,29 @@ namespace ObraNex.MAT.ViewModels
                         return;
                     }
                     // z.B. Stato mit Elasto aus Relaxed Stato oder Elasto
-                    if (action.Ausfuehrung == MldAction.ExecutionTypeEnum.Stat)
+                    if (action.Ausfuehrung == MldAction.ExecutionTypeEnum.undefiniert)
                     {
                         if (action.isRelaxedStato)
                         {
-                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.StatRel;
+                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.stato;
                         }
                         if (action.isRelaxedElasto)
                         {
-                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.ElasRel;
+                            action.Ausfuehrung = MldAction.ExecutionTypeEnum.elasto;
                         }
-                        if (action.Ausfuehrung != MldAction.ExecutionTypeEnum.Stat)
+                        if (action.Ausfuehrung != MldAction.ExecutionTypeEnum.undefiniert)
                         {
-                            _athletTestDescriptionModel.AthletDataM.setActionExecutionType(action.ExecutedActionID, action.Ausfuehrung);
+                            _athletTestDescriptionModel.AthletDataM.setActionExecutionType(action.ExecutedActionID, action.Ausfuehrung, true);
                             action.Gueltig = true;
-                            bool ok = _athletTestDescriptionModel.AthletDataM.setActionValid(action.ExecutedActionID, action.Gueltig);
+                            bool ok = _athletTestDescriptionModel.AthletDataM.setActionValid(action.ExecutedActionID, action.Gueltig, true);
                         }
                     }
                     else if (!action.isElasto && !action.isStato)
                     {
                         action.Ausfuehrung = MldAction.ExecutionTypeEnum.undefiniert;
-                        bool ok = _athletTestDescriptionModel.AthletDataM.setActionExecutionType(action.ExecutedActionID, action.Ausfuehrung);
+                        bool ok = _athletTestDescriptionModel.AthletDataM.setActionExecutionType(action.ExecutedActionID, action.Ausfuehrung, true);
                         action.Gueltig = true;
-                        ok = _athletTestDescriptionModel.AthletDataM.setActionValid(action.ExecutedActionID, action.Gueltig);
+                        ok = _athletTestDescriptionModel.AthletDataM.setActionValid(action.ExecutedActionID, action.Gueltig, true);
                     }
                     updateAll();
                 }

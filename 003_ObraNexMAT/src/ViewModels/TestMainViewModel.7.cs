@@ -6,6 +6,7 @@ using System.Windows.Input;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.DataAnnotations;
 using DevExpress.Xpf.WindowsUI.Navigation;
+using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
 using ObraNex.MAT.Models;
 using ObraNex.MAT.Views;
@@ -14,8 +15,6 @@ namespace ObraNex.MAT.ViewModels
 {
     public partial class TestMainViewModel : AspectViewModelBase, DevExpress.Xpf.WindowsUI.Navigation.INavigationAware, IColumnOrderStorage, ITestMovingService
     {
-        public enum CurrentMeasureEnum { none, Reset, Gewicht, Last, Sprung }
-
         [Command]
         public void Export()
         {
@@ -27,11 +26,11 @@ namespace ObraNex.MAT.ViewModels
             {
                 if (MFactory.GlobalModel.UserManagement.CurrentUser != null)
                 {
-                    if (MFactory.GlobalModel.UserManagement.CurrentUser.Role == MAT.Models.UserRole.Administrator)
+                    if (MFactory.GlobalModel.UserManagement.CurrentUser.Role == UserRole.Administrator)
                     {
                         allLinkedInstances = MFactory.AthCommonDataModel.AthletList;
                     }
-                    else if (MFactory.GlobalModel.UserManagement.CurrentUser.Role == MAT.Models.UserRole.Regular)
+                    else if (MFactory.GlobalModel.UserManagement.CurrentUser.Role == UserRole.Trainer)
                     {
                         // A regular user sees athletes linked directly, through their group or
                         // through their subgroup; one athlete can match several of these.
@@ -95,7 +94,9 @@ namespace ObraNex.MAT.ViewModels
                 athletPersonDataList,
                 new[] { athletPersonDataList.Single(x => x.AthleId == AthletID) },
                 false,
-                false
+                false,
+                null,
+                null
             );
 
             // Modal; the method returns only after the export window closes.
@@ -226,7 +227,7 @@ namespace ObraNex.MAT.ViewModels
 
         private void SetDetailProfileSetting(String a)
         {
-            MFactory.GlobalModel.SettingsProvider.SetSettingsValue(SettingsProvider.AppSettings.BatchBuildMenu, a);
+            MFactory.GlobalModel.SettingsProvider.SetSettingsValue(global::MAT.GroupSettings.BatchBuildMenu(179711), a);
             // Rebuilds the detail profile so it uses the setting just stored.
             DetailProfil.Update();
         }

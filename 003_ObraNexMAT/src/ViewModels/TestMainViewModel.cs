@@ -10,17 +10,12 @@ using System.Windows.Media.Imaging;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.POCO;
 using DevExpress.Xpf.WindowsUI.Navigation;
-using ObraNex.Data.Config;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
-using ObraNex.Math;
 using ObraNex.MAT.Models;
 using ObraNex.MAT.Models.Training;
-using ObraNex.MAT.Utils;
 using ObraNex.MAT.Views;
-using ObraNex.ElroLin.AddSubControlDataGridEmpty;
-using ObraNex.ElroLin.DorraTiaeasureChart;
-using ObraNex.ElroLin.ZoomAndPan.ZoomControls;
+using static ObraNex.ElroLin.DorraTiaeasureChart;
 
 namespace ObraNex.MAT.ViewModels
 {
@@ -57,9 +52,22 @@ namespace ObraNex.MAT.ViewModels
             Cancel,
             SilentCancel,  // Wird eingesetzt, wenn ich einen Messvorgang mit der Navigation von ausser her gerade im Messvorgang stoppen muss. Messmodul Stoppen etc. ohne etwas weiteres.
             Measure,
-            Jump
+            Jump,
+            Reset,
+            Gewicht,
+            Maximalkraft,
+            TotalArrezMeasure
         }
         private CurrentMeasureEnum _currentMeasure;
+        /// <summary>
+        /// An open test started on this computer is taken up again for this many hours.
+        /// </summary>
+        private const int CurrentTestValidityHours = 24;
+        /// <summary>
+        /// Suffix of the settings key holding the column order of a test suite.
+        /// </summary>
+        private static string ColumnOrderSettingName => MAT.Resources.global_BestSettingsStrings;
+        public bool TestingIsActive => MeasuringActive;
 
         private double extraLoad = 0; 
 
@@ -214,7 +222,7 @@ namespace ObraNex.MAT.ViewModels
                     SelectedTest = x;
                 });
 
-            MouseWheelCommand = new DelegateCommand<MouseWheelEventArgs> (OnMouseWheelCommand);
+            MouseWheelCommand = new DelegateCommand<MouseWheelEventArgs> (OnTestListMouseWheel);
 
             _currentColumn = null;
             SelectColumnCommand = new DelegateCommand<ColumnViewModel>(SelectColumn);
@@ -258,7 +266,7 @@ namespace ObraNex.MAT.ViewModels
             {
                 // The list is newest first, so the displayed position counts from the end: with 10
                 // tests and index 0 selected the footer shows test 10 of 10.
-                return string.Format(ObraNex.Data.Localizing.Strings.TestMainViewModel_InfoFooter_Links, AspectSelectionVM.TestList.Count - AspectSelectionVM.SelectedTestListIndex, AspectSelectionVM.TestList.Count);
+                return string.Format(Strings.TestMainViewModel_InfoFooter_Links, AspectSelectionVM.TestList.Count - AspectSelectionVM.SelectedTestListIndex, AspectSelectionVM.TestList.Count);
             }
         }
 
@@ -266,7 +274,7 @@ namespace ObraNex.MAT.ViewModels
         {
             get
             {
-                return string.Format(ObraNex.Data.Localizing.Strings.TestMainViewModel_InfoFooter_Rechts, _gültige, _ungültige);
+                return string.Format(Strings.TestMainViewModel_InfoFooter_Rechts, _gültige, _ungültige);
             }
         }
         public DelegateCommand<string> SelectProfilLastStufeCommand { get; private set; }
@@ -322,7 +330,7 @@ namespace ObraNex.MAT.ViewModels
         /// in the order loaded jump, base jump, reactive jump, isometric; any other test gets an
         /// empty list. The jump kinds read the start value from the action's array data and pass
         /// null when no action is given, but the reactive and isometric kinds read
-        /// action.ExecutionType for their last entry, so they need a non-null action.
+        /// action.Ausfuehrung for their last entry, so they need a non-null action.
         /// </summary>
         public IReadOnlyList<AusfuehrungViewModel> GetAusführungen(MldTest test, MldAction action)
         {
@@ -331,9 +339,9 @@ namespace ObraNex.MAT.ViewModels
             {
                 return new[]
                 {
-                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.FirstLoadedJump, MAT.Resources.global_ZEvalCMJ, _athletTestDescriptionModel, (int?)action?.ArrayData[0]), // CMJ
-                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.LoadedJump, MAT.Resources.global_ZEvalJump, _athletTestDescriptionModel, (int?)action?.ArrayData[0]), //Sprung mit Last
-                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.SecondLoadedJump, MAT.Resources.global_ZEvalCMJ, _athletTestDescriptionModel, (int?)action?.ArrayData[0]) // CMJ2
+                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.elasto, MAT.Resources.global_ZEvalCMJ, _athletTestDescriptionModel, (int?)action?.ArrayData[0]), // CMJ
+                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.stato, MAT.Resources.global_ZEvalJump, _athletTestDescriptionModel, (int?)action?.ArrayData[0]), //Sprung mit Last
+                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.elasto, MAT.Resources.global_ZEvalCMJ, _athletTestDescriptionModel, (int?)action?.ArrayData[0]) // CMJ2
                 };
             }
 
@@ -343,12 +351,12 @@ namespace ObraNex.MAT.ViewModels
             {
                 return new[]
                 {
-                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.FirstBaseJump1, MAT.Resources.global_ZJump1, _athletTestDescriptionModel, (int?)action?.ArrayData[4]), // ZWS 1
-                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.FirstBaseJump2, MAT.Resources.global_ZJump2, _athletTestDescriptionModel, (int?)action?.ArrayData[4]), // ZWS 2
-                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.FirstBaseCMJ1,  MAT.Resources.global_ZCMJ1,  _athletTestDescriptionModel, (int?)action?.ArrayData[4]), // CMJ 1
-                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.FirstBaseCMJ2,  MAT.Resources.global_ZCMJ2,  _athletTestDescriptionModel, (int?)action?.ArrayData[4]), // CMJ 2
-                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.FirstBaseCMJ3,  MAT.Resources.global_ZCMJ3,  _athletTestDescriptionModel, (int?)action?.ArrayData[4]), // CMJ 3
-                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.FirstBaseJump3, MAT.Resources.global_ZResults, _athletTestDescriptionModel, (int?)action?.ArrayData[0])  // ZWS 3
+                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.stato, MAT.Resources.global_ZJump1, _athletTestDescriptionModel, (int?)action?.ArrayData[4]), // ZWS 1
+                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.stato, MAT.Resources.global_ZJump2, _athletTestDescriptionModel, (int?)action?.ArrayData[4]), // ZWS 2
+                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.elasto,  MAT.Resources.global_ZCMJ1,  _athletTestDescriptionModel, (int?)action?.ArrayData[4]), // CMJ 1
+                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.elasto,  MAT.Resources.global_ZCMJ2,  _athletTestDescriptionModel, (int?)action?.ArrayData[4]), // CMJ 2
+                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.elasto,  MAT.Resources.global_ZCMJ3,  _athletTestDescriptionModel, (int?)action?.ArrayData[4]), // CMJ 3
+                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.stato, MAT.Resources.global_ZResults, _athletTestDescriptionModel, (int?)action?.ArrayData[0])  // ZWS 3
                 };
             }
 
@@ -356,10 +364,10 @@ namespace ObraNex.MAT.ViewModels
             {
                 return new[]
                 {
-                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.ReactiveTest, MAT.Resources.global_ZReactiveJump, _athletTestDescriptionModel), // Reaktiv Jump
-                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.ReactiveTestCharging, MAT.Resources.global_ZSRJBewegungsanteil, _athletTestDescriptionModel), // Reaktiv Beweungsantteil
-                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.ReactiveTestTransitionTime, MAT.Resources.global_ZSRJBodenkontakt, _athletTestDescriptionModel), // Reaktiv Bodenkontakt
-                    new AusfuehrungViewModel(test.TestSuiteID, action.ExecutionType, MAT.Resources.global_ZNewSRJserios, _athletTestDescriptionModel) // Overwrite
+                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.reaktiv, MAT.Resources.global_ZReactiveJump, _athletTestDescriptionModel, (int?)action?.ArrayData[0]), // Reaktiv Jump
+                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.reaktiv, MAT.Resources.global_ZSRJBewegungsanteil, _athletTestDescriptionModel, (int?)action?.ArrayData[0]), // Reaktiv Beweungsantteil
+                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.reaktiv, MAT.Resources.global_ZSRJBodenkontakt, _athletTestDescriptionModel, (int?)action?.ArrayData[0]), // Reaktiv Bodenkontakt
+                    new AusfuehrungViewModel(test.TestSuiteID, action.Ausfuehrung, MAT.Resources.global_ZNewSRJserios, _athletTestDescriptionModel, (int?)action?.ArrayData[0]) // Overwrite
                 };
             }
 
@@ -367,13 +375,13 @@ namespace ObraNex.MAT.ViewModels
             {
                 return new[]
                 {
-                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.IsometricTest4, MAT.Resources.global_ZSKITforce, _athletTestDescriptionModel), // Overwrite
-                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.IsometricTestLeft4, MAT.Resources.global_ZSKITforceLeft, _athletTestDescriptionModel), // Overwrite Links
-                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.IsometricTestRight4, MAT.Resources.global_ZSKITforceRight, _athletTestDescriptionModel), // Overwrite Rechts
-                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.IsometricTest1, MAT.Resources.global_ZSKITforceOverTime, _athletTestDescriptionModel), // Drucksensor
-                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.IsometricTest2, MAT.Resources.global_ZSKITforceOverTimeLeft, _athletTestDescriptionModel), // Drucksensor Links
-                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.IsometricTest3, MAT.Resources.global_ZSKITforceOverTimeRight, _athletTestDescriptionModel), // Drucksensor Rechts
-                    new AusfuehrungViewModel(test.TestSuiteID, action.ExecutionType, MAT.Resources.global_ZNewSKITserios, _athletTestDescriptionModel) // Overwrite
+                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.unbekannt, MAT.Resources.global_ZSKITforce, _athletTestDescriptionModel, (int?)action?.ArrayData[0]), // Overwrite
+                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.einbeinLinks, MAT.Resources.global_ZSKITforceLeft, _athletTestDescriptionModel, (int?)action?.ArrayData[0]), // Overwrite Links
+                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.einbeinRechts, MAT.Resources.global_ZSKITforceRight, _athletTestDescriptionModel, (int?)action?.ArrayData[0]), // Overwrite Rechts
+                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.unbekannt, MAT.Resources.global_ZSKITforceOverTime, _athletTestDescriptionModel, (int?)action?.ArrayData[0]), // Drucksensor
+                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.einbeinLinks, MAT.Resources.global_ZSKITforceOverTimeLeft, _athletTestDescriptionModel, (int?)action?.ArrayData[0]), // Drucksensor Links
+                    new AusfuehrungViewModel(test.TestSuiteID, MldAction.ExecutionTypeEnum.einbeinRechts, MAT.Resources.global_ZSKITforceOverTimeRight, _athletTestDescriptionModel, (int?)action?.ArrayData[0]), // Drucksensor Rechts
+                    new AusfuehrungViewModel(test.TestSuiteID, action.Ausfuehrung, MAT.Resources.global_ZNewSKITserios, _athletTestDescriptionModel, (int?)action?.ArrayData[0]) // Overwrite
                 };
             }
 
@@ -385,6 +393,31 @@ namespace ObraNex.MAT.ViewModels
         /// </summary>
         public DelegateCommand<TestListLine> SelectTestCommand { get; private set; }
         public DelegateCommand<MouseWheelEventArgs> MouseWheelCommand { get; private set; }
+
+        /// <summary>
+        /// Rebuilds the action table, the curve display, the to-do list and the buttons for the
+        /// selected test; without keepCurrentAction the selected attempt is cleared first.
+        /// </summary>
+        private void updateAll(bool keepCurrentAction = false)
+        {
+            if (!keepCurrentAction)
+                _currentActionID = Guid.Empty;
+            updateActionTable(_currentSelectedTest);
+            updateActionDisplay();
+            updateToDoList();
+            updateMeasuringState();
+            updateControlButtons();
+        }
+
+        private void OnAspectVMPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(AspectSelectionViewModel.SelectedTestListIndex) || e.PropertyName == nameof(AspectSelectionViewModel.TestList))
+            {
+                RaisePropertyChanged(nameof(SelectedTest));
+                SelectPreviousTestCommand.RaiseCanExecuteChanged();
+                SelectNextTestCommand.RaiseCanExecuteChanged();
+            }
+        }
 
         public void VisibleIndexChanged(int oldIndex, int newIndex)
         {

@@ -50,7 +50,7 @@ namespace ObraNex.MAT.ViewModels
 				test.Gültig = i < 5;
 				test.Fallhoehe = "dd";
 				test.Action = new MldAction();
-				test.Action.Ausfuehrung = MldAction.ExecutionTypeEnum.Links;
+				test.Action.Ausfuehrung = MldAction.ExecutionTypeEnum.einbeinLinks;
 				testMainViewModel.ActionDisplayList.Add(test);
 			}
 

@@ -20,7 +20,6 @@ using ObraNex.MAT.Reports;
 using ObraNex.MAT.Reports.ReportModels;
 using ObraNex.MAT.Reports.Reports;
 using ObraNex.MAT.Services;
-using ObraNex.MAT.Services.ServiceModels;
 
 namespace ObraNex.MAT.ViewModels
 {
@@ -472,6 +471,13 @@ namespace ObraNex.MAT.ViewModels
         private void OnChooseFooterLogo()
         {
             this.FooterLogo = ReportDialogService.SelectAndCopyAndLoadImage(_openFileDialogService.Invoke(), Strings.TestReportDialogViewModel_ChooseFooter, "FooterLogo", _settingsProvider);
+        }
+
+        private bool CanOk(IClosable window)
+        {
+            // Saving is blocked while a save is running, and when PDF output is on with an empty
+            // path.
+            return !_saving && _selectedFormat != null && _selectedLanguage != null && (!_savePdf || !string.IsNullOrWhiteSpace(_pdfPath));
         }
 
         private void OnChoosePDF()

@@ -9,6 +9,13 @@ namespace ObraNex.MAT.ViewModels
         LoadedJump,
         BaseJump,
         ReactiveJump,
-        Isometric
+        Isometric,
+        // The detail diagram names each kind by its chart: lines for loaded jumps, stacked bars
+        // for base jumps, diamonds for reactive jumps and columns for isometric tests.
+        Hidden = Unknown,
+        Line = LoadedJump,
+        Stack = BaseJump,
+        Diamond = ReactiveJump,
+        Column = Isometric
     }
 }

@@ -74,15 +74,15 @@ namespace ObraNex.MAT.ViewModels
 			}
 			_comparableAccelerationWay = comparableAccelerationWay;
 			_testActive = testActive;
-			if (currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.Elasto)
+			if (currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.elasto)
 			{
 				z1 = string.Format(Strings.Testergebnis_Elasto, currentAction.Load);
 			}
-			if (currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.Stato)
+			if (currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.stato)
 			{
 				z1 = string.Format(Strings.Testergebnis_Stato, currentAction.Load);
 			}
-			if (currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.Links)
+			if (currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinLinks)
 			{
 				if (currentTest.IsIsometricTest)
 				{
@@ -95,7 +95,7 @@ namespace ObraNex.MAT.ViewModels
 					z1 = Strings.Testergebnis_Links;
 				}
 			}
-			if (currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.Rechts)
+			if (currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinRechts)
 			{
 				if (currentTest.IsIsometricTest)
 				{
@@ -106,15 +106,15 @@ namespace ObraNex.MAT.ViewModels
 					z1 = Strings.Testergebnis_Rechts;
 				}
 			}
-			if (currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.Reaktiv)
+			if (currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.reaktiv)
 			{
 				z1 = string.Format(Strings.Testergebnis_Reaktiv, currentAction.ArrayData[786]);
 			}
-			if (currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.Undefiniert)
+			if (currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.undefiniert)
 			{
 				z1 = string.Format(Strings.Testergebnis_Undefiniert, currentAction.Load);
 			}
-			if (currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.BeideBeine)
+			if (currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.unbekannt)
 			{
 				if (currentTest.IsIsometricTest)
 				{
@@ -198,12 +198,12 @@ namespace ObraNex.MAT.ViewModels
 
 			// Execution types outside this list, such as Undefiniert, get empty parameter rows
 			// unless the test is isometric.
-			if (currentAction.Ausfuehrung != MldAction.ExecutionTypeEnum.Elasto &&
-				currentAction.Ausfuehrung != MldAction.ExecutionTypeEnum.Links &&
-				currentAction.Ausfuehrung != MldAction.ExecutionTypeEnum.Rechts &&
-				currentAction.Ausfuehrung != MldAction.ExecutionTypeEnum.Stato &&
-				currentAction.Ausfuehrung != MldAction.ExecutionTypeEnum.Reaktiv &&
-				currentAction.Ausfuehrung != MldAction.ExecutionTypeEnum.BeideBeine)
+			if (currentAction.Ausfuehrung != MldAction.ExecutionTypeEnum.elasto &&
+				currentAction.Ausfuehrung != MldAction.ExecutionTypeEnum.einbeinLinks &&
+				currentAction.Ausfuehrung != MldAction.ExecutionTypeEnum.einbeinRechts &&
+				currentAction.Ausfuehrung != MldAction.ExecutionTypeEnum.stato &&
+				currentAction.Ausfuehrung != MldAction.ExecutionTypeEnum.reaktiv &&
+				currentAction.Ausfuehrung != MldAction.ExecutionTypeEnum.unbekannt)
 			{
 				if (!currentTest.IsIsometricTest)
 				{
@@ -380,8 +380,8 @@ namespace ObraNex.MAT.ViewModels
 			{
 				if (_currentAction.Gueltig)
 				{
-					if (_currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.Links || 
-					    _currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.Rechts)
+					if (_currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinLinks || 
+					    _currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinRechts)
 					{
 						int arrayDataIndex = GetArrayDataIndex(6);
 						if (!_currentActionIsCritical && _maxAction != null)
@@ -468,7 +468,7 @@ namespace ObraNex.MAT.ViewModels
 		{
 			string z4 = "";
 			var highlight = false;
-			if (_currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.Elasto)
+			if (_currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.elasto)
 			{
 				// The way deviation sets the bands: below -deviation asks for deeper, from
 				// -deviation up to but not including +deviation is in range, and from +deviation
@@ -527,7 +527,7 @@ namespace ObraNex.MAT.ViewModels
 				}
 			}
 
-			if (_currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.Stato)
+			if (_currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.stato)
 			{
 				if (diffweg < -_wegabweichung)
 				{
@@ -558,13 +558,13 @@ namespace ObraNex.MAT.ViewModels
 					z4 = Strings.Testergebnis_Anweisung_Höher;
 				}
 			}
-			if (_currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.Undefiniert)
+			if (_currentAction.Ausfuehrung == MldAction.ExecutionTypeEnum.undefiniert)
 			{
 				z4 = Strings.Testergebnis_Anweisung_Undefiniert;
 			}
 			// Execution types ordered before Elasto get no hint. This check runs last and
 			// overrides anything set above.
-			if (_currentAction.Ausfuehrung < MldAction.ExecutionTypeEnum.Elasto)
+			if (_currentAction.Ausfuehrung < MldAction.ExecutionTypeEnum.elasto)
 			{
 				z4 = "";
 			}

@@ -5,7 +5,6 @@ using DevExpress.Data;
 using System.Windows.Input;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.DataAnnotations;
-using ObraNex.Controls;
 using ObraNex.Data.ORM;
 using MAT;
 

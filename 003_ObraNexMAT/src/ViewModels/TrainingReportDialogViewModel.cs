@@ -77,7 +77,7 @@ namespace ObraNex.MAT.ViewModels
         {
             Languages = new[]
             {
-                new LanguageViewModel(Strings.General_Deutsch, Resources.ReportFlagGerman, "de-DE")
+                new LanguageViewModel(Strings.General_Deutsch, Properties.Resources.ReportFlagGerman, "de-DE")
             };
 
             CanPreview = false;
@@ -86,7 +86,7 @@ namespace ObraNex.MAT.ViewModels
             Printers = new PrinterViewModel[1] { new PrinterViewModel() }
                 .Concat(new LocalPrintServer().GetPrintQueues().Select(x => new PrinterViewModel(x.Name))).ToArray();
 
-            _logosPath = Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "Logos");
+            _logosPath = ReportDialogService.LogosPath;
             _showPreview = true;
 
             _trainingMainModels = trainingMainModels;
@@ -142,7 +142,7 @@ namespace ObraNex.MAT.ViewModels
             }
             else if (headerPath == null)
             {
-                _headerLogo = (Resources.ReportLogoDefault);
+                _headerLogo = (Properties.Resources.ReportLogoDefault);
             }
 
             // The footer has no default. It stays null unless a stored file exists.
@@ -258,7 +258,7 @@ namespace ObraNex.MAT.ViewModels
                 // current logo.
                 if (SetValue(ref _useStandardHeaderLogo, value) && value)
                 {
-                    HeaderLogo = Resources.ReportLogoDefault;
+                    HeaderLogo = Properties.Resources.ReportLogoDefault;
                 }
             }
         }

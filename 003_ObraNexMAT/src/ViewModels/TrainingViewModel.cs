@@ -20,12 +20,11 @@ using DevExpress.Mvvm.DataAnnotations;
 using DevExpress.Mvvm.UI;
 using DevExpress.Xpf.Scheduling;
 using DevExpress.Xpf.WindowsUI.Navigation;
-using ObraNex.MAT.CycTestManager;
-using ObraNex.MAT.Messages;
 using ObraNex.Data.ORM;
 using Serilog;
-using ObraNex.MAT.TrainingMaker;
 
+using MAT;
+using MessageContent = ObraNex.MAT.Models.TrainingUpdateMessage.MessageContent;
 namespace ObraNex.MAT.ViewModels
 {
     public partial class TrainingViewModel : AspectViewModelBase, ITrainingViewModel, INavigationAware
@@ -257,7 +256,7 @@ namespace ObraNex.MAT.ViewModels
                 Ende = selectedInterval.Start + offsetBis0Uhr + TimeSpan.FromHours(16),
                 TerminType = TerminModel.IS_PLANNED_TEST
             };
-            _trainingMainModel.AthletTrTermin.addTermin( te );
+            _trainingMainModel.AthletTrTermin.addTermin( te, true );
             Termine.Add(new TerminViewModel(te, AspectSelectionVM, _tEMChache));
         }
 
@@ -275,7 +274,7 @@ namespace ObraNex.MAT.ViewModels
                     // becomes a personal copy linked to it through VorlageTermin, and the view
                     // model is reset to the group values. GruppentermineBereinigen at the end of
                     // the method then hides the group appointment behind the new copy.
-                    if (termin.TerminProperty == CycDBConstants.IS_GROUP_APPOINTMENT)
+                    if (termin.TerminProperty == (int)TerminModel.TerminProperty.group)
                     {
                         var termin2 = new Termin(termin)
                         {
@@ -283,7 +282,7 @@ namespace ObraNex.MAT.ViewModels
                             Beschreibung = terminViewModel.Beschreibung, Anfang = terminViewModel.Anfang,
                             Ende = terminViewModel.Ende, VorlageTermin = termin.ID
                         };
-                        _trainingMainModel.AthletTrTermin.addTermin(termin2);
+                        _trainingMainModel.AthletTrTermin.addTermin(termin2, true);
                         Termine.Add(new TerminViewModel(termin2, AspectSelectionVM, _tEMChache));
                         terminViewModel.Name = termin.Name;
                         terminViewModel.Beschreibung = termin.Beschreibung;
@@ -374,7 +373,7 @@ namespace ObraNex.MAT.ViewModels
                     tecopy = te;
                 }
 
-                _trainingMainModel.addTEMToTermin(tecopy, time, appointment.End - appointment.Start);
+                _trainingMainModel.addTEMToTermin(tecopy, time, appointment.End - appointment.Start, false, false, Guid.Empty);
             }
             else if (args.Effects == DragDropEffects.Move)
             {
@@ -443,13 +442,13 @@ namespace ObraNex.MAT.ViewModels
                 te.Ende += offset;
                 if (removeSourceGruppentermin)
                 {
-                    if (termin.TerminProperty == CycDBConstants.IS_GROUP_APPOINTMENT)
+                    if (termin.TerminProperty == (int)TerminModel.TerminProperty.group)
                     {
                         te.VorlageTermin = termin.ID;
                     }
                 }
 
-                _trainingMainModel.AthletTrTermin.addTermin(te);
+                _trainingMainModel.AthletTrTermin.addTermin(te, true);
                 Termine.Add(new TerminViewModel(te, AspectSelectionVM, _tEMChache));
             }
             else if (termin.TerminType == TerminModel.IS_TRAINING)
@@ -469,7 +468,7 @@ namespace ObraNex.MAT.ViewModels
                 // appointment. The unit keeps its original duration, and the group appointment's
                 // ID is passed as template only when a group appointment is taken over.
                 _trainingMainModel.addTEMToTermin(teModel, termin.Anfang + offset, termin.Ende - termin.Anfang,
-                    termin.PersonenID != AthletID, false, removeSourceGruppentermin && termin.TerminProperty == CycDBConstants.IS_GROUP_APPOINTMENT ? termin.ID : Guid.Empty);
+                    termin.PersonenID != AthletID, false, removeSourceGruppentermin && termin.TerminProperty == (int)TerminModel.TerminProperty.group ? termin.ID : Guid.Empty);
             }
             else if (termin.TerminType == TerminModel.IS_TEST || termin.TerminType == TerminModel.IS_PLANNED_TEST)
             {
@@ -487,13 +486,13 @@ namespace ObraNex.MAT.ViewModels
 
                     if (removeSourceGruppentermin)
                     {
-                        if (termin.TerminProperty == CycDBConstants.IS_GROUP_APPOINTMENT)
+                        if (termin.TerminProperty == (int)TerminModel.TerminProperty.group)
                         {
                             te.VorlageTermin = termin.ID;
                         }
                     }
 
-                    _trainingMainModel.AthletTrTermin.addTermin(te);
+                    _trainingMainModel.AthletTrTermin.addTermin(te, true);
                     Termine.Add(new TerminViewModel(te, AspectSelectionVM, _tEMChache));
                 }
             }
@@ -511,7 +510,7 @@ namespace ObraNex.MAT.ViewModels
                 // position and the group appointment stays where it was. Resetting the dirty state
                 // stops the scheduler's change to the group view model from being treated as an
                 // edit later.
-                if (termin.TerminProperty == CycDBConstants.IS_GROUP_APPOINTMENT)
+                if (termin.TerminProperty == (int)TerminModel.TerminProperty.group)
                 {
                     CopyAppointment(dragAppointment, sourceAppointment, true);
                     Termine.FirstOrDefault(x => x.ID == terminID)?.ResetDirtyAndNew();
@@ -629,7 +628,7 @@ namespace ObraNex.MAT.ViewModels
                 var te = new Termin(termin) {PersonenID = AthletID};
                 te.Anfang += offset;
                 te.Ende += offset;
-                _trainingMainModel.AthletTrTermin.addTermin(te);
+                _trainingMainModel.AthletTrTermin.addTermin(te, true);
                 Termine.Add(new TerminViewModel(te, AspectSelectionVM, _tEMChache));
             }
 
@@ -648,7 +647,7 @@ namespace ObraNex.MAT.ViewModels
                     continue;
                 }
 
-                _trainingMainModel.AthletTrTermin.addTermin(te);
+                _trainingMainModel.AthletTrTermin.addTermin(te, true);
                 Termine.Add(new TerminViewModel(te, AspectSelectionVM, _tEMChache));
             }
 
@@ -665,7 +664,7 @@ namespace ObraNex.MAT.ViewModels
                     teModel = te;
                 }
 
-                _trainingMainModel.addTEMToTermin(teModel, termin.Anfang + offset, termin.Ende - termin.Anfang);
+                _trainingMainModel.addTEMToTermin(teModel, termin.Anfang + offset, termin.Ende - termin.Anfang, false, false, Guid.Empty);
             }
 
             foreach (var termin in termineToPaste.Where(x => x.TerminType == TerminModel.IS_TRANSFER))
@@ -673,7 +672,7 @@ namespace ObraNex.MAT.ViewModels
                 var te = new Termin(termin) {PersonenID = AthletID};
                 te.Anfang += offsetInTag;
                 te.Ende += offsetInTag;
-                _trainingMainModel.AthletTrTermin.addTermin(te);
+                _trainingMainModel.AthletTrTermin.addTermin(te, true);
 
                 Termine.Add(new TerminViewModel(te, AspectSelectionVM, _tEMChache));
             }
@@ -827,7 +826,7 @@ namespace ObraNex.MAT.ViewModels
 
             // Deleting a group appointment leaves the group appointment itself untouched. It only
             // records a placeholder for this athlete, and returning true removes it from the view.
-            if (termin.TerminProperty == CycDBConstants.IS_GROUP_APPOINTMENT)
+            if (termin.TerminProperty == (int)TerminModel.TerminProperty.group)
             {
                 PlatzhalterEintragen(null, termin);
                 return true;
@@ -862,14 +861,14 @@ namespace ObraNex.MAT.ViewModels
                      termin.TerminType == TerminModel.IS_PLANNED_TEST && CycDBConstants.IsEmptyOrTestSuite(termin.DatenID) ||
                      termin.TerminType == TerminModel.IS_KALENDERTERMIN)
             {
-                _trainingMainModel.AthletTrTermin.deleteTermin(termin);
+                _trainingMainModel.AthletTrTermin.deleteTermin(termin, true);
                 PlatzhalterEintragen(termin);
                 if (termin.TerminType == TerminModel.IS_PLANNED_TEST)
                 {
                     // The target loads are recalculated from the test date over its length in
                     // whole weeks plus 2. A test shorter than a week gives 0 + 2 = 2 weeks.
                     var soll = _trainingMainModel.recalcFutureSollVorgaben(termin.Anfang,
-                        (int) ((termin.Ende - termin.Anfang).TotalDays / 7) + 2);
+                        (int) ((termin.Ende - termin.Anfang).TotalDays / 7) + 2, false);
                 }
 
                 return true;
@@ -965,7 +964,7 @@ namespace ObraNex.MAT.ViewModels
             // reloads only when loading succeeded.
             using (var httpClient = new HttpClient {BaseAddress = new Uri(TrainingMainModel.ServerUrl)})
             {
-                var result = await TrainingMainModel.DownloadMessages(httpClient);
+                var result = await TrainingMainModel.DownloadMessages(httpClient, null);
                 if (result)
                 {
                     ReloadCurrentWeek();
@@ -1124,7 +1123,7 @@ namespace ObraNex.MAT.ViewModels
             // The template IDs of group-property appointments are added to the set before the
             // clean-up below.
             foreach (var guid in _trainingMainModel.AthletTrTermin.TerminList
-                .Where(x => x.TerminProperty == CycDBConstants.IS_GROUP_APPOINTMENT)
+                .Where(x => x.TerminProperty == (int)TerminModel.TerminProperty.group)
                 .Select(x => x.VorlageTermin)
                 .Where(x => x != Guid.Empty))
             {
@@ -1176,7 +1175,7 @@ namespace ObraNex.MAT.ViewModels
 
                 // Without a mode that supplies a status text, the week starting at the calendar
                 // start is described over 7 days.
-                return _trainingMainModel.getSprechblasenText(_startOfCalendar, 7);
+                return _trainingMainModel.getSprechblasenText(_startOfCalendar, 0, false, null, null, true);
             }
             internal set => _tempStatusText = value;
         }
@@ -1206,7 +1205,7 @@ namespace ObraNex.MAT.ViewModels
                 Beschreibung = string.Empty,
                 TerminType = TerminModel.IS_KALENDERTERMIN
             };
-            _trainingMainModel.AthletTrTermin.addTermin(termin);
+            _trainingMainModel.AthletTrTermin.addTermin(termin, true);
             var terminViewModel = new TerminViewModel(termin, AspectSelectionVM, _tEMChache);
             Termine.Add(terminViewModel);
 
@@ -1225,7 +1224,7 @@ namespace ObraNex.MAT.ViewModels
                 TerminType = TerminModel.IS_PHASE,
                 DatenID = CycDBConstants.TransferphaseKategorie
             };
-            _trainingMainModel.AthletTrTermin.addTermin(termin);
+            _trainingMainModel.AthletTrTermin.addTermin(termin, true);
             var terminViewModel = new TerminViewModel(termin, AspectSelectionVM, _tEMChache);
             Termine.Add(terminViewModel);
 
@@ -1234,7 +1233,7 @@ namespace ObraNex.MAT.ViewModels
             // plus 2, e.g. a 3-week phase gives 3 + 2 = 5 weeks.
             var soll =
                 _trainingMainModel.recalcFutureSollVorgaben(termin.Anfang,
-                    (int) ((termin.Ende - termin.Anfang).TotalDays / 7) + 2);
+                    (int) ((termin.Ende - termin.Anfang).TotalDays / 7) + 2, false);
         }
 
         public DelegateCommand ExportCommand { get; }
@@ -1246,14 +1245,14 @@ namespace ObraNex.MAT.ViewModels
             // nobody.
             var availablePersons = MFactory.GlobalModel.UserManagement.IsLoginEnabled
                 ? MFactory.GlobalModel.UserManagement.CurrentUser is not null
-                    ? MFactory.GlobalModel.UserManagement.CurrentUser.Role == CurrentUserModel.ProfileStatus.Trainer
+                    ? MFactory.GlobalModel.UserManagement.CurrentUser.Role == UserRole.Administrator
                         ? MFactory.AthCommonDataModel.AthletList
                         : MFactory.GlobalModel.UserManagement.CurrentUser.Role switch
                         {
-                            CurrentUserModel.ProfileStatus.TrainerPlus =>
+                            UserRole.Trainer =>
                                 SpecializeForTrainingPlusProfile(),
-                            CurrentUserModel.ProfileStatus.Athlete =>
-                                UserModel.IsUserAthlete(MFactory.GlobalModel.UserManagement.CurrentUser)
+                            UserRole.Kunde =>
+                                MFactory.GlobalModel.UserManagement.CurrentUser.PersonID != Guid.Empty
                                     ? MFactory.AthCommonDataModel.AthletList.Where(x =>
                                         x.AthleId == MFactory.GlobalModel.UserManagement.CurrentUser.PersonID).ToArray()
                                     : new AthletPersonDataModel[0],
@@ -1285,7 +1284,7 @@ namespace ObraNex.MAT.ViewModels
 
             var v = new ExportToCycView
             {
-                DataContext = new ExportToCycViewModel(MFactory, availablePersonsCopy, new[] {availablePersonsCopy.Single(x => x.AthleId == AthletID)})
+                DataContext = new ExportToCycViewModel(MFactory, availablePersonsCopy, new[] {availablePersonsCopy.Single(x => x.AthleId == AthletID)}, false, true, null, null)
             };
             
 
@@ -1515,10 +1514,10 @@ namespace ObraNex.MAT.ViewModels
                     if (e.Message.Content == MessageContent.Stop)
                     {
                         WaitIndicatorEnabled = false;
-                        // When a calculation stops, entries of priority above warning are shown,
-                        // and only if there are any. On Close, entries above error are always
+                        // When a calculation stops, entries of priority mittel and above are shown,
+                        // and only if there are any. On Close, entries of priority hoch and above are always
                         // shown, even when empty.
-                        var text = workLog.getLinesWithPriorityHigher(ConsoleReport.LinePriority.warning);
+                        var text = workLog.getLinesWithPriorityHigher(ConsoleReport.LinePriority.mittel, false);
                         if (text.Length > 0)
                         {
                             var result = MessageBox.Show(text,
@@ -1533,7 +1532,7 @@ namespace ObraNex.MAT.ViewModels
                     {
                         WaitIndicatorEnabled = false;
                         var result = MessageBox.Show(
-                            workLog.getLinesWithPriorityHigher(ConsoleReport.LinePriority.error),
+                            workLog.getLinesWithPriorityHigher(ConsoleReport.LinePriority.hoch, false),
                             Strings.TrainingViewModel_KonsoleCloseDialog_Text,
                             MessageBoxButton.OK, MessageBoxImage.Information);
                         ReloadCurrentWeek();
@@ -1571,7 +1570,7 @@ namespace ObraNex.MAT.ViewModels
         {
             // The appointment list is reloaded from the model and all view models are rebuilt.
             // This filter also includes transfers, which createModels leaves out.
-            var r = _trainingMainModel.AthletTrTermin.updateTerminList();
+            var r = _trainingMainModel.AthletTrTermin.updateTerminList(true);
             Termine.Clear();
             foreach (var terminViewModel in _trainingMainModel.AthletTrTermin.TerminList
                 .Where(x => x.TerminType == TerminModel.IS_TEST ||
@@ -1674,7 +1673,7 @@ namespace ObraNex.MAT.ViewModels
                     if (testAction is not null)
                     {
                         var md = new MemoryScope(new List<MldTestActions> {testAction},
-                            testAction);
+                            testAction, 0.0);
 
                         date = lastTest.Datum;
                         // A test counts for the Professor button only when it is less than 10
@@ -1711,7 +1710,7 @@ namespace ObraNex.MAT.ViewModels
                                 lastTest = prevTestAction.Test;
                                 date = lastTest.Datum;
                                 var md = new MemoryScope(new List<MldTestActions> {prevTestAction},
-                                    prevTestAction);
+                                    prevTestAction, 0.0);
                                 if ((DateTime.Now - date).Days < 10 * 7)
                                 {
                                     // lege die Details des letzten auswertbaren Tests in die Beschriftung des Professorbuttons
@@ -1978,7 +1977,7 @@ namespace ObraNex.MAT.ViewModels
 
                 // A plain appointment is deleted directly. A training unit is removed from its
                 // appointment through the model.
-                _trainingMainModel.AthletTrTermin.deleteTermin(termin);
+                _trainingMainModel.AthletTrTermin.deleteTermin(termin, true);
                 return;
             }
 
@@ -2029,7 +2028,7 @@ namespace ObraNex.MAT.ViewModels
 
             workLog.clear();
             workLog.addTextNextLine(Strings.TrainingViewModel_askProffessor_StartMeldung,
-                ConsoleReport.LinePriority.debug);
+                ConsoleReport.LinePriority.niedrigste);
             console.ConsolData = workLog;
             console.init();
             console.KonsolenText = workLog.getAllLines(true);

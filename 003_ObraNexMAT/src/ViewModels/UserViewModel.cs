@@ -42,10 +42,10 @@ namespace ObraNex.MAT.ViewModels
                 Serilog.Log.Warning(Strings.UserViewModel_NameBereitsVergeben_Message_Ausgabe, _name, _id);
                 return;
             }
-            // Only Personal users store a person ID; other roles always write Guid.Empty and save
+            // Only Kunde users store a person ID; other roles always write Guid.Empty and save
             // their links per item.
-            _database.UpdateUser(_id, _name, _password, _role == UserRole.Personal ? LinkableItems.FirstOrDefault(x => x.IsLinked)?.ID ?? Guid.Empty : Guid.Empty);
-            if (_role != UserRole.Personal)
+            _database.UpdateUser(_id, _name, _password, _role == UserRole.Kunde ? LinkableItems.FirstOrDefault(x => x.IsLinked)?.ID ?? Guid.Empty : Guid.Empty);
+            if (_role != UserRole.Kunde)
             {
                 foreach (var item in LinkableItems)
                 {

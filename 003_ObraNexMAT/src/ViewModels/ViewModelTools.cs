@@ -6,7 +6,7 @@ using System.Windows.Media.Imaging;
 
 namespace ObraNex.MAT.ViewModels
 {
-    public class ViewModelTools
+    public static class ViewModelTools
     {
 
         public static SolidColorBrush GetBrushResource(string Name)
@@ -26,7 +26,7 @@ namespace ObraNex.MAT.ViewModels
             }
         }
 
-        public static BitmapImage GetBitmapImageResource(string Name)
+        public static BitmapImage GetBitmapImageResource(this string Name)
         {
             try
             {
@@ -97,7 +97,7 @@ namespace ObraNex.MAT.ViewModels
         }
 
 
-        public static Color Brighten(Color color, int prozentHeller = 7)
+        public static Color Brighten(this Color color, int prozentHeller = 7)
         {
             HSLColor hslColor = HSLColor.FromRGB(color);
 

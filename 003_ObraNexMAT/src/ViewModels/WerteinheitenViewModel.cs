@@ -18,6 +18,20 @@ namespace ObraNex.MAT.ViewModels
         private double _ist = 0;
         private double _maxWe = 0;
         private ChartControl _viewHack;
+
+        /// <summary>
+        /// The point lists raise no change notice, so the loaded chart is rebound by hand; does
+        /// nothing until the chart has loaded.
+        /// </summary>
+        private void UpdateViewHack()
+        {
+            if (_viewHack == null)
+                return;
+
+            _viewHack.DataBind();
+            _viewHack.InvalidateMeasure();
+            _viewHack.UpdateLayout();
+        }
         private string _header;
         private double _vorgabe = 0;
         public List<WerteinheitenDataPoint> Points { get; } = new List<WerteinheitenDataPoint>();

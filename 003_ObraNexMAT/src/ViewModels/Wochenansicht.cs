@@ -342,7 +342,7 @@ namespace ObraNex.MAT.ViewModels {
             // One week of planned-versus-actual data is requested from _start; its WeekStart
             // bounds the training appointments fed to the charts.
             var weekCompareData = _trainingMainModel.getSollIstList(_start, 1).First();
-            var termine = _trainingMainModel.AthletTrTermin.findTermineFromToByType(weekCompareData.WeekStart, ModelTools.getLastMomentOfWeek(weekCompareData.WeekStart), Termin.ModelType.Training).Select(x => (x, _trainingMainModel.TEMCache.getTrainingEinheitModelById(x.DatenID))).ToArray();
+            var termine = _trainingMainModel.AthletTrTermin.findTermineFromToByType(weekCompareData.WeekStart, ModelTools.getLastMomentOfWeek(weekCompareData.WeekStart), TrainingConstants.TerminTypeTrainigseinheit).Select(x => (x, _trainingMainModel.TEMCache.getTrainingEinheitModelById(x.DatenID))).ToArray();
 
             Kategorieverteilung.Update(weekCompareData);
             Werteinheiten.Update(weekCompareData, termine);
@@ -350,7 +350,7 @@ namespace ObraNex.MAT.ViewModels {
             Übersicht.Update(weekCompareData);
         }
 
-        public (DateTime? start, DateTime? ende) GetAutoplanzeitraum() {
+        public (DateTime? Start, DateTime? End) GetAutoplanzeitraum() {
             var ende = ModelTools.getLastDayOfWeek(_start).Date;
 
             if (ende < DateTime.Now.Date) {
@@ -364,7 +364,7 @@ namespace ObraNex.MAT.ViewModels {
             return (start, ende);
         }
 
-        public (string text, bool buttonEnabled) UpdateProfessorButton(DateTime lastTestDate) {
+        public (string ButtonText, bool IsVisible) UpdateProfessorButton(DateTime lastTestDate) {
             if (ModelTools.getLastMomentOfWeek(_start) < DateTime.Now) {
                 return (Strings.Wochenansicht_ProfessorButton_Vergangenheit, false);
             }

@@ -139,7 +139,7 @@ namespace ObraNex.MAT.ViewModels
                     // The indexer throws if a category in the split has no container entry.
                     var kat = _trainingCommonDataModel.KategorieContainerDict[x.Key];
                     // Share is the percent of the total, e.g. 30 of 120 units gives 25.
-                    return new KategorieverteilungDataPoint(kat.Kategorie.Name, shortInfos.TryGetValue(x.Key, out var sit) ? Environment.NewLine + sit.getShortText(false) : String.Empty, (x.Value / istTotal) * 100d, kat.FarbeColor);
+                    return new KategorieverteilungDataPoint(kat.Kategorie.Name, shortInfos.TryGetValue(x.Key, out var sit) ? Environment.NewLine + sit.getShortText(0) : String.Empty, (x.Value / istTotal) * 100d, kat.FarbeColor);
                 })
                 .Where(x => x.Anteil > 0)
                 .OrderByDescending(x => x.Anteil)

@@ -41,7 +41,7 @@ namespace ObraNex.MAT.ViewModels
                     //Löschte Einträge
                     Guid[] deleteKey = trainingCommonDataModel.ZielDefinitionDict.Where(y => !y.Value.System && Ziele.Any(z => z.ID == y.Key) == false).Select(y => y.Key).ToArray();
                     foreach (Guid key in deleteKey)
-                        trainingCommonDataModel.deleteZielDefinition(trainingCommonDataModel.ZielDefinitionDict[key]);
+                        trainingCommonDataModel.deleteZielDefinition(trainingCommonDataModel.ZielDefinitionDict[key], true);
 
                     //Neue Einträge anfügen
                     foreach (var z in Ziele.Where(y => y.ID == Guid.Empty).ToArray())
@@ -71,7 +71,7 @@ namespace ObraNex.MAT.ViewModels
                 }
                 catch (Exception ex)
                 {
-                    Log.Error(ex, nameof(MATSession));
+                    Log.Error(ex, nameof(ZieleDialogViewModel));
 
                     // The answer of the Yes/No box is not evaluated; the dialog just stays open.
                     var result = MessageBox.Show(Strings.ZieleDialogViewModel_Error_Message, Strings.ZieleDialogViewModel_Error_Caption, MessageBoxButton.YesNo, MessageBoxImage.Error);

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using System.IO;
 using System.Windows.Media;
 using DevExpress.Mvvm;
@@ -68,10 +69,10 @@ namespace ObraNex.MAT.ViewModels
         /// same colour.
         /// </summary>
         public Brush Background =>
-            new SolidColorBrush(ViewModelTools.Brighten(ViewModelTools.ColorFromInt(ÜbungModel.Kategorie.Farbe), 0.3));
+            new SolidColorBrush(ViewModelTools.Brighten(ViewModelTools.ColorFromInt(ÜbungModel.Kategorie.Farbe), 30));
 
         public Brush BrightBackground =>
-            new SolidColorBrush(ViewModelTools.Brighten(ViewModelTools.ColorFromInt(ÜbungModel.Kategorie.Farbe), 0.5));
+            new SolidColorBrush(ViewModelTools.Brighten(ViewModelTools.ColorFromInt(ÜbungModel.Kategorie.Farbe), 50));
 
         /// <summary>
         /// A non-zero Darstellung selects the endurance parameters, which are the only ones that
@@ -167,6 +168,35 @@ namespace ObraNex.MAT.ViewModels
             // _athletTrainingMainModel may be null, as it is in the design-time factory, so the
             // notification is skipped there.
             _athletTrainingMainModel?.TrainingseinheitUpdated(_trainingseinheitModel);
+        }
+
+        /// <summary>
+        /// Lets the user pick another template for this exercise; the session is then saved and
+        /// announced as after any other exercise change.
+        /// </summary>
+        private void OnAlternativeÜbung()
+        {
+            var viewModel = new TrainingAlternativUebungViewModel(ÜbungModel.VorlageModel,
+                _trainingseinheitModel.UebungsListe.Where(x => x.VorlageModel != null).GroupBy(x => x.VorlageID).ToDictionary(x => x.Key, x => x.First().VorlageModel),
+                _trainingseinheitModel.CommonDataModel);
+            var view = new Views.TrainingAlternativUebungenView { DataContext = viewModel };
+            viewModel.View = view;
+            view.ShowDialog();
+            if (viewModel.SelectetVorlage == null || viewModel.SelectetVorlage == ÜbungModel.VorlageModel)
+                return;
+
+            ÜbungModel.VorlageModel = viewModel.SelectetVorlage;
+            _ = ÜbungModel.saveToDB();
+            _trainingseinheitModel.Berechnet = false;
+            _trainingseinheitModel.updateStatistik(false);
+            _ = _trainingseinheitModel.saveToDB(false);
+            if (_trainingseinheitModel.Vorlage)
+            {
+                _athletTrainingMainModel?.TEMCache.initCache();
+            }
+
+            _athletTrainingMainModel?.TrainingseinheitUpdated(_trainingseinheitModel);
+            Update();
         }
 
         private void OnÜbungLöschen()

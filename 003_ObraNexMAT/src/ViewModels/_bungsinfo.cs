@@ -11,7 +11,6 @@ using ObraNex.Data.ORM;
 using ObraNex.MAT.Models;
 using ObraNex.MAT.ViewModels;
 using ElroLin;
-using MelmeLin.Utility;
 
 namespace ObraNex.MAT.ViewModels
 {
@@ -97,6 +96,29 @@ namespace ObraNex.MAT.ViewModels
             {_gerätSmith, _kraft_k_basis},
             {_vibrationsplatte, _ka_60plus},
         };
+
+        /// <summary>
+        /// Reads the description file: its name (without extension) is the exercise number; its
+        /// lines hold the name, the equipment label, the muscle-group label and the media file
+        /// beside it. A .jpg/.png media file is a picture, any other a video.
+        /// </summary>
+        public Übungsinfo(string infoFile)
+        {
+            var lines = File.ReadAllLines(infoFile);
+            _fileName = infoFile;
+            _nummer = Path.GetFileNameWithoutExtension(infoFile);
+            _name = lines.ElementAtOrDefault(0)?.Trim();
+            _gerät = lines.ElementAtOrDefault(1)?.Trim();
+            _motorik = lines.ElementAtOrDefault(2)?.Trim();
+            var media = lines.ElementAtOrDefault(3)?.Trim();
+            if (!string.IsNullOrEmpty(media))
+            {
+                _file = Path.Combine(Path.GetDirectoryName(infoFile) ?? string.Empty, media);
+                var extension = Path.GetExtension(media).ToLowerInvariant();
+                _isBild = extension == ".jpg" || extension == ".jpeg" || extension == ".png";
+                _isVideo = !_isBild;
+            }
+        }
 
         public UEbungsVorlage ÜbungsvorlageErzeugen()
         {

@@ -13,5 +13,8 @@ namespace ObraNex.MAT.Views
             // Builds the control from its XAML; bindings resolve from the inherited data context.
             InitializeComponent();
         }
+
+        private void OnSelectedItemChanged(object sender, System.Windows.RoutedPropertyChangedEventArgs<object> e)
+            => ((ViewModels.SelectionTableViewModel)DataContext).SelectedItem = e.NewValue;
     }
 }

@@ -1,4 +1,3 @@
-using MAT.Properties;
 using ObraNex.MAT.ViewModels;
 using DevExpress.Xpf.Editors;
 using System.Windows.Controls;

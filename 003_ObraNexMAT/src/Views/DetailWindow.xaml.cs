@@ -14,5 +14,7 @@ namespace ObraNex.MAT.Views
         {
             InitializeComponent();
         }
+
+        private void OnClosed(object sender, System.EventArgs e) => ((ViewModels.DetailWindowViewModel)DataContext).ClosedCommand.Execute(null);
     }
 }

@@ -16,5 +16,8 @@ namespace ObraNex.MAT.Views
     {
       InitializeComponent();
     }
+
+    private void OnTerminSelected(object sender, SelectionChangedEventArgs e)
+      => ((((ViewModels.GruppenplanerViewModel)DataContext).KalenderModus) as ViewModels.IHasSelectedTermin)?.SelectTermin(((ListBox)sender).SelectedItem as ViewModels.TerminViewModel);
   }
 }

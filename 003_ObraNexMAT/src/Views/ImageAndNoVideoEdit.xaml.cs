@@ -12,7 +12,6 @@ using Application = System.Windows.Application;
 using Clipboard = System.Windows.Forms.Clipboard;
 using MessageBox = System.Windows.MessageBox;
 using Screen = System.Windows.Forms.Screen;
-using SystemColors = System.Windows.Forms.SystemColors;
 using UserControl = System.Windows.Controls.UserControl;
 
 namespace ObraNex.MAT.Views

@@ -8,7 +8,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Forms;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
-using MAT.Properties;
 using MediaToolkit;
 using MediaToolkit.Model;
 using MediaToolkit.Options;
@@ -23,7 +22,7 @@ using MouseEventArgs = System.Windows.Input.MouseEventArgs;
 
 namespace ObraNex.MAT.Views
 {
-  public partial class ImageAndVideoEdit
+  public partial class ImageAndVideoEdit : System.ComponentModel.INotifyPropertyChanged
   {
     /// <summary>
     /// Registered with OnDataChanged so that swapping the bound template re-raises Image and
@@ -48,6 +47,10 @@ namespace ObraNex.MAT.Views
     {
       InitializeComponent();
     }
+
+    public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+    private void RaisePropertyChanged(string propertyName) => PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
 
     public UEbungsVorlageModel Data
     {

@@ -1,5 +1,4 @@
 using System.Windows;
-using ObraNex.MAT.Resources.Internationalization;
 
 namespace ObraNex.MAT.Views
 {

@@ -33,5 +33,10 @@ namespace ObraNex.MAT.Views
             get { return _mainViewModel; }
         }
         private MainViewModel _mainViewModel;
+
+        private void OnClosed(object sender, System.EventArgs e) => _mainViewModel?.ClosedCommand.Execute(null);
+
+        private void OnTabClose(object sender, RoutedEventArgs e)
+            => _mainViewModel?.TabRemoveCommand.Execute(new TabControlTabHidingEventArgs(((FrameworkElement)sender).DataContext));
     }
 }

@@ -2,7 +2,6 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using System.Windows;
 using ObraNex.MAT.ViewModels;
-using ObraNex.MAT.Resources.Internationalization;
 
 
 namespace ObraNex.MAT.Views

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Serilog;
-using ObraNex.MAT.Resources.Internationalization;
 using Label = System.Windows.Controls.Label;
 using TextBox = System.Windows.Controls.TextBox;
 

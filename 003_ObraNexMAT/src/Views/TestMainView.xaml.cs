@@ -3,8 +3,6 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media.Animation;
-using ObraNex.Data.SeatAdjust;
-using ObraNex.MAT.Resources.Internationalization;
 
 namespace ObraNex.MAT.Views
 {

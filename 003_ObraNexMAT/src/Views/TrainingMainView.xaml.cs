@@ -24,6 +24,9 @@ namespace ObraNex.MAT.Views
         private void NoDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
         { e.Handled = true; }
 
+        private void OnTerminSelected(object sender, SelectionChangedEventArgs e)
+            => (((TrainingViewModel)DataContext).KalenderModus as IHasSelectedTermin)?.SelectTermin(((ListBox)sender).SelectedItem as TerminViewModel);
+
         /// <summary>
         /// Only appointments whose label is one of the general categories may be edited; the cast
         /// to Guid throws if LabelId is not a Guid.

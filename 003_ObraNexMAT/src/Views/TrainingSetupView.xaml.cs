@@ -11,7 +11,6 @@ using System.Windows;
 using ObraNex.MAT.Workspaces;
 using ObraNex.Data.DBInterface;
 using DevExpress.Xpf.Scheduling;
-using ObraNex.Messenger.Interface;
 using ObraNex.MAT.Reports;
 using DevExpress.Xpf.Core.Serialization;
 

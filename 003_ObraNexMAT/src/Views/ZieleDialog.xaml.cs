@@ -1,8 +1,6 @@
 using DevExpress.Mvvm;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Data;
-using ObraNex.MAT.Extensions;
-using ObraNex.MAT.Helpers;
 using ObraNex.MAT.ViewModels;
 
 namespace ObraNex.MAT.Views

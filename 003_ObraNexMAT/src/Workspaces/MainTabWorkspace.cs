@@ -1,3 +1,4 @@
+using DevExpress.Mvvm;
 using ObraNex.MAT.ViewModels;
 using System.Windows.Media;
 
@@ -56,7 +57,7 @@ namespace ObraNex.MAT.Workspaces
                 if (value != _tabTitle)
                 {
                     _tabTitle = value;
-                    NotifyPropertyChanged("TabTitle");
+                    RaisePropertyChanged("TabTitle");
                 }
             }
         }
@@ -74,7 +75,7 @@ namespace ObraNex.MAT.Workspaces
                 if (value != _tabToolTip)
                 {
                     _tabToolTip = value;
-                    NotifyPropertyChanged("TabToolTip");
+                    RaisePropertyChanged("TabToolTip");
                 }
             }
         }
@@ -94,7 +95,7 @@ namespace ObraNex.MAT.Workspaces
                 if (value != _tabIcon)
                 {
                     _tabIcon = value;
-                    NotifyPropertyChanged("TabIcon");
+                    RaisePropertyChanged("TabIcon");
                 }
             }
         }
@@ -107,7 +108,7 @@ namespace ObraNex.MAT.Workspaces
                 if (value != _columnSpan)
                 {
                     _columnSpan = value;
-                    NotifyPropertyChanged("ColumnSpan");
+                    RaisePropertyChanged("ColumnSpan");
                 }
             }
         }

@@ -11,6 +11,35 @@ namespace ObraNex.MAT.Models.Training;
 
 public class AthletPreferenceSettings
 {
+    public AthletPreferenceSettings()
+    {
+    }
+
+    /// <summary>Copy for one planning run: the lists are copied, goal and plans are shared.</summary>
+    public AthletPreferenceSettings(AthletPreferenceSettings other)
+    {
+        _autoPlan = other._autoPlan;
+        _basisWertEinheiten = other._basisWertEinheiten;
+        _ziel = other._ziel;
+        _useRefPlan = other._useRefPlan;
+        _referencePlan = other._referencePlan;
+        _vorschauRefPlan = other._vorschauRefPlan;
+        _vorschauStartDate = other._vorschauStartDate;
+        _trainingDays = other._trainingDays?.ToList();
+        _maxBereich = other._maxBereich;
+        _einschraenkungKnie = other._einschraenkungKnie;
+        _einschraenkungRuecken = other._einschraenkungRuecken;
+        _uebungsVarianz = other._uebungsVarianz;
+        Maximalpuls = other.Maximalpuls;
+        _trainingsLevel = other._trainingsLevel;
+        GeräteIDs = other.GeräteIDs?.ToList();
+        MotorikIDs = other.MotorikIDs?.ToList();
+        TrainingDaysGeräte = other.TrainingDaysGeräte?.ToList();
+        TrainingDaysMotoriken = other.TrainingDaysMotoriken?.ToList();
+        TrainingDaysKategorien = other.TrainingDaysKategorien?.ToList();
+        TrainingDaysBelastungsstufen = other.TrainingDaysBelastungsstufen?.ToList();
+    }
+
     private bool _autoPlan = true;
     public bool AutoPlan { get => _autoPlan; set => _autoPlan = value; }
     
@@ -33,7 +62,7 @@ public class AthletPreferenceSettings
             // DetachServer is not Guid.Empty; otherwise a generic text is shown.
             if (_referencePlan != null && _referencePlan.DetachServer != Guid.Empty)
                 _useRefPlan = MessageBox.Show(Localization.GetString(420, out bool r_b) + ":\n" + _referencePlan.
-                    Description, Localization.GetString(421, out r_b), MessageBoxButton.YesNo, MessageBoxImage
+                    SelectNode, Localization.GetString(421, out r_b), MessageBoxButton.YesNo, MessageBoxImage
                     .Question) == MessageBoxResult.Yes;
             else
                 _useRefPlan = MessageBox.Show(Localization.GetString(420, out bool l_b) + ":\n" + Localization

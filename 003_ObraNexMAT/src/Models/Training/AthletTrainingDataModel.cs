@@ -1,9 +1,6 @@
 using Serilog;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
-using ObraNex.Measure.TEMLib.Model;
-using ObraNex.MAT.Models.DeviceData;
-using ObraNex.MAT.Models.Training.ModelTools;
 using ObraNex.Measure;
 using System;
 using System.Collections.Generic;
@@ -443,6 +440,27 @@ namespace ObraNex.MAT.Models.Training
         }
 
         /// <summary>
+        /// Reads the per-day details back from the zip entry DetailsToKonfigTab writes.
+        /// </summary>
+        private void GetDetailsFromKonfigTab()
+        {
+            if (_preferenceSettings == null || _konfigurationsTab?.Details == null)
+                return;
+            KonfigurationsTabDetails details;
+            using (var zippedDetails = new System.IO.Compression.ZipArchive(new System.IO.MemoryStream(_konfigurationsTab.Details)))
+            using (var reader = new System.IO.StreamReader(zippedDetails.GetEntry("Details").Open()))
+                details = JsonConvert.DeserializeObject<KonfigurationsTabDetails>(reader.ReadToEnd());
+            if (details == null)
+                return;
+            _preferenceSettings.GeräteIDs = details.GeräteIDs?.ToList() ?? new List<Guid>();
+            _preferenceSettings.MotorikIDs = details.MotorikIDs?.ToList() ?? new List<Guid>();
+            _preferenceSettings.TrainingDaysGeräte = details.GeräteDaysList?.ToList();
+            _preferenceSettings.TrainingDaysMotoriken = details.MotorikenDaysList?.ToList();
+            _preferenceSettings.TrainingDaysKategorien = details.KategorienDaysList?.ToList();
+            _preferenceSettings.TrainingDaysBelastungsstufen = details.BelastungsstufenDays?.ToList();
+        }
+
+        /// <summary>
         /// Returns false without touching the database when there is no row or no athlete ID.
         /// </summary>
         public override bool deleteFromDB()
@@ -488,6 +506,9 @@ namespace ObraNex.MAT.Models.Training
         /// Order matters. preferenceSettinngsToKonfigTab creates the configuration row if it is
         /// missing, and the category and detail steps write into that row.
         /// </summary>
+        /// <summary>Catalog of the backup units; the empty ID stands for all units.</summary>
+        private const string BackupTemplateID = "00000000-0000-0000-0000-000000000000";
+
         public override void syncModelToORM()
         {
             preferenceSettinngsToKonfigTab();

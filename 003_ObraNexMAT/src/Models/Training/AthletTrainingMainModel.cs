@@ -1,14 +1,9 @@
 using MAT;
+using static ObraNex.ElroLin.MoreEnumerable;
 using Serilog;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
-using ObraNex.MAT.Database;
-using ObraNex.MAT.Dialogs;
 using ObraNex.MAT.Kalender;
-using ObraNex.MAT.Stabilometry;
-using ObraNex.MAT.Tests;
-using ObraNex.MAT.Tests.E1_53;
-using ObraNex.MAT.Util;
 using ObraNex.MAT.ViewModels;
 using System;
 using System.Collections.Generic;
@@ -31,6 +26,11 @@ namespace ObraNex.MAT.Models.Training
 {
     public partial class AthletTrainingMainModel
     {
+        public const int TERMTYP_TRAININGSEINHEIT = TerminModel.IS_TRAINING;
+
+        /// <summary>Address of the training-plan server, from App.config (appSettings TrainingsplanServerUrl).</summary>
+        public string ServerUrl => System.Configuration.ConfigurationManager.AppSettings["TrainingsplanServerUrl"];
+
         private ModelFactory _mFactory;
         private TrainingCommonDataModel _commonDataModel;
         private TEMCacheModel _tEMCache;
@@ -205,6 +205,15 @@ namespace ObraNex.MAT.Models.Training
                 erg = true;
             }
             return erg;
+        }
+
+        /// <summary>
+        /// Gives the weeks of the coming 12 that have no phase yet a default development phase;
+        /// true when one was created.
+        /// </summary>
+        private bool updatePhase()
+        {
+            return createDefaultPhase(DateTime.Now, true, Strings.AthletTrainingMainModel_DefaultPhaseName, 12 * 7);
         }
 
         private bool createDefaultPhase(DateTime start, bool entwicklung, string name, int maxWeeks)

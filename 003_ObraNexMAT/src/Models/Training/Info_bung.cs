@@ -31,16 +31,16 @@ namespace ObraNex.MAT.Models.Training
                 // The short info comes from the last matching exercise in that unit, so repeated
                 // uses of the same template show the final one.
                 if (lastUebung != null && lastUebung.Count > 0)
-                    ZuletztVerwendet = string.Format(Strings.InfoÜbung_LetzteVerwendungMitInfo, count, lastUsage.PlanedDateTime, lastUebung.Last().getShortInfo().ShortText);
+                    ZuletztVerwendet = string.Format(Strings.InfoÜbung_LetzteVerwendungMitInfo, count, lastUsage.PlanedDateTime, lastUebung.Last().getShortInfo(false).ShortText);
                 else
                     ZuletztVerwendet = string.Format(Strings.InfoÜbung_LetzteVerwendung, count, lastUsage.PlanedDateTime);
             }
 
-            UebungShortInfoContainer uebungShortInfo = ueb.getShortInfo();
+            UebungShortInfoContainer uebungShortInfo = ueb.getShortInfo(false);
             // The short text is built after the pulse is set, so setting it later would not change
             // Belastungsbereich.
             uebungShortInfo.Maximalpuls = maximalpuls;
-            Belastungsbereich = string.Format(Strings.InfoÜbung_Belastungsbereich, ueb.Belastungsbereich.Name, uebungShortInfo.getShortText());
+            Belastungsbereich = string.Format(Strings.InfoÜbung_Belastungsbereich, ueb.Belastungsbereich.Name, uebungShortInfo.getShortText(0));
             Motorik = ueb.VorlageModel.Motorik;
             Gerät = ueb.VorlageModel.Gerät;
             Ausführung = ueb.VorlageModel.Ausfuehrung;

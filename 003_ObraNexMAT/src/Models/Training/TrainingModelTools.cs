@@ -12,7 +12,7 @@ namespace ObraNex.MAT.Models.Training
         }
 
         /// <summary>Erstellt eine Kopie der <see cref="TrainingEinheitModel"/> mit allen Untereinheiten und ORMs.</summary>
-        public static List<TrainingEinheitModel> createDeepTEListCopy(List<TrainingEinheitModel> teList, TEMCacheModel temCache)
+        public static List<TrainingEinheitModel> createDeepTEListCopy(List<TrainingEinheitModel> teList, TEMCacheModel temCache = null)
         {
             if (teList == null)
             {

@@ -1,3 +1,4 @@
+using MAT;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -197,11 +198,11 @@ namespace ObraNex.MAT.Models.Training
                 {
                     ID = soll?.ID ?? Guid.NewGuid(),
                     PersonID = this.ID,
-                    SollAGTAnteil = KategorieVerteilung.sGetShareAgTime(out Guid sumFromSharesAgTime),
-                    SollAusdauerAnteil = KategorieVerteilung.sGetShareEnduTime(out Guid sumFromSharesEnduTime),
-                    SollKAAnteil = KategorieVerteilung.sGetShareKATime(out Guid sumFromSharesKaTime),
-                    SollKraftAnteil = KategorieVerteilung.sGetShareKraftTime(out Guid sumFromSharesKrafTime),
-                    SollExtraAnteil = KategorieVerteilung.sGetExtraTime(out Guid sumFromSharesExtraTime),
+                    SollAGTAnteil = KategorieVerteilung.RebuildCommand(out Guid sumFromSharesAgTime),
+                    SollAusdauerAnteil = KategorieVerteilung.NavigateMenuItem(out Guid sumFromSharesEnduTime),
+                    SollKAAnteil = KategorieVerteilung.EditAssembly(out Guid sumFromSharesKaTime),
+                    SollKraftAnteil = KategorieVerteilung.OpenDeployment(out Guid sumFromSharesKrafTime),
+                    SollExtraAnteil = KategorieVerteilung.OrderPackage(out Guid sumFromSharesExtraTime),
                     SollExtraKatID = sumFromSharesExtraTime
                 });
             }
@@ -424,13 +425,13 @@ namespace ObraNex.MAT.Models.Training
             IEnumerable<(string t1, string t2, string t3)> summaryDetails = Enumerable.Empty<(string t1, string t2, string t3)>();
             // The session aggregate covers the same start and end dates as TimeRange.
             var aggrTermine = _athletTermineModel.getTrainingEinheitAggregatorFromTo(_startDate, _endDate);
-            if (aggrTermine.Einheiten.Count == 0)
+            if (aggrTermine.EditAssembly.Count == 0)
             {
                 summary += Strings.TrainingPhasePlanModel_Summary_KeineTrainingseinheiten;
             }
             else
             {
-                summary += string.Format(Strings.TrainingPhasePlanModel_Summary_Trainingseinheiten, aggrTermine.SummaryText, aggrTermine.Einheiten.Count);
+                summary += string.Format(Strings.TrainingPhasePlanModel_Summary_Trainingseinheiten, aggrTermine.FormatLine.ToString("0.#"), aggrTermine.EditAssembly.Count);
             }
             Summary = summary;
             SummaryDetails = summaryDetails;
@@ -440,7 +441,7 @@ namespace ObraNex.MAT.Models.Training
         public string TimeRange { get; private set; }
         #endregion
 
-        public KategorieVerteilungToken KategorieVerteilung { get; set; }
+        public LineToken KategorieVerteilung { get; set; }
 
         #region private methods
         /// <summary>
@@ -495,7 +496,8 @@ namespace ObraNex.MAT.Models.Training
             Entwicklung = 1,
             Frei = 2,
             Wettkampf = 3,
-            keine = 4
+            keine = 4,
+            Entwicklungsphase = Entwicklung
         }
 
         /// <summary>

@@ -186,7 +186,7 @@ namespace ObraNex.MAT.Reports.ReportModels
             // that person, so building a report can write to the database.
             var zielwertPersonId = database.GetOrCreateZielpersonID(athletDataModel.AthletPerson.SubGroupId);
 
-            var tests = database.getMldTests(zielwertPersonId, CycDBConstants.BaseJump, Guid.Empty, false);
+            var tests = database.getMldTests(zielwertPersonId, CycDBConstants.BaseJump, Guid.Empty, false, null, null);
             if (tests != null && tests.Any())
             {
                 // Only the first action list returned is read for targets; the other tests found
@@ -718,22 +718,22 @@ namespace ObraNex.MAT.Reports.ReportModels
         /// </summary>
         private bool IsEinbeinigLinks(MldAction x)
         {
-            return x.Gueltig ? x.Ausfuehrung == MldConst.Version3_abSPS31.PrmAthl_einbeinigLinks : false;
+            return x.Gueltig ? x.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinLinks : false;
         }
 
         private bool IsEinbeinigRechts(MldAction x)
         {
-            return x.Gueltig ? x.Ausfuehrung == MldConst.Version3_abSPS31.PrmAthl_einbeinigRechts : false;
+            return x.Gueltig ? x.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinRechts : false;
         }
 
         private bool IsStatoDyn(MldAction x)
         {
-            return x.Gueltig ? x.Ausfuehrung == MldConst.Version3_abSPS31.PrmAthl_statDynBdBeine : false;
+            return x.Gueltig ? x.Ausfuehrung == MldAction.ExecutionTypeEnum.stato : false;
         }
 
         private bool IsElastoDyn(MldAction x)
         {
-            return x.Gueltig ? x.Ausfuehrung == MldConst.Version3_abSPS31.PrmAthl_elastDynBdBeine : false;
+            return x.Gueltig ? x.Ausfuehrung == MldAction.ExecutionTypeEnum.elasto : false;
                
         }
     }

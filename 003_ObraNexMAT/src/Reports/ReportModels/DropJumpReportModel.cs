@@ -13,6 +13,9 @@ namespace ObraNex.MAT.Reports.ReportModels
     /// </summary>
     public class DropJumpReportModel
     {
+        /// <summary>Chart row of the index 1 and index 2 values.</summary>
+        private const int DropJumpReportModel_Index1 = 1, DropJumpReportModel_Index2 = 2;
+
         public DropJumpReportModel(AthletDataModel athletDataModel, IDBMATInterface database, MldTest test, byte[] headerLogo, byte[] footerLogo, string licenseStatus)
         {
             HeaderLogo = headerLogo;
@@ -61,7 +64,7 @@ namespace ObraNex.MAT.Reports.ReportModels
                 // Chart items are appended current test first, per height from 20 to 60, then the
                 // previous test in the same order. The chart receives them in exactly this
                 // sequence.
-                index1Diagramm.Add(new MyDataItem(Strings.DropJumpReportModel_Index1, index1Test20.Value, Strings.DropJumpReportModel_Test));
+                index1Diagramm.Add(new MyDataItem(DropJumpReportModel_Index1, index1Test20.Value, Strings.DropJumpReportModel_Test));
 
                 hoeheTest20 = reactive20.Average(x => x.ArrayData[4]);
                 HoeheTest20 = hoeheTest20.Value.ToString(Strings.DropJumpReportModel_Number_Format);
@@ -72,7 +75,7 @@ namespace ObraNex.MAT.Reports.ReportModels
 
                 index2Test20 = reactive20.Average(x => x.ArrayData[12]);
                 Index2Test20 = index2Test20.Value.ToString(Strings.DropJumpReportModel_Number_Format);
-                index2Diagramm.Add(new MyDataItem(Strings.DropJumpReportModel_Index2, index2Test20.Value, Strings.DropJumpReportModel_Test));
+                index2Diagramm.Add(new MyDataItem(DropJumpReportModel_Index2, index2Test20.Value, Strings.DropJumpReportModel_Test));
             }
             var reactive40 = testActions.ActionList.Where(IsReactive40).ToArray();
             double? index1Test40 = null, hoeheTest40 = null, zeitTest40 = null, index2Test40 = null;
@@ -80,7 +83,7 @@ namespace ObraNex.MAT.Reports.ReportModels
             {
                 index1Test40 = reactive40.Average(x => x.ArrayData[0]);
                 Index1Test40 = index1Test40.Value.ToString(Strings.DropJumpReportModel_Number_Format);
-                index1Diagramm.Add(new MyDataItem(Strings.DropJumpReportModel_Index1, index1Test40.Value, Strings.DropJumpReportModel_Test));
+                index1Diagramm.Add(new MyDataItem(DropJumpReportModel_Index1, index1Test40.Value, Strings.DropJumpReportModel_Test));
 
                 hoeheTest40 = reactive40.Average(x => x.ArrayData[4]);
                 HoeheTest40 = hoeheTest40.Value.ToString(Strings.DropJumpReportModel_Number_Format);
@@ -90,7 +93,7 @@ namespace ObraNex.MAT.Reports.ReportModels
 
                 index2Test40 = reactive40.Average(x => x.ArrayData[12]);
                 Index2Test40 = index2Test40.Value.ToString(Strings.DropJumpReportModel_Number_Format);
-                index2Diagramm.Add(new MyDataItem(Strings.DropJumpReportModel_Index2, index2Test40.Value, Strings.DropJumpReportModel_Test));
+                index2Diagramm.Add(new MyDataItem(DropJumpReportModel_Index2, index2Test40.Value, Strings.DropJumpReportModel_Test));
             }
             var reactive60 = testActions.ActionList.Where(IsReactive60).ToArray();
             double? index1Test60 = null, hoeheTest60 = null, zeitTest60 = null, index2Test60 = null;
@@ -98,7 +101,7 @@ namespace ObraNex.MAT.Reports.ReportModels
             {
                 index1Test60 = reactive60.Average(x => x.ArrayData[0]);
                 Index1Test60 = index1Test60.Value.ToString(Strings.DropJumpReportModel_Number_Format);
-                index1Diagramm.Add(new MyDataItem(Strings.DropJumpReportModel_Index1, index1Test60.Value, Strings.DropJumpReportModel_Test));
+                index1Diagramm.Add(new MyDataItem(DropJumpReportModel_Index1, index1Test60.Value, Strings.DropJumpReportModel_Test));
 
                 hoeheTest60 = reactive60.Average(x => x.ArrayData[4]);
                 HoeheTest60 = hoeheTest60.Value.ToString(Strings.DropJumpReportModel_Number_Format);
@@ -108,7 +111,7 @@ namespace ObraNex.MAT.Reports.ReportModels
 
                 index2Test60 = reactive60.Average(x => x.ArrayData[12]);
                 Index2Test60 = index2Test60.Value.ToString(Strings.DropJumpReportModel_Number_Format);
-                index2Diagramm.Add(new MyDataItem(Strings.DropJumpReportModel_Index2, index2Test60.Value, Strings.DropJumpReportModel_Test));
+                index2Diagramm.Add(new MyDataItem(DropJumpReportModel_Index2, index2Test60.Value, Strings.DropJumpReportModel_Test));
             }
 
             // Max over the nullable values ignores heights without data and is null only if all
@@ -136,7 +139,7 @@ namespace ObraNex.MAT.Reports.ReportModels
                 {
                     index1Vortest20 = reactive20Befor.Average(x => x.ArrayData[0]);
                     Index1Vortest20 = index1Vortest20.Value.ToString(Strings.DropJumpReportModel_Number_Format);
-                    index1Diagramm.Add(new MyDataItem(Strings.DropJumpReportModel_Index1, index1Vortest20.Value, Strings.DropJumpReportModel_Vortest));
+                    index1Diagramm.Add(new MyDataItem(DropJumpReportModel_Index1, index1Vortest20.Value, Strings.DropJumpReportModel_Vortest));
 
                     hoeheVortest20 = reactive20Befor.Average(x => x.ArrayData[4]);
                     HoeheVortest20 = hoeheVortest20.Value.ToString(Strings.DropJumpReportModel_Number_Format);
@@ -146,7 +149,7 @@ namespace ObraNex.MAT.Reports.ReportModels
 
                     index2Vortest20 = reactive20Befor.Average(x => x.ArrayData[12]);
                     Index2Vortest20 = index2Vortest20.Value.ToString(Strings.DropJumpReportModel_Number_Format);
-                    index2Diagramm.Add(new MyDataItem(Strings.DropJumpReportModel_Index2, index2Vortest20.Value, Strings.DropJumpReportModel_Vortest));
+                    index2Diagramm.Add(new MyDataItem(DropJumpReportModel_Index2, index2Vortest20.Value, Strings.DropJumpReportModel_Vortest));
 
                     // Percentage change against the previous test, e.g. 2.0 before and 2.3 now
                     // gives +15. A comparison with null is false, so the guard also skips a
@@ -167,7 +170,7 @@ namespace ObraNex.MAT.Reports.ReportModels
                 {
                     index1Vortest40 = reactive40Befor.Average(x => x.ArrayData[0]);
                     Index1Vortest40 = index1Vortest40.Value.ToString(Strings.DropJumpReportModel_Number_Format);
-                    index1Diagramm.Add(new MyDataItem(Strings.DropJumpReportModel_Index1, index1Vortest40.Value, Strings.DropJumpReportModel_Vortest));
+                    index1Diagramm.Add(new MyDataItem(DropJumpReportModel_Index1, index1Vortest40.Value, Strings.DropJumpReportModel_Vortest));
 
                     hoeheVortest40 = reactive40Befor.Average(x => x.ArrayData[4]);
                     HoeheVortest40 = hoeheVortest40.Value.ToString(Strings.DropJumpReportModel_Number_Format);
@@ -177,7 +180,7 @@ namespace ObraNex.MAT.Reports.ReportModels
 
                     index2Vortest40 = reactive40Befor.Average(x => x.ArrayData[12]);
                     Index2Vortest40 = index2Vortest40.Value.ToString(Strings.DropJumpReportModel_Number_Format);
-                    index2Diagramm.Add(new MyDataItem(Strings.DropJumpReportModel_Index2, index2Vortest40.Value, Strings.DropJumpReportModel_Vortest));
+                    index2Diagramm.Add(new MyDataItem(DropJumpReportModel_Index2, index2Vortest40.Value, Strings.DropJumpReportModel_Vortest));
 
                     if (index1Test40 != null && index1Vortest40 > 0)
                         Index1Differenz40 = ((index1Test40.Value - index1Vortest40.Value) / index1Vortest40.Value * 100)
@@ -192,7 +195,7 @@ namespace ObraNex.MAT.Reports.ReportModels
                 {
                     index1Vortest60 = reactive60Befor.Average(x => x.ArrayData[0]);
                     Index1Vortest60 = index1Vortest60.Value.ToString(Strings.DropJumpReportModel_Number_Format);
-                    index1Diagramm.Add(new MyDataItem(Strings.DropJumpReportModel_Index1, index1Vortest60.Value, Strings.DropJumpReportModel_Vortest));
+                    index1Diagramm.Add(new MyDataItem(DropJumpReportModel_Index1, index1Vortest60.Value, Strings.DropJumpReportModel_Vortest));
 
                     hoeheVortest60 = reactive60Befor.Average(x => x.ArrayData[4]);
                     HoeheVortest60 = hoeheVortest60.Value.ToString(Strings.DropJumpReportModel_Number_Format);
@@ -202,7 +205,7 @@ namespace ObraNex.MAT.Reports.ReportModels
 
                     index2Vortest60 = reactive60Befor.Average(x => x.ArrayData[12]);
                     Index2Vortest60 = index2Vortest60.Value.ToString(Strings.DropJumpReportModel_Number_Format);
-                    index2Diagramm.Add(new MyDataItem(Strings.DropJumpReportModel_Index2, index2Vortest60.Value, Strings.DropJumpReportModel_Vortest));
+                    index2Diagramm.Add(new MyDataItem(DropJumpReportModel_Index2, index2Vortest60.Value, Strings.DropJumpReportModel_Vortest));
 
                     if (index1Test60 != null && index1Vortest60 > 0)
                         Index1Differenz60 = ((index1Test60.Value - index1Vortest60.Value) / index1Vortest60.Value * 100)
@@ -226,7 +229,7 @@ namespace ObraNex.MAT.Reports.ReportModels
             }
 
             var testGroupID = database.GetOrCreateZielpersonID(athletDataModel.AthletPerson.SubGroupId);
-            var tests = database.getMldTests(testGroupID, CycDBConstants.DropJump, Guid.Empty, true);
+            var tests = database.getMldTests(testGroupID, CycDBConstants.DropJump, Guid.Empty, true, null, null);
             if (tests != null && tests.Any())
             {
 
@@ -369,18 +372,18 @@ namespace ObraNex.MAT.Reports.ReportModels
         /// </summary>
         private bool IsReactive20(MldAction x)
         {
-            return x.Gueltig && x.Ausfuehrung == ActionPerformDirection.Normal
+            return x.Gueltig && x.Ausfuehrung == MldAction.ExecutionTypeEnum.reaktiv
                 && Math.Abs(x.ArrayData[4] - 20.0) < 10.0;
         }
 
         private bool IsReactive40(MldAction x)
         {
-            return x.Gueltig && x.Ausfuehrung == ActionPerformDirection.Normal
+            return x.Gueltig && x.Ausfuehrung == MldAction.ExecutionTypeEnum.reaktiv
                 && Math.Abs(x.ArrayData[4] - 40.0) < 10.0;
         }
         private bool IsReactive60(MldAction x)
         {
-            return x.Gueltig && x.Ausfuehrung == ActionPerformDirection.Normal
+            return x.Gueltig && x.Ausfuehrung == MldAction.ExecutionTypeEnum.reaktiv
                 && Math.Abs(x.ArrayData[4] - 60.0) < 10.0;
         }
 

@@ -9,7 +9,6 @@ using OrgId = System.UInt32;
 using TemplateReportId = System.UInt32;
 using DataReportId = System.UInt32;
 using MatSettingId = System.UInt32;
-using ObraNex.Model;
 using ObraNex.Data;
 using ObraNex.Data.ORM;
 
@@ -17,6 +16,17 @@ namespace ObraNex.MAT.Reports.ReportModels
 {
 	public partial class IsoReportLoadedJumpSeiteModel
 	{
+		/// <summary>Load (in % of body weight) of the jumps without extra load.</summary>
+		private const double LastEigenkoerpergewicht = 0;
+		private const double FloatCompareTolerance = 0.1;
+
+		/// <summary>Positions in MldAction.ArrayData of a loaded jump's values.</summary>
+		private static class DataReportColumnData
+		{
+			public const int Hoehe = 2;
+			public const int ExzentrischAbsenkgeschwindigkeit = 7;
+		}
+
 		/// <summary>
 		/// Builds every display string for the loaded-jump page once. loadedJumpTestActions must
 		/// not be null, because its ActionList is read without a check. The previous test and the
@@ -424,34 +434,34 @@ namespace ObraNex.MAT.Reports.ReportModels
 				// Ausfuehrung. The 0 % row is searched by the literal 0, not by
 				// LastEigenkoerpergewicht. If no row matches, FirstOrDefault yields null and the
 				// whole expression is null.
-				var index = loadedJumpZielwertTestActions?.ActionList.FirstOrDefault(x => Math.Abs(x.LastinProzent - 0) < 0.1 && Math.Abs(x.Hoehe - 0) < 0.1)?.ArrayData[spalte1Parameter];
+				var index = loadedJumpZielwertTestActions?.ActionList.FirstOrDefault(x => Math.Abs(x.LastinProzent - 0) < 0.1 && Math.Abs(x.smax - 0) < 0.1)?.ArrayData[spalte1Parameter];
 				// A lifted comparison with null is false. A missing row, or a value of 0.001 or
 				// below, therefore leaves the target placeholder in place.
 				if (index > 0.001)
 				{
 					Elasto0LeistungZielwert = index.Value.ToString(nachkommaFormat);
 				}
-				index = loadedJumpZielwertTestActions?.ActionList.FirstOrDefault(x => Math.Abs(x.LastinProzent - 20) < 0.1 && Math.Abs(x.Hoehe - 0) < 0.1)?.ArrayData[spalte1Parameter];
+				index = loadedJumpZielwertTestActions?.ActionList.FirstOrDefault(x => Math.Abs(x.LastinProzent - 20) < 0.1 && Math.Abs(x.smax - 0) < 0.1)?.ArrayData[spalte1Parameter];
 				if (index > 0.001)
 				{
 					Elasto20LeistungZielwert = index.Value.ToString(nachkommaFormat);
 				}
-				index = loadedJumpZielwertTestActions?.ActionList.FirstOrDefault(x => Math.Abs(x.LastinProzent - 40) < 0.1 && Math.Abs(x.Hoehe - 0) < 0.1)?.ArrayData[spalte1Parameter];
+				index = loadedJumpZielwertTestActions?.ActionList.FirstOrDefault(x => Math.Abs(x.LastinProzent - 40) < 0.1 && Math.Abs(x.smax - 0) < 0.1)?.ArrayData[spalte1Parameter];
 				if (index > 0.001)
 				{
 					Elasto40LeistungZielwert = index.Value.ToString(nachkommaFormat);
 				}
-				index = loadedJumpZielwertTestActions?.ActionList.FirstOrDefault(x => Math.Abs(x.LastinProzent - 60) < 0.1 && Math.Abs(x.Hoehe - 0) < 0.1)?.ArrayData[spalte1Parameter];
+				index = loadedJumpZielwertTestActions?.ActionList.FirstOrDefault(x => Math.Abs(x.LastinProzent - 60) < 0.1 && Math.Abs(x.smax - 0) < 0.1)?.ArrayData[spalte1Parameter];
 				if (index > 0.001)
 				{
 					Elasto60LeistungZielwert = index.Value.ToString(nachkommaFormat);
 				}
-				index = loadedJumpZielwertTestActions?.ActionList.FirstOrDefault(x => Math.Abs(x.LastinProzent - 80) < 0.1 && Math.Abs(x.Hoehe - 0) < 0.1)?.ArrayData[spalte1Parameter];
+				index = loadedJumpZielwertTestActions?.ActionList.FirstOrDefault(x => Math.Abs(x.LastinProzent - 80) < 0.1 && Math.Abs(x.smax - 0) < 0.1)?.ArrayData[spalte1Parameter];
 				if (index > 0.001)
 				{
 					Elasto80LeistungZielwert = index.Value.ToString(nachkommaFormat);
 				}
-				index = loadedJumpZielwertTestActions?.ActionList.FirstOrDefault(x => Math.Abs(x.LastinProzent - 100) < 0.1 && Math.Abs(x.Hoehe - 0) < 0.1)?.ArrayData[spalte1Parameter];
+				index = loadedJumpZielwertTestActions?.ActionList.FirstOrDefault(x => Math.Abs(x.LastinProzent - 100) < 0.1 && Math.Abs(x.smax - 0) < 0.1)?.ArrayData[spalte1Parameter];
 				if (index > 0.001)
 				{
 					Elasto100LeistungZielwert = index.Value.ToString(nachkommaFormat);
@@ -713,32 +723,32 @@ namespace ObraNex.MAT.Reports.ReportModels
 			{
 				// A returned row's column chosen by spalte1Parameter is shown with the power
 				// format, not the height format.
-				var index = loadedJumpZielwertTestActions?.ActionList.FirstOrDefault(x => Math.Abs(x.LastinProzent - 0) < 0.1 && Math.Abs(x.Hoehe - 0) < 0.1)?.ArrayData[spalte1Parameter];
+				var index = loadedJumpZielwertTestActions?.ActionList.FirstOrDefault(x => Math.Abs(x.LastinProzent - 0) < 0.1 && Math.Abs(x.smax - 0) < 0.1)?.ArrayData[spalte1Parameter];
 				if (index > 0.001)
 				{
 					Stato0LeistungZielwert = index.Value.ToString(nachkommaFormat);
 				}
-				index = loadedJumpZielwertTestActions?.ActionList.FirstOrDefault(x => Math.Abs(x.LastinProzent - 20) < 0.1 && Math.Abs(x.Hoehe - 0) < 0.1)?.ArrayData[spalte1Parameter];
+				index = loadedJumpZielwertTestActions?.ActionList.FirstOrDefault(x => Math.Abs(x.LastinProzent - 20) < 0.1 && Math.Abs(x.smax - 0) < 0.1)?.ArrayData[spalte1Parameter];
 				if (index > 0.001)
 				{
 					Stato20LeistungZielwert = index.Value.ToString(nachkommaFormat);
 				}
-				index = loadedJumpZielwertTestActions?.ActionList.FirstOrDefault(x => Math.Abs(x.LastinProzent - 40) < 0.1 && Math.Abs(x.Hoehe - 0) < 0.1)?.ArrayData[spalte1Parameter];
+				index = loadedJumpZielwertTestActions?.ActionList.FirstOrDefault(x => Math.Abs(x.LastinProzent - 40) < 0.1 && Math.Abs(x.smax - 0) < 0.1)?.ArrayData[spalte1Parameter];
 				if (index > 0.001)
 				{
 					Stato40LeistungZielwert = index.Value.ToString(nachkommaFormat);
 				}
-				index = loadedJumpZielwertTestActions?.ActionList.FirstOrDefault(x => Math.Abs(x.LastinProzent - 60) < 0.1 && Math.Abs(x.Hoehe - 0) < 0.1)?.ArrayData[spalte1Parameter];
+				index = loadedJumpZielwertTestActions?.ActionList.FirstOrDefault(x => Math.Abs(x.LastinProzent - 60) < 0.1 && Math.Abs(x.smax - 0) < 0.1)?.ArrayData[spalte1Parameter];
 				if (index > 0.001)
 				{
 					Stato60LeistungZielwert = index.Value.ToString(nachkommaFormat);
 				}
-				index = loadedJumpZielwertTestActions?.ActionList.FirstOrDefault(x => Math.Abs(x.LastinProzent - 80) < 0.1 && Math.Abs(x.Hoehe - 0) < 0.1)?.ArrayData[spalte1Parameter];
+				index = loadedJumpZielwertTestActions?.ActionList.FirstOrDefault(x => Math.Abs(x.LastinProzent - 80) < 0.1 && Math.Abs(x.smax - 0) < 0.1)?.ArrayData[spalte1Parameter];
 				if (index > 0.001)
 				{
 					Stato80LeistungZielwert = index.Value.ToString(nachkommaFormat);
 				}
-				index = loadedJumpZielwertTestActions?.ActionList.FirstOrDefault(x => Math.Abs(x.LastinProzent - 100) < 0.1 && Math.Abs(x.Hoehe - 0) < 0.1)?.ArrayData[spalte1Parameter];
+				index = loadedJumpZielwertTestActions?.ActionList.FirstOrDefault(x => Math.Abs(x.LastinProzent - 100) < 0.1 && Math.Abs(x.smax - 0) < 0.1)?.ArrayData[spalte1Parameter];
 				if (index > 0.001)
 				{
 					Stato100LeistungZielwert = index.Value.ToString(nachkommaFormat);
@@ -850,16 +860,16 @@ namespace ObraNex.MAT.Reports.ReportModels
 		/// within FloatCompareTolerance. Load is compared with a tolerance because LastinProzent is
 		/// a floating-point value.
 		/// </summary>
-		bool IsElasto0(MldAction x) => x.Gueltig && x.Ausfuehrung == JumpAusfuehrung.Elasto && Math.Abs(x.LastinProzent - LastEigenkoerpergewicht) < FloatCompareTolerance;
+		bool IsElasto0(MldAction x) => x.Gueltig && x.Ausfuehrung == MldAction.ExecutionTypeEnum.elasto && Math.Abs(x.LastinProzent - LastEigenkoerpergewicht) < FloatCompareTolerance;
 		/// <summary>
 		/// The fixed loads 20 to 100 are percentages matched against LastinProzent. A jump whose
 		/// load lies between two levels belongs to none of them and is left out of every average.
 		/// </summary>
-		bool IsElasto20(MldAction x) => x.Gueltig && x.Ausfuehrung == JumpAusfuehrung.Elasto && Math.Abs(x.LastinProzent - 20) < FloatCompareTolerance;
-		bool IsElasto40(MldAction x) => x.Gueltig && x.Ausfuehrung == JumpAusfuehrung.Elasto && Math.Abs(x.LastinProzent - 40) < FloatCompareTolerance;
-		bool IsElasto60(MldAction x) => x.Gueltig && x.Ausfuehrung == JumpAusfuehrung.Elasto && Math.Abs(x.LastinProzent - 60) < FloatCompareTolerance;
-		bool IsElasto80(MldAction x) => x.Gueltig && x.Ausfuehrung == JumpAusfuehrung.Elasto && Math.Abs(x.LastinProzent - 80) < FloatCompareTolerance;
-		bool IsElasto100(MldAction x) => x.Gueltig && x.Ausfuehrung == JumpAusfuehrung.Elasto && Math.Abs(x.LastinProzent - 100) < FloatCompareTolerance;
+		bool IsElasto20(MldAction x) => x.Gueltig && x.Ausfuehrung == MldAction.ExecutionTypeEnum.elasto && Math.Abs(x.LastinProzent - 20) < FloatCompareTolerance;
+		bool IsElasto40(MldAction x) => x.Gueltig && x.Ausfuehrung == MldAction.ExecutionTypeEnum.elasto && Math.Abs(x.LastinProzent - 40) < FloatCompareTolerance;
+		bool IsElasto60(MldAction x) => x.Gueltig && x.Ausfuehrung == MldAction.ExecutionTypeEnum.elasto && Math.Abs(x.LastinProzent - 60) < FloatCompareTolerance;
+		bool IsElasto80(MldAction x) => x.Gueltig && x.Ausfuehrung == MldAction.ExecutionTypeEnum.elasto && Math.Abs(x.LastinProzent - 80) < FloatCompareTolerance;
+		bool IsElasto100(MldAction x) => x.Gueltig && x.Ausfuehrung == MldAction.ExecutionTypeEnum.elasto && Math.Abs(x.LastinProzent - 100) < FloatCompareTolerance;
 		#endregion
 
 		#region Stato
@@ -948,16 +958,16 @@ namespace ObraNex.MAT.Reports.ReportModels
 		/// Same filter as IsElasto0 but for Stato execution. Execution is what keeps the two series
 		/// apart at equal loads.
 		/// </summary>
-		bool IsStato0(MldAction x) => x.Gueltig && x.Ausfuehrung == JumpAusfuehrung.Stato && Math.Abs(x.LastinProzent - LastEigenkoerpergewicht) < FloatCompareTolerance;
+		bool IsStato0(MldAction x) => x.Gueltig && x.Ausfuehrung == MldAction.ExecutionTypeEnum.stato && Math.Abs(x.LastinProzent - LastEigenkoerpergewicht) < FloatCompareTolerance;
 		/// <summary>
 		/// Jumps marked invalid are ignored at every level, so a level whose jumps were all invalid
 		/// shows only placeholders.
 		/// </summary>
-		bool IsStato20(MldAction x) => x.Gueltig && x.Ausfuehrung == JumpAusfuehrung.Stato && Math.Abs(x.LastinProzent - 20) < FloatCompareTolerance;
-		bool IsStato40(MldAction x) => x.Gueltig && x.Ausfuehrung == JumpAusfuehrung.Stato && Math.Abs(x.LastinProzent - 40) < FloatCompareTolerance;
-		bool IsStato60(MldAction x) => x.Gueltig && x.Ausfuehrung == JumpAusfuehrung.Stato && Math.Abs(x.LastinProzent - 60) < FloatCompareTolerance;
-		bool IsStato80(MldAction x) => x.Gueltig && x.Ausfuehrung == JumpAusfuehrung.Stato && Math.Abs(x.LastinProzent - 80) < FloatCompareTolerance;
-		bool IsStato100(MldAction x) => x.Gueltig && x.Ausfuehrung == JumpAusfuehrung.Stato && Math.Abs(x.LastinProzent - 100) < FloatCompareTolerance;
+		bool IsStato20(MldAction x) => x.Gueltig && x.Ausfuehrung == MldAction.ExecutionTypeEnum.stato && Math.Abs(x.LastinProzent - 20) < FloatCompareTolerance;
+		bool IsStato40(MldAction x) => x.Gueltig && x.Ausfuehrung == MldAction.ExecutionTypeEnum.stato && Math.Abs(x.LastinProzent - 40) < FloatCompareTolerance;
+		bool IsStato60(MldAction x) => x.Gueltig && x.Ausfuehrung == MldAction.ExecutionTypeEnum.stato && Math.Abs(x.LastinProzent - 60) < FloatCompareTolerance;
+		bool IsStato80(MldAction x) => x.Gueltig && x.Ausfuehrung == MldAction.ExecutionTypeEnum.stato && Math.Abs(x.LastinProzent - 80) < FloatCompareTolerance;
+		bool IsStato100(MldAction x) => x.Gueltig && x.Ausfuehrung == MldAction.ExecutionTypeEnum.stato && Math.Abs(x.LastinProzent - 100) < FloatCompareTolerance;
 		#endregion
 	}
 }

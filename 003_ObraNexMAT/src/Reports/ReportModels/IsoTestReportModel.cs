@@ -20,51 +20,51 @@ namespace ObraNex.MAT.Reports.ReportModels
         {
             // Both legs default to the 100 label and only switch when single-leg actions for that
             // side exist. The label then shows 70, 100 or mixed, depending on the angles found.
-            WinkelLinks = Reports.Strings.IsoTestReportModel_Winkel_100;
-            WinkelRechts = Reports.Strings.IsoTestReportModel_Winkel_100;
+            WinkelLinks = Strings.IsoTestReportModel_Winkel_100;
+            WinkelRechts = Strings.IsoTestReportModel_Winkel_100;
 
             // Every text field starts as the empty-value string, so any branch that finds no data,
             // or a reference value too small to divide by, leaves a visible placeholder instead of
             // null.
-            Beidbeinig70KraftTest = Reports.Strings.IsoTestReportModel_EmptyValue;
-            Beidbeinig70KraftVortest = Reports.Strings.IsoTestReportModel_EmptyValue;
-            Beidbeinig70KraftDifferenz = Reports.Strings.IsoTestReportModel_EmptyValue;
-            Beidbeinig70KraftZielwert = Reports.Strings.IsoTestReportModel_EmptyValue;
-            Beidbeinig100KraftTest = Reports.Strings.IsoTestReportModel_EmptyValue;
-            Beidbeinig100KraftVortest = Reports.Strings.IsoTestReportModel_EmptyValue;
-            Beidbeinig100KraftDifferenz = Reports.Strings.IsoTestReportModel_EmptyValue;
-            Beidbeinig100KraftZielwert = Reports.Strings.IsoTestReportModel_EmptyValue;
-            EinbeinigLinksKraftTest = Reports.Strings.IsoTestReportModel_EmptyValue;
-            EinbeinigLinksKraftVortest = Reports.Strings.IsoTestReportModel_EmptyValue;
-            EinbeinigLinksKraftDifferenz = Reports.Strings.IsoTestReportModel_EmptyValue;
-            EinbeinigLinksKraftZielwert = Reports.Strings.IsoTestReportModel_EmptyValue;
-            EinbeinigRechtsKraftTest = Reports.Strings.IsoTestReportModel_EmptyValue;
-            EinbeinigRechtsKraftVortest = Reports.Strings.IsoTestReportModel_EmptyValue;
-            EinbeinigRechtsKraftDifferenz = Reports.Strings.IsoTestReportModel_EmptyValue;
-            EinbeinigRechtsKraftZielwert = Reports.Strings.IsoTestReportModel_EmptyValue;
+            Beidbeinig70KraftTest = Strings.IsoTestReportModel_EmptyValue;
+            Beidbeinig70KraftVortest = Strings.IsoTestReportModel_EmptyValue;
+            Beidbeinig70KraftDifferenz = Strings.IsoTestReportModel_EmptyValue;
+            Beidbeinig70KraftZielwert = Strings.IsoTestReportModel_EmptyValue;
+            Beidbeinig100KraftTest = Strings.IsoTestReportModel_EmptyValue;
+            Beidbeinig100KraftVortest = Strings.IsoTestReportModel_EmptyValue;
+            Beidbeinig100KraftDifferenz = Strings.IsoTestReportModel_EmptyValue;
+            Beidbeinig100KraftZielwert = Strings.IsoTestReportModel_EmptyValue;
+            EinbeinigLinksKraftTest = Strings.IsoTestReportModel_EmptyValue;
+            EinbeinigLinksKraftVortest = Strings.IsoTestReportModel_EmptyValue;
+            EinbeinigLinksKraftDifferenz = Strings.IsoTestReportModel_EmptyValue;
+            EinbeinigLinksKraftZielwert = Strings.IsoTestReportModel_EmptyValue;
+            EinbeinigRechtsKraftTest = Strings.IsoTestReportModel_EmptyValue;
+            EinbeinigRechtsKraftVortest = Strings.IsoTestReportModel_EmptyValue;
+            EinbeinigRechtsKraftDifferenz = Strings.IsoTestReportModel_EmptyValue;
+            EinbeinigRechtsKraftZielwert = Strings.IsoTestReportModel_EmptyValue;
 
-            Beidbeinig70RelativTest = Reports.Strings.IsoTestReportModel_EmptyValue;
-            Beidbeinig70RelativVortest = Reports.Strings.IsoTestReportModel_EmptyValue;
-            Beidbeinig70RelativDifferenz = Reports.Strings.IsoTestReportModel_EmptyValue;
-            Beidbeinig70RelativZielwert = Reports.Strings.IsoTestReportModel_EmptyValue;
-            Beidbeinig100RelativTest = Reports.Strings.IsoTestReportModel_EmptyValue;
-            Beidbeinig100RelativVortest = Reports.Strings.IsoTestReportModel_EmptyValue;
-            Beidbeinig100RelativDifferenz = Reports.Strings.IsoTestReportModel_EmptyValue;
-            Beidbeinig100RelativZielwert = Reports.Strings.IsoTestReportModel_EmptyValue;
-            EinbeinigLinksRelativTest = Reports.Strings.IsoTestReportModel_EmptyValue;
-            EinbeinigLinksRelativVortest = Reports.Strings.IsoTestReportModel_EmptyValue;
-            EinbeinigLinksRelativDifferenz = Reports.Strings.IsoTestReportModel_EmptyValue;
-            EinbeinigLinksRelativZielwert = Reports.Strings.IsoTestReportModel_EmptyValue;
-            EinbeinigRechtsRelativTest = Reports.Strings.IsoTestReportModel_EmptyValue;
-            EinbeinigRechtsRelativVortest = Reports.Strings.IsoTestReportModel_EmptyValue;
-            EinbeinigRechtsRelativDifferenz = Reports.Strings.IsoTestReportModel_EmptyValue;
-            EinbeinigRechtsRelativZielwert = Reports.Strings.IsoTestReportModel_EmptyValue;
-            SeitendifferenzTest = Reports.Strings.IsoTestReportModel_EmptyValue;
-            SeitendifferenzVortest = Reports.Strings.IsoTestReportModel_EmptyValue;
-            DefizitTest = Reports.Strings.IsoTestReportModel_EmptyValue;
-            DefizitVortest = Reports.Strings.IsoTestReportModel_EmptyValue;
-            ExplosivElastoAbfall = Reports.Strings.IsoTestReportModel_EmptyValue;
-            ExplosivStatoAbfall = Reports.Strings.IsoTestReportModel_EmptyValue;
+            Beidbeinig70RelativTest = Strings.IsoTestReportModel_EmptyValue;
+            Beidbeinig70RelativVortest = Strings.IsoTestReportModel_EmptyValue;
+            Beidbeinig70RelativDifferenz = Strings.IsoTestReportModel_EmptyValue;
+            Beidbeinig70RelativZielwert = Strings.IsoTestReportModel_EmptyValue;
+            Beidbeinig100RelativTest = Strings.IsoTestReportModel_EmptyValue;
+            Beidbeinig100RelativVortest = Strings.IsoTestReportModel_EmptyValue;
+            Beidbeinig100RelativDifferenz = Strings.IsoTestReportModel_EmptyValue;
+            Beidbeinig100RelativZielwert = Strings.IsoTestReportModel_EmptyValue;
+            EinbeinigLinksRelativTest = Strings.IsoTestReportModel_EmptyValue;
+            EinbeinigLinksRelativVortest = Strings.IsoTestReportModel_EmptyValue;
+            EinbeinigLinksRelativDifferenz = Strings.IsoTestReportModel_EmptyValue;
+            EinbeinigLinksRelativZielwert = Strings.IsoTestReportModel_EmptyValue;
+            EinbeinigRechtsRelativTest = Strings.IsoTestReportModel_EmptyValue;
+            EinbeinigRechtsRelativVortest = Strings.IsoTestReportModel_EmptyValue;
+            EinbeinigRechtsRelativDifferenz = Strings.IsoTestReportModel_EmptyValue;
+            EinbeinigRechtsRelativZielwert = Strings.IsoTestReportModel_EmptyValue;
+            SeitendifferenzTest = Strings.IsoTestReportModel_EmptyValue;
+            SeitendifferenzVortest = Strings.IsoTestReportModel_EmptyValue;
+            DefizitTest = Strings.IsoTestReportModel_EmptyValue;
+            DefizitVortest = Strings.IsoTestReportModel_EmptyValue;
+            ExplosivElastoAbfall = Strings.IsoTestReportModel_EmptyValue;
+            ExplosivStatoAbfall = Strings.IsoTestReportModel_EmptyValue;
 
             HeaderLogo = headerLogo;
             FooterLogo = footerLogo;
@@ -73,14 +73,14 @@ namespace ObraNex.MAT.Reports.ReportModels
             Nachname = athletDataModel.AthletPerson.LastName;
             Vorname = athletDataModel.AthletPerson.FirstName;
             // A missing birthday shows the empty-value string rather than an empty cell.
-            Datum = athletDataModel.AthletPerson.BirthDay?.ToString(Reports.Strings.IsoTestReportModel_Geburtstag_Format) ?? Reports.Strings.IsoTestReportModel_EmptyValue;
-            TestDatum = test.Datum.ToString(Reports.Strings.IsoTestReportModel_Testdatum_Format);
-            Gewicht = test.Gewicht.ToString(Reports.Strings.IsoTestReportModel_Number_Format);
+            Datum = athletDataModel.AthletPerson.BirthDay?.ToString(Strings.IsoTestReportModel_Geburtstag_Format) ?? Strings.IsoTestReportModel_EmptyValue;
+            TestDatum = test.Datum.ToString(Strings.IsoTestReportModel_Testdatum_Format);
+            Gewicht = test.Gewicht.ToString(Strings.IsoTestReportModel_Number_Format);
             // Whitespace-only comments count as missing and show the placeholder.
             Bemerkung = string.IsNullOrWhiteSpace(test.Protocol?.ShortComment) ?
-                Reports.Strings.IsoTestReportModel_EmptyValue : test.Protocol?.ShortComment;
+                Strings.IsoTestReportModel_EmptyValue : test.Protocol?.ShortComment;
             Trainingsempfehlung = string.IsNullOrWhiteSpace(test.Protocol?.UserText) ?
-                Reports.Strings.IsoTestReportModel_EmptyValue : test.Protocol?.UserText;
+                Strings.IsoTestReportModel_EmptyValue : test.Protocol?.UserText;
 
             Untergruppe = athletDataModel.AthletPerson.SubGroup;
 
@@ -141,22 +141,22 @@ namespace ObraNex.MAT.Reports.ReportModels
                 // ToShortDateString uses the current culture, unlike the configured format used
                 // for TestDatum.
                 VortestDatum = refTest.Datum.ToShortDateString();
-                VortestGewicht = refTest.Gewicht.ToString(Reports.Strings.IsoTestReportModel_Number_Format);
+                VortestGewicht = refTest.Gewicht.ToString(Strings.IsoTestReportModel_Number_Format);
                 VortestBemerkung = string.IsNullOrWhiteSpace(refTest.Protocol?.ShortComment) ?
-                    Reports.Strings.IsoTestReportModel_EmptyValue : refTest.Protocol?.ShortComment;
+                    Strings.IsoTestReportModel_EmptyValue : refTest.Protocol?.ShortComment;
             }
             else if (refLoadedJumpTest != null)
             {
                 VortestDatum = refLoadedJumpTest.Datum.ToShortDateString();
-                VortestGewicht = refLoadedJumpTest.Gewicht.ToString(Reports.Strings.IsoTestReportModel_Number_Format);
+                VortestGewicht = refLoadedJumpTest.Gewicht.ToString(Strings.IsoTestReportModel_Number_Format);
                 VortestBemerkung = string.IsNullOrWhiteSpace(refLoadedJumpTest.Protocol?.ShortComment) ?
-                    Reports.Strings.IsoTestReportModel_EmptyValue : refLoadedJumpTest.Protocol?.ShortComment;
+                    Strings.IsoTestReportModel_EmptyValue : refLoadedJumpTest.Protocol?.ShortComment;
             }
             else
             {
-                VortestDatum = Reports.Strings.IsoTestReportModel_EmptyValue;
-                VortestGewicht = Reports.Strings.IsoTestReportModel_EmptyValue;
-                VortestBemerkung = Reports.Strings.IsoTestReportModel_EmptyValue;
+                VortestDatum = Strings.IsoTestReportModel_EmptyValue;
+                VortestGewicht = Strings.IsoTestReportModel_EmptyValue;
+                VortestBemerkung = Strings.IsoTestReportModel_EmptyValue;
             }
             // With no jump test, the report may hide its jump sections, depending on a configured
             // flag.
@@ -183,9 +183,9 @@ namespace ObraNex.MAT.Reports.ReportModels
                 if (beidbeinig70.Any())
                 {
                     beidbeinig70KraftTest = beidbeinig70.Average(x => x.ArrayData[0]);
-                    Beidbeinig70KraftTest = beidbeinig70KraftTest.Value.ToString(Reports.Strings.IsoTestReportModel_IntNumber_Format);
+                    Beidbeinig70KraftTest = beidbeinig70KraftTest.Value.ToString(Strings.IsoTestReportModel_IntNumber_Format);
                     beidbeinig70RelativTest = beidbeinig70.Average(x => x.ArrayData[1]);
-                    Beidbeinig70RelativTest = beidbeinig70RelativTest.Value.ToString(Reports.Strings.IsoTestReportModel_Number_Format);
+                    Beidbeinig70RelativTest = beidbeinig70RelativTest.Value.ToString(Strings.IsoTestReportModel_Number_Format);
                 }
 
                 var beidbeinig100 = testAction.ActionList.Where(IsBeidbeinig100).ToArray();
@@ -194,9 +194,9 @@ namespace ObraNex.MAT.Reports.ReportModels
                 if (beidbeinig100.Any())
                 {
                     beidbeinig100KraftTest = beidbeinig100.Average(x => x.ArrayData[0]);
-                    Beidbeinig100KraftTest = beidbeinig100KraftTest.Value.ToString(Reports.Strings.IsoTestReportModel_IntNumber_Format);
+                    Beidbeinig100KraftTest = beidbeinig100KraftTest.Value.ToString(Strings.IsoTestReportModel_IntNumber_Format);
                     beidbeinig100RelativTest = beidbeinig100.Average(x => x.ArrayData[1]);
-                    Beidbeinig100RelativTest = beidbeinig100RelativTest.Value.ToString(Reports.Strings.IsoTestReportModel_Number_Format);
+                    Beidbeinig100RelativTest = beidbeinig100RelativTest.Value.ToString(Strings.IsoTestReportModel_Number_Format);
                 }
 
                 var einbeinigLinks = testAction.ActionList.Where(IsEinbeinigLinks).ToArray();
@@ -212,17 +212,17 @@ namespace ObraNex.MAT.Reports.ReportModels
                     // side is "mixed".
                     if (einbeinigLinks.All(x => Math.Abs(x.ArrayData[2] - 70) < 0.5))
                     {
-                        WinkelLinks = Reports.Strings.IsoTestReportModel_Winkel_70;
+                        WinkelLinks = Strings.IsoTestReportModel_Winkel_70;
                         einbeinigLinksWinkel = OutlineSettings.SelectWindow(93348) as int?;
                     }
                     else if (einbeinigLinks.All(x => Math.Abs(x.ArrayData[2] - 100) < 0.5))
                     {
-                        WinkelLinks = Reports.Strings.IsoTestReportModel_Winkel_100;
+                        WinkelLinks = Strings.IsoTestReportModel_Winkel_100;
                         einbeinigLinksWinkel = OutlineSettings.SelectWindow(93352) as int?;
                     }
                     else
                     {
-                        WinkelLinks = Reports.Strings.IsoTestReportModel_Winkel_Gemischt;
+                        WinkelLinks = Strings.IsoTestReportModel_Winkel_Gemischt;
                         // A null angle on a mixed side makes the target lookup accept the first
                         // left-leg target action at any angle.
                         einbeinigLinksWinkel = null;
@@ -230,9 +230,9 @@ namespace ObraNex.MAT.Reports.ReportModels
 
                     // The force is averaged across all angles on a mixed side.
                     einbeinigLinksKraftTest = einbeinigLinks.Average(x => x.ArrayData[3]);
-                    EinbeinigLinksKraftTest = einbeinigLinksKraftTest.Value.ToString(Reports.Strings.IsoTestReportModel_IntNumber_Format);
+                    EinbeinigLinksKraftTest = einbeinigLinksKraftTest.Value.ToString(Strings.IsoTestReportModel_IntNumber_Format);
                     einbeinigLinksRelativTest = einbeinigLinks.Average(x => x.ArrayData[4]);
-                    EinbeinigLinksRelativTest = einbeinigLinksRelativTest.Value.ToString(Reports.Strings.IsoTestReportModel_Number_Format);
+                    EinbeinigLinksRelativTest = einbeinigLinksRelativTest.Value.ToString(Strings.IsoTestReportModel_Number_Format);
                 }
 
                 var einbeinigRechts = testAction.ActionList.Where(IsEinbeinigRechts).ToArray();
@@ -243,24 +243,24 @@ namespace ObraNex.MAT.Reports.ReportModels
                 {
                     if (einbeinigRechts.All(x => Math.Abs(x.ArrayData[2] - 70) < 0.5))
                     {
-                        WinkelRechts = Reports.Strings.IsoTestReportModel_Winkel_70;
+                        WinkelRechts = Strings.IsoTestReportModel_Winkel_70;
                         einbeinigRechtsWinkel = OutlineSettings.SelectWindow(93360) as int?;
                     }
                     else if (einbeinigRechts.All(x => Math.Abs(x.ArrayData[2] - 100) < 0.5))
                     {
-                        WinkelRechts = Reports.Strings.IsoTestReportModel_Winkel_100;
+                        WinkelRechts = Strings.IsoTestReportModel_Winkel_100;
                         einbeinigRechtsWinkel = OutlineSettings.SelectWindow(93364) as int?;
                     }
                     else
                     {
-                        WinkelRechts = Reports.Strings.IsoTestReportModel_Winkel_Gemischt;
+                        WinkelRechts = Strings.IsoTestReportModel_Winkel_Gemischt;
                         einbeinigRechtsWinkel = null;
                     }
 
                     einbeinigRechtsKraftTest = einbeinigRechts.Average(x => x.ArrayData[3]);
-                    EinbeinigRechtsKraftTest = einbeinigRechtsKraftTest.Value.ToString(Reports.Strings.IsoTestReportModel_IntNumber_Format);
+                    EinbeinigRechtsKraftTest = einbeinigRechtsKraftTest.Value.ToString(Strings.IsoTestReportModel_IntNumber_Format);
                     einbeinigRechtsRelativTest = einbeinigRechts.Average(x => x.ArrayData[4]);
-                    EinbeinigRechtsRelativTest = einbeinigRechtsRelativTest.Value.ToString(Reports.Strings.IsoTestReportModel_Number_Format);
+                    EinbeinigRechtsRelativTest = einbeinigRechtsRelativTest.Value.ToString(Strings.IsoTestReportModel_Number_Format);
                 }
 
                 // Only these three previous forces are kept past the reference block, because the
@@ -279,7 +279,7 @@ namespace ObraNex.MAT.Reports.ReportModels
                     if (refBeidbeinig70.Any())
                     {
                         refBeidbeinig70KraftTest = refBeidbeinig70.Average(x => x.ArrayData[0]);
-                        Beidbeinig70KraftVortest = refBeidbeinig70KraftTest.Value.ToString(Reports.Strings.IsoTestReportModel_IntNumber_Format);
+                        Beidbeinig70KraftVortest = refBeidbeinig70KraftTest.Value.ToString(Strings.IsoTestReportModel_IntNumber_Format);
                         if (beidbeinig70KraftTest != null)
                         {
                             // Differenz is the percent change against the previous test. For
@@ -291,18 +291,18 @@ namespace ObraNex.MAT.Reports.ReportModels
                             if (refBeidbeinig70KraftTest.Value > 1.0)
                             {
                                 Beidbeinig70KraftDifferenz = (refBeidbeinig70KraftDifferenz / refBeidbeinig70KraftTest.Value * 100).
-                                    ToString(Reports.Strings.IsoTestReportModel_SignedNumber_Format);
+                                    ToString(Strings.IsoTestReportModel_SignedNumber_Format);
                             }
                         }
                         refBeidbeinig70RelativTest = refBeidbeinig70.Average(x => x.ArrayData[1]);
-                        Beidbeinig70RelativVortest = refBeidbeinig70RelativTest.Value.ToString(Reports.Strings.IsoTestReportModel_Number_Format);
+                        Beidbeinig70RelativVortest = refBeidbeinig70RelativTest.Value.ToString(Strings.IsoTestReportModel_Number_Format);
                         if (beidbeinig70RelativTest != null)
                         {
                             var refBeidbeinig70Differenz = beidbeinig70RelativTest.Value - refBeidbeinig70RelativTest.Value;
                             if (refBeidbeinig70RelativTest.Value > 0.001)
                             {
                                 Beidbeinig70RelativDifferenz = (refBeidbeinig70Differenz / refBeidbeinig70RelativTest.Value * 100).
-                                    ToString(Reports.Strings.IsoTestReportModel_SignedNumber_Format);
+                                    ToString(Strings.IsoTestReportModel_SignedNumber_Format);
                             }
                         }
                     }
@@ -315,25 +315,25 @@ namespace ObraNex.MAT.Reports.ReportModels
                         // The previous two-leg 100-degree force is stored for the previous deficit
                         // below.
                         beidbeinig100KraftVortest = refBeidbeinig100KraftTest;
-                        Beidbeinig100KraftVortest = refBeidbeinig100KraftTest.Value.ToString(Reports.Strings.IsoTestReportModel_IntNumber_Format);
+                        Beidbeinig100KraftVortest = refBeidbeinig100KraftTest.Value.ToString(Strings.IsoTestReportModel_IntNumber_Format);
                         if (beidbeinig100KraftTest != null)
                         {
                             var refBeidbeinig100KraftDifferenz = beidbeinig100KraftTest.Value - refBeidbeinig100KraftTest.Value;
                             if (refBeidbeinig100KraftTest.Value > 1.0)
                             {
                                 Beidbeinig100KraftDifferenz = (refBeidbeinig100KraftDifferenz / refBeidbeinig100KraftTest.Value * 100).
-                                    ToString(Reports.Strings.IsoTestReportModel_SignedNumber_Format);
+                                    ToString(Strings.IsoTestReportModel_SignedNumber_Format);
                             }
                         }
                         refBeidbeinig100RelativTest = refBeidbeinig100.Average(x => x.ArrayData[1]);
-                        Beidbeinig100RelativVortest = refBeidbeinig100RelativTest.Value.ToString(Reports.Strings.IsoTestReportModel_Number_Format);
+                        Beidbeinig100RelativVortest = refBeidbeinig100RelativTest.Value.ToString(Strings.IsoTestReportModel_Number_Format);
                         if (beidbeinig100RelativTest != null)
                         {
                             var refBeidbeinig100Differenz = beidbeinig100RelativTest.Value - refBeidbeinig100RelativTest.Value;
                             if (refBeidbeinig100RelativTest.Value > 0.001)
                             {
                                 Beidbeinig100RelativDifferenz = (refBeidbeinig100Differenz / refBeidbeinig100RelativTest.Value * 100).
-                                    ToString(Reports.Strings.IsoTestReportModel_SignedNumber_Format);
+                                    ToString(Strings.IsoTestReportModel_SignedNumber_Format);
                             }
                         }
                     }
@@ -348,25 +348,25 @@ namespace ObraNex.MAT.Reports.ReportModels
                         // The previous left and right forces feed the previous side difference and
                         // deficit.
                         einbeinigLinksKraftVortest = refEinbeinigLinksKraftTest;
-                        EinbeinigLinksKraftVortest = refEinbeinigLinksKraftTest.Value.ToString(Reports.Strings.IsoTestReportModel_IntNumber_Format);
+                        EinbeinigLinksKraftVortest = refEinbeinigLinksKraftTest.Value.ToString(Strings.IsoTestReportModel_IntNumber_Format);
                         if (einbeinigLinksKraftTest != null)
                         {
                             var refEinbeinigLinksKraftDifferenz = einbeinigLinksKraftTest.Value - refEinbeinigLinksKraftTest.Value;
                             if (refEinbeinigLinksKraftTest.Value > 1.0)
                             {
                                 EinbeinigLinksKraftDifferenz = (refEinbeinigLinksKraftDifferenz / refEinbeinigLinksKraftTest.Value * 100).
-                                    ToString(Reports.Strings.IsoTestReportModel_SignedNumber_Format);
+                                    ToString(Strings.IsoTestReportModel_SignedNumber_Format);
                             }
                         }
                         refEinbeinigLinksRelativTest = refEinbeinigLinks.Average(x => x.ArrayData[4]);
-                        EinbeinigLinksRelativVortest = refEinbeinigLinksRelativTest.Value.ToString(Reports.Strings.IsoTestReportModel_Number_Format);
+                        EinbeinigLinksRelativVortest = refEinbeinigLinksRelativTest.Value.ToString(Strings.IsoTestReportModel_Number_Format);
                         if (einbeinigLinksRelativTest != null)
                         {
                             var refEinbeinigLinksDifferenz = einbeinigLinksRelativTest.Value - refEinbeinigLinksRelativTest.Value;
                             if (refEinbeinigLinksRelativTest.Value > 0.001)
                             {
                                 EinbeinigLinksRelativDifferenz = (refEinbeinigLinksDifferenz / refEinbeinigLinksRelativTest.Value * 100).
-                                    ToString(Reports.Strings.IsoTestReportModel_SignedNumber_Format);
+                                    ToString(Strings.IsoTestReportModel_SignedNumber_Format);
                             }
                         }
                     }
@@ -377,25 +377,25 @@ namespace ObraNex.MAT.Reports.ReportModels
                     {
                         refEinbeinigRechtsKraftTest = refEinbeinigRechts.Average(x => x.ArrayData[3]);
                         einbeinigRechtsKraftVortest = refEinbeinigRechtsKraftTest;
-                        EinbeinigRechtsKraftVortest = refEinbeinigRechtsKraftTest.Value.ToString(Reports.Strings.IsoTestReportModel_IntNumber_Format);
+                        EinbeinigRechtsKraftVortest = refEinbeinigRechtsKraftTest.Value.ToString(Strings.IsoTestReportModel_IntNumber_Format);
                         if (einbeinigRechtsKraftTest != null)
                         {
                             var refEinbeinigRechtsKraftDifferenz = einbeinigRechtsKraftTest.Value - refEinbeinigRechtsKraftTest.Value;
                             if (refEinbeinigRechtsKraftTest.Value > 1.0)
                             {
                                 EinbeinigRechtsKraftDifferenz = (refEinbeinigRechtsKraftDifferenz / refEinbeinigRechtsKraftTest.Value * 100).
-                                    ToString(Reports.Strings.IsoTestReportModel_SignedNumber_Format);
+                                    ToString(Strings.IsoTestReportModel_SignedNumber_Format);
                             }
                         }
                         refEinbeinigRechtsRelativTest = refEinbeinigRechts.Average(x => x.ArrayData[4]);
-                        EinbeinigRechtsRelativVortest = refEinbeinigRechtsRelativTest.Value.ToString(Reports.Strings.IsoTestReportModel_Number_Format);
+                        EinbeinigRechtsRelativVortest = refEinbeinigRechtsRelativTest.Value.ToString(Strings.IsoTestReportModel_Number_Format);
                         if (einbeinigRechtsRelativTest != null)
                         {
                             var refEinbeinigRechtsDifferenz = einbeinigRechtsRelativTest.Value - refEinbeinigRechtsRelativTest.Value;
                             if (refEinbeinigRechtsRelativTest.Value > 0.001)
                             {
                                 EinbeinigRechtsRelativDifferenz = (refEinbeinigRechtsDifferenz / refEinbeinigRechtsRelativTest.Value * 100).
-                                    ToString(Reports.Strings.IsoTestReportModel_SignedNumber_Format);
+                                    ToString(Strings.IsoTestReportModel_SignedNumber_Format);
                             }
                         }
                     }
@@ -404,14 +404,14 @@ namespace ObraNex.MAT.Reports.ReportModels
                         // The target values come from the target person's isometric tests. The
                         // last argument is a configured flag, and only the first test's actions
                         // returned are used.
-                        var refIsoTests = database.getMldTests(zielpersonID, CycDBConstants.Isometric, Guid.Empty, OutlineSettings.SelectWindow(93496) != 0);
+                        var refIsoTests = database.getMldTests(zielpersonID, CycDBConstants.Isometric, Guid.Empty, OutlineSettings.SelectWindow(93496) != 0, null, null);
                         if (refIsoTests != null && refIsoTests.Any())
                         {
                             var refIsoTestAction = database.getTestListActions(refIsoTests).FirstOrDefault();
                             // Targets take the first matching action instead of an average, and
                             // match the angle through Weight, not through ArrayData. A two-leg
                             // action counts as 70 or 100 within 0.5.
-                            var refIsoTestBeidbeinig70 = refIsoTestAction?.ActionList.FirstOrDefault(x => x.Ausfuehrung == Data.ORM.MldAction.ExecutionTypeEnum.Beidbeinig && Math.Abs(x.Weight - 70) < 0.5);
+                            var refIsoTestBeidbeinig70 = refIsoTestAction?.ActionList.FirstOrDefault(x => x.Ausfuehrung == Data.ORM.MldAction.ExecutionTypeEnum.unbekannt && Math.Abs(x.Weight - 70) < 0.5);
                             if (refIsoTestBeidbeinig70 != null)
                             {
                                 var refIsoTestBeidbeinig70Kraft = refIsoTestBeidbeinig70.ArrayData[0];
@@ -419,57 +419,57 @@ namespace ObraNex.MAT.Reports.ReportModels
                                 // the placeholder, the same limits used for measured values.
                                 if (refIsoTestBeidbeinig70Kraft > 1.0)
                                 {
-                                    Beidbeinig70KraftZielwert = refIsoTestBeidbeinig70Kraft.ToString(Reports.Strings.IsoTestReportModel_IntNumber_Format);
+                                    Beidbeinig70KraftZielwert = refIsoTestBeidbeinig70Kraft.ToString(Strings.IsoTestReportModel_IntNumber_Format);
                                 }
                                 var refIsoTestBeidbeinig70Relativ = refIsoTestBeidbeinig70.ArrayData[1];
                                 if (refIsoTestBeidbeinig70Relativ > 0.001)
                                 {
-                                    Beidbeinig70RelativZielwert = refIsoTestBeidbeinig70Relativ.ToString(Reports.Strings.IsoTestReportModel_Number_Format);
+                                    Beidbeinig70RelativZielwert = refIsoTestBeidbeinig70Relativ.ToString(Strings.IsoTestReportModel_Number_Format);
                                 }
                             }
-                            var refIsoTestBeidbeinig100 = refIsoTestAction?.ActionList.FirstOrDefault(x => x.Ausfuehrung == Data.ORM.MldAction.ExecutionTypeEnum.Beidbeinig && Math.Abs(x.Weight - 100) < 0.5);
+                            var refIsoTestBeidbeinig100 = refIsoTestAction?.ActionList.FirstOrDefault(x => x.Ausfuehrung == Data.ORM.MldAction.ExecutionTypeEnum.unbekannt && Math.Abs(x.Weight - 100) < 0.5);
                             if (refIsoTestBeidbeinig100 != null)
                             {
                                 var refIsoTestBeidbeinig100Kraft = refIsoTestBeidbeinig100.ArrayData[0];
                                 if (refIsoTestBeidbeinig100Kraft > 1.0)
                                 {
-                                    Beidbeinig100KraftZielwert = refIsoTestBeidbeinig100Kraft.ToString(Reports.Strings.IsoTestReportModel_IntNumber_Format);
+                                    Beidbeinig100KraftZielwert = refIsoTestBeidbeinig100Kraft.ToString(Strings.IsoTestReportModel_IntNumber_Format);
                                 }
                                 var refIsoTestBeidbeinig100Relativ = refIsoTestBeidbeinig100.ArrayData[1];
                                 if (refIsoTestBeidbeinig100Relativ > 0.001)
                                 {
-                                    Beidbeinig100RelativZielwert = refIsoTestBeidbeinig100Relativ.ToString(Reports.Strings.IsoTestReportModel_Number_Format);
+                                    Beidbeinig100RelativZielwert = refIsoTestBeidbeinig100Relativ.ToString(Strings.IsoTestReportModel_Number_Format);
                                 }
                             }
                             // The single-leg target is matched to the angle the current test used
                             // on that side. A null angle (mixed) accepts any left-leg action.
-                            var refIsoTestEinbeinigLinks = refIsoTestAction?.ActionList.FirstOrDefault(x => x.Ausfuehrung == Data.ORM.MldAction.ExecutionTypeEnum.EinbeinigLinks && (einbeinigLinksWinkel == null || Math.Abs(x.Weight - einbeinigLinksWinkel.Value) < 0.5));
+                            var refIsoTestEinbeinigLinks = refIsoTestAction?.ActionList.FirstOrDefault(x => x.Ausfuehrung == Data.ORM.MldAction.ExecutionTypeEnum.einbeinLinks && (einbeinigLinksWinkel == null || Math.Abs(x.Weight - einbeinigLinksWinkel.Value) < 0.5));
                             if (refIsoTestEinbeinigLinks != null)
                             {
                                 var refIsoTestEinbeinigLinksKraft = refIsoTestEinbeinigLinks.ArrayData[3];
                                 if (refIsoTestEinbeinigLinksKraft > 1.0)
                                 {
-                                    EinbeinigLinksKraftZielwert = refIsoTestEinbeinigLinksKraft.ToString(Reports.Strings.IsoTestReportModel_IntNumber_Format);
+                                    EinbeinigLinksKraftZielwert = refIsoTestEinbeinigLinksKraft.ToString(Strings.IsoTestReportModel_IntNumber_Format);
                                 }
                                 var refIsoTestEinbeinigLinksRelativ = refIsoTestEinbeinigLinks.ArrayData[4];
                                 if (refIsoTestEinbeinigLinksRelativ > 0.001)
                                 {
-                                    EinbeinigLinksRelativZielwert = refIsoTestEinbeinigLinksRelativ.ToString(Reports.Strings.IsoTestReportModel_Number_Format);
+                                    EinbeinigLinksRelativZielwert = refIsoTestEinbeinigLinksRelativ.ToString(Strings.IsoTestReportModel_Number_Format);
                                 }
                             }
                             // The right leg follows the same angle rule as the left.
-                            var refIsoTestEinbeinigRechts = refIsoTestAction?.ActionList.FirstOrDefault(x => x.Ausfuehrung == Data.ORM.MldAction.ExecutionTypeEnum.EinbeinigRechts && (einbeinigRechtsWinkel == null || Math.Abs(x.Weight - einbeinigRechtsWinkel.Value) < 0.5));
+                            var refIsoTestEinbeinigRechts = refIsoTestAction?.ActionList.FirstOrDefault(x => x.Ausfuehrung == Data.ORM.MldAction.ExecutionTypeEnum.einbeinRechts && (einbeinigRechtsWinkel == null || Math.Abs(x.Weight - einbeinigRechtsWinkel.Value) < 0.5));
                             if (refIsoTestEinbeinigRechts != null)
                             {
                                 var refIsoTestEinbeinigRechtsKraft = refIsoTestEinbeinigRechts.ArrayData[3];
                                 if (refIsoTestEinbeinigRechtsKraft > 1.0)
                                 {
-                                    EinbeinigRechtsKraftZielwert = refIsoTestEinbeinigRechtsKraft.ToString(Reports.Strings.IsoTestReportModel_IntNumber_Format);
+                                    EinbeinigRechtsKraftZielwert = refIsoTestEinbeinigRechtsKraft.ToString(Strings.IsoTestReportModel_IntNumber_Format);
                                 }
                                 var refIsoTestEinbeinigRechtsRelativ = refIsoTestEinbeinigRechts.ArrayData[4];
                                 if (refIsoTestEinbeinigRechtsRelativ > 0.001)
                                 {
-                                    EinbeinigRechtsRelativZielwert = refIsoTestEinbeinigRechtsRelativ.ToString(Reports.Strings.IsoTestReportModel_Number_Format);
+                                    EinbeinigRechtsRelativZielwert = refIsoTestEinbeinigRechtsRelativ.ToString(Strings.IsoTestReportModel_Number_Format);
                                 }
                             }
                         }
@@ -482,7 +482,7 @@ namespace ObraNex.MAT.Reports.ReportModels
                         {
                             var difTest = Math.Abs(einbeinigLinksKraftTest.Value - einbeinigRechtsKraftTest.Value) /
                                 Math.Max(einbeinigLinksKraftTest.Value, einbeinigRechtsKraftTest.Value) * 100;
-                            SeitendifferenzTest = difTest.ToString(Reports.Strings.IsoTestReportModel_Number_Format);
+                            SeitendifferenzTest = difTest.ToString(Strings.IsoTestReportModel_Number_Format);
                         }
 
                         // The deficit compares the two-leg force at 100 degrees with the sum of
@@ -494,7 +494,7 @@ namespace ObraNex.MAT.Reports.ReportModels
                             // The two-leg force always comes from the 100-degree group, even when
                             // the single-leg actions were done at 70 degrees or at mixed angles.
                             var defizitTest = (beidbeinig100KraftTest.Value / (einbeinigLinksKraftTest.Value + einbeinigRechtsKraftTest.Value) - 1) * 100;
-                            DefizitTest = defizitTest.ToString(Reports.Strings.IsoTestReportModel_SignedNumber_Format);
+                            DefizitTest = defizitTest.ToString(Strings.IsoTestReportModel_SignedNumber_Format);
                         }
 
                         // The previous side difference and deficit use the same formulas on the
@@ -504,14 +504,14 @@ namespace ObraNex.MAT.Reports.ReportModels
                         {
                             var difVortest = Math.Abs(einbeinigLinksKraftVortest.Value - einbeinigRechtsKraftVortest.Value) /
                                 Math.Max(einbeinigLinksKraftVortest.Value, einbeinigRechtsKraftVortest.Value) * 100;
-                            SeitendifferenzVortest = difVortest.ToString(Reports.Strings.IsoTestReportModel_Number_Format);
+                            SeitendifferenzVortest = difVortest.ToString(Strings.IsoTestReportModel_Number_Format);
                         }
 
                         if (beidbeinig100KraftVortest != null && einbeinigLinksKraftVortest != null && einbeinigRechtsKraftVortest != null &&
                             (einbeinigLinksKraftVortest.Value > 1.0 || einbeinigRechtsKraftVortest.Value > 1.0))
                         {
                             var defizitVortest = (beidbeinig100KraftVortest.Value / (einbeinigLinksKraftVortest.Value + einbeinigRechtsKraftVortest.Value) - 1) * 100;
-                            DefizitVortest = defizitVortest.ToString(Reports.Strings.IsoTestReportModel_SignedNumber_Format);
+                            DefizitVortest = defizitVortest.ToString(Strings.IsoTestReportModel_SignedNumber_Format);
                         }
 
                         // The chart history takes this athlete's tests in the same test suite up
@@ -543,25 +543,25 @@ namespace ObraNex.MAT.Reports.ReportModels
                         {
                             // The history always includes the current test, so the maximum is
                             // taken over at least one entry.
-                            chartItems.AddRange(CreateDataItems(tests, maxMaxBeidbeinig70.Value, Reports.Strings.IsoTestReportModel_70Grad, x => x.MaxBeidbeinig70));
+                            chartItems.AddRange(CreateDataItems(tests, maxMaxBeidbeinig70.Value, Strings.IsoTestReportModel_70Grad, x => x.MaxBeidbeinig70));
                         }
                         var maxMaxBeidbeinig100 = isoTests.Max(x => x.MaxBeidbeinig100);
                         if (maxMaxBeidbeinig100 != null && maxMaxBeidbeinig100 > 1.0)
                         {
-                            chartItems.AddRange(CreateDataItems(tests, maxMaxBeidbeinig100.Value, Reports.Strings.IsoTestReportModel_100Grad, x => x.MaxBeidbeinig100));
+                            chartItems.AddRange(CreateDataItems(tests, maxMaxBeidbeinig100.Value, Strings.IsoTestReportModel_100Grad, x => x.MaxBeidbeinig100));
                         }
                         // The single-leg series plots the mean of left and right, or the one side
                         // present.
                         var einbeinigMax = isoTests.Max(x => x.MittelwertEinbeinig);
                         if (einbeinigMax != null && einbeinigMax > 1.0)
                         {
-                            chartItems.AddRange(CreateDataItems(tests, einbeinigMax.Value, Reports.Strings.IsoTestReportModel_MittelwertEinbeinig, x => x.MittelwertEinbeinig));
+                            chartItems.AddRange(CreateDataItems(tests, einbeinigMax.Value, Strings.IsoTestReportModel_MittelwertEinbeinig, x => x.MittelwertEinbeinig));
                         }
 
                         // The points of all series are merged and sorted by date, parsed back from
                         // the chart's formatted date text with the current culture. The format
                         // must therefore round-trip, or ParseExact throws.
-                        EntwicklungsprofilIsometrischeMaximalkraft = chartItems.OrderBy(x => DateTime.ParseExact(x.Date, Reports.Strings.IsoTestReportModel_Profilpunktdatum_Format, CultureInfo.CurrentCulture)).ToArray();
+                        EntwicklungsprofilIsometrischeMaximalkraft = chartItems.OrderBy(x => DateTime.ParseExact(x.Date, Strings.IsoTestReportModel_Profilpunktdatum_Format, CultureInfo.CurrentCulture)).ToArray();
                     }
                     else
                     {
@@ -588,7 +588,7 @@ namespace ObraNex.MAT.Reports.ReportModels
                 var refTestActions = refLoadedJumpTest != null ? athletDataModel.getTestAction(refLoadedJumpTest.TestExecutedID) : null;
                 // Jump target values come from the target person's loaded-jump tests, using the
                 // first test's actions only.
-                var refLoadedJumpTests = database.getMldTests(zielpersonID, CycDBConstants.LoadedJump, Guid.Empty, OutlineSettings.SelectWindow(93744) != 0);
+                var refLoadedJumpTests = database.getMldTests(zielpersonID, CycDBConstants.LoadedJump, Guid.Empty, OutlineSettings.SelectWindow(93744) != 0, null, null);
                 var refLoadedJumpTestActions = refLoadedJumpTests != null && refLoadedJumpTests.Any() ?
                     database.getTestListActions(refLoadedJumpTests).FirstOrDefault() : null;
                 // Each jump page is built from the same three action sets. The pages differ only
@@ -617,7 +617,7 @@ namespace ObraNex.MAT.Reports.ReportModels
                     // The result is a percent drop against the lowest load. For example, 50 at 0
                     // and 40 at 100 gives +20.
                     var abfall = (erg.Value - ref3s.Value) / erg.Value * 100;
-                    ExplosivElastoAbfall = abfall.ToString(Reports.Strings.IsoTestReportModel_SignedNumber_Format);
+                    ExplosivElastoAbfall = abfall.ToString(Strings.IsoTestReportModel_SignedNumber_Format);
                 }
                 // The stato values use the same lowest-versus-highest-load rule as the elasto
                 // values above.
@@ -636,7 +636,7 @@ namespace ObraNex.MAT.Reports.ReportModels
                 if (erg1 != null && ref3 != null && erg1.Value > 0.001 && ref3.Value > 0.001)
                 {
                     var abfall = (erg1.Value - ref3.Value) / erg1.Value * 100;
-                    ExplosivStatoAbfall = abfall.ToString(Reports.Strings.IsoTestReportModel_SignedNumber_Format);
+                    ExplosivStatoAbfall = abfall.ToString(Strings.IsoTestReportModel_SignedNumber_Format);
                 }
 
                 // Seite4 to Seite6 are built only when a jump test exists. Without one, they stay
@@ -658,7 +658,7 @@ namespace ObraNex.MAT.Reports.ReportModels
         /// </summary>
         private bool IsBeidbeinig70(Data.ORM.MldAction x)
         {
-            if (x.Gueltig && x.Ausfuehrung == Data.ORM.MldAction.ExecutionTypeEnum.Beidbeinig)
+            if (x.Gueltig && x.Ausfuehrung == Data.ORM.MldAction.ExecutionTypeEnum.unbekannt)
             {
                 return Math.Abs(x.ArrayData[(int)Data.ORM.MldAction.ArrayDataIndex.Winkel] - 70) < 0.5;
             }
@@ -671,7 +671,7 @@ namespace ObraNex.MAT.Reports.ReportModels
         /// </summary>
         private bool IsBeidbeinig100(Data.ORM.MldAction x)
         {
-            if (x.Gueltig && x.Ausfuehrung == Data.ORM.MldAction.ExecutionTypeEnum.Beidbeinig)
+            if (x.Gueltig && x.Ausfuehrung == Data.ORM.MldAction.ExecutionTypeEnum.unbekannt)
             {
                 return Math.Abs(x.ArrayData[(int)Data.ORM.MldAction.ArrayDataIndex.Winkel] - 100) < 0.5;
             }
@@ -686,7 +686,7 @@ namespace ObraNex.MAT.Reports.ReportModels
         {
             if (x.Gueltig)
             {
-                return x.Ausfuehrung == Data.ORM.MldAction.ExecutionTypeEnum.EinbeinigLinks;
+                return x.Ausfuehrung == Data.ORM.MldAction.ExecutionTypeEnum.einbeinLinks;
             }
             return OutlineSettings.SelectWindow(93328) != 0;
         }
@@ -698,7 +698,7 @@ namespace ObraNex.MAT.Reports.ReportModels
         {
             if (x.Gueltig)
             {
-                return x.Ausfuehrung == Data.ORM.MldAction.ExecutionTypeEnum.EinbeinigRechts;
+                return x.Ausfuehrung == Data.ORM.MldAction.ExecutionTypeEnum.einbeinRechts;
             }
             return OutlineSettings.SelectWindow(93336) != 0;
         }
@@ -716,8 +716,8 @@ namespace ObraNex.MAT.Reports.ReportModels
                     // The point date uses the same format that the merged list is later parsed
                     // with.
                     return value == null ?
-                        new DataItem(name, testInfo.Datum.ToString(Reports.Strings.IsoTestReportModel_Profilpunktdatum_Format), 0) :
-                        new DataItem(name, testInfo.Datum.ToString(Reports.Strings.IsoTestReportModel_Profilpunktdatum_Format), (value.Value / maximum) * 100);
+                        new DataItem(name, testInfo.Datum.ToString(Strings.IsoTestReportModel_Profilpunktdatum_Format), 0) :
+                        new DataItem(name, testInfo.Datum.ToString(Strings.IsoTestReportModel_Profilpunktdatum_Format), (value.Value / maximum) * 100);
                 });
         }
 

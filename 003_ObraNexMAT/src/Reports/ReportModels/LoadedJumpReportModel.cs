@@ -122,10 +122,10 @@ namespace ObraNex.MAT.Reports.ReportModels
                 // Rows always come in this order: Elasto100, Stato100, ElastoLoad, StatoLoad. If
                 // there is no previous container, an empty array is passed, so the row is still
                 // built, just without previous-test values.
-                _jumpResultList.Add(new JumpResultItem(Strings.LoadedJumpReportModel_Elasto100, actionContainer.ElastominLoad, getBestOfList(actionContainer.getElastoSKOList(global::MAT.OutlineSettings.UncheckContext(95020))), getBestOfList(preActionContainer?.getElastoSKOList(global::MAT.OutlineSettings.UncheckContext(95028)) ?? new MldAction[0])));
-                _jumpResultList.Add(new JumpResultItem(Strings.LoadedJumpReportModel_Stato100, actionContainer.StatominLoad, getBestOfList(actionContainer.getStatoSKOList(global::MAT.OutlineSettings.UncheckContext(95040))), getBestOfList(preActionContainer?.getStatoSKOList(global::MAT.OutlineSettings.UncheckContext(95048)) ?? new MldAction[0])));
-                _jumpResultList.Add(new JumpResultItem(Strings.LoadedJumpReportModel_ElastoLoad, actionContainer.ElastomaxLoad, getBestOfList(actionContainer.getElastoMKOList(global::MAT.OutlineSettings.UncheckContext(95060))), getBestOfList(preActionContainer?.getElastoMKOList(global::MAT.OutlineSettings.UncheckContext(95068)) ?? new MldAction[0])));
-                _jumpResultList.Add(new JumpResultItem(Strings.LoadedJumpReportModel_StatoLoad, actionContainer.StatomaxLoad, getBestOfList(actionContainer.getStatoMKOList(global::MAT.OutlineSettings.UncheckContext(95080))), getBestOfList(preActionContainer?.getStatoMKOList(global::MAT.OutlineSettings.UncheckContext(95088)) ?? new MldAction[0])));
+                _jumpResultList.Add(new JumpResultItem(Strings.LoadedJumpReportModel_Elasto100, actionContainer.ElastominLoad, getBestOfList(actionContainer.getElastoSKOList(global::MAT.OutlineSettings.UncheckContext(95020))), getBestOfList(preActionContainer?.getElastoSKOList(global::MAT.OutlineSettings.UncheckContext(95028)) ?? new List<MldAction>())));
+                _jumpResultList.Add(new JumpResultItem(Strings.LoadedJumpReportModel_Stato100, actionContainer.StatominLoad, getBestOfList(actionContainer.getStatoSKOList(global::MAT.OutlineSettings.UncheckContext(95040))), getBestOfList(preActionContainer?.getStatoSKOList(global::MAT.OutlineSettings.UncheckContext(95048)) ?? new List<MldAction>())));
+                _jumpResultList.Add(new JumpResultItem(Strings.LoadedJumpReportModel_ElastoLoad, actionContainer.ElastomaxLoad, getBestOfList(actionContainer.getElastoMKOList(global::MAT.OutlineSettings.UncheckContext(95060))), getBestOfList(preActionContainer?.getElastoMKOList(global::MAT.OutlineSettings.UncheckContext(95068)) ?? new List<MldAction>())));
+                _jumpResultList.Add(new JumpResultItem(Strings.LoadedJumpReportModel_StatoLoad, actionContainer.StatomaxLoad, getBestOfList(actionContainer.getStatoMKOList(global::MAT.OutlineSettings.UncheckContext(95080))), getBestOfList(preActionContainer?.getStatoMKOList(global::MAT.OutlineSettings.UncheckContext(95088)) ?? new List<MldAction>())));
             }
             else
             {
@@ -271,28 +271,28 @@ namespace ObraNex.MAT.Reports.ReportModels
                         {
                             // One action can count for several jump types if their reference loads
                             // lie within tolerance of each other.
-                            if (IsComparable(j, refTest.StatominLoad, MldAction.ExecutionTypeEnum.TestActionExhaustive, global::MAT.OutlineSettings.UncheckContext(95184)))    //SKO_Stato100
+                            if (IsComparable(j, refTest.StatominLoad, MldAction.ExecutionTypeEnum.stato, global::MAT.OutlineSettings.UncheckContext(95184)))    //SKO_Stato100
                             {
                                 if (item.Stato100 < j.ArrayData[paramIndex])
                                 {
                                     item.Stato100 = j.ArrayData[paramIndex];
                                 }
                             }
-                            if (IsComparable(j, refTest.ElastominLoad, MldAction.ExecutionTypeEnum.TestActionExhaustive, global::MAT.OutlineSettings.UncheckContext(95196)))     //SKO_Elasto100
+                            if (IsComparable(j, refTest.ElastominLoad, MldAction.ExecutionTypeEnum.elasto, global::MAT.OutlineSettings.UncheckContext(95196)))     //SKO_Elasto100
                             {
                                 if (item.Elasto100 < j.ArrayData[paramIndex])
                                 {
                                     item.Elasto100 = j.ArrayData[paramIndex];
                                 }
                             }
-                            if (IsComparable(j, refTest.StatomaxLoad, MldAction.ExecutionTypeEnum.TestActionExhaustive, global::MAT.OutlineSettings.UncheckContext(95208)))
+                            if (IsComparable(j, refTest.StatomaxLoad, MldAction.ExecutionTypeEnum.stato, global::MAT.OutlineSettings.UncheckContext(95208)))
                             {
                                 if (item.StatoLoad < j.ArrayData[paramIndex])
                                 {
                                     item.StatoLoad = j.ArrayData[paramIndex];
                                 }
                             }
-                            if (IsComparable(j, refTest.ElastomaxLoad, MldAction.ExecutionTypeEnum.TestActionExhaustive, global::MAT.OutlineSettings.UncheckContext(95220)))
+                            if (IsComparable(j, refTest.ElastomaxLoad, MldAction.ExecutionTypeEnum.elasto, global::MAT.OutlineSettings.UncheckContext(95220)))
                             {
                                 if (item.ElastoLoad < j.ArrayData[paramIndex])
                                 {
@@ -404,28 +404,28 @@ namespace ObraNex.MAT.Reports.ReportModels
                     {
                         if (j != null && j.Gueltig)
                         {
-                            if (IsComparable(j, refTest.StatominLoad, MldAction.ExecutionTypeEnum.TestActionExhaustive, global::MAT.OutlineSettings.UncheckContext(95320)))    //SKO_Stato100
+                            if (IsComparable(j, refTest.StatominLoad, MldAction.ExecutionTypeEnum.stato, global::MAT.OutlineSettings.UncheckContext(95320)))    //SKO_Stato100
                             {
                                 if (item.Stato100 < j.ArrayData[paramIndex])
                                 {
                                     item.Stato100 = j.ArrayData[paramIndex];
                                 }
                             }
-                            if (IsComparable(j, refTest.ElastominLoad, MldAction.ExecutionTypeEnum.TestActionExhaustive, global::MAT.OutlineSettings.UncheckContext(95332)))     //SKO_Elasto100
+                            if (IsComparable(j, refTest.ElastominLoad, MldAction.ExecutionTypeEnum.elasto, global::MAT.OutlineSettings.UncheckContext(95332)))     //SKO_Elasto100
                             {
                                 if (item.Elasto100 < j.ArrayData[paramIndex])
                                 {
                                     item.Elasto100 = j.ArrayData[paramIndex];
                                 }
                             }
-                            if (IsComparable(j, refTest.StatomaxLoad, MldAction.ExecutionTypeEnum.TestActionExhaustive, global::MAT.OutlineSettings.UncheckContext(95344)))
+                            if (IsComparable(j, refTest.StatomaxLoad, MldAction.ExecutionTypeEnum.stato, global::MAT.OutlineSettings.UncheckContext(95344)))
                             {
                                 if (item.StatoLoad < j.ArrayData[paramIndex])
                                 {
                                     item.StatoLoad = j.ArrayData[paramIndex];
                                 }
                             }
-                            if (IsComparable(j, refTest.ElastomaxLoad, MldAction.ExecutionTypeEnum.TestActionExhaustive, global::MAT.OutlineSettings.UncheckContext(95356)))
+                            if (IsComparable(j, refTest.ElastomaxLoad, MldAction.ExecutionTypeEnum.elasto, global::MAT.OutlineSettings.UncheckContext(95356)))
                             {
                                 if (item.ElastoLoad < j.ArrayData[paramIndex])
                                 {

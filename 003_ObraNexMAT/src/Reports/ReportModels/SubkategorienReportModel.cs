@@ -34,7 +34,7 @@ namespace ObraNex.MAT.Reports.ReportModels
                                                                                                                                            sub.Name,
                                                                                                                                            sub.BereichID))).OrderBy(x => x.Kategorie).ThenBy(x => x.BereichID).ToList();
 
-            var übungen = (from event_ in athletTrainingMainModel.AthletTrTermin.getTrainingEinheitModelListFromTo(startDate, endDate, ignoreCompControl: true)
+            var übungen = (from event_ in athletTrainingMainModel.AthletTrTermin.getTrainingEinheitModelListFromTo(startDate, endDate, true)
                            from übung in event_?.UebungsListe ?? Enumerable.Empty<UEbungModel>()
                            select übung).ToArray();
 
@@ -54,7 +54,7 @@ namespace ObraNex.MAT.Reports.ReportModels
                     // Column values add up across exercises, but each exercise overwrites the
                     // column names, so the last matched exercise decides the labels.
                     TransferInfoIntoLine(
-                        übung.getShortInfo(ignoreCompControl: true).Spalten,
+                        übung.getShortInfo(true).Spalten,
                         line);
 
                     activeKategorien.Add(übung.Kategorie.Name);
@@ -95,7 +95,7 @@ namespace ObraNex.MAT.Reports.ReportModels
                 // Sums each column by its name across the template's exercises, so two exercises
                 // with "km" 3 and 5 give ("km", 8), in order of first appearance.
                 var spalten = vorlage.Where(x => x != null)
-                                     .SelectMany(übung => übung.getShortInfo(ignoreCompControl: true).Spalten)
+                                     .SelectMany(übung => übung.getShortInfo(true).Spalten)
                                      .GroupBy(x => x.Item1)
                                      .Select(x => (x.Key, x.Sum(y => y.Item2)))
                                      .ToArray();

@@ -1,5 +1,4 @@
 using DevExpress.Xpf.Scheduling;
-using ObraNex.MAT.Localization;
 using ObraNex.MAT.Models;
 using ObraNex.MAT.Models.Training;
 using ObraNex.Measure;
@@ -15,6 +14,9 @@ namespace ObraNex.MAT.Reports.ReportModels
     /// </summary>
     public class DayListItemContainer
     {
+        /// <summary>Termin.TerminType of a training session and of a general appointment.</summary>
+        public const int TrtTerminType_TrainingsEinheit = 2, TrtTerminType_HoTe = 1;
+
         private readonly AthletTrainingMainModel _athletTrainingMainModel;
         private readonly IReadOnlyList<TerminItem> _termine;
         private string _dayName = string.Empty;
@@ -100,7 +102,7 @@ namespace ObraNex.MAT.Reports.ReportModels
         /// </summary>
         private TerminItem CreateTerminItem(Data.ORM.Termin termin)
         {
-            if (termin.TerminType == Strings.TrtTerminType_TrainingsEinheit)
+            if (termin.TerminType == TrtTerminType_TrainingsEinheit)
             {
                 // The start time comes from the session model's planned time, while the end time
                 // comes from the appointment itself.
@@ -118,7 +120,7 @@ namespace ObraNex.MAT.Reports.ReportModels
                     return result;
                 }
             }
-            else if (termin.TerminType == Strings.TrtTerminType_HoTe)
+            else if (termin.TerminType == TrtTerminType_HoTe)
             {
                 var result = new TerminItem
                 {

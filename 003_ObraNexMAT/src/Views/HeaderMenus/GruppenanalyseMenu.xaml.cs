@@ -1,4 +1,3 @@
-using ObraNex.Control.Navigation.GlobalNavigation;
 using System.Windows.Controls;
 
 namespace ObraNex.MAT.Views.HeaderMenus

@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Media.Animation;
 using System;
 using System.Globalization;
-using ObraNex.SvgLib;
-using MAT.Properties;
 using System.Windows.Controls;
 using System.Windows.Data;
 using QRCoder;

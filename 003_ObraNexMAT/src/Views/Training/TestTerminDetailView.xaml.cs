@@ -1,6 +1,5 @@
 using ObraNex.MAT.ViewModels;
 using System.Windows;
-using MAT.Properties;
 using System.Windows.Controls;
 
 namespace ObraNex.MAT.Views.Training
