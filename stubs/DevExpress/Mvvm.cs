@@ -2,7 +2,9 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Linq.Expressions;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Input;
@@ -59,9 +61,87 @@ namespace DevExpress.Mvvm
         object ParentViewModel { get; set; }
     }
 
-    public abstract class ViewModelBase : BindableBase, ISupportParentViewModel
+    /// <summary>Also exposes each method marked [Command] to bindings as a command property named after it ("Save" gives "SaveCommand"); a method "CanSave" is its CanExecute.</summary>
+    public abstract class ViewModelBase : BindableBase, ISupportParentViewModel, ICustomTypeDescriptor
     {
         private object _parentViewModel;
+        private readonly Dictionary<string, ICommand> _commands = new Dictionary<string, ICommand>();
+
+        AttributeCollection ICustomTypeDescriptor.GetAttributes() => TypeDescriptor.GetAttributes(this, true);
+        string ICustomTypeDescriptor.GetClassName() => TypeDescriptor.GetClassName(this, true);
+        string ICustomTypeDescriptor.GetComponentName() => TypeDescriptor.GetComponentName(this, true);
+        TypeConverter ICustomTypeDescriptor.GetConverter() => TypeDescriptor.GetConverter(this, true);
+        EventDescriptor ICustomTypeDescriptor.GetDefaultEvent() => TypeDescriptor.GetDefaultEvent(this, true);
+        PropertyDescriptor ICustomTypeDescriptor.GetDefaultProperty() => TypeDescriptor.GetDefaultProperty(this, true);
+        object ICustomTypeDescriptor.GetEditor(Type editorBaseType) => TypeDescriptor.GetEditor(this, editorBaseType, true);
+        EventDescriptorCollection ICustomTypeDescriptor.GetEvents() => TypeDescriptor.GetEvents(this, true);
+        EventDescriptorCollection ICustomTypeDescriptor.GetEvents(Attribute[] attributes) => TypeDescriptor.GetEvents(this, attributes, true);
+        object ICustomTypeDescriptor.GetPropertyOwner(PropertyDescriptor pd) => this;
+        PropertyDescriptorCollection ICustomTypeDescriptor.GetProperties() => ((ICustomTypeDescriptor)this).GetProperties(null);
+
+        PropertyDescriptorCollection ICustomTypeDescriptor.GetProperties(Attribute[] attributes)
+        {
+            var properties = new List<PropertyDescriptor>(TypeDescriptor.GetProperties(this, attributes, true).Cast<PropertyDescriptor>());
+            foreach (var method in GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                string name = method.Name.EndsWith("Command") ? method.Name : method.Name + "Command";
+                if (method.IsDefined(typeof(DataAnnotations.CommandAttribute), true) && properties.All(x => x.Name != name))
+                    properties.Add(new CommandPropertyDescriptor(name, method));
+            }
+            return new PropertyDescriptorCollection(properties.ToArray());
+        }
+
+        private sealed class CommandPropertyDescriptor : PropertyDescriptor
+        {
+            private readonly MethodInfo _method;
+
+            public CommandPropertyDescriptor(string name, MethodInfo method) : base(name, null) => _method = method;
+
+            public override Type ComponentType => _method.DeclaringType;
+            public override bool IsReadOnly => true;
+            public override Type PropertyType => typeof(ICommand);
+            public override bool CanResetValue(object component) => false;
+            public override void ResetValue(object component) { }
+            public override void SetValue(object component, object value) { }
+            public override bool ShouldSerializeValue(object component) => false;
+
+            public override object GetValue(object component)
+            {
+                var viewModel = (ViewModelBase)component;
+                if (!viewModel._commands.TryGetValue(Name, out ICommand command))
+                {
+                    var canExecute = _method.DeclaringType.GetMethod("Can" + _method.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    command = viewModel._commands[Name] = new MethodCommand(viewModel, _method, canExecute);
+                }
+                return command;
+            }
+        }
+
+        private sealed class MethodCommand : ICommand
+        {
+            private readonly object _target;
+            private readonly MethodInfo _execute;
+            private readonly MethodInfo _canExecute;
+
+            public MethodCommand(object target, MethodInfo execute, MethodInfo canExecute)
+            {
+                _target = target;
+                _execute = execute;
+                _canExecute = canExecute;
+            }
+
+            public event EventHandler CanExecuteChanged
+            {
+                add => CommandManager.RequerySuggested += value;
+                remove => CommandManager.RequerySuggested -= value;
+            }
+
+            public bool CanExecute(object parameter) => _canExecute == null || (bool)_canExecute.Invoke(_target, Arguments(_canExecute, parameter));
+
+            public void Execute(object parameter) => _execute.Invoke(_target, Arguments(_execute, parameter));
+
+            private static object[] Arguments(MethodInfo method, object parameter) => method.GetParameters().Length == 0 ? null : new[] { parameter };
+        }
 
         protected object ParentViewModel => _parentViewModel;
 

@@ -29,6 +29,8 @@ namespace ObraNex.MAT.Core
         {
             _globalModel = globalModel;
             _logger = logger;
+            // This machine's code as the deactivation below computes it, shown in hex.
+            MachineCode = Tools.BytesToString(Tools.GetObraNexHash(hardwareInfo.WinSerialNumber, Consts.OBRANEX_HASH_SALT));
 
             var cryptoLicense = new CryptoLicense(LicenseStorageMode.RegistryNoRandomName, LICENSE_SERVER_KEY)
             {
@@ -131,6 +133,8 @@ namespace ObraNex.MAT.Core
         }
 
         public bool IsLicenseLoadedFromFile { get; }
+
+        public string MachineCode { get; }
 
         public bool IsValid => _cryptoLicense?.Status == LicenseStatus.OK;
 

@@ -34,7 +34,14 @@ namespace ObraNex.MAT.Models
         {
             none,
             newTestDone,
-            WeightDone
+            WeightDone,
+            // Named by the test page; this model enters none of the states below.
+            ResultsMeasured,
+            TestCompleted,
+            TestInitActiv,
+            StartMeasureActiv,
+            AnalyzeActiv,
+            waitBars
         }
 
         public enum JumpTypeEnum
@@ -42,8 +49,15 @@ namespace ObraNex.MAT.Models
             elasto100,
             stato100,
             elastLoad,
-            statoLoad
+            statoLoad,
+            Half
         }
+
+        /// <summary>
+        /// Share of body weight above which an earlier test's loads count (getLastLoad): the lowest
+        /// load stage of the loaded-jump test, 30 %.
+        /// </summary>
+        public const double MIN_JUMP_LOAD = 0.3;
 
         private MeasureModelState _state = MeasureModelState.none;
         public MeasureModelState State

@@ -41,6 +41,15 @@ namespace ObraNex.MAT.Models
         {
         }
 
+        // The edition: the group-planning build (Velvalor) plans groups, this one athletes.
+#if Velvalor
+        public bool IsAthlet => false;
+        public bool IsGroupsTraining => true;
+#else
+        public bool IsAthlet => true;
+        public bool IsGroupsTraining => false;
+#endif
+
         /// <summary>
         /// May be called only once per factory; a second call throws. The factory is assigned
         /// before Init is awaited, so Init can already reach the factory.

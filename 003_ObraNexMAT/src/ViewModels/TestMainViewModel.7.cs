@@ -120,7 +120,7 @@ namespace ObraNex.MAT.ViewModels
 
             // Moving is refused for an unknown test and while the measurement waits in the
             // waitBars state.
-            if (test == null || _athletMeasureModel.State == AthletMeasureModel.MeasureEnum.waitBars)
+            if (test == null || _athletMeasureModel.State == AthletMeasureModel.MeasureModelState.waitBars)
                 return;
             Guid? newTestOwner = SelectionTableViewModel.ShowMoveTestDialog(test);
             // Cancelling the dialog or choosing the current owner does nothing, so no transfer
