@@ -149,6 +149,7 @@ namespace ObraNex.MAT.ViewModels
             NeueDatenbankCommand = new DelegateCommand(OnNeueDatenbank);
            
             OpenAthletCommand = new DelegateCommand(LoadUebungen, () => SelectedItem is StartSeitePersonViewModel);
+            EditAthletCommand = new DelegateCommand(async () => await EditAthlet(((StartSeitePersonViewModel)SelectedItem).ID), () => SelectedItem is StartSeitePersonViewModel && IsNotKunde());
             DownloadMessagesCommand = new DelegateCommand(SendMessagesAsync);
             OpenGruppenanalyseCommand = new DelegateCommand(OpenGruppenanalyse, () => SelectedItem is StartSeiteSubgruppeViewModel);
 
@@ -338,12 +339,14 @@ namespace ObraNex.MAT.ViewModels
                 if (SetValue(ref _selectedItem, value))
                 {
                     OpenAthletCommand.RaiseCanExecuteChanged();
+                    EditAthletCommand.RaiseCanExecuteChanged();
                     OpenGruppenanalyseCommand.RaiseCanExecuteChanged();
                 }
             }
         }
 
         public DelegateCommand OpenAthletCommand { get; }
+        public DelegateCommand EditAthletCommand { get; }
         public DelegateCommand DownloadMessagesCommand { get; }
         public DelegateCommand OpenGruppenanalyseCommand { get; }
         public DelegateCommand<AccordionCustomItemFilterEventArgs> FilterAthletsCommand { get; }
