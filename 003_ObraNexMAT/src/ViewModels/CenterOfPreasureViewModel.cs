@@ -97,8 +97,10 @@ namespace ObraNex.MAT.ViewModels
                 return false;
             }
             MeasureModel measureModel = _mFactory.MeasureModel;
-            // Sets the platform configuration before the first data frame arrives.
-            CopCurveData.PlatformConfig = (int)_globalModel.MeasureProvider.Geometry.config;
+            // Sets the platform configuration before the first data frame arrives, once a
+            // measuring chain has given the provider its geometry.
+            if (_globalModel.MeasureProvider.Geometry != null)
+                CopCurveData.PlatformConfig = (int)_globalModel.MeasureProvider.Geometry.config;
             LastPos = 4;
             RaisePropertyChanged(() => LastPos);
             

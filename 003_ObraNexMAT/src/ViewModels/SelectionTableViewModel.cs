@@ -172,7 +172,7 @@ namespace ObraNex.MAT.ViewModels
             
             // A weak handler keeps UserManagement from holding this view model alive; the tree is
             // rebuilt whenever the current user changes, because the links are filtered per user.
-            WeakEventManager<UserManagement, PropertyChangedEventArgs>.AddHandler(_mFactory.GlobalModel.UserManagement, nameof(UserManagement.CurrentUser), (s, e) => GruppenbaumAufbauen());
+            PropertyChangedEventManager.AddHandler(_mFactory.GlobalModel.UserManagement, (s, e) => GruppenbaumAufbauen(), nameof(UserManagement.CurrentUser));
             _reload += TermineLaden;
 
             // Starts the import server with ImportData as the callback for incoming data.
