@@ -185,7 +185,7 @@ namespace ObraNex.MAT
 
             // License
             initWnd.DisplayText = Strings.App_OnStartup_Init_CheckLicense;
-            if (global.SettingsProvider.GetSettingsValue(LOGINDISABLED) != VERSION)
+            if (global.SettingsProvider.GetSettingsValue(LOGINDISABLED) != VERSION || !global.LicenseInfo.IsValid)
             {
                 if (!global.LicenseInfo.IsValid)
                 {
@@ -530,8 +530,8 @@ namespace ObraNex.MAT
                 ApplyLanguageSettings(global.SettingsProvider);
             }
 
-            SetLogoFromCommandLine("logo", e.Args, global.SettingsProvider);
-            SetLogoFromCommandLine("manufacturerlogo", e.Args, global.SettingsProvider);
+            SetLogoFromCommandLine("logo", "HeaderLogo", e.Args, global.SettingsProvider);
+            SetLogoFromCommandLine("manufacturerlogo", "FooterLogo", e.Args, global.SettingsProvider);
 
             MainWindow mainWindow = new MainWindow();
             global.MainWindow = mainWindow;
@@ -616,19 +616,20 @@ namespace ObraNex.MAT
         /// <summary>
         /// Sets the logo and manufacturer logo according to the command line.
         /// </summary>
+        /// <param name="option">The command line option, given as -option:path.</param>
         /// <param name="key">The settings key that should be set.</param>
         /// <param name="args">The command line arguments.</param>
         /// <param name="settingsProvider">The settings provider.</param>
-        private static void SetLogoFromCommandLine(string key, IReadOnlyCollection<string> args, ISettingsProvider settingsProvider)
+        private static void SetLogoFromCommandLine(string option, string key, IReadOnlyCollection<string> args, ISettingsProvider settingsProvider)
         {
-            string va = args.FirstOrDefault(x => x.StartsWith($"-{key}:", StringComparison.CurrentCultureIgnoreCase));
+            string va = args.FirstOrDefault(x => x.StartsWith($"-{option}:", StringComparison.CurrentCultureIgnoreCase));
             if (va != null)
             {
                 Log.Information("Set logo from CommandLine: " + va);
-                string[] va2 = va.Split(':');
-                if (va2.Length == 3)
+                string path = va.Substring(option.Length + 2);
+                if (path.Length > 0)
                 {
-                    if (ReportDialogService.CopyAndLoadImage(va2[2], key, settingsProvider) != null)
+                    if (ReportDialogService.CopyAndLoadImage(path, key, settingsProvider) != null)
                     {
                         Log.Information(@"Set logo from Commandline OK");
                     }
