@@ -23,8 +23,8 @@ namespace ObraNex.MAT
     /// <summary>Keys of the local settings file.</summary>
     public static class res
     {
-        public const string DBClass = "DBClass";
-        public const string DBName = "DBName";
+        public const string DBClass = "DefaultProvider";
+        public const string DBName = "DefaultConnectionString";
     }
 
     public static class TimeSpans

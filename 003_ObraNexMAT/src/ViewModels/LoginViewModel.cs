@@ -59,7 +59,7 @@ namespace ObraNex.MAT.ViewModels
                 // prefilled.
                 if (!_userManagement.CurrentUser.IsHidden)
                 {
-                    _settingsProvider?.SetSettingsValue("Login", _userName);
+                    _settingsProvider?.SetSettingsValue("UserName", _userName);
                 }
                 dialog.Close();
             }

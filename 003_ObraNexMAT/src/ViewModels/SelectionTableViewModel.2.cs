@@ -319,10 +319,6 @@ private void OnChangeDatabase()
 
 	_mFactory.TrTCommonData.readBaseData();
 
-    //read athletes
-    _model!.ReadAthletListFromDB();
-	GruppenbaumAufbauen();
-
 	if(_mFactory.GlobalModel.UserManagement.IsLoginEnabled)
 	{
 		// A database with no ObraNex admin user goes to initial user creation; otherwise the user
@@ -338,6 +334,11 @@ private void OnChangeDatabase()
             _ = new LoginDialog {DataContext = loginModelView}.ShowDialog();
         }
     }
+
+    //read athletes
+    _model!.ReadAthletListFromDB();
+	GruppenbaumAufbauen();
+
 	// When the template updater reports changes, the cache and base data are reread a second time
 	// so that they include the updated templates.
 	if(new SystemvorlagenUpdater(_mFactory.GlobalModel.TrTDataProvider).Run(_ => { }))
