@@ -58,9 +58,9 @@ namespace ObraNex.MAT.ViewModels
             var action = testActions?.FirstOrDefault()?.ActionList?.FirstOrDefault(x => x.Ausfuehrung == _ausfuehrung && Math.Abs(x.Weight - _value) < 0.01);
             if (action == null)
             {
-                // A new action takes 20 values indexed by DbIndex, so every DbIndex must be below
-                // 20.
-                double?[] values = new double?[20];
+                // A new action takes one value per p-column of the action row (200), indexed by
+                // DbIndex.
+                double?[] values = new double?[200];
                 foreach (var parameter in Parameters.Where(x => x.DbIndex != null))
                 {
                     values[parameter.DbIndex.Value] = parameter.Value;
@@ -78,11 +78,10 @@ namespace ObraNex.MAT.ViewModels
             }
             else
             {
-                // An existing action is updated through a 360-slot array, again indexed by DbIndex
-                // and not by ArrayDataIndex.
-                var values = new double?[360];
-                // Only parameters in the target-value slots are written; the others keep their
-                // stored values.
+                // An existing action is updated through the 200 p-columns the provider writes
+                // (nulls included), again indexed by DbIndex and not by ArrayDataIndex.
+                var values = new double?[200];
+                // Only parameters in the target-value slots get a value.
                 foreach (var parameter in Parameters.Where(x => x.ArrayDataIndex % 40 == 20))
                 {
                     values[parameter.DbIndex.Value] = parameter.Value;

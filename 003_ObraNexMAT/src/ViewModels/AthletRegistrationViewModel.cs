@@ -427,12 +427,6 @@ namespace ObraNex.MAT.ViewModels
         }
 
         /// <summary>
-        /// Validates everything, asks for confirmation of any merge, writes the person data,
-        /// creates or updates the login, and closes the view. Any validation error or a cancelled
-        /// confirmation returns without writing anything.
-        /// </summary>
-        [Command]
-        /// <summary>
         /// Fills the dialog from the registration model: the athlete's data and the subgroups
         /// offered, each shown with its group.
         /// </summary>
@@ -469,6 +463,12 @@ namespace ObraNex.MAT.ViewModels
             set => SetValue(ref _isLocked, value);
         }
 
+        /// <summary>
+        /// Validates everything, asks for confirmation of any merge, writes the person data,
+        /// creates or updates the login, and closes the view. Any validation error or a cancelled
+        /// confirmation returns without writing anything.
+        /// </summary>
+        [Command]
         public void Anlegen()
         {
             // Messages are collected so that all errors are shown together in one box, one per

@@ -136,8 +136,8 @@ namespace ObraNex.MAT.ViewModels
 
         public ExportSubGroup CreateExport()
         {
-            // Exports only this subgroup's target person over the widest date range, with every
-            // option flag off and no filters.
+            // Exports only this subgroup's target person's tests (the target values the import
+            // reads) over the widest date range, with every other option flag off and no filters.
             var exportedTests = ExportService.ExportSingle(_zielpersonID, () =>
             {
                 return this._modelFactory.GetAthletDataModel(this._zielpersonID);
@@ -150,7 +150,7 @@ namespace ObraNex.MAT.ViewModels
             }, (athleteId) =>
             {
                 return new AthletPersonDataModel() { AthleId = athleteId };
-            }, false, false, false, false, DateTime.MinValue, DateTime.MaxValue, null, null, this._database, null, false);
+            }, true, false, false, false, DateTime.MinValue, DateTime.MaxValue, null, null, this._database, null, false);
             return new ExportSubGroup
             {
                 ID = _id,

@@ -406,12 +406,12 @@ namespace ObraNex.MAT.ViewModels
         }
 
         /// <summary>
-        /// Maps an execution type ID to its localized text. Any ID not listed here gives an empty
-        /// string.
+        /// Maps an execution type (MldAction.ExecutionTypeEnum, elasto = 1 to armDruck = 8, listed as
+        /// 10064 to 10071) to its localized text. Any ID not listed here gives an empty string.
         /// </summary>
         private string GetExecutionTypeText(int executionTypeID)
         {
-            switch (executionTypeID)
+            switch (10063 + executionTypeID)
             {
                 case 10064:
                     return Strings.ExportPageViewModel_ExportCSV_Elasto;

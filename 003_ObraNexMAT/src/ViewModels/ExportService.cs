@@ -237,7 +237,7 @@ namespace ObraNex.MAT.ViewModels
                 List<Termin> dbTermine = new List<Termin>();
                 if (trtDataProvider != null)
                 {
-                    List<Termin> personTermine = Application.Current.Dispatcher.Invoke(() => trtDataProvider.getPersonTermine(athleteId, startDate, endDate, 0));
+                    List<Termin> personTermine = Application.Current.Dispatcher.Invoke(() => trtDataProvider.getPersonTermine(athleteId, startDate, endDate, -1));
                     if (personTermine != null)
                     {
                         dbTermine = personTermine;
@@ -269,7 +269,7 @@ namespace ObraNex.MAT.ViewModels
                     {
                         // The group appointments are queried using the subgroup ID in place of a
                         // person ID.
-                        gruppeTermine = trtDataProvider.getPersonTermine(exportAthlete.SubGroupId, firstGruppentermin, endDate, 0);
+                        gruppeTermine = trtDataProvider.getPersonTermine(exportAthlete.SubGroupId, firstGruppentermin, endDate, -1);
                         foreach (Termin gruppeTermin in gruppeTermine)
                         {
                             // A group appointment that begins before the first allowed day is

@@ -27,9 +27,9 @@ namespace ObraNex.MAT.ViewModels
 		{
 			_modelFactory = modelFactory;
 			_startDate = DateTime.Now.Date;
-            // Starts in the current working directory with a name formatted from the current time,
-            // so FileName is never empty at first.
-            _fileName = Path.Combine(Environment.CurrentDirectory, string.Format(Strings.ExportSystemVorlagenViewModel_Vorlage_Dateiname, DateTime.Now));
+            // Starts in the current working directory with a name formatted from the current time
+            // (without ':', which Windows refuses in file names), so FileName is never empty at first.
+            _fileName = Path.Combine(Environment.CurrentDirectory, string.Format(Strings.ExportSystemVorlagenViewModel_Vorlage_Dateiname, DateTime.Now.ToString("yyyy-MM-dd_HH-mm")));
 			BrowseCommand = new DelegateCommand(
 				() =>
 				{

@@ -173,11 +173,10 @@ namespace ObraNex.MAT.ViewModels
         }
 
         /// <summary>
-        /// DateTime.Now is formatted with the current culture, which may produce characters such as
-        /// ':' or '/' that are invalid in file names; IsWritable only tests the directory, so that
-        /// is not caught here.
+        /// DateTime.Now is formatted without ':' or '/', which are invalid in file names; IsWritable
+        /// only tests the directory, so that would not be caught here.
         /// </summary>
-        private string _fileName = Path.Combine(Environment.CurrentDirectory, $"Trainingsvorlagen_{DateTime.Now}.zip");
+        private string _fileName = Path.Combine(Environment.CurrentDirectory, $"Trainingsvorlagen_{DateTime.Now:yyyy-MM-dd_HH-mm}.zip");
         public string FileName
         {
             get => _fileName;

@@ -70,7 +70,7 @@ namespace ObraNex.MAT.ViewModels
                             id => ImportedAthleteIDs.Add(id),
                             importSelectionPageViewModel.ClearCalendar,
                             importSelectionPageViewModel.ImportGroupSettings,
-                            importSelectionPageViewModel.ClearCalendar,
+                            importSelectionPageViewModel.ImportTraining,
                             stopImport.Token),
                         stopImport.Token);
                     try

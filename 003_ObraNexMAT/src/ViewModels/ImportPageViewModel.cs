@@ -240,6 +240,7 @@ namespace ObraNex.MAT.ViewModels
           ID = range.ID,
           Name = range.Name,
           Beschreibung = range.Description,
+          KategorieID = range.CategoryID,
           BereichID = range.TrainingRangeID,
           WertEinheitDivisor = range.ValueDivisor,
           WertEinheit1Min = range.Value1Min,

@@ -611,7 +611,7 @@ namespace ObraNex.MAT.ViewModels
                         // directory is written only on dispose. The stream then still allows
                         // ToArray after being closed.
                         using (ZipArchive archive = new ZipArchive(detailsMemoryStream, ZipArchiveMode.Create))
-                        using (var stream = new StreamWriter(archive.CreateEntry("data.json", CompressionLevel.Optimal).Open()))
+                        using (var stream = new StreamWriter(archive.CreateEntry("Details", CompressionLevel.Optimal).Open()))
                         {
                             stream.Write(Newtonsoft.Json.JsonConvert.SerializeObject(data.Details));
                         }

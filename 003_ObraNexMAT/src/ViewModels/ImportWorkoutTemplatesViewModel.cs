@@ -36,9 +36,9 @@ namespace ObraNex.MAT.ViewModels
             using (var fileStream = File.Open(path, FileMode.Open))
             using (var archive = new ZipArchive(fileStream))
             {
-                targets = ReadList<ExportTargetDefinition>(archive, "targets.json");
-                workoutTemplates = ReadList<ExportWorkout>(archive, "workouttemplates.json");
-                exerciseTemplates = ReadList<ExportExerciseTemplate>(archive, "exercisetemplates.json");
+                targets = ReadList<ExportTargetDefinition>(archive, "targetDefinition.json");
+                workoutTemplates = ReadList<ExportWorkout>(archive, "workoutTemplates.json");
+                exerciseTemplates = ReadList<ExportExerciseTemplate>(archive, "exerciseTemplates.json");
             }
 
             // Each entry shows a target name with the number of workout templates that reference

@@ -136,7 +136,7 @@ namespace ObraNex.MAT.ViewModels
                         model.DataModified = false;
                         if (createAthlet)
                         {
-                            _model.createAthlet(model.AthletData, false);
+                            _model.createAthlet(model.AthletData, true);
                             //Standard-Werteinheiten und Ziel setzen
                             var standardTrainingsdaten = _mFactory.GetAthletTrainingDataModel(athlet.AthleId, athlet.SubGroupId);
                             standardTrainingsdaten.PreferenceSettings.BasisWertEinheiten = vm.Werteinheiten;
@@ -158,7 +158,7 @@ namespace ObraNex.MAT.ViewModels
                                 model.AthletData.Gruppenbeitritt = DateTime.Now.Date;
                                 // The athlete is stored in the new subgroup before the schedule is
                                 // copied, so the copied appointments attach to the updated record.
-                                _model.updateAthlet(model.AthletData, false);
+                                _model.updateAthlet(model.AthletData, true);
 
                                 // An athlete without a previous subgroup has no schedule to copy.
                                 if (oldSubGroupID != Guid.Empty)
@@ -171,7 +171,7 @@ namespace ObraNex.MAT.ViewModels
                                     var allTermine = _mFactory.GlobalModel.TrTDataProvider.getPersonTermine(oldSubGroupID, gruppenbeitritt, DateTime.Now.Date + TimeSpan.FromDays(14), -1);
                                     foreach (var termin in allTermine)
                                     {
-                                        if (termin.TerminType == 0)
+                                        if (termin.TerminType == TerminModel.IS_TRAINING)
                                         {
                                             var TEM = _mFactory.TrTEMCache.getTrainingEinheitModelById(termin.DatenID);
                                             // Competition units are reused as the same instance.
@@ -184,18 +184,18 @@ namespace ObraNex.MAT.ViewModels
                                             var newTermin = TrainingMainModel.addTEMToTermin(newTEM, termin.Anfang, termin.Ende - termin.Anfang, true, 
                                                 false, Guid.Empty);
                                         }
-                                        else if (termin.TerminType == 1 || termin.TerminType == 4)
+                                        else if (termin.TerminType == TerminModel.IS_KALENDERTERMIN || termin.TerminType == TerminModel.IS_PLANNED_TEST)
                                         {
-                                            //Arzt- und PhysioTermine
+                                            //Kalendertermine (Arzt, Physio) und geplante Tests
                                             var newTermin = new Termin(termin) { PersonenID = model.AthletData.AthleId, TerminProperty = 1 };
                                             TrainingMainModel.AthletTrTermin.addTermin(newTermin, false);
                                         }
-                                        else if (termin.TerminType == 2)
+                                        else if (termin.TerminType == TerminModel.IS_PHASE)
                                         {
-                                            //Kommentare
+                                            //Phasen
                                             var newTermin = new Termin(termin) { PersonenID = model.AthletData.AthleId, TerminProperty = 1 };
-                                            // Comments that run past today are cut to end at the
-                                            // start of tomorrow. A comment ending in three weeks
+                                            // Phases that run past today are cut to end at the
+                                            // start of tomorrow. A phase ending in three weeks
                                             // therefore ends tomorrow.
                                             if (newTermin.Ende.Date > DateTime.Now.Date)
                                                 newTermin.Ende = DateTime.Now.Date + TimeSpan.FromDays(1);
@@ -217,7 +217,7 @@ namespace ObraNex.MAT.ViewModels
                                 model.AthletData.Gruppenbeitritt = DateTime.Now.Date;
                             // This runs on every edit path, including right after the
                             // subgroup-change update above.
-                            _model.updateAthlet(model.AthletData, false);
+                            _model.updateAthlet(model.AthletData, true);
 
                             //Werteinheiten updaten
                             var standardTrainingsdaten = _mFactory.GetAthletTrainingDataModel(athlet.AthleId, athlet.SubGroupId);

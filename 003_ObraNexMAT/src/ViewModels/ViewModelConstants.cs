@@ -49,15 +49,15 @@ namespace ObraNex.MAT.ViewModels
     }
 
     /// <summary>
-    /// Termin.TerminType values the export writes and the import reads, as TerminViewModel shows
-    /// them.
+    /// Termin.TerminType values the export writes and the import reads: the kinds of TerminModel,
+    /// which the calendar and the providers use.
     /// </summary>
     internal enum DorraTiaAT_AppointmentType
     {
-        TestSuite = 0,
-        Termin = 1,
-        Training = 2,
-        PhaseType = 3
+        TestSuite = Models.TerminModel.IS_PLANNED_TEST,
+        Termin = Models.TerminModel.IS_KALENDERTERMIN,
+        Training = Models.TerminModel.IS_TRAINING,
+        PhaseType = Models.TerminModel.IS_PHASE
     }
 
     /// <summary>

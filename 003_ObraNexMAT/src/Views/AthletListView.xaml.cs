@@ -14,6 +14,19 @@ namespace ObraNex.MAT.Views
             InitializeComponent();
         }
 
+        // The search box filters the athletes of every subgroup through FilterAthletsCommand.
+        private void OnSearchTextChanged(object sender, TextChangedEventArgs e)
+        {
+            var vm = (ViewModels.SelectionTableViewModel)DataContext;
+            foreach (var subgruppe in System.Linq.Enumerable.SelectMany(vm.Gruppen, x => x.SubGroups))
+                System.Windows.Data.CollectionViewSource.GetDefaultView(subgruppe.Personen).Filter = person =>
+                {
+                    var args = new DevExpress.Xpf.Accordion.AccordionCustomItemFilterEventArgs(person, ((TextBox)sender).Text);
+                    vm.FilterAthletsCommand.Execute(args);
+                    return args.Accepted;
+                };
+        }
+
         private void OnSelectedItemChanged(object sender, System.Windows.RoutedPropertyChangedEventArgs<object> e)
             => ((ViewModels.SelectionTableViewModel)DataContext).SelectedItem = e.NewValue;
     }
