@@ -91,9 +91,19 @@ namespace ObraNex.Data.DBInterface
             return DBok;
         }
 
+        /// <summary>The schema's tables for the names the statistics count (TrainingCommonDataModel.updateStatistic).</summary>
+        private static readonly Dictionary<string, string> CountTables = new Dictionary<string, string>
+        {
+            { "ZieleTEListe", "training.zieltelist" }, { "ZielDefinition", "training.zieldefinition" }, { "Trainingseinheit", "training.trainingseinheit" },
+            { "UEbung", "training.uebung" }, { "UebungsVorlage", "training.uebungsvorlage" }, { "Belastungsbereich", "training.belastungsbereich" },
+            { "Sportart", "training.sportart" }, { "Kategorie", "training.kategorien" }, { "UebersetzungZone", "training.uebersetzungen" },
+            { "Trainingsbereich", "training.trainingsbereiche" }
+        };
+
         public int countRows(string TableName)
         {
             if (TableName == null) return 0;
+            if (CountTables.TryGetValue(TableName, out var table)) TableName = table;
             bool clsCon = false;
             if (_dBconn != null)
             {
