@@ -2,7 +2,7 @@
 -- Load into an empty database (the one App.config names):
 --   sudo -u postgres psql -c "CREATE ROLE obranex LOGIN PASSWORD 'obranex'"
 --   sudo -u postgres createdb -O obranex obranex
---   psql "host=localhost dbname=obranex user=obranex password=obranex" -v ON_ERROR_STOP=1 -f 001_ObraNexData/schema/obranex_postgres.sql
+--   psql "host=localhost dbname=obranex user=obranex password=obranex" -v ON_ERROR_STOP=1 -f 001_ObraNexData/schema/obranex_postgres.sql -f 001_ObraNexData/schema/obranex_baserows.sql
 -- Each table is one quoted name with a dot ("trt.person") in schema public, as the providers name them.
 -- Tables read with SELECT * keep the column order the providers read by position.
 
@@ -129,7 +129,7 @@ CREATE TABLE "cyc.assignedsubgroups" (
   PRIMARY KEY ("subgroupid", "coachid")
 );
 CREATE TABLE "cyc.settings" (
-  "key" varchar(32) PRIMARY KEY,
+  "key" varchar(64) PRIMARY KEY,
   "value" varchar(32) NOT NULL
 );
 
