@@ -350,14 +350,20 @@ namespace ObraNex.MAT.Models
         private bool IsIsometricTestInRange(MldTestActions x) => x.Test.IsIsometricTest && x.Test.Datum <= CurrentTestActions.Test.Datum && x.Test.Datum >= CurrentTestActions.Test.Datum - TimeSpan.FromDays(6 * Math.Abs(AthletDataM.DefaultLookBackMonths)) && FilterTest(x);
 
         /// <summary>
-        /// The athlete's tests of the current test's kind (isometric or reactive jump) inside the
-        /// look-back window, newest first; null without a current test.
+        /// Uses the same date window and filter as IsReaktivJumpInRange, but for loaded and base
+        /// jumps, the tests MemoryScope evaluates.
+        /// </summary>
+        private bool IsJumpInRange(MldTestActions x) => (x.Test.IsLoadedJump || x.Test.IsBaseJump) && x.Test.Datum <= CurrentTestActions.Test.Datum && x.Test.Datum >= CurrentTestActions.Test.Datum - TimeSpan.FromDays(6 * Math.Abs(AthletDataM.DefaultLookBackMonths)) && FilterTest(x);
+
+        /// <summary>
+        /// The athlete's tests of the current test's kind (isometric, reactive jump, or loaded and
+        /// base jumps) inside the look-back window, newest first; null without a current test.
         /// </summary>
         public List<MldTestActions> ComputeCalcActions()
         {
             if (_athletDataM?.TestActions == null || CurrentTestActions?.Test == null)
                 return null;
-            Func<MldTestActions, bool> inRange = CurrentTestActions.Test.IsIsometricTest ? (Func<MldTestActions, bool>)IsIsometricTestInRange : IsReaktivJumpInRange;
+            Func<MldTestActions, bool> inRange = CurrentTestActions.Test.IsIsometricTest ? (Func<MldTestActions, bool>)IsIsometricTestInRange : CurrentTestActions.Test.IsReaktivJump ? (Func<MldTestActions, bool>)IsReaktivJumpInRange : IsJumpInRange;
             return _athletDataM.TestActions.Where(x => x?.Test != null && inRange(x)).OrderByDescending(x => x.Test.Datum).ToList();
         }
 

@@ -114,7 +114,11 @@ namespace ObraNex.MAT.Models {
         /// are present.
         /// </summary>
         public IReadOnlyCollection<ProfilDataPoint> GetDataPoints(AthletProfileModel athletProfileModel, string name, ParameterViewModel currentParameter, string testDatum) =>
-            TestModuleDataPoints.FromZielValues(this, athletProfileModel, name, currentParameter, testDatum);
+            TestModuleDataPoints.FromActions(name, currentParameter, testDatum,
+                (Strings.BaseJumpTestSuite_ProfilSeries_Stato, athletProfileModel?.CurrentStatoAction),
+                (Strings.BaseJumpTestSuite_ProfilSeries_Elasto, athletProfileModel?.CurrentElastoAction),
+                (Strings.BaseJumpTestSuite_ProfilSeries_Links, athletProfileModel?.CurrentEinbeinigLinksAction),
+                (Strings.BaseJumpTestSuite_ProfilSeries_Rechts, athletProfileModel?.CurrentEinbeinigRechtsAction));
 
         public IReadOnlyDictionary<string, double> GetZielValues(MldTestActions zielwertTestActions, ParameterViewModel currentParameter) {
             var d = new Dictionary<string, double>();

@@ -289,7 +289,11 @@ namespace ObraNex.MAT.Models
         public int InitialParameterIndex => 3;
 
         public IReadOnlyCollection<ProfilDataPoint> GetDataPoints(AthletProfileModel athletProfileModel, string name, ParameterViewModel currentParameter, string testDatum) =>
-            TestModuleDataPoints.FromZielValues(this, athletProfileModel, name, currentParameter, testDatum);
+            TestModuleDataPoints.FromActions(name, currentParameter, testDatum,
+                (Strings.LoadedJumpTestModule_ProfilSeries_Stato100, athletProfileModel?.CurrentStatoAction),
+                (Strings.LoadedJumpTestModule_ProfilSeries_Elasto100, athletProfileModel?.CurrentElastoAction),
+                (Strings.LoadedJumpTestModule_ProfilSeries_StatoLoad, athletProfileModel?.CurrentStatoLastAction),
+                (Strings.LoadedJumpTestModule_ProfilSeries_ElastoLoad, athletProfileModel?.CurrentElastoLastAction));
 
         public IReadOnlyDictionary<string, double> GetZielValues(MldTestActions zielwertTestActions, ParameterViewModel currentParameter)
         {

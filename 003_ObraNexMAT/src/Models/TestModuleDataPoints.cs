@@ -1,3 +1,4 @@
+using ObraNex.Data.ORM;
 using ObraNex.MAT.ViewModels;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,10 +7,10 @@ namespace ObraNex.MAT.Models
 {
     internal static class TestModuleDataPoints
     {
-        /// <summary>One profile point per series of the athlete's current test, as the module's target values name them.</summary>
-        public static IReadOnlyCollection<ProfilDataPoint> FromZielValues(ITestModule module, AthletProfileModel athletProfileModel, string name, ParameterViewModel currentParameter, string testDatum) =>
-            module.GetZielValues(athletProfileModel?.CurrentTestActions, currentParameter)
-                .Select(x => new ProfilDataPoint(name, x.Key, x.Value, string.Empty, currentParameter.Unit) { TestDatum = testDatum })
+        /// <summary>One profile point per series whose action the page selected on the profile model, under the series names of the module's target values.</summary>
+        public static IReadOnlyCollection<ProfilDataPoint> FromActions(string name, ParameterViewModel currentParameter, string testDatum, params (string Serie, MldAction Action)[] series) =>
+            series.Where(x => x.Action != null)
+                .Select(x => new ProfilDataPoint(name, x.Serie, x.Action.ArrayData[currentParameter.ArrayDataIndex], string.Empty, currentParameter.Unit) { TestDatum = testDatum })
                 .ToArray();
     }
 }

@@ -106,7 +106,11 @@ namespace ObraNex.MAT.Models
 		/// is empty when the list is null or nothing matches.
 		/// </summary>
 		public IReadOnlyCollection<ProfilDataPoint> GetDataPoints(AthletProfileModel athletProfileModel, string name, ParameterViewModel currentParameter, string testDatum) =>
-		    TestModuleDataPoints.FromZielValues(this, athletProfileModel, name, currentParameter, testDatum);
+		    TestModuleDataPoints.FromActions(name, currentParameter, testDatum,
+		        (Strings.General_Isometric_Beidbeinig70, athletProfileModel?.CurrentIsometricBeidbeinig70Action),
+		        (Strings.General_Isometric_Beidbeinig100, athletProfileModel?.CurrentIsometricBeidbeinig100Action),
+		        (Strings.General_Isometric_Links100, athletProfileModel?.CurrentIsometricEinbeinigLinks100Action),
+		        (Strings.General_Isometric_Rechts100, athletProfileModel?.CurrentIsometricEinbeinigRechts100Action));
 
 		public IReadOnlyDictionary<string, double> GetZielValues(MldTestActions zielwertTestActions, ParameterViewModel currentParameter)
 		{
@@ -214,7 +218,8 @@ namespace ObraNex.MAT.Models
 		public int InitialParameterIndex => 2;
 
 		public IReadOnlyCollection<ProfilDataPoint> GetDataPoints(AthletProfileModel athletProfileModel, string name, ParameterViewModel currentParameter, string testDatum) =>
-		    TestModuleDataPoints.FromZielValues(this, athletProfileModel, name, currentParameter, testDatum);
+		    TestModuleDataPoints.FromActions(name, currentParameter, testDatum,
+		        (Strings.ReactiveJumpTestSuite_ProfilSeries, athletProfileModel?.CurrentReaktivAction));
 
 		public IReadOnlyDictionary<string, double> GetZielValues(MldTestActions zielwertTestActions, ParameterViewModel currentParameter)
 		{

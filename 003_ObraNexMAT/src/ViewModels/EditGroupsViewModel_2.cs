@@ -39,16 +39,17 @@ namespace ObraNex.MAT.ViewModels
             // Resolved once here because every suite below is keyed to this target person; Delete
             // resolves it again from the same subgroup id.
             _zielpersonID = database.GetOrCreateZielpersonID(subGroupId);
-            // Suite order and each suite's action list are fixed here; the two 100 values set a
-            // preset on the loaded-jump actions, the rest default to 0.
+            // Suite order and each suite's action list are fixed here; the values are the weights
+            // the profile and the reports look the targets up by (loaded jump 120/30, isometric
+            // knee angle 70/100), the rest default to 0.
             TestSuites = new[]
             {
                 new TestSuiteViewModel2(Strings.General_LoadedJump,
                     _zielpersonID, name, CycDBConstants.LoadedJump, database,
-                    new ActionDescription(Strings.EditGroupsViewModel_LoadedJump_Stato100, MldAction.ExecutionTypeEnum.stato, 100),
-                    new ActionDescription(Strings.EditGroupsViewModel_LoadedJump_Elasto100, MldAction.ExecutionTypeEnum.elasto, 100),
-                    new ActionDescription(Strings.EditGroupsViewModel_LoadedJump_StatoLoad, MldAction.ExecutionTypeEnum.stato),
-                    new ActionDescription(Strings.EditGroupsViewModel_LoadedJump_ElastoLoad, MldAction.ExecutionTypeEnum.elasto)),
+                    new ActionDescription(Strings.EditGroupsViewModel_LoadedJump_Stato100, MldAction.ExecutionTypeEnum.stato, 120),
+                    new ActionDescription(Strings.EditGroupsViewModel_LoadedJump_Elasto100, MldAction.ExecutionTypeEnum.elasto, 120),
+                    new ActionDescription(Strings.EditGroupsViewModel_LoadedJump_StatoLoad, MldAction.ExecutionTypeEnum.stato, 30),
+                    new ActionDescription(Strings.EditGroupsViewModel_LoadedJump_ElastoLoad, MldAction.ExecutionTypeEnum.elasto, 30)),
                 new TestSuiteViewModel2(Strings.General_BaseJump,
                     _zielpersonID, name, CycDBConstants.BaseJump, database,
                     new ActionDescription(Strings.EditGroupsViewModel_BaseJump_Stato, MldAction.ExecutionTypeEnum.stato),
@@ -60,12 +61,12 @@ namespace ObraNex.MAT.ViewModels
                     new ActionDescription(Strings.EditGroupsViewModel_ReactiveJump_Reaktiv, MldAction.ExecutionTypeEnum.reaktiv)),
                 new TestSuiteViewModel2(Strings.General_Isometric,
                     _zielpersonID, name, CycDBConstants.Isometric, database,
-                    new ActionDescription(Strings.EditGroupsViewModel_Isometric_Beidbeinig70, MldAction.ExecutionTypeEnum.unbekannt),
-                    new ActionDescription(Strings.EditGroupsViewModel_Isometric_Beidbeinig100, MldAction.ExecutionTypeEnum.unbekannt),
-                    new ActionDescription(Strings.EditGroupsViewModel_Isometric_Links70, MldAction.ExecutionTypeEnum.einbeinLinks),
-                    new ActionDescription(Strings.EditGroupsViewModel_Isometric_Rechts70, MldAction.ExecutionTypeEnum.einbeinRechts),
-                    new ActionDescription(Strings.EditGroupsViewModel_Isometric_Links100, MldAction.ExecutionTypeEnum.einbeinLinks),
-                    new ActionDescription(Strings.EditGroupsViewModel_Isometric_Rechts100, MldAction.ExecutionTypeEnum.einbeinRechts))
+                    new ActionDescription(Strings.EditGroupsViewModel_Isometric_Beidbeinig70, MldAction.ExecutionTypeEnum.unbekannt, 70),
+                    new ActionDescription(Strings.EditGroupsViewModel_Isometric_Beidbeinig100, MldAction.ExecutionTypeEnum.unbekannt, 100),
+                    new ActionDescription(Strings.EditGroupsViewModel_Isometric_Links70, MldAction.ExecutionTypeEnum.einbeinLinks, 70),
+                    new ActionDescription(Strings.EditGroupsViewModel_Isometric_Rechts70, MldAction.ExecutionTypeEnum.einbeinRechts, 70),
+                    new ActionDescription(Strings.EditGroupsViewModel_Isometric_Links100, MldAction.ExecutionTypeEnum.einbeinLinks, 100),
+                    new ActionDescription(Strings.EditGroupsViewModel_Isometric_Rechts100, MldAction.ExecutionTypeEnum.einbeinRechts, 100))
             };
         }
 

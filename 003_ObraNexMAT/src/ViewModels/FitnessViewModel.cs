@@ -131,7 +131,7 @@ namespace ObraNex.MAT.ViewModels
 
         public bool IsDisabled => AspectSelectionVM.TestList?.Any() != true;
 
-        public List<MyDataPoint> Points { get; }
+        public List<MyDataPoint> Points { get; private set; }
 
         /// <summary>
         /// One legend entry per parameter; colour and description come from that parameter's first
@@ -208,9 +208,8 @@ namespace ObraNex.MAT.ViewModels
 
         #region Methoden
         /// <summary>
-        /// Refills the shared Points list from the current page and stores its Y range and
-        /// subtitle, then redraws; Legend and InfoFooter2 are raised because they are computed from
-        /// this data.
+        /// Fills a new Points list from the current page and stores its Y range and subtitle, then
+        /// redraws; Points, Legend and InfoFooter2 are raised because the view reads them.
         /// </summary>
         private void UpdatePoints()
 
@@ -218,7 +217,7 @@ namespace ObraNex.MAT.ViewModels
 
             //hier wird der wert in die grafische aspektoberfläche (modul FitnessViewModell und AspectCOPControll 
             // geladen**************************
-            Points.Clear();
+            Points = new List<MyDataPoint>();
             // The returned tuple holds the Y axis minimum, the Y axis maximum and the subtitle, in
             // that order.
             var limitedBounds = CurrentPage.UpdatePoints(Points, _colors);
@@ -226,6 +225,7 @@ namespace ObraNex.MAT.ViewModels
             _maxYValue = limitedBounds.Item2;
             _subtitle = limitedBounds.Item3;
 
+            RaisePropertyChanged(nameof(Points));
             RaisePropertyChanged(nameof(Legend));
             RaisePropertyChanged(nameof(InfoFooter2));
             UpdateViewHack();

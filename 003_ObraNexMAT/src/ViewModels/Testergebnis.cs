@@ -86,9 +86,8 @@ namespace ObraNex.MAT.ViewModels
 			{
 				if (currentTest.IsIsometricTest)
 				{
-					// Isometric left and right rows show the knee angle stored at index 1002
-					// instead of the load.
-					z1 = string.Format(Strings.Testergebnis_LinksMitKniewinkel, currentAction.ArrayData[1002]);
+					// Isometric left and right rows show the knee angle instead of the load.
+					z1 = string.Format(Strings.Testergebnis_LinksMitKniewinkel, currentAction.ArrayData[(int)MldAction.ArrayDataIndex.Winkel]);
 				}
 				else
 				{
@@ -99,7 +98,7 @@ namespace ObraNex.MAT.ViewModels
 			{
 				if (currentTest.IsIsometricTest)
 				{
-					z1 = string.Format(Strings.Testergebnis_RechtsMitKnieWinkel, currentAction.ArrayData[1002]);
+					z1 = string.Format(Strings.Testergebnis_RechtsMitKnieWinkel, currentAction.ArrayData[(int)MldAction.ArrayDataIndex.Winkel]);
 				}
 				else
 				{
@@ -120,9 +119,9 @@ namespace ObraNex.MAT.ViewModels
 				{
 					// A knee angle at or below 0.001 counts as not recorded and gives the text
 					// without an angle.
-					if (currentAction.ArrayData[1002] > 0.001)
+					if (currentAction.ArrayData[(int)MldAction.ArrayDataIndex.Winkel] > 0.001)
 					{
-						z1 = string.Format(Strings.Testergebnis_BeidbeinigMitKniewinkel, currentAction.ArrayData[1002]);
+						z1 = string.Format(Strings.Testergebnis_BeidbeinigMitKniewinkel, currentAction.ArrayData[(int)MldAction.ArrayDataIndex.Winkel]);
 					}
 					else
 					{
@@ -167,7 +166,7 @@ namespace ObraNex.MAT.ViewModels
 					{
 						z3 = Strings.Testergebnis_Unbrauchbar;
 					}
-					else if (Math.Abs(comparableAccelerationWay - currentAction.ArrayData[782]) > wegabweichung)
+					else if (Math.Abs(comparableAccelerationWay - currentAction.ArrayData[10]) > wegabweichung)
 					{
 						z3 = Strings.Testergebnis_Wegabweichung;
 					}
@@ -373,7 +372,7 @@ namespace ObraNex.MAT.ViewModels
 			if (_testActive)
 			{
 				// Positive means the current way is longer than the reference.
-				double diffweg = _currentAction.ArrayData[782] - _comparableAccelerationWay;
+				double diffweg = _currentAction.ArrayData[10] - _comparableAccelerationWay;
 				(z4, z4Highlight) = GetAnweisung(diffweg);
 			}
 			else

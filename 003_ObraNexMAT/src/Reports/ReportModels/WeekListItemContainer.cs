@@ -188,7 +188,7 @@ namespace ObraNex.MAT.Reports.ReportModels
                 line.Description1 = ÜbungsModel.Beschreibung1;
                 line.Picture1 = ModelTools.ImageByteArrayToLimitedByteArray(ÜbungsModel.VorlageModel.BildImage1);
 
-                line.ExtraText = _trainingMainModel.getSprechblasenText(tem.PlanedDateTime, maximalpuls, true, tem, ÜbungsModel, false) is InfoÜbung
+                line.ExtraText = _trainingMainModel.getSprechblasenText(tem.PlanedDateTime, 2, false, tem, ÜbungsModel, false) is InfoÜbung
                     infoÜbung
                         ? $"{infoÜbung.Name}{Environment.NewLine}{infoÜbung.ZuletztVerwendet}{Environment.NewLine}{Strings.TrainingReportModel_Belastungsbereich}{Environment.NewLine}{infoÜbung.Belastungsbereich}{Environment.NewLine}{Strings.TrainingReportModel_Motorik}{Environment.NewLine}{infoÜbung.Motorik}{(infoÜbung.BeschreibungAnzeigen ? $"{Environment.NewLine}{Strings.TrainingReportModel_Ausführung}{Environment.NewLine}{infoÜbung.Beschreibung}" : string.Empty)}"
                         : string.Empty;
