@@ -384,7 +384,7 @@ namespace ObraNex.MAT.ViewModels
 
             try
             {
-                using (var httpClient = new HttpClient { BaseAddress = new Uri("https://trainingsplan.example/") })
+                using (var httpClient = new HttpClient { BaseAddress = new Uri(_trainingMainModel.ServerUrl) })
                 {
                     foreach (var athlete in _gruppenmitglieder)
                     {

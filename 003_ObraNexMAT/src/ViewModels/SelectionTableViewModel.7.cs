@@ -26,7 +26,7 @@ namespace ObraNex.MAT.ViewModels
             using (_parent?.SetBusy("Nachrichten werden gesendet..."))
             using (var httpClient = new HttpClient())
             {
-                httpClient.BaseAddress = new Uri("https://api.abyss.obranex.net");
+                httpClient.BaseAddress = new Uri(System.Configuration.ConfigurationManager.AppSettings["TrainingsplanServerUrl"]);
                 switch (_selectedItem)
                 {
                     case StartSeitePersonViewModel person:

@@ -33,8 +33,8 @@ namespace ObraNex.MAT.ViewModels
         }
 
         /// <summary>
-        /// Builds the view model from a stored Termin; TerminType 0 is a test, 1 a general
-        /// appointment, 2 a training session and 3 a phase.
+        /// Builds the view model from a stored Termin; TerminType follows TerminModel's IS_*
+        /// constants (0 general appointment, 1 phase, 2 training session, 3 test, 4 planned test).
         /// </summary>
         public TerminViewModel(Termin termin, AspectSelectionViewModel athletViewModel, TEMCacheModel temCacheModel)
         {
@@ -50,7 +50,8 @@ namespace ObraNex.MAT.ViewModels
             VorlagenID = termin.VorlageTermin;
             switch (termin.TerminType)
             {
-                case 0:
+                case TerminModel.IS_TEST:
+                case TerminModel.IS_PLANNED_TEST:
                     Status = "Test";
                     // A test is treated as executed only if the athlete data holds a test for
                     // DatenID; otherwise it is a planned test, and DatenID is passed on as a test
@@ -70,7 +71,7 @@ namespace ObraNex.MAT.ViewModels
                         TestIcon = CycDBConstants.GetTestSuiteIcon(termin.DatenID);
                     }
                     break;
-                case 1:
+                case TerminModel.IS_KALENDERTERMIN:
                     Status = "Aussentermin";
                     // The modulo keeps any non-negative Extra1 within the category list, e.g.
                     // Extra1 7 with 5 categories picks index 2.
@@ -81,7 +82,7 @@ namespace ObraNex.MAT.ViewModels
                         if (termin.Ende.TimeOfDay == new TimeSpan(0, 0, 0, 0))
                             ShowAsAllDay = true;
                     break;
-                case 2:
+                case TerminModel.IS_TRAINING:
                     _tem = temCacheModel.getTrainingEinheitModelById(termin.DatenID);
                     // Without a cached training unit only the category is set, and Update() later
                     // does nothing.
@@ -93,7 +94,7 @@ namespace ObraNex.MAT.ViewModels
                     }
 
                     break;
-                case 3:
+                case TerminModel.IS_PHASE:
                     Status = "Phase";
                     // For phases, DatenID itself serves as the category.
                     Kategorie = termin.DatenID;
@@ -182,21 +183,22 @@ namespace ObraNex.MAT.ViewModels
         {
             switch (_terminType)
             {
-                case 2:
+                case TerminModel.IS_TRAINING:
                     var tem = trainingMainModel.TEMCache.getTrainingEinheitModelById(DatenID);
                     if (tem == null)
                         return null;
                     return new TrainingseinheitTerminDetailViewModel(tem, trainingMainModel, ansicht, trainingViewModel, trainingMainModel.CommonDataModel, trainingMainModel.MFactory, IsGruppentermin, this, trainingDatabase.getTermin(ID));
-                case 0:
+                case TerminModel.IS_TEST:
+                case TerminModel.IS_PLANNED_TEST:
                     if (IsGeplanterTest)
                         return new GeplanterTestDetailViewModel(this, trainingDatabase, trainingMainModel.CommonDataModel);
                     var testAction = trainingMainModel.AthletData.getTestAction(DatenID);
                     return new TestTerminDetailViewModel(testAction, _athletViewModel);
-                case 1:
+                case TerminModel.IS_KALENDERTERMIN:
                     if (ID == Guid.Empty)
                         break;
                     return new AllgemeinerTerminDetailViewModel(this, trainingMainModel, trainingViewModel);
-                case 3:
+                case TerminModel.IS_PHASE:
                     return new PhasenterminDetailViewModel(this, trainingDatabase, IsGruppentermin, trainingViewModel, trainingMainModel);
             }
             return null;
@@ -319,17 +321,17 @@ namespace ObraNex.MAT.ViewModels
 
         public bool IsTrainingseinheit
         {
-            get => _terminType == 2;
+            get => _terminType == TerminModel.IS_TRAINING;
         }
 
         public bool IsAllgemeinerTermin
         {
-            get => _terminType == 1;
+            get => _terminType == TerminModel.IS_KALENDERTERMIN;
         }
 
         public bool IsPhase
         {
-            get => _terminType == 3;
+            get => _terminType == TerminModel.IS_PHASE;
         }
 
         public void Update()

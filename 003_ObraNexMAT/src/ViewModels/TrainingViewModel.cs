@@ -1505,13 +1505,16 @@ namespace ObraNex.MAT.ViewModels
                     }
 
                     break;
+                case TrainingUpdateMessage.MessageSource.PlanWeekCalculator:
+                case TrainingUpdateMessage.MessageSource.PlanAutoCalculator:
                 case TrainingUpdateMessage.MessageSource.ProgressTracker:
                     if (e.Message.Content == MessageContent.Start)
                     {
                         WaitIndicatorEnabled = true;
                     }
 
-                    if (e.Message.Content == MessageContent.Stop)
+                    // The planners end with EndCalculation, also after CalculationAborted.
+                    if (e.Message.Content == MessageContent.Stop || e.Message.Content == MessageContent.EndCalculation)
                     {
                         WaitIndicatorEnabled = false;
                         // When a calculation stops, entries of priority mittel and above are shown,
@@ -2015,8 +2018,8 @@ namespace ObraNex.MAT.ViewModels
         public void askProfessor()
         {
             // The wait indicator is switched on before the calculation starts. It is turned off
-            // again by the Stop or Close messages of the progress tracker, or right here when no
-            // planning range is available.
+            // again by the planner's EndCalculation message, or right here when no planning range
+            // is available.
             WaitIndicatorEnabled = true;
             updateWaitIndicator();
 
@@ -2047,6 +2050,7 @@ namespace ObraNex.MAT.ViewModels
             }
 
             TrainingKonsoleView.DataContext = console;
+            TrainingKonsoleView.Show();
 
             //autoplan
             if (_trainingMainModel.AthletTrainingData.IsAutoPlan)

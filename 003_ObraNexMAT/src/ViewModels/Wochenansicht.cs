@@ -28,7 +28,7 @@ namespace ObraNex.MAT.ViewModels {
 
         public Wochenansicht(DateTimeRange sichtbareTage, AthletTrainingMainModel trainingMainModel, IDBTrTInterface trainingDatabase, TEMCacheModel temCacheModel, ModelFactory modelFactory, ITrainingViewModel trainingViewModel, AspectSelectionViewModel aspectSelectionViewModel) {
             SelectedTermine = new ObservableCollection<TerminViewModel>();
-            _first = true;
+            _first = false;
             _trainingMainModel = trainingMainModel;
 
             Kompaß = new KompaßViewModel(trainingViewModel.IsGruppenplaner);
@@ -225,9 +225,8 @@ namespace ObraNex.MAT.ViewModels {
         public DateTimeRange SelectedInterval {
             get => _selectedInterval;
             set {
-                // The first assignment after construction is swallowed so the visible range passed
-                // to the constructor survives the scheduler's initial binding push; later
-                // assignments are applied normally.
+                // _first stays false: no scheduler pushes an initial range any more, so every
+                // assignment is applied.
                 if (_first) {
                     _first = false;
                     return;

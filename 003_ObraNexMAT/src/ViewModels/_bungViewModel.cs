@@ -206,7 +206,7 @@ namespace ObraNex.MAT.ViewModels
             // refresh the cache and notify.
             _trainingseinheitModel.Berechnet = false;
             _trainingseinheitModel.updateStatistik(false);
-            _trainingseinheitModel.saveToDB(false);
+            _trainingseinheitModel.saveToDB();
 
             if (_trainingseinheitModel.Vorlage)
             {

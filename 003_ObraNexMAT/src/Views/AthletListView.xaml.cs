@@ -16,5 +16,13 @@ namespace ObraNex.MAT.Views
 
         private void OnSelectedItemChanged(object sender, System.Windows.RoutedPropertyChangedEventArgs<object> e)
             => ((ViewModels.SelectionTableViewModel)DataContext).SelectedItem = e.NewValue;
+
+        // A double-click on a day-calendar entry hands it to the view model as the scheduler did.
+        private void OnTerminDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            if (((ListBox)sender).SelectedItem is ViewModels.StartSeiteTerminViewModel termin)
+                ((ViewModels.SelectionTableViewModel)DataContext).TerminDoppelklickCommand.Execute(
+                    new DevExpress.Xpf.Scheduling.AppointmentWindowShowingEventArgs(null, new DevExpress.Xpf.Scheduling.AppointmentItem { Id = termin.ID }, null));
+        }
     }
 }

@@ -13,6 +13,16 @@ namespace ObraNex.MAT.Views
         {
             InitializeComponent();
         }
+
+        // The bulk changes apply to the listed exercise templates, as the grid's rows did.
+        private void OnChangeAll(object sender, RoutedEventArgs e)
+            => ((System.Windows.Input.ICommand)((Button)sender).Tag).Execute(new DevExpress.Data.DataController(((HiddenPropertiesViewModel)DataContext).UEbungsVorlageModelList));
+
+        private void OnCopyUebung(object sender, RoutedEventArgs e)
+        {
+            if (Uebungen.SelectedItem is Models.UEbungModel uebung)
+                ((HiddenPropertiesViewModel)DataContext).CopyUebungCommand(new UebungModelRow { UebungModel = uebung });
+        }
     }
 
     /// <summary>

@@ -870,7 +870,7 @@ namespace ObraNex.MAT.Models.Training
             }
 
             // Calculated units are anchored at noon of the week's first day.
-            _athletTrTermin.addTrainingPlan(table.WeekPlan, CalendarAthletenBezugOfGroupTermin.TerminBerechneteTrainingseinheit, startDay.AddHours(12), false);
+            _athletTrTermin.addTrainingPlan(table.WeekPlan, CalendarAthletenBezugOfGroupTermin.TerminBerechneteTrainingseinheit, startDay.AddHours(12), true);
             return true;
         }
 
@@ -1452,9 +1452,9 @@ namespace ObraNex.MAT.Models.Training
                 }
             }
 
-            Termin termin = _athletTrTermin?.addTEMtoTermine(ntem, dauer, false, gruppentermin, vorlageterminID);
-            TrainingUpdateMessage message = new TrainingUpdateMessage(TrainingUpdateMessage.MessageSource.KalenderOwner,
-                                                                TrainingUpdateMessage.MessageContent.TerminOrderUpdated, _athletId, termin);
+            Termin termin = _athletTrTermin?.addTEMtoTermine(ntem, dauer, true, gruppentermin, vorlageterminID);
+            TrainingUpdateMessage message = new TrainingUpdateMessage(TrainingUpdateMessage.MessageSource.Termine,
+                                                                TrainingUpdateMessage.MessageContent.Add, _athletId, termin);
             onTrainingDataChangedEvent(new TrainingUpdateEventArgs(message));
             return termin;
         }
@@ -1628,7 +1628,7 @@ namespace ObraNex.MAT.Models.Training
             // Uses the non-short-circuit &, so both operands are always evaluated.
             if(plan != null &_athletTrTermin != null)
             {
-                _athletTrTermin.addTrainingPlan(plan, CalendarAthletenBezugOfGroupTermin.TerminBerechneteTrainingseinheit, date, false);
+                _athletTrTermin.addTrainingPlan(plan, CalendarAthletenBezugOfGroupTermin.TerminBerechneteTrainingseinheit, date, true);
                 TrainingUpdateMessage message = new TrainingUpdateMessage(TrainingUpdateMessage.MessageSource.RefPlanCalculator,
                                                                 TrainingUpdateMessage.MessageContent.FullWeekUpdate, _athletId, date);
                 onTrainingDataChangedEvent(new TrainingUpdateEventArgs(message));
@@ -1798,7 +1798,7 @@ namespace ObraNex.MAT.Models.Training
                 
                 IReadOnlyCollection<Guid> vorlagenIDs = Array.Empty<Guid>();
                 
-                using (HttpResponseMessage response = await httpClient.PostAsync("https://api.trainingsplan.example/api/v1/Trainingsplan", new StringContent(
+                using (HttpResponseMessage response = await httpClient.PostAsync("api/v1/Trainingsplan", new StringContent(
                     Newtonsoft.Json.JsonConvert.SerializeObject(trainingsplan, Newtonsoft.Json.Formatting.Indented), Encoding.UTF8, "application/json")))
                 {
                     if (response.IsSuccessStatusCode)
@@ -1834,7 +1834,7 @@ namespace ObraNex.MAT.Models.Training
                                     }
                                 }
                             }
-                            using (HttpResponseMessage response = await httpClient.PostAsync($"https://api.trainingsplan.example/api/v1/ExercisePhotos/{vorlagenID}", new ByteArrayContent(data)))
+                            using (HttpResponseMessage response = await httpClient.PostAsync($"api/v1/ExercisePhotos/{vorlagenID}", new ByteArrayContent(data)))
                             {
                                 if (!response.IsSuccessStatusCode)
                                 {
@@ -1862,7 +1862,7 @@ namespace ObraNex.MAT.Models.Training
                         Caption = termin.Name,
                         Content = string.IsNullOrWhiteSpace(termin.Beschreibung) ? "Kein Beschreibungstext vorhanden." : termin.Beschreibung
                     };
-                    using (HttpResponseMessage response = await httpClient.PostAsync("https://api.trainingsplan.example/api/v1/Message", new StringContent(
+                    using (HttpResponseMessage response = await httpClient.PostAsync("api/v1/Message", new StringContent(
                     Newtonsoft.Json.JsonConvert.SerializeObject(message, Newtonsoft.Json.Formatting.Indented), Encoding.UTF8, "application/json")))
                     {
                         if (!response.IsSuccessStatusCode)
@@ -1904,7 +1904,7 @@ namespace ObraNex.MAT.Models.Training
             {
                 httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", "<BASIC_AUTH_CREDENTIALS>");
 
-                using (HttpResponseMessage response = await httpClient.GetAsync($"https://api.trainingsplan.example/api/v1/TrainingMessages/{AthletId}"))
+                using (HttpResponseMessage response = await httpClient.GetAsync($"api/v1/TrainingMessages/{AthletId}"))
                 {
                     if (response.IsSuccessStatusCode)
                     {
@@ -2010,7 +2010,7 @@ namespace ObraNex.MAT.Models.Training
             {
                 httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", "<BASIC_AUTH_CREDENTIALS>");
 
-                using (HttpResponseMessage response = await httpClient.GetAsync($"https://api.trainingsplan.example/api/v1/AssignedWorkouts/{AthletId}"))
+                using (HttpResponseMessage response = await httpClient.GetAsync($"api/v1/AssignedWorkouts/{AthletId}"))
                 {
                     if (response.IsSuccessStatusCode)
                     {
@@ -2055,7 +2055,7 @@ namespace ObraNex.MAT.Models.Training
                             // The calendar duration is the sum of the exercise minutes, with a
                             // missing value counting as 0. Three exercises of 10, 20 and no
                             // minutes give 30 minutes.
-                            Termin termin = _athletTrTermin?.addTEMtoTermine(temModel, TimeSpan.FromMinutes(jtem.Exercises.Sum(x => x.Minutes ?? 0)), false, true, Guid.Empty);
+                            Termin termin = _athletTrTermin?.addTEMtoTermine(temModel, TimeSpan.FromMinutes(jtem.Exercises.Sum(x => x.Minutes ?? 0)), true, true, Guid.Empty);
                             TrainingUpdateMessage trmessage = new TrainingUpdateMessage(TrainingUpdateMessage.MessageSource.AthletTrainingMainModel,
                                                                             TrainingUpdateMessage.MessageContent.RestrictedUpdateRequest, _athletId, termin);
                             onTrainingDataChangedEvent(new TrainingUpdateEventArgs(trmessage));

@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using ObraNex.Data.DBInterface;
+using ObraNex.Data.ORM;
+using ObraNex.MAT.Models;
+using ObraNex.MAT.Models.Training;
+using ObraNex.MAT.ViewModels;
+using Xunit;
+
+namespace ObraNex.MAT.Tests
+{
+    /// <summary>A training database behind IDBTrTInterface that records every call and answers true, empty or default.</summary>
+    internal class TrainingTable : RealProxy, IDatabaseProvider
+    {
+        public readonly List<(string Name, object[] Args)> Calls = new List<(string, object[])>();
+
+        public TrainingTable() : base(typeof(IDBTrTInterface)) { }
+
+        public IDBMATInterface MATDataProvider => null;
+        public IDBTrTInterface TrTDataProvider => (IDBTrTInterface)GetTransparentProxy();
+
+        public bool Called(string name, object firstArg) => Calls.Any(c => c.Name == name && Equals(c.Args[0], firstArg));
+
+        public override IMessage Invoke(IMessage msg)
+        {
+            var call = (IMethodCallMessage)msg;
+            Calls.Add((call.MethodName, call.InArgs));
+            var type = ((MethodInfo)call.MethodBase).ReturnType;
+            object result = type == typeof(void) ? null
+                : type == typeof(bool) ? true
+                : type.IsValueType ? Activator.CreateInstance(type)
+                : type.IsGenericType && type.IsAssignableFrom(typeof(List<>).MakeGenericType(type.GetGenericArguments()[0])) ? Activator.CreateInstance(typeof(List<>).MakeGenericType(type.GetGenericArguments()[0]))
+                : null;
+            return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+        }
+    }
+
+    internal class Closer : IClosable
+    {
+        public bool Closed;
+        public void Close() => Closed = true;
+    }
+
+    public class TrainingPlanningTests
+    {
+        private static TrainingEinheitModel Unit(TrainingTable table, params UEbungModel[] exercises)
+        {
+            var unit = new TrainingEinheitModel(null, null, new Trainingseinheit { ID = Guid.NewGuid(), Name = "Kraft", Beschreibung = "Zirkel" }) { DatabaseProvider = table };
+            foreach (var exercise in exercises)
+            {
+                exercise.DatabaseProvider = table;
+                unit.addUEbung(exercise, -1);
+            }
+            return unit;
+        }
+
+        [Fact]
+        public void AUnitPlacedInTheCalendarIsStoredAndAnnouncedToThePage()
+        {
+            var table = new TrainingTable();
+            var model = new AthletTrainingMainModel { TEMCache = new TEMCacheModel() };
+            typeof(AthletTrainingMainModel).GetField("_athletTrTermin", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(model, new AthletTermineModel(null, null, Guid.NewGuid(), null) { DatabaseProvider = table });
+            TrainingUpdateMessage seen = null;
+            model.TrainingDataChangedEvent += (s, e) => seen = e.Message;
+
+            var termin = model.addTEMToTermin(Unit(table), new DateTime(2024, 5, 6, 10, 0, 0), TimeSpan.FromHours(1), false, false, Guid.Empty);
+
+            Assert.True(table.Called(nameof(IDBTrTInterface.updateTermin), termin));
+            Assert.Equal(TrainingUpdateMessage.MessageSource.Termine, seen.Source);
+            Assert.Equal(TrainingUpdateMessage.MessageContent.Add, seen.Content);
+            Assert.Same(termin, seen.Data);
+        }
+
+        [Fact]
+        public void DeletingAnExerciseRemovesItsRow()
+        {
+            var table = new TrainingTable();
+            var exercise = new UEbungModel(null, null, new UEbung { ID = Guid.NewGuid() });
+            var unit = Unit(table, exercise);
+
+            new ÜbungViewModel(exercise, 0, unit, null, false).ÜbungLöschenCommand.Execute(null);
+
+            Assert.Empty(unit.UebungsListe);
+            Assert.True(table.Called(nameof(IDBTrTInterface.deleteUEbung), exercise.UEbung.ID));
+        }
+
+        [Fact]
+        public void ADuplicatedUnitTemplateKeepsItsExercises()
+        {
+            var table = new TrainingTable();
+            var duplicate = new TrainingEinheitModel(Unit(table, new UEbungModel(null, null, new UEbung { ID = Guid.NewGuid() })));
+            duplicate.DatabaseProvider = table;
+            duplicate.UebungsListe.Single().DatabaseProvider = table;
+            var dialog = new EditTrainingseinheitenvorlageDialogViewModel(duplicate, new TrainingCommonDataModel { ZielDefinitionDict = new Dictionary<Guid, ZielDefinition>() },
+                table.TrTDataProvider, new TEMCacheModel(), new Dictionary<Guid, Trainingseinheit>());
+            var window = new Closer();
+
+            dialog.OkCommand.Execute(window);
+
+            Assert.True(window.Closed);
+            Assert.True(table.Called(nameof(IDBTrTInterface.updateTrainingsEinheit), duplicate.TrainingsEinheit));
+            Assert.True(table.Called(nameof(IDBTrTInterface.updateUEbung), duplicate.UebungsListe.Single().UEbung));
+        }
+    }
+}
