@@ -8,6 +8,7 @@ using DevExpress.Mvvm;
 using DevExpress.Mvvm.DataAnnotations;
 using DevExpress.Mvvm.UI;
 using DevExpress.Xpf.WindowsUI.Navigation;
+using ObraNex.Data.DBInterface;
 using ObraNex.MAT.Models;
 using ObraNex.MAT.Models.Training;
 using ObraNex.MAT.Views;
@@ -38,8 +39,8 @@ namespace ObraNex.MAT.ViewModels
             // resolves to no selection.
             TestSuites = new[]
             {
-                new TestSuiteViewModel(Strings.General_LoadedJump, new Guid("EFDF56F3-1867-4666-AB2B-C4B5161C7903")),
-                new TestSuiteViewModel(Strings.General_BaseJump, new Guid("1624aaf0-8486-4054-a33a-730a59b5ab11"))
+                new TestSuiteViewModel(Strings.General_LoadedJump, CycDBConstants.LoadedJump),
+                new TestSuiteViewModel(Strings.General_BaseJump, CycDBConstants.BaseJump)
             };
 
             CreateModels();

@@ -163,7 +163,7 @@ namespace ObraNex.MAT.ViewModels
 
                             updateMeasureButtons(_athletMeasureModel.State);
                             updateToDoList();
-                            TestInProgress = true;
+                            TestInProgress = false;
                         }
 
                         if (schritt?.Content == MeasureModelMessageTypeEnum.MessageContent.Test_Aborted)

@@ -118,7 +118,7 @@ namespace ObraNex.MAT.ViewModels
 										var resolt = System.Windows.MessageBox.Show(Strings.TestMainViewModel_Error_CannotCreateNewTest_Message, Strings.TestMainViewModel_Error_CannotCreateNewTest_Caption, MessageBoxButton.OK, MessageBoxImage.Error);
 										return;
 								}
-								AspectSelectionVM.updateTestList(true);
+								AspectSelectionVM.updateTestList(false);
 						}
 						// The device must be zeroed before the weight can be taken. If the tara
 						// fails, the test just created is deleted again so no empty test remains.
@@ -130,7 +130,7 @@ namespace ObraNex.MAT.ViewModels
 								if (!_athletMeasureModel.doTara())
 								{
 										var result = System.Windows.MessageBox.Show(Strings.TestMainViewModel_Error_ResetFailed_Message, Strings.TestMainViewModel_Error_ResetFailed_Caption, MessageBoxButton.OK, MessageBoxImage.Error);
-										var deleteResult = _athletMeasureModel.deleteMeasuredTest(_currentSelectedTest);
+										var deleteResult = _athletMeasureModel.deleteMeasuredTest(_athletMeasureModel.TestID);
 										AspectSelectionVM.updateTestList(true);
 										return;
 								}
@@ -198,7 +198,7 @@ namespace ObraNex.MAT.ViewModels
 						// state.
 						if (_athletMeasureModel.State == AthletMeasureModel.MeasureModelState.newTestDone)
 						{
-								var deleteResult = _athletMeasureModel.deleteMeasuredTest(_currentSelectedTest);
+								var deleteResult = _athletMeasureModel.deleteMeasuredTest(_athletMeasureModel.TestID);
 								AspectSelectionVM.updateTestList(true);
 								MeasuringActive = false;
                 NewTestEnabled = false;
