@@ -333,8 +333,8 @@ namespace ObraNex.MAT.Models
             // Wait for valid data - Tara fails otherwise
             int timeout = 0;
             // Polls every 10 ms. The limit 1000 gives about 100 polls, so the longest wait is
-            // about one second.
-            while (timeout < 1000 && _measureModel.AcquiredSamples < 20)
+            // about one second. The tare averages the last half second of samples.
+            while (timeout < 1000 && _measureModel.AcquiredSamples < _measureModel.SampleRate / 2)
             {
                 timeout += 10;
                 Thread.Sleep(10);
@@ -654,7 +654,7 @@ namespace ObraNex.MAT.Models
                         // The isometric action is built from the measure model's stored result,
                         // not from the data argument, and is saved under the current test.
                         _lastAction = CreateIsometricAction(_measureModel.MaximalkraftResult);
-                        bool result = _athletDataM.addAction(_testID, _lastAction, false);
+                        bool result = _athletDataM.addAction(_testID, _lastAction, true);
                         mm = new MeasureMessage(MeasureMessage.MessageSourceEnum.AthletMeasureViewModel, MeasureMessage.MessageContentEnum.modifiedMeasured, Strings.AthletMeasureModel_Message_MaximumForceMeasuringSuccessful);
                     }
                     else
@@ -715,7 +715,7 @@ namespace ObraNex.MAT.Models
                                     // infinity, not an exception, because the division is in
                                     // double.
                                     _acceleration = (_lastAction.JumpParameter?[(int)JumpParameterId.MaximumVerticalVelocityDzmax] ?? 0.0) / (_gewicht*9.8f);
-                                    bool result = _athletDataM.addAction(_testID, _lastAction, false);
+                                    bool result = _athletDataM.addAction(_testID, _lastAction, true);
                                     mm = new MeasureMessage(MeasureMessage.MessageSourceEnum.AthletMeasureViewModel, MeasureMessage.MessageContentEnum.modifiedMeasured, Strings.AthletMeasureModel_Message_JumpMeasuringSuccessful);
                                 }
 
@@ -754,7 +754,7 @@ namespace ObraNex.MAT.Models
         public bool deleteAction(Guid ActionId)
         {
             if (_athletDataM == null) { return false; }
-            return _athletDataM.deleteAction(ActionId, false);
+            return _athletDataM.deleteAction(ActionId, true);
         }
         
         /// <summary>
@@ -772,7 +772,7 @@ namespace ObraNex.MAT.Models
                 resetModel();
             }
 
-            return _athletDataM.deleteTest(ta, false);
+            return _athletDataM.deleteTest(ta, true);
         }
 
         /// <summary>

@@ -768,9 +768,9 @@ namespace ObraNex.MAT.Models
                     measureProvider.GewichtMessAlgorithm.MaxAllowedDeviation = maxDeviation;
                     measureProvider.GewichtMessAlgorithm.SmallestAllowedWeight = minWeight;
                     // The integration time and the DoStart argument are fixed here and cannot be
-                    // set by the caller.
+                    // set by the caller. The search starts 600 samples before the newest one.
                     measureProvider.GewichtMessAlgorithm.MinIntegrationTime = 2;
-                    measureProvider.GewichtMessAlgorithm.DoStart(600);
+                    measureProvider.GewichtMessAlgorithm.DoStart(-600);
                 }
             }
 
@@ -1175,10 +1175,7 @@ namespace ObraNex.MAT.Models
                     }
                     if (e.Select == 1)
                     {
-                        // Done is sent first with data 0 and again after evaluation with the
-                        // score, so the callback receives done twice.
-                        _jumpCB.Invoke(CallBackMessage.done, ScannerStateType.Done, 0);
-
+                        // Done is sent once, after evaluation, with the score.
                         JumpScanResults js = measureProvider.JumpScanAlgorithm.ScanResult;
 
                         _lastJumpModel = new JumpCalcModel();

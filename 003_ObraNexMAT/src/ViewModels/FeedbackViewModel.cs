@@ -178,8 +178,8 @@ namespace ObraNex.MAT.ViewModels
         }
 
         /// <summary>
-        /// This blocks the calling thread for up to one second (10 × 100 ms) until 100 samples are
-        /// acquired. DoTara then runs even if that count was not reached.
+        /// This blocks the calling thread for up to one second (10 × 100 ms) until the half second of
+        /// samples that the tare averages is acquired. DoTara then runs even if that count was not reached.
         /// </summary>
         private void Tare()
         {
@@ -193,7 +193,7 @@ namespace ObraNex.MAT.ViewModels
             }
 
             int localWaitTime = 0;
-            while (localWaitTime < 1000 && _measureModel.AcquiredSamples < 100)
+            while (localWaitTime < 1000 && _measureModel.AcquiredSamples < _measureModel.SampleRate / 2)
             {
                 System.Threading.Thread.Sleep(100);
                 localWaitTime = localWaitTime+100;
