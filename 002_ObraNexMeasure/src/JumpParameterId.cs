@@ -6,8 +6,8 @@ namespace ObraNex.Measure
     public enum JumpParameterId
     {
         IntJumpType,
-        GlobalKraftMax,
-        PeakForceAbsolute,
+        RelativeBodyMass,
+        AbsoluteBodyWeight,
         MaximumVerticalVelocityDzmax,
         MaximumPower,
         MaximumVerticalVelocityNegativeDzmin,
@@ -46,8 +46,8 @@ namespace ObraNex.Measure
         ImpulsMaxVmax,
         ImpulsMaxTakeOff,
         ReactiveStrengthJumpHeigthPerContactTime,
-        RelativeBodyMass,
-        AbsoluteBodyWeight,
+        GlobalKraftMax,
+        PeakForceAbsolute,
         MeanPowerBrakeRel,
         MeanPowerBeforeStartRel,
         MeanPowerRel,

@@ -3,7 +3,8 @@
    to this one for the tests (ObraNex.dll.config). Errors go back through errno, which Mono keeps
    as the last Win32 error of an import declared with SetLastError.
    The plate lists one device path, answers commands with acks, and streams 1000 samples/s of
-   four force channels in sample frames. SpsPlate_Plug and SpsPlate_Load are test-only. */
+   four force channels in sample frames, in the unit the program reads: grams, so that an 80 kg
+   athlete weighs 80000 (AthletMeasureModel divides by 1000). SpsPlate_Plug and SpsPlate_Load are test-only. */
 #include <errno.h>
 #include <pthread.h>
 #include <stdint.h>
@@ -142,7 +143,7 @@ static void command(uint32_t code, const uint8_t *par, int len)
 
 void SpsPlate_Plug(int present) { plugged = present; }
 
-/* The plate plays these lines (CHANNELS forces in N each) from its next sample on, then holds the last. */
+/* The plate plays these lines (CHANNELS forces in grams each) from its next sample on, then holds the last. */
 void SpsPlate_Load(const float *lines, int n)
 {
     pthread_mutex_lock(&mx);

@@ -17,7 +17,7 @@ namespace ObraNex.Measure.Tests
         [DllImport("spsplate")] static extern void SpsPlate_Plug(int present);
         [DllImport("spsplate")] static extern void SpsPlate_Load(float[] lines, int n);
 
-        /// <summary>The plate plays this total force from now on, split 0.3/0.2/0.3/0.2 over its cells.</summary>
+        /// <summary>The plate plays this total force (in grams, as the program reads it) from now on, split 0.3/0.2/0.3/0.2 over its cells.</summary>
         static void Load(double[] total)
         {
             SpsPlate_Load(total.SelectMany(f => new[] { 0.3f, 0.2f, 0.3f, 0.2f }.Select(s => (float)(f * s))).ToArray(), total.Length);
@@ -38,8 +38,8 @@ namespace ObraNex.Measure.Tests
                 Chain.WaitFor(() => provider.getOperatedSamples() >= 10, 3000);
                 Assert.Equal(SPSLinkMeasureProvider.PlatformConfigEnum.single_left, provider.Geometry.config);
 
-                // Steps on and stands still at 800 N.
-                Load(Chain.Curve((0.3, 0, 800), (0.1, 800, 800)));
+                // An 80 kg athlete steps on and stands still: 80000.
+                Load(Chain.Curve((0.3, 0, 80000), (0.1, 80000, 80000)));
                 var weight = provider.GewichtMessAlgorithm;
                 weight.MaxAllowedDeviation = 5;
                 weight.SmallestAllowedWeight = 100;
@@ -47,10 +47,10 @@ namespace ObraNex.Measure.Tests
                 weight.DoStart(600);
                 Chain.WaitFor(() => weight.GewichtMessResult.Done, 10000);
                 double body = weight.GewichtMessResult.Weight;
-                Assert.Equal(800, body, 1);
+                Assert.Equal(80000, body, 1);
 
                 // Counter-movement jump as in MeasureJobTests: h = 19.62 cm, flight 0.4 s.
-                Load(Chain.Curve((1.5, 800, 800), (0.2, 400, 400), (0.3, 1600, 1600), (0.4, 0, 0), (0.1, 800, 800)));
+                Load(Chain.Curve((1.5, 80000, 80000), (0.2, 40000, 40000), (0.3, 160000, 160000), (0.4, 0, 0), (0.1, 80000, 80000)));
                 var scanner = provider.JumpScanAlgorithm;
                 scanner.AthletParameter = new JumpAlgorithmScanParameter { Weight = body, Load = body };
                 scanner.DoStart();
@@ -67,10 +67,13 @@ namespace ObraNex.Measure.Tests
                 };
                 Assert.True(jump.updateCalc());
                 Assert.Equal(19.62, jump.JumpParameter[(int)JumpParameterId.MaximalJumpHeigth].Value, 0.3);
-                Assert.Equal(0.4, (jump.TimeResultMarker.landed - jump.TimeResultMarker.jumped) / sum.Frequenz, 0.015);
+                // In grams the flight threshold FminJumped (15) lies at the foot of the filtered edges
+                // (51 taps), which then count as flight: 0.377 s.
+                Assert.Equal(0.377, (jump.TimeResultMarker.landed - jump.TimeResultMarker.jumped) / sum.Frequenz, 0.003);
 
                 Assert.True(provider.testRunning());
-                Assert.Empty(errors);
+                // The driver's cell limit Fmax (5500, "N") is below any athlete in grams: only that warning (203) comes.
+                Assert.All(errors, e => Assert.Equal(203, e.Data));
             }
             finally
             {
