@@ -113,9 +113,10 @@ namespace ObraNex.MAT.ViewModels
         public bool ShowDeviation { get => _showDeviation; set => SetValue(ref _showDeviation, value); }
         private void OnSelectLatestTest(MouseButtonEventArgs mouseButtonEventArgs)
         {
-            if (mouseButtonEventArgs.ChangedButton == MouseButton.Left)
+            if (mouseButtonEventArgs == null || mouseButtonEventArgs.ChangedButton == MouseButton.Left)
             {
-                // Takes the first entry of the test list; only a left click does this.
+                // Takes the first entry of the test list; a left click or a call without a mouse
+                // event does this.
                 SelectedTest = AspectSelectionVM.TestList.FirstOrDefault();
             }
         }

@@ -395,18 +395,23 @@ namespace ObraNex.MAT.ViewModels
         public DelegateCommand<MouseWheelEventArgs> MouseWheelCommand { get; private set; }
 
         /// <summary>
-        /// Rebuilds the action table, the curve display, the to-do list and the buttons for the
-        /// selected test; without keepCurrentAction the selected attempt is cleared first.
+        /// Rebuilds the action table, the curve display, the to-do list, the buttons and the detail
+        /// diagram for the selected test; without keepCurrentAction the selected attempt is cleared first.
         /// </summary>
         private void updateAll(bool keepCurrentAction = false)
         {
             if (!keepCurrentAction)
                 _currentActionID = Guid.Empty;
+            // The description model loads the selected test first; the action table then hands
+            // on the selected action through SelectedCurve.
+            if (_athletTestDescriptionModel != null)
+                _athletTestDescriptionModel.CurrentTestId = _currentSelectedTest;
             updateActionTable(_currentSelectedTest);
             updateActionDisplay();
             updateToDoList();
             updateMeasuringState();
             updateControlButtons();
+            DetailDiagramm.Update(_athletTestDescriptionModel?.CurrentTestAction, AthletResultM?.PerformanceResults);
         }
 
         private void OnAspectVMPropertyChanged(object sender, PropertyChangedEventArgs e)
