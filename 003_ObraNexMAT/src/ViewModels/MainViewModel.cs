@@ -602,6 +602,7 @@ namespace ObraNex.MAT.ViewModels
         /// Works only on an enabled isometric test page with a selected curve; an index outside the
         /// execution list does nothing and returns false.
         /// </summary>
+        [Command]
         private bool SetAktionsform(int aktionsformIndex)
         {
             var model = (SelectedTabItem?.TabContent as AspectSelectionViewModel)?.CurrentPageViewModel as TestMainViewModel;
@@ -626,6 +627,7 @@ namespace ObraNex.MAT.ViewModels
         /// Returns false if the current tab is no test page or the new-test command cannot run for
         /// this suite.
         /// </summary>
+        [Command]
         private bool NeuerTest(Guid testSuite)
         {
             var model = (SelectedTabItem?.TabContent as AspectSelectionViewModel)?.CurrentPageViewModel as TestMainViewModel;
