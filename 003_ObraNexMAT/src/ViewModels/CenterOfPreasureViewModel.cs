@@ -144,10 +144,10 @@ namespace ObraNex.MAT.ViewModels
                     _copCurveData.YSize = 0;
                     _copCurveData.PlatformConfig = 0;
                 }
-                // LastPos is the only change raised here. The COPData fields are set without this
-                // view model raising any event for them.
+                // The COPData fields are set in place; LastPos and CopCurveData are raised for them.
                 LastPos++;
                 RaisePropertyChanged(() => LastPos);
+                RaisePropertyChanged(() => CopCurveData);
             }
             else
             {
