@@ -224,7 +224,7 @@ namespace ObraNex.MAT.ViewModels
 			if (action == null || AthletResultM == null || action==null)
 			{
 				Status = null;
-				RaisePropertyChanged("CurveData");
+				RaisePropertiesChanged("CurveGraphData", "CurveMarkerData");
 				RaisePropertyChanged("SelectedEntry");
 				return;
 			}
@@ -356,7 +356,6 @@ namespace ObraNex.MAT.ViewModels
 					{
 						_curveMarkerData.Marker2Text = Strings.TestMainViewModel_Marker2_Stato;
 					}
-					RaisePropertyChanged("CurveData");
 					_curveGraphData.FirstCurve = new double[noOfCurves];
 					_curveGraphData.LeftCurve = new double[noOfCurves];
 					_curveGraphData.RightCurve = new double[noOfCurves];
@@ -423,6 +422,8 @@ namespace ObraNex.MAT.ViewModels
 					}
 				}
 			}
+			// The curve is announced once it is filled.
+			RaisePropertiesChanged("CurveGraphData", "CurveMarkerData");
 			RaisePropertyChanged("SelectedEntry");
 
 			if (_selectedCurve == null && ActionDisplayList.Count > 0)
