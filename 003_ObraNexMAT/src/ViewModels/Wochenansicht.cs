@@ -24,9 +24,11 @@ namespace ObraNex.MAT.ViewModels {
         private readonly AspectSelectionViewModel _aspectSelectionViewModel;
         private object _tempStatusText;
         private int _selectedDetailIndex;
+        private bool _first;
 
         public Wochenansicht(DateTimeRange sichtbareTage, AthletTrainingMainModel trainingMainModel, IDBTrTInterface trainingDatabase, TEMCacheModel temCacheModel, ModelFactory modelFactory, ITrainingViewModel trainingViewModel, AspectSelectionViewModel aspectSelectionViewModel) {
             SelectedTermine = new ObservableCollection<TerminViewModel>();
+            _first = false;
             _trainingMainModel = trainingMainModel;
 
             Kompaß = new KompaßViewModel(trainingViewModel.IsGruppenplaner);
@@ -223,6 +225,12 @@ namespace ObraNex.MAT.ViewModels {
         public DateTimeRange SelectedInterval {
             get => _selectedInterval;
             set {
+                // _first stays false: no scheduler pushes an initial range any more, so every
+                // assignment is applied.
+                if (_first) {
+                    _first = false;
+                    return;
+                }
                 if (SetValue(ref _selectedInterval, value)) {
                     if (_permanentDetailView != null) {
                         // The targets editor follows the newly selected day and is rebuilt for it;
