@@ -77,6 +77,35 @@ namespace ObraNex.MAT.Tests
         }
 
         [Fact]
+        public void AGroupUnitIsMarkedAsAGroupEntry()
+        {
+            var table = new TrainingTable();
+            var termine = new AthletTermineModel(null, null, Guid.NewGuid(), null) { DatabaseProvider = table };
+
+            var groupUnit = termine.addTEMtoTermine(Unit(table), TimeSpan.FromHours(1), false, true, Guid.Empty);
+
+            Assert.Equal((int)TerminModel.TerminProperty.group, groupUnit.TerminProperty);
+        }
+
+        [Fact]
+        public void ClearingTheFuturePlanDeletesItsCalculatedUnitsInTheDatabase()
+        {
+            var table = new TrainingTable();
+            var cache = new TEMCacheModel();
+            var unit = Unit(table);
+            unit.Berechnet = true;
+            cache.addTrainingEinheit(unit, false);
+            var termine = new AthletTermineModel(null, cache, Guid.NewGuid(), null) { DatabaseProvider = table };
+            unit.PlanedDateTime = DateTime.Now.AddDays(2);
+            var termin = termine.addTEMtoTermine(unit, TimeSpan.FromHours(1), false, false, Guid.Empty);
+
+            termine.removeBerechneteTEFromTo(DateTime.Now, DateTime.Now.AddYears(1), false);
+
+            Assert.Empty(termine.TerminList);
+            Assert.True(table.Called(nameof(IDBTrTInterface.deleteTermin), termin.ID));
+        }
+
+        [Fact]
         public void DeletingAnExerciseRemovesItsRow()
         {
             var table = new TrainingTable();

@@ -152,6 +152,7 @@ namespace ObraNex.MAT.Models
                     LastTermin, -1);
                 foreach (var termin in grpTermins)
                 {
+                    termin.TerminProperty = (int)TerminModel.TerminProperty.group;
                     // Group entries that begin before the join date are moved forward by whole
                     // days onto the effective start date, keeping their time of day. For example,
                     // 3 Mar 10:00 with start 5 Mar becomes 5 Mar 10:00.
@@ -433,8 +434,7 @@ namespace ObraNex.MAT.Models
 
             if (gruppentermin)
             {
-                // TerminProperty 1 marks the entry as a group entry. Otherwise it stays 0.
-                te.TerminProperty = 1;
+                te.TerminProperty = (int)TerminModel.TerminProperty.group;
             }
 
             addTermin(te, inDB);
@@ -917,10 +917,9 @@ namespace ObraNex.MAT.Models
                     if (tem.Berechnet == true)
                     {
                         // The entry is taken out of the list first. deleteTermin then finds
-                        // nothing to remove, and since inDB is false it only raises TerminChanged.
-                        // The database row stays.
+                        // nothing to remove; it deletes the database row and raises TerminChanged.
                         bool ok = _terminList.Remove(termin);
-                        this.deleteTermin(termin, false);
+                        this.deleteTermin(termin, true);
 
                         if (deleteTtrainingseinheit && _temCache != null)
                         {

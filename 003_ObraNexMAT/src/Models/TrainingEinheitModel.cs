@@ -222,12 +222,12 @@ namespace ObraNex.MAT.Models
             return true;
         }
 
-        public override bool saveToDB() => saveToDB(true);
+        public override bool saveToDB() => saveToDB(false);
 
         /// <summary>
-        /// Saves the unit row and its goals; with mitUebungen also the exercise list.
+        /// Saves the unit row and its exercise list; unless ohneZiele also its goals.
         /// </summary>
-        public bool saveToDB(bool mitUebungen)
+        public bool saveToDB(bool ohneZiele)
         {
             if (_te == null || _te.ID == Guid.Empty)
                 return false;
@@ -241,9 +241,9 @@ namespace ObraNex.MAT.Models
             bool ok = CommonDataModel != null
                 ? CommonDataModel.saveTrainingsEinheit(_te, true)
                 : DatabaseProvider.TrTDataProvider.updateTrainingsEinheit(_te);
-            if (mitUebungen)
-                ok &= saveUebungsListToDB();
-            saveZielListToDB();
+            ok &= saveUebungsListToDB();
+            if (!ohneZiele)
+                saveZielListToDB();
             return ok;
         }
 

@@ -13,17 +13,17 @@ namespace ObraNex.MAT.Models
         public enum MessageSource
         {
             none, Termin, Trainingseinheit, Trainingsplan, Referenzplan, SollVorgaben, WochenVorgaben, SetUp, AthletData,
-            AddingNewApp, AddingNewTE, AthletTrainingMainModel, AutoCommit, AutomatikSchalter, EditManualSV, EditPhases, ForceModelUpdate,
+            AddingNewTE, AthletTrainingMainModel, AutoCommit, AutomatikSchalter, EditManualSV, EditPhases, ForceModelUpdate,
             KalenderOwner, PlanAutoCalculator, PlanWeekCalculator, PreferenceSelector, Professor, ProgressTracker, RefPlanCalculator,
             RefPlanSwapper, SollChangeDialog, SollMapping, SollNodeRetraining, TestModel, TrainingModel,
-            Undefined = none, TrainingsEinheit = Trainingseinheit, Termine = Termin, Soll = SollVorgaben
+            Undefined = none, TrainingsEinheit = Trainingseinheit, Termine = Termin, Soll = SollVorgaben, AddingNewApp = Termin
         }
         public enum MessageContent
         {
             none, add, delete, update, start, error, done,
             Stop, Close, CalculationAborted, EndCalculation, ForceUpdateAll, FullPlanUpdate, FullRefPlanUpdate, FullTestUpdate,
-            FullWeekUpdate, ListUpdated, ModelChanged, RestrictedUpdateRequest, TerminAdded, TerminOrderUpdated,
-            Add = add, Start = start
+            FullWeekUpdate, ListUpdated, ModelChanged, RestrictedUpdateRequest, TerminOrderUpdated,
+            Add = add, Start = start, TerminAdded = add
         }
 
         private MessageSource _source = MessageSource.none;

@@ -44,6 +44,7 @@ namespace ObraNex.MAT.ViewModels
                 _termin.Name = value;
                 _terminViewModel.Name = _termin.Name;
                 RaisePropertyChanged(nameof(Name));
+                _trainingViewModel.OnAppointmentsUpdated();
             }
         }
 
@@ -163,6 +164,7 @@ namespace ObraNex.MAT.ViewModels
                 _termin.Beschreibung = value;
                 _terminViewModel.Beschreibung = value;
                 RaisePropertyChanged(nameof(Beschreibung));
+                _trainingViewModel.OnAppointmentsUpdated();
             }
         }
 

@@ -70,7 +70,7 @@ namespace ObraNex.MAT.ViewModels
 
                     // The return value is not checked; the pooled copies are updated whether or
                     // not this save reports success.
-                    bool werkstatt = trainingseinheit.saveToDB();
+                    bool werkstatt = trainingseinheit.saveToDB(false);
 
                     // Pooled copies of this template receive only the goal list, not name,
                     // description or flags. Each copy gets its own list, so later edits to one do

@@ -73,7 +73,7 @@ namespace ObraNex.MAT.ViewModels
             UpdateIst(week);
             // Soll must follow Ist, because its ordering is aligned to the finished IstPoints.
             UpdateSoll(week, HasIstPoints);
-            RaisePropertiesChanged(nameof(DiagramHeader));
+            RaisePropertiesChanged(nameof(DiagramHeader), nameof(LegendItems));
             UpdateViewHack();
         }
 

@@ -57,7 +57,7 @@ namespace ObraNex.MAT.ViewModels
             // IstPoints and reads HasIstPoints.
             this.UpdateIst(weeks, minWeekStart, maxWeekStart);
             this.UpdateSoll(weeks, this.HasIstPoints);
-            this.RaisePropertiesChanged(nameof(this.HasIstPoints), nameof(this.HasSollPoints));
+            this.RaisePropertiesChanged(nameof(this.HasIstPoints), nameof(this.HasSollPoints), nameof(this.LegendItems));
             this.UpdateViewHack();
         }
 

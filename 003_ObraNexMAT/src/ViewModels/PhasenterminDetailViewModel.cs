@@ -66,6 +66,7 @@ namespace ObraNex.MAT.ViewModels
                     return;
 
                 this._termin.Name = value;
+                this._trainingDatabase.updateTermin(this._termin);
                 this._terminViewModel.Name = this._termin.Name;
                 this.RaisePropertyChanged(nameof(Name));
             }
@@ -95,6 +96,7 @@ namespace ObraNex.MAT.ViewModels
                     this._termin.Anfang = value;
                 }
 
+                this._trainingDatabase.updateTermin(this._termin);
                 this.RaisePropertyChanged(nameof(Anfang));
                 this.RaisePropertyChanged(nameof(Dauer));
 
@@ -137,6 +139,7 @@ namespace ObraNex.MAT.ViewModels
                     this._termin.Ende = value;
                 }
 
+                this._trainingDatabase.updateTermin(this._termin);
                 this.RaisePropertyChanged(nameof(Ende));
                 this.RaisePropertyChanged(nameof(Dauer));
 

@@ -187,13 +187,13 @@ namespace ObraNex.MAT.ViewModels
                                         else if (termin.TerminType == TerminModel.IS_KALENDERTERMIN || termin.TerminType == TerminModel.IS_PLANNED_TEST)
                                         {
                                             //Kalendertermine (Arzt, Physio) und geplante Tests
-                                            var newTermin = new Termin(termin) { PersonenID = model.AthletData.AthleId, TerminProperty = 1 };
+                                            var newTermin = new Termin(termin) { PersonenID = model.AthletData.AthleId, TerminProperty = (int)TerminModel.TerminProperty.group };
                                             TrainingMainModel.AthletTrTermin.addTermin(newTermin, false);
                                         }
                                         else if (termin.TerminType == TerminModel.IS_PHASE)
                                         {
                                             //Phasen
-                                            var newTermin = new Termin(termin) { PersonenID = model.AthletData.AthleId, TerminProperty = 1 };
+                                            var newTermin = new Termin(termin) { PersonenID = model.AthletData.AthleId, TerminProperty = (int)TerminModel.TerminProperty.group };
                                             // Phases that run past today are cut to end at the
                                             // start of tomorrow. A phase ending in three weeks
                                             // therefore ends tomorrow.

@@ -229,8 +229,8 @@ namespace ObraNex.MAT.ViewModels
                     {
                         //// Medizintest
                         vm.SelectedTest = (Guid) args.Appointment.CustomFields[TerminModel.TrainingIDPropertyName];
-                        // Page 3 of the athlete view shows the selected test.
-                        vm.SelectPageCommand.Execute(3);
+                        // Page 0 of the athlete view shows the selected test.
+                        vm.SelectPageCommand.Execute(0);
                     }
                     else
                     {

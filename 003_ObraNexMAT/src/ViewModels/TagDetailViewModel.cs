@@ -71,9 +71,9 @@ namespace ObraNex.MAT.ViewModels
             if ((bool)args.Appointment.CustomFields["NAVIGATE"])
             {
                 _aspectSelectionViewModel.SelectedTest = (Guid)args.Appointment.CustomFields["TESTID"];
-                // Page index 2 is the page the same selection leads to in
+                // Page index 0 is the test page, where the same selection leads in
                 // TestTerminDetailViewModel.
-                _aspectSelectionViewModel.SelectPageCommand.Execute(2);
+                _aspectSelectionViewModel.SelectPageCommand.Execute(0);
             }
             else
             {

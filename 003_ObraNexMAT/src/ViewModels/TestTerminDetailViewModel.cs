@@ -19,12 +19,12 @@ namespace ObraNex.MAT.ViewModels
             DosisResults = ResultDosisViewModel.GetDosisResults(result);
             CompassResults = ResultCompassViewModel.GetCompassResults(result);
             RiscResults = ResultRiscViewModel.GetRiscResults(result);
-            // Selects the test in the athlete view and moves to page 2, just as a double-click on
-            // a navigating appointment does in the day view.
+            // Selects the test in the athlete view and moves to page 0, the test page, just as a
+            // double-click on a navigating appointment does in the day view.
             TestAnzeigenCommand = new DelegateCommand(() =>
             {
                 athletViewModel.SelectedTest = test.Test.TestExecutedID;
-                athletViewModel.SelectPageCommand.Execute(2);
+                athletViewModel.SelectPageCommand.Execute(0);
             });
         }
 

@@ -118,14 +118,14 @@ namespace ObraNex.MAT.ViewModels
             TestAnzeigenCommand = new DelegateCommand<AppointmentWindowShowingEventArgs>(args =>
             {
                 // The scheduler's own appointment window is always suppressed. Only tests lead
-                // anywhere: they select their test suite and switch to page 2.
+                // anywhere: they select their test suite and switch to page 0, the test page.
                 args.Cancel = true;
                 args.Window.DataContext = null;
 
                 if ((bool)args.Appointment.CustomFields["IsTest"])
                 {
                     AspectSelectionVM.SelectedTest = (Guid)args.Appointment.CustomFields["TestSuiteProperty"];
-                    AspectSelectionVM.SelectPageCommand.Execute(2);
+                    AspectSelectionVM.SelectPageCommand.Execute(0);
 
                 }
             });

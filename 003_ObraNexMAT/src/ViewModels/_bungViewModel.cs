@@ -206,7 +206,7 @@ namespace ObraNex.MAT.ViewModels
             // refresh the cache and notify.
             _trainingseinheitModel.Berechnet = false;
             _trainingseinheitModel.updateStatistik(false);
-            _trainingseinheitModel.saveToDB();
+            _trainingseinheitModel.saveToDB(false);
 
             if (_trainingseinheitModel.Vorlage)
             {
