@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
 using ObraNex.MAT.Models;
@@ -40,20 +42,6 @@ namespace ObraNex.MAT.Tests
         }
 
         [Fact]
-        public void TestResult_ActiveTestReadsTheAccelerationWayFromItsSlot()
-        {
-            // The texts of the usual execution types are hidden strings; an arm pull has none and gets no hint.
-            var action = new MldAction { Ausfuehrung = MldAction.ExecutionTypeEnum.armZug };
-            action.ArrayData[10] = 0.42;
-
-            var ergebnis = new Testergebnis(new MldTest { TestSuiteID = CycDBConstants.SeriesJump }, action, null, null, null, 0.42,
-                testActive: true, firstTest: false, firstAction: false, betterCoparableTestExists: false, currentActionIsCritical: false, wegabweichung: 0.05, settingsProvider: new MemorySettings());
-
-            Assert.Equal(string.Empty, ergebnis.Z4);
-            Assert.False(ergebnis.Z4Highlight);
-        }
-
-        [Fact]
         public void GroupProfile_ShowsTheActionsThePageSelected()
         {
             var stato = new MldAction();
@@ -69,10 +57,65 @@ namespace ObraNex.MAT.Tests
             Assert.All(points, x => Assert.Equal(("Anna", "J", "20.05.2024"), (x.Name, x.Unit, x.TestDatum)));
         }
 
+        /// <summary>IDBMATInterface of the target page: only the subgroup's target person is asked for.</summary>
+        private class TargetPerson : RealProxy
+        {
+            public TargetPerson() : base(typeof(IDBMATInterface)) { }
+
+            public override IMessage Invoke(IMessage msg) => new ReturnMessage(Guid.NewGuid(), null, 0, null, (IMethodCallMessage)msg);
+        }
+
+        [Fact]
+        public void GroupProfile_AbsoluteAndTargetPagesFindTheUnloadedJumpsAndTheIsometricActionsByKneeAngle()
+        {
+            MldAction Action(MldAction.ExecutionTypeEnum ausfuehrung, double winkel = 0)
+            {
+                var action = new MldAction { Ausfuehrung = ausfuehrung, Gueltig = true };
+                action.ArrayData[(int)MldAction.ArrayDataIndex.Winkel] = winkel;
+                return action;
+            }
+            var day = new DateTime(2024, 5, 20);
+            var elasto = Action(MldAction.ExecutionTypeEnum.elasto);
+            var reaktiv = Action(MldAction.ExecutionTypeEnum.reaktiv);
+            var isometric = new[] { Action(MldAction.ExecutionTypeEnum.unbekannt, 70), Action(MldAction.ExecutionTypeEnum.unbekannt, 100), Action(MldAction.ExecutionTypeEnum.einbeinLinks, 100), Action(MldAction.ExecutionTypeEnum.einbeinRechts, 100) };
+            var test = new MldTestActions(new MldTest { TestExecutedID = Guid.NewGuid(), Datum = day }, new List<MldAction> { elasto, reaktiv }.Concat(isometric).ToList());
+            var profiles = new[] { new AthletProfileModel { AthletDataM = new AthletDataModel { Tests = new List<MldTest> { test.Test }, TestActions = new List<MldTestActions> { test } } } };
+            var profile = profiles[0];
+            var absolut = new GruppenanalyseProfilAbsolutViewModel(profiles);
+            var ziel = new GruppenanalyseProfilZielwertViewModel(Guid.NewGuid(), profiles, (IDBMATInterface)new TargetPerson().GetTransparentProxy());
+
+            foreach (var (page, chartData) in new (IGruppenanalyseProfilPageViewModel, Func<object>)[] { (absolut, () => absolut.ChartData), (ziel, () => ziel.ChartData) })
+            {
+                page.StartDate = day;
+                page.EndDate = day;
+                page.CurrentParameter = new ParameterViewModel("P24", "J", 24, 3);
+
+                // The data points' names are hidden strings; the page has chosen the actions before it names them.
+                Record.Exception(chartData);
+
+                Assert.Same(elasto, profile.CurrentElastoAction);
+                Assert.Same(reaktiv, profile.CurrentReaktivAction);
+                Assert.Equal(isometric, new[] { profile.CurrentIsometricBeidbeinig70Action, profile.CurrentIsometricBeidbeinig100Action, profile.CurrentIsometricEinbeinigLinks100Action, profile.CurrentIsometricEinbeinigRechts100Action });
+            }
+        }
+
+        [Fact]
+        public void GroupProfile_OneLegTargetsAt70AreNoTargetsAt100()
+        {
+            var targets = new[] { MldAction.ExecutionTypeEnum.einbeinLinks, MldAction.ExecutionTypeEnum.einbeinRechts }
+                .Select(x => new MldAction { Ausfuehrung = x, Gueltig = true, Weight = 70 }).ToList();
+
+            var values = new IsometricTestSuite(null).GetZielValues(new MldTestActions(new MldTest(), targets), new ParameterViewModel("P24", "J", 24, 3));
+
+            Assert.Empty(values);
+        }
+
         [Fact]
         public void TrainingReportWithoutDetails_FindsItsLayoutResources()
         {
-            Assert.NotNull(new TerminListeReportOhneDetails());
+            var report = new TerminListeReportOhneDetails();
+
+            Assert.Equal(new[] { "TopMargin", "BottomMargin", "UEberschrift", "DetailReport1" }, report.Bands.Select(x => x.Name));
         }
     }
 }

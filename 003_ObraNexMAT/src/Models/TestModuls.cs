@@ -136,16 +136,17 @@ namespace ObraNex.MAT.Models
 				dict[Strings.General_Isometric_Beidbeinig100] = beidbeinig100.ArrayData[currentParameter.ArrayDataIndex];
 			}
 
-			// Any valid left-leg action matches here, whatever its weight.
 			var links100 = zielwertTestActions?.ActionList?.FirstOrDefault(x => x.Gueltig
-			&& x.Ausfuehrung is MldAction.ExecutionTypeEnum.einbeinLinks);
+			&& x.Ausfuehrung is MldAction.ExecutionTypeEnum.einbeinLinks
+			&& (Math.Abs(x.Weight - 100) < 1));
 			if (links100 != null)
 			{
 				dict[Strings.General_Isometric_Links100] = links100.ArrayData[currentParameter.ArrayDataIndex];
 			}
 
 			var rechts100 = zielwertTestActions?.ActionList?.FirstOrDefault(x => x.Gueltig
-			&& x.Ausfuehrung is MldAction.ExecutionTypeEnum.einbeinRechts);
+			&& x.Ausfuehrung is MldAction.ExecutionTypeEnum.einbeinRechts
+			&& (Math.Abs(x.Weight - 100) < 1));
 			if (rechts100 != null)
 			{
 				dict[Strings.General_Isometric_Rechts100] = rechts100.ArrayData[currentParameter.ArrayDataIndex];

@@ -373,13 +373,13 @@ namespace ObraNex.MAT.ViewModels
                                 .Where(x => x != null)
                                 .ToArray();
 
-                        // Only Training and TestSuite appointments are exported here. Phase
+                        // Only Termin and TestSuite appointments are exported here. Phase
                         // appointments are added separately below.
                         exportAthlete.Appointments = Enumerable.Concat(
                             dbTermine.SelectMany(x =>
                             {
                                 // Other appointment types produce nothing in this projection.
-                                if (x.TerminType == (int)DorraTiaAT_AppointmentType.Training)
+                                if (x.TerminType == (int)DorraTiaAT_AppointmentType.Termin)
                                 {
                                     return new[] { new ExportAppointment { ID = x.ID, Name = x.Name, Description = x.Beschreibung, Start = x.Anfang, End = x.Ende, GroupAppointmentID = x.VorlageTermin } };
                                 }
@@ -395,7 +395,7 @@ namespace ObraNex.MAT.ViewModels
                             .Where(x => !ausgeblendeteGruppentermine.Contains(x.ID))
                             .SelectMany(x =>
                             {
-                                if (x.TerminType == (int)DorraTiaAT_AppointmentType.Training)
+                                if (x.TerminType == (int)DorraTiaAT_AppointmentType.Termin)
                                 {
                                     return new[] { new ExportAppointment { ID = Guid.NewGuid(), Name = x.Name, Description = x.Beschreibung, Start = x.Anfang, End = x.Ende, GroupAppointmentID = x.ID } };
                                 }

@@ -59,28 +59,28 @@ namespace ObraNex.MAT.ViewModels
 							TestExecutedID = currentTestID
 						};
 
-						profileModel.CurrentElastoAction = profileModel.AthletDataM.getMatchingAction(currentTestActions, temp, 0, true);
+						profileModel.CurrentElastoAction = profileModel.AthletDataM.getMatchingAction(currentTestActions, temp, 20, true);
 
 						temp.Ausfuehrung = MldAction.ExecutionTypeEnum.stato;
-						profileModel.CurrentStatoAction = profileModel.AthletDataM.getMatchingAction(currentTestActions, temp, 0, true);
+						profileModel.CurrentStatoAction = profileModel.AthletDataM.getMatchingAction(currentTestActions, temp, 20, true);
 
 						temp.Ausfuehrung = MldAction.ExecutionTypeEnum.einbeinLinks;
-						profileModel.CurrentEinbeinigLinksAction = profileModel.AthletDataM.getMatchingAction(currentTestActions, temp, 0, true);
+						profileModel.CurrentEinbeinigLinksAction = profileModel.AthletDataM.getMatchingAction(currentTestActions, temp, 20, true);
 
 						temp.Ausfuehrung = MldAction.ExecutionTypeEnum.einbeinRechts;
-						profileModel.CurrentEinbeinigRechtsAction = profileModel.AthletDataM.getMatchingAction(currentTestActions, temp, 0, true);
+						profileModel.CurrentEinbeinigRechtsAction = profileModel.AthletDataM.getMatchingAction(currentTestActions, temp, 20, true);
 
 						temp.Ausfuehrung = MldAction.ExecutionTypeEnum.reaktiv;
-						profileModel.CurrentReaktivAction = profileModel.AthletDataM.getMatchingAction(currentTestActions, temp, 0, true);
+						profileModel.CurrentReaktivAction = profileModel.AthletDataM.getMatchingAction(currentTestActions, temp, 20, true);
 
 						// Keeps actions whose value is strictly within the tolerance of 70. If
 						// several qualify, the one with the highest value wins.
-						profileModel.CurrentIsometricBeidbeinig70Action = currentTestActions.ActionList?.Where(xvalue => xvalue.Ausfuehrung == 0 && Math.Abs(xvalue.ArrayData[2] - 70) < TestSettings.TestsAngleTolerance).OrderByDescending(x => x.ArrayData[2]).FirstOrDefault();
-						profileModel.CurrentIsometricBeidbeinig100Action = currentTestActions.ActionList?.Where(xvalue => xvalue.Ausfuehrung == 0 && Math.Abs(xvalue.ArrayData[2] - 100) < TestSettings.TestsAngleTolerance).OrderByDescending(x => x.ArrayData[2]).FirstOrDefault();
-						// The one-legged isometric lookups read the left and right values from
-						// their own array slots.
-						profileModel.CurrentIsometricEinbeinigLinks100Action = currentTestActions.ActionList?.Where(xvalue => xvalue.Ausfuehrung == MldAction.ExecutionTypeEnum.stato && Math.Abs(xvalue.ArrayData[8] - 100) < TestSettings.TestsAngleTolerance).OrderByDescending(x => x.ArrayData[8]).FirstOrDefault();
-						profileModel.CurrentIsometricEinbeinigRechts100Action = currentTestActions.ActionList?.Where(xvalue => xvalue.Ausfuehrung == MldAction.ExecutionTypeEnum.stato && Math.Abs(xvalue.ArrayData[11] - 100) < TestSettings.TestsAngleTolerance).OrderByDescending(x => x.ArrayData[11]).FirstOrDefault();
+						profileModel.CurrentIsometricBeidbeinig70Action = currentTestActions.ActionList?.Where(xvalue => xvalue.Ausfuehrung == 0 && Math.Abs(xvalue.ArrayData[(int)MldAction.ArrayDataIndex.Winkel] - 70) < TestSettings.TestsAngleTolerance).OrderByDescending(x => x.ArrayData[(int)MldAction.ArrayDataIndex.Winkel]).FirstOrDefault();
+						profileModel.CurrentIsometricBeidbeinig100Action = currentTestActions.ActionList?.Where(xvalue => xvalue.Ausfuehrung == 0 && Math.Abs(xvalue.ArrayData[(int)MldAction.ArrayDataIndex.Winkel] - 100) < TestSettings.TestsAngleTolerance).OrderByDescending(x => x.ArrayData[(int)MldAction.ArrayDataIndex.Winkel]).FirstOrDefault();
+						// The one-legged isometric lookups match the left and right actions by
+						// the same knee angle.
+						profileModel.CurrentIsometricEinbeinigLinks100Action = currentTestActions.ActionList?.Where(xvalue => xvalue.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinLinks && Math.Abs(xvalue.ArrayData[(int)MldAction.ArrayDataIndex.Winkel] - 100) < TestSettings.TestsAngleTolerance).OrderByDescending(x => x.ArrayData[(int)MldAction.ArrayDataIndex.Winkel]).FirstOrDefault();
+						profileModel.CurrentIsometricEinbeinigRechts100Action = currentTestActions.ActionList?.Where(xvalue => xvalue.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinRechts && Math.Abs(xvalue.ArrayData[(int)MldAction.ArrayDataIndex.Winkel] - 100) < TestSettings.TestsAngleTolerance).OrderByDescending(x => x.ArrayData[(int)MldAction.ArrayDataIndex.Winkel]).FirstOrDefault();
 
 						profileModel.AthletDataM.getLoadedActions(currentTestActions, MldAction.ExecutionTypeEnum.elasto, 0, out var actionLoad);
 						profileModel.CurrentElastoLastAction = actionLoad;

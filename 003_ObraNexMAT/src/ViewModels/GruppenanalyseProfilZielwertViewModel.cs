@@ -88,13 +88,13 @@ namespace ObraNex.MAT.ViewModels
                         action.Ausfuehrung = MldAction.ExecutionTypeEnum.reaktiv;
                         model.CurrentReaktivAction = model.AthletDataM.getMatchingAction(testActions, action, AthletProfileModel.GLOBAL_Constants.TARGET_FORCE_20, true);
 
-                        // These pick the isometric or one-legged action whose ArrayData value at
-                        // index 0 or 2 lies within DEVIATION of the target force, taking the
-                        // largest such value when several match.
-                        model.CurrentIsometricBeidbeinig70Action = testActions.ActionList?.Where(x => (x.Ausfuehrung == MldAction.ExecutionTypeEnum.unbekannt && Math.Abs(x.ArrayData[0] - AthletProfileModel.GLOBAL_Constants.TARGET_FORCE_70) < AthletProfileModel.GLOBAL_Constants.DEVIATION)).OrderByDescending(x => x.ArrayData[0])?.FirstOrDefault();
-                        model.CurrentIsometricBeidbeinig100Action = testActions.ActionList?.Where(x => (x.Ausfuehrung == MldAction.ExecutionTypeEnum.unbekannt && Math.Abs(x.ArrayData[2] - AthletProfileModel.GLOBAL_Constants.TARGET_FORCE_100) < AthletProfileModel.GLOBAL_Constants.DEVIATION)).OrderByDescending(x => x.ArrayData[2])?.FirstOrDefault();
-                        model.CurrentIsometricEinbeinigLinks100Action = testActions.ActionList?.Where(x => (x.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinLinks && Math.Abs(x.ArrayData[2] - AthletProfileModel.GLOBAL_Constants.TARGET_FORCE_100) < AthletProfileModel.GLOBAL_Constants.DEVIATION)).OrderByDescending(x => x.ArrayData[2])?.FirstOrDefault();
-                        model.CurrentIsometricEinbeinigRechts100Action = testActions.ActionList?.Where(x => (x.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinRechts && Math.Abs(x.ArrayData[2] - AthletProfileModel.GLOBAL_Constants.TARGET_FORCE_100) < AthletProfileModel.GLOBAL_Constants.DEVIATION)).OrderByDescending(x => x.ArrayData[2])?.FirstOrDefault();
+                        // These pick the isometric or one-legged action whose knee angle lies
+                        // within DEVIATION of the target angle, taking the largest such angle when
+                        // several match.
+                        model.CurrentIsometricBeidbeinig70Action = testActions.ActionList?.Where(x => (x.Ausfuehrung == MldAction.ExecutionTypeEnum.unbekannt && Math.Abs(x.ArrayData[(int)MldAction.ArrayDataIndex.Winkel] - AthletProfileModel.GLOBAL_Constants.TARGET_FORCE_70) < AthletProfileModel.GLOBAL_Constants.DEVIATION)).OrderByDescending(x => x.ArrayData[(int)MldAction.ArrayDataIndex.Winkel])?.FirstOrDefault();
+                        model.CurrentIsometricBeidbeinig100Action = testActions.ActionList?.Where(x => (x.Ausfuehrung == MldAction.ExecutionTypeEnum.unbekannt && Math.Abs(x.ArrayData[(int)MldAction.ArrayDataIndex.Winkel] - AthletProfileModel.GLOBAL_Constants.TARGET_FORCE_100) < AthletProfileModel.GLOBAL_Constants.DEVIATION)).OrderByDescending(x => x.ArrayData[(int)MldAction.ArrayDataIndex.Winkel])?.FirstOrDefault();
+                        model.CurrentIsometricEinbeinigLinks100Action = testActions.ActionList?.Where(x => (x.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinLinks && Math.Abs(x.ArrayData[(int)MldAction.ArrayDataIndex.Winkel] - AthletProfileModel.GLOBAL_Constants.TARGET_FORCE_100) < AthletProfileModel.GLOBAL_Constants.DEVIATION)).OrderByDescending(x => x.ArrayData[(int)MldAction.ArrayDataIndex.Winkel])?.FirstOrDefault();
+                        model.CurrentIsometricEinbeinigRechts100Action = testActions.ActionList?.Where(x => (x.Ausfuehrung == MldAction.ExecutionTypeEnum.einbeinRechts && Math.Abs(x.ArrayData[(int)MldAction.ArrayDataIndex.Winkel] - AthletProfileModel.GLOBAL_Constants.TARGET_FORCE_100) < AthletProfileModel.GLOBAL_Constants.DEVIATION)).OrderByDescending(x => x.ArrayData[(int)MldAction.ArrayDataIndex.Winkel])?.FirstOrDefault();
 
                         MldAction lastAction;
                         model.AthletDataM.getLoadedActions(testActions, MldAction.ExecutionTypeEnum.elasto, AthletProfileModel.GLOBAL_Constants.LOAD_60N, out lastAction);

@@ -571,9 +571,7 @@ namespace ObraNex.MAT.ViewModels
         [Command]
         public void NavigateStartseiteCommand()
         {
-            // Selects the first tab, which is not always the start page because selected tabs are
-            // moved to the front.
-            SelectedTabItem = TabList.First();
+            SelectedTabItem = TabList.First(x => x.IsStartseite);
         }
 
         [Command]

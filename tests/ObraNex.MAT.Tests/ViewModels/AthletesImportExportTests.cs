@@ -2,8 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
+using System.Reflection;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using ObraNex.MAT.Models;
 using ObraNex.MAT.Models.Training;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
@@ -71,6 +74,19 @@ namespace ObraNex.MAT.Tests.ViewModels
 
             using (var archive = new ZipArchive(new MemoryStream(imported.Details)))
                 Assert.NotNull(archive.GetEntry("Details"));
+        }
+
+        [Fact]
+        public void ExportedAppointmentsAreTheCalendarEntriesNotTheTrainings()
+        {
+            // ExportSingle names WPF's dispatcher; its per-appointment projections (personal, group, phases) run here as compiled.
+            var projections = typeof(ExportService).GetNestedTypes(BindingFlags.NonPublic).SelectMany(x => x.GetMethods(BindingFlags.NonPublic | BindingFlags.Instance))
+                .Where(x => x.ReturnType == typeof(IEnumerable<ExportAppointment>) && x.GetParameters().Select(p => p.ParameterType).SequenceEqual(new[] { typeof(Termin) }))
+                .ToArray();
+            int Exported(int terminType) => projections.Sum(x => ((IEnumerable<ExportAppointment>)x.Invoke(Activator.CreateInstance(x.DeclaringType), new object[] { new Termin { ID = Guid.NewGuid(), TerminType = terminType } })).Count());
+
+            Assert.Equal(2, Exported(TerminModel.IS_KALENDERTERMIN));
+            Assert.Equal(0, Exported(TerminModel.IS_TRAINING));
         }
 
         [Fact]
