@@ -4,10 +4,11 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
+using ObraNex.Data.DBInterface;
+using ObraNex.Data.ORM;
 using ObraNex.MAT.Models;
 using ObraNex.Measure;
 using Xunit;
-using static ObraNex.Measure.AbstractEndPoints.Gewichtmess;
 
 namespace ObraNex.MAT.Tests
 {
@@ -44,7 +45,7 @@ namespace ObraNex.MAT.Tests
         }
 
         [Fact]
-        public void TareWeighInAndJump()
+        public void TareWeighInLoadWeighingAndLoadedJump()
         {
             Load((1, 0, 0));
             var provider = new SPSLinkMeasureProvider();
@@ -52,32 +53,71 @@ namespace ObraNex.MAT.Tests
             {
                 var mm = Start(provider);
                 var athlet = new AthletMeasureModel { Factory = new ModelFactory(), MeasureModel = mm };
-                // doTara tares right after the start; its message goes through onUpdated, which
-                // names WPF's Application and so throws on Mono.
+                // doTara, getGewicht, getJump and the callbacks report through onUpdated, which names
+                // WPF's Application and so throws on Mono, after their work.
                 Record.Exception(() => athlet.doTara());
                 Assert.True(mm.ResetDone);
 
                 // A previous athlete of 60 kg, then this one of 80 kg.
                 Load((3, 60000, 60000), (0.1, 60000, 80000), (1, 80000, 80000));
                 Thread.Sleep(3600);
-                GewichmessResultType weight = null;
-                Assert.Equal(MeasureModel.ResultEnum.done, mm.DoWeigthMeasure((m, r) => { if (m == MeasureModel.CallBackMessage.newResult) weight = r; }, 0, 100));
-                SpinWait.SpinUntil(() => weight != null, 10000);
-                Assert.Equal(80000, weight.Weight, 1);
+                Record.Exception(() => athlet.getGewicht(false));
+                Assert.True(SpinWait.SpinUntil(() => athlet.State == AthletMeasureModel.MeasureModelState.WeightDone, 10000));
+                Assert.Equal(80, athlet.Gewicht, 1);
 
-                // Counter-movement jump: h = 19.62 cm.
-                Load((1.5, 80000, 80000), (0.2, 40000, 40000), (0.3, 160000, 160000), (0.4, 0, 0), (0.1, 80000, 80000));
-                var done = new List<JumpCalcModel>();
-                mm.DoJumpMeasure((m, s, d) => { if (m == MeasureModel.CallBackMessage.newResult) lock (done) done.Add(mm.LastJumpModel); },
-                    new JumpAlgorithmScanParameter { Weight = weight.Weight, Load = weight.Weight });
-                SpinWait.SpinUntil(() => done.Count > 0, 10000);
-                Thread.Sleep(200);
-                var jump = Assert.Single(done);
-                Assert.Equal(JumpCalcModel.ResultStateEnum.ResultOk, jump.ResultState);
-                Assert.Equal(19.62, jump.JumpParameter[(int)JumpParameterId.MaximalJumpHeigth].Value, 0.3);
-                // saveAction stores slots 1 and 2 as p1 and p2, read back as load % and load.
-                Assert.Equal(100.0, jump.JumpParameter[1].Value, 6);
-                Assert.Equal(0.0, jump.JumpParameter[2].Value, 6);
+                // The athlete steps off to shoulder a 20 kg bar (the empty plate drifts 100 g off its
+                // tare), then steps back on.
+                Load((3, 100, 100), (0.1, 100, 100000), (1, 100000, 100000));
+                Record.Exception(() => athlet.getGewicht(true));
+                SpinWait.SpinUntil(() => Math.Abs(athlet.Load - 100) < 0.5, 10000);
+                Assert.Equal(100, athlet.Load, 1);
+
+                // The loaded test (its data model joins here: the weigh-in's updateGewicht names WPF's
+                // Application). Counter-movement jump with the bar, the 80 kg jump's forces x 1.25:
+                // h = 19.62 cm. The scanner takes weight and load in grams, as the test page hands them.
+                var test = new MldTest { TestExecutedID = Guid.NewGuid(), TestSuiteID = CycDBConstants.LoadedJump };
+                athlet.AthletDataM = new AthletDataModel { Tests = new List<MldTest> { test } };
+                athlet.TestID = test.TestExecutedID;
+                Load((1.5, 100000, 100000), (0.2, 50000, 50000), (0.3, 200000, 200000), (0.4, 0, 0), (0.1, 100000, 100000));
+                Record.Exception(() => athlet.getJump(AthletMeasureModel.JumpTypeEnum.Half,
+                    new JumpAlgorithmScanParameter { Weight = athlet.Gewicht * 1000, Load = athlet.Load * 1000 }));
+                Assert.True(SpinWait.SpinUntil(() => athlet.LastAction != null, 10000));
+                Assert.Equal(JumpCalcModel.ResultStateEnum.ResultOk, athlet.LastJump.ResultState);
+                Assert.Equal(19.62, athlet.LastJump.JumpParameter[(int)JumpParameterId.MaximalJumpHeigth].Value, 0.3);
+                // jumpCB hands this action to addAction (which names WPF's Application), whose
+                // saveAction stores slots 1 and 2 as p1 and p2, read back as load % and load in kg.
+                var action = athlet.LastAction;
+                Assert.Equal(20, action.Load, 1);
+                Assert.Equal(125, action.JumpParameter[1].Value, 1);
+                Assert.Equal(20, action.JumpParameter[2].Value, 1);
+            }
+            finally
+            {
+                provider.closeMeasureProvider();
+            }
+        }
+
+        [Fact]
+        public void MaximalForceRunsUntilTheAthleteStepsOff()
+        {
+            Load((1, 0, 0));
+            var provider = new SPSLinkMeasureProvider();
+            try
+            {
+                var mm = Start(provider);
+                var athlet = new AthletMeasureModel { Factory = new ModelFactory(), MeasureModel = mm, Gewicht = 80 };
+                Record.Exception(() => athlet.doTara());
+
+                // Standing, a pull at twice body weight, then off the plate, which drifts 100 g off its
+                // tare. The measurement ends when the force falls below half the body weight.
+                Load((1, 80000, 80000), (0.5, 80000, 160000), (1, 160000, 160000), (0.5, 160000, 80000), (0.5, 80000, 80000),
+                    (0.1, 80000, 100), (1, 100, 100));
+                Thread.Sleep(500);
+                athlet.MaximalkraftMessen();
+                Assert.True(SpinWait.SpinUntil(() => athlet.LastAction != null, 10000));
+
+                // The relative maximal force is in N per kg: 160 kg is 1569.6 N, over 80 kg.
+                Assert.Equal(19.62, athlet.LastAction.ArrayData[MldAction.Parameters[CycDBConstants.Isometric][1]], 0.1);
             }
             finally
             {

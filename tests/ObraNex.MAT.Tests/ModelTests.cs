@@ -228,8 +228,9 @@ namespace ObraNex.MAT.Tests
         [Fact]
         public void Isometric_StoresItsFourValuesInTheirColumns()
         {
-            var a = _model.CreateIsometricAction(new MaximalkraftResult(new[] { 0.0, 900, 1600, 1200 }, new[] { 700.0, 800 }, new[] { 750.0, 820 }, null, null, 500));
-            Assert.Equal(new double?[] { 1600, 20, 800, 820 }, MldAction.Parameters[CycDBConstants.Isometric]
+            var a = _model.CreateIsometricAction(new MaximalkraftResult(new[] { 0.0, 90000, 160000, 120000 }, new[] { 700.0, 800 }, new[] { 750.0, 820 }, null, null, 500));
+            // The relative maximal force in N per kg: 160000 g is 1569.6 N, over 80 kg.
+            Assert.Equal(new double?[] { 160000, 19.62, 800, 820 }, MldAction.Parameters[CycDBConstants.Isometric]
                 .Select(i => a.JumpParameter[MldAction.AllParameters.Single(d => d.ArrayDataIndex == i).DatabaseIndex]));
             Assert.Equal(MldAction.ExecutionTypeEnum.unbekannt, a.Ausfuehrung);
         }

@@ -447,10 +447,10 @@ namespace ObraNex.MAT.Models
             {
                
                 // Load tolerance grows with body weight: 5 + weight/10. For 80 the tolerance is
-                // 13, and the threshold passed along is 80 * 0.5 = 40. A body weight of 0 gives
-                // tolerance 5 and threshold 0.
+                // 13, and the threshold passed along is half the body weight in the chain's unit,
+                // 80 * 500 = 40000 g. A body weight of 0 gives tolerance 5 and threshold 0.
                 _allowedDeviation = 5 + this._gewicht / 10.0;
-                if (_measureModel.DoWeigthMeasure(new MeasureModel.GewichtmessCallBack(lastCB), _gewicht * 0.5, _allowedDeviation) != MeasureModel.ResultEnum.done)
+                if (_measureModel.DoWeigthMeasure(new MeasureModel.GewichtmessCallBack(lastCB), _gewicht * 500, _allowedDeviation) != MeasureModel.ResultEnum.done)
                 {
                     Log.Error("????");
                     return false;
@@ -620,8 +620,8 @@ namespace ObraNex.MAT.Models
         public void MaximalkraftMessen()
         {
             MeasureModel.ResultEnum res = _measureModel.DoMaximumForceMeasure(new MeasureModel.JumpMeasureCallBack(MaximalkraftmessungCallback), 
-                                               Gewicht*0.1,    // Minimalen Maximalkraft
-                                               Gewicht*0.5);   // Ansprechschwelle
+                                               Gewicht*100,    // Minimalen Maximalkraft
+                                               Gewicht*500);   // Ansprechschwelle
         }
         /// <summary>
         /// Callback von Model, wenn was neues bei Maximalkraftmessung.
@@ -868,9 +868,9 @@ namespace ObraNex.MAT.Models
             IReadOnlyList<int> iso = MldAction.Parameters[CycDBConstants.Isometric];
             a.ArrayData[17] = Gewicht;
             a.ArrayData[iso[0]] = max;
-            // Relative maximum force is max divided by body weight: 1600 / 80 = 20. A weight of 0
-            // gives infinity or NaN.
-            a.ArrayData[iso[1]] = max / Gewicht;
+            // Relative maximum force is max in newtons (g / 1000 * 9.81) per kg body weight: 163100 g
+            // is 1600 N, and 1600 / 80 = 20. A weight of 0 gives infinity or NaN.
+            a.ArrayData[iso[1]] = max / 1000.0 * 9.81 / Gewicht;
             // A null side channel stores 0.0. An empty array throws inside Max().
             a.ArrayData[iso[2]] = data.Links?.Max() ?? 0.0;
             a.ArrayData[iso[3]] = data.Rechts?.Max() ?? 0.0;
@@ -911,6 +911,9 @@ namespace ObraNex.MAT.Models
                 // show in both.
                 action.JumpParameter = jc.JumpParameter;
                 action.Ausfuehrung = MldAction.ExecutionTypeEnum.undefiniert;
+                // Slot 2 is stored as p2 and read back as Load: the load in kg, not the calculation's
+                // (Load - Weight) / g in the chain's unit.
+                action.JumpParameter[(int)JumpParameterId.AbsoluteBodyWeight] = action.Load;
 
                 // Each ArrayData slot takes the parameter column it is read back from (MldAction.AllParameters);
                 // slot 17 is the test weight, as the readers set it.

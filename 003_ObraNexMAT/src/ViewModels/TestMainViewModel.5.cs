@@ -231,10 +231,10 @@ namespace ObraNex.MAT.ViewModels
 
 
                                 JumpAlgorithmScanParameter scanner = new JumpAlgorithmScanParameter();
-                                // Both scan thresholds are set at 92% of the measured value.
-                                // Weight 80 gives 73.6.
-                                scanner.Weight = _athletMeasureModel.Gewicht * 0.92;
-                                scanner.Load = _athletMeasureModel.Load * 0.92;
+                                // Weight and load go to the scanner in the chain's unit, grams (weight
+                                // 80 gives 80000); the jump calculation takes them as the standing force.
+                                scanner.Weight = _athletMeasureModel.Gewicht * 1000;
+                                scanner.Load = _athletMeasureModel.Load * 1000;
 
                                 // The current measure is switched to Jump before getJump is
                                 // called, in case the model reports back synchronously.
