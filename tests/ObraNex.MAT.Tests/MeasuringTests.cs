@@ -66,10 +66,13 @@ namespace ObraNex.MAT.Tests
                 Assert.Equal(80, athlet.Gewicht, 1);
 
                 // The athlete steps off to shoulder a 20 kg bar (the empty plate drifts 100 g off its
-                // tare), then steps back on.
+                // tare), then steps back on. The weighing starts once the weigh-in has stopped and the
+                // plate is empty.
                 Load((3, 100, 100), (0.1, 100, 100000), (1, 100000, 100000));
+                Thread.Sleep(1000);
                 Record.Exception(() => athlet.getGewicht(true));
-                SpinWait.SpinUntil(() => Math.Abs(athlet.Load - 100) < 0.5, 10000);
+                // The live value passes 100 on the ramp; the weighing has ended once its algorithm stops.
+                SpinWait.SpinUntil(() => Math.Abs(athlet.Load - 100) < 0.5 && provider.GewichtMessAlgorithm.State != AbstractMeasureAlgorithm.AbstractMeasureAlgorithmStateEnum.Running, 10000);
                 Assert.Equal(100, athlet.Load, 1);
 
                 // The loaded test (its data model joins here: the weigh-in's updateGewicht names WPF's
