@@ -71,8 +71,10 @@ namespace ObraNex.MAT.Tests
                 Load((3, 100, 100), (0.1, 100, 100000), (1, 100000, 100000));
                 Thread.Sleep(1000);
                 Record.Exception(() => athlet.getGewicht(true));
-                // The live value passes 100 on the ramp; the weighing has ended once its algorithm stops.
-                SpinWait.SpinUntil(() => Math.Abs(athlet.Load - 100) < 0.5 && provider.GewichtMessAlgorithm.State != AbstractMeasureAlgorithm.AbstractMeasureAlgorithmStateEnum.Running, 10000);
+                // The live value passes 100 on the ramp, and the algorithm stops before its result's
+                // callback (queued on the thread pool) has run: wait until the model holds that result.
+                var result = provider.GewichtMessAlgorithm.GewichtMessResult;
+                SpinWait.SpinUntil(() => result.Done && athlet.Load == result.Weight / 1000.0, 10000);
                 Assert.Equal(100, athlet.Load, 1);
 
                 // The loaded test (its data model joins here: the weigh-in's updateGewicht names WPF's
@@ -84,7 +86,8 @@ namespace ObraNex.MAT.Tests
                 Load((1.5, 100000, 100000), (0.2, 50000, 50000), (0.3, 200000, 200000), (0.4, 0, 0), (0.1, 100000, 100000));
                 Record.Exception(() => athlet.getJump(AthletMeasureModel.JumpTypeEnum.Half,
                     new JumpAlgorithmScanParameter { Weight = athlet.Gewicht * 1000, Load = athlet.Load * 1000 }));
-                Assert.True(SpinWait.SpinUntil(() => athlet.LastAction != null, 10000));
+                // jumpCB fills LastAction in place; marking it valid comes after the slots.
+                Assert.True(SpinWait.SpinUntil(() => athlet.LastAction?.Gueltig == true, 10000));
                 Assert.Equal(JumpCalcModel.ResultStateEnum.ResultOk, athlet.LastJump.ResultState);
                 Assert.Equal(19.62, athlet.LastJump.JumpParameter[(int)JumpParameterId.MaximalJumpHeigth].Value, 0.3);
                 // jumpCB hands this action to addAction (which names WPF's Application), whose
