@@ -282,7 +282,9 @@ namespace ObraNex.Data.DBInterface {
                     }
                 }
             }
-            catch {
+            catch(Exception ex) {
+                Log.Error(ex, "Fehler beim Ausführen des Skripts ({Path})", scriptPath);
+                return false;
             }
             finally {
                 if (_dBconn != null && ConnWasOpen) {
