@@ -25,14 +25,17 @@ namespace ObraNex.Data.DBInterface
 					cmd.Parameters.AddWithValue("@PersonID", AthletId);
 					cmd.ExecuteNonQuery();
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    Serilog.Log.Error(ex, "Fehler beim Löschen von Sportler {ID}", AthletId);
+                    return false;
+                }
                 finally
                 {
                     if (_dBconn != null)
                         _dBconn.Close();
                 }
-                // true is returned even when the delete throws, because the empty catch swallows
-                // the error. Only a missing connection yields false.
+                // false is returned when the delete throws or when no connection exists.
                 return true;
             }
             return false;
