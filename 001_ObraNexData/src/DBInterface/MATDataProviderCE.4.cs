@@ -819,15 +819,18 @@ namespace ObraNex.Data.DBInterface
         {
             if (_dBconn != null)
             {
+                bool wasClosed = false;
                 try
                 {
 
 
-                    // The connection is opened here only when it is fully Closed. Unlike the
-                    // methods above, the finally block closes it in every case, including when the
-                    // caller had it open beforehand.
+                    // The connection is opened here only when it is fully Closed, and the finally
+                    // block closes it only in that case, so a caller that had it open keeps it open.
                     if (_dBconn.State == System.Data.ConnectionState.Closed)
+                    {
                         _dBconn.Open();
+                        wasClosed = true;
+                    }
 
                     using (SqlCeCommand cmd = new SqlCeCommand("UPDATE \"Mld.TestExecuted\" SET \"PersonID\"=@To WHERE \"PersonID\"=@From", _dBconn))
                     {
@@ -844,7 +847,7 @@ namespace ObraNex.Data.DBInterface
                 }
                 finally
                 {
-                    if (_dBconn != null)
+                    if (wasClosed)
                         _dBconn.Close();
                 }
             }
@@ -858,12 +861,16 @@ namespace ObraNex.Data.DBInterface
         {
             if (_dBconn != null)
             {
+                bool wasClosed = false;
                 try
                 {
 
 
                     if (_dBconn.State == System.Data.ConnectionState.Closed)
+                    {
                         _dBconn.Open();
+                        wasClosed = true;
+                    }
 
                     using (SqlCeCommand cmd = new SqlCeCommand("UPDATE \"Mld.TestExecuted\" SET \"PersonID\"=@To WHERE \"PersonID\"=@From AND \"TestExecutedID\"=@Test", _dBconn))
                     {
@@ -879,9 +886,9 @@ namespace ObraNex.Data.DBInterface
                 }
                 finally
                 {
-                    // Closes the shared connection regardless of its state on entry, as in
+                    // Closes the shared connection only when this method opened it, as in
                     // TransferTests.
-                    if (_dBconn != null)
+                    if (wasClosed)
                         _dBconn.Close();
                 }
             }

@@ -1021,9 +1021,10 @@ namespace ObraNex.Data.DBInterface
         {
             if (_dBconn != null)
             {
+                var connected = false;
                 try
                 {
-                    EnsureThatConnectionIsOpen();
+                    connected = EnsureThatConnectionIsOpen();
 
                     using (var cmd = new NpgsqlCommand("UPDATE \"mld.testexecuted\" SET \"personid\"=@To WHERE \"personid\"=@From AND \"testexecutedid\"=@Test", _dBconn))
                     {
@@ -1039,7 +1040,7 @@ namespace ObraNex.Data.DBInterface
                 }
                 finally
                 {
-                    if (_dBconn != null)
+                    if (connected)
                     {
                         _dBconn.Close();
                     }
@@ -1051,9 +1052,10 @@ namespace ObraNex.Data.DBInterface
         {
             if (_dBconn != null)
             {
+                var connected = false;
                 try
                 {
-                    EnsureThatConnectionIsOpen();
+                    connected = EnsureThatConnectionIsOpen();
 
                     using (var cmd = new NpgsqlCommand("UPDATE \"mld.testexecuted\" SET \"personid\"=@To WHERE \"personid\"=@From", _dBconn))
                     {
@@ -1068,7 +1070,7 @@ namespace ObraNex.Data.DBInterface
                 }
                 finally
                 {
-                    if (_dBconn != null)
+                    if (connected)
                     {
                         _dBconn.Close();
                     }

@@ -2194,9 +2194,10 @@ namespace ObraNex.Data.DBInterface
         {
             if (_dBconn != null)
             {
+                var connected = false;
                 try
                 {
-                    EnsureThatConnectionIsOpen();
+                    connected = EnsureThatConnectionIsOpen();
 
                     using (var cmd = new SqlCommand("UPDATE \"Mld.TestExecuted\" SET \"PersonID\"=@To WHERE \"PersonID\"=@From", _dBconn))
                     {
@@ -2211,7 +2212,7 @@ namespace ObraNex.Data.DBInterface
                 }
                 finally
                 {
-                    if (_dBconn != null)
+                    if (connected)
                     {
                         _dBconn.Close();
                     }
@@ -2226,9 +2227,10 @@ namespace ObraNex.Data.DBInterface
         {
             if (_dBconn != null)
             {
+                var connected = false;
                 try
                 {
-                    EnsureThatConnectionIsOpen();
+                    connected = EnsureThatConnectionIsOpen();
 
                     using (var cmd = new SqlCommand("UPDATE \"Mld.TestExecuted\" SET \"PersonID\"=@To WHERE \"PersonID\"=@From AND \"TestExecutedID\"=@Test", _dBconn))
                     {
@@ -2244,7 +2246,7 @@ namespace ObraNex.Data.DBInterface
                 }
                 finally
                 {
-                    if (_dBconn != null)
+                    if (connected)
                     {
                         _dBconn.Close();
                     }
