@@ -450,7 +450,7 @@ namespace ObraNex.Data.DBInterface
           {
             _dBconn.Open();
           }
-          // The command and reader here are never disposed, unlike in the other reads.
+          // The command here is never disposed, unlike in the other reads.
           SqlCeCommand cmd = new SqlCeCommand("SELECT Jumped, V0 FROM \"Mld.ExecutedAction\" WHERE (ExecutedActionID = @TID)", _dBconn);
           SqlCeParameter param = null;
           param = new SqlCeParameter();
@@ -458,19 +458,21 @@ namespace ObraNex.Data.DBInterface
           param.Value = ActionID;
           cmd.Parameters.Add(param);
 
-          SqlCeDataReader reader = cmd.ExecuteReader();
-          if (reader.Read() == false)
+          using (SqlCeDataReader reader = cmd.ExecuteReader())
           {
-            return retValue;
-          }
-          retValue = new long[2];
-          if (!reader.IsDBNull(0))
-          {
-            retValue[0] = reader.GetInt64(0);
-          }
-          if (!reader.IsDBNull(1))
-          {
-            retValue[1] = reader.GetInt64(1);
+            if (reader.Read() == false)
+            {
+              return retValue;
+            }
+            retValue = new long[2];
+            if (!reader.IsDBNull(0))
+            {
+              retValue[0] = reader.GetInt64(0);
+            }
+            if (!reader.IsDBNull(1))
+            {
+              retValue[1] = reader.GetInt64(1);
+            }
           }
 
         }

@@ -105,6 +105,10 @@ namespace ObraNex.Data.DBInterface
                     case "1":
                     case "22":
                         MigrateFrom1To2();
+                        if (((ISettingsProvider)this).GetSettingsValue("Version") == version)
+                        {
+                            return false;
+                        }
                         break;
 
                     default:
@@ -414,6 +418,7 @@ namespace ObraNex.Data.DBInterface
             catch (Exception ex)
             {
                 Log.Error(ex, "deleteAthlet({AthletID})", AthletId);
+                return false;
             }
             finally
             {
@@ -879,8 +884,9 @@ namespace ObraNex.Data.DBInterface
                 command.Parameters.AddWithValue("@Name", group.Name);
                 command.ExecuteNonQuery();
             }
-            catch
+            catch (Exception ex)
             {
+                Log.Error(ex, "CreateGroup({@Group})", group);
             }
             finally
             {
@@ -903,8 +909,9 @@ namespace ObraNex.Data.DBInterface
                 command.Parameters.AddWithValue("@Name", subGroup.Name);
                 command.ExecuteNonQuery();
             }
-            catch
+            catch (Exception ex)
             {
+                Log.Error(ex, "CreateSubGroup({@SubGroup})", subGroup);
             }
             finally
             {
@@ -3106,17 +3113,18 @@ namespace ObraNex.Data.DBInterface
                         Value = ActionID
                     };
                     command.Parameters.Add(parm);
-                    var reader = command.ExecuteReader();
-
-                    if (!reader.Read()) return result;
-                    result = new long[2];
-                    if (!reader.IsDBNull(0))
+                    using (var reader = command.ExecuteReader())
                     {
-                        result[0] = reader.GetInt64(0);
-                    }
-                    if (!reader.IsDBNull(1))
-                    {
-                        result[1] = reader.GetInt64(1);
+                        if (!reader.Read()) return result;
+                        result = new long[2];
+                        if (!reader.IsDBNull(0))
+                        {
+                            result[0] = reader.GetInt64(0);
+                        }
+                        if (!reader.IsDBNull(1))
+                        {
+                            result[1] = reader.GetInt64(1);
+                        }
                     }
                 }
                 catch (Exception ex)
