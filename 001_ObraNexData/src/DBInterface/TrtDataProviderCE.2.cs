@@ -700,7 +700,7 @@ namespace ObraNex.Data.DBInterface
                     cmd.Parameters.AddWithValue("@Widerstand3", tp.Widerstand3);
                     cmd.Parameters.AddWithValue("@Widerstand4", tp.Widerstand4);
                     cmd.Parameters.AddWithValue("@TrustLevel", tp.TrustLevel);
-                    cmd.Parameters.AddWithValue("@Wochentext", tp.WochenText);
+                    cmd.Parameters.AddWithValue("@Wochentext", (object)tp.WochenText ?? DBNull.Value);
                     cmd.Parameters.AddWithValue("@Entwicklung", tp.Entwicklung);
                     cmd.Parameters.AddWithValue("@TestSuiteID", tp.TestSuiteID);
                     cmd.Parameters.AddWithValue("@Manuell", tp.Manuell);
@@ -777,7 +777,7 @@ namespace ObraNex.Data.DBInterface
                     cmd.Parameters.AddWithValue("@PhaseID", tp.PhaseID);
                     cmd.Parameters.AddWithValue("@StartDate", tp.StartDate);
                     cmd.Parameters.AddWithValue("@dauer", tp.Dauer);
-                    cmd.Parameters.AddWithValue("@WochenText", tp.WochenText);
+                    cmd.Parameters.AddWithValue("@WochenText", (object)tp.WochenText ?? DBNull.Value);
                     cmd.Parameters.AddWithValue("@WEAnpassung", tp.WeAnpassung);
                     cmd.Parameters.AddWithValue("@Entwicklung", tp.Entwicklung);
                     

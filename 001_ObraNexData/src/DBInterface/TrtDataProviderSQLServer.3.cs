@@ -47,7 +47,7 @@ namespace ObraNex.Data.DBInterface
                     updateCommand.Parameters.AddWithValue("@Widerstand3", tp.Widerstand3);
                     updateCommand.Parameters.AddWithValue("@Widerstand4", tp.Widerstand4);
                     updateCommand.Parameters.AddWithValue("@TrustLevel", tp.TrustLevel);
-                    updateCommand.Parameters.AddWithValue("@Wochentext", tp.WochenText);
+                    updateCommand.Parameters.AddWithValue("@Wochentext", (object)tp.WochenText ?? DBNull.Value);
                     updateCommand.Parameters.AddWithValue("@Entwicklung", tp.Entwicklung);
                     updateCommand.Parameters.AddWithValue("@TestSuiteID", tp.TestSuiteID);
                     updateCommand.Parameters.AddWithValue("@Manuell", tp.Manuell);
@@ -113,7 +113,7 @@ namespace ObraNex.Data.DBInterface
                     updateCommand.Parameters.AddWithValue("@PhaseID", tp.PhaseID);
                     updateCommand.Parameters.AddWithValue("@StartDate", tp.StartDate);
                     updateCommand.Parameters.AddWithValue("@dauer", tp.Dauer);
-                    updateCommand.Parameters.AddWithValue("@WochenText", tp.WochenText);
+                    updateCommand.Parameters.AddWithValue("@WochenText", (object)tp.WochenText ?? DBNull.Value);
                     updateCommand.Parameters.AddWithValue("@WEAnpassung", tp.WeAnpassung);
                     updateCommand.Parameters.AddWithValue("@Entwicklung", tp.Entwicklung);
 
