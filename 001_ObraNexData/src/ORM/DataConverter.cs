@@ -56,7 +56,7 @@ namespace ObraNex.Data.ORM
 
 
                 serializer.Serialize(ms, o);
-                byte[] b = ms.GetBuffer();
+                byte[] b = ms.ToArray();
                 ret = b;
                 string x = Encoding.Default.GetString(b);
                 int l = x.Length;
