@@ -58,8 +58,8 @@ namespace ObraNex.Data.ORM
         /// <param name="kopiervorlage">Der wie zu klonende Termin</param>
         public Termin(Termin kopiervorlage)
         {
-            // A null template gives a default appointment; otherwise seven values are copied,
-            // while TerminProperty, VorlageTermin and Extra1 keep their field defaults.
+            // A null template gives a default appointment; otherwise eight values are copied,
+            // while TerminProperty and VorlageTermin keep their field defaults.
             if (kopiervorlage != null)
             {
                 Anfang = kopiervorlage.Anfang;
@@ -71,6 +71,7 @@ namespace ObraNex.Data.ORM
                 Name = kopiervorlage.Name;
                 PersonenID = kopiervorlage.PersonenID;
                 TerminType = kopiervorlage.TerminType;
+                Extra1 = kopiervorlage.Extra1;
             }
             // Assigned last and in every case, so the copy never shares the template's ID, even
             // when the template is null.
