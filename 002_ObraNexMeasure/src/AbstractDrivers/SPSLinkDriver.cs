@@ -380,7 +380,7 @@ namespace ObraNex.Measure.AbstractDrivers
                     // suche startsample
                     for (int n = 0; n < sampleNumbers.Length && !src.doCopyToDS; n++)
                     {
-                        if (sampleNumbers[n] == startSamples)
+                        if (sampleNumbers[n] >= startSamples)
                         {
                             src.doCopyToDS = true;
                             double[] samples2;
@@ -388,7 +388,7 @@ namespace ObraNex.Measure.AbstractDrivers
                             // into each channel, so the stream positions match the rest of this
                             // block.
                             samples2 = new double[Samples - n];
-                            if (src.DevInterface.Id == 1)
+                            if (src.DevInterface.Id == 1 && _outputConfig == SPSLinkConfiguration.MAT)
                                 tempofs = 4;
                             else
                                 tempofs = 0;
