@@ -114,7 +114,7 @@ namespace ObraNex.Measure.AbstractEndPoints
         {
           // The start is placed up to 1000 samples before the rising window; n is an offset here
           // while startPos is absolute.
-          Von = System.Math.Max(startPos, n - 1000);
+          Von = System.Math.Max(startPos, startPos + n - 1000);
           _schwelleUeberschritten = true;
           Trace.WriteLine("* Schwelle erreicht, jetzt soll die Kraftkurve angezeigt werden");
           onUpdateEvent(new UpdateEventArgs(UpdateEventArgs.UpdateEventType.DataEvent, 1, lastWorked));
