@@ -407,7 +407,7 @@ namespace ObraNex.Measure
             if (_state == AbstractMeasureAlgorithmStateEnum.Running) {
                 _state = AbstractMeasureAlgorithmStateEnum.Stopped;
                 _operateThread.Join(1000);
-                if (_operateThread.ThreadState == ThreadState.Running)
+                if (_operateThread.IsAlive)
                 {
                     _operateThread.Abort();
                 }
