@@ -70,7 +70,7 @@ namespace ObraNex.Measure
             {
                 if (File.Exists(Filename))
                 {
-                    using (FileStream fs = new FileStream(Filename, FileMode.Open))
+                    using (FileStream fs = new FileStream(Filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
                         // DTD processing is prohibited and no resolver is set, so the file cannot
                         // pull in external entities.
