@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using ObraNex.DataStreams;
 using ObraNex.Measure.AbstractEndPoints;
 using Xunit;
 
@@ -100,6 +101,14 @@ namespace ObraNex.Measure.Tests
                 Assert.Equal(2000, window.Max(), 0);
                 Assert.True(window.First() < 500 && window.Last() < 200);
             }
+        }
+
+        [Fact]
+        public void ImpulseOverASingleSample()
+        {
+            // One sample has no neighbour in its range, so it adds its own weight only: 4 * 6 * 0.5 / 6.
+            Assert.True(ArrayTool.Integrate(new double[] { 6, 6, 6, 6 }, 0, 1, 0, 0.5, out double[] impulse));
+            Assert.Equal(2, impulse[0], 9);
         }
 
         public static TheoryData<string, double[]> FailingJumps => new TheoryData<string, double[]>

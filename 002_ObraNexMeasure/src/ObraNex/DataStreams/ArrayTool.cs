@@ -187,15 +187,20 @@ namespace ObraNex.DataStreams
 
             long i;
             long boundary = InData.Length;
-            // The length check uses the whole array, not the range. A range of one sample (bis =
-            // von + 1) passes, and OutData[bis - 2] then reads before von, or index -1 when von is
-            // 0.
+            // The length check uses the whole array, not the range.
             if (boundary < 3) return false;
             if (dt <= 0) return false;
 
             OutData = new double[boundary];
 
             double hprime = dt / 6.0;
+
+            // A range of one sample has no neighbour inside it, so only its own weight counts.
+            if (bis - von == 1)
+            {
+                OutData[von] = c + 4.0 * InData[von] * hprime;
+                return true;
+            }
 
             // The first and last samples have only one neighbour, so the missing side's weight is
             // dropped. Input 1 at the first sample then adds only 5 * dt/6.
@@ -823,14 +828,12 @@ namespace ObraNex.DataStreams
                     CalcStd(InData, l, j, out mean, out stdAbw);
                     i += 20;
 
-                    // pos, Abw and GW are overwritten by every window checked, not only by hits.
-                    // After a final scan without a hit, they hold the last window tested.
-                    pos = l;
-                    Abw = stdAbw;
-                    GW = mean;
-
+                    // pos, Abw and GW are written only by hits, so they keep the last hit found.
                     if (stdAbw < minAbw && mean > minGW)
                     {
+                        pos = l;
+                        Abw = stdAbw;
+                        GW = mean;
                         IsFound = true;
                         found = true;
                         break;
