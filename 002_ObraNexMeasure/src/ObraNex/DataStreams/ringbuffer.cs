@@ -307,9 +307,13 @@ namespace ObraNex.DataStreams
                 }
                 else
                 {
-                    // Unlike StartPos, this index has no correction for negative values, so a
-                    // negative Pos inside the range would fail.
+                    // As in StartPos, a negative Pos inside the range is corrected to its slot
+                    // by adding Length.
                     pos = Pos % _length;
+                    if (pos < 0)
+                    {
+                        pos += _length;
+                    }
                     daten = buffer[pos];
                     ret = true;
                 }
@@ -349,6 +353,10 @@ namespace ObraNex.DataStreams
                     for (i = 0; i < length; i++)
                     {
                         pos = (von + i) % _length;
+                        if (pos < 0)
+                        {
+                            pos += _length;
+                        }
                         Data[i] = buffer[pos];
                     }
                     ret = true;
