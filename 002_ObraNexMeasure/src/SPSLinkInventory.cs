@@ -48,6 +48,10 @@ namespace ObraNex.Measure
                          {
                              _devInfoList.Add(info);
                          }
+                         else if (item != null)
+                         {
+                             item.closeDevice();
+                         }
                      }
                  }
                  else
