@@ -423,6 +423,7 @@ namespace ObraNex.Measure
         {
             long cnt =0;
             bool ok = false;
+            if (_spsLinkDevice == null || _basicSignalConditionerAlgorithm == null || _sumAlgorithm == null) return false;
 
             while (cnt < timeout && !ok)
             {
