@@ -86,7 +86,7 @@ namespace ObraNex.MAT
                 if (e.Exception.StackTrace.Contains("BtETKoerpergroesse"))
                 {
                     Log.Information(e.Exception, "Settings.KoerperGroesse = 0.0");
-                    e.Handled = false;
+                    e.Handled = true;
                     return;
                 }
             }
@@ -96,7 +96,7 @@ namespace ObraNex.MAT
                 e.Exception.StackTrace.Contains("StringFormat=yyyy-MM-dd"))
             {
                 Log.Information(e.Exception, "ShuttleSettings.Datum = null, DateTime.MinValue");
-                e.Handled = false;
+                e.Handled = true;
                 return;
             }
 
@@ -281,6 +281,7 @@ namespace ObraNex.MAT
                         if (ask_new_version)
                         {
                             initWnd.DisplayText = Strings.App_OnStartup_Init_DownloadingNewVersion;
+                            bool updateStarted = false;
 
                             await Task.Run(() =>
                             {
@@ -309,7 +310,7 @@ namespace ObraNex.MAT
                                         client.DownloadFile(downloadBasePath + fileName, tempFile);
                                     }
 
-                                    bool fileIntact = true;
+                                    bool fileIntact = false;
                                     try
                                     {
                                         //download hash file to compare against
@@ -359,6 +360,7 @@ namespace ObraNex.MAT
                                         throw new Exception();
                                     }
 
+                                    updateStarted = true;
                                     initWnd.Dispatcher.Invoke(initWnd.Close);
                                     initWnd.Dispatcher.Invoke(() => Current.Shutdown());
                                 }
@@ -370,6 +372,11 @@ namespace ObraNex.MAT
                                     Thread.Sleep(2000);
                                 }
                             }).ConfigureAwait(true);
+
+                            if (updateStarted)
+                            {
+                                return;
+                            }
                         }
                         else if (versionToIgnore.Contains(newVersion))
                         {
