@@ -589,7 +589,7 @@ namespace ObraNex.MAT.Controls
 
         public static readonly RoutedEvent UebungSelectedEvent =
             EventManager.RegisterRoutedEvent("UebungSelected", RoutingStrategy.Bubble,
-                typeof(RoutedSelectedUebungEventArgs), typeof(TrainingsEinheitDisplayControl));
+                typeof(RoutedEventHandler), typeof(TrainingsEinheitDisplayControl));
 
 
         public event RoutedEventHandler UebungSelected
