@@ -264,7 +264,7 @@ namespace ObraNex.MAT.Controls
             IList<Trainingseinheit> liste = new List<Trainingseinheit>();
             // When the athlete dictionary is empty or a dependency is missing, the result is an
             // empty list. generateFilterdModels then returns null, so FilterdTrainingsEinheiten
-            // becomes null and the counter texts keep their old values.
+            // becomes null and the counter texts show zero.
             if (this.AthletTrainingsEinheitDict is null || this.AthletTrainingsEinheitDict.Count < 1 ||
                 this.CommonDataModel is null || this.ViewModel is null)
                 return liste;
@@ -381,7 +381,14 @@ namespace ObraNex.MAT.Controls
         {
             ObservableCollection<TrainingEinheitModel> liste = null;
             if (prefilterdList is null || prefilterdList.Count < 1)
+            {
+                if (this.ViewModel != null)
+                {
+                    this.ViewModel.NR_Trainingseinheiten = String.Format(Strings.TrainingsEinheitFilterControl_Sum_Trainingseinheiten, 0);
+                    this.ViewModel.NR_UEbungen = String.Format(Strings.TrainingsEinheitFilterControl_Sum_Übungen, 0);
+                }
                 return liste;
+            }
             if (this.CommonDataModel is null || this.ViewModel is null)
                 return liste;
 
