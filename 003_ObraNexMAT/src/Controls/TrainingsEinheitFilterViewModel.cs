@@ -3,6 +3,7 @@ using DevExpress.Mvvm;
 using ObraNex.MAT.Models;
 using ObraNex.MAT.ViewModels;
 using System;
+using System.Linq;
 
 
 namespace ObraNex.MAT.Controls
@@ -342,15 +343,15 @@ namespace ObraNex.MAT.Controls
             if (_trtCommonModel == null) { return; }
             IdStringContainer newIDS = null;
 
-            // Category entries are appended to the list that init has just built, using the same
-            // null checks as init.
+            // Category entries not yet in the list that init has just built are appended, using the
+            // same null checks as init.
             if (_trtCommonModel.KategorieContainerDict != null)
             {
                 if (_trtCommonModel.KategorieContainerDict.Count > 0)
                 {
                     foreach (var pair in _trtCommonModel.KategorieContainerDict)
                     {
-                        if (pair.Value != null)
+                        if (pair.Value != null && !_kategorieList.Any(k => k.ID == pair.Key))
                         {
                             if (pair.Value.Kategorie != null)
                             {
@@ -364,15 +365,15 @@ namespace ObraNex.MAT.Controls
                 }
             }
 
-            // Goal entries are appended to the list that init has just built, using the same null
-            // check as init.
+            // Goal entries not yet in the list that init has just built are appended, using the
+            // same null check as init.
             if (_trtCommonModel.ZielDefinitionDict != null)
             {
                 if (_trtCommonModel.ZielDefinitionDict.Count > 0)
                 {
                     foreach (var pair in _trtCommonModel.ZielDefinitionDict)
                     {
-                        if (pair.Value != null)
+                        if (pair.Value != null && !_zielList.Any(z => z.ID == pair.Key))
                         {
                             newIDS = new IdStringContainer();
                             newIDS.ID = pair.Key;
