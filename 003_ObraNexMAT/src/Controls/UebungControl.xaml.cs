@@ -305,10 +305,12 @@ namespace ObraNex.MAT.Controls
             uebungControl.viewModel.UebModel = uebungControl.UebungModelData;
 
             // This suppresses DataChanged while a new model is being pushed into the view model,
-            // so that loading data is not reported as a user edit. The flag is cleared only in the
-            // Loaded handler, so edits made before the control is loaded are never reported.
+            // so that loading data is not reported as a user edit. The flag is cleared right after
+            // the update if the control is already loaded, otherwise in the Loaded handler.
             uebungControl.inhibitUpdate = true;
             uebungControl.viewModel.updateAll();
+            if (uebungControl.IsLoaded)
+                uebungControl.inhibitUpdate = false;
         }     
         
        private void OnDataChanged()
