@@ -427,9 +427,9 @@ namespace ObraNex.MAT.Controls
                         if (_belastungsStufe > _uebModel.Belastungsbereich.WertEinheit2Max) _belastungsStufe = (int)_uebModel.Belastungsbereich.WertEinheit2Max;
                         _uebModel.UEbung.WertEinheit2 = (double)_belastungsStufe;
 
-                        // The backing field was changed directly above, so the property is set
-                        // again to refresh the binding.
-                        BelastungsStufe = _belastungsStufe;
+                        // The backing field was changed directly above, so the property change is
+                        // raised to refresh the binding.
+                        RaisePropertyChanged(nameof(BelastungsStufe));
 
                         var stufenSpanne = _uebModel.Belastungsbereich.WertEinheit2Max- _uebModel.Belastungsbereich.WertEinheit2Min;
                         // With a single-level range (max equals min) there is no slope to compute,
