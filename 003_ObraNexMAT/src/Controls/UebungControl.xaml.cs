@@ -576,14 +576,15 @@ namespace ObraNex.MAT.Controls
                 var scr = System.Windows.Forms.Screen.FromHandle(new WindowInteropHelper(mainWindow).Handle);
                 var rawLocation = new Point(scr.Bounds.Left, scr.Bounds.Top);
                 // Screen bounds are in device pixels, while Popup offsets are in
-                // device-independent units. Only the monitor's top-left corner is passed through
-                // this transform.
+                // device-independent units. The monitor's top-left corner and size are passed
+                // through this transform.
                 var transformFromDevice = PresentationSource.FromVisual(mainWindow).CompositionTarget.TransformFromDevice;
 
                 Point screenLocation = transformFromDevice.Transform(rawLocation);
 
-                var monitorHeight = scr.Bounds.Height;
-                var monitorWidth = scr.Bounds.Width;
+                Vector monitorSize = transformFromDevice.Transform(new Vector(scr.Bounds.Width, scr.Bounds.Height));
+                var monitorHeight = monitorSize.Y;
+                var monitorWidth = monitorSize.X;
 
                 // The popup is scaled so that its 640 px design width covers a quarter of the
                 // monitor width. For example, a 1920 px wide screen gives 480 / 640 = 0.75, so the
@@ -592,9 +593,7 @@ namespace ObraNex.MAT.Controls
                 var contentHeight = _popupContent.Height * PopupScale;
 
                 // The popup's left edge sits at the horizontal middle of the monitor, and it is
-                // centred vertically using the scaled height. The monitor width and height are raw
-                // device pixels from Windows Forms and are not converted by the DPI transform, so
-                // on scaled displays the offsets mix device pixels with device-independent units.
+                // centred vertically using the scaled height.
                 _popup.HorizontalOffset = screenLocation.X + monitorWidth/2;
                 _popup.VerticalOffset = screenLocation.Y + (monitorHeight/2) - contentHeight/2;
             }

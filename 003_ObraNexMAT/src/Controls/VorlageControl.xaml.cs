@@ -318,13 +318,14 @@ namespace ObraNex.MAT.Controls
             }
             else
             {
-                // Screen bounds are in device pixels. Only the top-left corner is turned into WPF
-                // units, because the popup uses AbsolutePoint placement.
+                // Screen bounds are in device pixels. The top-left corner and the size are turned
+                // into WPF units, because the popup uses AbsolutePoint placement.
                 var screen = System.Windows.Forms.Screen.FromHandle(new WindowInteropHelper(window).Handle);
                 Matrix fromDevice = PresentationSource.FromVisual(window).CompositionTarget.TransformFromDevice;
                 Point topLeft = fromDevice.Transform(new Point(screen.Bounds.Left, screen.Bounds.Top));
-                int screenHeight = screen.Bounds.Height;
-                int screenWidth = screen.Bounds.Width;
+                Vector screenSize = fromDevice.Transform(new Vector(screen.Bounds.Width, screen.Bounds.Height));
+                int screenHeight = (int)screenSize.Y;
+                int screenWidth = (int)screenSize.X;
                 // The popup is scaled to three quarters of the screen width. The integer part is
                 // computed first. For example, at 1920×1080: 1920*3/4 = 1440, and 1440/800 = 1.8.
                 PopupScale = screenWidth * 3 / 4 / _popupContent.Width;
