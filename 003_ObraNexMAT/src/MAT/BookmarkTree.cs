@@ -985,9 +985,10 @@ namespace MAT
             {
                 if (settings.TrainingDaysKategorien.Count > this._day)
                 {
-                    // First() throws on an empty list, and a null entry also fails; the category
-                    // lists therefore need at least one element per day.
-                    if (settings.TrainingDaysKategorien[this._day].First() != Guid.Empty)
+                    // A null or empty entry for the day yields no category restriction.
+                    if (settings.TrainingDaysKategorien[this._day] != null
+                        && settings.TrainingDaysKategorien[this._day].Any()
+                        && settings.TrainingDaysKategorien[this._day].First() != Guid.Empty)
                     {
                         kategorieID = settings.TrainingDaysKategorien[this._day].First();
                         return OutlineSettings.SelectWindow(108121) != 0;
@@ -1062,7 +1063,8 @@ namespace MAT
             }
 
             // Only one of the three branches can rebuild ValidTEs; with neither a category nor a
-            // motor-skill restriction, ValidTEs is left as it was.
+            // motor-skill restriction, ValidTEs is left as it was, or taken from AllowedTEs when
+            // it has not been built yet.
             if (this.HasKategorieRestriction && !this.HasMotorikRestriction)
             {
                 // Zunaechst die erste Liste aufbauen
@@ -1114,6 +1116,13 @@ namespace MAT
                         }
                     }
                 }
+            }
+
+            if (!this.HasKategorieRestriction && !this.HasMotorikRestriction && this.ValidTEs == null)
+            {
+                this.ValidTEs = this.AllowedTEs != null
+                    ? new List<TrainingEinheitModel>(this.AllowedTEs)
+                    : new List<TrainingEinheitModel>();
             }
 
             // backupTEs holds only the last fallback list, so UsesAlternativKatalog is set when
