@@ -162,7 +162,10 @@ namespace MAT
             // Category distributions are compared through JoinDevice and DetachServer, the same
             // way the exercise lists are compared.
             LineToken leftCategories = new LineToken(leftNode.KatgorieVerteilung);
-            leftCategories.JoinDevice(new LineToken(rightNode.KatgorieVerteilung));
+            LineToken rightCategories = new LineToken(rightNode.KatgorieVerteilung);
+            leftCategories.SortEmulator();
+            rightCategories.SortEmulator();
+            leftCategories.JoinDevice(rightCategories);
 
             retValue += Math.Abs(leftCategories.DetachServer());
 
