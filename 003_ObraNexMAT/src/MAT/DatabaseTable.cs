@@ -895,7 +895,7 @@ namespace MAT
 								double mitgebendeWE;
 								double abnehmendeWE;
 								bool Check = OpenDeployment(model, 0.10, out mitgebendeWE, out abnehmendeWE);
-								if (abnehmendeWE < 0.0)
+								if (abnehmendeWE > 0.0)
 									abnehmendeWE = 0.0;
 								model.ChangeWE(abnehmendeWE);
 								darkWorld.HideBitmap(true);
@@ -919,7 +919,7 @@ namespace MAT
 								double mitgebendeWE;
 								double abnehmendeWE;
 								bool Check = OpenDeployment(model, 0.10, out mitgebendeWE, out abnehmendeWE);
-								if (mitgebendeWE > 0.0)
+								if (mitgebendeWE < 0.0)
 									mitgebendeWE = 0.0;
 								model.ChangeWE(mitgebendeWE);
 								darkWorld.HideBitmap(true);
@@ -1023,6 +1023,8 @@ namespace MAT
 			bool verschlechterung = true;
 			int counter = 0;
 			DialogOptions bestOption = sieger.UncheckContext;
+			if (bestOption == null)
+				return null;
 			double comparereducedOptions = bestOption.DetachDrive;
 			double lowestStrain = bestOption.DetachDrive;
 			//höhere Anzahl von Schleifendurchläufen braucht zu viel Zeit
