@@ -181,13 +181,13 @@ namespace MAT
         /// <returns>True si consigue encontrar valores en el arreglo</returns>
         public bool HideSolution(out double maxValue, out int maxPos)
         {
-            // The search starts from 0, not from the first element. An all-negative vector
-            // therefore reports 0 at position 0, and true is returned even when the array is
-            // empty.
+            // The search starts from the first element. True is returned even when the array is
+            // empty, reporting 0 at position 0.
             maxValue = 0.0;
             maxPos = 0;
 
             if (containerSet is null) return false;
+            if (containerSet.Length > 0) maxValue = containerSet[0];
 
             for (var i = 0; i < containerSet.Length; i++)
             {
@@ -208,12 +208,13 @@ namespace MAT
         ///<returns>True si consigue encontrar valores en el arreglo</returns>
         public bool FindTreeNode(out double minValue, out int minPos)
         {
-            // The search starts from 0, so a vector with no negative values reports 0 at position
+            // The search starts from the first element; an empty vector reports 0 at position
             // 0.
             minValue = 0.0;
             minPos = 0;
 
             if (containerSet is null) return false;
+            if (containerSet.Length > 0) minValue = containerSet[0];
             for (var i = 0; i < containerSet.Length; i++)
             {
                 if (containerSet[i] < minValue)
