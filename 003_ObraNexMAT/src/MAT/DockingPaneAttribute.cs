@@ -120,9 +120,12 @@ namespace MAT
             {
                 SaveDisk = this.userData.FindOptions,
                 SortEmulator = 50,
-                DetachDrive = this.cancelEnabled,
-                FreePackage = queryHandle.NavigateMenuItem
+                DetachDrive = this.cancelEnabled
             };
+            if (queryHandle != null)
+            {
+                openImage.FreePackage = queryHandle.NavigateMenuItem;
+            }
             openImage.BatchBuildControl = this.userData.UnregisterAssembly * 0.1;
             // If the merged plan already reaches the target volume, the candidate search is
             // skipped and this plan is built as it stands.
@@ -339,7 +342,7 @@ namespace MAT
             {
                 this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342146), queryHandleio.ElapsedMilliseconds), ConsoleReport.LinePriority.Detail);
             }
-            return edit;
+            return openUri[0];
         }
         /// <summary>
         /// Versucht, die Trainingsumfänge zu verbessern (und zwar so, dass es sich im Rahmen der vorhandenen Alternativen hält).
@@ -676,6 +679,7 @@ namespace MAT
             {
                 AddNetwork = 0
             };
+            scoreInfo.LoadPciture(openIndex);
             bool scoreValue = true;
             int carriageID = 0;
             int showCarriageInfoRemindDay = 200;
