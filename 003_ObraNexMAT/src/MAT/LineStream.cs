@@ -67,7 +67,7 @@ namespace MAT {
                 return;
             }
 
-            this.queryHandle = queryHandle.FormatLine;
+            this.queryHandle = new TrainingsPlanTab();
 
             DetachServer = queryHandle.DetachServer;
             RebuildFunction = containerSet;
@@ -855,16 +855,20 @@ namespace MAT {
             // controls whether the linked sessions themselves are removed first.
             TestBitmap(queryHandle.ID, OutlineSettings.SelectWindow(112641) != 0);
 
-            // The results of the individual saves are ignored, and the method returns the same
-            // constant whether or not any of them failed.
+            // All individual saves are attempted, and the method reports failure if any of them
+            // failed.
+            bool allSaved = true;
             foreach (TrainingEinheitModel p in trItems) {
                 bool resX = p.saveToDB(OutlineSettings.SelectWindow(112645) != 0);
+                if (!resX) allSaved = false;
             }
 
             foreach (TrainingsPlanListTab p in listItems) {
                 bool resX = DatabaseProvider.TrTDataProvider.updateTrainingsPlanList(p);
+                if (!resX) allSaved = false;
             }
 
+            if (!allSaved) return false;
             return OutlineSettings.SelectWindow(112649) != 0;
         }
 
