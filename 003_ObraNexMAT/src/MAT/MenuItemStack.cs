@@ -85,6 +85,7 @@ namespace MAT
 			handlerHandle = queryHandle.OrderRegistry;
 			this.queryHandle = queryHandle.OpenDeployment;
 			colorToken = queryHandle.EditAssembly;
+			containerSet = queryHandle.NavigateMenuItem;
 			userData = queryHandle.RebuildCommand;
 			filterAvailable = queryHandle.ConnectNode;
 			childPath = queryHandle.JoinMethod;
