@@ -953,7 +953,7 @@ namespace MAT
                         }
                         if (Math.Abs(colorToken.Results.outputInstance) > Math.Abs(colorToken.Results.lockCache) + OutlineSettings.UncheckContext(3508))
                         {
-                            if (colorToken.Results.lockCache > OutlineSettings.UncheckContext(3516))
+                            if (colorToken.Results.outputInstance > OutlineSettings.UncheckContext(3516))
                                 outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceGering_Satz7_Rechts;
                             else
                                 outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceGering_Satz7_Links;
@@ -1016,7 +1016,7 @@ namespace MAT
                                 }
                                 if (Math.Abs(colorToken.Results.outputInstance) > Math.Abs(colorToken.Results.lockCache) + OutlineSettings.UncheckContext(3624))
                                 {
-                                    if (colorToken.Results.lockCache > OutlineSettings.UncheckContext(3632))
+                                    if (colorToken.Results.outputInstance > OutlineSettings.UncheckContext(3632))
                                         outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceMittel_Satz6_Rechts;
                                     else
                                         outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceMittel_Satz6_Links;
@@ -1073,7 +1073,7 @@ namespace MAT
                         }
                         if (Math.Abs(colorToken.Results.outputInstance) > Math.Abs(colorToken.Results.lockCache) + OutlineSettings.UncheckContext(3740))
                         {
-                            if (colorToken.Results.lockCache > OutlineSettings.UncheckContext(3748))
+                            if (colorToken.Results.outputInstance > OutlineSettings.UncheckContext(3748))
                                 outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceHoch_Satz6_Rechts;
                             else
                                 outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceHoch_Satz6_Links;
