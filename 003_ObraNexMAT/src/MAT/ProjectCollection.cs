@@ -102,11 +102,17 @@ namespace MAT {
                 return;
             }
             // The maximum is the larger of the current Elasto and Stato max loads, never below 0;
-            // the minimum is fixed at 100, not taken from the measurement.
+            // the minimum is the smaller of the current Elasto and Stato min loads, never above 100.
             double maximum = 0;
             double minimum = 100;
             if (aktuelleMessung.ElastomaxLoad > maximum) {
                 maximum = aktuelleMessung.ElastomaxLoad;
+            }
+            if (aktuelleMessung.ElastominLoad < minimum) {
+                minimum = aktuelleMessung.ElastominLoad;
+            }
+            if (aktuelleMessung.StatominLoad < minimum) {
+                minimum = aktuelleMessung.StatominLoad;
             }
             if (aktuelleMessung.StatomaxLoad > maximum) {
                 maximum = aktuelleMessung.StatomaxLoad;
