@@ -176,7 +176,7 @@ namespace MAT
             double newValue = newNode.DetachDrive;
 
             // Check if this value is greater than the last element in the list....
-            if (newValue > m_List.Last.Value.DetachDrive)
+            if (nodeCount >= this.m_Size && newValue > m_List.Last.Value.DetachDrive)
             {
                 // Nothing to do....
                 return false;
