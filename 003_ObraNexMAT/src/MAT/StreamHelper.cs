@@ -351,9 +351,10 @@ namespace MAT
 
                 countDays = 0;
 
-                // Skips days whose load is above batchTriggerRatio and wraps around the list.
+                // Skips days whose load is above batchTriggerRatio or that already hold
+                // maxTrainingPerDay trainings, and wraps around the list.
                 // After one full lap with no free day, the training is not placed.
-                while (countDays < newOrganism.Count && newOrganism[dayIndex].FormatLine > batchTriggerRatio)
+                while (countDays < newOrganism.Count && (newOrganism[dayIndex].FormatLine > batchTriggerRatio || newOrganism[dayIndex].EditAssembly.Count >= maxTrainingPerDay))
                 {
                     dayIndex = (dayIndex + 1) % newOrganism.Count;
                     countDays++;
@@ -404,10 +405,13 @@ namespace MAT
 
                         if (organism.Count > 0)
                         {
+                            var placed = false;
                             for (int dayIndex = 0; dayIndex < organism.Count; dayIndex++)
                             {
-                                // Every existing layout branches into one new layout per day, so n
-                                // trainings over d days give d^n results.
+                                if (organism[dayIndex].EditAssembly.Count >= maxTrainingPerDay) continue;
+
+                                // Every existing layout branches into one new layout per day with
+                                // room, so n trainings over d days give at most d^n results.
                                 var trainingSet = new List<DialogOptions>(organism);
                                 var newOptions = new DialogOptions(organism[dayIndex]);
 
@@ -415,7 +419,10 @@ namespace MAT
                                 trainingSet[dayIndex] = newOptions;
 
                                 solutionSets.Add(trainingSet);
+                                placed = true;
                             }
+
+                            if (!placed) solutionSets.Add(organism);
                         }
                     }
                 }
