@@ -44,7 +44,7 @@ namespace ObraNex.MAT.Models
                 // one key then drops every other stored key.
                 try
                 {
-                    dict = JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(_path));
+                    dict = JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(_path)) ?? new Dictionary<string, string>();
                 }
                 catch
                 {
