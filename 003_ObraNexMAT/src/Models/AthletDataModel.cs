@@ -267,7 +267,7 @@ namespace ObraNex.MAT.Models
                 _tests?.Remove(rmtest);
             }
 
-            DatabaseProvider.MATDataProvider.TransferTest(_athletId, targetAthleteID, testExecutedID);
+            DatabaseProvider.MATDataProvider.TransferTest(AthletId, targetAthleteID, testExecutedID);
             ActionChanged?.Invoke(this, new EventArgs());
         }
 
