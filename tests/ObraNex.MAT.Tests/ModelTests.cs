@@ -226,6 +226,19 @@ namespace ObraNex.MAT.Tests
         }
 
         [Fact]
+        public void Jump_StoresEverySampleOfItsForceCurve()
+        {
+            var jc = new JumpCalcModel { Kraft = new[] { 10.0, 20, 30, 40, 50, 60, 70 }, JumpParameter = new double?[200] };
+            var marker = jc.TimeResultMarker;
+            marker.jumped = 4;
+            typeof(JumpCalcModel).GetField("_timeResultMarker", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(jc, marker);
+
+            _model.copyJumpCalcToAction(jc, CycDBConstants.LoadedJump, out var action);
+
+            Assert.Equal(new float[] { 10, 20, 30, 40, 50 }, action.ForceCurve.GesamtKraft);
+        }
+
+        [Fact]
         public void Isometric_StoresItsFourValuesInTheirColumns()
         {
             var a = _model.CreateIsometricAction(new MaximalkraftResult(new[] { 0.0, 90000, 160000, 120000 }, new[] { 700.0, 800 }, new[] { 750.0, 820 }, null, null, 500));

@@ -1018,7 +1018,7 @@ namespace ObraNex.MAT.Models
             long anzahl = bis - von;
             if(anzahl < 0) { return null; }
             float[] kraft = new float[anzahl];
-            for(long i=0; i<anzahl; i+=2)
+            for(long i=0; i<anzahl; i++)
             {
                 kraft[i] = (float)Data[i + von];
             }

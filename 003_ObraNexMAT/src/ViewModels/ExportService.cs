@@ -848,9 +848,7 @@ namespace ObraNex.MAT.ViewModels
                                             {
                                                 action.ForceCurve.GesamtKraft = new float[curveLength];
 
-                                                // The index steps by 2, so only the even positions
-                                                // are written.
-                                                for (Int32 i = 0; i < curveLength; i += 2)
+                                                for (Int32 i = 0; i < curveLength; i++)
                                                     action.ForceCurve.GesamtKraft[i] = action.ForceCurve.FRechts[i] + action.ForceCurve.FLinks[i];
                                             }
                                         }
