@@ -643,7 +643,7 @@ namespace ObraNex.MAT.Models
             }
 
             // Sentinel starting values: if no valid action matches, MIN stays float.MaxValue and
-            // MAX stays float.MinValue while the method still returns true.
+            // MAX stays float.MinValue and the method returns false.
             min = new ProfileModelResult(); min.Value = float.MaxValue; min.ResultType = ProfileModelResult.ResultTypeEnum.MIN;
             max = new ProfileModelResult(); max.Value = float.MinValue; max.ResultType = ProfileModelResult.ResultTypeEnum.MAX;
             mean = new ProfileModelResult(); mean.Value = 0.0; mean.ResultType = ProfileModelResult.ResultTypeEnum.AVG;
@@ -699,7 +699,7 @@ namespace ObraNex.MAT.Models
                     mean.ParamIndex = ParamIndex;
                 }
             }
-            return true;
+            return max.NrValidActions > 0;
         }
 
 
@@ -779,7 +779,7 @@ namespace ObraNex.MAT.Models
                     mean.ParamIndex = ParamIndex;
                 }
             }
-            return true;
+            return max.NrValidActions > 0;
         }
 
 
