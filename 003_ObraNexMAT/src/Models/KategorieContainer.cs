@@ -60,7 +60,14 @@ namespace ObraNex.MAT.Models
         public Kategorien Kategorie
         {
             get => _kategorie;
-            set => _kategorie = value;
+            set
+            {
+                if (!ReferenceEquals(_kategorie, value))
+                {
+                    _bildImage = null;
+                }
+                _kategorie = value;
+            }
         }
 
         /// <summary>
@@ -95,8 +102,7 @@ namespace ObraNex.MAT.Models
         }
 
         /// <summary>
-        /// The image is decoded lazily and kept; after the entity is replaced the old image stays
-        /// cached until BildImage is set.
+        /// The image is decoded lazily and kept; replacing the entity clears the cached image.
         /// </summary>
         public BitmapImage BildImage
         {

@@ -42,7 +42,14 @@ namespace ObraNex.MAT.Models
         public Trainingsbereich TrainingsBereich
         {
             get => _trainingsBereich;
-            set => _trainingsBereich = value;
+            set
+            {
+                if (!ReferenceEquals(_trainingsBereich, value))
+                {
+                    _bildImage = null;
+                }
+                _trainingsBereich = value;
+            }
         }
 
         /// <summary>
