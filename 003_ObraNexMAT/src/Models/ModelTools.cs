@@ -28,7 +28,10 @@ namespace ObraNex.MAT.Models
                 image.CacheOption = BitmapCacheOption.OnLoad; // force loading in READ mode.
                 if (maxWidth > 1)
                 {
-                    image.DecodePixelWidth = maxWidth;  // BVIDX-207 - Speicherschutz beim Anzeigen der Bilder: Begrenzung auf 1980 Pixel - nur wenn > 1
+                    int pixelWidth = BitmapFrame.Create(stream, BitmapCreateOptions.DelayCreation, BitmapCacheOption.None).PixelWidth;
+                    stream.Position = 0;
+                    if (pixelWidth > maxWidth)
+                        image.DecodePixelWidth = maxWidth;  // BVIDX-207 - Speicherschutz beim Anzeigen der Bilder: Begrenzung auf 1980 Pixel - nur wenn > 1
                 }
                 image.StreamSource = stream;
                 image.EndInit();
@@ -184,7 +187,10 @@ namespace ObraNex.MAT.Models
                     encoder.Save(ms);
 
                     // nun die Daten als System.Drawing.Bitmap benutzen
-                    sourceImage = new System.Drawing.Bitmap(ms);
+                    using (System.Drawing.Bitmap streamImage = new System.Drawing.Bitmap(ms))
+                    {
+                        sourceImage = new System.Drawing.Bitmap(streamImage);
+                    }
                 }
 
                 using (Bitmap newImage = new Bitmap(sourceImage, newWidth, newHeight))
