@@ -352,13 +352,12 @@ namespace ObraNex.MAT.Models
 
             if (DatabaseProvider?.TrTDataProvider == null) { return false; }
             syncModelToORM();
-            // The update runs on the UI dispatcher; its result is discarded, so this method
-            // returns true whenever a data provider exists.
-            Application.Current.Dispatcher.Invoke(() =>
+            // The update runs on the UI dispatcher; its result is returned to the caller.
+            bool saved = Application.Current.Dispatcher.Invoke(() =>
             {
                 return DatabaseProvider.TrTDataProvider.updateSollTrainingsVorgaben(_sollVorgabe);
             });
-            return true;
+            return saved;
         }
 
         public override bool deleteFromDB()
