@@ -88,6 +88,19 @@ namespace ObraNex.MAT.Tests
         }
 
         [Fact]
+        public void ASavedAppointmentKeepsItsPersonAndDescription()
+        {
+            var table = new TrainingTable();
+            var person = Guid.NewGuid();
+            var stored = new Termin { ID = Guid.NewGuid(), PersonenID = person, Name = "Kraft", Beschreibung = "Zirkel" };
+
+            Assert.True(new TerminModel(null, stored) { DatabaseProvider = table }.saveToDB());
+
+            Assert.True(table.Called(nameof(IDBTrTInterface.updateTermin), stored));
+            Assert.Equal((person, "Zirkel"), (stored.PersonenID, stored.Beschreibung));
+        }
+
+        [Fact]
         public void ClearingTheFuturePlanDeletesItsCalculatedUnitsInTheDatabase()
         {
             var table = new TrainingTable();

@@ -423,8 +423,7 @@ namespace ObraNex.MAT.Models
         }
 
         /// <summary>
-        /// Only the entity gets the new ID; _id keeps the old one until the next sync, and a save
-        /// before that writes the old ID back.
+        /// Gives the entity a new ID and keeps _id in step with it.
         /// </summary>
         public void generateNewID()
         {
@@ -434,12 +433,12 @@ namespace ObraNex.MAT.Models
             }
 
             _termin.ID = Guid.NewGuid();
+            _id = _termin.ID;
 
         }
 
         /// <summary>
-        /// Beschreibung and PersonID are not copied here, so their fields keep earlier values until
-        /// their getters run.
+        /// Copies the mapped entity columns into the model fields.
         /// </summary>
         public override void syncORMToModel()
         {
@@ -449,6 +448,8 @@ namespace ObraNex.MAT.Models
             }
 
             _id = _termin.ID;
+            _personID = _termin.PersonenID;
+            _beschreibung = _termin.Beschreibung;
             _name = _termin.Name;
             _terminType = _termin.TerminType;
             _terminDaten = null;
@@ -464,7 +465,7 @@ namespace ObraNex.MAT.Models
 
         /// <summary>
         /// Overwrites every mapped entity column with the model fields, including Beschreibung and
-        /// PersonID, which syncORMToModel does not refresh.
+        /// PersonID.
         /// </summary>
         public override void syncModelToORM()
         {
