@@ -378,13 +378,13 @@ namespace ObraNex.MAT.Models
                 return;
             }
 
-            if (_comparablePreActionList.Count > 1)
+            if (_comparablePreActionList.Count > 0)
             {
                 _comparablePreAction = filterBestAction(_comparablePreActionList);
             }
 
-            // After the single-entry branch skips filterBestAction, _comparablePreAction is still
-            // null here, so this is true and the current attempt's own path becomes the reference.
+            // With a single entry this is true and the current attempt's own path becomes the
+            // reference.
             // With two or more entries it is false only when the best earlier attempt is the
             // current attempt itself.
             _firstAction = _comparablePreAction != _currentAction || _comparablePreActionList.Count < 2;
