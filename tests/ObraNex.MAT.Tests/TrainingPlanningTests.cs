@@ -119,6 +119,14 @@ namespace ObraNex.MAT.Tests
         }
 
         [Fact]
+        public void TrainingDaysWithoutDayLevelsGetTheirShareOnTheirOwnWeekdays()
+        {
+            var settings = new AthletPreferenceSettings { TrainingDays = new List<DayOfWeek> { DayOfWeek.Monday, DayOfWeek.Thursday } };
+
+            Assert.Equal(new[] { 0.5, 0, 0, 0.5, 0, 0, 0 }, settings.GetTrainingWEPrecentPerDay(null, null));
+        }
+
+        [Fact]
         public void DeletingAnExerciseRemovesItsRow()
         {
             var table = new TrainingTable();

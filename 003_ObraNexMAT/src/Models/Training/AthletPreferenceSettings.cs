@@ -148,7 +148,7 @@ public class AthletPreferenceSettings
             else
             {
                 foreach (var day in _trainingDays)
-                    ret[((int)day + 1) % 7] = 1;
+                    ret[((int)day + 6) % 7] = 1;
             }
         }
 
