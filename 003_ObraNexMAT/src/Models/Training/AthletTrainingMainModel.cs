@@ -196,8 +196,7 @@ namespace ObraNex.MAT.Models.Training
         {
             bool hasTestChanged = updatePhase();
             bool erg = false;
-            // Recalculates the coming 12 weeks at four-week steps without forcing manual targets
-            // away.
+            // Recalculates the coming 12 weeks without forcing manual targets away.
             double hasChanged = recalcFutureSollVorgaben(DateTime.Now, 12, false);
             if (hasTestChanged || hasChanged > 0.1)
             {
@@ -279,7 +278,7 @@ namespace ObraNex.MAT.Models.Training
             {
                 // For an existing phase, weeks outside the new start/end range are released to no
                 // phase before the new weeks are assigned.
-                DateTime endDate = ModelTools.getLastMomentOfWeek(startDate + TimeSpan.FromDays((length - 2) * 7));
+                DateTime endDate = ModelTools.getLastMomentOfWeek(ModelTools.getFirstDayOfWeek(startDate) + TimeSpan.FromDays(length - 1));
                 if (phase.StartDate < startDate)
                 {
                     if (startDate < phase.EndDate)
@@ -437,17 +436,16 @@ namespace ObraNex.MAT.Models.Training
                 return maxDiff;
             }
             bool hasChanged = false;
-            // The counter steps by 4, so weeks = 12 gives 3 iterations. Each iteration moves date
-            // back one week, so the loop covers the given week and the earlier ones, not later
-            // ones.
-            for (int i = 0; i < weeks; i += 4)
+            // The counter steps by 1, so weeks = 12 gives 12 iterations. Each iteration moves date
+            // forward one week, so the loop covers the given week and the later ones.
+            for (int i = 0; i < weeks; i += 1)
             {
                 DateTime lastDay    = ModelTools.getLastMomentOfWeek(date);
                 // Past weeks are skipped unless editing past targets is allowed. The date still
-                // moves back a week.
+                // moves on a week.
                 if (lastDay <= DateTime.Now && !EditSollVorgabenDialogViewModel.CanChangePastSollvorgaben)
                 {
-                    date = date.AddDays(-7);
+                    date = date.AddDays(7);
                     continue;
                 }
                 
@@ -458,7 +456,7 @@ namespace ObraNex.MAT.Models.Training
                 // flag from the last test result.
                 Termin largestPhaseTermin = _athletTrTermin.TerminList.FirstOrDefault(x => x.Ende.Date > firstDay.Date && x.Anfang.Date <= lastDay.Date 
                                                                                                     && x.TerminType == CalendarAthletenBezugOfGroupTermin.TerminEntwicklungsphase);
-                if(largestPhaseTermin != null)
+                if(largestPhaseTermin != null && calcData != null)
                 {
                     if (largestPhaseTermin.DatenID == EntwicklungsphaseKategorie)
                     {
@@ -504,10 +502,10 @@ namespace ObraNex.MAT.Models.Training
                     }
                 }
 
-                Trace.WriteLine($"{i},EVar:{calcData.Entwicklung},{sv.SollWiderstandsVerteilung}");
+                Trace.WriteLine($"{i},EVar:{calcData?.Entwicklung},{sv.SollWiderstandsVerteilung}");
                 sv.saveToDB();
                 hasChanged = true;
-                date = date.AddDays(-7);
+                date = date.AddDays(7);
             }
             if (hasChanged)
             {
@@ -1095,15 +1093,15 @@ namespace ObraNex.MAT.Models.Training
             }
             DateTime endWeek    = ModelTools.getLastMomentOfWeek(startDate);
             bool neuplanen      = false;
-            // Steps of 3, so weeks = 6 checks 2 weeks. Weeks that have already ended are not
-            // checked and do not advance endWeek.
-            for (int i = 0; i< weeks; i += 3)
+            // Steps of 1, so weeks = 6 checks 6 weeks. Weeks that have already ended are not
+            // checked but still advance endWeek.
+            for (int i = 0; i< weeks; i += 1)
             {
                 if(endWeek > DateTime.Now)
                 {
                     neuplanen |= checkSollIstVergleich(endWeek);
-                    endWeek = endWeek.AddDays(7);
                 }
+                endWeek = endWeek.AddDays(7);
             }
             return neuplanen;
         }
@@ -1688,12 +1686,6 @@ namespace ObraNex.MAT.Models.Training
                 message = new TrainingUpdateMessage(TrainingUpdateMessage.MessageSource.RefPlanCalculator,
                                                                     TrainingUpdateMessage.MessageContent.FullRefPlanUpdate, _athletId, date);
                 onTrainingDataChangedEvent(new TrainingUpdateEventArgs(message));
-                if (_athletTrainingData.PreferenceSettings.UseRefPlan)  // Lösche alten Referenzplan
-                {
-                    // The old reference plan is deleted before the new one is calculated. If
-                    // calculation fails, no plan remains.
-                    bool deletePlan = _athletTrainingData.PreferenceSettings.ReferencePlan.deleteFromDB();
-                }
                 //um Berechnung nicht im AatTVM verwenden zu müssen, wird auf dem Windows Thread Pool berechnet
                 await Task.Run(() => 
                 {
@@ -1701,11 +1693,21 @@ namespace ObraNex.MAT.Models.Training
                     {
                         lock (calcLock)
                         {
-                            _athletTrainingData.PreferenceSettings.ReferencePlan = calcRefPlan(date, log); //Berechne neuen Plan
-                            _athletTrainingData.PreferenceSettings.ReferencePlan.MFactory = MFactory;
-                            bool erg = _athletTrainingData.PreferenceSettings.ReferencePlan.saveToDB(); //Speichere Plan
-                            _athletTrainingData.PreferenceSettings.VorschauStartDate = ModelTools.getFirstDayOfWeek(DateTime.Now.AddDays(14));
-                            _athletTrainingData.PreferenceSettings.VorschauRefPlan = _athletTrainingData.PreferenceSettings.ReferencePlan; // Setze Plan als VorschauRefPlan
+                            LineStream newPlan = calcRefPlan(date, log); //Berechne neuen Plan
+                            if (newPlan != null)
+                            {
+                                if (_athletTrainingData.PreferenceSettings.UseRefPlan)  // Lösche alten Referenzplan
+                                {
+                                    // The old reference plan is deleted only after a new one has
+                                    // been calculated.
+                                    bool deletePlan = _athletTrainingData.PreferenceSettings.ReferencePlan.deleteFromDB();
+                                }
+                                _athletTrainingData.PreferenceSettings.ReferencePlan = newPlan;
+                                _athletTrainingData.PreferenceSettings.ReferencePlan.MFactory = MFactory;
+                                bool erg = _athletTrainingData.PreferenceSettings.ReferencePlan.saveToDB(); //Speichere Plan
+                                _athletTrainingData.PreferenceSettings.VorschauStartDate = ModelTools.getFirstDayOfWeek(DateTime.Now.AddDays(14));
+                                _athletTrainingData.PreferenceSettings.VorschauRefPlan = _athletTrainingData.PreferenceSettings.ReferencePlan; // Setze Plan als VorschauRefPlan
+                            }
                         }
                     }
                     catch (Exception e)     // Exception beim Erstellen eines Plans
@@ -2139,11 +2141,10 @@ namespace ObraNex.MAT.Models.Training
             {
                 jüb.Sets = (int)übung.UEbung.WertEinheit1;
                 jüb.Repetitions = (int)übung.UEbung.ZusatzEingabeNum;
-                // Only the "sekunden" group is declared in the pattern. With ExplicitCapture, the
-                // "minuten" branch below cannot succeed, and a match without a usable number falls
-                // to no assignment at all. The group takes two or more digits starting 1 to 9, so
-                // "45" matches and "5" does not.
-                Match match = Regex.Match(übung.UEbung.ZusatzEingabeText, @"^.*Sekunden.*(ZeitProWdhgInSekunden|ZeitProWdhgInMinuten).*(?<sekunden>[1-9][0-9]+).*$", RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace | RegexOptions.ExplicitCapture);
+                // The pattern declares a "sekunden" and a "minuten" group, one for each keyword.
+                // A match without a usable number falls to no assignment at all. The groups take
+                // two or more digits starting 1 to 9, so "45" matches and "5" does not.
+                Match match = Regex.Match(übung.UEbung.ZusatzEingabeText, @"^.*Sekunden.*(ZeitProWdhgInSekunden.*(?<sekunden>[1-9][0-9]+)|ZeitProWdhgInMinuten.*(?<minuten>[1-9][0-9]+)).*$", RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace | RegexOptions.ExplicitCapture);
                 if(match.Success && match.Groups["sekunden"].Success)
                 {
                     int secondsPerRep;
