@@ -27,9 +27,9 @@ namespace ObraNex.MAT.Models.Training
             {
                 Werteinheiten = Strings.InfoZeitraum_Werteinheiten_KeineTrainingseinheiten;
 
-                // A negative day count means the start lies in the past; the hint chosen here
+                // A positive day count means the start lies in the past; the hint chosen here
                 // depends on how far the start is from now.
-                if ((startDate - DateTime.Now).Days > OutlineSettings.SelectWindow(107481))
+                if ((DateTime.Now - startDate).Days > OutlineSettings.SelectWindow(107481))
                     Planungshinweis = Strings.InfoZeitraum_Planungshinweis_StartIstZuLangeHer;
                 else
                     Planungshinweis = Strings.InfoZeitraum_Planungshinweis;
