@@ -81,8 +81,8 @@ namespace ObraNex.MAT.Models.Training
 
     /// <summary>
     /// Copy constructor: the copy gets its own new ID so saving it adds a record rather than
-    /// overwriting the template. Only the DataTab is filled here; the model fields stay at their
-    /// defaults until syncORMToModel is called.
+    /// overwriting the template. The DataTab is filled here and then copied into the model
+    /// fields.
     /// </summary>
     public TrainingPhaseWeekPlanModel(TrainingPhaseWeekPlanModel cpVorlage)
 	  {
@@ -108,6 +108,7 @@ namespace ObraNex.MAT.Models.Training
       _dataTab.StartDate   = cpVorlage.StartDate;
       _dataTab.WeAnpassung = cpVorlage.WEAnpassung;
       _dataTab.WochenText  = cpVorlage.WochenText;
+      syncORMToModel();
 	  } // TrainingPhaseWeekPlanModel( TrainingPhaseWeekPlanModel cpVorlage )
 
     /// <summary>
