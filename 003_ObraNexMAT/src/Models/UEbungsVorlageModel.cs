@@ -168,6 +168,10 @@ namespace ObraNex.MAT.Models
                 // sync finds CommonDataModel.
                 resetModel();
                 syncORMToModel();
+                if (value == null)
+                {
+                    DataLoaded = false;
+                }
             }
         }
 
@@ -672,6 +676,7 @@ namespace ObraNex.MAT.Models
                 DataLoaded = false;
                 return;
             }
+            DataLoaded = true;
             _vorlageID = _vorlage.ID;
 
             _ausfuehrung = CommonDataModel.getAusfuehrung(_vorlage.AusfuehrungID);
@@ -978,7 +983,7 @@ namespace ObraNex.MAT.Models
         {
 #pragma warning disable CS8603 // Mögliche Nullverweis-Rückgabe.
             // A null or empty MetaData gives null here.
-            return JsonConvert.DeserializeObject<VideoMetaData>(MetaData);
+            return MetaData == null ? null : JsonConvert.DeserializeObject<VideoMetaData>(MetaData);
 #pragma warning restore CS8603 // Mögliche Nullverweis-Rückgabe.
         }
         public event PropertyChangedEventHandler PropertyChanged;
