@@ -191,8 +191,8 @@ namespace ObraNex.MAT.Models
 
             #region Concat with name and text of zusText
 
-            // Name and extra text are added only when sel equals HohleNurNameUndZusTxt.
-            if (sel == (int)tabData.TEDarstellung.HohleNurNameUndZusTxt)
+            // Name and extra text are added only when the display mode is HohleNurNameUndZusTxt.
+            if (_darstellung == (int)tabData.TEDarstellung.HohleNurNameUndZusTxt)
             {
                 if (!string.IsNullOrEmpty(_nameZusText))
                 {
