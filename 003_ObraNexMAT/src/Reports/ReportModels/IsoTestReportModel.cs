@@ -516,7 +516,7 @@ namespace ObraNex.MAT.Reports.ReportModels
 
                         // The chart history takes this athlete's tests in the same test suite up
                         // to this test's date, newest first, limited to a configured count.
-                        var isoTests = athletDataModel.TestActions.Where(x => x.Test.Datum <= test.Datum &&
+                        var isoTests = athletDataModel.TestActions.Where(x => x?.Test != null && x.Test.Datum <= test.Datum &&
                             x.Test.TestSuiteID == test.TestSuiteID).
                             OrderByDescending(x => x.Test.Datum).
                             Take(OutlineSettings.SelectWindow(93708)).

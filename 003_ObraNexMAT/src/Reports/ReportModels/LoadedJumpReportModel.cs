@@ -256,7 +256,7 @@ namespace ObraNex.MAT.Reports.ReportModels
             List<EntwicklungsprofileItem> tempList = new List<EntwicklungsprofileItem>();
             // Only the date bounds the selection; tests on the same day as the reference test are
             // included.
-            List<MldTestActions> relevantTestList = _athletData.TestActions.Where(x => x.Test.Datum <= refTest.Test.Datum).ToList();
+            List<MldTestActions> relevantTestList = _athletData.TestActions.Where(x => x?.Test != null && x.Test.Datum <= refTest.Test.Datum).ToList();
 
             foreach (MldTestActions i in relevantTestList)
             {
