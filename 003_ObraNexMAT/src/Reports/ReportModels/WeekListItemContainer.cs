@@ -20,8 +20,8 @@ namespace ObraNex.MAT.Reports.ReportModels
             From = date;
             To = date.getLastMomentOfWeek();
             // The athlete name is read before the null check on trainingMainModel below, so a null
-            // model throws here instead of returning an empty week.
-            Name = trainingMainModel.AthletData.AthletPerson.LastName + ", " + trainingMainModel.AthletData.AthletPerson.FirstName;
+            // model gives a name without first and last name and an empty week.
+            Name = trainingMainModel?.AthletData.AthletPerson.LastName + ", " + trainingMainModel?.AthletData.AthletPerson.FirstName;
             // Week number counts weeks starting Monday, with week 1 being the week that holds
             // January 1st (CalendarWeekRule.FirstDay).
             Datum = string.Format("{0} (KW: {1})", From, System.Globalization.CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(From, System.Globalization.CalendarWeekRule.FirstDay, DayOfWeek.Monday));
