@@ -761,7 +761,7 @@ namespace ObraNex.MAT.Reports.Reports
             this.xrLabel6von6Titel,
             this.xrLabel6von6Anfang});
             this.xrPanel6von6.ExpressionBindings.AddRange(new DevExpress.XtraReports.UI.ExpressionBinding[] {
-            new DevExpress.XtraReports.UI.ExpressionBinding("BeforePrint", "Visible", "[CountDetailReports] >= 1")});
+            new DevExpress.XtraReports.UI.ExpressionBinding("BeforePrint", "Visible", "[CountDetailReports] >= 6")});
             this.xrPanel6von6.Name = "xrPanel6von6";
             this.xrPanel6von6.StylePriority.UseBackColor = false;
             // 
