@@ -104,7 +104,7 @@ namespace ObraNex.MAT
               // copy is missing or older. A null local LetzteAenderung compares false, so such a
               // row is never overwritten.
               if(fromTrainingseinheit.LetzteAenderung.HasValue &&(!toTrainingseinheiten.TryGetValue(fromTrainingseinheit.ID, out var trsl) || trsl.LetzteAenderung < fromTrainingseinheit.LetzteAenderung))
-                if(!fromTrainingseinheit.System) //paranoide Überprüfung
+                if(fromTrainingseinheit.System) //paranoide Überprüfung
                   return trsl?.System ?? true;
               return false;
             }).ToArray();
@@ -129,7 +129,7 @@ namespace ObraNex.MAT
                 // Same age rule as for workouts: needs a template timestamp, and the local copy
                 // must be missing or strictly older.
                 if(fromÜbungsvorlage.LetzteAenderung.HasValue && (!toÜbungsvorlagen.TryGetValue(fromÜbungsvorlage.ID, out var übv) || übv.LetzteAenderung < fromÜbungsvorlage.LetzteAenderung))
-                  if(!fromÜbungsvorlage.System) //paranoide Überprüfung
+                  if(fromÜbungsvorlage.System) //paranoide Überprüfung
                     return übv?.System ?? true;
               }
               return false;
