@@ -308,9 +308,9 @@ namespace ObraNex.MAT.Controls
                     if (adda == true)
                     {
                         // The name match is a case-insensitive substring test. An empty NameFilter
-                        // keeps every name, while a null NameFilter or a null Name throws and
-                        // aborts the whole update.
-                        if (_tet.Name.ToLower().Contains(this.ViewModel.NameFilter.ToLower()) == true)
+                        // keeps every name, a null Name matches only that, and a null NameFilter
+                        // throws and aborts the whole update.
+                        if ((_tet.Name ?? string.Empty).ToLower().Contains(this.ViewModel.NameFilter.ToLower()) == true)
                         {
                             liste.Add(_tet);
                         }
@@ -625,8 +625,8 @@ namespace ObraNex.MAT.Controls
             public int GetHashCode(TrainingEinheitModel obj)
             {
                 // Hashing by name only keeps this consistent with Equals, because equal models
-                // always have equal names. A null Name would throw here.
-                return obj.Name.GetHashCode();
+                // always have equal names. A null Name hashes to 0.
+                return obj.Name?.GetHashCode() ?? 0;
             }
         }
     }

@@ -325,9 +325,9 @@ namespace ObraNex.MAT.ViewModels
 
                 if (!string.IsNullOrWhiteSpace(_nameFilter))
                 {
-                    // Case-insensitive substring match. A session with a null Name throws here
+                    // Case-insensitive substring match. A session with a null Name does not match
                     // while a filter is set.
-                    if (!te.Name.ToLower().Contains(_nameFilter.ToLower()))
+                    if (te.Name == null || !te.Name.ToLower().Contains(_nameFilter.ToLower()))
                     {
                         keepit = false;
                     }
@@ -357,9 +357,9 @@ namespace ObraNex.MAT.ViewModels
                     switch (te.Vorlage)
                     {
                         // A non-template session counts as calendar-used only while its
-                        // DefaultZeit is more than 60 days after now. A session dated today is not
-                        // used; one dated 61 days ahead is.
-                        case false when te.DefaultZeit.AddDays(-60) > DateTime.Now:
+                        // DefaultZeit is less than 60 days before now. A session dated today is
+                        // used; one dated 61 days ago is not.
+                        case false when te.DefaultZeit.AddDays(60) > DateTime.Now:
                             {
                                 usedDict.Add(te.ID, te);
 
@@ -825,11 +825,11 @@ namespace ObraNex.MAT.ViewModels
 
             /// <summary>
             /// Equals never looks at Name, so two models that Equals treats as equal but that have
-            /// different names land in different buckets and both stay. A null Name throws here.
+            /// different names land in different buckets and both stay. A null Name hashes to 0.
             /// </summary>
             public int GetHashCode(TrainingEinheitModel obj)
             {
-                return obj.Name.GetHashCode();
+                return obj.Name?.GetHashCode() ?? 0;
             }
         }
         #endregion
