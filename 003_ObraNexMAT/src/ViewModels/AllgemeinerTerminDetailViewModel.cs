@@ -59,13 +59,15 @@ namespace ObraNex.MAT.ViewModels
                 }
 
                 // A start after the end drags the end along, giving a zero-length appointment
-                // rather than a negative duration.
-                if (value > _termin.Ende)
+                // (a single day when all-day, whose stored end is exclusive) rather than a
+                // negative duration.
+                if (_isAllDay ? value >= _termin.Ende : value > _termin.Ende)
                 {
+                    var neuesEnde = _isAllDay ? value + TimeSpan.FromDays(1) : value;
                     _termin.Anfang = value;
-                    _termin.Ende = value;
+                    _termin.Ende = neuesEnde;
                     _terminViewModel.Anfang = value;
-                    _terminViewModel.Ende = value;
+                    _terminViewModel.Ende = neuesEnde;
                     RaisePropertyChanged(nameof(Ende));
                 }
                 else
@@ -111,12 +113,13 @@ namespace ObraNex.MAT.ViewModels
                 }
 
                 // An end before the start pulls the start back to it, so the end never precedes
-                // the start.
-                if (value < _termin.Anfang)
+                // the start; an all-day appointment keeps its single last day.
+                if (_isAllDay ? value <= _termin.Anfang : value < _termin.Anfang)
                 {
-                    _termin.Anfang = value;
+                    var neuerAnfang = _isAllDay ? value - TimeSpan.FromDays(1) : value;
+                    _termin.Anfang = neuerAnfang;
                     _termin.Ende = value;
-                    _terminViewModel.Anfang = value;
+                    _terminViewModel.Anfang = neuerAnfang;
                     _terminViewModel.Ende = value;
                     RaisePropertyChanged(nameof(Anfang));
                 }
@@ -180,7 +183,7 @@ namespace ObraNex.MAT.ViewModels
                         // Start and end snap to midnight; the end is never earlier than the
                         // start's date.
                         Anfang = Anfang.Date;
-                        Ende = Anfang.Date > Ende.Date ? Anfang.Date : Ende.Date;
+                        Ende = Anfang.Date > _termin.Ende.Date ? Anfang.Date : _termin.Ende.Date;
                     }
 
                     RaisePropertiesChanged(nameof(IsNotAllDay));
