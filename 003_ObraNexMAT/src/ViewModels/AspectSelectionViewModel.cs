@@ -137,10 +137,10 @@ namespace ObraNex.MAT.ViewModels
                 subModel.initViewModel();
             }
 
-            // The stored start page is accepted only as 0 to 3; a missing, unparsable or
+            // The stored start page is accepted only as a valid page index; a missing, unparsable or
             // out-of-range setting gives 0. SelectedResultPage clamps it again on its next set.
             _selectedResultPage = int.TryParse(ConfigurationManager.AppSettings["SelectedResultPage"] ?? string.Empty, out int selectedPage)
-                                  && selectedPage >= 0 && selectedPage < 4
+                                  && selectedPage >= 0 && selectedPage < _pageViewModelList.Count
                                       ? selectedPage
                                       : 0;
         }
@@ -369,8 +369,8 @@ namespace ObraNex.MAT.ViewModels
                 SelectedTestListIndex = -1;
             }
 
-            // The check is on PrevPerformance, but GeneralResult is the one read.
-            if (testList.Count > 0 && _athletResultM != null && _athletResultM.PrevPerformance != null)
+            // The check is on GeneralResult, which is the one read.
+            if (testList.Count > 0 && _athletResultM != null && _athletResultM.GeneralResult != null)
                 RefTestDate = _athletResultM.GeneralResult.PrevTestDate;
 
             // Each step is null-conditional, so a missing training page or model skips the termin
@@ -455,6 +455,8 @@ namespace ObraNex.MAT.ViewModels
                 Application.Current.Dispatcher.BeginInvoke(new Action(async () =>
                 {
                     await System.Threading.Tasks.Task.Delay(TimeSpan.FromSeconds(1));
+                    if (_detailWindow == null)
+                        return;
                     var focusAcquired = _detailWindow.Activate();
                     if (_detailWindow.WindowState == WindowState.Minimized)
                         _detailWindow.WindowState = WindowState.Normal;

@@ -424,6 +424,8 @@ namespace ObraNex.MAT.ViewModels
                 Application.Current.Dispatcher.BeginInvoke(new Action(async () =>
                 {
                     await Task.Delay(TimeSpan.FromSeconds(1));
+                    if (AspectSelectionViewModel._detailWindow == null)
+                        return;
                     AspectSelectionViewModel._detailWindow.Activate();
                     if (AspectSelectionViewModel._detailWindow.WindowState == WindowState.Minimized)
                     {
