@@ -389,7 +389,7 @@ namespace ObraNex.MAT.ViewModels
 
         /// <summary>
         /// Needs MFactory to be set before it is read, and in the editable case also
-        /// RegistrationModel.AthletData.
+        /// RegistrationModel.
         /// </summary>
         private bool UserNameIsValid
         {
@@ -402,7 +402,7 @@ namespace ObraNex.MAT.ViewModels
                     {
                         // An existing account is only taken over if it is unlinked or already
                         // belongs to this athlete, and has the Athlete role.
-                        return (user.PersonID == Guid.Empty || user.PersonID == _registrationModel.AthletData.AthleId) //Darf leer sein, oder wenn neu. In diesem Fall übernehmen wir den Nutzer, wenn der Athlet gespeichert wird.
+                        return (user.PersonID == Guid.Empty || user.PersonID == _registrationModel.AthletData?.AthleId) //Darf leer sein, oder wenn neu. In diesem Fall übernehmen wir den Nutzer, wenn der Athlet gespeichert wird.
                             && user.Role == UserRole.Kunde; //muss ggf normaler Athlet sein, also hat null pw -> kein login möglich bzw. ein vorher gesetztes pw gemerkt
                     }
                     else
