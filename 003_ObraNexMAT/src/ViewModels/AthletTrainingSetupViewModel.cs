@@ -716,7 +716,7 @@ namespace ObraNex.MAT.ViewModels
         {
             if(athletPreferenceSettings?.TrainingDays != null)
             {
-                foreach(DayOfWeek d in Enumerable.Range(1, 7).Cast<DayOfWeek>())
+                foreach(DayOfWeek d in Enumerable.Range(0, 7).Cast<DayOfWeek>())
                 {
                     // This is the inverse of getWeekDays. For example, Sunday (0) gives (0+6)%7 =
                     // 6, and Monday (1) gives 0.
@@ -1065,8 +1065,8 @@ namespace ObraNex.MAT.ViewModels
             }
             
             SelectedGeräte = GeräteList.Where(x => geräteIDs.Contains(x.ID)).Cast<object>().ToList();
-            // When _geräteDesZiels is null, the comparison with a null count is false.
-            AlleGeräte = SelectedGeräte.Count >= (_geräteDesZiels?.Count);
+            // This is true only when every device in GeräteList is selected.
+            AlleGeräte = SelectedGeräte.Count >= GeräteList.Count;
         }
 
         private void InitMotoriken(AthletPreferenceSettings athletPreferenceSettings)
@@ -1390,11 +1390,11 @@ namespace ObraNex.MAT.ViewModels
                 newRefplanRequired = true;
             }
 
-            // A stored entry of Guid.Empty means "no restriction" for that day. The comparison
-            // skips the first check for such days, and Zip stops at the shorter list, so days
+            // A stored entry of Guid.Empty means "no restriction" for that day, shown as an empty
+            // selection, so any selected device is a change. Zip stops at the shorter list, so days
             // beyond the stored list are not compared.
             if (prefSettings.TrainingDaysGeräte == null || WeekDays.Zip(prefSettings.TrainingDaysGeräte, (weekDay, gerät) => (weekDay, gerät)).Any(x =>
-                    (!x.gerät.Contains(Guid.Empty) && x.weekDay.SelectedGeräte.Cast<IdAndName>().Any(y => !x.gerät.Any(z => z == y.ID)))
+                    x.weekDay.SelectedGeräte.Cast<IdAndName>().Any(y => !x.gerät.Any(z => z == y.ID))
                     || x.gerät.Any(y => y != Guid.Empty && !x.weekDay.SelectedGeräte.Cast<IdAndName>().Any(z => y == z.ID))))
             {
                 dataChanged = true;
@@ -1411,10 +1411,9 @@ namespace ObraNex.MAT.ViewModels
                 newRefplanRequired = true;
             }
 
-            // The first condition here tests Contains(Guid.Empty) without negation, unlike the
-            // equipment check above, so both lists do not detect the same changes.
+            // Compared like the equipment above, so both lists detect the same changes.
             if (prefSettings.TrainingDaysMotoriken == null || WeekDays.Zip(prefSettings.TrainingDaysMotoriken, (weekDay, motorik) => (weekDay, motorik)).Any(x =>
-                    (x.motorik.Contains(Guid.Empty) && x.weekDay.SelectedMotoriken.Cast<IdAndName>().Any(y => !x.motorik.Any(z => z == y.ID)))
+                    x.weekDay.SelectedMotoriken.Cast<IdAndName>().Any(y => !x.motorik.Any(z => z == y.ID))
                     || x.motorik.Any(y => y != Guid.Empty && !x.weekDay.SelectedMotoriken.Cast<IdAndName>().Any(z => y == z.ID))))
             {
                 dataChanged = true;
