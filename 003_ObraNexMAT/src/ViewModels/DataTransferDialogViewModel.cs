@@ -330,28 +330,30 @@ namespace ObraNex.MAT.ViewModels
         {
           foreach (var sourcePhase in sourcePhasen)
           {
-            // Target phases are looked up over the source phase's unshifted dates, not the shifted
-            // ones, so trimming applies to the source span even when InsertDate moves the copy.
-            var personPhasen = this._trainingDatabase.getPersonTermine(person.ID, sourcePhase.Anfang, sourcePhase.Ende, Properties.Settings.Default.DBTrTTerminType_Phase_ID);
+            // Target phases are looked up over the source phase's shifted dates, so trimming applies
+            // to the span where the copy lands.
+            var shiftedAnfang = sourcePhase.Anfang + shiftDays;
+            var shiftedEnde = sourcePhase.Ende + shiftDays;
+            var personPhasen = this._trainingDatabase.getPersonTermine(person.ID, shiftedAnfang, shiftedEnde, Properties.Settings.Default.DBTrTTerminType_Phase_ID);
 
             // Target phases lying wholly inside the source phase are removed before the source
             // phase is added, so the copy does not overlap them.
-            foreach (var containedPhase in personPhasen.Where(x => x.Anfang.Date >= sourcePhase.Anfang.Date && x.Ende.Date <= sourcePhase.Ende.Date).ToArray())
+            foreach (var containedPhase in personPhasen.Where(x => x.Anfang.Date >= shiftedAnfang.Date && x.Ende.Date <= shiftedEnde.Date).ToArray())
               this._trainingDatabase.deleteTermin(containedPhase.ID);
 
             // A target phase that starts before the source phase is cut so it ends on the source
             // phase's start day.
-            foreach (var coverStartingPhase in personPhasen.Where(x => x.Anfang.Date < sourcePhase.Anfang.Date).ToArray())
+            foreach (var coverStartingPhase in personPhasen.Where(x => x.Anfang.Date < shiftedAnfang.Date).ToArray())
             {
-              coverStartingPhase.Ende = sourcePhase.Anfang.Date;
+              coverStartingPhase.Ende = shiftedAnfang.Date;
               var result = this._trainingDatabase.updateTermin(coverStartingPhase);
             }
             // A target phase that ends after the source phase is moved so it starts on the source
             // phase's end day. One that spans the whole source phase matches both filters and is
             // cut at both ends.
-            foreach (var coverEndingPhase in personPhasen.Where(x => x.Ende.Date > sourcePhase.Ende.Date).ToArray())
+            foreach (var coverEndingPhase in personPhasen.Where(x => x.Ende.Date > shiftedEnde.Date).ToArray())
             {
-              coverEndingPhase.Anfang = sourcePhase.Ende.Date;
+              coverEndingPhase.Anfang = shiftedEnde.Date;
               this._trainingDatabase.updateTermin(coverEndingPhase);
             }
             personTrMain.AthletTrTermin.addTermin(new ObraNex.Data.ORM.Termin(sourcePhase.Termin) { PersonenID = person.ID, Anfang = sourcePhase.Anfang + shiftDays, Ende = sourcePhase.Ende + shiftDays }, true);
