@@ -259,9 +259,9 @@ namespace ObraNex.MAT.ViewModels
       var wantedPersons = new HashSet<Guid>();
 
       // Filtering is by group and subgroup names rather than IDs, so every subgroup with the
-      // chosen name is included.
-      foreach (var person in this._allAthletes.Where(x => this._allGroupsSelected || this._allGroups[this._allSubGroups[x.SubGroupID].GroupID].Name == this._selectedGroup)
-        .Where(x => this._allSubGroupsSelected || this._allSubGroups[x.SubGroupID].Name == this._selectedSubGroup))
+      // chosen name is included. An athlete whose subgroup is unknown passes only an "all" filter.
+      foreach (var person in this._allAthletes.Where(x => this._allGroupsSelected || this._allSubGroups.TryGetValue(x.SubGroupID, out var subGroup) && this._allGroups[subGroup.GroupID].Name == this._selectedGroup)
+        .Where(x => this._allSubGroupsSelected || this._allSubGroups.TryGetValue(x.SubGroupID, out var subGroup) && subGroup.Name == this._selectedSubGroup))
       {
         // The source athlete is listed as a target only when the copy is moved to another start
         // day, so the range is never copied onto itself.

@@ -50,8 +50,8 @@ namespace ObraNex.MAT.ViewModels
 				{
 					// A null group admits every athlete, even one without a subgroup; with a group
 					// set, an athlete whose SubGroupID is empty is dropped, and a non-empty id
-					// missing from subGroups throws.
-					if (group == null || x.SubGroupID != Guid.Empty && subGroups[x.SubGroupID].GroupID == group.GroupID)
+					// missing from subGroups is dropped as well.
+					if (group == null || x.SubGroupID != Guid.Empty && subGroups.TryGetValue(x.SubGroupID, out var sub) && sub.GroupID == group.GroupID)
 					{
 						if (!(subGroup == null))
 						{
