@@ -13,10 +13,11 @@ using Xunit;
 
 namespace ObraNex.MAT.Tests
 {
-    /// <summary>A training database behind IDBTrTInterface that records every call and answers true, empty or default.</summary>
+    /// <summary>A training database behind IDBTrTInterface that records every call and answers true (false for the member named by Refuses), empty or default.</summary>
     internal class TrainingTable : RealProxy, IDatabaseProvider
     {
         public readonly List<(string Name, object[] Args)> Calls = new List<(string, object[])>();
+        public string Refuses;
 
         public TrainingTable() : base(typeof(IDBTrTInterface)) { }
 
@@ -31,7 +32,7 @@ namespace ObraNex.MAT.Tests
             Calls.Add((call.MethodName, call.InArgs));
             var type = ((MethodInfo)call.MethodBase).ReturnType;
             object result = type == typeof(void) ? null
-                : type == typeof(bool) ? true
+                : type == typeof(bool) ? call.MethodName != Refuses
                 : type.IsValueType ? Activator.CreateInstance(type)
                 : type.IsGenericType && type.IsAssignableFrom(typeof(List<>).MakeGenericType(type.GetGenericArguments()[0])) ? Activator.CreateInstance(typeof(List<>).MakeGenericType(type.GetGenericArguments()[0]))
                 : null;
@@ -137,6 +138,21 @@ namespace ObraNex.MAT.Tests
 
             Assert.Empty(unit.UebungsListe);
             Assert.True(table.Called(nameof(IDBTrTInterface.deleteUEbung), exercise.UEbung.ID));
+        }
+
+        [Fact]
+        public void AUnitTemplateTheDatabaseRefusesKeepsItsDialogOpen()
+        {
+            var table = new TrainingTable { Refuses = nameof(IDBTrTInterface.updateTrainingsEinheit) };
+            var unit = Unit(table);
+            var dialog = new EditTrainingseinheitenvorlageDialogViewModel(unit, new TrainingCommonDataModel { ZielDefinitionDict = new Dictionary<Guid, ZielDefinition>() },
+                table.TrTDataProvider, new TEMCacheModel(), new Dictionary<Guid, Trainingseinheit>());
+            var window = new Closer();
+
+            dialog.OkCommand.Execute(window);
+
+            Assert.False(window.Closed);
+            Assert.False(table.Called(nameof(IDBTrTInterface.getTEPoolIDsForID), unit.TEID));
         }
 
         [Fact]

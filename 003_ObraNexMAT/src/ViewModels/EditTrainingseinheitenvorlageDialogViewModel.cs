@@ -68,9 +68,11 @@ namespace ObraNex.MAT.ViewModels
 
                     trainingseinheit.ZieleList = Ziele.Where(y => y.IsSelected).Select(y => y.ID).ToList();
 
-                    // The return value is not checked; the pooled copies are updated whether or
-                    // not this save reports success.
+                    // If this save reports failure, the pooled copies are not updated and the
+                    // dialog stays open.
                     bool werkstatt = trainingseinheit.saveToDB(false);
+                    if (!werkstatt)
+                        return;
 
                     // Pooled copies of this template receive only the goal list, not name,
                     // description or flags. Each copy gets its own list, so later edits to one do
