@@ -216,9 +216,10 @@ namespace ObraNex.MAT.ViewModels
                 {
                     DataChanged = true;
                     // The Belastungsbereich list depends on the category, so the view must re-read
-                    // it. The currently selected Belastungsbereich is not reset and may no longer
-                    // be in the new list.
+                    // it. A selected Belastungsbereich that is not in the new list is cleared.
                     RaisePropertyChanged(nameof(Belastungsbereiche));
+                    if (_belastungsbereich != null && Belastungsbereiche?.Any(b => b.ID == _belastungsbereich.ID) != true)
+                        Belastungsbereich = null;
                     OkCommand.RaiseCanExecuteChanged();
                 }
             }
