@@ -45,14 +45,22 @@ namespace ObraNex.MAT.ViewModels
 				},
 				() => _exporting == false);
 
-            // Export runs on a worker thread. Exporting stays true afterwards because the dialog
+            // Export runs on a worker thread. Exporting stays true after a successful export because the dialog
             // is closed when it finishes, so all three commands stay disabled until then.
             ExportCommand = new DelegateCommand<IClosable>(
                 async x =>
                     {
 						Exporting = true;
-						await System.Threading.Tasks.Task.Run(() => DoExport());
-	                    x.Close();
+						try
+						{
+							await System.Threading.Tasks.Task.Run(() => DoExport());
+							x.Close();
+						}
+						catch (Exception ex)
+						{
+							Exporting = false;
+							System.Windows.MessageBox.Show(ex.Message);
+						}
 	                },
                 x => !string.IsNullOrWhiteSpace(_fileName) && !_exporting && IsWritable(_fileName));
 

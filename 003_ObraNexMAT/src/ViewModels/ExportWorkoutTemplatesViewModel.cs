@@ -38,59 +38,66 @@ namespace ObraNex.MAT.ViewModels
             {
                 Exporting = true;
 
-                // Single throws when no target or several targets carry the selected name, because
-                // targets are matched by display name rather than by ID.
-                var selectedTarget = targets.Single(y => y.Value.Name == _selectedTarget).Value;
-                var workoutTemplateIDs = modelFactory.GlobalModel.TrTDataProvider.getTEIDForZiel(selectedTarget.ID);
-                var workouts = modelFactory.GlobalModel.TrTDataProvider.getTrainingsEinheit(true);
-                var linksBetweenWorkoutAndTargetDefiniton = modelFactory.GlobalModel.TrTDataProvider.GetAllZielTELinks();
-                var templates = modelFactory.GlobalModel.TrTDataProvider.getUEbungsvorlage();
-
-                // The DTOs are built on the calling thread before Task.Run, so the data provider
-                // is only queried from the UI thread; the background task only writes the archive.
-                var exportWorkoutTemplates = workouts.Values.Where(y => workoutTemplateIDs.Contains(y.ID)).Select(y => ExportService.CreateExportWorkout(y,
-                    modelFactory.GlobalModel.TrTDataProvider.getUEbungsListe(y.ID), linksBetweenWorkoutAndTargetDefiniton, null, true)).ToArray();
-
-                await Task.Run(() =>
+                try
                 {
-                    // FileMode.CreateNew throws if the file already exists, so an earlier archive
-                    // is never overwritten; that exception escapes the task and Exporting stays
-                    // true.
-                    using (var fileWritter = File.Open(_fileName, FileMode.CreateNew))
-                    using (var targetArchive = new ZipArchive(fileWritter, ZipArchiveMode.Create))
+                    // Single throws when no target or several targets carry the selected name, because
+                    // targets are matched by display name rather than by ID.
+                    var selectedTarget = targets.Single(y => y.Value.Name == _selectedTarget).Value;
+                    var workoutTemplateIDs = modelFactory.GlobalModel.TrTDataProvider.getTEIDForZiel(selectedTarget.ID);
+                    var workouts = modelFactory.GlobalModel.TrTDataProvider.getTrainingsEinheit(true);
+                    var linksBetweenWorkoutAndTargetDefiniton = modelFactory.GlobalModel.TrTDataProvider.GetAllZielTELinks();
+                    var templates = modelFactory.GlobalModel.TrTDataProvider.getUEbungsvorlage();
+
+                    // The DTOs are built on the calling thread before Task.Run, so the data provider
+                    // is only queried from the UI thread; the background task only writes the archive.
+                    var exportWorkoutTemplates = workouts.Values.Where(y => workoutTemplateIDs.Contains(y.ID)).Select(y => ExportService.CreateExportWorkout(y,
+                        modelFactory.GlobalModel.TrTDataProvider.getUEbungsListe(y.ID), linksBetweenWorkoutAndTargetDefiniton, null, true)).ToArray();
+
+                    await Task.Run(() =>
                     {
-                        ExportService.WriteObjectToZipAsJson(targetArchive, "targetDefinition.json", new[] { ExportService.CreateExportTargetDefinition(selectedTarget) });
-
-                        ExportService.WriteObjectToZipAsJson(targetArchive, "workoutTemplates.json", exportWorkoutTemplates);
-              
-                        // Guid.Empty marks exercises without a template, so they are filtered out;
-                        // Distinct keeps each shared template and its video to a single entry.
-                        var allNeededExerciseTemplatesIDs = exportWorkoutTemplates.SelectMany(y => y.Exercises.Select(z => z.TemplateID)).Distinct().Where(y => y != Guid.Empty).ToArray();
-                        // The indexer throws KeyNotFoundException if a workout refers to a
-                        // template ID that is missing from the loaded template dictionary.
-                        var allNeededExerciseTemplates = allNeededExerciseTemplatesIDs.Select(y => templates[y]).ToArray();                        
-                        ExportService.WriteObjectToZipAsJson(targetArchive, "exerciseTemplates.json", allNeededExerciseTemplates.Select(y => 
-                            ExportService.CreateExportExerciseTemplate(y, false)));
-
-                        foreach (var zielVorlage in allNeededExerciseTemplates)
+                        // FileMode.CreateNew throws if the file already exists, so an earlier archive
+                        // is never overwritten; that exception is shown and the dialog stays open.
+                        using (var fileWritter = File.Open(_fileName, FileMode.CreateNew))
+                        using (var targetArchive = new ZipArchive(fileWritter, ZipArchiveMode.Create))
                         {
-                            // Video files are stored under the upper-case template GUID with no
-                            // extension, and the archive entry reuses that name so the importer
-                            // can pair it with its template.
-                            var videoFilename = zielVorlage.ID.ToString().ToUpper();
-                            string realFileName = Path.Combine(App.GlobalModel.GetVideoPath(), videoFilename);
-                            // Templates without a video on disk are skipped silently rather than
-                            // failing the export.
-                            if (File.Exists(realFileName))
-                            using (var entryStream = targetArchive.CreateEntry(videoFilename, CompressionLevel.Fastest).Open())
-                            using (var videoStream = File.OpenRead(realFileName))                            
-                                    videoStream.CopyTo(entryStream);
-                        }                          
-                    }
-                });
+                            ExportService.WriteObjectToZipAsJson(targetArchive, "targetDefinition.json", new[] { ExportService.CreateExportTargetDefinition(selectedTarget) });
 
-                // The dialog closes only after the archive has been fully written and disposed.
-                x.Close();
+                            ExportService.WriteObjectToZipAsJson(targetArchive, "workoutTemplates.json", exportWorkoutTemplates);
+              
+                            // Guid.Empty marks exercises without a template, so they are filtered out;
+                            // Distinct keeps each shared template and its video to a single entry.
+                            var allNeededExerciseTemplatesIDs = exportWorkoutTemplates.SelectMany(y => y.Exercises.Select(z => z.TemplateID)).Distinct().Where(y => y != Guid.Empty).ToArray();
+                            // The indexer throws KeyNotFoundException if a workout refers to a
+                            // template ID that is missing from the loaded template dictionary.
+                            var allNeededExerciseTemplates = allNeededExerciseTemplatesIDs.Select(y => templates[y]).ToArray();                        
+                            ExportService.WriteObjectToZipAsJson(targetArchive, "exerciseTemplates.json", allNeededExerciseTemplates.Select(y => 
+                                ExportService.CreateExportExerciseTemplate(y, false)));
+
+                            foreach (var zielVorlage in allNeededExerciseTemplates)
+                            {
+                                // Video files are stored under the upper-case template GUID with no
+                                // extension, and the archive entry reuses that name so the importer
+                                // can pair it with its template.
+                                var videoFilename = zielVorlage.ID.ToString().ToUpper();
+                                string realFileName = Path.Combine(App.GlobalModel.GetVideoPath(), videoFilename);
+                                // Templates without a video on disk are skipped silently rather than
+                                // failing the export.
+                                if (File.Exists(realFileName))
+                                using (var entryStream = targetArchive.CreateEntry(videoFilename, CompressionLevel.Fastest).Open())
+                                using (var videoStream = File.OpenRead(realFileName))                            
+                                        videoStream.CopyTo(entryStream);
+                            }                          
+                        }
+                    });
+
+                    // The dialog closes only after the archive has been fully written and disposed.
+                    x.Close();
+                }
+                catch (Exception ex)
+                {
+                    Exporting = false;
+                    System.Windows.MessageBox.Show(ex.Message);
+                }
             }, x => !string.IsNullOrWhiteSpace(_fileName) && !string.IsNullOrWhiteSpace(_selectedTarget) && !_exporting && IsWritable(_fileName));
 
             CancelCommand = new DelegateCommand<IClosable>(x => x.Close(), x => !_exporting);            
