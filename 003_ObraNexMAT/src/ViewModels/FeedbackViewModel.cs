@@ -83,11 +83,11 @@ namespace ObraNex.MAT.ViewModels
             Recordings.Add(newRecording);
             SelectedRecording = newRecording;
 
-            // The list is capped at five entries. Removing index 0 drops the live view first, and
-            // BackToLive then returns the oldest recording rather than live data.
+            // The list is capped at five entries. Removing index 1 drops the oldest recording and
+            // keeps the live view at index 0 for BackToLive.
             if (Recordings.Count > 5)
             {
-                Recordings.RemoveAt(0);
+                Recordings.RemoveAt(1);
             }
 
             IsNotRecordingNow = false;
