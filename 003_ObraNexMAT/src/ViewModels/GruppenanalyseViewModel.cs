@@ -43,6 +43,7 @@ namespace ObraNex.MAT.ViewModels
                 if(athletDataModel.Tests.Any())
                     result.CurrentTestId = athletDataModel.Tests.First().TestExecutedID;
                 var athletProfileModel = modelFactory.GetAthletProfileModel(x.AthleId);
+                athletProfileModel.AthletResultM = result;
                 // A weak handler lets each athlete's data model trigger a refresh of all pages
                 // without the models keeping this view model alive.
                 WeakEventManager<AthletDataModel, EventArgs>.AddHandler(athletDataModel, nameof(AthletDataModel.ActionChanged), (sender, args) =>
