@@ -235,14 +235,23 @@ namespace ObraNex.MAT.ViewModels
                     _waitIndicatorContent.Caption = Strings.TrainingMainView_ProfessorDenkt;
                     ShowWaitIndicator = true;
 
-                    foreach (var athlete in _gruppenmitglieder)
+                    try
                     {
-                        _waitIndicatorContent.Details = athlete.LastName + ", " + athlete.FirstName;
-                        var athleteBaumometer = _modelFactory.GetAthletTrainingMainModel(athlete.AthleId, athlete.SubGroupID);
-                        await athleteBaumometer.startWeekPlanCalculation(from.Value, to.Value, new ConsoleReport());
+                        foreach (var athlete in _gruppenmitglieder)
+                        {
+                            _waitIndicatorContent.Details = athlete.LastName + ", " + athlete.FirstName;
+                            var athleteBaumometer = _modelFactory.GetAthletTrainingMainModel(athlete.AthleId, athlete.SubGroupID);
+                            await athleteBaumometer.startWeekPlanCalculation(from.Value, to.Value, new ConsoleReport());
+                        }
                     }
-
-                    ShowWaitIndicator = false;
+                    catch (Exception e)
+                    {
+                        Log.Error(e, "Error in GruppenplanerViewModel.OnAutoplaner");
+                    }
+                    finally
+                    {
+                        ShowWaitIndicator = false;
+                    }
                 }
 
 
@@ -709,6 +718,8 @@ namespace ObraNex.MAT.ViewModels
                 var trainingseinheit = termin;
 
                 var terminModel = this._temCacheModel.getTrainingEinheitModelById(trainingseinheit.DatenID);
+                if (terminModel == null)
+                    continue;
                 var neue = terminModel.Wettkampf
                     ? terminModel
                     : new TrainingEinheitModel(terminModel)

@@ -654,6 +654,8 @@ namespace ObraNex.MAT.ViewModels
             foreach (var termin in termineToPaste.Where(x => x.TerminType == TerminModel.IS_TRAINING))
             {
                 var te = _tEMChache.getTrainingEinheitModelById(termin.DatenID);
+                if (te == null)
+                    continue;
                 TrainingEinheitModel teModel;
                 if (!te.Wettkampf)
                 {
