@@ -822,7 +822,7 @@ namespace ObraNex.MAT.ViewModels
         /// <summary>
         /// Only Client_ databases (the bases' ones) in admin mode may bump the content version.
         /// </summary>
-        private bool CanBumpContentVersion() => !MFactory.GlobalModel.TrTDataProvider.DBPath.Contains("Client_")
+        private bool CanBumpContentVersion() => MFactory.GlobalModel.TrTDataProvider.DBPath.Contains("Client_")
                                                 &&
                                                 App.GlobalModel.UserManagement.IsAdministrator;
 
@@ -1128,10 +1128,9 @@ namespace ObraNex.MAT.ViewModels
                             var duplicatelLine = foundLine.Replace(sourceID.ToString(), destinationID.ToString());
                             if (nameColumnIndex >= 0)
                             {
-                                // When a name column is given, the line is rebuilt from the
-                                // original split, so the ID replacement done above is discarded
-                                // and the copied line keeps the source ID.
-                                var split = foundLine.Split('\t');
+                                // When a name column is given, the line with the replaced ID is
+                                // split into its tab-separated columns and rebuilt.
+                                var split = duplicatelLine.Split('\t');
                                 if (split.Length > nameColumnIndex)
                                 {
                                     // The suffix is appended only if the line has enough columns;
