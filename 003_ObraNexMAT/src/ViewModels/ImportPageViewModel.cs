@@ -155,9 +155,12 @@ namespace ObraNex.MAT.ViewModels
             return;
           athletDataModel.readTestsAndActionsFromDB();
         });
-        // These two refreshes run on the calling thread, outside the dispatcher.
-        _modelFactory.GetExistingAthletTrainingDataModel(data.ID)?.init(data.ID, data.SubGroupId);
-        _modelFactory.GetExistingAthletTrainingMainModel(data.ID)?.CreateUpdateNotification();
+        // These two refreshes must also happen on main thread.
+        Application.Current.Dispatcher.Invoke(() =>
+        {
+          _modelFactory.GetExistingAthletTrainingDataModel(data.ID)?.init(data.ID, data.SubGroupId);
+          _modelFactory.GetExistingAthletTrainingMainModel(data.ID)?.CreateUpdateNotification();
+        });
         // Example: 5 tests done before and 3 for this athlete gives 8, even if the callback fired
         // 2 or 4 times.
         CompletedTests = oldCompletedTests + personViewModel.Tests;
