@@ -293,7 +293,7 @@ namespace ObraNex.MAT.ViewModels
 
             if (fileDialog.ShowDialog())
             {
-                using (var zipSource = File.Open(fileDialog.GetFullFileName(), FileMode.Open))
+                using (var zipSource = File.Open(fileDialog.GetFullFileName(), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 using (var zip =  new ZipArchive(zipSource))
                 using (var contentFileStream = zip.Entries.Single(x => x.Name == "group.json").Open())
                 using (var contentFileReader = new StreamReader(contentFileStream))

@@ -33,7 +33,7 @@ namespace ObraNex.MAT.ViewModels
 
             // The archive is read once here to build the target list, then opened again on import
             // for the exercise template files.
-            using (var fileStream = File.Open(path, FileMode.Open))
+            using (var fileStream = File.Open(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             using (var archive = new ZipArchive(fileStream))
             {
                 targets = ReadList<ExportTargetDefinition>(archive, "targetDefinition.json");
@@ -53,7 +53,7 @@ namespace ObraNex.MAT.ViewModels
                 // With Overwrite on, the existing set is treated as empty, so every non-system
                 // template passes the filter.
                 var existingExerciseTemplates = !_overwrite ? modelFactory.GlobalModel.TrTDataProvider.getUEbungsvorlage() : new Dictionary<Guid, ObraNex.Data.ORM.UEbungsVorlage>();
-                using (var fileStream = File.Open(path, FileMode.Open))
+                using (var fileStream = File.Open(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 using (var archive = new ZipArchive(fileStream))
                 {
                     // A template is taken if it exists with the same System flag, or if it is new

@@ -208,7 +208,7 @@ private void OnImportData()
 
 private bool ImportFromCyc(string fileName)
 {
-    using var fileStream = File.Open(fileName, FileMode.Open);
+    using var fileStream = File.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
     using var archive = new ZipArchive(fileStream);
     // Single throws when the archive holds no entry named EXPORTFILENAME or more than one, and
     // ImportData logs and skips such a file. The other entries go through ReadList and
