@@ -44,8 +44,8 @@ namespace ObraNex.MAT.ViewModels
                 // The region variant is chosen only when the current culture carries a region and
                 // such a tag exists; otherwise the bare code is used.
                 var tag = Thread.CurrentThread.CurrentCulture.IetfLanguageTag.Contains("-") 
-                    && CultureInfo.GetCultures(CultureTypes.AllCultures).Any(x => x.IetfLanguageTag == _code + "-") 
-                    ? _code + "-" 
+                    && CultureInfo.GetCultures(CultureTypes.AllCultures).Any(x => x.IetfLanguageTag == _code + "-" + Thread.CurrentThread.CurrentCulture.IetfLanguageTag.Split('-').Last()) 
+                    ? _code + "-" + Thread.CurrentThread.CurrentCulture.IetfLanguageTag.Split('-').Last() 
                     : _code;
 
                 // new CultureInfo throws CultureNotFoundException for an unknown tag, after the
