@@ -39,10 +39,17 @@ namespace ObraNex.MAT.ViewModels
             // because command state is read by WPF controls.
             Task.Run(() =>
             {
-                _activeSynchronization.Synchronize(false);
-                // Carries the migration marker over after the data copy, so it is written only if
-                // Synchronize did not throw.
-                database.SetSettingsValue(SettingsNames.MigratedSettingsKey, oldDatabase.GetSettingsValue(SettingsNames.MigratedSettingsKey));
+                try
+                {
+                    _activeSynchronization.Synchronize(false);
+                    // Carries the migration marker over after the data copy, so it is written only if
+                    // Synchronize did not throw.
+                    database.SetSettingsValue(SettingsNames.MigratedSettingsKey, oldDatabase.GetSettingsValue(SettingsNames.MigratedSettingsKey));
+                }
+                catch (System.Exception ex)
+                {
+                    System.Windows.Application.Current.Dispatcher.Invoke(() => MessageBox.Show(ex.Message));
+                }
 
                 canClose = true;
                 System.Windows.Application.Current.Dispatcher.Invoke(() => CloseCommand.RaiseCanExecuteChanged());
