@@ -252,8 +252,8 @@ namespace ObraNex.MAT.ViewModels
 
             // Forces are turned into positions relative to the reference points used by the paths
             // below.
-            double pressX = 1.75 - _copCurveData.RelativForces[0];
-            double pressY = 0.35 - _copCurveData.RelativForces[1];
+            double pressX = 0.35 - _copCurveData.RelativForces[0];
+            double pressY = 1.75 - _copCurveData.RelativForces[1];
 
             switch (_selectedModeIndex)
             {
