@@ -90,6 +90,7 @@ namespace ObraNex.MAT.ViewModels
 
         public void Start()
         {
+            _points.Clear();
             _timer.Restart();
         }
 
