@@ -51,7 +51,7 @@ namespace ObraNex.MAT.ViewModels
             this.DiagramHeader.Subtitle = string.Format(
                 Strings.MonatsDetailKategorieverteilungViewModel_Subtitle,
                 minWeekStart,
-                maxWeekStart + TimeSpan.FromDays(13));
+                maxWeekStart + TimeSpan.FromDays(6));
 
             // UpdateIst must run first: UpdateSoll orders its points by the freshly built
             // IstPoints and reads HasIstPoints.
@@ -163,7 +163,8 @@ namespace ObraNex.MAT.ViewModels
             // damit dort ähnliche Farben eng beieinander liegen.
             if (hasIstPoints)
             {
-                // Matched Soll points go to indices 3, 5, 7 and so on. With Ist points A and B
+                // Matched Soll points go to indices 3, 5, 7 and so on, or to the end of a shorter
+                // list. With Ist points A and B
                 // both present in Soll, A lands at index 3 and B at index 5. This leaves every
                 // second slot for the remaining Soll points.
                 var butfirst = 1 + 1 + 1;
@@ -175,7 +176,7 @@ namespace ObraNex.MAT.ViewModels
                     if (sollPoint is object)
                     {
                         this.SollPoints.Remove(sollPoint);
-                        this.SollPoints.Insert(butfirst, sollPoint);
+                        this.SollPoints.Insert(Math.Min(butfirst, this.SollPoints.Count), sollPoint);
                         butfirst += 1 + 1;
                     }
                 }
