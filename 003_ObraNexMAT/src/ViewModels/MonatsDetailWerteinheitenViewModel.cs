@@ -74,10 +74,10 @@ namespace ObraNex.MAT.ViewModels
             // least one element.
             var startAsDate = weeks.Min(x => x.WeekStart);
             var endAsDate = weeks.Max(x => x.WeekStart);
-            // The subtitle end is the last week start plus 14 days, so four week starts from 1 May
-            // to 22 May show 1 May to 5 June.
+            // The subtitle end is the last week start plus 6 days, so four week starts from 1 May
+            // to 22 May show 1 May to 28 May.
             DiagramHeader.Subtitle = string.Format(Strings.MonatsDetailWerteinheitenViewModel_Subtitle, startAsDate,
-                    endAsDate + TimeSpan.FromDays(14));
+                    endAsDate + TimeSpan.FromDays(6));
 
             // Iterates a copy so removing weeks without any training never modifies the collection
             // being enumerated.
