@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using System.Runtime.Serialization;
+using DevExpress.Mvvm;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
 using ObraNex.MAT.Models;
@@ -171,6 +174,49 @@ namespace ObraNex.MAT.Tests
             Assert.True(window.Closed);
             Assert.True(table.Called(nameof(IDBTrTInterface.updateTrainingsEinheit), duplicate.TrainingsEinheit));
             Assert.True(table.Called(nameof(IDBTrTInterface.updateUEbung), duplicate.UebungsListe.Single().UEbung));
+        }
+
+        /// <summary>A training page behind ITrainingViewModel that only lists its appointments.</summary>
+        private class Planner : RealProxy
+        {
+            private readonly ObservableCollection<TerminViewModel> _termine;
+
+            public Planner(params TerminViewModel[] termine) : base(typeof(ITrainingViewModel)) => _termine = new ObservableCollection<TerminViewModel>(termine);
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                return new ReturnMessage(call.MethodName == "get_Termine" ? _termine : null, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        /// <summary>The interval a calendar view offers for a new phase; the view is built without its diagrams.</summary>
+        private static DateTimeRange? NewPhaseInterval<TView>(DateTime start, DateTimeRange selected, params TerminViewModel[] termine)
+        {
+            var view = FormatterServices.GetUninitializedObject(typeof(TView));
+            void Set(string field, object value) => typeof(TView).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(view, value);
+            Set("_start", start);
+            Set("_selectedInterval", selected);
+            Set("_trainingViewModel", new Planner(termine).GetTransparentProxy());
+            typeof(TView).GetField("_weekCount", BindingFlags.NonPublic | BindingFlags.Instance)?.SetValue(view, 4);
+            return (DateTimeRange?)typeof(TView).GetMethod("GetNewPhaseInterval", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, null);
+        }
+
+        private static TerminViewModel Phase(DateTime anfang, DateTime ende)
+        {
+            var phase = new TerminViewModel { Anfang = anfang, Ende = ende };
+            typeof(TerminViewModel).GetField("_terminType", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(phase, TerminModel.IS_PHASE);
+            return phase;
+        }
+
+        [Fact]
+        public void TheMonthViewOffersTheDaysAfterAPhaseThatEndsInTheSelection()
+        {
+            var monday = new DateTime(2024, 5, 6);
+
+            var interval = NewPhaseInterval<Monatsansicht>(monday, new DateTimeRange(monday, monday.AddDays(14)), Phase(monday.AddDays(-21), monday.AddDays(3)));
+
+            Assert.Equal(new DateTimeRange(monday.AddDays(3), monday.AddDays(14)), interval);
         }
     }
 }

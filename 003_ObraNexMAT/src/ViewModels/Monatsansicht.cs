@@ -60,17 +60,17 @@ namespace ObraNex.MAT.ViewModels
       WeekBackCommand = new DelegateCommand(() =>
       {
         var newInterval = _selectedInterval;
-        // Both the view start and the selection move by one day per step, not by seven. The
+        // Both the view start and the selection move by one week per step. The
         // selection keeps its duration.
-        Start -= TimeSpan.FromDays(1);
-        SelectedInterval = new DateTimeRange(newInterval.Start - TimeSpan.FromDays(1), newInterval.Duration);
+        Start -= TimeSpan.FromDays(7);
+        SelectedInterval = new DateTimeRange(newInterval.Start - TimeSpan.FromDays(7), newInterval.Duration);
       });
 
       WeekForwardCommand = new DelegateCommand(() =>
       {
         var newInterval = _selectedInterval;
-        Start += TimeSpan.FromDays(1);
-        SelectedInterval = new DateTimeRange(newInterval.Start + TimeSpan.FromDays(1), newInterval.Duration);
+        Start += TimeSpan.FromDays(7);
+        SelectedInterval = new DateTimeRange(newInterval.Start + TimeSpan.FromDays(7), newInterval.Duration);
       });
 
       GoToTodayCommand = new DelegateCommand(() =>
@@ -284,9 +284,20 @@ namespace ObraNex.MAT.ViewModels
       {
         var eng = _start + TimeSpan.FromDays(7 * _weekCount - 7);
         return string.Format(Strings.Monatsansicht_MonatUndJahrKW,
-          CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(_start, CalendarWeekRule.FirstDay, DayOfWeek.Monday),
-          CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(eng, CalendarWeekRule.FirstDay, DayOfWeek.Monday));
+          IsoWeekOfYear(_start),
+          IsoWeekOfYear(eng));
       }
+    }
+
+    private static int IsoWeekOfYear(DateTime date)
+    {
+      var day = CultureInfo.InvariantCulture.Calendar.GetDayOfWeek(date);
+      if (day >= DayOfWeek.Monday && day <= DayOfWeek.Wednesday)
+      {
+        date = date.AddDays(3);
+      }
+
+      return CultureInfo.InvariantCulture.Calendar.GetWeekOfYear(date, CalendarWeekRule.FirstFourDayWeek, DayOfWeek.Monday);
     }
 
     public int WeekCount
@@ -567,9 +578,9 @@ namespace ObraNex.MAT.ViewModels
 
     private void OnDoppelklick(AppointmentWindowShowingEventArgs args)
     {
-      // The scheduler's own appointment window is allowed to open, but it is given no DataContext.
+      // The scheduler's own appointment window is not opened, and it is given no DataContext.
       // The detail view is shown through the detail window manager instead.
-      args.Cancel = false;
+      args.Cancel = true;
       args.Window.DataContext = null;
       var terminId = (Guid) args.Appointment.CustomFields["ID"];
       // An empty ID marks a cell rather than a real appointment. In that case the week view for
@@ -635,15 +646,14 @@ namespace ObraNex.MAT.ViewModels
         // Phases that lie completely before or after the current free range are skipped.
         if (termin.Anfang >= bild.End) continue;
         if (termin.Ende <= bild.Start) continue;
-        // For a phase that overlaps, the range start is moved to the phase end and the range end
-        // is moved to the phase start. If a phase sits inside the range, this can make it invalid,
+        // A phase covering the range start moves the start to the phase end; any other phase
+        // moves the end to the phase start. A phase covering the whole range makes it invalid,
         // and then null is returned.
-        if (termin.Ende > bild.Start)
+        if (termin.Anfang <= bild.Start)
         {
           bild = new DateTimeRange(termin.Ende, bild.End);
         }
-
-        if (termin.Anfang < bild.End)
+        else
         {
           bild = new DateTimeRange(bild.Start, termin.Anfang);
         }

@@ -22,9 +22,9 @@ namespace ObraNex.MAT.Reports.ReportModels
             // The athlete name is read before the null check on trainingMainModel below, so a null
             // model gives a name without first and last name and an empty week.
             Name = trainingMainModel?.AthletData.AthletPerson.LastName + ", " + trainingMainModel?.AthletData.AthletPerson.FirstName;
-            // Week number counts weeks starting Monday, with week 1 being the week that holds
-            // January 1st (CalendarWeekRule.FirstDay).
-            Datum = string.Format("{0} (KW: {1})", From, System.Globalization.CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(From, System.Globalization.CalendarWeekRule.FirstDay, DayOfWeek.Monday));
+            // Week number counts weeks starting Monday, with week 1 being the first week with four
+            // days in the new year (CalendarWeekRule.FirstFourDayWeek), as in the other week views.
+            Datum = string.Format("{0} (KW: {1})", From, System.Globalization.CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(From, System.Globalization.CalendarWeekRule.FirstFourDayWeek, DayOfWeek.Monday));
             DayList = new List<DayListItemContainer>();
             TrainingEinheitList = new List<TEDescriptionContainer>();
 
