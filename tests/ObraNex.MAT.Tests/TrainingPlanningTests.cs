@@ -159,6 +159,16 @@ namespace ObraNex.MAT.Tests
         }
 
         [Fact]
+        public void AnEnduranceShareEnteredForANewGoalStaysAsEntered()
+        {
+            var dialog = new NeuesZielDialogViewModel(new TrainingCommonDataModel { KategorieNameDict = new Dictionary<Guid, string>() }) { AGT = 10 };
+
+            dialog.Ausdauer = 30;
+
+            Assert.Equal(30, dialog.Ausdauer);
+        }
+
+        [Fact]
         public void ADuplicatedUnitTemplateKeepsItsExercises()
         {
             var table = new TrainingTable();

@@ -120,9 +120,9 @@ namespace ObraNex.MAT.ViewModels
                     var sum = _ausdauer + _agt;
                     // Endurance and AGT split 100 minus strength endurance in their current ratio:
                     // with 40 strength endurance, endurance 30 and AGT 10 turn AGT into 60 * 10 /
-                    // 40 = 15. Integer division rounds down, and this setter and the AGT setter
-                    // call each other until a value no longer changes.
-                    AGT = sum == 0 ? rest / 2 : rest * _agt / sum;
+                    // 40 = 15. Integer division rounds down, and only the AGT field is updated so
+                    // the entered endurance value is kept.
+                    SetValue(ref _agt, sum == 0 ? rest / 2 : rest * _agt / sum, nameof(AGT));
                 }
             }
         }
@@ -137,9 +137,9 @@ namespace ObraNex.MAT.ViewModels
                 {
                     var rest = 100 - _kraftAusdauer;
                     var sum = _ausdauer + _agt;
-                    // Mirrors the endurance setter, so the two recalculate each other until
-                    // SetValue reports no change.
-                    Ausdauer = sum == 0 ? rest / 2 : rest * _ausdauer / sum;
+                    // Mirrors the endurance setter and updates only the endurance field, so the
+                    // entered AGT value is kept.
+                    SetValue(ref _ausdauer, sum == 0 ? rest / 2 : rest * _ausdauer / sum, nameof(Ausdauer));
                 }
             }
         }
