@@ -167,9 +167,8 @@ namespace ObraNex.MAT.ViewModels
             RaisePropertyChanged(nameof(UserText));
 
             ignoreUpdate = false;
-            // Runs with ignoreUpdate false; for a new protocol auswahl is 0, so the chart stays
-            // empty until a slider is chosen.
-            updateCurve(auswahl);
+            // Runs with ignoreUpdate false and draws the curve for the slider selected now.
+            updateCurve(getAuswahl());
         }
 
         /// <summary>
