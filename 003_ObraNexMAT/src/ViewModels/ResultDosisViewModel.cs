@@ -136,9 +136,10 @@ namespace ObraNex.MAT.ViewModels
                 return _dosisResults;
             }
             set {
-                // Title is raised only when the results object actually changed.
+                // Title and StatusText are raised only when the results object actually changed.
                 if (SetValue(ref _dosisResults, value)) {
                     RaisePropertyChanged(nameof(Title));
+                    RaisePropertyChanged(nameof(StatusText));
                 }
             }
         }
