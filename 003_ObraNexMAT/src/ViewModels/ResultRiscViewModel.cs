@@ -115,9 +115,9 @@ namespace ObraNex.MAT.ViewModels
                 return _riscResults;
             }
             set {
-                // Title is raised only when the results object actually changed.
+                // StatusText is raised only when the results object actually changed.
                 if (SetValue(ref _riscResults, value)) {
-                    RaisePropertyChanged(nameof(Title));
+                    RaisePropertyChanged(nameof(StatusText));
                 }
             }
         }
