@@ -197,7 +197,7 @@ Results_EMS.Weight,
 Operations.TestType as TestTypeID,
 Activities.HighweightRelative as LastinProzent,
 Activities.Repetitions,
-Activities.Order,
+Activities.[Order],
 Results_EMS.Add_3_1,
 Results_EMS.Add_3_3,
 Results_EMS.Add_5_1,
@@ -266,11 +266,10 @@ WHERE Results_EMS.ResultID = @resultID ORDER BY ExecutedActionID", con))
                                 {
                                     var action = new MldAction();
 
-                                    if (!dr.IsDBNull(0x00))
-                                        action.ExecutedActionID = dr.GetGuid(0x00);
-
                                     if (!dr.IsDBNull(0x01))
-                                        action.TestExecutedID = dr.GetGuid(0x01);
+                                        action.ExecutedActionID = dr.GetGuid(0x01);
+
+                                    action.TestExecutedID = test.TestExecutedID;
 
                                     if (!dr.IsDBNull(0x02))
                                         action.Weight = (double)dr.GetDecimal(0x02);
