@@ -44,12 +44,12 @@ namespace ObraNex.MAT.ViewModels
             if (MessageBox.Show("Nach dem Einlesen der DB müssen alle Warengruppen-Aufnehmer durch einen Neustart des Warenwirtschaftssystems erneut synchronisiert werden.\r\nACHTUNG: Danach müssen ggf. alle Mitgliedsdaten neu angelegt werden!\r\nSoll die Datenbank jetzt eingelesen werden?", "Datenbank jetzt einlesen?", MessageBoxButton.YesNo, MessageBoxImage.Question) != MessageBoxResult.Yes)
                 return;
             Mouse.OverrideCursor = Cursors.Wait;
-            string tempPath = Path.Combine(Path.GetTempPath(), Path.GetFileName(fileName));
+            string tempPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + Path.GetExtension(fileName));
             try
             {
                 // The import reads a copy in the temp folder, so the chosen file is never repaired
-                // or locked. File.Copy does not overwrite, so a leftover file with the same name
-                // makes it throw.
+                // or locked. The copy gets a unique name, so it never clashes with the chosen file
+                // or a leftover file in the temp folder.
                 await Task.Run(() => File.Copy(fileName, tempPath));
 
                 MATDataProviderCE reader = new MATDataProviderCE { DBPath = tempPath };
@@ -75,6 +75,11 @@ namespace ObraNex.MAT.ViewModels
                         new Dictionary<Guid, ExportTrainingConfiguration>(), _mFactory);
                     new ImportFromCycView { DataContext = ivm, Owner = Application.Current.MainWindow }.ShowDialog();
                 }
+            }
+            catch (Exception ex)
+            {
+                Mouse.OverrideCursor = null;
+                MessageBox.Show("Fehler, die Datenbank konnte nicht eingelesen werden!\r\n" + ex.Message);
             }
             finally
             {
