@@ -214,7 +214,7 @@ namespace ObraNex.MAT.ViewModels
                                 }
                             }
                             else
-                                model.AthletData.Gruppenbeitritt = DateTime.Now.Date;
+                                model.AthletData.Gruppenbeitritt = model.AthletData.Gruppenbeitritt ?? DateTime.Now.Date;
                             // This runs on every edit path, including right after the
                             // subgroup-change update above.
                             _model.updateAthlet(model.AthletData, true);
