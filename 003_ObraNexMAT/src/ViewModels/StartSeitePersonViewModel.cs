@@ -143,11 +143,17 @@ namespace ObraNex.MAT.ViewModels
             }
             else System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
-                 // If the model or its settings come back null, _settings stays null and
-                 // ReadSettings queues another load, so it keeps retrying on the dispatcher until
-                 // settings exist.
+                 // If the model or its settings come back null, the goal is shown as unknown and
+                 // the value units stay empty; no further load is queued.
                  _settings = _mFactory.GetAthletTrainingDataModel(ID, SubGroupID)?.PreferenceSettings;
-                 ReadSettings();
+                 if (_settings != null) ReadSettings();
+                 else
+                 {
+                     _ziel = Strings.StartSeitePersonViewModel_Ziel_Unknown;
+                     _werteinheiten = string.Empty;
+                     RaisePropertyChanged(GroupSettings.BatchBuildMenu(266471));
+                     RaisePropertyChanged(GroupSettings.BatchBuildMenu(184070));
+                 }
             }), System.Array.Empty<object>());
         }
     }
