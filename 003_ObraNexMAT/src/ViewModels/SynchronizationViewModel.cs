@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Windows;
+using System.Windows.Threading;
 using DevExpress.Mvvm;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
@@ -35,8 +36,8 @@ namespace ObraNex.MAT.ViewModels
             bool overwriteTemplates)
         {
             _cancelSynchronization = new CancellationTokenSource();
-            // Created signaled. Synchronize sets it again in its finally block, so Cancel never
-            // waits on a run that has already ended.
+            // Created signaled. Synchronize resets it when it starts and sets it again in its
+            // finally block, so Cancel never waits on a run that has already ended.
             _synchronizationCompleted = new ManualResetEvent(true);
             _from = from;
             _to = to;
@@ -58,6 +59,7 @@ namespace ObraNex.MAT.ViewModels
         /// </summary>
         public void Synchronize(bool transferUsers)
         {
+            _synchronizationCompleted.Reset();
             try
             {
                 AthletCommonDataModel fromCommonDataModel = new AthletCommonDataModel
@@ -379,12 +381,16 @@ namespace ObraNex.MAT.ViewModels
         }
 
         /// <summary>
-        /// Requests a stop and blocks the caller until the completion event is signaled.
+        /// Requests a stop and blocks the caller until the completion event is signaled. The run
+        /// does its database work through Dispatcher.Invoke, so the UI dispatcher keeps running
+        /// while it waits.
         /// </summary>
         public void Cancel()
         {
             _cancelSynchronization.Cancel();
-            _synchronizationCompleted.WaitOne();
+            var frame = new DispatcherFrame();
+            ThreadPool.RegisterWaitForSingleObject(_synchronizationCompleted, (state, timedOut) => frame.Continue = false, null, Timeout.Infinite, true);
+            Dispatcher.PushFrame(frame);
         }
 
         #endregion
