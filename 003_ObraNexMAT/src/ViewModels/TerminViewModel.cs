@@ -261,11 +261,11 @@ namespace ObraNex.MAT.ViewModels
                 var dauer = _ende - _anfang;
                 var week = (int)(dauer.TotalDays / 7);
                 var tage = (int)dauer.TotalDays - week * 7;
-                // Up to 1 week only days are shown, so 10 days reads as 3 days; 2 to 4 weeks use
-                // the singular-week format, and more use the plural one.
+                // Under 1 week only days are shown; 1 to 4 weeks use the singular-week format,
+                // and more use the plural one.
                 if (week <= 4)
                 {
-                    if (week <= 1)
+                    if (week < 1)
                     {
                         return GetTageString(tage);
                     }
