@@ -83,7 +83,7 @@ namespace ObraNex.MAT.ViewModels
                 }
                 // At least two actions are needed for a table. With zero or one action, nothing is
                 // added here, and the final selection step also finds an empty list.
-                if (testAction?.ActionList == null || (testAction.ActionList.Count < 2)) return;
+                if (testAction?.ActionList == null || (testAction.ActionList.Count < 2) || testAction.Test == null) return;
                 List<MldTestActions> tests = _athletTestDescriptionModel.OlderTestList;
                 // A history of fewer than two older tests is treated like no history.
                 // calcMinMaxActions then receives null and works without earlier tests.
