@@ -388,7 +388,7 @@ namespace ObraNex.MAT.ViewModels
 					if (!testAction.Test.IsIsometricTest)
 					{
 						double[] resBalance = new double[noOfCurves];
-                        for (int i = 0; i < noOfCurves; i += 2)
+                        for (int i = 0; i < noOfCurves; i += 1)
                         {
                             resBalance[i] = _curveGraphData.FirstCurve[i] / ((action.Load + action.Weight) * 0.01) *
                                             50 - 50;
@@ -396,19 +396,19 @@ namespace ObraNex.MAT.ViewModels
                         double[] part4;
                         ArrayTool.Integrate(resBalance, 1e-9, -999999, out part4);
                         double min = part4[0];
-                        for (int i = 0; i < noOfCurves; i += 2)
+                        for (int i = 0; i < noOfCurves; i += 1)
                         {
                             part4[i] = part4[i] - min;
                         }
                         double[] part5;
                         ArrayTool.Integrate(part4, 1e-9, -999999, out part5);
                         double min2 = part5[0];
-                        for (int i = 0; i < noOfCurves; i += 2)
+                        for (int i = 0; i < noOfCurves; i += 1)
                         {
                             part5[i] = part5[i] - min2;
                         }
                         double[] part6 = new double[noOfCurves];
-                        for (int i = 0; i < noOfCurves; i += 2)
+                        for (int i = 0; i < noOfCurves; i += 1)
                         {
                             part6[i] = part4[i] * _curveGraphData.FirstCurve[i];
                         }
