@@ -136,10 +136,10 @@ namespace ObraNex.MAT.ViewModels
                                 _alteTestanpassung = null;
                             }
 
-                            var mtmLevel = 1.0;
+                            var mtmLevel = 100.0;
                             // Only the first test action is used. Elastomax and Statomax are
                             // averaged when both are positive, and whichever one is positive is
-                            // used when only one is. If neither is positive, the level stays 1.0.
+                            // used when only one is. If neither is positive, the level stays 100.0.
                             if ((AthletDataM != null) && (AthletDataM.TestActions != null) &&
                                 (AthletDataM.TestActions.Count > 0))
                                 if (AthletDataM.TestActions[0].ElastomaxLoad > 0)
@@ -154,8 +154,7 @@ namespace ObraNex.MAT.ViewModels
 
                             // The load level is a percentage where 100 means body weight only.
                             // Weight 80 and level 120 give an extra load of 80 * 20 / 100 = 16.
-                            // With the default level of 1.0 the result is negative, -79.2 for
-                            // weight 80.
+                            // With the default level of 100.0 the extra load is zero.
                             double percentMTM = _athletMeasureModel.Gewicht * (mtmLevel - 100.0) / 100.0;
 
                             this.extraLoad = percentMTM;
@@ -727,13 +726,13 @@ namespace ObraNex.MAT.ViewModels
             if (currentTest == null)
                 return;
 
-            // This takes the actions of every other test. The loop starts at 1, so the first of
-            // them is neither moved nor deleted.
+            // This takes the actions of every other test, and each of them is moved and its
+            // test deleted.
             MldTestActions[] actionsToMove = AthletDataM.TestActions
                 .Where((actions) => (actions.Test.TestExecutedID != currentTest.TestExecutedID))
                 .ToArray();
 
-            for (int i = 1; i < actionsToMove.Length; i++)
+            for (int i = 0; i < actionsToMove.Length; i++)
             {
                 var actionToMove = actionsToMove[i];
                 AthletDataM.MoveActions(actionToMove, currentTest.TestExecutedID);
