@@ -92,7 +92,7 @@ namespace ObraNex.MAT.ViewModels
             expApp.DataContext = new ExportToCycViewModel(
                 MFactory,
                 athletPersonDataList,
-                new[] { athletPersonDataList.Single(x => x.AthleId == AthletID) },
+                athletPersonDataList.Where(x => x.AthleId == AthletID).Take(1).ToArray(),
                 false,
                 false,
                 null,
@@ -143,29 +143,29 @@ namespace ObraNex.MAT.ViewModels
 
         private void SelectNextTest()
         {
-            // Relies on CanSelectNextTest; while a test is in progress that check always passes,
-            // so the index can run past the end of the list.
+            // Relies on CanSelectNextTest, which refuses while a test is in progress and at the
+            // end of the list.
             SelectedTest = AspectSelectionVM.TestList[AspectSelectionVM.SelectedTestListIndex + 1];
         }
 
         private bool CanSelectNextTest()
         {
             if (_testInProgress)
-                return true;
+                return false;
             return AspectSelectionVM.SelectedTestListIndex + 1 < AspectSelectionVM.TestList.Count;
         }
 
         private void SelectPreviousTest()
         {
-            // Relies on CanSelectPreviousTest; during a running test that check always passes, so
-            // the index can reach -1.
+            // Relies on CanSelectPreviousTest, which refuses during a running test and at the
+            // first entry.
             SelectedTest = AspectSelectionVM.TestList[AspectSelectionVM.SelectedTestListIndex - 1];
         }
 
         private bool CanSelectPreviousTest()
         {
             if (_testInProgress)
-                return true;
+                return false;
 
             return AspectSelectionVM.SelectedTestListIndex > 0;
         }

@@ -190,13 +190,14 @@ namespace ObraNex.MAT.ViewModels
             // a mouse event) or a double click is accepted.
             SelectLatestTestCommand = new DelegateCommand<MouseButtonEventArgs>((arg) => OnSelectLatestTest(arg), (arg) => (arg == null || arg.ClickCount != 1));
             // The list is ordered newest first, so "previous" (older) means a higher index; the
-            // can-execute check keeps the stepped index below the list count.
+            // can-execute check refuses during a running test and keeps the stepped index below
+            // the list count.
             SelectPreviousTestCommand = new DelegateCommand(() => SelectedTest = AspectSelectionVM.TestList[AspectSelectionVM.SelectedTestListIndex + MAT.Resources.global_DetailDiagrammStepSize],
-                () => (AspectSelectionVM.SelectedTestListIndex + MAT.Resources.global_DetailDiagrammStepSize) < AspectSelectionVM.TestList.Count);
-            // "Next" (newer) steps toward index zero; the can-execute check keeps the stepped
-            // index from going negative.
+                () => !_testInProgress && (AspectSelectionVM.SelectedTestListIndex + MAT.Resources.global_DetailDiagrammStepSize) < AspectSelectionVM.TestList.Count);
+            // "Next" (newer) steps toward index zero; the can-execute check refuses during a
+            // running test and keeps the stepped index from going negative.
             SelectNextTestCommand = new DelegateCommand(() => SelectedTest = AspectSelectionVM.TestList[AspectSelectionVM.SelectedTestListIndex - MAT.Resources.global_DetailDiagrammStepSize],
-                () => (AspectSelectionVM.SelectedTestListIndex - MAT.Resources.global_DetailDiagrammStepSize) >= 0);
+                () => !_testInProgress && (AspectSelectionVM.SelectedTestListIndex - MAT.Resources.global_DetailDiagrammStepSize) >= 0);
 
             EditLogCommand = new DelegateCommand(() =>
             {

@@ -1286,7 +1286,7 @@ namespace ObraNex.MAT.ViewModels
 
             var v = new ExportToCycView
             {
-                DataContext = new ExportToCycViewModel(MFactory, availablePersonsCopy, new[] {availablePersonsCopy.Single(x => x.AthleId == AthletID)}, false, true, null, null)
+                DataContext = new ExportToCycViewModel(MFactory, availablePersonsCopy, availablePersonsCopy.Where(x => x.AthleId == AthletID).Take(1).ToArray(), false, true, null, null)
             };
             
 
