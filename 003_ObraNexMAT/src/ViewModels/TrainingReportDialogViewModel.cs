@@ -270,7 +270,9 @@ namespace ObraNex.MAT.ViewModels
             {
                 if (SetValue(ref _useCustomizedHeaderLogo, value) && value)
                 {
-                    HeaderLogo = File.ReadAllBytes(File.Exists(@"D:\Obtelin\MAT\Logos\AthletLogoTest.png") ? @"D:\Obtelin\MAT\Logos\AthletLogoTest.png" : @".\ProgramData\ObraNex\MAT\Logos\AthletLogoTest.png");
+                    var headerPath = _settingsProvider.GetSettingsValue("HeaderLogo");
+                    if (!string.IsNullOrWhiteSpace(headerPath) && File.Exists(Path.Combine(_logosPath, headerPath)))
+                        HeaderLogo = File.ReadAllBytes(Path.Combine(_logosPath, headerPath));
                 }
             }
         }
@@ -306,7 +308,9 @@ namespace ObraNex.MAT.ViewModels
             {
                 if (SetValue(ref _useCustomizedFooterLogo, value) && value)
                 {
-                    FooterLogo = File.ReadAllBytes(File.Exists(@"D:\Obtelin\MAT\Logos\PartnerLogoTest.png") ? @"D:\Obtelin\MAT\Logos\PartnerLogoTest.png" : @".\ProgramData\ObraNex\MAT\Logos\PartnerLogoTest.png");
+                    var footerPath = _settingsProvider.GetSettingsValue("FooterLogo");
+                    if (!string.IsNullOrWhiteSpace(footerPath) && File.Exists(Path.Combine(_logosPath, footerPath)))
+                        FooterLogo = File.ReadAllBytes(Path.Combine(_logosPath, footerPath));
                 }
             }
         }
