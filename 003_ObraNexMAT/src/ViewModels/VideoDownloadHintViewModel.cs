@@ -231,7 +231,7 @@ namespace ObraNex.MAT.ViewModels
             using (WebClient client = new WebClient {Credentials = new NetworkCredential("Videos", "PASSWORD_PLACEHOLDER")})
             {
                 client.DownloadProgressChanged += ClientOnDownloadProgressChanged;
-                await client.DownloadFileTaskAsync(new Uri("https://videos.example/tutorials/" + fileName),  GetTargetPath(App.GlobalModel.GetVideoPath(), fileName));
+                await client.DownloadFileTaskAsync(new Uri("https://videos.example/tutorials/" + fileName),  GetTargetPath(App.GlobalModel.GetVideoPath(), fileName + ".mp4"));
                 Log.Debug("Downloaded: {0}", fileName);
             }
         }
