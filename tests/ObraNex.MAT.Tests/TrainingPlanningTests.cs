@@ -228,5 +228,15 @@ namespace ObraNex.MAT.Tests
 
             Assert.Equal(new DateTimeRange(monday.AddDays(3), monday.AddDays(14)), interval);
         }
+
+        [Fact]
+        public void TheWeekViewOffersTheDaysBeforeAPhaseThatStartsInTheSelection()
+        {
+            var monday = new DateTime(2024, 5, 6);
+
+            var interval = NewPhaseInterval<Wochenansicht>(monday, new DateTimeRange(monday, monday.AddDays(7)), Phase(monday.AddDays(4), monday.AddDays(30)));
+
+            Assert.Equal(new DateTimeRange(monday, monday.AddDays(4)), interval);
+        }
     }
 }

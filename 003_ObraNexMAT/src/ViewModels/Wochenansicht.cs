@@ -491,13 +491,11 @@ namespace ObraNex.MAT.ViewModels {
                     continue;
                 }
 
-                // Each overlapping phase cuts the interval from both sides; a phase that covers
+                // Each overlapping phase cuts the interval from one side; a phase that covers
                 // the whole range makes the result invalid, which disables the new-phase command.
-                if (x.Ende > result.Start) {
+                if (x.Anfang <= result.Start) {
                     result = new DateTimeRange(x.Ende, result.End);
-                }
-
-                if (x.Anfang < result.End) {
+                } else {
                     result = new DateTimeRange(result.Start, x.Anfang);
                 }
             }
