@@ -50,6 +50,8 @@ namespace ObraNex.MAT.ViewModels
 
                         //SaveInDatabase
                         bool ok = trainingDatabase.updateZielDefinition(zielDefinition, DBWriteOpSelector.insert);
+                        if (!ok)
+                            throw new InvalidOperationException("Inserting goal definition into the database failed.");
                         // New goals get their ID inside GetZielDefinition, so the dictionary key
                         // comes from the returned definition, not from the view model.
                         trainingCommonDataModel.ZielDefinitionDict[zielDefinition.ID] = zielDefinition;
@@ -61,7 +63,8 @@ namespace ObraNex.MAT.ViewModels
                         ZielDefinition zielDefinition = z.GetZielDefinition();
 
                         //SaveInDatabase
-                        trainingDatabase.updateZielDefinition(zielDefinition, DBWriteOpSelector.update);
+                        if (!trainingDatabase.updateZielDefinition(zielDefinition, DBWriteOpSelector.update))
+                            throw new InvalidOperationException("Updating goal definition in the database failed.");
                         trainingCommonDataModel.ZielDefinitionDict[zielDefinition.ID] = zielDefinition;
                     }
 
