@@ -72,8 +72,8 @@ namespace ObraNex.MAT.ViewModels
 
         /// <summary>
         /// Gives the default load area for each equipment ID returned by MapGerät. Every non-empty
-        /// ID MapGerät can return needs an entry here, or the lookup in MapBelastungsbereich throws
-        /// KeyNotFoundException. Guid.Empty has no key, so an unknown equipment label also throws
+        /// ID MapGerät can return needs an entry here, or MapBelastungsbereich falls back to
+        /// Guid.Empty. Guid.Empty has no key, so an unknown equipment label also gets Guid.Empty
         /// there unless an earlier branch in MapBelastungsbereich returns first.
         /// </summary>
         private static readonly IReadOnlyDictionary<Guid, Guid> _belastungsbereichProGerät = new Dictionary<Guid, Guid>
@@ -368,9 +368,9 @@ namespace ObraNex.MAT.ViewModels
                 return _bodybasics_bew;
             }
 
-            // Throws KeyNotFoundException when gerät is Guid.Empty, which happens when the
+            // Returns Guid.Empty when gerät has no entry, e.g. Guid.Empty, which happens when the
             // equipment label is unknown.
-            return _belastungsbereichProGerät[gerät];
+            return _belastungsbereichProGerät.TryGetValue(gerät, out var bereich) ? bereich : Guid.Empty;
 
         }
         /// <summary>
