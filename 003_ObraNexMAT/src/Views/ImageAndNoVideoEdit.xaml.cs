@@ -150,16 +150,17 @@ namespace ObraNex.MAT.Views
 					Point dest;
 					// Screen bounds are in physical pixels, while absolute popup placement uses
 					// device-independent units. This matrix converts the screen's top-left corner
-					// into those units.
+					// and size into those units.
 					Matrix m = PresentationSource.FromVisual((Visual)window).CompositionTarget.TransformFromDevice;
 					dest = m.Transform(new Point(screen.Bounds.Left, screen.Bounds.Top));
 					// The popup starts one fifth into the screen and is four fifths wide and high,
 					// so it reaches the right and bottom edges. On a 1920x1080 screen: offset
 					// 384/216 from the corner, size 1536x864.
-					_imagePopup.HorizontalOffset = dest.X + screen.Bounds.Width / 5;
-					_imagePopup.VerticalOffset = dest.Y + screen.Bounds.Height / 5;
-					_imagePopup.Width = screen.Bounds.Width * 4 / 5;
-					_imagePopup.Height = screen.Bounds.Height * 4 / 5;
+					Vector size = m.Transform(new Vector(screen.Bounds.Width, screen.Bounds.Height));
+					_imagePopup.HorizontalOffset = dest.X + size.X / 5;
+					_imagePopup.VerticalOffset = dest.Y + size.Y / 5;
+					_imagePopup.Width = size.X * 4 / 5;
+					_imagePopup.Height = size.Y * 4 / 5;
 					ShowImagePopup = true;
 				}
 			}
