@@ -111,17 +111,22 @@ namespace ObraNex.MAT.Views
 
       if (dependencyPropertyChangedEventArgs.OldValue is UEbungsVorlageModel oldVal)
       {
-        // This removes a new lambda instance, not the one added earlier, so the handler on the old
-        // model stays attached.
-        oldVal.PropertyChanged -= (x, y) => imageAndVideoEdit.RaisePropertyChanged(nameof(Image));
+        // This removes the same instance handler that was added earlier, so the old model lets go
+        // of this control.
+        oldVal.PropertyChanged -= imageAndVideoEdit.OnDataPropertyChanged;
       }
 
       if (dependencyPropertyChangedEventArgs.NewValue is UEbungsVorlageModel newVal)
       {
-        newVal.PropertyChanged += (x, y) => imageAndVideoEdit.RaisePropertyChanged(nameof(Image));
+        newVal.PropertyChanged += imageAndVideoEdit.OnDataPropertyChanged;
       }
 
       imageAndVideoEdit.RaisePropertyChanged(nameof(Image));
+    }
+
+    private void OnDataPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+    {
+      RaisePropertyChanged(nameof(Image));
     }
 
     
@@ -302,23 +307,23 @@ namespace ObraNex.MAT.Views
         {
           if (System.Windows.Clipboard.GetData(VIDEO_CLIPBOARD_NAME) is VideoInClipboard o)
           {
-            Data.BildImage1 = o.BildImage1;
-            Data.MetaData = o.MetaData;
             try
             {
               // The source video may currently be renamed to ".mp4" while it plays, so that name
               // is tried before the bare one.
               var fileName = Path.ChangeExtension(GetDataPath(o.Guid), ".mp4");
-              if (File.Exists(fileName))
+              if (o.Guid != Data.VorlageID && File.Exists(fileName))
               {
-                // File.Copy without overwrite throws if this template already has a stored video;
-                // the catch then sets IsVideo to false.
-                File.Copy(fileName, GetDataPath());
+                // An existing stored video of this template is overwritten; pasting into the same
+                // template copies nothing.
+                File.Copy(fileName, GetDataPath(), true);
               }
-              else
+              else if (o.Guid != Data.VorlageID)
               {
-                File.Copy(GetDataPath(o.Guid), GetDataPath());
+                File.Copy(GetDataPath(o.Guid), GetDataPath(), true);
               }
+              Data.BildImage1 = o.BildImage1;
+              Data.MetaData = o.MetaData;
               IsVideo = true;
             }
             catch (Exception ex)
@@ -366,18 +371,19 @@ namespace ObraNex.MAT.Views
       else
       {
         // The popup covers the middle 80% of the screen holding the main window. Screen bounds are
-        // in device pixels, so the corner is converted to WPF units. Example: a 1920x1080 screen
-        // gives offsets of 192 and 108 and a size of 1536x864.
+        // in device pixels, so the corner and size are converted to WPF units. Example: a 1920x1080
+        // screen gives offsets of 192 and 108 and a size of 1536x864.
         var screen = Screen.FromHandle(new System.Windows.Interop.WindowInteropHelper(window).Handle);
         var desktopBoundLocation = new System.Windows.Point(screen.Bounds.Left, screen.Bounds.Top);
         var source = System.Windows.PresentationSource.FromVisual(window);
         System.Windows.Media.Matrix m = source.CompositionTarget.TransformFromDevice;
         var transformedLocation = m.Transform(desktopBoundLocation);
+        var transformedSize = m.Transform(new System.Windows.Vector(screen.Bounds.Width, screen.Bounds.Height));
 
-        _videoPopup.HorizontalOffset = transformedLocation.X + screen.Bounds.Width / 10;
-        _videoPopup.VerticalOffset = transformedLocation.Y + screen.Bounds.Height / 10;
-        _videoPopup.Width = screen.Bounds.Width * 8 / 10;
-        _videoPopup.Height = screen.Bounds.Height * 8 / 10;
+        _videoPopup.HorizontalOffset = transformedLocation.X + transformedSize.X / 10;
+        _videoPopup.VerticalOffset = transformedLocation.Y + transformedSize.Y / 10;
+        _videoPopup.Width = transformedSize.X * 8 / 10;
+        _videoPopup.Height = transformedSize.Y * 8 / 10;
       }
 
       ShowVideoPopup = true;
@@ -437,11 +443,12 @@ namespace ObraNex.MAT.Views
           var source = System.Windows.PresentationSource.FromVisual(window);
           System.Windows.Media.Matrix m = source.CompositionTarget.TransformFromDevice;
           var transformedLocation = m.Transform(desktopBoundLocation);
+          var transformedSize = m.Transform(new System.Windows.Vector(screen.Bounds.Width, screen.Bounds.Height));
 
-          _imagePopup.HorizontalOffset = transformedLocation.X + screen.Bounds.Width / 10;
-          _imagePopup.VerticalOffset = transformedLocation.Y + screen.Bounds.Height / 10;
-          _imagePopup.Width = screen.Bounds.Width * 8 / 10;
-          _imagePopup.Height = screen.Bounds.Height * 8 / 10;
+          _imagePopup.HorizontalOffset = transformedLocation.X + transformedSize.X / 10;
+          _imagePopup.VerticalOffset = transformedLocation.Y + transformedSize.Y / 10;
+          _imagePopup.Width = transformedSize.X * 8 / 10;
+          _imagePopup.Height = transformedSize.Y * 8 / 10;
         }
         ShowImagePopup = true;
       }
