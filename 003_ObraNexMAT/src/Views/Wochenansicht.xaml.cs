@@ -40,19 +40,19 @@ namespace ObraNex.MAT.Views
         }
 
         /// <summary>
-        /// Copy handler bound from the markup; it leaves the copy enabled.
+        /// Copy handler bound from the markup; it blocks the copy.
         /// </summary>
         private void KeinCopy(object sender, SchedulerCopyingToClipboardEventArgs e)
         {
-            e.Cancel = false;
+            e.Cancel = true;
         }
 
         /// <summary>
-        /// Paste handler bound from the markup; it leaves the paste enabled.
+        /// Paste handler bound from the markup; it blocks the paste.
         /// </summary>
         private void KeinPaste(object sender, SchedulerPastingFromClipboardEventArgs e)
         {
-            e.Cancel = false;
+            e.Cancel = true;
         }
     }
 }
