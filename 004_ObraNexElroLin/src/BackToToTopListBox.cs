@@ -16,6 +16,7 @@ namespace ObraNex.ElroLin
         private ScrollViewer _scrollViewer;
         private bool _skippedFirst;
         public BackToToTopListBox() {
+            Loaded += AttachToScrollViewer;
             
         }
         private void OnRequestBringIntoView(object sender, RequestBringIntoViewEventArgs requestBringIntoViewEventArgs)
