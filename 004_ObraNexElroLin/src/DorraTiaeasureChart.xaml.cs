@@ -313,14 +313,14 @@ namespace ObraNex.ElroLin
 
         /// <summary>
         /// The curve is stretched to its own value range, and that range is shown as a tooltip.
-        /// Both extremes are multiplied by 1.05, which widens the range only when min is at or
-        /// below zero and max is at or above zero. An empty array throws in Max(). A constant
+        /// The maximum is multiplied by 1.05, and the minimum only when that lowers it, so the
+        /// range always covers the samples below max. An empty array throws in Max(). A constant
         /// all-zero array gives a zero divisor and NaN points.
         /// </summary>
         private static Polyline CreatePolyline(Brush brush, IReadOnlyList<double> data, double x0, double dx, double y0, double lengthY)
         {
             double max = data.Max() * 1.05;
-            double min = data.Min() * 1.05;
+            double min = Math.Min(data.Min() * 1.05, data.Min());
             var polyline = new Polyline { StrokeThickness = 4, Stroke = brush, Points = new PointCollection(data.Select((d, i) => new Point(x0 + (i * dx), y0 - ((d - min) * lengthY / (max - min))))), ToolTip = $"{min:0.00} ... {max:0.00}" };
             return polyline;
         }
