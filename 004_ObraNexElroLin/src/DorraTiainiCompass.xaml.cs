@@ -83,9 +83,9 @@ namespace ObraNex.ElroLin
             if (needlePosition == 4) { myAnglePosition = 157; }
             if (needlePosition > 4) { myAnglePosition = 180; }
 
-            RotateTransform myNeedleTransform = new RotateTransform(myAnglePosition);
-            myNeedleTransform.CenterX = 20;
-            myNeedleTransform.CenterY = 25;
+            RotateTransform myNeedleTransform = new RotateTransform(myAnglePosition -90);
+            myNeedleTransform.CenterX = 22;
+            myNeedleTransform.CenterY = 29;
             compass.CompassZeiger.RenderTransform = myNeedleTransform;
         }
     }
