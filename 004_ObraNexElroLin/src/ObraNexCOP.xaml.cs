@@ -200,7 +200,7 @@ namespace ObraNex.ElroLin
             // picture from the current values.
             owner.DrawingArea.Children.Clear();
 
-            var fgBrush = new SolidColorBrush();
+            var fgBrush = new SolidColorBrush(Colors.LightGray);
 
             // Fewer than two curves leaves no X/Y pair to plot, so the control reports itself as
             // not connected and draws nothing.
@@ -299,7 +299,7 @@ namespace ObraNex.ElroLin
             if (owner.COPDisplayData.PlatformConfig == 3 && owner.LabRight != null)
             {
                 var img = owner.LabRight;
-                img.Width = owner.DrawingArea.Width;
+                img.Width = owner.DrawingArea.Width / 2;
                 img.Height = owner.DrawingArea.Height;
                 img.Stretch = Stretch.Uniform;
                 // The right-only image starts at the horizontal middle, so it covers the right
@@ -378,11 +378,10 @@ namespace ObraNex.ElroLin
                 Fill = Brushes.Green,
                 Stroke = Brushes.White
             };
-            // With a trail, the point sits on the last sample of the X curve; this uses the length
-            // of curve 0 only, so curve 1 must be at least as long.
-            if (owner.ShowCurveTail)
+            // With a trail, the point sits on the last sample that the X and Y curves both hold.
+            if (owner.ShowCurveTail && len > 0)
             {
-                len = allCurves[0].Length;
+                len = Math.Min(allCurves[0].Length, allCurves[1].Length);
                 var x = allCurves[0][len - 1];
                 var y = allCurves[1][len - 1];
 
@@ -485,7 +484,7 @@ namespace ObraNex.ElroLin
 
             // Curves 2 and 3 hold the left-foot X and Y, and curves 4 and 5 the right-foot X and
             // Y, so six curves are needed.
-            if (owner.ShowAllCurves && owner.COPDisplayData.CopCurveList.Count > 5)
+            if (owner.ShowAllCurves && owner.COPDisplayData.CopCurveList.Count > 5 && allCurves[2].Length > 0 && allCurves[3].Length > 0 && allCurves[4].Length > 0 && allCurves[5].Length > 0)
             {
                 Ellipse ptLeft = new Ellipse()
                 {
@@ -495,7 +494,7 @@ namespace ObraNex.ElroLin
                     Stroke = Brushes.Blue
                 };
 
-                len = allCurves[2].Length;
+                len = Math.Min(allCurves[2].Length, allCurves[3].Length);
                 var x = allCurves[2][len - 1];
                 var y = allCurves[3][len - 1];
 
@@ -534,7 +533,7 @@ namespace ObraNex.ElroLin
                     StrokeThickness = 6,
                     Stroke = Brushes.Orange
                 };
-                len = allCurves[4].Length;
+                len = Math.Min(allCurves[4].Length, allCurves[5].Length);
                 x = allCurves[4][len - 1];
                 y = allCurves[5][len - 1];
 
