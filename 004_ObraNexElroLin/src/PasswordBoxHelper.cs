@@ -16,7 +16,7 @@ namespace ObraNex.ElroLin
         public static readonly DependencyProperty PasswordProperty =
             DependencyProperty.RegisterAttached("Password",
                 typeof(string), typeof(PasswordBoxHelper),
-                new FrameworkPropertyMetadata(string.Empty, OnPasswordPropertyChanged)
+                new FrameworkPropertyMetadata(null, OnPasswordPropertyChanged, AttachPasswordChanged)
                 {
                     DefaultUpdateSourceTrigger = System.Windows.Data.UpdateSourceTrigger.PropertyChanged,
                     BindsTwoWayByDefault = true
@@ -67,6 +67,18 @@ namespace ObraNex.ElroLin
                 passwordBox.Password = (string)e.NewValue;
             }
             passwordBox.PasswordChanged += PasswordChanged;
+        }
+
+        /// <summary>
+        /// Coercion runs for every value a binding delivers, also one equal to the current value
+        /// (a null source), so the PasswordChanged handler is attached then too.
+        /// </summary>
+        private static object AttachPasswordChanged(DependencyObject sender, object value)
+        {
+            PasswordBox passwordBox = (PasswordBox)sender;
+            passwordBox.PasswordChanged -= PasswordChanged;
+            passwordBox.PasswordChanged += PasswordChanged;
+            return value;
         }
 
         /// <summary>
