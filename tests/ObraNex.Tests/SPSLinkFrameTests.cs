@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Text;
+using System.Threading.Tasks;
 using ObraNex.SPSLink;
 using Xunit;
 
@@ -132,6 +133,19 @@ namespace ObraNex.Tests
             Assert.Equal(1, read.IsLeft);
             Assert.Equal(3, read.DeviceType);
             Assert.Equal(info.DevName, read.DevName);
+        }
+
+        [Fact]
+        public void SyncReadGivesUpWhenThePlateIsGone()
+        {
+            // Without a reader thread readBlock reads the pipe itself; the plate is not there.
+            var dev = Device(out _);
+            dev.AsyncRead = false;
+
+            var read = Task.Run(() => dev.readBlock(out _));
+
+            Assert.True(read.Wait(5000), "readBlock did not return");
+            Assert.Equal(SPSLinkInterface.SPSLinkInterfaceError.readError, read.Result);
         }
 
         [Fact]

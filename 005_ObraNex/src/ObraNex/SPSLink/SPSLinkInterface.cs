@@ -855,16 +855,22 @@ namespace ObraNex.SPSLink
                      //try to read data direct via non-aync read
                      byte[] readBuffer = new byte[128];
                      uint nrbytes = 128;
-                     // A failed direct read only sets _lastError and the loop keeps trying, so in
-                     // sync mode this method has no timeout.
+                     // A failed direct read sets _lastError and the loop retries; too many failures
+                     // in a row (same limit as the async poll) return readError.
                      if (_usbInterface.readWinUsbPipe(0x81, readBuffer, ref nrbytes) == WinUSBInterface.UsbInterfaceError.ok)
                      {
+                        BlockTimeout = 0;
                         blLen = (int)nrbytes;
                         inBuffer.insertBlock(readBuffer, blLen);
                      }
                      else
                      {
                         _lastError = SPSLinkInterfaceError.readError;
+                        BlockTimeout++;
+                        if (BlockTimeout > ((_transferTimeout / 10) + 50))
+                        {
+                           return SPSLinkInterfaceError.readError;
+                        }
                      }
                   }
                }
