@@ -206,7 +206,7 @@ void *CreateFileW(const uint16_t *name, uint32_t access, uint32_t share, void *s
     return DEV;
 }
 
-int CancelIo(void *h) { return 1; }
+int CancelIoEx(void *h, void *overlapped) { return 1; }
 
 int CloseHandle(void *h)
 {

@@ -272,7 +272,7 @@ namespace ObraNex
                 }
                 else
                 {
-                    if (!NativeMethods.CancelIo(_deviceHandle))
+                    if (!NativeMethods.CancelIoEx(_deviceHandle, IntPtr.Zero))
                     {
                         /*ERROR*/
                         return UsbInterfaceError.CancelError;
