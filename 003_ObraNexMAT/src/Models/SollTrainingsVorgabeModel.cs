@@ -82,8 +82,8 @@ namespace ObraNex.MAT.Models
             using (var archive = new System.IO.Compression.ZipArchive(new System.IO.MemoryStream(_sollVorgabe.Details)))
             using (var reader = new System.IO.StreamReader(archive.GetEntry("json").Open()))
                 details = Newtonsoft.Json.JsonConvert.DeserializeObject<KonfigurationsTabDetails>(reader.ReadToEnd());
-            // The lists are stored Monday first (see syncModelToORM); index i is (DayOfWeek)((i + 1) % 7).
-            Dictionary<DayOfWeek, T> byDay<T>(IEnumerable<T> list) => list?.Select((v, i) => (v, i)).ToDictionary(x => (DayOfWeek)((x.i + 1) % 7), x => x.v);
+            // The lists are stored Saturday first (syncModelToORM orders by (day + 1) % 7); index i is (DayOfWeek)((i + 6) % 7).
+            Dictionary<DayOfWeek, T> byDay<T>(IEnumerable<T> list) => list?.Select((v, i) => (v, i)).ToDictionary(x => (DayOfWeek)((x.i + 6) % 7), x => x.v);
             GerätIDs = byDay(details?.GeräteDaysList)?.ToDictionary(x => x.Key, x => (IReadOnlyCollection<Guid>)x.Value);
             MotorikIDs = byDay(details?.MotorikenDaysList)?.ToDictionary(x => x.Key, x => (IReadOnlyCollection<Guid>)x.Value);
             KategorieIDs = byDay(details?.KategorienDaysList)?.ToDictionary(x => x.Key, x => (IReadOnlyCollection<Guid>)x.Value);
