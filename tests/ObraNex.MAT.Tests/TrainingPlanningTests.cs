@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using System.Runtime.Serialization;
+using DevExpress.Mvvm;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
 using ObraNex.MAT.Models;
@@ -13,10 +16,11 @@ using Xunit;
 
 namespace ObraNex.MAT.Tests
 {
-    /// <summary>A training database behind IDBTrTInterface that records every call and answers true, empty or default.</summary>
+    /// <summary>A training database behind IDBTrTInterface that records every call and answers true (false for the member named by Refuses), empty or default.</summary>
     internal class TrainingTable : RealProxy, IDatabaseProvider
     {
         public readonly List<(string Name, object[] Args)> Calls = new List<(string, object[])>();
+        public string Refuses;
 
         public TrainingTable() : base(typeof(IDBTrTInterface)) { }
 
@@ -31,7 +35,7 @@ namespace ObraNex.MAT.Tests
             Calls.Add((call.MethodName, call.InArgs));
             var type = ((MethodInfo)call.MethodBase).ReturnType;
             object result = type == typeof(void) ? null
-                : type == typeof(bool) ? true
+                : type == typeof(bool) ? call.MethodName != Refuses
                 : type.IsValueType ? Activator.CreateInstance(type)
                 : type.IsGenericType && type.IsAssignableFrom(typeof(List<>).MakeGenericType(type.GetGenericArguments()[0])) ? Activator.CreateInstance(typeof(List<>).MakeGenericType(type.GetGenericArguments()[0]))
                 : null;
@@ -88,6 +92,19 @@ namespace ObraNex.MAT.Tests
         }
 
         [Fact]
+        public void ASavedAppointmentKeepsItsPersonAndDescription()
+        {
+            var table = new TrainingTable();
+            var person = Guid.NewGuid();
+            var stored = new Termin { ID = Guid.NewGuid(), PersonenID = person, Name = "Kraft", Beschreibung = "Zirkel" };
+
+            Assert.True(new TerminModel(null, stored) { DatabaseProvider = table }.saveToDB());
+
+            Assert.True(table.Called(nameof(IDBTrTInterface.updateTermin), stored));
+            Assert.Equal((person, "Zirkel"), (stored.PersonenID, stored.Beschreibung));
+        }
+
+        [Fact]
         public void ClearingTheFuturePlanDeletesItsCalculatedUnitsInTheDatabase()
         {
             var table = new TrainingTable();
@@ -106,6 +123,14 @@ namespace ObraNex.MAT.Tests
         }
 
         [Fact]
+        public void TrainingDaysWithoutDayLevelsGetTheirShareOnTheirOwnWeekdays()
+        {
+            var settings = new AthletPreferenceSettings { TrainingDays = new List<DayOfWeek> { DayOfWeek.Monday, DayOfWeek.Thursday } };
+
+            Assert.Equal(new[] { 0.5, 0, 0, 0.5, 0, 0, 0 }, settings.GetTrainingWEPrecentPerDay(null, null));
+        }
+
+        [Fact]
         public void DeletingAnExerciseRemovesItsRow()
         {
             var table = new TrainingTable();
@@ -116,6 +141,31 @@ namespace ObraNex.MAT.Tests
 
             Assert.Empty(unit.UebungsListe);
             Assert.True(table.Called(nameof(IDBTrTInterface.deleteUEbung), exercise.UEbung.ID));
+        }
+
+        [Fact]
+        public void AUnitTemplateTheDatabaseRefusesKeepsItsDialogOpen()
+        {
+            var table = new TrainingTable { Refuses = nameof(IDBTrTInterface.updateTrainingsEinheit) };
+            var unit = Unit(table);
+            var dialog = new EditTrainingseinheitenvorlageDialogViewModel(unit, new TrainingCommonDataModel { ZielDefinitionDict = new Dictionary<Guid, ZielDefinition>() },
+                table.TrTDataProvider, new TEMCacheModel(), new Dictionary<Guid, Trainingseinheit>());
+            var window = new Closer();
+
+            dialog.OkCommand.Execute(window);
+
+            Assert.False(window.Closed);
+            Assert.False(table.Called(nameof(IDBTrTInterface.getTEPoolIDsForID), unit.TEID));
+        }
+
+        [Fact]
+        public void AnEnduranceShareEnteredForANewGoalStaysAsEntered()
+        {
+            var dialog = new NeuesZielDialogViewModel(new TrainingCommonDataModel { KategorieNameDict = new Dictionary<Guid, string>() }) { AGT = 10 };
+
+            dialog.Ausdauer = 30;
+
+            Assert.Equal(30, dialog.Ausdauer);
         }
 
         [Fact]
@@ -134,6 +184,59 @@ namespace ObraNex.MAT.Tests
             Assert.True(window.Closed);
             Assert.True(table.Called(nameof(IDBTrTInterface.updateTrainingsEinheit), duplicate.TrainingsEinheit));
             Assert.True(table.Called(nameof(IDBTrTInterface.updateUEbung), duplicate.UebungsListe.Single().UEbung));
+        }
+
+        /// <summary>A training page behind ITrainingViewModel that only lists its appointments.</summary>
+        private class Planner : RealProxy
+        {
+            private readonly ObservableCollection<TerminViewModel> _termine;
+
+            public Planner(params TerminViewModel[] termine) : base(typeof(ITrainingViewModel)) => _termine = new ObservableCollection<TerminViewModel>(termine);
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                return new ReturnMessage(call.MethodName == "get_Termine" ? _termine : null, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        /// <summary>The interval a calendar view offers for a new phase; the view is built without its diagrams.</summary>
+        private static DateTimeRange? NewPhaseInterval<TView>(DateTime start, DateTimeRange selected, params TerminViewModel[] termine)
+        {
+            var view = FormatterServices.GetUninitializedObject(typeof(TView));
+            void Set(string field, object value) => typeof(TView).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(view, value);
+            Set("_start", start);
+            Set("_selectedInterval", selected);
+            Set("_trainingViewModel", new Planner(termine).GetTransparentProxy());
+            typeof(TView).GetField("_weekCount", BindingFlags.NonPublic | BindingFlags.Instance)?.SetValue(view, 4);
+            return (DateTimeRange?)typeof(TView).GetMethod("GetNewPhaseInterval", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, null);
+        }
+
+        private static TerminViewModel Phase(DateTime anfang, DateTime ende)
+        {
+            var phase = new TerminViewModel { Anfang = anfang, Ende = ende };
+            typeof(TerminViewModel).GetField("_terminType", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(phase, TerminModel.IS_PHASE);
+            return phase;
+        }
+
+        [Fact]
+        public void TheMonthViewOffersTheDaysAfterAPhaseThatEndsInTheSelection()
+        {
+            var monday = new DateTime(2024, 5, 6);
+
+            var interval = NewPhaseInterval<Monatsansicht>(monday, new DateTimeRange(monday, monday.AddDays(14)), Phase(monday.AddDays(-21), monday.AddDays(3)));
+
+            Assert.Equal(new DateTimeRange(monday.AddDays(3), monday.AddDays(14)), interval);
+        }
+
+        [Fact]
+        public void TheWeekViewOffersTheDaysBeforeAPhaseThatStartsInTheSelection()
+        {
+            var monday = new DateTime(2024, 5, 6);
+
+            var interval = NewPhaseInterval<Wochenansicht>(monday, new DateTimeRange(monday, monday.AddDays(7)), Phase(monday.AddDays(4), monday.AddDays(30)));
+
+            Assert.Equal(new DateTimeRange(monday, monday.AddDays(4)), interval);
         }
     }
 }

@@ -264,7 +264,7 @@ namespace ObraNex.MAT.Controls
             IList<Trainingseinheit> liste = new List<Trainingseinheit>();
             // When the athlete dictionary is empty or a dependency is missing, the result is an
             // empty list. generateFilterdModels then returns null, so FilterdTrainingsEinheiten
-            // becomes null and the counter texts keep their old values.
+            // becomes null and the counter texts show zero.
             if (this.AthletTrainingsEinheitDict is null || this.AthletTrainingsEinheitDict.Count < 1 ||
                 this.CommonDataModel is null || this.ViewModel is null)
                 return liste;
@@ -308,9 +308,9 @@ namespace ObraNex.MAT.Controls
                     if (adda == true)
                     {
                         // The name match is a case-insensitive substring test. An empty NameFilter
-                        // keeps every name, while a null NameFilter or a null Name throws and
-                        // aborts the whole update.
-                        if (_tet.Name.ToLower().Contains(this.ViewModel.NameFilter.ToLower()) == true)
+                        // keeps every name, a null Name matches only that, and a null NameFilter
+                        // throws and aborts the whole update.
+                        if ((_tet.Name ?? string.Empty).ToLower().Contains(this.ViewModel.NameFilter.ToLower()) == true)
                         {
                             liste.Add(_tet);
                         }
@@ -381,7 +381,14 @@ namespace ObraNex.MAT.Controls
         {
             ObservableCollection<TrainingEinheitModel> liste = null;
             if (prefilterdList is null || prefilterdList.Count < 1)
+            {
+                if (this.ViewModel != null)
+                {
+                    this.ViewModel.NR_Trainingseinheiten = String.Format(Strings.TrainingsEinheitFilterControl_Sum_Trainingseinheiten, 0);
+                    this.ViewModel.NR_UEbungen = String.Format(Strings.TrainingsEinheitFilterControl_Sum_Übungen, 0);
+                }
                 return liste;
+            }
             if (this.CommonDataModel is null || this.ViewModel is null)
                 return liste;
 
@@ -618,8 +625,8 @@ namespace ObraNex.MAT.Controls
             public int GetHashCode(TrainingEinheitModel obj)
             {
                 // Hashing by name only keeps this consistent with Equals, because equal models
-                // always have equal names. A null Name would throw here.
-                return obj.Name.GetHashCode();
+                // always have equal names. A null Name hashes to 0.
+                return obj.Name?.GetHashCode() ?? 0;
             }
         }
     }

@@ -654,6 +654,8 @@ namespace ObraNex.MAT.ViewModels
             foreach (var termin in termineToPaste.Where(x => x.TerminType == TerminModel.IS_TRAINING))
             {
                 var te = _tEMChache.getTrainingEinheitModelById(termin.DatenID);
+                if (te == null)
+                    continue;
                 TrainingEinheitModel teModel;
                 if (!te.Wettkampf)
                 {
@@ -1284,7 +1286,7 @@ namespace ObraNex.MAT.ViewModels
 
             var v = new ExportToCycView
             {
-                DataContext = new ExportToCycViewModel(MFactory, availablePersonsCopy, new[] {availablePersonsCopy.Single(x => x.AthleId == AthletID)}, false, true, null, null)
+                DataContext = new ExportToCycViewModel(MFactory, availablePersonsCopy, availablePersonsCopy.Where(x => x.AthleId == AthletID).Take(1).ToArray(), false, true, null, null)
             };
             
 
