@@ -184,7 +184,7 @@ namespace ObraNex.MAT.Reports.ReportModels
                 .Where(test => test.TestDate.Date <= _reportTest.Datum.Date)
                 .SelectMany(test =>
                         new[]{
-                            // DevIssue79297: Leere Einträge in den Diagrammgenerierungsdaten wurden mit neuer Version der für die pdf-Generierung verwendeten Komponente nicht mehr genutzt.
+                            // Leere Einträge in den Diagrammgenerierungsdaten wurden mit neuer Version der für die pdf-Generierung verwendeten Komponente nicht mehr genutzt.
                             // Ohne Inhalt waren die Schaubilder für Elasto100 und Elasto100_ForIso unvollständig
                             new DataItem(Strings.LoadedJumpReportModel_Elasto100_ForIso, test.TestDate.ToShortDateString(), test.Elasto100 * global::MAT.OutlineSettings.UncheckContext(124673)),
                             new DataItem(Strings.LoadedJumpReportModel_Stato100_ForIso, test.TestDate.ToShortDateString(), test.Stato100 * global::MAT.OutlineSettings.UncheckContext(124685)),
