@@ -130,13 +130,13 @@ namespace ObraNex.Measure.AbstractDrivers
       
       long timeNow = DateTime.Now.Ticks;
       // Berechne die Anzahl der Samples, die hinzugefügt werden müssen.
-      counter = (long)( (timeNow - lastCall) * _sampleFrequency / 10000000.0 );
+      counter = (long)( (timeNow - lastCall) * _sampleFrequency / TimeSpan.TicksPerSecond );
 
       if( counter > 0 )
       {
         // lastCall only advances by the time of the emitted samples, so short intervals and
         // fractional remainders accumulate instead of being lost.
-        lastCall += (long)( counter * 10000000.0 / _sampleFrequency );
+        lastCall += (long)( counter * TimeSpan.TicksPerSecond / _sampleFrequency );
         for( i=0; i<_patternList.Count; i++ )
         {
           for( j=0; j<counter; j++ )
