@@ -62,7 +62,7 @@ namespace MAT
 		/// <summary>
 		/// Anzahl zu planender Tage
 		/// </summary>
-		public int OpenImage
+		public int DaysInPlanning
 		{
 			get { return _DaysInPlanning; }
 			set { if (value>0) _DaysInPlanning = value; }
@@ -228,7 +228,7 @@ namespace MAT
 		}
 
 		//bisher nur 1x Durch kann auch in schleife verwendet werden
-		public bool SortEmulator()
+		public bool CreateWeekPlan()
 		{
 			System.Diagnostics.Stopwatch stopWatch = new System.Diagnostics.Stopwatch();
 			// Needs at least 7 days. The default day count is 7, and the constructor also sets 7.
@@ -250,11 +250,11 @@ namespace MAT
 			//
 			//aktuelle TEs der Woche zusammentragen
 			//
-			DialogOptions planedTEs = JoinDevice();
-			// FreePackage fills BestDayFit on the days, so the totals are collected again
+			DialogOptions planedTEs = CollectPlannedTEs();
+			// AssignWishListTEs fills BestDayFit on the days, so the totals are collected again
 			// afterwards.
-			DialogOptions freeResult = FreePackage(planedTEs);
-			planedTEs = JoinDevice();
+			DialogOptions freeResult = AssignWishListTEs(planedTEs);
+			planedTEs = CollectPlannedTEs();
 			//
 			//neue TEs erstellen, wenn zu wenig WE zur Verfügung
 			//
@@ -263,7 +263,7 @@ namespace MAT
 			// WE. Example: with SollWE 300, that means below 220.
 			if (planedTEs.FormatLine < CalcParameter.SollWE*0.80-20.00f)
 			{
-				DialogOptions findOptionModels = EditAssembly(CalcParameter, planedTEs);
+				DialogOptions findOptionModels = FindAdditionalTEs(CalcParameter, planedTEs);
 				if (findOptionModels != null)
 				{
 					findOptionModels = findOptionModels.FreePackage(true);
@@ -274,7 +274,7 @@ namespace MAT
 			//fehlende nachplanen
 			if (newTEs!=null)
 				planedTEs.RegisterConnection(newTEs);
-			SearchProject(planedTEs);
+			AdjustUebungWE(planedTEs);
 			//
 			//letzte planen
 			//
@@ -339,13 +339,13 @@ namespace MAT
 				if (td.BestDayFit != null)
 					td.JoinAssembly(td.BestDayFit);
 			}
-			LineStream newModel = SelectNode();
+			LineStream newModel = BuildWeekPlan();
 			newModel.CloseRegistry();
 			WeekPlan = newModel;
 			stopWatch.Stop();
 			return true;
 		}
-		private DialogOptions FreePackage(DialogOptions RegisterPath)
+		private DialogOptions AssignWishListTEs(DialogOptions plannedTEs)
 		{
 			List<BookmarkTree> RelevantDaysMaxWE = TrainingDays.OrderByDescending(x => x.CloseMenuItem).ToList();
 			List<BookmarkTree> RelevantDaysWE = new List<BookmarkTree>();
@@ -375,26 +375,26 @@ namespace MAT
 				besterPlan.AddNetwork = 2;
 				do
 				{
-					oldTEs = NavigateMenuItem(RelevantDaysWE);
+					oldTEs = DrawRandomDayTEs(RelevantDaysWE);
 					//
 					DialogOptions trainingPlanDefinition = new DialogOptions(oldTEs);
-					trainingPlanDefinition.RegisterConnection(RegisterPath);
+					trainingPlanDefinition.RegisterConnection(plannedTEs);
 					//
 					if (trainingPlanDefinition.FormatLine + 10.00 > CalcParameter.SollWE * 1.20f)
 					{
 						if (trainingPlanDefinition.FormatLine > CalcParameter.SollWE)
 						{
-							foreach (DialogOptions combination in DetachDrive(oldTEs))
+							foreach (DialogOptions combination in BuildSubsets(oldTEs))
 							{
 								trainingPlanDefinition = new DialogOptions(combination);
-								trainingPlanDefinition.RegisterConnection(RegisterPath);
-								trainingPlanDefinition.DetachDrive = RebuildRegistry(trainingPlanDefinition, CalcParameter);
+								trainingPlanDefinition.RegisterConnection(plannedTEs);
+								trainingPlanDefinition.DetachDrive = CalcPenalty(trainingPlanDefinition, CalcParameter);
 								besterPlan.LoadPciture(trainingPlanDefinition);
 							}
 						}
 						else
 						{
-							trainingPlanDefinition.DetachDrive = RebuildRegistry(trainingPlanDefinition, CalcParameter);
+							trainingPlanDefinition.DetachDrive = CalcPenalty(trainingPlanDefinition, CalcParameter);
 							bool rt = besterPlan.LoadPciture(trainingPlanDefinition);
 						}
 					}
@@ -445,7 +445,7 @@ namespace MAT
 				if (finalTEs.EditAssembly != null & finalTEs.EditAssembly.Count > 0)
 				{
 					//hier jetzt die Tage vorbelegen (auf die Tage verteilen)
-					finalTEs.RebuildRegistry(RegisterPath);
+					finalTEs.RebuildRegistry(plannedTEs);
 					//
 					foreach (TrainingEinheitModel appTE in finalTEs.EditAssembly)
 					{
@@ -475,18 +475,18 @@ namespace MAT
 		/// <summary>
 		/// Von den TEs aus der WeekProfileList konkrete Trainingseinheiten bilden
 		/// </summary>
-		private List<DialogOptions> DetachDrive(DialogOptions push)
+		private List<DialogOptions> BuildSubsets(DialogOptions tes)
 		{
 			List<DialogOptions> result = new List<DialogOptions>();
-			if (push == null)
+			if (tes == null)
 				return result;
-			if (push.EditAssembly == null)
+			if (tes.EditAssembly == null)
 				return result;
-			if (push.EditAssembly.Count < 1)
+			if (tes.EditAssembly.Count < 1)
 				return result;
 			
 
-			List<TrainingEinheitModel> oldPermutationRepetitionPossible = push.ShowAspect();
+			List<TrainingEinheitModel> oldPermutationRepetitionPossible = tes.ShowAspect();
 
 			if (oldPermutationRepetitionPossible.Count>2)
 				oldPermutationRepetitionPossible = oldPermutationRepetitionPossible.GetRange(0, 2);
@@ -581,7 +581,7 @@ namespace MAT
 				}
 			}
 		}
-		private DialogOptions JoinDevice()
+		private DialogOptions CollectPlannedTEs()
 		{
 			DialogOptions mergedTEs = new DialogOptions();
 			//
@@ -645,11 +645,11 @@ namespace MAT
 				// is skipped.
 				if(steps.Count != steps.Distinct().ToList().Count)
 				{
-					success = this.RebuildFunction(filledList) == true;
+					success = this.AdvanceDayVariants(filledList) == true;
 				}
 				else
 				{
-					oldMerit = RemoveOptions(new DialogOptions(steps), CalcParameter);
+					oldMerit = CalcDistributionDeviation(new DialogOptions(steps), CalcParameter);
 					if (oldMerit < best)
 					{
 						best = oldMerit;
@@ -657,7 +657,7 @@ namespace MAT
 					}
 
 					//abrrechnen wie gut der Plan ist (erste dann auch fertig)
-					success = this.RebuildFunction(filledList) == true;
+					success = this.AdvanceDayVariants(filledList) == true;
 				}
 				solver++;
 			}
@@ -697,8 +697,8 @@ namespace MAT
 						{
 							if (p < indexITs.Count - 1)
 							{
-								double vol1 = this.OrderDrive(TrainingDays[value1 - 1].BestDayFit, TrainingDays[value1].BestDayFit);
-								double vol2 = this.OrderDrive(TrainingDays[value1 - 1].BestDayFit, TrainingDays[indexITs[p + 1]].BestDayFit);
+								double vol1 = this.CalcOverlap(TrainingDays[value1 - 1].BestDayFit, TrainingDays[value1].BestDayFit);
+								double vol2 = this.CalcOverlap(TrainingDays[value1 - 1].BestDayFit, TrainingDays[indexITs[p + 1]].BestDayFit);
 								if (vol1 < vol2)
 								{
 									BookmarkTree save = TrainingDays[value1];
@@ -715,7 +715,7 @@ namespace MAT
 				}
 			}
 		}
-		private bool RebuildFunction(List<BookmarkTree> RelevantDaysMaxWE)
+		private bool AdvanceDayVariants(List<BookmarkTree> RelevantDaysMaxWE)
 		{
 
 			if (RelevantDaysMaxWE == null || RelevantDaysMaxWE.Count < 1)
@@ -736,7 +736,7 @@ namespace MAT
 			}
 			return true;
 		}
-		private double OrderDrive(DialogOptions vorher, DialogOptions nachher)
+		private double CalcOverlap(DialogOptions vorher, DialogOptions nachher)
 		{
 			// Plans below one group-unit of WE count as no overlap, and the ratio is 0.
 			if (vorher == null || nachher == null || vorher.FormatLine < TrainingEinheit.UVGruppe)
@@ -777,7 +777,7 @@ namespace MAT
 			}
 			return result;
 		}
-		private LineStream SelectNode()
+		private LineStream BuildWeekPlan()
 		{
 			LineStream resultTEs = new LineStream();
 			//
@@ -801,24 +801,24 @@ namespace MAT
 			resultTEs.CloseRegistry();
 			return resultTEs;
 		}
-		private void SearchProject(DialogOptions darkWorld)
+		private void AdjustUebungWE(DialogOptions plannedTEs)
 		{
-			if (darkWorld == null)
+			if (plannedTEs == null)
 				return;
 			
-			List<UEbungModel> unscheduledModels = darkWorld.FindOptions(true);
+			List<UEbungModel> unscheduledModels = plannedTEs.FindOptions(true);
 			if (unscheduledModels == null || unscheduledModels.Count<1)
 				return;
 			//die ursprünglichen WE halten
 			DirectoryService resortDic = new DirectoryService(CalcParameter.WiderstandsVerteilung);
-			bool res = resortDic.FormatLine(darkWorld.RebuildFunction);
+			bool res = resortDic.FormatLine(plannedTEs.RebuildFunction);
 			//die Veränderung der Gewichte pro Übung ist temporär, daher muss aus den
 			//originalen Übunge eine temporäre Kopie gefertigt werden
 			//
 			int count = 0;
 			do
 			{
-				bool shuffled = DisconnectEditor<UEbungModel>(ref unscheduledModels);
+				bool shuffled = Shuffle<UEbungModel>(ref unscheduledModels);
 				foreach (UEbungModel model in unscheduledModels)
 				{
 					double mitgebendeWE;
@@ -835,7 +835,7 @@ namespace MAT
 							//
 							//WE für belastende/entlastende Übungen zulässig
 							//
-							if (this.OpenDeployment(model, 0.10, out mitgebendeWE, out abnehmendeWE))
+							if (this.GetWEStepLimits(model, 0.10, out mitgebendeWE, out abnehmendeWE))
 							{
 								//
 								//Prüfung auf WE
@@ -844,7 +844,7 @@ namespace MAT
 								{
 									//mehr WE aufnahmefähig?
 									//Wenn ja, dann prüfung der differenz zwischen Soll und Ist für mehr (brauche mehr)
-									if (darkWorld.FormatLine - CalcParameter.SollWE < CalcParameter.SollWE*0.10+20)
+									if (plannedTEs.FormatLine - CalcParameter.SollWE < CalcParameter.SollWE*0.10+20)
 									{
 										resortDic.containerSet[idx] -= model.ChangeWE(mitgebendeWE);
 									}
@@ -853,7 +853,7 @@ namespace MAT
 								{
 									//weniger WE aufnahmefähig?
 									//Wenn ja, dann prüfung der differenz zwischen Soll und Ist für weniger (brauche weniger)
-									if (darkWorld.FormatLine - CalcParameter.SollWE > -CalcParameter.SollWE * 0.10 - 20)
+									if (plannedTEs.FormatLine - CalcParameter.SollWE > -CalcParameter.SollWE * 0.10 - 20)
 									{
 										resortDic.containerSet[idx] -= model.ChangeWE(abnehmendeWE);
 									}
@@ -866,24 +866,24 @@ namespace MAT
 					//testweise
 					if (resortDic.DetachDrive() < 0.001)
 						break;
-					darkWorld.HideBitmap(true);
+					plannedTEs.HideBitmap(true);
 				}
 				// The distribution is rebuilt from the originals after each pass, so the remaining
 				// deviation is measured anew. There are at most 5 passes.
 				resortDic = new DirectoryService(CalcParameter.WiderstandsVerteilung);
-				bool Check = resortDic.FormatLine(darkWorld.RebuildFunction);
+				bool Check = resortDic.FormatLine(plannedTEs.RebuildFunction);
 				count += 1;
 			} while (resortDic.DetachDrive()>0.01 && count<5);
 			//
 			//wenn WE nicht erreicht, dann versuchen die WE auch zu erreichen
 			//
-			double WErest = darkWorld.FormatLine - CalcParameter.SollWE;
+			double WErest = plannedTEs.FormatLine - CalcParameter.SollWE;
 			if (Math.Abs(WErest) > 0.0)
 			{
 				count = 0;
 				if (WErest > 0.0)//mehr WE als benötigt eingetragen
 				{
-					while (count < 25 && darkWorld.FormatLine > CalcParameter.SollWE)
+					while (count < 25 && plannedTEs.FormatLine > CalcParameter.SollWE)
 					{
 						// Units with the largest DefaultDistance are reduced first, and the method
 						// returns as soon as the total drops under the target.
@@ -894,12 +894,12 @@ namespace MAT
 							{
 								double mitgebendeWE;
 								double abnehmendeWE;
-								bool Check = OpenDeployment(model, 0.10, out mitgebendeWE, out abnehmendeWE);
+								bool Check = GetWEStepLimits(model, 0.10, out mitgebendeWE, out abnehmendeWE);
 								if (abnehmendeWE > 0.0)
 									abnehmendeWE = 0.0;
 								model.ChangeWE(abnehmendeWE);
-								darkWorld.HideBitmap(true);
-								if (darkWorld.FormatLine < CalcParameter.SollWE)
+								plannedTEs.HideBitmap(true);
+								if (plannedTEs.FormatLine < CalcParameter.SollWE)
 									return;
 							}
 						}
@@ -909,7 +909,7 @@ namespace MAT
 				}
 				else//weniger WE als benötigt eingetragen
 				{
-					while (count < 25 && darkWorld.FormatLine < CalcParameter.SollWE)
+					while (count < 25 && plannedTEs.FormatLine < CalcParameter.SollWE)
 					{
 						List<UEbungModel> TrainingEinheitenFiltered = unscheduledModels.OrderBy(x => x == null ? (double?)null : x.DefaultDistance).ToList();
 						foreach (UEbungModel model in TrainingEinheitenFiltered)
@@ -918,12 +918,12 @@ namespace MAT
 							{
 								double mitgebendeWE;
 								double abnehmendeWE;
-								bool Check = OpenDeployment(model, 0.10, out mitgebendeWE, out abnehmendeWE);
+								bool Check = GetWEStepLimits(model, 0.10, out mitgebendeWE, out abnehmendeWE);
 								if (mitgebendeWE < 0.0)
 									mitgebendeWE = 0.0;
 								model.ChangeWE(mitgebendeWE);
-								darkWorld.HideBitmap(true);
-								if (darkWorld.FormatLine > CalcParameter.SollWE)
+								plannedTEs.HideBitmap(true);
+								if (plannedTEs.FormatLine > CalcParameter.SollWE)
 									return;
 							}
 						}
@@ -932,48 +932,48 @@ namespace MAT
 				}
 			}
 		}
-		private bool OpenDeployment(UEbungModel tour, double relWE, out double maxWE, out double minWE)
+		private bool GetWEStepLimits(UEbungModel uebung, double relWE, out double maxWE, out double minWE)
 		{
 			minWE = 0.0;
 			maxWE = 0.0;
 			relWE = Math.Abs(relWE);
-			if (tour == null || tour.UEbung == null || tour.Belastungsbereich == null)
+			if (uebung == null || uebung.UEbung == null || uebung.Belastungsbereich == null)
 				return false;
 
 			
 			//auf gerade Einheiten ohne Rest runden
-			double WEs = Math.Round(tour.UEbung.WertEinheit1*relWE+0.50);
+			double WEs = Math.Round(uebung.UEbung.WertEinheit1*relWE+0.50);
 			
 			//Gewichtsänderungen, die der Grenze entsprechen
 			minWE = -WEs;
 			// Clamps the step so the load stays within the exercise's Min/Max. Example: load 40,
 			// step 4, Min 38 gives minWE -2.
-			if (tour.UEbung.WertEinheit1 - WEs< tour.Belastungsbereich.WertEinheit1Min)
-				minWE = -(tour.UEbung.WertEinheit1-tour.Belastungsbereich.WertEinheit1Min);
+			if (uebung.UEbung.WertEinheit1 - WEs< uebung.Belastungsbereich.WertEinheit1Min)
+				minWE = -(uebung.UEbung.WertEinheit1-uebung.Belastungsbereich.WertEinheit1Min);
 
 			//
 			maxWE = WEs;
-			if (tour.UEbung.WertEinheit1 + WEs > tour.Belastungsbereich.WertEinheit1Max)
-				maxWE = tour.Belastungsbereich.WertEinheit1Max-tour.UEbung.WertEinheit1;
+			if (uebung.UEbung.WertEinheit1 + WEs > uebung.Belastungsbereich.WertEinheit1Max)
+				maxWE = uebung.Belastungsbereich.WertEinheit1Max-uebung.UEbung.WertEinheit1;
 			
 			return true;
 		}
 
-		private DialogOptions EditAssembly(ActivityLoader CalcParameter, DialogOptions archiveResult)
+		private DialogOptions FindAdditionalTEs(ActivityLoader CalcParameter, DialogOptions plannedTEs)
 		{
 			new DialogOptions();
 			//Motorische Komponenten auffüllen mit vorhandenen Übungen
-			List<TrainingEinheitModel> findOptionModels = OrderPackage();
+			List<TrainingEinheitModel> findOptionModels = GetCandidateTEs();
 			List<DialogOptions> unWichtigerNulltest = new List<DialogOptions>();
             if (findOptionModels.Count > 0) //dann mit je einer Übung der Kategorie
-				unWichtigerNulltest = RegisterConnection(findOptionModels, 1, 100, 15000);
+				unWichtigerNulltest = BuildSinglesAndPairs(findOptionModels, 1, 100, 15000);
 			else
-				unWichtigerNulltest = RegisterConnection(findOptionModels, 1, 100, 1000);
+				unWichtigerNulltest = BuildSinglesAndPairs(findOptionModels, 1, 100, 1000);
 			//
 
 			System.Diagnostics.Stopwatch stopWatch = new System.Diagnostics.Stopwatch();
 			stopWatch.Start();
-			double WE_Unterschied = CalcParameter.SollWE - archiveResult.FormatLine;
+			double WE_Unterschied = CalcParameter.SollWE - plannedTEs.FormatLine;
 			// Random fills are only tried when more than two group units are missing, since a
 			// group unit in the worst case overshoots. Each fill aims for the gap minus one group
 			// unit.
@@ -984,10 +984,10 @@ namespace MAT
 
 				for (int i = 0; i < 500; i++)
 				{
-					DialogOptions solver = HideBitmap(findOptionModels, minWE);
+					DialogOptions solver = DrawRandomTEs(findOptionModels, minWE);
 					if (solver != null)
 					{
-						solver.RegisterConnection(archiveResult);
+						solver.RegisterConnection(plannedTEs);
 						unWichtigerNulltest.Add(solver);
 					}
 				}
@@ -1006,11 +1006,11 @@ namespace MAT
 			foreach (DialogOptions firstAdd in unWichtigerNulltest)
 			{
 				//Nicht voll belegte Plätze oder leere Plätze stehen für nichtbelegte Pausen derselben Art 
-				if (firstAdd.SplitAssembly(archiveResult) <= 0)
+				if (firstAdd.SplitAssembly(plannedTEs) <= 0)
 				{
-					firstAdd.RegisterConnection(archiveResult); //incl. Start-TEs
+					firstAdd.RegisterConnection(plannedTEs); //incl. Start-TEs
 					firstAdd.HideBitmap(true);
-					firstAdd.DetachDrive = RebuildRegistry(firstAdd, CalcParameter);
+					firstAdd.DetachDrive = CalcPenalty(firstAdd, CalcParameter);
 					bool fehlt = sieger.LoadPciture(firstAdd);
 				}
 			}
@@ -1043,7 +1043,7 @@ namespace MAT
 							DialogOptions draw = new DialogOptions(t1);
 							draw.RegisterConnection(t2);
 							draw.HideBitmap(true);
-							draw.DetachDrive = RebuildRegistry(draw, CalcParameter);
+							draw.DetachDrive = CalcPenalty(draw, CalcParameter);
 							bool fehlt = sieger.LoadPciture(draw);
 						}
 					}
@@ -1057,11 +1057,11 @@ namespace MAT
 				counter += 1;
 			}
 			stopWatch.Stop();
-			bestOption.RebuildRegistry(archiveResult);
+			bestOption.RebuildRegistry(plannedTEs);
 
 			return bestOption;
 		}
-		private DialogOptions NavigateMenuItem(List<BookmarkTree> RelevantDaysMaxWE)
+		private DialogOptions DrawRandomDayTEs(List<BookmarkTree> RelevantDaysMaxWE)
 		{
 			DialogOptions TEs = new DialogOptions();
 			if (RelevantDaysMaxWE == null || RelevantDaysMaxWE.Count < 1)
@@ -1118,7 +1118,7 @@ namespace MAT
 			DialogOptions newTEs = new DialogOptions();
 			
 			// RebuildCommand always returns null after enumerating the index tuples.
-			if (OrderPackage() == null && archiveTEs == null )
+			if (GetCandidateTEs() == null && archiveTEs == null )
 				return newTEs;
 
 			if (archiveTEs == null || archiveTEs.Count < 1)
@@ -1158,7 +1158,7 @@ namespace MAT
 			// The built combinations are not used.
 			return null;
 		}
-		private List<TrainingEinheitModel> OrderPackage()
+		private List<TrainingEinheitModel> GetCandidateTEs()
 		{
 			List<TrainingEinheitModel> erg = new List<TrainingEinheitModel>();
 			if (SetupData == null) 
@@ -1202,19 +1202,19 @@ namespace MAT
 		}
 
 		/// <summary>
-		/// Returns single units, then pairs, while under profile ms and at most weiter entries.
-		/// With temp == 1, only single units are returned.
+		/// Returns single units, then pairs, while under maxMilliseconds ms and at most maxCount entries.
+		/// With maxSize == 1, only single units are returned.
 		/// </summary>
-		private List<DialogOptions> RegisterConnection(List<TrainingEinheitModel> sfy, int temp, int profile, int weiter = 1000)
+		private List<DialogOptions> BuildSinglesAndPairs(List<TrainingEinheitModel> tes, int maxSize, int maxMilliseconds, int maxCount = 1000)
 		{
 			//stopWatch für zu rechnende Routinen
 			System.DateTime actTime = DateTime.Now;
-			if (profile < 1)
-				profile = 10;
+			if (maxMilliseconds < 1)
+				maxMilliseconds = 10;
 			//
 			List<DialogOptions> voidModels = new List<DialogOptions>();
 			//von 1 (ein Verteilungstag zur vorhandenen TE) bis n+1 (alle auf einen Verteilungstag gelegt)
-			if (sfy == null || temp < 1)
+			if (tes == null || maxSize < 1)
 				return voidModels;
 
 			int dhe = 0;
@@ -1222,7 +1222,7 @@ namespace MAT
 			//kopieren der ursprünglichen Plätze
 			//
 			DialogOptions bez;
-			foreach (TrainingEinheitModel cor in sfy)
+			foreach (TrainingEinheitModel cor in tes)
 			{
 				bez = new DialogOptions(cor);
 				voidModels.Add(bez);
@@ -1231,11 +1231,11 @@ namespace MAT
 			//
 			// wieviele bisher, da dh schon alle Plätze besetzt sind?
 			//
-			if (temp == 1)
+			if (maxSize == 1)
 				return voidModels;
 			//
 			//Zeitverlust tolerieren, wenn Aktion hier drinnen noch lange braettert (auf 2400 Plätze) aufgefüllt
-			if (actTime.AddMilliseconds(profile)<DateTime.Now || dhe > weiter)
+			if (actTime.AddMilliseconds(maxMilliseconds)<DateTime.Now || dhe > maxCount)
 				return voidModels;
 			//
 			//kombiniert paarweise Kategoriekombination
@@ -1243,32 +1243,32 @@ namespace MAT
 			//jede kombinierte TE einmal beachten , deshalb "gleich"
 
 			DialogOptions newTE = null;
-			for (int i = 0; i < sfy.Count; i++)
+			for (int i = 0; i < tes.Count; i++)
 			{
-				for (int itrx = i + 1; itrx < sfy.Count; itrx++)
+				for (int itrx = i + 1; itrx < tes.Count; itrx++)
 				{
-					newTE = new DialogOptions(sfy[i]);
-					newTE.RegisterConnection(sfy[itrx]);
+					newTE = new DialogOptions(tes[i]);
+					newTE.RegisterConnection(tes[itrx]);
 					voidModels.Add(newTE);
 					dhe = dhe + 1;
 				}
 				//wenn gewisse Zeit oder mehr geplante Übungen überschritten, raus hier
 				//der da mit soviel andauert, hält den Server zu lange besetzt (soviele Kategorien brauche ich noch nicht einmal)
-				if (actTime.AddMilliseconds(profile) < DateTime.Now || dhe > weiter)
+				if (actTime.AddMilliseconds(maxMilliseconds) < DateTime.Now || dhe > maxCount)
 					break;
 			}
 			return voidModels;
 		}
 
-		private double RebuildRegistry(DialogOptions vor, ActivityLoader nach)
+		private double CalcPenalty(DialogOptions plan, ActivityLoader calcParameter)
 		{
 			// Empty or zero plans get the flat penalty 1000.
-			if (vor == null || vor.EditAssembly == null || vor.EditAssembly.Count < 1 || vor.FormatLine <= 0.0)
+			if (plan == null || plan.EditAssembly == null || plan.EditAssembly.Count < 1 || plan.FormatLine <= 0.0)
 				return 1000.0;
 			//check
 			double penaltySum = 0.0;
 			double penalty0 = 0.0;
-			double WE = nach.SollWE - vor.FormatLine;
+			double WE = calcParameter.SollWE - plan.FormatLine;
 			if (WE > 0.0)
 				penalty0 = WE / 50.0;
 			else
@@ -1280,7 +1280,7 @@ namespace MAT
 			//nach dem RemSleep entsprechendes WE fehlt (lieber das WE in die TE reinquetschen)
 			//nach 50% kost das jede 100 WE
 			//
-			double penalty1 = Math.Abs(vor.RebuildFunction.RebuildFunction(nach.WiderstandsVerteilung, true));
+			double penalty1 = Math.Abs(plan.RebuildFunction.RebuildFunction(calcParameter.WiderstandsVerteilung, true));
 			//
 			//
 			//
@@ -1288,13 +1288,13 @@ namespace MAT
 			double motSumWE = 0.0;
 			foreach (Guid id in Preferences.MotorikIDs)
 			{
-				if (vor.SearchProject.ContainsKey(id))
-					motSumWE += vor.SearchProject[id];
+				if (plan.SearchProject.ContainsKey(id))
+					motSumWE += plan.SearchProject[id];
 			}
 			// Share of WE outside the required motor skills, plus 0.05 for each foreign skill.
-			penalty2 = (vor.FormatLine - motSumWE) / vor.FormatLine;
+			penalty2 = (plan.FormatLine - motSumWE) / plan.FormatLine;
 			//Prozentanteil der Tag-Motorik, der nicht zur geforderten Motorik passt
-			foreach (Guid id2 in vor.SearchProject.Keys)
+			foreach (Guid id2 in plan.SearchProject.Keys)
 			{
 				if (!Preferences.MotorikIDs.Contains(id2))
 				{
@@ -1304,14 +1304,14 @@ namespace MAT
 
 			//Penalty3: Kat-Schätzung der TE  nach Idealkat und -anteil 
 			//
-			LineToken optimalKat = new LineToken(vor.OrderDrive);
-			LineToken kp = new LineToken(nach.KategorieVerteilungDict);
+			LineToken optimalKat = new LineToken(plan.OrderDrive);
+			LineToken kp = new LineToken(calcParameter.KategorieVerteilungDict);
 			//
             int durchsch = kp.FormatLine(optimalKat, 0.01);
             kp.JoinDevice(optimalKat);
 			//
 			double penalty3 = kp.DetachServer() + 2000*durchsch;
-			double penalty4 = vor.ShowPciture(true)*0.30;
+			double penalty4 = plan.ShowPciture(true)*0.30;
 			//
 			penaltySum += penalty2 + penalty3 + penalty4 + 100.0 * penalty1;
 			//
@@ -1319,7 +1319,7 @@ namespace MAT
 			return penaltySum;
 		}
 
-		private double RemoveOptions(DialogOptions vor, ActivityLoader nach)
+		private double CalcDistributionDeviation(DialogOptions vor, ActivityLoader nach)
 		{
 			if (vor == null || vor.EditAssembly == null || vor.EditAssembly.Count < 1 || vor.FormatLine <= 0.0)
 				return 1000.0;
@@ -1352,13 +1352,13 @@ namespace MAT
 		/// <summary>
 		/// Stellt zufällig TEs zusammen, bis die geforderten WE erreicht sind
 		/// </summary>
-		private DialogOptions HideBitmap(List<TrainingEinheitModel> tes, double r2)
+		private DialogOptions DrawRandomTEs(List<TrainingEinheitModel> tes, double minWE)
 		{
 			if (tes == null)
 				return null;
 		
 			DialogOptions result = new DialogOptions();
-			if (r2 <= 0.0 || tes.Count < 2)
+			if (minWE <= 0.0 || tes.Count < 2)
 				return result;
 			//shuffle the data random
 			//
@@ -1384,9 +1384,9 @@ namespace MAT
 			int i = 0;
 			int infiniteLoop = 0;
 			// Takes every 25th unit and wraps to 0, so with fewer than 25 units the first unit is
-			// added again and again. The 1000 cap ends the loop when the units never reach r2, for
+			// added again and again. The 1000 cap ends the loop when the units never reach minWE, for
 			// example if they carry no WE.
-			while (result.FormatLine < r2 && infiniteLoop < 1000)
+			while (result.FormatLine < minWE && infiniteLoop < 1000)
 			{
 				//
 				result.RegisterConnection(tes[i]);
@@ -1398,12 +1398,12 @@ namespace MAT
 			}
 			return result;
 		}
-		private bool DisconnectEditor<T>(ref List<T> a)
+		private bool Shuffle<T>(ref List<T> list)
 		{
-			if (a == null || a.Count<=1)
+			if (list == null || list.Count<=1)
 				return false;
 
-			int n = a.Count;
+			int n = list.Count;
 			int k;
 			T value;
 			value = default(T);
@@ -1413,9 +1413,9 @@ namespace MAT
 				// Next(n) never returns n, so no element stays in place; this gives a cyclic
 				// permutation (Sattolo) rather than a uniform shuffle.
 				k = _RandomNumber.Next(n + 0);
-				value = a[k];
-				a[k] = a[n];
-				a[n] = value;
+				value = list[k];
+				list[k] = list[n];
+				list[n] = value;
 			}
 			return true;
 		}

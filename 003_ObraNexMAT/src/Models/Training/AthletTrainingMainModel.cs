@@ -855,7 +855,7 @@ namespace ObraNex.MAT.Models.Training
 
             DatabaseTable table = new DatabaseTable(menu, _athletTrainingData.PreferenceSettings, refPlans);
             table.FirstPlanDay = planDayFirst;
-            bool erg = table.SortEmulator();
+            bool erg = table.CreateWeekPlan();
             timer.Stop();
 
             if (table.PlanDescription != null)
