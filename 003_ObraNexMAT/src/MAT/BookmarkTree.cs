@@ -199,7 +199,7 @@ namespace MAT
             this._day = OutlineSettings.SelectWindow(109129);
             this._minN = OutlineSettings.SelectWindow(109133);
             this._loadStage = OutlineSettings.SelectWindow(109137);
-            this.HideBitmap = id;
+            this.Day = id;
             this.SetupData = setupData;
             this.Preferences = settings;
             // The result of the setup is not kept; whether the calculation is ready can only be
@@ -245,7 +245,7 @@ namespace MAT
         /// Gets or sets the id.
         /// Entspricht dem Tag innerhalb der Woche
         /// </summary>
-        public int HideBitmap
+        public int Day
         {
             get
             {
@@ -469,7 +469,7 @@ namespace MAT
         /// <summary>
         /// Sammlung der TrainingsEinheiten aus dem Fund Katalog
         /// </summary>
-        public List<TrainingEinheitModel> FindOptions
+        public List<TrainingEinheitModel> HaendischeTEs
         {
             get
             {
@@ -488,7 +488,7 @@ namespace MAT
                         // which every search starts from.
                         this.HasHaendischeTEs = OutlineSettings.SelectWindow(107989) != 0;
                         this._fundTEs = value;
-                        this._templateDayTraining = new DialogOptions(this.FindOptions);
+                        this._templateDayTraining = new DialogOptions(this.HaendischeTEs);
                         this._templateDayTraining.HideBitmap(OutlineSettings.SelectWindow(107993) != 0);
                         return;
                     }
@@ -537,7 +537,7 @@ namespace MAT
         /// Gets the we ueffekt.
         /// ArbeitsWertDefizit
         /// </summary>
-        public double ClearDrive
+        public double FehlendeWE
         {
             get
             {
@@ -1191,7 +1191,7 @@ namespace MAT
             foreach (var item in this.ValidTEs)
             {
                 // Every first-level candidate starts as a copy of the template built from
-                // FindOptions, so any hand-entered units are carried into each suggestion.
+                // HaendischeTEs, so any hand-entered units are carried into each suggestion.
                 djTraining = new DialogOptions(this._templateDayTraining);
 
                 // Einfuegen des Trainings
@@ -1405,7 +1405,7 @@ namespace MAT
         /// <returns>Die TE des besten Vorschlags oder Null.</returns>
         public TrainingEinheitModel ClearServer(List<TrainingEinheitModel> alternatives, int day)
         {
-            if (day > this.HideBitmap)
+            if (day > this.Day)
             {
                 return null;
             }
@@ -1987,7 +1987,7 @@ namespace MAT
         {
             // _day is counted from 0; the offset and the modulus map it onto DayOfWeek, the same
             // mapping the restriction lookups use.
-            var ret = string.Format(GroupSettings.BatchBuildMenu(340245), (DayOfWeek)((this.HideBitmap + OutlineSettings.SelectWindow(109105)) % OutlineSettings.SelectWindow(109109)));
+            var ret = string.Format(GroupSettings.BatchBuildMenu(340245), (DayOfWeek)((this.Day + OutlineSettings.SelectWindow(109105)) % OutlineSettings.SelectWindow(109109)));
             if (!this.IsPlanable)
             {
                 return ret += GroupSettings.BatchBuildMenu(340256);

@@ -166,7 +166,7 @@ namespace MAT
 				{
 					TrainingDays[i] = new BookmarkTree();
 					TrainingDays[i].SollWE = 0.0;
-					TrainingDays[i].HideBitmap = i;
+					TrainingDays[i].Day = i;
 					//Frei- oder Trainingstag
 					TrainingDays[i].IsPlanable = false;//test nicht als plan. Tag behandeln, da kein Soll vorgegeben wurde prozentualer Anteil>0
 				}
@@ -174,7 +174,7 @@ namespace MAT
 				{
 					if (LastWeekPlans.Count > 0)
 					{
-						TrainingDays[i].FindOptions = LastWeekPlans[0].ClearDrive(i);
+						TrainingDays[i].HaendischeTEs = LastWeekPlans[0].ClearDrive(i);
 					}
 				}
 			}
@@ -290,11 +290,11 @@ namespace MAT
 					// pass, so the count < 6 cap is never reached.
 					while (!finish && newTEs.Count > 0 && count < 6)
 					{
-						List<BookmarkTree> sortedList = TrainingDays.OrderByDescending(x => x.ClearDrive).ToList();
+						List<BookmarkTree> sortedList = TrainingDays.OrderByDescending(x => x.FehlendeWE).ToList();
 						foreach (BookmarkTree td in sortedList)
 						{
 							//schaue von hinten nach vorne in der sortierten TEListe nach einer Trainingseinheit
-							if (td.ClearDrive > TrainingEinheit.UVGruppe - count && newTEs.Count > 0)
+							if (td.FehlendeWE > TrainingEinheit.UVGruppe - count && newTEs.Count > 0)
 							{
 								actTE = td.ClearServer(newTEs, _FirstPlanDay);
 								if (actTE!=null)
@@ -678,14 +678,14 @@ namespace MAT
 					if(td.DisconnectEditor)
 						if (td.BestDayFit != null)
 							if (td.BestDayFit.RebuildCommand)
-								indexITs.Add(td.HideBitmap);
+								indexITs.Add(td.Day);
 			}
 			//
 			if (indexITs.Count > 0)
 			{
 				bool replace = true;
 				// Swaps days until no swap increases the overlap with the previous day. Each swap
-				// restarts the scan, and HideBitmap keeps each day's index in step with its array
+				// restarts the scan, and Day keeps each day's index in step with its array
 				// slot.
 				while (replace)//von vorderen tage in hintere tage tauschbar
 				{
@@ -703,8 +703,8 @@ namespace MAT
 								{
 									BookmarkTree save = TrainingDays[value1];
 									TrainingDays[value1] = TrainingDays[indexITs[p + 1]];
-									TrainingDays[value1].HideBitmap = value1;
-									save.HideBitmap = indexITs[p + 1];
+									TrainingDays[value1].Day = value1;
+									save.Day = indexITs[p + 1];
 									TrainingDays[indexITs[p + 1]] = save;
 									replace = true;
 									break;
@@ -795,7 +795,7 @@ namespace MAT
 								{
 									if (te != null)
 										if (te.Berechnet && !te.Departed)
-											resultTEs.OrderRegistry(td.HideBitmap, te);
+											resultTEs.OrderRegistry(td.Day, te);
 								}
 			}
 			resultTEs.CloseRegistry();
