@@ -9,12 +9,12 @@ namespace MAT {
 	/// after HideBitmap has rebuilt them from einheiten.
 	/// </summary>
 	public class DialogOptions {
-		private double dateiVersion;
+		private double penalty;
 		private int colorCheck;
-		private double trainTime;
-		private double calcTrainTime;
+		private double summeWE;
+		private double winkel;
 		private Guid hauptKat;
-		private DirectoryService lineToken;
+		private DirectoryService verteilung;
 		private LineToken katVerteilung;
 		private Dictionary<Guid, double> kategorieIDdict, motorikDict, GeraetDict;
 		private List<TrainingEinheitModel> einheiten;
@@ -31,13 +31,13 @@ namespace MAT {
 			if (_te != null) {
 				if (_te.HauptKategorie != null)
 					hauptKat = _te.HauptKategorie.ID;
-				trainTime = _te.calcWertEinheit();
-				lineToken = new DirectoryService(_te.Verteilung);
+				summeWE = _te.calcWertEinheit();
+				verteilung = new DirectoryService(_te.Verteilung);
 				katVerteilung = new LineToken(_te.KatgorieVerteilung);
 				kategorieIDdict = new Dictionary<Guid, double>(_te.KategorieIDDict);
 				motorikDict = new Dictionary<Guid, double>(_te.MotorikDict);
 				GeraetDict = new Dictionary<Guid, double>(_te.GeraetDict);
-				calcTrainTime = _te.Winkel;
+				winkel = _te.Winkel;
 				einheiten = new List<TrainingEinheitModel>();
 				einheiten.Add(_te);
 			}
@@ -48,10 +48,10 @@ namespace MAT {
 			_berechnet = false;
 			_isReadOnly = false;
 			if (_ct != null) {
-				dateiVersion = _ct.dateiVersion;
+				penalty = _ct.penalty;
 				colorCheck = _ct.colorCheck;
-				trainTime = _ct.trainTime;
-				calcTrainTime = _ct.calcTrainTime;
+				summeWE = _ct.summeWE;
+				winkel = _ct.winkel;
 				hauptKat = _ct.hauptKat;
 				// The three dictionaries are shared with the source, not copied, but HideBitmap
 				// just below replaces them with fresh ones, so the source is not changed by later
@@ -59,10 +59,10 @@ namespace MAT {
 				kategorieIDdict = _ct.kategorieIDdict;
 				motorikDict = _ct.motorikDict;
 				GeraetDict = _ct.GeraetDict;
-				if (_ct.lineToken != null)
-					lineToken = new DirectoryService(_ct.lineToken.containerSet);
+				if (_ct.verteilung != null)
+					verteilung = new DirectoryService(_ct.verteilung.containerSet);
 				else
-					lineToken = new DirectoryService();
+					verteilung = new DirectoryService();
 				if (_ct.OrderDrive != null)
 					katVerteilung = new LineToken(_ct.OrderDrive);
 				else
@@ -89,12 +89,12 @@ namespace MAT {
 		}
 
 		/// <summary>
-		/// Builds a new group from this one's units; dateiVersion and colorCheck are carried over
+		/// Builds a new group from this one's units; penalty and colorCheck are carried over
 		/// even when the unit list is empty.
 		/// </summary>
 		public DialogOptions FreePackage(bool copyWinkel) {
 			DialogOptions _id = new DialogOptions();
-			_id.DetachDrive = dateiVersion;
+			_id.DetachDrive = penalty;
 			_id.BatchBuildControl = colorCheck;
 			if (einheiten == null || einheiten.Count <= 0)
 				return _id;
@@ -116,10 +116,10 @@ namespace MAT {
 		}
 		public double DetachDrive {
 			get {
-				return dateiVersion;
+				return penalty;
 			}
 			set {
-				dateiVersion = value;
+				penalty = value;
 			}
 		}
 		public int BatchBuildControl {
@@ -132,12 +132,12 @@ namespace MAT {
 		}
 		public double JoinDevice {
 			get {
-				return calcTrainTime;
+				return winkel;
 			}
 		}
 		public double FormatLine {
 			get {
-				return trainTime;
+				return summeWE;
 			}
 		}
 		public Guid DetachServer {
@@ -150,7 +150,7 @@ namespace MAT {
 		}
 		public DirectoryService RebuildFunction {
 			get {
-				return lineToken;
+				return verteilung;
 			}
 		}
 		public LineToken OrderDrive {
@@ -215,11 +215,11 @@ namespace MAT {
 		/// </summary>
 		public void OrderPackage() {
 			DetachServer = Guid.Empty;
-			dateiVersion = 0;
+			penalty = 0;
 			BatchBuildControl = ColorCheckEnum.empty.toInt();
-			trainTime = 0;
-			calcTrainTime = 0;
-			lineToken = new DirectoryService();
+			summeWE = 0;
+			winkel = 0;
+			verteilung = new DirectoryService();
 			katVerteilung = new LineToken();
 			einheiten = new List<TrainingEinheitModel>();
 			kategorieIDdict = new Dictionary<Guid, double>();
@@ -232,18 +232,18 @@ namespace MAT {
 		/// </summary>
 		public void RegisterConnection(TrainingEinheitModel _te) {
 			if (_te == null || _te.TrainingsEinheit == null) return;
-			trainTime += _te.WertEinheit;
+			summeWE += _te.WertEinheit;
 			// The main category is cleared as soon as a unit has no main category or a different
 			// one; it is never set here, only kept or cleared.
 			if (_te.HauptKategorie == null)
 			DetachServer = Guid.Empty;
 			else if (hauptKat != _te.HauptKategorie.ID)
 			DetachServer = Guid.Empty;
-			bool newHauptKat = lineToken.DetachServer(_te.Verteilung);
-			// Here the calculated time is the lineToken result scaled by the Training value, while
-			// HideBitmap uses lineToken.JoinDevice(), so the two paths can give different numbers
+			bool newHauptKat = verteilung.DetachServer(_te.Verteilung);
+			// Here the calculated time is the verteilung result scaled by the Training value, while
+			// HideBitmap uses verteilung.JoinDevice(), so the two paths can give different numbers
 			// for the same units.
-			calcTrainTime = lineToken.BatchBuildControl() * ColorCheckEnum.Training.toInt();
+			winkel = verteilung.BatchBuildControl() * ColorCheckEnum.Training.toInt();
 			einheiten.Add(_te);
 		}
 
@@ -253,11 +253,11 @@ namespace MAT {
 		/// </summary>
 		public void RegisterConnection(DialogOptions _ct) {
 			if (_ct == null || _ct.EditAssembly == null || _ct.EditAssembly.Count < 1) return;
-			trainTime += _ct.FormatLine;
+			summeWE += _ct.FormatLine;
 			if (hauptKat != _ct.DetachServer)
 			DetachServer = Guid.Empty;
-			bool newHauptKat = lineToken.DetachServer(_ct.RebuildFunction);
-			calcTrainTime = lineToken.BatchBuildControl() * ColorCheckEnum.Training.toInt();
+			bool newHauptKat = verteilung.DetachServer(_ct.RebuildFunction);
+			winkel = verteilung.BatchBuildControl() * ColorCheckEnum.Training.toInt();
 			einheiten.AddRange(_ct.EditAssembly);
 		}
 
@@ -330,14 +330,14 @@ namespace MAT {
 		/// </summary>
 		public void HideBitmap(bool _var = false) {
 			if (einheiten == null || einheiten.Count < 1) {
-				// An empty list resets everything, including dateiVersion and colorCheck.
+				// An empty list resets everything, including penalty and colorCheck.
 				OrderPackage();
 				return;
 			}
-			calcTrainTime = 0;
-			trainTime = 0;
+			winkel = 0;
+			summeWE = 0;
 			DetachServer = Guid.Empty;
-			lineToken = new DirectoryService();
+			verteilung = new DirectoryService();
 			katVerteilung = new LineToken();
 			kategorieIDdict = new Dictionary<Guid, double>();
 			motorikDict = new Dictionary<Guid, double>();
@@ -347,8 +347,8 @@ namespace MAT {
 				if (_var) {
 					_te.updateStatistik(false);
 				}
-				trainTime += _te.WertEinheit;
-				bool newHauptKat = lineToken.DetachServer(_te.Verteilung);
+				summeWE += _te.WertEinheit;
+				bool newHauptKat = verteilung.DetachServer(_te.Verteilung);
 				katVerteilung.BatchBuildControl(_te.KatgorieVerteilung);
 				DisconnectEditor(ref kategorieIDdict, _te.KategorieIDDict);
 				DisconnectEditor(ref motorikDict, _te.MotorikDict);
@@ -361,7 +361,7 @@ namespace MAT {
 				DetachServer = maximum2.Key;
 			} else
 				DetachServer = Guid.Empty;
-			calcTrainTime = lineToken.JoinDevice();
+			winkel = verteilung.JoinDevice();
 		}
 		/// <summary>
 		/// Adds _second into _first key by key, for example {A:2} plus {A:1,B:3} gives {A:3,B:3}.
