@@ -7,13 +7,13 @@ using ObraNex.MAT.Models;
 
 namespace MAT {
     public class LineStream : TrainingBaseDataModel {
-        private TrainingsPlanTab queryHandle = new TrainingsPlanTab();
+        private TrainingsPlanTab planTab = new TrainingsPlanTab();
         private Guid colorToken;
         private Guid containerSet = Guid.Empty;
         private string userData = "";
         private string captionLength = "";
-        private DialogOptions[] cancelEnabled;
-        private int lockHeader = OutlineSettings.SelectWindow(112673);
+        private DialogOptions[] tage;
+        private int tageAnzahl = OutlineSettings.SelectWindow(112673);
         private int queryDisposed;
         private double categoryInstance;
         private double handlerHandle;
@@ -21,8 +21,8 @@ namespace MAT {
         private LineToken sessionEnabled;
         private bool filterAvailable;
         private TEMCacheModel childPath;
-        private DayOfWeek nameDisposed = (DayOfWeek)OutlineSettings.SelectWindow(112677);
-        private DateTime query = DateTime.Now;
+        private DayOfWeek startTag = (DayOfWeek)OutlineSettings.SelectWindow(112677);
+        private DateTime startDatum = DateTime.Now;
 
         public LineStream() {
             JoinDevice();
@@ -30,13 +30,13 @@ namespace MAT {
         }
 
         public LineStream(TrainingCommonDataModel queryHandle, ModelFactory colorToken, Guid containerSet) {
-            this.queryHandle = new TrainingsPlanTab();
+            this.planTab = new TrainingsPlanTab();
             this.containerSet = Guid.Empty;
             userData = "";
             captionLength = "";
-            lockHeader = OutlineSettings.SelectWindow(112681);
-            nameDisposed = (DayOfWeek)OutlineSettings.SelectWindow(112685);
-            query = DateTime.Now;
+            tageAnzahl = OutlineSettings.SelectWindow(112681);
+            startTag = (DayOfWeek)OutlineSettings.SelectWindow(112685);
+            startDatum = DateTime.Now;
             CommonDataModel = queryHandle;
             MFactory = colorToken;
             // The defaults are assigned before loading. If loading fails, the array is sized from
@@ -48,26 +48,26 @@ namespace MAT {
         }
 
         public LineStream(LineStream queryHandle, bool colorToken, Guid containerSet = default) {
-            this.queryHandle = new TrainingsPlanTab();
+            this.planTab = new TrainingsPlanTab();
             this.containerSet = Guid.Empty;
             userData = "";
             captionLength = "";
-            lockHeader = OutlineSettings.SelectWindow(112689);
-            nameDisposed = (DayOfWeek)OutlineSettings.SelectWindow(112693);
-            query = DateTime.Now;
+            tageAnzahl = OutlineSettings.SelectWindow(112689);
+            startTag = (DayOfWeek)OutlineSettings.SelectWindow(112693);
+            startDatum = DateTime.Now;
 
             if (queryHandle == null) {
-                if (lockHeader < OutlineSettings.SelectWindow(112697)) {
+                if (tageAnzahl < OutlineSettings.SelectWindow(112697)) {
                     // For a new empty plan, a day count below the threshold is raised to the
                     // minimum.
-                    lockHeader = OutlineSettings.SelectWindow(112701);
+                    tageAnzahl = OutlineSettings.SelectWindow(112701);
                 }
 
                 JoinDevice();
                 return;
             }
 
-            this.queryHandle = new TrainingsPlanTab();
+            this.planTab = new TrainingsPlanTab();
 
             DetachServer = queryHandle.DetachServer;
             RebuildFunction = containerSet;
@@ -75,10 +75,10 @@ namespace MAT {
             OrderDrive = queryHandle.OrderDrive;
             SelectNode = queryHandle.SelectNode;
 
-            lockHeader = queryHandle.SearchProject;
+            tageAnzahl = queryHandle.SearchProject;
 
-            nameDisposed = queryHandle.EditAssembly;
-            query = queryHandle.NavigateMenuItem;
+            startTag = queryHandle.EditAssembly;
+            startDatum = queryHandle.NavigateMenuItem;
 
             filterAvailable = queryHandle.ListDisk;
 
@@ -92,9 +92,9 @@ namespace MAT {
                         // When the flag is set, each day gets its own copy through FreePackage.
                         // Otherwise the same day objects are shared between both plans, and
                         // changes show up in both.
-                        cancelEnabled[a] = queryHandle.OpenDeployment[a].FreePackage(OutlineSettings.SelectWindow(112709) != 0);
+                        tage[a] = queryHandle.OpenDeployment[a].FreePackage(OutlineSettings.SelectWindow(112709) != 0);
                     } else {
-                        cancelEnabled[a] = queryHandle.OpenDeployment[a];
+                        tage[a] = queryHandle.OpenDeployment[a];
                     }
                 }
             }
@@ -105,17 +105,17 @@ namespace MAT {
         }
 
         public void JoinDevice() {
-            if (lockHeader <= OutlineSettings.SelectWindow(112161)) {
-                lockHeader = OutlineSettings.SelectWindow(112165);
+            if (tageAnzahl <= OutlineSettings.SelectWindow(112161)) {
+                tageAnzahl = OutlineSettings.SelectWindow(112165);
             }
             // The array is always replaced. Any sessions held before the call are dropped, so
             // callers that copy days must do so after this call.
-            cancelEnabled = new DialogOptions[lockHeader];
+            tage = new DialogOptions[tageAnzahl];
         }
 
         public TrainingsPlanTab FormatLine {
-            get { return queryHandle; }
-            set { queryHandle = value; }
+            get { return planTab; }
+            set { planTab = value; }
         }
 
         /// <summary>
@@ -124,50 +124,50 @@ namespace MAT {
         /// </summary>
         public Guid DetachServer {
             get {
-                if (queryHandle != null)
-                    colorToken = queryHandle.ID;
+                if (planTab != null)
+                    colorToken = planTab.ID;
                 return colorToken;
             }
             set {
                 colorToken = value;
-                if (queryHandle != null)
-                    queryHandle.ID = colorToken;
+                if (planTab != null)
+                    planTab.ID = colorToken;
             }
         }
         public Guid RebuildFunction {
             get {
-                if (queryHandle != null)
-                    containerSet = queryHandle.OwnerID;
+                if (planTab != null)
+                    containerSet = planTab.OwnerID;
                 return containerSet;
             }
             set {
                 containerSet = value;
-                if (queryHandle != null)
-                    queryHandle.OwnerID = containerSet;
+                if (planTab != null)
+                    planTab.OwnerID = containerSet;
             }
         }
         public string OrderDrive {
             get {
-                if (queryHandle != null)
-                    userData = queryHandle.Name;
+                if (planTab != null)
+                    userData = planTab.Name;
                 return userData;
             }
             set {
                 userData = value;
-                if (queryHandle != null)
-                    queryHandle.Name = userData;
+                if (planTab != null)
+                    planTab.Name = userData;
             }
         }
         public string SelectNode {
             get {
-                if (queryHandle != null)
-                    captionLength = queryHandle.Beschreibung;
+                if (planTab != null)
+                    captionLength = planTab.Beschreibung;
                 return captionLength;
             }
             set {
                 captionLength = value;
-                if (queryHandle != null)
-                    queryHandle.Beschreibung = captionLength;
+                if (planTab != null)
+                    planTab.Beschreibung = captionLength;
             }
         }
         /// <summary>
@@ -175,31 +175,31 @@ namespace MAT {
         /// smaller of the old and new length, and days past the new length are discarded.
         /// </summary>
         public int SearchProject {
-            get { return lockHeader; }
+            get { return tageAnzahl; }
             set {
                 if (value <= OutlineSettings.SelectWindow(112169)) {
-                    lockHeader = OutlineSettings.SelectWindow(112173);
+                    tageAnzahl = OutlineSettings.SelectWindow(112173);
                 } else {
-                    lockHeader = value;
+                    tageAnzahl = value;
                 }
 
-                if (cancelEnabled == null) {
-                    cancelEnabled = new DialogOptions[lockHeader];
+                if (tage == null) {
+                    tage = new DialogOptions[tageAnzahl];
                 } else {
-                    DialogOptions[] tempOpts = new DialogOptions[lockHeader];
-                    int currentOptsLen = cancelEnabled.Length;
-                    if (currentOptsLen > lockHeader) {
-                        currentOptsLen = lockHeader;
+                    DialogOptions[] tempOpts = new DialogOptions[tageAnzahl];
+                    int currentOptsLen = tage.Length;
+                    if (currentOptsLen > tageAnzahl) {
+                        currentOptsLen = tageAnzahl;
                     }
                     for (int a = OutlineSettings.SelectWindow(112177); a < currentOptsLen; a += OutlineSettings.SelectWindow(112181)) {
-                        tempOpts[a] = cancelEnabled[a];
+                        tempOpts[a] = tage[a];
                     }
-                    cancelEnabled = tempOpts;
+                    tage = tempOpts;
                 }
             }
         }
         public DialogOptions[] OpenDeployment {
-            get { return cancelEnabled; }
+            get { return tage; }
         }
         /// <summary>
         /// This is derived from the start date every time it is read, so it cannot drift from the
@@ -207,14 +207,14 @@ namespace MAT {
         /// </summary>
         public DayOfWeek EditAssembly {
             get {
-                nameDisposed = query.DayOfWeek;
-                return nameDisposed;
+                startTag = startDatum.DayOfWeek;
+                return startTag;
             }
         }
         public DateTime NavigateMenuItem {
-            get { return query; }
+            get { return startDatum; }
             set {
-                query = value;
+                startDatum = value;
             }
         }
         /// <summary>
@@ -223,11 +223,11 @@ namespace MAT {
         /// </summary>
         public int RebuildCommand {
             get {
-                if (cancelEnabled == null || cancelEnabled.Length < OutlineSettings.SelectWindow(112185)) {
+                if (tage == null || tage.Length < OutlineSettings.SelectWindow(112185)) {
                     queryDisposed = OutlineSettings.SelectWindow(112189);
                 } else {
                     int results = OutlineSettings.SelectWindow(112193);
-                    foreach (DialogOptions p in cancelEnabled) {
+                    foreach (DialogOptions p in tage) {
                         if (p != null) {
                             if (p.FormatLine > OutlineSettings.UncheckContext(112201)) {
                                 results += OutlineSettings.SelectWindow(112209);
@@ -270,41 +270,41 @@ namespace MAT {
         /// Replaces the whole day entry, null included, rather than merging. It returns the
         /// false-mapped constant when the index is outside the array.
         /// </summary>
-        public bool DisconnectEditor(int queryHandle, DialogOptions colorToken) {
-            if (cancelEnabled == null || queryHandle < OutlineSettings.SelectWindow(112217) ||
-                cancelEnabled.Length <= queryHandle
+        public bool DisconnectEditor(int tag, DialogOptions option) {
+            if (tage == null || tag < OutlineSettings.SelectWindow(112217) ||
+                tage.Length <= tag
             ) { return OutlineSettings.SelectWindow(112221) != 0; }
 
-            cancelEnabled[queryHandle] = colorToken;
+            tage[tag] = option;
             return OutlineSettings.SelectWindow(112225) != 0;
         }
 
-        public bool DisconnectEditor(DayOfWeek queryHandle, DialogOptions colorToken) {
-            if (cancelEnabled == null) { return OutlineSettings.SelectWindow(112229) != 0; }
+        public bool DisconnectEditor(DayOfWeek wochentag, DialogOptions option) {
+            if (tage == null) { return OutlineSettings.SelectWindow(112229) != 0; }
             // The weekday is turned into a slot offset from the plan's start day. The sum is
             // reduced by the modulus so the offset stays within one week. Because of that, a
             // weekday can only reach slots inside the first week, even when the plan is longer.
-            int num = ((int)queryHandle + OutlineSettings.SelectWindow(112233) - ModelTools.getDayIndex(query)) %
+            int num = ((int)wochentag + OutlineSettings.SelectWindow(112233) - ModelTools.getDayIndex(startDatum)) %
                       OutlineSettings.SelectWindow(112237);
 
-            if (num < OutlineSettings.SelectWindow(112241) || cancelEnabled.Length <= num)
+            if (num < OutlineSettings.SelectWindow(112241) || tage.Length <= num)
                 return OutlineSettings.SelectWindow(112245) != 0;
 
-            cancelEnabled[num] = colorToken;
+            tage[num] = option;
             return OutlineSettings.SelectWindow(112249) != 0;
         }
 
-        public bool DisconnectEditor(DateTime queryHandle, DialogOptions colorToken) {
-            if (cancelEnabled == null) { return OutlineSettings.SelectWindow(112253) != 0; }
+        public bool DisconnectEditor(DateTime datum, DialogOptions option) {
+            if (tage == null) { return OutlineSettings.SelectWindow(112253) != 0; }
             // TimeSpan.Days truncates toward zero, so the time of day counts. With a start of
             // Monday 10:00, Wednesday 09:00 gives 1 day 23 hours, so Days is 1 and the entry goes
             // to the second slot, not the third. Any time before the start time counts as the
             // start date itself, because it truncates to 0.
-            int num = (queryHandle - query).Days;
-            if (num < OutlineSettings.SelectWindow(112257) || cancelEnabled.Length <= num)
+            int num = (datum - startDatum).Days;
+            if (num < OutlineSettings.SelectWindow(112257) || tage.Length <= num)
                 return OutlineSettings.SelectWindow(112261) != 0;
 
-            cancelEnabled[num] = colorToken;
+            tage[num] = option;
             return OutlineSettings.SelectWindow(112265) != 0;
         }
 
@@ -312,96 +312,96 @@ namespace MAT {
         /// Merges into the day and creates the day entry on first use. Out-of-range indexes are
         /// rejected without any change.
         /// </summary>
-        public bool OrderRegistry(int queryHandle, TrainingEinheitModel colorToken) {
-            if (cancelEnabled == null || queryHandle < OutlineSettings.SelectWindow(112269) ||
-                cancelEnabled.Length <= queryHandle
+        public bool OrderRegistry(int tag, TrainingEinheitModel te) {
+            if (tage == null || tag < OutlineSettings.SelectWindow(112269) ||
+                tage.Length <= tag
             ) { return OutlineSettings.SelectWindow(112273) != 0; }
 
-            if (cancelEnabled[queryHandle] == null)
-                cancelEnabled[queryHandle] = new DialogOptions();
+            if (tage[tag] == null)
+                tage[tag] = new DialogOptions();
 
-            cancelEnabled[queryHandle].RegisterConnection(colorToken);
+            tage[tag].RegisterConnection(te);
             return OutlineSettings.SelectWindow(112277) != 0;
         }
 
-        public bool OrderRegistry(int queryHandle, DialogOptions colorToken) {
-            if (cancelEnabled == null || queryHandle < OutlineSettings.SelectWindow(112281) ||
-                cancelEnabled.Length <= queryHandle
+        public bool OrderRegistry(int tag, DialogOptions option) {
+            if (tage == null || tag < OutlineSettings.SelectWindow(112281) ||
+                tage.Length <= tag
             ) { return OutlineSettings.SelectWindow(112285) != 0; }
 
-            if (cancelEnabled[queryHandle] == null)
-                cancelEnabled[queryHandle] = new DialogOptions();
+            if (tage[tag] == null)
+                tage[tag] = new DialogOptions();
 
-            cancelEnabled[queryHandle].RegisterConnection(colorToken);
+            tage[tag].RegisterConnection(option);
             return OutlineSettings.SelectWindow(112289) != 0;
         }
 
-        public bool OrderRegistry(DayOfWeek queryHandle, TrainingEinheitModel colorToken) {
-            if (cancelEnabled == null) { return OutlineSettings.SelectWindow(112293) != 0; }
-            int num = ((int)queryHandle + OutlineSettings.SelectWindow(112297) - ModelTools.getDayIndex(query)) %
+        public bool OrderRegistry(DayOfWeek wochentag, TrainingEinheitModel te) {
+            if (tage == null) { return OutlineSettings.SelectWindow(112293) != 0; }
+            int num = ((int)wochentag + OutlineSettings.SelectWindow(112297) - ModelTools.getDayIndex(startDatum)) %
                       OutlineSettings.SelectWindow(112301);
 
-            if (num < OutlineSettings.SelectWindow(112305) || cancelEnabled.Length <= num)
+            if (num < OutlineSettings.SelectWindow(112305) || tage.Length <= num)
                 return OutlineSettings.SelectWindow(112309) != 0;
 
-            if (cancelEnabled[num] == null)
-                cancelEnabled[num] = new DialogOptions();
+            if (tage[num] == null)
+                tage[num] = new DialogOptions();
 
-            cancelEnabled[num].RegisterConnection(colorToken);
+            tage[num].RegisterConnection(te);
             return OutlineSettings.SelectWindow(112313) != 0;
         }
 
-        public bool OrderRegistry(DayOfWeek queryHandle, DialogOptions colorToken) {
-            if (cancelEnabled == null) { return OutlineSettings.SelectWindow(112317) != 0; }
-            int num = ((int)queryHandle + OutlineSettings.SelectWindow(112321) - ModelTools.getDayIndex(query)) %
+        public bool OrderRegistry(DayOfWeek wochentag, DialogOptions option) {
+            if (tage == null) { return OutlineSettings.SelectWindow(112317) != 0; }
+            int num = ((int)wochentag + OutlineSettings.SelectWindow(112321) - ModelTools.getDayIndex(startDatum)) %
                       OutlineSettings.SelectWindow(112325);
 
-            if (num < OutlineSettings.SelectWindow(112329) || cancelEnabled.Length <= num)
+            if (num < OutlineSettings.SelectWindow(112329) || tage.Length <= num)
                 return OutlineSettings.SelectWindow(112333) != 0;
 
-            if (cancelEnabled[num] == null)
-                cancelEnabled[num] = new DialogOptions();
+            if (tage[num] == null)
+                tage[num] = new DialogOptions();
 
-            cancelEnabled[num].RegisterConnection(colorToken);
+            tage[num].RegisterConnection(option);
             return OutlineSettings.SelectWindow(112337) != 0;
         }
 
-        public bool OrderRegistry(DateTime queryHandle, TrainingEinheitModel colorToken) {
-            if (cancelEnabled == null) { return OutlineSettings.SelectWindow(112341) != 0; }
-            int num = (queryHandle - query).Days;
-            if (num < OutlineSettings.SelectWindow(112345) || cancelEnabled.Length <= num)
+        public bool OrderRegistry(DateTime datum, TrainingEinheitModel te) {
+            if (tage == null) { return OutlineSettings.SelectWindow(112341) != 0; }
+            int num = (datum - startDatum).Days;
+            if (num < OutlineSettings.SelectWindow(112345) || tage.Length <= num)
                 return OutlineSettings.SelectWindow(112349) != 0;
 
-            if (cancelEnabled[num] == null)
-                cancelEnabled[num] = new DialogOptions();
+            if (tage[num] == null)
+                tage[num] = new DialogOptions();
 
-            cancelEnabled[num].RegisterConnection(colorToken);
+            tage[num].RegisterConnection(te);
             return OutlineSettings.SelectWindow(112353) != 0;
         }
 
-        public bool OrderRegistry(DateTime queryHandle, DialogOptions colorToken) {
-            if (cancelEnabled == null) { return OutlineSettings.SelectWindow(112357) != 0; }
-            int num = (queryHandle - query).Days;
-            if (num < OutlineSettings.SelectWindow(112361) || cancelEnabled.Length <= num)
+        public bool OrderRegistry(DateTime datum, DialogOptions option) {
+            if (tage == null) { return OutlineSettings.SelectWindow(112357) != 0; }
+            int num = (datum - startDatum).Days;
+            if (num < OutlineSettings.SelectWindow(112361) || tage.Length <= num)
                 return OutlineSettings.SelectWindow(112365) != 0;
 
-            if (cancelEnabled[num] == null)
-                cancelEnabled[num] = new DialogOptions();
+            if (tage[num] == null)
+                tage[num] = new DialogOptions();
 
-            cancelEnabled[num].RegisterConnection(colorToken);
+            tage[num].RegisterConnection(option);
             return OutlineSettings.SelectWindow(112369) != 0;
         }
 
-        public DialogOptions FindOptions(int queryHandle) {
-            if (cancelEnabled == null || queryHandle < OutlineSettings.SelectWindow(112373) ||
-                cancelEnabled.Length <= queryHandle
+        public DialogOptions FindOptions(int tag) {
+            if (tage == null || tag < OutlineSettings.SelectWindow(112373) ||
+                tage.Length <= tag
             ) { return null; }
 
-            return cancelEnabled[queryHandle];
+            return tage[tag];
         }
 
-        public List<TrainingEinheitModel> ClearDrive(int queryHandle) {
-            DialogOptions tOptions = FindOptions(queryHandle);
+        public List<TrainingEinheitModel> ClearDrive(int tag) {
+            DialogOptions tOptions = FindOptions(tag);
 
             if (tOptions != null)
                 return tOptions.EditAssembly;
@@ -409,32 +409,32 @@ namespace MAT {
             return null;
         }
 
-        public DialogOptions FindOptions(DayOfWeek queryHandle) {
-            if (cancelEnabled == null) { return null; }
-            int num = ((int)queryHandle +
+        public DialogOptions FindOptions(DayOfWeek wochentag) {
+            if (tage == null) { return null; }
+            int num = ((int)wochentag +
                        OutlineSettings.SelectWindow(112377) -
-                       ModelTools.getDayIndex(query)) %
+                       ModelTools.getDayIndex(startDatum)) %
                       OutlineSettings.SelectWindow(112381);
 
-            if (num < OutlineSettings.SelectWindow(112385) || cancelEnabled.Length <= num) {
+            if (num < OutlineSettings.SelectWindow(112385) || tage.Length <= num) {
                 return null;
             }
 
-            return cancelEnabled[num];
+            return tage[num];
         }
 
-        public DialogOptions FindOptions(DateTime queryHandle) {
-            if (cancelEnabled == null) { return null; }
-            int num = (queryHandle - query).Days;
-            if (num < OutlineSettings.SelectWindow(112389) || cancelEnabled.Length <= num) {
+        public DialogOptions FindOptions(DateTime datum) {
+            if (tage == null) { return null; }
+            int num = (datum - startDatum).Days;
+            if (num < OutlineSettings.SelectWindow(112389) || tage.Length <= num) {
                 return null;
             }
 
-            return cancelEnabled[num];
+            return tage[num];
         }
 
         public void ConnectNode(LineStream queryHandle, int colorToken) {
-            if (queryHandle == null || queryHandle.OpenDeployment == null || cancelEnabled == null)
+            if (queryHandle == null || queryHandle.OpenDeployment == null || tage == null)
                 return;
 
             if (colorToken < OutlineSettings.SelectWindow(112393)) {
@@ -452,8 +452,8 @@ namespace MAT {
             // plan are dropped.
             int b = queryHandle.OpenDeployment.Length + colorToken;
 
-            if (b > cancelEnabled.Length) {
-                b = cancelEnabled.Length;
+            if (b > tage.Length) {
+                b = tage.Length;
             }
 
             for (int c = a; c < b; c += OutlineSettings.SelectWindow(112409)) {
@@ -462,11 +462,11 @@ namespace MAT {
                 // the target slot are kept.
                 int source = c - colorToken;
                 if (source >= 0 && queryHandle.OpenDeployment[source] != null) {
-                    if (cancelEnabled[c] == null) {
-                        cancelEnabled[c] = new DialogOptions();
+                    if (tage[c] == null) {
+                        tage[c] = new DialogOptions();
                     }
 
-                    cancelEnabled[c].RegisterConnection(queryHandle.OpenDeployment[source]);
+                    tage[c].RegisterConnection(queryHandle.OpenDeployment[source]);
                 }
             }
 
@@ -474,13 +474,13 @@ namespace MAT {
         }
 
         public void JoinMethod(LineStream queryHandle) {
-            if (queryHandle == null || queryHandle.OpenDeployment == null || cancelEnabled == null)
+            if (queryHandle == null || queryHandle.OpenDeployment == null || tage == null)
                 return;
 
             // The start-date difference is reduced by the modulus, and a negative remainder is
             // shifted back up. The other plan is then placed at a weekday-aligned offset rather
             // than at its absolute date distance.
-            int a = (queryHandle.NavigateMenuItem - query).Days %
+            int a = (queryHandle.NavigateMenuItem - startDatum).Days %
                     OutlineSettings.SelectWindow(112413);
 
             if (a < OutlineSettings.SelectWindow(112417)) {
@@ -495,14 +495,14 @@ namespace MAT {
         /// none does. The match test itself belongs to DisconnectForm.
         /// </summary>
         public int CloseMenuItem(TrainingEinheitModel queryHandle) {
-            if (cancelEnabled == null || cancelEnabled.Length < OutlineSettings.SelectWindow(112425) ||
+            if (tage == null || tage.Length < OutlineSettings.SelectWindow(112425) ||
                 queryHandle == null
             )
                 return OutlineSettings.SelectWindow(112429);
 
-            for (int a = OutlineSettings.SelectWindow(112433); a < cancelEnabled.Length; a += OutlineSettings.SelectWindow(112437)) {
-                if (cancelEnabled[a] != null) {
-                    if (cancelEnabled[a].DisconnectForm(queryHandle)) {
+            for (int a = OutlineSettings.SelectWindow(112433); a < tage.Length; a += OutlineSettings.SelectWindow(112437)) {
+                if (tage[a] != null) {
+                    if (tage[a].DisconnectForm(queryHandle)) {
                         return a;
                     }
                 }
@@ -514,13 +514,13 @@ namespace MAT {
         /// Compares by reference, so an equal but separate day object is not found.
         /// </summary>
         public int SelectStub(DialogOptions queryHandle) {
-            if (cancelEnabled == null || cancelEnabled.Length < OutlineSettings.SelectWindow(112445) ||
+            if (tage == null || tage.Length < OutlineSettings.SelectWindow(112445) ||
                 queryHandle == null
             )
                 return OutlineSettings.SelectWindow(112449);
 
-            for (int a = OutlineSettings.SelectWindow(112453); a < cancelEnabled.Length; a += OutlineSettings.SelectWindow(112457)) {
-                if (cancelEnabled[a] != null && cancelEnabled[a] == queryHandle) {
+            for (int a = OutlineSettings.SelectWindow(112453); a < tage.Length; a += OutlineSettings.SelectWindow(112457)) {
+                if (tage[a] != null && tage[a] == queryHandle) {
                     return a;
                 }
             }
@@ -542,9 +542,9 @@ namespace MAT {
         /// </summary>
         public DialogOptions JoinFunction() {
             DialogOptions results = new DialogOptions();
-            if (cancelEnabled != null)
-                if (cancelEnabled.Length != 0) {
-                    foreach (DialogOptions p in cancelEnabled) {
+            if (tage != null)
+                if (tage.Length != 0) {
+                    foreach (DialogOptions p in tage) {
                         if (p != null) results.RegisterConnection(p);
                     }
                 }
@@ -556,9 +556,9 @@ namespace MAT {
         public List<TrainingEinheitModel> UnregisterAssembly() {
             List<TrainingEinheitModel> tEinheiten = new List<TrainingEinheitModel>();
 
-            if (cancelEnabled != null)
-                if (cancelEnabled.Length != 0) {
-                    foreach (DialogOptions p in cancelEnabled) {
+            if (tage != null)
+                if (tage.Length != 0) {
+                    foreach (DialogOptions p in tage) {
                         if (p != null) tEinheiten.AddRange(p.ShowAspect());
                     }
                 }
@@ -573,20 +573,20 @@ namespace MAT {
         public List<TrainingEinheitModel> ClearRegistry(int queryHandle) {
             List<TrainingEinheitModel> tEinheiten = new List<TrainingEinheitModel>();
 
-            if (cancelEnabled == null || cancelEnabled.Length < OutlineSettings.SelectWindow(112485) ||
+            if (tage == null || tage.Length < OutlineSettings.SelectWindow(112485) ||
                 queryHandle < OutlineSettings.SelectWindow(112489)
             ) return tEinheiten;
 
             for (int intI = OutlineSettings.SelectWindow(112493);
-                 intI < cancelEnabled.Length;
+                 intI < tage.Length;
                  intI += OutlineSettings.SelectWindow(112501)
             ) {
-                if (intI < queryHandle && cancelEnabled[intI] != null)
-                    if (cancelEnabled[intI].EditAssembly != null)
-                        if (cancelEnabled[intI].EditAssembly.Count >
+                if (intI < queryHandle && tage[intI] != null)
+                    if (tage[intI].EditAssembly != null)
+                        if (tage[intI].EditAssembly.Count >
                             OutlineSettings.SelectWindow(112497)
                         ) {
-                            tEinheiten.AddRange(cancelEnabled[intI].EditAssembly);
+                            tEinheiten.AddRange(tage[intI].EditAssembly);
                         }
             }
 
@@ -600,8 +600,8 @@ namespace MAT {
         public List<TrainingEinheitModel> ConnectIcon(int queryHandle) {
             List<TrainingEinheitModel> tEinheiten = new List<TrainingEinheitModel>();
 
-            if (cancelEnabled == null ||
-                cancelEnabled.Length < OutlineSettings.SelectWindow(112505)) {
+            if (tage == null ||
+                tage.Length < OutlineSettings.SelectWindow(112505)) {
                 return tEinheiten;
             }
 
@@ -609,13 +609,13 @@ namespace MAT {
                 queryHandle = OutlineSettings.SelectWindow(112513);
             }
 
-            for (int intI = queryHandle; intI < cancelEnabled.Length; intI += OutlineSettings.SelectWindow(112521)) {
-                if (cancelEnabled[intI] != null)
-                    if (cancelEnabled[intI].EditAssembly != null)
-                        if (cancelEnabled[intI].EditAssembly.Count >
+            for (int intI = queryHandle; intI < tage.Length; intI += OutlineSettings.SelectWindow(112521)) {
+                if (tage[intI] != null)
+                    if (tage[intI].EditAssembly != null)
+                        if (tage[intI].EditAssembly.Count >
                             OutlineSettings.SelectWindow(112517)
                         ) {
-                            tEinheiten.AddRange(cancelEnabled[intI].EditAssembly);
+                            tEinheiten.AddRange(tage[intI].EditAssembly);
                         }
             }
 
@@ -627,15 +627,15 @@ namespace MAT {
         /// summaries. Indexes out of range do nothing.
         /// </summary>
         public void UpdateTreeNode(int queryHandle) {
-            if (cancelEnabled == null) return;
+            if (tage == null) return;
 
-            if (cancelEnabled.Length <= queryHandle ||
+            if (tage.Length <= queryHandle ||
                 queryHandle < OutlineSettings.SelectWindow(112525)) return;
 
             DialogOptions tOptions = null;
 
-            for (int a = queryHandle; a < cancelEnabled.Length; a += OutlineSettings.SelectWindow(112529)) {
-                tOptions = cancelEnabled[a];
+            for (int a = queryHandle; a < tage.Length; a += OutlineSettings.SelectWindow(112529)) {
+                tOptions = tage[a];
                 if (tOptions != null) {
                     tOptions.JoinMethod();
                 }
@@ -645,15 +645,15 @@ namespace MAT {
         }
 
         public void FormatActivator(int queryHandle) {
-            if (cancelEnabled == null) return;
+            if (tage == null) return;
 
-            if (cancelEnabled.Length <= queryHandle ||
+            if (tage.Length <= queryHandle ||
                 queryHandle < OutlineSettings.SelectWindow(112533)) return;
 
             DialogOptions tOptions = null;
 
-            for (int a = queryHandle; a < cancelEnabled.Length; a += OutlineSettings.SelectWindow(112537)) {
-                tOptions = cancelEnabled[a];
+            for (int a = queryHandle; a < tage.Length; a += OutlineSettings.SelectWindow(112537)) {
+                tOptions = tage[a];
                 if (tOptions != null) {
                     tOptions.CloseMenuItem();
                 }
@@ -680,13 +680,13 @@ namespace MAT {
             // The sync runs before the null check. When no plan row is found, the model fields
             // keep their current values, and only the ORM object is replaced by a fresh one
             // carrying the requested id.
-            queryHandle = DatabaseProvider.TrTDataProvider.getTrainingsPlanByID(id);
+            planTab = DatabaseProvider.TrTDataProvider.getTrainingsPlanByID(id);
 
             syncORMToModel();
 
-            if (queryHandle == null) {
-                queryHandle = new TrainingsPlanTab();
-                queryHandle.ID = id;
+            if (planTab == null) {
+                planTab = new TrainingsPlanTab();
+                planTab.ID = id;
                 return OutlineSettings.SelectWindow(112553) != 0;
             }
 
@@ -713,7 +713,7 @@ namespace MAT {
 
             // The day count comes from the highest stored tag, not from the number of rows, so
             // gaps between days survive a reload.
-            lockHeader = tag + OutlineSettings.SelectWindow(112577);
+            tageAnzahl = tag + OutlineSettings.SelectWindow(112577);
             JoinDevice();
 
             // The session cache is required to resolve the stored ids into sessions. Without it,
@@ -730,8 +730,8 @@ namespace MAT {
                 }
             }
 
-            for (int a = OutlineSettings.SelectWindow(112589); a < lockHeader; a += OutlineSettings.SelectWindow(112593)) {
-                cancelEnabled[a] = new DialogOptions();
+            for (int a = OutlineSettings.SelectWindow(112589); a < tageAnzahl; a += OutlineSettings.SelectWindow(112593)) {
+                tage[a] = new DialogOptions();
             }
 
             TrainingEinheitModel tEinh = null;
@@ -741,21 +741,21 @@ namespace MAT {
                     if (p.TrainingsEinheitId != Guid.Empty) {
                         tEinh = childPath.getTrainingEinheitModelById(p.TrainingsEinheitId);
                         if (tEinh != null)
-                            cancelEnabled[p.Tag].RegisterConnection(tEinh);
+                            tage[p.Tag].RegisterConnection(tEinh);
                     }
                 }
             }
 
             //reset empty options
             for (int a = OutlineSettings.SelectWindow(112597);
-                 a < lockHeader;
+                 a < tageAnzahl;
                  a += OutlineSettings.SelectWindow(112605)
             ) {
-                if (cancelEnabled[a].EditAssembly != null)
-                    if (cancelEnabled[a].EditAssembly.Count <
+                if (tage[a].EditAssembly != null)
+                    if (tage[a].EditAssembly.Count <
                         OutlineSettings.SelectWindow(112601)
                     ) {
-                        cancelEnabled[a] = null;
+                        tage[a] = null;
                     }
             }
 
@@ -764,29 +764,29 @@ namespace MAT {
         }
 
         public override void syncORMToModel() {
-            if (queryHandle == null) return;
-            colorToken = queryHandle.ID;
-            captionLength = queryHandle.Beschreibung;
-            userData = queryHandle.Name;
-            containerSet = queryHandle.OwnerID;
+            if (planTab == null) return;
+            colorToken = planTab.ID;
+            captionLength = planTab.Beschreibung;
+            userData = planTab.Name;
+            containerSet = planTab.OwnerID;
         }
 
         public override void syncModelToORM() {
-            if (queryHandle == null)
-                queryHandle = new TrainingsPlanTab();
+            if (planTab == null)
+                planTab = new TrainingsPlanTab();
 
-            queryHandle.ID = DetachServer;
-            queryHandle.OwnerID = containerSet;
+            planTab.ID = DetachServer;
+            planTab.OwnerID = containerSet;
 
-            queryHandle.Name = userData;
-            queryHandle.Beschreibung = captionLength;
+            planTab.Name = userData;
+            planTab.Beschreibung = captionLength;
         }
 
         public override bool saveToDB() {
             // A missing ORM row is rebuilt from the model fields. An existing row is saved as it
             // is, without a sync.
-            if (queryHandle == null) {
-                queryHandle = new TrainingsPlanTab();
+            if (planTab == null) {
+                planTab = new TrainingsPlanTab();
                 syncModelToORM();
             }
 
@@ -799,7 +799,7 @@ namespace MAT {
             }
 
             // commit into database
-            if (!DatabaseProvider.TrTDataProvider.updateTrainingsPlan(queryHandle)) {
+            if (!DatabaseProvider.TrTDataProvider.updateTrainingsPlan(planTab)) {
                 return OutlineSettings.SelectWindow(112617) != 0;
             }
 
@@ -808,21 +808,21 @@ namespace MAT {
 
             TrainingsPlanListTab tempI = null;
 
-            if (cancelEnabled != null)
-                if (cancelEnabled.Length != 0) {
+            if (tage != null)
+                if (tage.Length != 0) {
                     int nummer = OutlineSettings.SelectWindow(112621);
 
                     for (int a = OutlineSettings.SelectWindow(112625);
-                         a < cancelEnabled.Length;
+                         a < tage.Length;
                          a += OutlineSettings.SelectWindow(112637)
                     ) {
-                        if (cancelEnabled[a] != null)
-                            if (cancelEnabled[a].EditAssembly != null)
-                                if (cancelEnabled[a].EditAssembly.Count >
+                        if (tage[a] != null)
+                            if (tage[a].EditAssembly != null)
+                                if (tage[a].EditAssembly.Count >
                                     OutlineSettings.SelectWindow(112629)
                                 ) {
                                     foreach (TrainingEinheitModel p in
-                                        cancelEnabled[a].EditAssembly
+                                        tage[a].EditAssembly
                                     ) {
                                         if (p != null) {
                                             if (p.TEID != Guid.Empty) {
@@ -853,7 +853,7 @@ namespace MAT {
             // Existing list rows for this plan are removed before the new ones are written, so the
             // stored rows always mirror the current slot contents. The flag passed here also
             // controls whether the linked sessions themselves are removed first.
-            TestBitmap(queryHandle.ID, OutlineSettings.SelectWindow(112641) != 0);
+            TestBitmap(planTab.ID, OutlineSettings.SelectWindow(112641) != 0);
 
             // All individual saves are attempted, and the method reports failure if any of them
             // failed.
@@ -903,8 +903,8 @@ namespace MAT {
         }
 
         public override bool deleteFromDB() {
-            if (queryHandle == null) {
-                queryHandle = new TrainingsPlanTab();
+            if (planTab == null) {
+                planTab = new TrainingsPlanTab();
                 syncModelToORM();
             }
 
@@ -918,10 +918,10 @@ namespace MAT {
 
             // The list rows, and possibly their sessions, are removed before the plan row itself.
             // The result of deleting the plan is not checked.
-            TestBitmap(queryHandle.ID, OutlineSettings.SelectWindow(112665) != 0);
+            TestBitmap(planTab.ID, OutlineSettings.SelectWindow(112665) != 0);
 
             bool resX =
-                DatabaseProvider.TrTDataProvider.deleteTrainingsPlan(queryHandle.ID);
+                DatabaseProvider.TrTDataProvider.deleteTrainingsPlan(planTab.ID);
 
             return OutlineSettings.SelectWindow(112669) != 0;
         }
