@@ -19,7 +19,7 @@ namespace MAT
         /// Für den Erzeugungszytklus der zuref.
         /// </summary>
         public const int containerSet = 10000;
-        private static Random nameDisposed = new Random();
+        private static Random random = new Random();
         #region Properties
         /// <summary>
         /// Die eingehenden Trainingsbelege für den Algorithums.
@@ -403,7 +403,7 @@ namespace MAT
                             // and pass 2 matches BereichID 3.
                             if (methodParameters.Belastungsbereich.BereichID == queryHandleKategoryBereich + 1)
                             {
-                                if (this.SelectNode(methodParameters, containerSet, out SetContent))
+                                if (this.GetWEStep(methodParameters, containerSet, out SetContent))
                                 {
                                     // Temporären Wert merken
                                     method = methodParameters.Werteinheit;
@@ -807,7 +807,7 @@ namespace MAT
             if (passCarriageButtonNo > 10)
             {
                 int passButtonBooleanToBooleanDetail = passCarriageButtonNo - 3;
-                this.OpenDeployment<TrainingEinheitModel>(ref passCarriageButtonBoolean);
+                this.Shuffle<TrainingEinheitModel>(ref passCarriageButtonBoolean);
                 int CarriageSliderPosition = 0;
                 while (CarriageSliderPosition < passButtonBooleanToBooleanDetail && passCarriagePosition.FormatLine > this.userData.RegisterConnection)
                 {
@@ -1007,38 +1007,38 @@ namespace MAT
         /// Einer Unter-Funktion der <seealso cref="DetachDrive"/>.
         /// Modifiziert den Parameter der Werteinheit-Umfänge der Übung, die im Parameter übergeben wird.
         /// </summary>
-        /// <param name="queryHandle">Die zu modifizierende Übung.</param>
-        /// <param name="colorToken">Die Wunsch-Trainingsumfänge.</param>
+        /// <param name="uebung">Die zu modifizierende Übung.</param>
+        /// <param name="relWE">Die Wunsch-Trainingsumfänge.</param>
         /// <returns>Gibt zurück, ob es sinnvoll ist, das zu ändern. False: Nicht änderungswürdig.</returns>
-        private bool SelectNode(UEbungModel queryHandle, double colorToken, out double containerSet)
+        private bool GetWEStep(UEbungModel uebung, double relWE, out double weStep)
         {
             // Hier wird die zweite Einheit berechnet
             // return value... Gibt der Algorithmus base.WertEinheit1 des Belastungsbereichs, SatzAnzahl und MinAnzahl her?
-            containerSet = 0.0;
-            if (queryHandle == null || queryHandle.UEbung == null || queryHandle.Belastungsbereich == null)
+            weStep = 0.0;
+            if (uebung == null || uebung.UEbung == null || uebung.Belastungsbereich == null)
             {
                 return false;
             }
             // Der zulässige Bereich
-            double setValue = queryHandle.Belastungsbereich.WertEinheitDivisor;
-            double method = Math.Abs(colorToken * setValue);
-            double operations = Math.Round(queryHandle.UEbung.WertEinheit1 * 2 + 1.0);
+            double setValue = uebung.Belastungsbereich.WertEinheitDivisor;
+            double method = Math.Abs(relWE * setValue);
+            double operations = Math.Round(uebung.UEbung.WertEinheit1 * 2 + 1.0);
             // Wert kleiner z.B 0,15 oder 0,31
             if (method < 1E-12)
             {
                 return false;
             }
             method = Math.Round(method);
-            if (colorToken > 0.0)
+            if (relWE > 0.0)
             {
-                containerSet = Math.Min(method, operations);
+                weStep = Math.Min(method, operations);
             }
             else
             {
-                containerSet = -Math.Min(method, operations);
+                weStep = -Math.Min(method, operations);
             }
-            double methodBase = queryHandle.UEbung.WertEinheit1 + containerSet;
-            if (methodBase < queryHandle.Belastungsbereich.WertEinheit1Min || methodBase > queryHandle.Belastungsbereich.WertEinheit1Max)
+            double methodBase = uebung.UEbung.WertEinheit1 + weStep;
+            if (methodBase < uebung.Belastungsbereich.WertEinheit1Min || methodBase > uebung.Belastungsbereich.WertEinheit1Max)
             {
                 return false;
             }
@@ -1068,7 +1068,7 @@ namespace MAT
             while (setValue > 1)
             {
                 setValue -= 2;
-                method = nameDisposed.Next(setValue + 1);
+                method = random.Next(setValue + 1);
                 modifyLiveSection = queryHandle[method];
                 queryHandle[method] = queryHandle[setValue];
                 queryHandle[setValue] = modifyLiveSection;
@@ -1093,22 +1093,22 @@ namespace MAT
         /// This randomly reorders the list in place with the same stepping-by-2 swap used in
         /// SearchProject. Lists with fewer than 2 entries are left untouched.
         /// </summary>
-        private void OpenDeployment<queryHandle>(ref List<queryHandle> colorToken)
+        private void Shuffle<T>(ref List<T> list)
         {
-            if (colorToken == null || colorToken.Count < 2)
+            if (list == null || list.Count < 2)
             {
                 return;
             }
-            int containerSet = colorToken.Count;
+            int containerSet = list.Count;
             int setValue = 0;
-            queryHandle method;
+            T method;
             while (containerSet > 1)
             {
                 containerSet -= 2;
-                setValue = nameDisposed.Next(containerSet + 1);
-                method = colorToken[setValue];
-                colorToken[setValue] = colorToken[containerSet];
-                colorToken[containerSet] = method;
+                setValue = random.Next(containerSet + 1);
+                method = list[setValue];
+                list[setValue] = list[containerSet];
+                list[containerSet] = method;
             }
         }
         /// <summary>
