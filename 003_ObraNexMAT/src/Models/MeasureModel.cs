@@ -242,7 +242,7 @@ namespace ObraNex.MAT.Models
                     stopAllMeasure();
 
                     saveErrorMessage(false, Strings.MeasureModel_MeasuringStopped);
-                    ResultEnum xx = stopMeasureChain();
+                    stopMeasureChain();
                 }
 
 
@@ -328,7 +328,7 @@ namespace ObraNex.MAT.Models
                             // provider.
                             saveErrorMessage(false, Strings.MeasureModel_CannotMeasure);
                             unregisterEvents();
-                            bool xx = measureProvider.closeMeasureProvider();
+                            measureProvider.closeMeasureProvider();
                             _lastError = ResultEnum.cantInitMeasureChain;
                             return (_lastError);
 
@@ -433,10 +433,6 @@ namespace ObraNex.MAT.Models
             {
                 if (e != null)
                 {
-                    if (e.Extra != null)
-                    {
-                        object xx = e.Extra;
-                    }
                     // Only hardware or maths errors switch the model into the error state.
                     // Configuration and processing errors are passed on as warnings and leave the
                     // state unchanged.
