@@ -447,14 +447,14 @@ namespace ObraNex.MAT.ViewModels
         // the last visible day. When one is selected, it starts at that session's day instead.
         // Zoom 14 means nothing is selected, 15 means a session is selected, and 16 means an
         // exercise is set and the detail window is active.
-        var foo = _trainingMainModel.getSprechblasenText(trainingsEinheitModel == null?Start.Date:terminViewModel.Anfang.Date,
+        var sprechblasenText = _trainingMainModel.getSprechblasenText(trainingsEinheitModel == null?Start.Date:terminViewModel.Anfang.Date,
           ModelTools.getLastMomentOfDay(Start.Date + TimeSpan.FromDays(WeekCount * 7 - 1)),
           zoom,
           true,
           trainingsEinheitModel,
           _currentUebung,
           _trainingViewModel.IsGruppenplaner == true);
-          return foo;
+          return sprechblasenText;
       }
     }
 
