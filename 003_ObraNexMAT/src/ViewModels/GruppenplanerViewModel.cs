@@ -878,6 +878,8 @@ namespace ObraNex.MAT.ViewModels
                                     var trainingseinheit = terminModel;
 
                                     var terminModel1 = this._temCacheModel.getTrainingEinheitModelById(trainingseinheit.DatenID);
+                                    if (terminModel1 == null)
+                                        continue;
                                     var neue = terminModel1.Wettkampf
                                         ? terminModel1
                                         : new TrainingEinheitModel(terminModel1)

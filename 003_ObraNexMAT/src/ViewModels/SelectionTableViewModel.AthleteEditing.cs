@@ -174,6 +174,8 @@ namespace ObraNex.MAT.ViewModels
                                         if (termin.TerminType == TerminModel.IS_TRAINING)
                                         {
                                             var TEM = _mFactory.TrTEMCache.getTrainingEinheitModelById(termin.DatenID);
+                                            if (TEM == null)
+                                                continue;
                                             // Competition units are reused as the same instance.
                                             // All other units are copied with Berechnet reset, so
                                             // they are calculated again for this athlete.

@@ -454,6 +454,8 @@ namespace ObraNex.MAT.ViewModels
             else if (termin.TerminType == TerminModel.IS_TRAINING)
             {
                 var te = _tEMChache.getTrainingEinheitModelById(termin.DatenID);
+                if (te == null)
+                    return;
                 TrainingEinheitModel teModel;
                 if (!te.Wettkampf)
                 {
