@@ -114,11 +114,11 @@ namespace MAT
                 WiderstandsVerteilung = new DirectoryService();
             if (KategorieVerteilungDict == null)
                 KategorieVerteilungDict = new LineToken();
-            SollWE -= tea.FormatLine;
+            SollWE -= tea.SummeWE;
             // Unlike the other overload, the source distributions are passed as they are, without
             // copying them first.
-            WiderstandsVerteilung.FormatLine(tea.RebuildFunction);
-            KategorieVerteilungDict.JoinDevice(tea.OrderDrive);
+            WiderstandsVerteilung.FormatLine(tea.Verteilung);
+            KategorieVerteilungDict.JoinDevice(tea.KatVerteilung);
         }
         /// <summary>
         /// Does nothing while no load is left, so MaxWE keeps its earlier value. Otherwise the

@@ -291,7 +291,7 @@ namespace MAT
             {
                 if (this.BestDayFit != null)
                 {
-                    if (this.BestDayFit.FormatLine > OutlineSettings.UncheckContext(107969))
+                    if (this.BestDayFit.SummeWE > OutlineSettings.UncheckContext(107969))
                     {
                         this._disconnectEditor = OutlineSettings.SelectWindow(107977) != 0;
                     }
@@ -489,7 +489,7 @@ namespace MAT
                         this.HasHaendischeTEs = OutlineSettings.SelectWindow(107989) != 0;
                         this._fundTEs = value;
                         this._templateDayTraining = new DialogOptions(this.HaendischeTEs);
-                        this._templateDayTraining.HideBitmap(OutlineSettings.SelectWindow(107993) != 0);
+                        this._templateDayTraining.Recalculate(OutlineSettings.SelectWindow(107993) != 0);
                         return;
                     }
                 }
@@ -545,7 +545,7 @@ namespace MAT
                 {
                     // The deficit is the target minus the work value of the shown day; it is
                     // negative when the day exceeds the target.
-                    this._weUeffekt = this.SollWE - this.BestDayFit.FormatLine;
+                    this._weUeffekt = this.SollWE - this.BestDayFit.SummeWE;
                 }
                 else
                 {
@@ -1169,7 +1169,7 @@ namespace MAT
 
             // When the current best day already meets or exceeds the target work value within the
             // threshold, no search is started and DayTrainings is left unchanged.
-            if (this._sollWE - this.BestDayFit.FormatLine < OutlineSettings.UncheckContext(108305))
+            if (this._sollWE - this.BestDayFit.SummeWE < OutlineSettings.UncheckContext(108305))
             {
                 return OutlineSettings.SelectWindow(108313) != 0;
             }
@@ -1197,9 +1197,9 @@ namespace MAT
                 // Einfuegen des Trainings
                 if (!djTraining.RegisterPath(item))
                 {
-                    djTraining.RegisterConnection(item);
-                    djTraining.HideBitmap(OutlineSettings.SelectWindow(108321) != 0);
-                    djTraining.DetachDrive = this.FormatPage(djTraining, this.CalcParameter);
+                    djTraining.Add(item);
+                    djTraining.Recalculate(OutlineSettings.SelectWindow(108321) != 0);
+                    djTraining.Penalty = this.FormatPage(djTraining, this.CalcParameter);
 
                     server.LoadPciture(djTraining);
                 }
@@ -1214,13 +1214,13 @@ namespace MAT
 
                 // das ist das Abbruchkriterium, nichts wesentliches gebildet
                 var weGrenze = Math.Min(OutlineSettings.UncheckContext(108333) * this._sollWE, OutlineSettings.UncheckContext(108341));
-                var distance = server.UncheckContext.DetachDrive;
+                var distance = server.UncheckContext.Penalty;
                 // Three conditions bound the expansion: the score must still improve, the best day
                 // must stay below weGrenze, and lvl must stay under its cap, so the number of
                 // levels is bounded even when scores keep falling.
                 while (
                     more
-                    && server.UncheckContext.FormatLine < weGrenze
+                    && server.UncheckContext.SummeWE < weGrenze
                     && lvl < OutlineSettings.SelectWindow(108357))
                 {
                     // Every unit in ValidTEs is tried against every candidate that SortEmulator
@@ -1232,13 +1232,13 @@ namespace MAT
                         {
                             // Einfuegen des Trainings
                             var newTrainingToSolve = new DialogOptions(actual);
-                            // DisconnectForm is asked on the original candidate (actual), not on
+                            // Contains is asked on the original candidate (actual), not on
                             // the copy, so the test and the insertion see the same starting state.
-                            if (!actual.DisconnectForm(item))
+                            if (!actual.Contains(item))
                             {
-                                newTrainingToSolve.RegisterConnection(item);
-                                newTrainingToSolve.HideBitmap(OutlineSettings.SelectWindow(108349) != 0);
-                                newTrainingToSolve.DetachDrive = this.FormatPage(newTrainingToSolve, this.CalcParameter);
+                                newTrainingToSolve.Add(item);
+                                newTrainingToSolve.Recalculate(OutlineSettings.SelectWindow(108349) != 0);
+                                newTrainingToSolve.Penalty = this.FormatPage(newTrainingToSolve, this.CalcParameter);
                                 var add = server.LoadPciture(newTrainingToSolve);
                             }
                         }
@@ -1248,8 +1248,8 @@ namespace MAT
                     // The search continues only while the best score (DetachDrive) keeps falling;
                     // when a level brings no improvement over the previous best, more becomes
                     // false and the loop ends.
-                    more = distance > server.UncheckContext.DetachDrive;
-                    distance = server.UncheckContext.DetachDrive;
+                    more = distance > server.UncheckContext.Penalty;
+                    distance = server.UncheckContext.Penalty;
                     lvl += OutlineSettings.SelectWindow(108353);
                 }
             }
@@ -1289,13 +1289,13 @@ namespace MAT
 
             if (this.BestDayFit != null)
             {
-                if (this.BestDayFit.EditAssembly != null)
+                if (this.BestDayFit.Einheiten != null)
                 {
-                    if (this.BestDayFit.EditAssembly.Count > OutlineSettings.SelectWindow(108381))
+                    if (this.BestDayFit.Einheiten.Count > OutlineSettings.SelectWindow(108381))
                     {
                         // The wish list is not built when the best day already covers the target
                         // work value within the threshold.
-                        if (this.CalcParameter.SollWE - this.BestDayFit.FormatLine < OutlineSettings.UncheckContext(108385))
+                        if (this.CalcParameter.SollWE - this.BestDayFit.SummeWE < OutlineSettings.UncheckContext(108385))
                         {
                             return OutlineSettings.SelectWindow(108393) != 0;
                         }
@@ -1361,7 +1361,7 @@ namespace MAT
         /// <returns><c>true</c> - wenn Aenderungen vorgenommen wurden.</returns>
         public bool JoinAssembly(DialogOptions item)
         {
-            if (item == null || (item.EditAssembly == null || item.EditAssembly.Count < OutlineSettings.SelectWindow(108433)))
+            if (item == null || (item.Einheiten == null || item.Einheiten.Count < OutlineSettings.SelectWindow(108433)))
             {
                 return OutlineSettings.SelectWindow(108437) != 0;
             }
@@ -1380,7 +1380,7 @@ namespace MAT
             {
                 // Only units that are calculated, modifiable and not departed have their device
                 // changed.
-                foreach (TrainingEinheitModel teModel in item.EditAssembly)
+                foreach (TrainingEinheitModel teModel in item.Einheiten)
                 {
                     if (teModel != null && teModel.Berechnet)
                     {
@@ -1445,14 +1445,14 @@ namespace MAT
                 actual = new DialogOptions(this.BestDayFit);
 
                 // Einfuegen des Trainings
-                if (!actual.DisconnectForm(te))
+                if (!actual.Contains(te))
                 {
-                    actual.RegisterConnection(te);
-                    actual.HideBitmap(OutlineSettings.SelectWindow(108457) != 0);
+                    actual.Add(te);
+                    actual.Recalculate(OutlineSettings.SelectWindow(108457) != 0);
                     // The loop index is stored on the candidate so that the winner can later be
                     // resolved to alternatives[index].
                     actual.BatchBuildControl = lvl;
-                    actual.DetachDrive = this.FormatPage(actual, this.CalcParameter);
+                    actual.Penalty = this.FormatPage(actual, this.CalcParameter);
 
                     var lastIcon = server.LoadPciture(actual);
                 }
@@ -1647,7 +1647,7 @@ namespace MAT
         /// <returns>Der kalkulierte Wert.</returns>
         private double FormatPage(DialogOptions item, ActivityLoader calcParameter)
         {
-            if (item == null || (item.EditAssembly == null || (item.EditAssembly.Count < OutlineSettings.SelectWindow(108557) || (item.FormatLine < OutlineSettings.UncheckContext(108561) || calcParameter == null || this.SollWE <= OutlineSettings.UncheckContext(108569)))))
+            if (item == null || (item.Einheiten == null || (item.Einheiten.Count < OutlineSettings.SelectWindow(108557) || (item.SummeWE < OutlineSettings.UncheckContext(108561) || calcParameter == null || this.SollWE <= OutlineSettings.UncheckContext(108569)))))
             {
                 return OutlineSettings.UncheckContext(108577);
             }
@@ -1655,19 +1655,19 @@ namespace MAT
             var wert = OutlineSettings.UncheckContext(108585);
 
             // Trainings sind zu kurz
-            if (item.FormatLine < OutlineSettings.UncheckContext(108593))
+            if (item.SummeWE < OutlineSettings.UncheckContext(108593))
             {
                 wert = OutlineSettings.UncheckContext(108601);
             }
 
             // Eigentliche Leistung in WE
-            if (item.FormatLine > calcParameter.SollWE)
+            if (item.SummeWE > calcParameter.SollWE)
             {
                 wert = OutlineSettings.UncheckContext(108609);
             }
 
             // gemessen am Maximum
-            if (item.FormatLine > calcParameter.MaxWE)
+            if (item.SummeWE > calcParameter.MaxWE)
             {
                 wert = wert + OutlineSettings.UncheckContext(108617);
             }
@@ -1680,37 +1680,37 @@ namespace MAT
             {
                 foreach (var id in this.MotorikIDs)
                 {
-                    if (item.SearchProject.ContainsKey(id))
+                    if (item.MotorikDict.ContainsKey(id))
                     {
-                        kSum += item.SearchProject[id];
+                        kSum += item.MotorikDict[id];
                     }
                 }
 
                 // asAnteil is the share of the day's work that falls outside the requested motor
-                // skills: with FormatLine 80 and kSum 60 it is 0.25. Smaller is better.
-                asAnteil = (item.FormatLine - kSum) / item.FormatLine;
+                // skills: with SummeWE 80 and kSum 60 it is 0.25. Smaller is better.
+                asAnteil = (item.SummeWE - kSum) / item.SummeWE;
             }
 
             // Analyse der Verteilung im Verhaeltnis zu der geforderten Struktur
             // - Kategorieverteilung
             var kategorieVerteilung = OutlineSettings.UncheckContext(108649);
 
-            var kvd = new LineToken(item.OrderDrive);
+            var kvd = new LineToken(item.KatVerteilung);
 
             var ziel = new LineToken(this.KategorieID, calcParameter.SollWE);
             ziel.JoinDevice(kvd);
 
             // The category deviation is normalised by the day's total work value, so days of
             // different size stay comparable.
-            kategorieVerteilung = ziel.DetachServer() / item.FormatLine;
+            kategorieVerteilung = ziel.DetachServer() / item.SummeWE;
 
             // - Widerstandsverteilung
-            var verteilung = item.RebuildFunction.RebuildFunction(calcParameter.WiderstandsVerteilung, OutlineSettings.SelectWindow(108657) != 0) / item.FormatLine;
+            var verteilung = item.Verteilung.RebuildFunction(calcParameter.WiderstandsVerteilung, OutlineSettings.SelectWindow(108657) != 0) / item.SummeWE;
 
             // Gesamt
             wert = wert + verteilung;
 
-            wert = wert + (item.ShowPciture(OutlineSettings.SelectWindow(108661) != 0) * OutlineSettings.UncheckContext(108665));
+            wert = wert + (item.SumPenaltyBackupKatalog(OutlineSettings.SelectWindow(108661) != 0) * OutlineSettings.UncheckContext(108665));
 
             // The order value decides how the motor-skill share and the category deviation are
             // weighted in the final score.

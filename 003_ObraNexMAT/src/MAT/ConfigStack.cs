@@ -23,7 +23,7 @@ namespace MAT
         {
             //  If any of the members are null, then we cant use the function on these two objects
 
-            if (theNode == null || theNode.EditAssembly == null || theNode.EditAssembly.Count < 1 || registration == null )
+            if (theNode == null || theNode.Einheiten == null || theNode.Einheiten.Count < 1 || registration == null )
             {
                 return OutlineSettings.UncheckContext(110685);
             }
@@ -64,13 +64,13 @@ namespace MAT
 
             // The disatnce begins with the branch that the node is residing in....
 
-            distance = Math.Abs(theNode.FormatLine - registration.RegisterConnection) / registration.ListDisk;
+            distance = Math.Abs(theNode.SummeWE - registration.RegisterConnection) / registration.ListDisk;
 
             difference += OutlineSettings.UncheckContext(110773) * distance;
 
             // Now the service is calculated by the height positon.....
 
-            double positionService = Math.Abs(theNode.JoinDevice - nodeLength)/ registration.OrderRegistry;
+            double positionService = Math.Abs(theNode.Winkel - nodeLength)/ registration.OrderRegistry;
             difference += positionService;
 
             // If the score is already larger than the bearing, we will break out of the loop
@@ -82,7 +82,7 @@ namespace MAT
 
             // Angular Positon....
 
-            double angularService = Math.Abs( theNode.RebuildFunction.RebuildFunction(registration.RebuildRegistry, true))/ registration.HideBitmap;
+            double angularService = Math.Abs( theNode.Verteilung.RebuildFunction(registration.RebuildRegistry, true))/ registration.HideBitmap;
 
             // If the score is already larger than the bearing, we will break out of the loop
 
@@ -97,7 +97,7 @@ namespace MAT
             // Now the list differences.... the list differences can return a vast amount of difference between sister objects.
 
             LineToken compressedList = new LineToken(registration.RemoveOptions);
-            LineToken sourceList = new LineToken(theNode.OrderDrive);
+            LineToken sourceList = new LineToken(theNode.KatVerteilung);
 
             compressedList.SortEmulator();
             sourceList.SortEmulator();
@@ -118,7 +118,7 @@ namespace MAT
             // the final score can exceed bearingToken.
             difference += stoppageServices * OutlineSettings.UncheckContext(110785);
 
-            double domainServices = theNode.ToggleDomain(OutlineSettings.SelectWindow(110793) != 0);
+            double domainServices = theNode.SumPenaltyAllreadyUsed(OutlineSettings.SelectWindow(110793) != 0);
 
             difference += domainServices * OutlineSettings.UncheckContext(110797);
 
@@ -184,23 +184,23 @@ namespace MAT
                 return OutlineSettings.UncheckContext(110841);
             }
 
-            double rightPlane = rightNode.FormatLine;
-            double leftPlane = leftNode.FormatLine;
+            double rightPlane = rightNode.SummeWE;
+            double leftPlane = leftNode.SummeWE;
 
             double difference = Math.Abs(leftPlane - rightPlane) * OutlineSettings.UncheckContext(110849);
 
-            double h1 = leftNode.JoinDevice;  double h2 = rightNode.JoinDevice;
+            double h1 = leftNode.Winkel;  double h2 = rightNode.Winkel;
 
             difference += Math.Abs(h1 - h2) / OutlineSettings.UncheckContext(110857);
 
             // Now we need to compare the distributions between these two nodes
 
-            if (leftNode.RebuildFunction != null && rightNode.RebuildFunction != null)
+            if (leftNode.Verteilung != null && rightNode.Verteilung != null)
             {
-                difference += Math.Abs(leftNode.RebuildFunction.RebuildFunction(rightNode.RebuildFunction, true));
+                difference += Math.Abs(leftNode.Verteilung.RebuildFunction(rightNode.Verteilung, true));
             }
 
-            double distrib = leftNode.OrderDrive.RebuildFunction(rightNode.OrderDrive);
+            double distrib = leftNode.KatVerteilung.RebuildFunction(rightNode.KatVerteilung);
 
             difference += distrib;
 

@@ -261,19 +261,19 @@ namespace MAT
 			List<TrainingEinheitModel> newTEs = null;
 			// Units are only added when the week falls short of 80% of the target by more than 20
 			// WE. Example: with SollWE 300, that means below 220.
-			if (planedTEs.FormatLine < CalcParameter.SollWE*0.80-20.00f)
+			if (planedTEs.SummeWE < CalcParameter.SollWE*0.80-20.00f)
 			{
 				DialogOptions findOptionModels = FindAdditionalTEs(CalcParameter, planedTEs);
 				if (findOptionModels != null)
 				{
-					findOptionModels = findOptionModels.FreePackage(true);
-					newTEs = new List<TrainingEinheitModel>(findOptionModels.EditAssembly);
+					findOptionModels = findOptionModels.Copy(true);
+					newTEs = new List<TrainingEinheitModel>(findOptionModels.Einheiten);
 				}
 			}
 			//hinzufügen
 			//fehlende nachplanen
 			if (newTEs!=null)
-				planedTEs.RegisterConnection(newTEs);
+				planedTEs.Add(newTEs);
 			AdjustUebungWE(planedTEs);
 			//
 			//letzte planen
@@ -329,7 +329,7 @@ namespace MAT
 						PlanDescription += Global_Resources.FindWeekProfileControl._NotContainingPause;
 						//wenn nicht planbar dann trotzem planen
 						if (TrainingDays.Last().BestDayFit!=null)
-							TrainingDays.Last().BestDayFit.RegisterConnection(newTEs);
+							TrainingDays.Last().BestDayFit.Add(newTEs);
 						else
 							TrainingDays.Last().BestDayFit = new DialogOptions(newTEs);
 					}
@@ -378,23 +378,23 @@ namespace MAT
 					oldTEs = DrawRandomDayTEs(RelevantDaysWE);
 					//
 					DialogOptions trainingPlanDefinition = new DialogOptions(oldTEs);
-					trainingPlanDefinition.RegisterConnection(plannedTEs);
+					trainingPlanDefinition.Add(plannedTEs);
 					//
-					if (trainingPlanDefinition.FormatLine + 10.00 > CalcParameter.SollWE * 1.20f)
+					if (trainingPlanDefinition.SummeWE + 10.00 > CalcParameter.SollWE * 1.20f)
 					{
-						if (trainingPlanDefinition.FormatLine > CalcParameter.SollWE)
+						if (trainingPlanDefinition.SummeWE > CalcParameter.SollWE)
 						{
 							foreach (DialogOptions combination in BuildSubsets(oldTEs))
 							{
 								trainingPlanDefinition = new DialogOptions(combination);
-								trainingPlanDefinition.RegisterConnection(plannedTEs);
-								trainingPlanDefinition.DetachDrive = CalcPenalty(trainingPlanDefinition, CalcParameter);
+								trainingPlanDefinition.Add(plannedTEs);
+								trainingPlanDefinition.Penalty = CalcPenalty(trainingPlanDefinition, CalcParameter);
 								besterPlan.LoadPciture(trainingPlanDefinition);
 							}
 						}
 						else
 						{
-							trainingPlanDefinition.DetachDrive = CalcPenalty(trainingPlanDefinition, CalcParameter);
+							trainingPlanDefinition.Penalty = CalcPenalty(trainingPlanDefinition, CalcParameter);
 							bool rt = besterPlan.LoadPciture(trainingPlanDefinition);
 						}
 					}
@@ -402,7 +402,7 @@ namespace MAT
 					{
 						double TVD = 100;
 						int TE_Count = 0;
-						foreach (TrainingEinheitModel _te in trainingPlanDefinition.EditAssembly)
+						foreach (TrainingEinheitModel _te in trainingPlanDefinition.Einheiten)
 						{
 							TrainingEinheitModel te = _te;
 							if (te != null)
@@ -417,15 +417,15 @@ namespace MAT
 							// draw gets an extra 20 on top of the summed penalty.
 							if (RelevantDaysWE.Count > TE_Count)
 							{
-								trainingPlanDefinition.DetachDrive = TVD + 20;
+								trainingPlanDefinition.Penalty = TVD + 20;
 							}
 							else
 							{
-								trainingPlanDefinition.DetachDrive = TVD / TE_Count;
+								trainingPlanDefinition.Penalty = TVD / TE_Count;
 							}
 						}
 						else
-							trainingPlanDefinition.DetachDrive = 120;
+							trainingPlanDefinition.Penalty = 120;
 						bool fehlt = besterPlan.LoadPciture(trainingPlanDefinition);
 					}
 
@@ -441,13 +441,13 @@ namespace MAT
 			}
 			if (finalTEs != null)
 			{
-				// The non-short-circuit & evaluates Count even when EditAssembly is null.
-				if (finalTEs.EditAssembly != null & finalTEs.EditAssembly.Count > 0)
+				// The non-short-circuit & evaluates Count even when Einheiten is null.
+				if (finalTEs.Einheiten != null & finalTEs.Einheiten.Count > 0)
 				{
 					//hier jetzt die Tage vorbelegen (auf die Tage verteilen)
-					finalTEs.RebuildRegistry(plannedTEs);
+					finalTEs.Remove(plannedTEs);
 					//
-					foreach (TrainingEinheitModel appTE in finalTEs.EditAssembly)
+					foreach (TrainingEinheitModel appTE in finalTEs.Einheiten)
 					{
 						foreach (BookmarkTree tud in RelevantDaysWE)
 						{
@@ -456,7 +456,7 @@ namespace MAT
 								{
 									tud.FormatAddin();
 									if (tud.BestDayFit != null)
-										tud.BestDayFit.RegisterConnection(appTE);
+										tud.BestDayFit.Add(appTE);
 									else
 										tud.BestDayFit = new DialogOptions(appTE);
 									tud.propStoreCount = 0;
@@ -480,20 +480,20 @@ namespace MAT
 			List<DialogOptions> result = new List<DialogOptions>();
 			if (tes == null)
 				return result;
-			if (tes.EditAssembly == null)
+			if (tes.Einheiten == null)
 				return result;
-			if (tes.EditAssembly.Count < 1)
+			if (tes.Einheiten.Count < 1)
 				return result;
 			
 
-			List<TrainingEinheitModel> oldPermutationRepetitionPossible = tes.ShowAspect();
+			List<TrainingEinheitModel> oldPermutationRepetitionPossible = tes.CopyEinheiten();
 
 			if (oldPermutationRepetitionPossible.Count>2)
 				oldPermutationRepetitionPossible = oldPermutationRepetitionPossible.GetRange(0, 2);
 
 			// Enumerates all 2^k subsets of at most the first two units (k <= 2, so 1 to 4
 			// subsets). Bit j of i selects unit j; subset 0 is empty and is left out by the
-			// NavigateMenuItem check.
+			// HasEinheiten check.
 			for (int i = 0; i < (int)Math.Pow(2, oldPermutationRepetitionPossible.Count); i++)
 			{
 				int result2 = i;
@@ -503,7 +503,7 @@ namespace MAT
 					// Check if the lowest bit is 1.
 					if ((result2 & 0x01) == 0x01)
 					{
-						newTEs.RegisterConnection(oldPermutationRepetitionPossible[j]);
+						newTEs.Add(oldPermutationRepetitionPossible[j]);
 					}
 					result2 = result2 >> 1;
 					// Stops once no higher bits are set, since later units cannot be selected any
@@ -511,7 +511,7 @@ namespace MAT
 					if (result2 == 0)
 						break;
 				}
-				if(!newTEs.NavigateMenuItem)
+				if(!newTEs.HasEinheiten)
 					result.Add(newTEs);
 			}
 			return result;
@@ -592,9 +592,9 @@ namespace MAT
 			{
 				if(td!=null)
 					if(td.DisconnectEditor)
-						mergedTEs.RegisterConnection(td.BestDayFit);
+						mergedTEs.Add(td.BestDayFit);
 			}
-			mergedTEs.HideBitmap(true);
+			mergedTEs.Recalculate(true);
 			return mergedTEs;
 		}
 		private bool FormatLine()
@@ -609,8 +609,8 @@ namespace MAT
 			{
 				if (wa != null)
 					if(wa.BestDayFit!=null)
-						if(wa.BestDayFit.EditAssembly!=null)
-							if(wa.BestDayFit.EditAssembly.Count>0)
+						if(wa.BestDayFit.Einheiten!=null)
+							if(wa.BestDayFit.Einheiten.Count>0)
 								pool.Add(wa);
 			}
 			List<BookmarkTree> filledList = pool.OrderByDescending(x => x.ConnectNode).ToList();
@@ -633,9 +633,9 @@ namespace MAT
 					if (a != null)
 						if (a.BestDayFit != null)
 						{
-							if (a.BestDayFit.EditAssembly != null && a.BestDayFit.EditAssembly.Count > 0)
+							if (a.BestDayFit.Einheiten != null && a.BestDayFit.Einheiten.Count > 0)
 							{
-								steps.AddRange(a.BestDayFit.EditAssembly);
+								steps.AddRange(a.BestDayFit.Einheiten);
 								testUVs[idx] = a.propStoreCount;
 							}
 						}
@@ -677,7 +677,7 @@ namespace MAT
 				if (!td.UsesAlternativKatalog)
 					if(td.DisconnectEditor)
 						if (td.BestDayFit != null)
-							if (td.BestDayFit.RebuildCommand)
+							if (td.BestDayFit.Moveable)
 								indexITs.Add(td.Day);
 			}
 			//
@@ -739,38 +739,38 @@ namespace MAT
 		private double CalcOverlap(DialogOptions vorher, DialogOptions nachher)
 		{
 			// Plans below one group-unit of WE count as no overlap, and the ratio is 0.
-			if (vorher == null || nachher == null || vorher.FormatLine < TrainingEinheit.UVGruppe)
+			if (vorher == null || nachher == null || vorher.SummeWE < TrainingEinheit.UVGruppe)
 				return 0.0;
 
 			double result = 0.0;
 			//
-			if (vorher.OrderDrive != null)
+			if (vorher.KatVerteilung != null)
 			{
-				if (nachher.OrderDrive != null)
+				if (nachher.KatVerteilung != null)
 				{
 					// Overlap is expressed per WE of the earlier day, so heavy days do not
 					// dominate.
-					result = vorher.OrderDrive.RebuildFunction(nachher.OrderDrive) / vorher.FormatLine;
+					result = vorher.KatVerteilung.RebuildFunction(nachher.KatVerteilung) / vorher.SummeWE;
 				}
 			}
 
-			if (vorher.SearchProject!=null)
+			if (vorher.MotorikDict!=null)
 			{
-				if (nachher.SearchProject != null)
+				if (nachher.MotorikDict != null)
 				{
-					if (vorher.SearchProject.Count > 0)
+					if (vorher.MotorikDict.Count > 0)
 					{
-						if (nachher.SearchProject.Count > 0)
+						if (nachher.MotorikDict.Count > 0)
 						{
 							double subResult = 0.0;
-							foreach (KeyValuePair<Guid, double> v1 in vorher.SearchProject)
+							foreach (KeyValuePair<Guid, double> v1 in vorher.MotorikDict)
 							{
-								if (nachher.SearchProject.ContainsKey(v1.Key))
+								if (nachher.MotorikDict.ContainsKey(v1.Key))
 								{
-									subResult += vorher.SearchProject[v1.Key] + nachher.SearchProject[v1.Key];
+									subResult += vorher.MotorikDict[v1.Key] + nachher.MotorikDict[v1.Key];
 								}
 							}
-							result += subResult / vorher.FormatLine;
+							result += subResult / vorher.SummeWE;
 						}
 					}
 				}
@@ -789,9 +789,9 @@ namespace MAT
 			{
 				if(td!=null)
 					if(td.BestDayFit!=null)
-						if(td.BestDayFit.EditAssembly!=null)
-							if(td.BestDayFit.EditAssembly.Count>0)
-								foreach (TrainingEinheitModel te in td.BestDayFit.EditAssembly)
+						if(td.BestDayFit.Einheiten!=null)
+							if(td.BestDayFit.Einheiten.Count>0)
+								foreach (TrainingEinheitModel te in td.BestDayFit.Einheiten)
 								{
 									if (te != null)
 										if (te.Berechnet && !te.Departed)
@@ -811,7 +811,7 @@ namespace MAT
 				return;
 			//die ursprünglichen WE halten
 			DirectoryService resortDic = new DirectoryService(CalcParameter.WiderstandsVerteilung);
-			bool res = resortDic.FormatLine(plannedTEs.RebuildFunction);
+			bool res = resortDic.FormatLine(plannedTEs.Verteilung);
 			//die Veränderung der Gewichte pro Übung ist temporär, daher muss aus den
 			//originalen Übunge eine temporäre Kopie gefertigt werden
 			//
@@ -844,7 +844,7 @@ namespace MAT
 								{
 									//mehr WE aufnahmefähig?
 									//Wenn ja, dann prüfung der differenz zwischen Soll und Ist für mehr (brauche mehr)
-									if (plannedTEs.FormatLine - CalcParameter.SollWE < CalcParameter.SollWE*0.10+20)
+									if (plannedTEs.SummeWE - CalcParameter.SollWE < CalcParameter.SollWE*0.10+20)
 									{
 										resortDic.containerSet[idx] -= model.ChangeWE(mitgebendeWE);
 									}
@@ -853,7 +853,7 @@ namespace MAT
 								{
 									//weniger WE aufnahmefähig?
 									//Wenn ja, dann prüfung der differenz zwischen Soll und Ist für weniger (brauche weniger)
-									if (plannedTEs.FormatLine - CalcParameter.SollWE > -CalcParameter.SollWE * 0.10 - 20)
+									if (plannedTEs.SummeWE - CalcParameter.SollWE > -CalcParameter.SollWE * 0.10 - 20)
 									{
 										resortDic.containerSet[idx] -= model.ChangeWE(abnehmendeWE);
 									}
@@ -866,24 +866,24 @@ namespace MAT
 					//testweise
 					if (resortDic.DetachDrive() < 0.001)
 						break;
-					plannedTEs.HideBitmap(true);
+					plannedTEs.Recalculate(true);
 				}
 				// The distribution is rebuilt from the originals after each pass, so the remaining
 				// deviation is measured anew. There are at most 5 passes.
 				resortDic = new DirectoryService(CalcParameter.WiderstandsVerteilung);
-				bool Check = resortDic.FormatLine(plannedTEs.RebuildFunction);
+				bool Check = resortDic.FormatLine(plannedTEs.Verteilung);
 				count += 1;
 			} while (resortDic.DetachDrive()>0.01 && count<5);
 			//
 			//wenn WE nicht erreicht, dann versuchen die WE auch zu erreichen
 			//
-			double WErest = plannedTEs.FormatLine - CalcParameter.SollWE;
+			double WErest = plannedTEs.SummeWE - CalcParameter.SollWE;
 			if (Math.Abs(WErest) > 0.0)
 			{
 				count = 0;
 				if (WErest > 0.0)//mehr WE als benötigt eingetragen
 				{
-					while (count < 25 && plannedTEs.FormatLine > CalcParameter.SollWE)
+					while (count < 25 && plannedTEs.SummeWE > CalcParameter.SollWE)
 					{
 						// Units with the largest DefaultDistance are reduced first, and the method
 						// returns as soon as the total drops under the target.
@@ -898,8 +898,8 @@ namespace MAT
 								if (abnehmendeWE > 0.0)
 									abnehmendeWE = 0.0;
 								model.ChangeWE(abnehmendeWE);
-								plannedTEs.HideBitmap(true);
-								if (plannedTEs.FormatLine < CalcParameter.SollWE)
+								plannedTEs.Recalculate(true);
+								if (plannedTEs.SummeWE < CalcParameter.SollWE)
 									return;
 							}
 						}
@@ -909,7 +909,7 @@ namespace MAT
 				}
 				else//weniger WE als benötigt eingetragen
 				{
-					while (count < 25 && plannedTEs.FormatLine < CalcParameter.SollWE)
+					while (count < 25 && plannedTEs.SummeWE < CalcParameter.SollWE)
 					{
 						List<UEbungModel> TrainingEinheitenFiltered = unscheduledModels.OrderBy(x => x == null ? (double?)null : x.DefaultDistance).ToList();
 						foreach (UEbungModel model in TrainingEinheitenFiltered)
@@ -922,8 +922,8 @@ namespace MAT
 								if (mitgebendeWE < 0.0)
 									mitgebendeWE = 0.0;
 								model.ChangeWE(mitgebendeWE);
-								plannedTEs.HideBitmap(true);
-								if (plannedTEs.FormatLine > CalcParameter.SollWE)
+								plannedTEs.Recalculate(true);
+								if (plannedTEs.SummeWE > CalcParameter.SollWE)
 									return;
 							}
 						}
@@ -973,7 +973,7 @@ namespace MAT
 
 			System.Diagnostics.Stopwatch stopWatch = new System.Diagnostics.Stopwatch();
 			stopWatch.Start();
-			double WE_Unterschied = CalcParameter.SollWE - plannedTEs.FormatLine;
+			double WE_Unterschied = CalcParameter.SollWE - plannedTEs.SummeWE;
 			// Random fills are only tried when more than two group units are missing, since a
 			// group unit in the worst case overshoots. Each fill aims for the gap minus one group
 			// unit.
@@ -987,7 +987,7 @@ namespace MAT
 					DialogOptions solver = DrawRandomTEs(findOptionModels, minWE);
 					if (solver != null)
 					{
-						solver.RegisterConnection(plannedTEs);
+						solver.Add(plannedTEs);
 						unWichtigerNulltest.Add(solver);
 					}
 				}
@@ -998,7 +998,7 @@ namespace MAT
 			//
 			stopWatch.Start();
 			// Combinations above the WE limit are dropped before scoring.
-			unWichtigerNulltest.RemoveAll(x => x.FormatLine > CalcParameter.MaxWE);
+			unWichtigerNulltest.RemoveAll(x => x.SummeWE > CalcParameter.MaxWE);
 			//
 			ServerTree sieger = new ServerTree();
 			sieger.AddNetwork = 2; //ein Sieger muss her
@@ -1008,9 +1008,9 @@ namespace MAT
 				//Nicht voll belegte Plätze oder leere Plätze stehen für nichtbelegte Pausen derselben Art 
 				if (firstAdd.SplitAssembly(plannedTEs) <= 0)
 				{
-					firstAdd.RegisterConnection(plannedTEs); //incl. Start-TEs
-					firstAdd.HideBitmap(true);
-					firstAdd.DetachDrive = CalcPenalty(firstAdd, CalcParameter);
+					firstAdd.Add(plannedTEs); //incl. Start-TEs
+					firstAdd.Recalculate(true);
+					firstAdd.Penalty = CalcPenalty(firstAdd, CalcParameter);
 					bool fehlt = sieger.LoadPciture(firstAdd);
 				}
 			}
@@ -1025,39 +1025,39 @@ namespace MAT
 			DialogOptions bestOption = sieger.UncheckContext;
 			if (bestOption == null)
 				return null;
-			double comparereducedOptions = bestOption.DetachDrive;
-			double lowestStrain = bestOption.DetachDrive;
+			double comparereducedOptions = bestOption.Penalty;
+			double lowestStrain = bestOption.Penalty;
 			//höhere Anzahl von Schleifendurchläufen braucht zu viel Zeit
 			stopWatch.Reset();
 			stopWatch.Start();
 			// Random improvement is bounded by 5 rounds and 100 ms, and stops once the best
 			// penalty no longer drops.
-			while (verschlechterung && counter < 5 && stopWatch.ElapsedMilliseconds<100 && bestOption.DetachDrive>0.001)
+			while (verschlechterung && counter < 5 && stopWatch.ElapsedMilliseconds<100 && bestOption.Penalty>0.001)
 			{
 				foreach (DialogOptions t1 in unWichtigerNulltest)
 				{
 					foreach (TrainingEinheitModel t2 in findOptionModels)
 					{
-						if (!t1.DisconnectForm(t2))
+						if (!t1.Contains(t2))
 						{
 							DialogOptions draw = new DialogOptions(t1);
-							draw.RegisterConnection(t2);
-							draw.HideBitmap(true);
-							draw.DetachDrive = CalcPenalty(draw, CalcParameter);
+							draw.Add(t2);
+							draw.Recalculate(true);
+							draw.Penalty = CalcPenalty(draw, CalcParameter);
 							bool fehlt = sieger.LoadPciture(draw);
 						}
 					}
 				}
 				sieger.SaveDisk();
 				bestOption = sieger.UncheckContext;
-				verschlechterung = bestOption.DetachDrive < lowestStrain;
+				verschlechterung = bestOption.Penalty < lowestStrain;
 				lowestStrain = comparereducedOptions;
-				comparereducedOptions = bestOption.DetachDrive;
+				comparereducedOptions = bestOption.Penalty;
 				unWichtigerNulltest = sieger.SortEmulator();
 				counter += 1;
 			}
 			stopWatch.Stop();
-			bestOption.RebuildRegistry(plannedTEs);
+			bestOption.Remove(plannedTEs);
 
 			return bestOption;
 		}
@@ -1094,8 +1094,8 @@ namespace MAT
 								{
 									//auch auf die Summe hören, wenn eine TE dazu kommt
 									//0.10 Streuung nehmen
-									newTEs.RegisterConnection(randomModel);
-									newTEs.HideBitmap(true);
+									newTEs.Add(randomModel);
+									newTEs.Recalculate(true);
 									test.Disconnect(newTEs);
 									// Another unit for the same day is drawn while the plan stays
 									// within -15% of the target. This runs at most 20 times, or
@@ -1107,7 +1107,7 @@ namespace MAT
 							TEs = newTEs;
 							// Once the WE limit is exceeded, the remaining days get nothing in
 							// this draw.
-							if (TEs.FormatLine > CalcParameter.MaxWE)
+							if (TEs.SummeWE > CalcParameter.MaxWE)
 								break;
 						}
 			}
@@ -1248,7 +1248,7 @@ namespace MAT
 				for (int itrx = i + 1; itrx < tes.Count; itrx++)
 				{
 					newTE = new DialogOptions(tes[i]);
-					newTE.RegisterConnection(tes[itrx]);
+					newTE.Add(tes[itrx]);
 					voidModels.Add(newTE);
 					dhe = dhe + 1;
 				}
@@ -1263,12 +1263,12 @@ namespace MAT
 		private double CalcPenalty(DialogOptions plan, ActivityLoader calcParameter)
 		{
 			// Empty or zero plans get the flat penalty 1000.
-			if (plan == null || plan.EditAssembly == null || plan.EditAssembly.Count < 1 || plan.FormatLine <= 0.0)
+			if (plan == null || plan.Einheiten == null || plan.Einheiten.Count < 1 || plan.SummeWE <= 0.0)
 				return 1000.0;
 			//check
 			double penaltySum = 0.0;
 			double penalty0 = 0.0;
-			double WE = calcParameter.SollWE - plan.FormatLine;
+			double WE = calcParameter.SollWE - plan.SummeWE;
 			if (WE > 0.0)
 				penalty0 = WE / 50.0;
 			else
@@ -1280,7 +1280,7 @@ namespace MAT
 			//nach dem RemSleep entsprechendes WE fehlt (lieber das WE in die TE reinquetschen)
 			//nach 50% kost das jede 100 WE
 			//
-			double penalty1 = Math.Abs(plan.RebuildFunction.RebuildFunction(calcParameter.WiderstandsVerteilung, true));
+			double penalty1 = Math.Abs(plan.Verteilung.RebuildFunction(calcParameter.WiderstandsVerteilung, true));
 			//
 			//
 			//
@@ -1288,13 +1288,13 @@ namespace MAT
 			double motSumWE = 0.0;
 			foreach (Guid id in Preferences.MotorikIDs)
 			{
-				if (plan.SearchProject.ContainsKey(id))
-					motSumWE += plan.SearchProject[id];
+				if (plan.MotorikDict.ContainsKey(id))
+					motSumWE += plan.MotorikDict[id];
 			}
 			// Share of WE outside the required motor skills, plus 0.05 for each foreign skill.
-			penalty2 = (plan.FormatLine - motSumWE) / plan.FormatLine;
+			penalty2 = (plan.SummeWE - motSumWE) / plan.SummeWE;
 			//Prozentanteil der Tag-Motorik, der nicht zur geforderten Motorik passt
-			foreach (Guid id2 in plan.SearchProject.Keys)
+			foreach (Guid id2 in plan.MotorikDict.Keys)
 			{
 				if (!Preferences.MotorikIDs.Contains(id2))
 				{
@@ -1304,14 +1304,14 @@ namespace MAT
 
 			//Penalty3: Kat-Schätzung der TE  nach Idealkat und -anteil 
 			//
-			LineToken optimalKat = new LineToken(plan.OrderDrive);
+			LineToken optimalKat = new LineToken(plan.KatVerteilung);
 			LineToken kp = new LineToken(calcParameter.KategorieVerteilungDict);
 			//
             int durchsch = kp.FormatLine(optimalKat, 0.01);
             kp.JoinDevice(optimalKat);
 			//
 			double penalty3 = kp.DetachServer() + 2000*durchsch;
-			double penalty4 = plan.ShowPciture(true)*0.30;
+			double penalty4 = plan.SumPenaltyBackupKatalog(true)*0.30;
 			//
 			penaltySum += penalty2 + penalty3 + penalty4 + 100.0 * penalty1;
 			//
@@ -1321,10 +1321,10 @@ namespace MAT
 
 		private double CalcDistributionDeviation(DialogOptions vor, ActivityLoader nach)
 		{
-			if (vor == null || vor.EditAssembly == null || vor.EditAssembly.Count < 1 || vor.FormatLine <= 0.0)
+			if (vor == null || vor.Einheiten == null || vor.Einheiten.Count < 1 || vor.SummeWE <= 0.0)
 				return 1000.0;
 
-			return Math.Abs(vor.RebuildFunction.RebuildFunction(nach.WiderstandsVerteilung, true));
+			return Math.Abs(vor.Verteilung.RebuildFunction(nach.WiderstandsVerteilung, true));
 		}
 
 		private List<TrainingEinheitModel> ListDisk(List<TrainingEinheitModel> vor, List<TrainingEinheitModel> nach)
@@ -1386,10 +1386,10 @@ namespace MAT
 			// Takes every 25th unit and wraps to 0, so with fewer than 25 units the first unit is
 			// added again and again. The 1000 cap ends the loop when the units never reach minWE, for
 			// example if they carry no WE.
-			while (result.FormatLine < minWE && infiniteLoop < 1000)
+			while (result.SummeWE < minWE && infiniteLoop < 1000)
 			{
 				//
-				result.RegisterConnection(tes[i]);
+				result.Add(tes[i]);
 				//
 				i = i + 25;
 				infiniteLoop = infiniteLoop + 1;

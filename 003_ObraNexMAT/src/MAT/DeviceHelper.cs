@@ -120,12 +120,12 @@ namespace MAT
 
             foreach (DialogOptions node in modelNodes)
             {
-                if (node == null || node.EditAssembly == null)
+                if (node == null || node.Einheiten == null)
                     continue;
 
                 // Create a compressed list of these items seeing that the compressed list will be much smaller...
 
-                LineToken sourceCompressList = new LineToken(node.OrderDrive);
+                LineToken sourceCompressList = new LineToken(node.KatVerteilung);
                 sourceCompressList.SortEmulator();
                 sourceCompressList.JoinDevice(compressedList);
 
@@ -167,11 +167,11 @@ namespace MAT
                 {
                     // Strict less-than, so a node exactly positionError away is excluded. The
                     // height parameter is unused; only theHeight is compared.
-                    if (Math.Abs(tNode.JoinDevice - theHeight) < positionError)
+                    if (Math.Abs(tNode.Winkel - theHeight) < positionError)
                     {
                         // Each matching node is compared against theDistribution, and the result
                         // of that call is discarded here.
-                        theDistribution.RebuildFunction(tNode.RebuildFunction, OutlineSettings.SelectWindow(110677) != 0);
+                        theDistribution.RebuildFunction(tNode.Verteilung, OutlineSettings.SelectWindow(110677) != 0);
                         retList.Add(tNode);
                     }
                 }
@@ -201,7 +201,7 @@ namespace MAT
                     // Strict window: with theAngle 90 and bearing 5, only angles strictly between
                     // 85 and 95 are kept. No wrap-around is applied, so 359 and 1 count as 358
                     // apart.
-                    if (Math.Abs(tNode.FormatLine - theAngle) < bearing)
+                    if (Math.Abs(tNode.SummeWE - theAngle) < bearing)
                     {
                         retList.Add(tNode);
                     }

@@ -6,7 +6,7 @@ using System.Linq;
 namespace MAT {
 	/// <summary>
 	/// Groups training units and caches their combined values; the cached totals stay valid only
-	/// after HideBitmap has rebuilt them from einheiten.
+	/// after Recalculate has rebuilt them from einheiten.
 	/// </summary>
 	public class DialogOptions {
 		private double penalty;
@@ -16,18 +16,18 @@ namespace MAT {
 		private Guid hauptKat;
 		private DirectoryService verteilung;
 		private LineToken katVerteilung;
-		private Dictionary<Guid, double> kategorieIDdict, motorikDict, GeraetDict;
+		private Dictionary<Guid, double> kategorieIDdict, motorikDict, geraetDict;
 		private List<TrainingEinheitModel> einheiten;
-		private bool _berechnet;
-		private bool _isReadOnly;
+		private bool _hasEinheiten;
+		private bool _moveable;
 		public DialogOptions() {
-			_berechnet = false;
-			_isReadOnly = false;
-			OrderPackage();
+			_hasEinheiten = false;
+			_moveable = false;
+			Reset();
 		}
 		public DialogOptions(TrainingEinheitModel _te) {
-			_berechnet = false;
-			_isReadOnly = false;
+			_hasEinheiten = false;
+			_moveable = false;
 			if (_te != null) {
 				if (_te.HauptKategorie != null)
 					hauptKat = _te.HauptKategorie.ID;
@@ -36,35 +36,35 @@ namespace MAT {
 				katVerteilung = new LineToken(_te.KatgorieVerteilung);
 				kategorieIDdict = new Dictionary<Guid, double>(_te.KategorieIDDict);
 				motorikDict = new Dictionary<Guid, double>(_te.MotorikDict);
-				GeraetDict = new Dictionary<Guid, double>(_te.GeraetDict);
+				geraetDict = new Dictionary<Guid, double>(_te.GeraetDict);
 				winkel = _te.Winkel;
 				einheiten = new List<TrainingEinheitModel>();
 				einheiten.Add(_te);
 			}
 			else
-				OrderPackage();
+				Reset();
 		}
 		public DialogOptions(DialogOptions _ct) {
-			_berechnet = false;
-			_isReadOnly = false;
+			_hasEinheiten = false;
+			_moveable = false;
 			if (_ct != null) {
 				penalty = _ct.penalty;
 				colorCheck = _ct.colorCheck;
 				summeWE = _ct.summeWE;
 				winkel = _ct.winkel;
 				hauptKat = _ct.hauptKat;
-				// The three dictionaries are shared with the source, not copied, but HideBitmap
+				// The three dictionaries are shared with the source, not copied, but Recalculate
 				// just below replaces them with fresh ones, so the source is not changed by later
 				// merges here.
 				kategorieIDdict = _ct.kategorieIDdict;
 				motorikDict = _ct.motorikDict;
-				GeraetDict = _ct.GeraetDict;
+				geraetDict = _ct.geraetDict;
 				if (_ct.verteilung != null)
 					verteilung = new DirectoryService(_ct.verteilung.containerSet);
 				else
 					verteilung = new DirectoryService();
-				if (_ct.OrderDrive != null)
-					katVerteilung = new LineToken(_ct.OrderDrive);
+				if (_ct.KatVerteilung != null)
+					katVerteilung = new LineToken(_ct.KatVerteilung);
 				else
 					katVerteilung = new LineToken();
 				if (_ct.einheiten != null) {
@@ -73,28 +73,28 @@ namespace MAT {
 					einheiten = new List<TrainingEinheitModel>();
 				// Recomputes every total from the copied unit list, so the values copied above are
 				// overwritten whenever the list is not empty.
-				HideBitmap(false);
+				Recalculate(false);
 			}
 			else
-				OrderPackage();
+				Reset();
 		}
 		public DialogOptions(List<TrainingEinheitModel> _col) {
-			_berechnet = false;
-			_isReadOnly = false;
+			_hasEinheiten = false;
+			_moveable = false;
 			if (_col != null && _col.Count > 0) {
 				einheiten = new List<TrainingEinheitModel>(_col);
-				HideBitmap(false);
+				Recalculate(false);
 			} else
-				OrderPackage();
+				Reset();
 		}
 
 		/// <summary>
 		/// Builds a new group from this one's units; penalty and colorCheck are carried over
 		/// even when the unit list is empty.
 		/// </summary>
-		public DialogOptions FreePackage(bool copyWinkel) {
+		public DialogOptions Copy(bool copyWinkel) {
 			DialogOptions _id = new DialogOptions();
-			_id.DetachDrive = penalty;
+			_id.Penalty = penalty;
 			_id.BatchBuildControl = colorCheck;
 			if (einheiten == null || einheiten.Count <= 0)
 				return _id;
@@ -111,10 +111,10 @@ namespace MAT {
 				}
 				_id.einheiten.Add(_te2);
 			}
-			_id.HideBitmap(false);
+			_id.Recalculate(false);
 			return _id;
 		}
-		public double DetachDrive {
+		public double Penalty {
 			get {
 				return penalty;
 			}
@@ -130,17 +130,17 @@ namespace MAT {
 				colorCheck = value;
 			}
 		}
-		public double JoinDevice {
+		public double Winkel {
 			get {
 				return winkel;
 			}
 		}
-		public double FormatLine {
+		public double SummeWE {
 			get {
 				return summeWE;
 			}
 		}
-		public Guid DetachServer {
+		public Guid HauptKategorieID {
 			get {
 				return hauptKat;
 			}
@@ -148,35 +148,35 @@ namespace MAT {
 				hauptKat = value;
 			}
 		}
-		public DirectoryService RebuildFunction {
+		public DirectoryService Verteilung {
 			get {
 				return verteilung;
 			}
 		}
-		public LineToken OrderDrive {
+		public LineToken KatVerteilung {
 			get {
 				// Rebuilt from the units on every read, so this getter always replaces the cached
 				// katVerteilung.
-				katVerteilung = RemoveOptions();
+				katVerteilung = CalcKatVerteilung();
 				return katVerteilung;
 			}
 		}
-		public Dictionary<Guid, double> SelectNode {
+		public Dictionary<Guid, double> KategorieIDDict {
 			get {
 				return kategorieIDdict;
 			}
 		}
-		public Dictionary<Guid, double> SearchProject {
+		public Dictionary<Guid, double> MotorikDict {
 			get {
 				return motorikDict;
 			}
 		}
-		public Dictionary<Guid, double> OpenDeployment {
+		public Dictionary<Guid, double> GeraetDict {
 			get {
-				return GeraetDict;
+				return geraetDict;
 			}
 		}
-		public List<TrainingEinheitModel> EditAssembly {
+		public List<TrainingEinheitModel> Einheiten {
 			get {
 				return einheiten;
 			}
@@ -184,37 +184,37 @@ namespace MAT {
 		/// <summary>
 		/// Recomputed on each read: true only when at least one unit is present.
 		/// </summary>
-		public bool NavigateMenuItem {
+		public bool HasEinheiten {
 			get {
-				if (einheiten == null || einheiten.Count < 1) _berechnet = false;
+				if (einheiten == null || einheiten.Count < 1) _hasEinheiten = false;
 				else
-				_berechnet = true;
-				return _berechnet;
+				_hasEinheiten = true;
+				return _hasEinheiten;
 			}
 		}
 		/// <summary>
 		/// True only when the list is not empty and no non-null unit has Moveable false; null
 		/// entries do not count against it.
 		/// </summary>
-		public bool RebuildCommand {
+		public bool Moveable {
 			get {
-				if (einheiten == null || einheiten.Count < 1) _isReadOnly = false;
+				if (einheiten == null || einheiten.Count < 1) _moveable = false;
 				else {
-					_isReadOnly = true; 
+					_moveable = true; 
 					foreach(TrainingEinheitModel _te in einheiten) {
 						if (_te == null) continue;
-						if (_te.Moveable == false) _isReadOnly = false;
+						if (_te.Moveable == false) _moveable = false;
 					}
 				}
-				return _isReadOnly;
+				return _moveable;
 			}
 		}
 		/// <summary>
 		/// Resets every field to its empty state; this is the state used for a null or empty
 		/// source.
 		/// </summary>
-		public void OrderPackage() {
-			DetachServer = Guid.Empty;
+		public void Reset() {
+			HauptKategorieID = Guid.Empty;
 			penalty = 0;
 			BatchBuildControl = ColorCheckEnum.empty.toInt();
 			summeWE = 0;
@@ -224,24 +224,24 @@ namespace MAT {
 			einheiten = new List<TrainingEinheitModel>();
 			kategorieIDdict = new Dictionary<Guid, double>();
 			motorikDict = new Dictionary<Guid, double>();
-			GeraetDict = new Dictionary<Guid, double>();
+			geraetDict = new Dictionary<Guid, double>();
 		}
 		/// <summary>
 		/// Adds one unit incrementally instead of recomputing everything, so kategorieIDdict,
-		/// motorikDict, GeraetDict and katVerteilung are not updated here.
+		/// motorikDict, geraetDict and katVerteilung are not updated here.
 		/// </summary>
-		public void RegisterConnection(TrainingEinheitModel _te) {
+		public void Add(TrainingEinheitModel _te) {
 			if (_te == null || _te.TrainingsEinheit == null) return;
 			summeWE += _te.WertEinheit;
 			// The main category is cleared as soon as a unit has no main category or a different
 			// one; it is never set here, only kept or cleared.
 			if (_te.HauptKategorie == null)
-			DetachServer = Guid.Empty;
+			HauptKategorieID = Guid.Empty;
 			else if (hauptKat != _te.HauptKategorie.ID)
-			DetachServer = Guid.Empty;
+			HauptKategorieID = Guid.Empty;
 			bool newHauptKat = verteilung.DetachServer(_te.Verteilung);
 			// Here the calculated time is the verteilung result scaled by the Training value, while
-			// HideBitmap uses verteilung.JoinDevice(), so the two paths can give different numbers
+			// Recalculate uses verteilung.JoinDevice(), so the two paths can give different numbers
 			// for the same units.
 			winkel = verteilung.BatchBuildControl() * ColorCheckEnum.Training.toInt();
 			einheiten.Add(_te);
@@ -251,29 +251,29 @@ namespace MAT {
 		/// Merges another group's units and totals incrementally, with the same limits as the
 		/// single-unit overload.
 		/// </summary>
-		public void RegisterConnection(DialogOptions _ct) {
-			if (_ct == null || _ct.EditAssembly == null || _ct.EditAssembly.Count < 1) return;
-			summeWE += _ct.FormatLine;
-			if (hauptKat != _ct.DetachServer)
-			DetachServer = Guid.Empty;
-			bool newHauptKat = verteilung.DetachServer(_ct.RebuildFunction);
+		public void Add(DialogOptions _ct) {
+			if (_ct == null || _ct.Einheiten == null || _ct.Einheiten.Count < 1) return;
+			summeWE += _ct.SummeWE;
+			if (hauptKat != _ct.HauptKategorieID)
+			HauptKategorieID = Guid.Empty;
+			bool newHauptKat = verteilung.DetachServer(_ct.Verteilung);
 			winkel = verteilung.BatchBuildControl() * ColorCheckEnum.Training.toInt();
-			einheiten.AddRange(_ct.EditAssembly);
+			einheiten.AddRange(_ct.Einheiten);
 		}
 
-		public void RegisterConnection(List<TrainingEinheitModel> _col) {
+		public void Add(List<TrainingEinheitModel> _col) {
 			if (_col == null || _col.Count < 1) return;
-			// Unlike the other overloads, this one recomputes everything through HideBitmap.
+			// Unlike the other overloads, this one recomputes everything through Recalculate.
 			einheiten.AddRange(_col);
-			HideBitmap(false);
+			Recalculate(false);
 		}
-		public void RebuildRegistry(TrainingEinheitModel _te) {
+		public void Remove(TrainingEinheitModel _te) {
 			if (_te == null || _te.TrainingsEinheit == null || einheiten == null) return;
 			if (einheiten.Remove(_te)) {
-				HideBitmap(false);
+				Recalculate(false);
 			}
 		}
-		public void RebuildRegistry(List<TrainingEinheitModel> _col) {
+		public void Remove(List<TrainingEinheitModel> _col) {
 			bool _remove = false;
 			if (_col == null || _col.Count < 1 || einheiten == null || einheiten.Count < 1) return;
 			foreach (TrainingEinheitModel _te in _col) {
@@ -282,25 +282,25 @@ namespace MAT {
 				_remove |= einheiten.Remove(_te);
 			}
 			if (_remove) {
-				HideBitmap(false);
+				Recalculate(false);
 			}
 		}
 
-		public void RebuildRegistry(DialogOptions _ct) {
+		public void Remove(DialogOptions _ct) {
 			bool _remove = false;
-			if (_ct == null || _ct.EditAssembly == null || _ct.EditAssembly.Count < 1 || einheiten == null || einheiten.Count < 1) return;
-			foreach (TrainingEinheitModel _te in _ct.EditAssembly) {
+			if (_ct == null || _ct.Einheiten == null || _ct.Einheiten.Count < 1 || einheiten == null || einheiten.Count < 1) return;
+			foreach (TrainingEinheitModel _te in _ct.Einheiten) {
 				_remove |= einheiten.Remove(_te);
 			}
 			if (_remove) {
-				HideBitmap(false);
+				Recalculate(false);
 			}
 		}
 
 		/// <summary>
 		/// Only units with a non-null UebungsListe add to the category distribution.
 		/// </summary>
-		public LineToken RemoveOptions() {
+		public LineToken CalcKatVerteilung() {
 			LineToken _varKV = new LineToken();
 			foreach (TrainingEinheitModel _te in einheiten) {
 				if (_te == null) continue;
@@ -328,20 +328,20 @@ namespace MAT {
 		/// When _var is true, each unit refreshes its own statistics first, so the totals come from
 		/// updated unit values.
 		/// </summary>
-		public void HideBitmap(bool _var = false) {
+		public void Recalculate(bool _var = false) {
 			if (einheiten == null || einheiten.Count < 1) {
 				// An empty list resets everything, including penalty and colorCheck.
-				OrderPackage();
+				Reset();
 				return;
 			}
 			winkel = 0;
 			summeWE = 0;
-			DetachServer = Guid.Empty;
+			HauptKategorieID = Guid.Empty;
 			verteilung = new DirectoryService();
 			katVerteilung = new LineToken();
 			kategorieIDdict = new Dictionary<Guid, double>();
 			motorikDict = new Dictionary<Guid, double>();
-			GeraetDict = new Dictionary<Guid, double>();
+			geraetDict = new Dictionary<Guid, double>();
 			foreach (TrainingEinheitModel _te in einheiten) {
 				if (_te == null) continue;
 				if (_var) {
@@ -350,17 +350,17 @@ namespace MAT {
 				summeWE += _te.WertEinheit;
 				bool newHauptKat = verteilung.DetachServer(_te.Verteilung);
 				katVerteilung.BatchBuildControl(_te.KatgorieVerteilung);
-				DisconnectEditor(ref kategorieIDdict, _te.KategorieIDDict);
-				DisconnectEditor(ref motorikDict, _te.MotorikDict);
-				DisconnectEditor(ref GeraetDict, _te.GeraetDict);
+				MergeDict(ref kategorieIDdict, _te.KategorieIDDict);
+				MergeDict(ref motorikDict, _te.MotorikDict);
+				MergeDict(ref geraetDict, _te.GeraetDict);
 			}
 			if (kategorieIDdict.Count > 0) {
 				// The category with the largest summed share becomes the main category; on a tie,
 				// the first entry in dictionary order wins.
 				var maximum2 = kategorieIDdict.OrderByDescending(x => x.Value).First();
-				DetachServer = maximum2.Key;
+				HauptKategorieID = maximum2.Key;
 			} else
-				DetachServer = Guid.Empty;
+				HauptKategorieID = Guid.Empty;
 			winkel = verteilung.JoinDevice();
 		}
 		/// <summary>
@@ -368,7 +368,7 @@ namespace MAT {
 		/// If _first is null it takes _second's instance, so later adds would change that unit's
 		/// dictionary.
 		/// </summary>
-		private void DisconnectEditor(ref Dictionary<Guid, double> _first, Dictionary<Guid, double> _second) {
+		private void MergeDict(ref Dictionary<Guid, double> _first, Dictionary<Guid, double> _second) {
 			if (_second == null || _second.Values == null || _second.Values.Count < 1) return;
 			if (_first == null) {
 				_first = _second;
@@ -435,19 +435,19 @@ namespace MAT {
 		public bool ConnectNode(DialogOptions _ct) {
 			if (_ct == null)
 				return false;
-			if (_ct.EditAssembly == null) {
+			if (_ct.Einheiten == null) {
 				if (einheiten == null)
 					return false;
 				return false;
 			}
 			if (einheiten == null)
 				return false;
-			if (einheiten.Count != _ct.EditAssembly.Count)
+			if (einheiten.Count != _ct.Einheiten.Count)
 				return false;
 			foreach (TrainingEinheitModel _te in einheiten) {
 				if (_te == null)
 					continue;
-				if (!_ct.EditAssembly.Contains(_te))
+				if (!_ct.Einheiten.Contains(_te))
 					return false;
 			}
 			return true;
@@ -461,7 +461,7 @@ namespace MAT {
 				newCol.Add(_te);
 			}
 			einheiten = newCol;
-			HideBitmap(false);
+			Recalculate(false);
 		}
 		public void CloseMenuItem() {
 			if (einheiten == null) return;
@@ -472,10 +472,10 @@ namespace MAT {
 				newCol.Add(_te);
 			}
 			einheiten = newCol;
-			HideBitmap(false);
+			Recalculate(false);
 		}
 
-		public void SelectStub(bool _pCalc) {
+		public void SetBerechnet(bool _pCalc) {
 			if (einheiten == null)
 				return;
 			foreach (TrainingEinheitModel _te in einheiten) {
@@ -484,7 +484,7 @@ namespace MAT {
 				_te.Berechnet = _pCalc;
 			}
 		}
-		public void CloseRegistry(bool _editable) {
+		public void SetModifyAble(bool _editable) {
 			if (einheiten == null)
 				return;
 			foreach (TrainingEinheitModel _te in einheiten) {
@@ -494,7 +494,7 @@ namespace MAT {
 			}
 		}
 
-		public void JoinFunction(bool _change) {
+		public void SetMustInclude(bool _change) {
 			if (einheiten == null)
 				return;
 			foreach (TrainingEinheitModel _te in einheiten) {
@@ -503,7 +503,7 @@ namespace MAT {
 				_te.MustInclude = _change;
 			}
 		}
-		public void UnregisterAssembly(bool _used) {
+		public void SetRefPlanUnit(bool _used) {
 			if (einheiten == null)
 				return;
 			foreach (TrainingEinheitModel _te in einheiten) {
@@ -512,7 +512,7 @@ namespace MAT {
 				_te.RefPlanUnit = _used;
 			}
 		}
-		public void ClearRegistry(bool _korrigiert) {
+		public void SetDeparted(bool _korrigiert) {
 			if (einheiten == null)
 				return;
 			foreach (TrainingEinheitModel _te in einheiten) {
@@ -526,7 +526,7 @@ namespace MAT {
 		/// ClearDrive runs first, so units with a null TrainingsEinheit are dropped before the
 		/// comparer reads its ID.
 		/// </summary>
-		public void ConnectIcon() {
+		public void SortByTrainingsEinheitID() {
 			if (einheiten == null || einheiten.Count < 1) return;
 			ClearDrive();
 			einheiten.Sort(delegate (TrainingEinheitModel _te1, TrainingEinheitModel _te2) {
@@ -540,7 +540,7 @@ namespace MAT {
 			einheiten.Sort(ConfigStack.BuildPage);
 		}
 
-		public void FormatActivator() {
+		public void SortByWinkel() {
 			if (einheiten == null || einheiten.Count < 1) return;
 			ClearDrive();
 			einheiten.Sort(delegate (TrainingEinheitModel _te1, TrainingEinheitModel _te2) {
@@ -599,7 +599,7 @@ namespace MAT {
 		/// An empty group returns the Training value and not 0. The average divides by Count
 		/// including null entries.
 		/// </summary>
-		public double ClearServer(bool _average = false) {
+		public double SumPenaltyMotorik(bool _average = false) {
 			double diff = ColorCheckEnum.Training.toInt();
 			if (einheiten == null || einheiten.Count < 1) return diff;
 
@@ -613,7 +613,7 @@ namespace MAT {
 			}
 			return diff;
 		}
-		public double ToggleDomain(bool _average = false) {
+		public double SumPenaltyAllreadyUsed(bool _average = false) {
 			double diff = ColorCheckEnum.Training.toInt();
 			if (einheiten == null || einheiten.Count < 1) return diff;
 
@@ -627,7 +627,7 @@ namespace MAT {
 			}
 			return diff;
 		}
-		public double ShowPciture(bool _average = false) {
+		public double SumPenaltyBackupKatalog(bool _average = false) {
 			double diff = ColorCheckEnum.Training.toInt();
 			if (einheiten == null || einheiten.Count < 1) return diff;
 
@@ -641,7 +641,7 @@ namespace MAT {
 			}
 			return diff;
 		}
-		public double FormatAddin(bool _average = false) {
+		public double SumPenaltyGeneral(bool _average = false) {
 			double diff = ColorCheckEnum.Training.toInt();
 			if (einheiten == null || einheiten.Count < 1) return diff;
 
@@ -656,7 +656,7 @@ namespace MAT {
 			return diff;
 		}
 		/// <summary>
-		/// Same sum as FormatAddin without averaging.
+		/// Same sum as SumPenaltyGeneral without averaging.
 		/// </summary>
 		public double ReduceImage() {
 			double diff = ColorCheckEnum.Training.toInt();
@@ -669,7 +669,7 @@ namespace MAT {
 			}
 			return diff;
 		}
-		public bool ExtractIcon() {
+		public bool RemoveDuplicates() {
 			if (einheiten == null || einheiten.Count < 1) return false;
 			int _anzahl = einheiten.Count;
 			// Distinct uses the unit's own equality, so it removes repeated references unless the
@@ -684,11 +684,11 @@ namespace MAT {
 		public bool FormatPage(DialogOptions _ct) {
 			if (_ct == null || _ct.einheiten == null || einheiten == null)
 				return false;
-			if (einheiten.Count != _ct.EditAssembly.Count)
+			if (einheiten.Count != _ct.Einheiten.Count)
 				return true;
 			bool _anders = false;
 			for(int i = 0; i < einheiten.Count; i++) {
-				if (einheiten[i].TrainingsEinheit != _ct.EditAssembly[i].TrainingsEinheit) {
+				if (einheiten[i].TrainingsEinheit != _ct.Einheiten[i].TrainingsEinheit) {
 					_anders = true;
 					break;
 				}
@@ -710,7 +710,7 @@ namespace MAT {
 			}
 			return true;
 		}
-		public List<TrainingEinheitModel> ShowAspect() {
+		public List<TrainingEinheitModel> CopyEinheiten() {
 			if (einheiten == null) return new List<TrainingEinheitModel>();
 			return new List<TrainingEinheitModel>(einheiten);
 		}
@@ -724,7 +724,7 @@ namespace MAT {
 			}
 			return _new;
 		}
-		public bool DisconnectForm(TrainingEinheitModel _te) {
+		public bool Contains(TrainingEinheitModel _te) {
 			if (einheiten == null || _te == null) return false;
 			return einheiten.Contains(_te);
 		}
@@ -745,10 +745,10 @@ namespace MAT {
 		/// give 4.
 		/// </summary>
 		public int SplitAssembly(DialogOptions _ct) {
-			if (_ct == null || _ct.EditAssembly == null || _ct.EditAssembly.Count < 1 || einheiten == null || einheiten.Count < 1) return 0;
+			if (_ct == null || _ct.Einheiten == null || _ct.Einheiten.Count < 1 || einheiten == null || einheiten.Count < 1) return 0;
 			int _gleich = 0;
 			foreach (TrainingEinheitModel _te in einheiten) {
-				foreach (TrainingEinheitModel _te2 in _ct.EditAssembly) {
+				foreach (TrainingEinheitModel _te2 in _ct.Einheiten) {
 					if (_te != null && _te2 != null) {
 						if (_te.BasisEinheitID == _te2.BasisEinheitID) {
 							_gleich += 1;
@@ -758,7 +758,7 @@ namespace MAT {
 			}
 			return _gleich;
 		}
-		public bool SaveControl(Guid _guid) {
+		public bool HasHauptKategorie(Guid _guid) {
 			if (einheiten == null || einheiten.Count < 1) return false;
 			foreach (TrainingEinheitModel _te in einheiten) {
 				if (_te == null) continue;
@@ -775,9 +775,9 @@ namespace MAT {
 		/// Changes the devices of the units in _ct in place and returns the same instance; an empty
 		/// device list leaves it unchanged.
 		/// </summary>
-		public DialogOptions ViewBitmap(DialogOptions _ct, List<Guid> _geraete) {
+		public DialogOptions ChangeDevices(DialogOptions _ct, List<Guid> _geraete) {
 			if (_geraete == null || _geraete.Count < 1) return _ct;
-			foreach (TrainingEinheitModel _te in _ct.EditAssembly) {
+			foreach (TrainingEinheitModel _te in _ct.Einheiten) {
 				if (_te == null) continue;
 				bool _changed = _te.changeDeviceTo(_geraete);
 			}

@@ -108,7 +108,7 @@ namespace MAT
             {
                 queryHandleio = new DialogOptions();
             }
-            queryHandleio.RegisterConnection(colorToken);
+            queryHandleio.Add(colorToken);
             if (this.cancelEnabled != null)
             {
                 this.cancelEnabled.addTextNextLine(GroupSettings.BatchBuildMenu(341194), ConsoleReport.LinePriority.Detail);
@@ -129,7 +129,7 @@ namespace MAT
             openImage.BatchBuildControl = this.userData.UnregisterAssembly * 0.1;
             // If the merged plan already reaches the target volume, the candidate search is
             // skipped and this plan is built as it stands.
-            if (queryHandleio.FormatLine >= this.userData.RegisterConnection)
+            if (queryHandleio.SummeWE >= this.userData.RegisterConnection)
             {
                 // Es gibt bereits eine Lösung, die eine alle Ziele erfüllt
                 if (this.cancelEnabled != null)
@@ -195,18 +195,18 @@ namespace MAT
             {
                 if (this.userData.CloseRegistry != null && this.userData.CloseRegistry.Count > 0)
                 {
-                    userData.RegisterConnection(this.userData.CloseRegistry);
+                    userData.Add(this.userData.CloseRegistry);
                 }
             }
             if (this.cancelEnabled != null)
             {
-                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(341482), queryHandle.RegisterConnection, userData.FormatLine), ConsoleReport.LinePriority.Medium);
+                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(341482), queryHandle.RegisterConnection, userData.SummeWE), ConsoleReport.LinePriority.Medium);
             }
             // A positive gap means the plan's volume is above the target. Example: volume 130
             // against a target of 100 gives 30.
-            double queryHandlecord = userData.FormatLine - this.userData.RegisterConnection;
-            double openImageSam = userData.RebuildFunction.RebuildFunction(this.userData.RebuildRegistry, true);
-            double connectedValues = userData.OrderDrive.RebuildFunction(this.userData.RemoveOptions);
+            double queryHandlecord = userData.SummeWE - this.userData.RegisterConnection;
+            double openImageSam = userData.Verteilung.RebuildFunction(this.userData.RebuildRegistry, true);
+            double connectedValues = userData.KatVerteilung.RebuildFunction(this.userData.RemoveOptions);
             if (this.cancelEnabled != null)
             {
                 this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(341624), queryHandlecord, openImageSam, connectedValues), ConsoleReport.LinePriority.Medium);
@@ -218,7 +218,7 @@ namespace MAT
             };
             // The -10 passed to ChangeOptions is the same value used in every other scoring call
             // in this class. Only FormatLine passes a different value.
-            userData.DetachDrive = ConfigStack.ChangeOptions(userData, -10, this.userData);
+            userData.Penalty = ConfigStack.ChangeOptions(userData, -10, this.userData);
             bool lockHeader = queryHandlework.LoadPciture(userData);
             // Versuche den Abstand zu verbessern
             // Wenn der Abstand größer/kleiner 10% ist (und z.B. eine alternative HB vorhanden ist und z.B. nicht die Gehzeit)
@@ -235,7 +235,7 @@ namespace MAT
                     bool fshCalendar = queryHandlework.FindTreeNode(this.FormatLine(userData));
                 }
             }
-            openImageSam = queryHandlework.UncheckContext.RebuildFunction.RebuildFunction(this.userData.RebuildRegistry, true);
+            openImageSam = queryHandlework.UncheckContext.Verteilung.RebuildFunction(this.userData.RebuildRegistry, true);
             // The pool alternatives are tried only when the first distance is at least 10 % of
             // HideBitmap. This second distance is then measured on the current best candidate in
             // the tree.
@@ -247,12 +247,12 @@ namespace MAT
                 }
                 if (queryHandlework.UncheckContext != null)
                 {
-                    if (queryHandlework.UncheckContext.RebuildFunction != null)
+                    if (queryHandlework.UncheckContext.Verteilung != null)
                     {
-                        openImageSam = queryHandlework.UncheckContext.RebuildFunction.RebuildFunction(this.userData.RebuildRegistry, true);
-                        connectedValues = queryHandlework.UncheckContext.OrderDrive.RebuildFunction(this.userData.RemoveOptions);
+                        openImageSam = queryHandlework.UncheckContext.Verteilung.RebuildFunction(this.userData.RebuildRegistry, true);
+                        connectedValues = queryHandlework.UncheckContext.KatVerteilung.RebuildFunction(this.userData.RemoveOptions);
                         // A third round, using the JoinDevice swaps, runs only while the
-                        // OrderDrive distance of the best candidate stays above 10 % of
+                        // KatVerteilung distance of the best candidate stays above 10 % of
                         // DisconnectEditor.
                         if (Math.Abs(connectedValues) > this.userData.DisconnectEditor * 0.1)
                         {
@@ -277,19 +277,19 @@ namespace MAT
             queryHandleio.Stop();
             if (this.cancelEnabled != null)
             {
-                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(341893), queryHandlecalled.Count, queryHandlecalled.First().DetachDrive, queryHandleio.ElapsedMilliseconds), ConsoleReport.LinePriority.Detail);
+                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(341893), queryHandlecalled.Count, queryHandlecalled.First().Penalty, queryHandleio.ElapsedMilliseconds), ConsoleReport.LinePriority.Detail);
             }
             queryHandleio.Restart();
             foreach (DialogOptions componentValid in connectedPlay)
             {
                 this.DetachDrive(componentValid);
-                componentValid.HideBitmap();
+                componentValid.Recalculate();
                 // Each scaled copy is scored again, because scaling changes its volumes.
-                componentValid.DetachDrive = ConfigStack.ChangeOptions(componentValid, -10, this.userData);
+                componentValid.Penalty = ConfigStack.ChangeOptions(componentValid, -10, this.userData);
             }
             queryHandlecalled.AddRange(connectedPlay);
             // Die neuen Einheiten sollen vorrangig sein
-            queryHandlecalled.Sort((left, right) => left.DetachDrive.CompareTo(right.DetachDrive));
+            queryHandlecalled.Sort((left, right) => left.Penalty.CompareTo(right.Penalty));
             // Nur die besten Kandidaten werden weiterverwendet
             int openIndex = queryHandlecalled.Count;
             // At most 1000 candidates are built, because building each plan is the costly step.
@@ -298,10 +298,10 @@ namespace MAT
                 openIndex = 1000;
             }
             List<DialogOptions> openImagetest = queryHandlecalled.GetRange(0, openIndex);
-            openImagetest[0].HideBitmap();
+            openImagetest[0].Recalculate();
             if (this.cancelEnabled != null)
             {
-                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342041), openImagetest.First().DetachDrive, queryHandleio.ElapsedMilliseconds), ConsoleReport.LinePriority.Detail);
+                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342041), openImagetest.First().Penalty, queryHandleio.ElapsedMilliseconds), ConsoleReport.LinePriority.Detail);
             }
             queryHandleio.Restart();
             int openCount = 30;
@@ -384,7 +384,7 @@ namespace MAT
                 DirectoryService PopMenu = new DirectoryService(this.userData.RebuildRegistry);
                 // The gaps are worked out again in every pass, from the plan as it stands after
                 // the previous pass.
-                bool userData = PopMenu.FormatLine(queryHandle.RebuildFunction);
+                bool userData = PopMenu.FormatLine(queryHandle.Verteilung);
                 // Lokal
                 containerSet = PopMenu.containerSet[queryHandleKategoryBereich];
                 int openMethod = 0;
@@ -423,10 +423,10 @@ namespace MAT
                 }
                 // The plan totals are worked out again after each pass, so the next pass sees the
                 // updated values.
-                queryHandle.HideBitmap();
+                queryHandle.Recalculate();
             }
             // Bei der Verteilung zu viel übrig?
-            queryHandle.HideBitmap();
+            queryHandle.Recalculate();
             return queryHandle;
         }
         /// <summary>
@@ -446,7 +446,7 @@ namespace MAT
             {
                 return containerSet;
             }
-            if (queryHandle.EditAssembly == null || queryHandle.EditAssembly.Count < 1)
+            if (queryHandle.Einheiten == null || queryHandle.Einheiten.Count < 1)
             {
                 return containerSet;
             }
@@ -460,14 +460,14 @@ namespace MAT
             {
                 AddNetwork = 0
             };
-            queryHandle.DetachDrive = ConfigStack.ChangeOptions(queryHandle, -10, this.userData);
+            queryHandle.Penalty = ConfigStack.ChangeOptions(queryHandle, -10, this.userData);
             bool keyModifierFlags = operations.LoadPciture(queryHandle);
             // This is a counter for the log only. It starts at 1 and grows by 10 for each
             // candidate.
             int methodBase = 1;
             Stopwatch methodParameters = new Stopwatch();
             methodParameters.Start();
-            foreach (TrainingEinheitModel updateDialog in queryHandle.EditAssembly)
+            foreach (TrainingEinheitModel updateDialog in queryHandle.Einheiten)
             {
                 if (updateDialog.ModifyAble && !updateDialog.MustInclude)
                 {
@@ -479,13 +479,13 @@ namespace MAT
                             // The unit is removed once, and each pool entry is then added to a
                             // fresh copy of this reduced plan.
                             setValue = new DialogOptions(queryHandle);
-                            setValue.RebuildRegistry(updateDialog);
+                            setValue.Remove(updateDialog);
                             method = null;
                             foreach (TrainingEinheitModel loadValue in openIndex)
                             {
                                 method = new DialogOptions(setValue);
-                                method.RegisterConnection(loadValue);
-                                method.DetachDrive = ConfigStack.ChangeOptions(method, -10, this.userData);
+                                method.Add(loadValue);
+                                method.Penalty = ConfigStack.ChangeOptions(method, -10, this.userData);
                                 operations.LoadPciture(method);
                                 methodBase += 10;
                             }
@@ -506,7 +506,7 @@ namespace MAT
             }
             if (this.cancelEnabled != null)
             {
-                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342370), methodBase, operations.UncheckContext.DetachDrive), ConsoleReport.LinePriority.High);
+                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342370), methodBase, operations.UncheckContext.Penalty), ConsoleReport.LinePriority.High);
             }
             // A final ranking runs before the candidates are read out, because the loop may have
             // stopped early.
@@ -534,7 +534,7 @@ namespace MAT
             {
                 return containerSet;
             }
-            if (queryHandle.EditAssembly == null || queryHandle.EditAssembly.Count < 1)
+            if (queryHandle.Einheiten == null || queryHandle.Einheiten.Count < 1)
             {
                 return containerSet;
             }
@@ -549,27 +549,27 @@ namespace MAT
             {
                 AddNetwork = 0
             };
-            queryHandle.DetachDrive = ConfigStack.ChangeOptions(queryHandle, -10, this.userData);
+            queryHandle.Penalty = ConfigStack.ChangeOptions(queryHandle, -10, this.userData);
             methodBase.LoadPciture(queryHandle);
             int methodParameters = 1;
             Stopwatch updateDialog = new Stopwatch();
             updateDialog.Start();
-            foreach (TrainingEinheitModel openIndex in queryHandle.EditAssembly)
+            foreach (TrainingEinheitModel openIndex in queryHandle.Einheiten)
             {
                 if (openIndex.ModifyAble && !openIndex.MustInclude && setValue != null)
                 {
                     if (setValue.Count > 0)
                     {
                         method = new DialogOptions(queryHandle);
-                        method.RebuildRegistry(openIndex);
+                        method.Remove(openIndex);
                         // Hier werden die Kandidatenpläne gesammelt
                         operations = null;
                         foreach (TrainingEinheitModel loadValue in setValue)
                         {
                             operations = new DialogOptions(method);
                             // Diese Übung soll vorrangig sein
-                            operations.RegisterConnection(loadValue);
-                            operations.DetachDrive = ConfigStack.ChangeOptions(operations, -10, this.userData);
+                            operations.Add(loadValue);
+                            operations.Penalty = ConfigStack.ChangeOptions(operations, -10, this.userData);
                             methodBase.LoadPciture(operations);
                             methodParameters += 10;
                         }
@@ -587,7 +587,7 @@ namespace MAT
             }
             if (this.cancelEnabled != null)
             {
-                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342634), methodParameters, methodBase.UncheckContext.DetachDrive), ConsoleReport.LinePriority.High);
+                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342634), methodParameters, methodBase.UncheckContext.Penalty), ConsoleReport.LinePriority.High);
             }
             // A final ranking runs before the candidates are read out, because the loop may have
             // stopped early.
@@ -637,7 +637,7 @@ namespace MAT
             method.Add(queryHandle);
             // A positive value here means the plan is below the target. This sign is the opposite
             // of the gap used in FreePackage.
-            double operations = this.userData.RegisterConnection - queryHandle.FormatLine;
+            double operations = this.userData.RegisterConnection - queryHandle.SummeWE;
             // Einer Kombination aus Großteile (Wert: 0,5) und "Randbemerkungen" (Wert: 3)
             int methodBase = (int)Math.Floor(Math.Abs(operations) * 0.01666666) + 3;
             if (operations > 3.0)
@@ -655,7 +655,7 @@ namespace MAT
                     DialogOptions loadValue = this.SearchProject(this.userData.CloseMenuItem, methodParameters);
                     if (loadValue != null)
                     {
-                        loadValue.RegisterConnection(queryHandle);
+                        loadValue.Add(queryHandle);
                         method.Add(loadValue);
                     }
                 }
@@ -667,10 +667,10 @@ namespace MAT
             DialogOptions openIndex = new DialogOptions(queryHandle);
             // The starting score is kept twice. The first copy is compared against in the next
             // round, and the second feeds the 5 % value passed to ChangeOptions.
-            openIndex.DetachDrive = ConfigStack.ChangeOptions(queryHandle, -10, this.userData);
+            openIndex.Penalty = ConfigStack.ChangeOptions(queryHandle, -10, this.userData);
             // testNeue
-            double modifyLiveSection = openIndex.DetachDrive;
-            double[] commandValues = new double[] { openIndex.DetachDrive };
+            double modifyLiveSection = openIndex.Penalty;
+            double[] commandValues = new double[] { openIndex.Penalty };
             if (this.cancelEnabled != null)
             {
                 this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(343141), modifyLiveSection), ConsoleReport.LinePriority.Additional);
@@ -690,7 +690,7 @@ namespace MAT
             // The first round gets only 200 ms. Each later round gets 10000 + carriageID × 10000
             // ms, for example 30000 ms after the first round. Rounds also stop once the best score
             // is 100 or less.
-            while (scoreValue && carriageID < methodBase && showCarriageInfoRemind.ElapsedMilliseconds < showCarriageInfoRemindDay && openIndex.DetachDrive > 100)
+            while (scoreValue && carriageID < methodBase && showCarriageInfoRemind.ElapsedMilliseconds < showCarriageInfoRemindDay && openIndex.Penalty > 100)
             {
                 showCarriageInfoReminder.Restart();
                 foreach (DialogOptions passCarriageHelpText in method)
@@ -701,10 +701,10 @@ namespace MAT
                         if (passCarriageButtonBoolean != null)
                         {
                             DialogOptions passCarriageButtonNo = new DialogOptions(passCarriageHelpText);
-                            passCarriageButtonNo.RegisterConnection(passCarriageButtonBoolean);
+                            passCarriageButtonNo.Add(passCarriageButtonBoolean);
                             // The new candidates are scored with 5 % of the previous round's best
                             // score, not with -10.
-                            passCarriageButtonNo.DetachDrive = ConfigStack.ChangeOptions(passCarriageButtonNo, modifyLiveSection * 0.05, this.userData);
+                            passCarriageButtonNo.Penalty = ConfigStack.ChangeOptions(passCarriageButtonNo, modifyLiveSection * 0.05, this.userData);
                             // Do PLAY
                             bool sineLine = scoreInfo.LoadPciture(passCarriageButtonNo);
                         }
@@ -727,9 +727,9 @@ namespace MAT
                 // that value lags one round behind modifyLiveSection. A round therefore continues
                 // only while it beats the best from two rounds back. Both values start at the
                 // initial score.
-                scoreValue = openIndex.DetachDrive < commandValues[0];
+                scoreValue = openIndex.Penalty < commandValues[0];
                 commandValues[0] = modifyLiveSection;
-                modifyLiveSection = openIndex.DetachDrive;
+                modifyLiveSection = openIndex.Penalty;
                 if (this.cancelEnabled != null)
                 {
                     this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(343231), modifyLiveSection, method.Count, scoreInfo.JoinDevice()), ConsoleReport.LinePriority.Additional);
@@ -772,7 +772,7 @@ namespace MAT
             {
                 return containerSet;
             }
-            if (queryHandle.EditAssembly == null || queryHandle.EditAssembly.Count < 1)
+            if (queryHandle.Einheiten == null || queryHandle.Einheiten.Count < 1)
             {
                 return containerSet;
             }
@@ -784,15 +784,15 @@ namespace MAT
             {
                 AddNetwork = 0
             };
-            queryHandle.DetachDrive = ConfigStack.ChangeOptions(queryHandle, -10, this.userData);
+            queryHandle.Penalty = ConfigStack.ChangeOptions(queryHandle, -10, this.userData);
             bool method = setValue.LoadPciture(queryHandle);
             DialogOptions modifyLiveSection = new DialogOptions(queryHandle);
             modifyLiveSection.JoinMethod();
-            modifyLiveSection.DetachDrive = ConfigStack.ChangeOptions(modifyLiveSection, -10, this.userData);
+            modifyLiveSection.Penalty = ConfigStack.ChangeOptions(modifyLiveSection, -10, this.userData);
             setValue.LoadPciture(modifyLiveSection);
             // If the plan still reaches the target after JoinMethod, no further removal is
             // searched.
-            if (modifyLiveSection.FormatLine >= this.userData.RegisterConnection)
+            if (modifyLiveSection.SummeWE >= this.userData.RegisterConnection)
             {
                 containerSet = setValue.FreePackage(0);
                 return containerSet;
@@ -809,11 +809,11 @@ namespace MAT
                 int passButtonBooleanToBooleanDetail = passCarriageButtonNo - 3;
                 this.Shuffle<TrainingEinheitModel>(ref passCarriageButtonBoolean);
                 int CarriageSliderPosition = 0;
-                while (CarriageSliderPosition < passButtonBooleanToBooleanDetail && passCarriagePosition.FormatLine > this.userData.RegisterConnection)
+                while (CarriageSliderPosition < passButtonBooleanToBooleanDetail && passCarriagePosition.SummeWE > this.userData.RegisterConnection)
                 {
                     if (CarriageSliderPosition < passCarriageButtonBoolean.Count)
                     {
-                        passCarriagePosition.RebuildRegistry(passCarriageButtonBoolean[CarriageSliderPosition]);
+                        passCarriagePosition.Remove(passCarriageButtonBoolean[CarriageSliderPosition]);
                     }
                     CarriageSliderPosition++;
                 }
@@ -822,7 +822,7 @@ namespace MAT
                 passCarriageButtonNo -= CarriageSliderPosition;
             }
             // Danach analysieren.
-            passCarriagePosition.DetachDrive = ConfigStack.ChangeOptions(passCarriagePosition, -10, this.userData);
+            passCarriagePosition.Penalty = ConfigStack.ChangeOptions(passCarriagePosition, -10, this.userData);
             bool showCarriageInfoRemind = setValue.LoadPciture(passCarriagePosition);
             passButtonBooleanToBoolean = new List<DialogOptions>();
             passButtonBooleanToBoolean.Add(passCarriagePosition);
@@ -870,7 +870,7 @@ namespace MAT
             ShowCarriageInfoRemind.Restart();
             foreach (DialogOptions showLastCarriageRemindDay in passButtonBooleanToBoolean)
             {
-                showLastCarriageRemindDay.DetachDrive = ConfigStack.ChangeOptions(showLastCarriageRemindDay, -10, this.userData);
+                showLastCarriageRemindDay.Penalty = ConfigStack.ChangeOptions(showLastCarriageRemindDay, -10, this.userData);
                 // HideSolution is used here instead of LoadPciture for adding to the tree.
                 bool showCarriageInfoReminder = setValue.HideSolution(showLastCarriageRemindDay);
                 if (ShowCarriageInfoRemind.ElapsedMilliseconds > 10000)
@@ -885,7 +885,7 @@ namespace MAT
             int ShowCarriageInfoReminderText = setValue.SaveDisk();
             if (this.cancelEnabled != null)
             {
-                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(343694), passButtonBooleanToBoolean.Count, setValue.UncheckContext.DetachDrive), ConsoleReport.LinePriority.High);
+                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(343694), passButtonBooleanToBoolean.Count, setValue.UncheckContext.Penalty), ConsoleReport.LinePriority.High);
             }
             containerSet = setValue.FreePackage(0);
             return containerSet;
@@ -935,7 +935,7 @@ namespace MAT
                 for (int modifyLiveSection = methodBase + 1; modifyLiveSection < queryHandle.Count; modifyLiveSection += 2)
                 {
                     openIndex = new DialogOptions(queryHandle[methodBase]);
-                    openIndex.RegisterConnection(queryHandle[modifyLiveSection]);
+                    openIndex.Add(queryHandle[modifyLiveSection]);
                     setValue.Add(openIndex);
                     method++;
                 }
@@ -956,8 +956,8 @@ namespace MAT
                     for (int passCarriageButtonBoolean = passCarriagePosition + 1; passCarriageButtonBoolean < queryHandle.Count; passCarriageButtonBoolean += 3)
                     {
                         openIndex = new DialogOptions(queryHandle[commandValues]);
-                        openIndex.RegisterConnection(queryHandle[passCarriagePosition]);
-                        openIndex.RegisterConnection(queryHandle[passCarriageButtonBoolean]);
+                        openIndex.Add(queryHandle[passCarriagePosition]);
+                        openIndex.Add(queryHandle[passCarriageButtonBoolean]);
                         setValue.Add(openIndex);
                         method++;
                     }
@@ -978,22 +978,22 @@ namespace MAT
         private List<DialogOptions> OrderDrive(DialogOptions queryHandle, double colorToken)
         {
             List<DialogOptions> containerSet = new List<DialogOptions>();
-            if (queryHandle == null || queryHandle.EditAssembly == null || queryHandle.EditAssembly.Count < 1)
+            if (queryHandle == null || queryHandle.Einheiten == null || queryHandle.Einheiten.Count < 1)
             {
                 return containerSet;
             }
             DialogOptions setValue = null;
-            foreach (TrainingEinheitModel method in queryHandle.EditAssembly)
+            foreach (TrainingEinheitModel method in queryHandle.Einheiten)
             {
                 if (method != null && method.ModifyAble)
                 {
                     if (!method.MustInclude)
                     {
                         setValue = new DialogOptions(queryHandle);
-                        setValue.RebuildRegistry(method);
-                        if (setValue.FormatLine > colorToken && setValue.EditAssembly != null)
+                        setValue.Remove(method);
+                        if (setValue.SummeWE > colorToken && setValue.Einheiten != null)
                         {
-                            if (setValue.EditAssembly.Count > 0)
+                            if (setValue.Einheiten.Count > 0)
                             {
                                 containerSet.Add(setValue);
                             }
@@ -1077,9 +1077,9 @@ namespace MAT
             int methodBase = 0;
             // Units are taken from every second position, wrapping to 0. Example: with 5 units the
             // order is 0, 2, 4, 0, 2. The same unit can therefore be added more than once.
-            while (containerSet.FormatLine < colorToken && methodBase < 10)
+            while (containerSet.SummeWE < colorToken && methodBase < 10)
             {
-                containerSet.RegisterConnection(queryHandle[operations]);
+                containerSet.Add(queryHandle[operations]);
                 operations += 2;
                 methodBase += 1;
                 if (operations >= queryHandle.Count)
@@ -1132,9 +1132,9 @@ namespace MAT
                 if (method != null)
                 {
                     setValue = new DialogOptions();
-                    setValue.DetachDrive = method.DetachDrive;
+                    setValue.Penalty = method.Penalty;
                     setValue.BatchBuildControl = method.BatchBuildControl;
-                    foreach (TrainingEinheitModel methodParameters in method.EditAssembly)
+                    foreach (TrainingEinheitModel methodParameters in method.Einheiten)
                     {
                         if (methodParameters != null)
                         {
@@ -1143,7 +1143,7 @@ namespace MAT
                                 // Das hier geht nicht mit "IfNPOptions.Clone"
                                 TrainingEinheitModel methodBase = new TrainingEinheitModel(methodParameters);
                                 methodBase.Berechnet = true;
-                                setValue.RegisterConnection(methodBase); // Einheit und UEbunge
+                                setValue.Add(methodBase); // Einheit und UEbunge
                             }
                             else
                             {
@@ -1151,7 +1151,7 @@ namespace MAT
                                 {
                                     methodParameters.Berechnet = true;
                                 }
-                                setValue.RegisterConnection(methodParameters);
+                                setValue.Add(methodParameters);
                             }
                         }
                     }

@@ -89,10 +89,10 @@ namespace MAT {
             for (int a = OutlineSettings.SelectWindow(112705); a < queryHandle.OpenDeployment.Length; a += OutlineSettings.SelectWindow(112713)) {
                 if (queryHandle.OpenDeployment[a] != null) {
                     if (colorToken) {
-                        // When the flag is set, each day gets its own copy through FreePackage.
+                        // When the flag is set, each day gets its own copy through Copy.
                         // Otherwise the same day objects are shared between both plans, and
                         // changes show up in both.
-                        tage[a] = queryHandle.OpenDeployment[a].FreePackage(OutlineSettings.SelectWindow(112709) != 0);
+                        tage[a] = queryHandle.OpenDeployment[a].Copy(OutlineSettings.SelectWindow(112709) != 0);
                     } else {
                         tage[a] = queryHandle.OpenDeployment[a];
                     }
@@ -229,7 +229,7 @@ namespace MAT {
                     int results = OutlineSettings.SelectWindow(112193);
                     foreach (DialogOptions p in tage) {
                         if (p != null) {
-                            if (p.FormatLine > OutlineSettings.UncheckContext(112201)) {
+                            if (p.SummeWE > OutlineSettings.UncheckContext(112201)) {
                                 results += OutlineSettings.SelectWindow(112209);
                             }
                         }
@@ -320,7 +320,7 @@ namespace MAT {
             if (tage[tag] == null)
                 tage[tag] = new DialogOptions();
 
-            tage[tag].RegisterConnection(te);
+            tage[tag].Add(te);
             return OutlineSettings.SelectWindow(112277) != 0;
         }
 
@@ -332,7 +332,7 @@ namespace MAT {
             if (tage[tag] == null)
                 tage[tag] = new DialogOptions();
 
-            tage[tag].RegisterConnection(option);
+            tage[tag].Add(option);
             return OutlineSettings.SelectWindow(112289) != 0;
         }
 
@@ -347,7 +347,7 @@ namespace MAT {
             if (tage[num] == null)
                 tage[num] = new DialogOptions();
 
-            tage[num].RegisterConnection(te);
+            tage[num].Add(te);
             return OutlineSettings.SelectWindow(112313) != 0;
         }
 
@@ -362,7 +362,7 @@ namespace MAT {
             if (tage[num] == null)
                 tage[num] = new DialogOptions();
 
-            tage[num].RegisterConnection(option);
+            tage[num].Add(option);
             return OutlineSettings.SelectWindow(112337) != 0;
         }
 
@@ -375,7 +375,7 @@ namespace MAT {
             if (tage[num] == null)
                 tage[num] = new DialogOptions();
 
-            tage[num].RegisterConnection(te);
+            tage[num].Add(te);
             return OutlineSettings.SelectWindow(112353) != 0;
         }
 
@@ -388,7 +388,7 @@ namespace MAT {
             if (tage[num] == null)
                 tage[num] = new DialogOptions();
 
-            tage[num].RegisterConnection(option);
+            tage[num].Add(option);
             return OutlineSettings.SelectWindow(112369) != 0;
         }
 
@@ -404,7 +404,7 @@ namespace MAT {
             DialogOptions tOptions = FindOptions(tag);
 
             if (tOptions != null)
-                return tOptions.EditAssembly;
+                return tOptions.Einheiten;
 
             return null;
         }
@@ -458,7 +458,7 @@ namespace MAT {
 
             for (int c = a; c < b; c += OutlineSettings.SelectWindow(112409)) {
                 // The source index counts from the offset, so target slot c receives source day c
-                // minus the offset. It is merged with RegisterConnection, so existing sessions in
+                // minus the offset. It is merged with Add, so existing sessions in
                 // the target slot are kept.
                 int source = c - colorToken;
                 if (source >= 0 && queryHandle.OpenDeployment[source] != null) {
@@ -466,7 +466,7 @@ namespace MAT {
                         tage[c] = new DialogOptions();
                     }
 
-                    tage[c].RegisterConnection(queryHandle.OpenDeployment[source]);
+                    tage[c].Add(queryHandle.OpenDeployment[source]);
                 }
             }
 
@@ -492,7 +492,7 @@ namespace MAT {
 
         /// <summary>
         /// Returns the first day whose entry matches the session, or the fallback constant when
-        /// none does. The match test itself belongs to DisconnectForm.
+        /// none does. The match test itself belongs to Contains.
         /// </summary>
         public int CloseMenuItem(TrainingEinheitModel queryHandle) {
             if (tage == null || tage.Length < OutlineSettings.SelectWindow(112425) ||
@@ -502,7 +502,7 @@ namespace MAT {
 
             for (int a = OutlineSettings.SelectWindow(112433); a < tage.Length; a += OutlineSettings.SelectWindow(112437)) {
                 if (tage[a] != null) {
-                    if (tage[a].DisconnectForm(queryHandle)) {
+                    if (tage[a].Contains(queryHandle)) {
                         return a;
                     }
                 }
@@ -531,10 +531,10 @@ namespace MAT {
         public void CloseRegistry() {
             DialogOptions a = JoinFunction();
 
-            categoryInstance = a.JoinDevice;
-            handlerHandle = a.FormatLine;
-            activeQuery = a.RebuildFunction;
-            sessionEnabled = new LineToken(a.RemoveOptions());
+            categoryInstance = a.Winkel;
+            handlerHandle = a.SummeWE;
+            activeQuery = a.Verteilung;
+            sessionEnabled = new LineToken(a.CalcKatVerteilung());
         }
 
         /// <summary>
@@ -545,11 +545,11 @@ namespace MAT {
             if (tage != null)
                 if (tage.Length != 0) {
                     foreach (DialogOptions p in tage) {
-                        if (p != null) results.RegisterConnection(p);
+                        if (p != null) results.Add(p);
                     }
                 }
 
-            results.HideBitmap(OutlineSettings.SelectWindow(112473) != 0);
+            results.Recalculate(OutlineSettings.SelectWindow(112473) != 0);
             return results;
         }
 
@@ -559,7 +559,7 @@ namespace MAT {
             if (tage != null)
                 if (tage.Length != 0) {
                     foreach (DialogOptions p in tage) {
-                        if (p != null) tEinheiten.AddRange(p.ShowAspect());
+                        if (p != null) tEinheiten.AddRange(p.CopyEinheiten());
                     }
                 }
 
@@ -582,11 +582,11 @@ namespace MAT {
                  intI += OutlineSettings.SelectWindow(112501)
             ) {
                 if (intI < queryHandle && tage[intI] != null)
-                    if (tage[intI].EditAssembly != null)
-                        if (tage[intI].EditAssembly.Count >
+                    if (tage[intI].Einheiten != null)
+                        if (tage[intI].Einheiten.Count >
                             OutlineSettings.SelectWindow(112497)
                         ) {
-                            tEinheiten.AddRange(tage[intI].EditAssembly);
+                            tEinheiten.AddRange(tage[intI].Einheiten);
                         }
             }
 
@@ -611,11 +611,11 @@ namespace MAT {
 
             for (int intI = queryHandle; intI < tage.Length; intI += OutlineSettings.SelectWindow(112521)) {
                 if (tage[intI] != null)
-                    if (tage[intI].EditAssembly != null)
-                        if (tage[intI].EditAssembly.Count >
+                    if (tage[intI].Einheiten != null)
+                        if (tage[intI].Einheiten.Count >
                             OutlineSettings.SelectWindow(112517)
                         ) {
-                            tEinheiten.AddRange(tage[intI].EditAssembly);
+                            tEinheiten.AddRange(tage[intI].Einheiten);
                         }
             }
 
@@ -741,7 +741,7 @@ namespace MAT {
                     if (p.TrainingsEinheitId != Guid.Empty) {
                         tEinh = childPath.getTrainingEinheitModelById(p.TrainingsEinheitId);
                         if (tEinh != null)
-                            tage[p.Tag].RegisterConnection(tEinh);
+                            tage[p.Tag].Add(tEinh);
                     }
                 }
             }
@@ -751,8 +751,8 @@ namespace MAT {
                  a < tageAnzahl;
                  a += OutlineSettings.SelectWindow(112605)
             ) {
-                if (tage[a].EditAssembly != null)
-                    if (tage[a].EditAssembly.Count <
+                if (tage[a].Einheiten != null)
+                    if (tage[a].Einheiten.Count <
                         OutlineSettings.SelectWindow(112601)
                     ) {
                         tage[a] = null;
@@ -817,12 +817,12 @@ namespace MAT {
                          a += OutlineSettings.SelectWindow(112637)
                     ) {
                         if (tage[a] != null)
-                            if (tage[a].EditAssembly != null)
-                                if (tage[a].EditAssembly.Count >
+                            if (tage[a].Einheiten != null)
+                                if (tage[a].Einheiten.Count >
                                     OutlineSettings.SelectWindow(112629)
                                 ) {
                                     foreach (TrainingEinheitModel p in
-                                        tage[a].EditAssembly
+                                        tage[a].Einheiten
                                     ) {
                                         if (p != null) {
                                             if (p.TEID != Guid.Empty) {

@@ -53,7 +53,7 @@ namespace MAT
                 // never reassigned.
                 if (m_List != null && m_List.Count > 0)
                 {
-                    // The first entry always has the smallest DetachDrive, because inserts keep
+                    // The first entry always has the smallest Penalty, because inserts keep
                     // the list in ascending order.
                     m_PreviousNode = m_List.First();
                 }
@@ -111,7 +111,7 @@ namespace MAT
                 return true;
             }
 
-            double newValue = newNode.DetachDrive;
+            double newValue = newNode.Penalty;
 
             // Walks forward to the first node whose value is at least the new one, so equal values
             // go before existing ones. A null value also stops the walk, and the new node goes in
@@ -120,7 +120,7 @@ namespace MAT
             
             while (lln != null)
             {
-                if (lln.Value == null || lln.Value.DetachDrive >= newValue)
+                if (lln.Value == null || lln.Value.Penalty >= newValue)
                 {
                     break;
                 }
@@ -173,10 +173,10 @@ namespace MAT
                 return true;
             }
 
-            double newValue = newNode.DetachDrive;
+            double newValue = newNode.Penalty;
 
             // Check if this value is greater than the last element in the list....
-            if (nodeCount >= this.m_Size && newValue > m_List.Last.Value.DetachDrive)
+            if (nodeCount >= this.m_Size && newValue > m_List.Last.Value.Penalty)
             {
                 // Nothing to do....
                 return false;
@@ -186,7 +186,7 @@ namespace MAT
 
             while (lln != null)
             {
-                if (lln.Value == null || lln.Value.DetachDrive >= newValue)
+                if (lln.Value == null || lln.Value.Penalty >= newValue)
                 {
                     break;
                 }
@@ -367,7 +367,7 @@ namespace MAT
                 {
                     if (m_List.First.Value != null)
                     {
-                        return m_List.First.Value.DetachDrive;
+                        return m_List.First.Value.Penalty;
                     }
                 }
             }
@@ -390,7 +390,7 @@ namespace MAT
                 {
                     if (m_List.Last.Value != null)
                     {
-                        return m_List.Last.Value.DetachDrive;
+                        return m_List.Last.Value.Penalty;
                     }
                 }
             }

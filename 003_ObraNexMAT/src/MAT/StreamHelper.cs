@@ -109,7 +109,7 @@ namespace MAT
             daysDict.JoinDevice();
 
             //Se realizo la distribucion pero no habia entrenamientos para distribuir
-            if (template is null || template.EditAssembly is null || template.EditAssembly.Count < 1)
+            if (template is null || template.Einheiten is null || template.Einheiten.Count < 1)
             {
                 return false;
             }
@@ -122,7 +122,7 @@ namespace MAT
             DialogOptions baseTemplate = new DialogOptions();
 
             //Anado los entrenamientos fijados a la plantilla y los nuevos al diccionario
-            foreach (TrainingEinheitModel training in template.EditAssembly)
+            foreach (TrainingEinheitModel training in template.Einheiten)
             {
                 if (training is null) continue;
 
@@ -130,7 +130,7 @@ namespace MAT
                 // training stays on its own weekday in the registry.
                 if (training.Moveable && training.ModifyAble)
                 {
-                    baseTemplate.RegisterConnection(training);
+                    baseTemplate.Add(training);
                     continue;
                 }
 
@@ -143,9 +143,9 @@ namespace MAT
                 daysDict.OrderRegistry(training.PlanedDateTime.DayOfWeek, training);
             }
 
-            // Must run after every movable training has been added, because FormatLine on
+            // Must run after every movable training has been added, because SummeWE on
             // baseTemplate is read later to work out how many days are needed.
-            baseTemplate.HideBitmap(true);
+            baseTemplate.Recalculate(true);
 
             //Cierro el diccionario para que no se pueda modificar durante el algoritmo genetico.
             daysDict.CloseRegistry();
@@ -186,7 +186,7 @@ namespace MAT
                     }
 
                     currentTemplate.BatchBuildControl = i;
-                    averageGradient += currentTemplate.FormatLine;
+                    averageGradient += currentTemplate.SummeWE;
                 }
                 else
                 {
@@ -208,7 +208,7 @@ namespace MAT
             if (batchTriggerRatio <= 0.0) { batchTriggerRatio = 0.01; }
             // Example: a new load of 0.05, an existing load of 0.02 and a ratio of 0.01 give
             // Ceiling(3.0) = 3 days needed.
-            var weeksNeed = (int)Math.Ceiling((baseTemplate.FormatLine - averageGradient) / batchTriggerRatio);
+            var weeksNeed = (int)Math.Ceiling((baseTemplate.SummeWE - averageGradient) / batchTriggerRatio);
             var daysFree = dayTemplates.Count;
 
             //No hay dias suficientes para los entrenamientos
@@ -230,7 +230,7 @@ namespace MAT
             var bestOrganism = SelectNode(dayTemplates);
             var newOrganism = SelectNode(dayTemplates);
 
-            var trainings = new List<TrainingEinheitModel>(baseTemplate.EditAssembly);
+            var trainings = new List<TrainingEinheitModel>(baseTemplate.Einheiten);
 
             var evalAct= 0.0;
             var evalMin= Double.MaxValue;
@@ -285,7 +285,7 @@ namespace MAT
             {
                 // Runs on every template in the winning layout before any of them is written back
                 // into the registry.
-                dayTemplate?.FormatActivator();
+                dayTemplate?.SortByWinkel();
             }
 
             foreach (DialogOptions steadyTemplate in bestOrganism)
@@ -354,7 +354,7 @@ namespace MAT
                 // Skips days whose load is above batchTriggerRatio or that already hold
                 // maxTrainingPerDay trainings, and wraps around the list.
                 // After one full lap with no free day, the training is not placed.
-                while (countDays < newOrganism.Count && (newOrganism[dayIndex].FormatLine > batchTriggerRatio || newOrganism[dayIndex].EditAssembly.Count >= maxTrainingPerDay))
+                while (countDays < newOrganism.Count && (newOrganism[dayIndex].SummeWE > batchTriggerRatio || newOrganism[dayIndex].Einheiten.Count >= maxTrainingPerDay))
                 {
                     dayIndex = (dayIndex + 1) % newOrganism.Count;
                     countDays++;
@@ -362,7 +362,7 @@ namespace MAT
 
                 if (countDays < newOrganism.Count)
                 {
-                    newOrganism[dayIndex].RegisterConnection(training);
+                    newOrganism[dayIndex].Add(training);
                     // Moving three days ahead after each placement spreads consecutive trainings
                     // apart instead of stacking them on neighbouring days.
                     dayIndex = (dayIndex + 3) % newOrganism.Count;
@@ -408,14 +408,14 @@ namespace MAT
                             var placed = false;
                             for (int dayIndex = 0; dayIndex < organism.Count; dayIndex++)
                             {
-                                if (organism[dayIndex].EditAssembly.Count >= maxTrainingPerDay) continue;
+                                if (organism[dayIndex].Einheiten.Count >= maxTrainingPerDay) continue;
 
                                 // Every existing layout branches into one new layout per day with
                                 // room, so n trainings over d days give at most d^n results.
                                 var trainingSet = new List<DialogOptions>(organism);
                                 var newOptions = new DialogOptions(organism[dayIndex]);
 
-                                newOptions.RegisterConnection(training);
+                                newOptions.Add(training);
                                 trainingSet[dayIndex] = newOptions;
 
                                 solutionSets.Add(trainingSet);
@@ -477,7 +477,7 @@ namespace MAT
             foreach (var node in dataSet)
             {
                 if (node is null) continue;
-                meanAll += node.FormatLine;
+                meanAll += node.SummeWE;
                 nCount++;
             }
 
@@ -496,7 +496,7 @@ namespace MAT
             foreach (var node in dataSet)
             {
                 if (node is null) continue;
-                deviation += Math.Pow(node.FormatLine - meanCycle, 2.0);
+                deviation += Math.Pow(node.SummeWE - meanCycle, 2.0);
             }
 
             // The spread is divided by the total load, not the mean. Example: loads 1, 2 and 3

@@ -477,7 +477,7 @@ namespace ObraNex.MAT.Models
                 dop = tp.FindOptions(i);
                 if(dop == null)
                     continue;
-                options = dop.ShowAspect();
+                options = dop.CopyEinheiten();
                 if (options == null)
                     continue;
                 if (options.Count <= 0)

@@ -88,7 +88,7 @@ namespace ObraNex.MAT.ViewModels
                 var ekaZusammenfassung = _athletTermineModel.getTrainingEinheitAggregatorFromTo(week.WeekStart, week.WeekStart.getLastMomentOfWeek());
                 // Exercises with no category or an empty category ID are skipped; each remaining
                 // category gets one short info built by adding up its exercises' infos.
-                var shortInfos = ekaZusammenfassung.EditAssembly.SelectMany(x => x.UebungsListe ?? Enumerable.Empty<UEbungModel>()).Where(x => x?.Kategorie != null && x.Kategorie.ID != System.Guid.Empty).GroupBy(x => x.Kategorie.ID).ToDictionary(x => x.Key, x =>
+                var shortInfos = ekaZusammenfassung.Einheiten.SelectMany(x => x.UebungsListe ?? Enumerable.Empty<UEbungModel>()).Where(x => x?.Kategorie != null && x.Kategorie.ID != System.Guid.Empty).GroupBy(x => x.Kategorie.ID).ToDictionary(x => x.Key, x =>
                 {
                     var first = x.First().getShortInfo(false);
                     return x.Skip(1).Aggregate(first, (c, ü) => c.add(ü.getShortInfo(false)));

@@ -72,7 +72,7 @@ namespace ObraNex.MAT.ViewModels
                 // The query runs to the last moment of the last week, so that whole week's units
                 // are included.
                 var trainingseinheiten = this._athletTermineModel.getTrainingEinheitAggregatorFromTo(minWeekStart, maxWeekStart.getLastMomentOfWeek());
-                var shortInfos = trainingseinheiten.EditAssembly
+                var shortInfos = trainingseinheiten.Einheiten
                     .SelectMany(x => x.UebungsListe ?? Enumerable.Empty<UEbungModel>())
                     .Where(x => x != null && x.Kategorie is object && x.Kategorie.ID != Guid.Empty)
                     .GroupBy(x => x.Kategorie.ID)

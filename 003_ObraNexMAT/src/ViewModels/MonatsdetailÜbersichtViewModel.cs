@@ -117,7 +117,7 @@ namespace ObraNex.MAT.ViewModels
             if (istTotal > 0)
             {
                 var trainingseinheiten = _athletTermineModel.getTrainingEinheitAggregatorFromTo(minWeekStart, maxWeekStart.getLastMomentOfWeek(), false);
-                var shortInfos = trainingseinheiten.EditAssembly.SelectMany(x => x.UebungsListe ?? Enumerable.Empty<UEbungModel>()).Where(x => x?.Kategorie != null && x.Kategorie.ID != Guid.Empty)
+                var shortInfos = trainingseinheiten.Einheiten.SelectMany(x => x.UebungsListe ?? Enumerable.Empty<UEbungModel>()).Where(x => x?.Kategorie != null && x.Kategorie.ID != Guid.Empty)
                     .GroupBy(x => x.Kategorie.ID)
                     .ToDictionary(x => x.Key, x => x.Skip(1).Aggregate(x.First().getShortInfo(true), (c, ü) => c.add(ü.getShortInfo(true))));
                 foreach (var point in weeks.SelectMany(x => x.IstWerte.KatVerteilung.FindTreeNode)

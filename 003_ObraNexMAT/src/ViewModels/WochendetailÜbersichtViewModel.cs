@@ -126,7 +126,7 @@ namespace ObraNex.MAT.ViewModels
                 // Exercises without a category or with an empty category id are dropped. Per
                 // category, the first exercise's short info starts the sum with true and the rest
                 // are added with false.
-                var shortInfos = trainings.EditAssembly.SelectMany(x => x?.UebungsListe ?? Enumerable.Empty<UEbungModel>())
+                var shortInfos = trainings.Einheiten.SelectMany(x => x?.UebungsListe ?? Enumerable.Empty<UEbungModel>())
                              .Where(x => x != null && x.Kategorie != null && x.Kategorie.ID != Guid.Empty)
                              .GroupBy(x => x.Kategorie.ID)
                              .ToDictionary(x => x.Key, x => x.Skip(1).Aggregate(x.First().getShortInfo(true), (c, ü) => c.@add(ü.getShortInfo(false))));

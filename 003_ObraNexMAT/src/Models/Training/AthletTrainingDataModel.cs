@@ -933,8 +933,8 @@ namespace ObraNex.MAT.Models.Training
                 result.JoinMethod = new LineStream(result.JoinMethod, true);
                 result.JoinMethod.NavigateMenuItem = firstDayOfWeek;
                 var diagSettings = result.JoinMethod.JoinFunction();
-                diagSettings.UnregisterAssembly(true);
-                diagSettings.SelectStub(false);
+                diagSettings.SetRefPlanUnit(true);
+                diagSettings.SetBerechnet(false);
 
                 foreach (var refTE in result.JoinMethod.UnregisterAssembly())
                 {

@@ -1745,11 +1745,11 @@ namespace ObraNex.MAT.Models.Training
                 {
                     if (item != null)
                     {
-                        if (item.EditAssembly != null)
+                        if (item.Einheiten != null)
                         {
-                            if (item.EditAssembly.Count > 0)
+                            if (item.Einheiten.Count > 0)
                             {
-                                foreach (TrainingEinheitModel tem in item.EditAssembly)
+                                foreach (TrainingEinheitModel tem in item.Einheiten)
                                 {
                                     TerminEintragTraining name = new TerminEintragTraining(tem, _athletId);
                                     name.StartExpanded  = false;

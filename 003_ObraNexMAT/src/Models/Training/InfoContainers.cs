@@ -23,7 +23,7 @@ namespace ObraNex.MAT.Models.Training
 
             // With no sessions in the range, deviation, category and focus hints are skipped and
             // only the load text and a planning hint are set before returning.
-            if (null == teAggregator || null == teAggregator.EditAssembly)
+            if (null == teAggregator || null == teAggregator.Einheiten)
             {
                 Werteinheiten = Strings.InfoZeitraum_Werteinheiten_KeineTrainingseinheiten;
 
@@ -40,7 +40,7 @@ namespace ObraNex.MAT.Models.Training
             // from a Wednesday to the Tuesday after gives a difference of 7 days, so 1 + 1 = 2
             // weeks.
             int numberOfWeeks = (int)((ModelTools.getFirstDayOfWeek(endDate) - ModelTools.getFirstDayOfWeek(startDate)).TotalDays / 7) + 1;
-            Werteinheiten = string.Format(Strings.InfoZeitraum_Werteinheiten, teAggregator.FormatLine);
+            Werteinheiten = string.Format(Strings.InfoZeitraum_Werteinheiten, teAggregator.SummeWE);
 
             List<WeekCompareDataContainer> sollIstDataWeekContainer = new List<WeekCompareDataContainer>();
             if (null != getSollIstList)
@@ -53,7 +53,7 @@ namespace ObraNex.MAT.Models.Training
                 {
                     // A week is kept only when at least one session is planned on one of its seven
                     // days, so target values of empty weeks do not inflate the target sum.
-                    if (!teAggregator.EditAssembly.Any(tr => tr.PlanedDateTime.Date >= week.WeekStart.Date
+                    if (!teAggregator.Einheiten.Any(tr => tr.PlanedDateTime.Date >= week.WeekStart.Date
                         && tr.PlanedDateTime.Date <= week.WeekStart.Date + TimeSpan.FromDays(6)))
                     {
                         sollIstDataWeekContainer.Remove(week);
@@ -69,7 +69,7 @@ namespace ObraNex.MAT.Models.Training
                     var beSollValuesCount = sollIstDataWeekContainer.Sum(x => x.SollWerte.WertEinheiten);
                     if (beSollValuesCount > OutlineSettings.UncheckContext(107513))
                     {
-                        var diffBelastung = teAggregator.FormatLine - beSollValuesCount;
+                        var diffBelastung = teAggregator.SummeWE - beSollValuesCount;
                         // Relative deviation of planned load from the summed targets; for 120
                         // planned against 100 target, the difference is 20 and the value is 0.2.
                         // The guard above keeps the divisor from being zero or too small.
@@ -111,7 +111,7 @@ namespace ObraNex.MAT.Models.Training
                     // Only sessions whose calculated flag matches the configured value are summed
                     // here and compared against the summed weekly targets.
                     if (sollIstDataWeekContainer.Any()
-                        && teAggregator.EditAssembly.Where(x => (x.Berechnet ? 1 : 0) == OutlineSettings.SelectWindow(126333)).Sum(x => x.WertEinheit) >= sollIstDataWeekContainer.Sum(x => x.SollWerte.WertEinheiten))
+                        && teAggregator.Einheiten.Where(x => (x.Berechnet ? 1 : 0) == OutlineSettings.SelectWindow(126333)).Sum(x => x.WertEinheit) >= sollIstDataWeekContainer.Sum(x => x.SollWerte.WertEinheiten))
                     {
                         Planungshinweis = Strings.InfoZeitraum_Planungshinweis_ZuVieleWerteinheiten;
                     }
@@ -141,7 +141,7 @@ namespace ObraNex.MAT.Models.Training
                         // Planned load per kept week relative to the athlete's base units, with
                         // the base clamped into a configured range so extreme preferences cannot
                         // distort the ratio.
-                        var percent = teAggregator.FormatLine / (sollIstDataWeekContainer.Count *
+                        var percent = teAggregator.SummeWE / (sollIstDataWeekContainer.Count *
                             Math.Max(OutlineSettings.UncheckContext(107601), Math.Min(OutlineSettings.UncheckContext(107609), _athletTrainingData.PreferenceSettings.BasisWertEinheiten))
                             );
                         if (percent < OutlineSettings.UncheckContext(107617))
@@ -156,10 +156,10 @@ namespace ObraNex.MAT.Models.Training
                 }
             }
             List<string> Summary = new List<string>();
-            var numberOfTEs = teAggregator.EditAssembly.Count(x => (x.Wettkampf ? 1 : 0) == OutlineSettings.SelectWindow(126337));
+            var numberOfTEs = teAggregator.Einheiten.Count(x => (x.Wettkampf ? 1 : 0) == OutlineSettings.SelectWindow(126337));
             if (numberOfTEs > OutlineSettings.SelectWindow(107641))
                 Summary.Add(string.Format(Strings.InfoZeitraum_Summary_Trainingseinheiten, numberOfTEs));
-            var numberWK = teAggregator.EditAssembly.Count(x => x.Wettkampf);
+            var numberWK = teAggregator.Einheiten.Count(x => x.Wettkampf);
             if (numberWK > OutlineSettings.SelectWindow(107645))
                 Summary.Add(string.Format(Strings.InfoZeitraum_Summary_Wettkämpfe, numberWK));
             // Counts test appointments that overlap the range at any point, excluding empty or
@@ -178,7 +178,7 @@ namespace ObraNex.MAT.Models.Training
                 {
                     // Sessions without an exercise list and null exercise entries are skipped, so
                     // the exercise count reflects only real entries.
-                    var uebungen = teAggregator.EditAssembly.SelectMany(x => x.UebungsListe ?? Enumerable.Empty<UEbungModel>()).Where(x => null != x).ToList();
+                    var uebungen = teAggregator.Einheiten.SelectMany(x => x.UebungsListe ?? Enumerable.Empty<UEbungModel>()).Where(x => null != x).ToList();
                     // Exercises whose names are normalised to the same name are merged into one
                     // group, and their unit values are summed in the line that follows.
                     var uebungGroupedContainers = AthletTrainingMainModel.GetUebungShortInfoContainers(uebungen).Values.GroupBy(x => NormalizeWE1Name(x)).ToArray();

@@ -425,13 +425,13 @@ namespace ObraNex.MAT.Models.Training
             IEnumerable<(string t1, string t2, string t3)> summaryDetails = Enumerable.Empty<(string t1, string t2, string t3)>();
             // The session aggregate covers the same start and end dates as TimeRange.
             var aggrTermine = _athletTermineModel.getTrainingEinheitAggregatorFromTo(_startDate, _endDate);
-            if (aggrTermine.EditAssembly.Count == 0)
+            if (aggrTermine.Einheiten.Count == 0)
             {
                 summary += Strings.TrainingPhasePlanModel_Summary_KeineTrainingseinheiten;
             }
             else
             {
-                summary += string.Format(Strings.TrainingPhasePlanModel_Summary_Trainingseinheiten, aggrTermine.FormatLine.ToString("0.#"), aggrTermine.EditAssembly.Count);
+                summary += string.Format(Strings.TrainingPhasePlanModel_Summary_Trainingseinheiten, aggrTermine.SummeWE.ToString("0.#"), aggrTermine.Einheiten.Count);
             }
             Summary = summary;
             SummaryDetails = summaryDetails;

@@ -81,9 +81,9 @@ namespace ObraNex.MAT.Models.Training
                 init();
                 return;
             }
-            _wertEinheiten = tea.FormatLine;
-            _widerstandsVerteilung = new DirectoryService(tea.RebuildFunction);
-            _katVerteilung = new LineToken(tea.OrderDrive);
+            _wertEinheiten = tea.SummeWE;
+            _widerstandsVerteilung = new DirectoryService(tea.Verteilung);
+            _katVerteilung = new LineToken(tea.KatVerteilung);
             _winkel = _widerstandsVerteilung.JoinDevice();
             // Values built from this source always carry trust level 0 and no text or targets.
             _trustLevel = 0;
