@@ -174,7 +174,7 @@ namespace MAT
 				{
 					if (LastWeekPlans.Count > 0)
 					{
-						TrainingDays[i].HaendischeTEs = LastWeekPlans[0].ClearDrive(i);
+						TrainingDays[i].HaendischeTEs = LastWeekPlans[0].GetEinheiten(i);
 					}
 				}
 			}
@@ -340,7 +340,7 @@ namespace MAT
 					td.JoinAssembly(td.BestDayFit);
 			}
 			LineStream newModel = BuildWeekPlan();
-			newModel.CloseRegistry();
+			newModel.UpdateSummary();
 			WeekPlan = newModel;
 			stopWatch.Stop();
 			return true;
@@ -781,9 +781,9 @@ namespace MAT
 		{
 			LineStream resultTEs = new LineStream();
 			//
-			resultTEs.SearchProject = 0;
-			resultTEs.NavigateMenuItem = DateTime.Now.getFirstDayOfWeek();
-			resultTEs.JoinDevice();
+			resultTEs.TageAnzahl = 0;
+			resultTEs.StartDatum = DateTime.Now.getFirstDayOfWeek();
+			resultTEs.InitTage();
 			//
 			foreach (BookmarkTree td in TrainingDays)
 			{
@@ -795,10 +795,10 @@ namespace MAT
 								{
 									if (te != null)
 										if (te.Berechnet && !te.Departed)
-											resultTEs.OrderRegistry(td.Day, te);
+											resultTEs.AddToTag(td.Day, te);
 								}
 			}
-			resultTEs.CloseRegistry();
+			resultTEs.UpdateSummary();
 			return resultTEs;
 		}
 		private void AdjustUebungWE(DialogOptions plannedTEs)

@@ -102,7 +102,7 @@ namespace MAT
             DialogOptions queryHandleio = null;
             if (queryHandle != null)
             {
-                queryHandleio = queryHandle.JoinFunction();
+                queryHandleio = queryHandle.AggregateTage();
             }
             else
             {
@@ -124,7 +124,7 @@ namespace MAT
             };
             if (queryHandle != null)
             {
-                openImage.FreePackage = queryHandle.NavigateMenuItem;
+                openImage.FreePackage = queryHandle.StartDatum;
             }
             openImage.BatchBuildControl = this.userData.UnregisterAssembly * 0.1;
             // If the merged plan already reaches the target volume, the candidate search is
@@ -186,9 +186,9 @@ namespace MAT
             LineStream containerSet = new LineStream(queryHandle, true);
             if (this.userData.EditAssembly == true && this.userData.JoinMethod != null)
             {
-                containerSet.JoinMethod(this.userData.JoinMethod);
+                containerSet.MergeWeekAligned(this.userData.JoinMethod);
             }
-            DialogOptions userData = containerSet.JoinFunction();
+            DialogOptions userData = containerSet.AggregateTage();
             // Units from CloseRegistry are added only when EditAssembly is not set. When it is
             // set, the JoinMethod path above is used instead.
             if (this.userData.EditAssembly != true)
@@ -200,7 +200,7 @@ namespace MAT
             }
             if (this.cancelEnabled != null)
             {
-                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(341482), queryHandle.RegisterConnection, userData.SummeWE), ConsoleReport.LinePriority.Medium);
+                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(341482), queryHandle.SummeWE, userData.SummeWE), ConsoleReport.LinePriority.Medium);
             }
             // A positive gap means the plan's volume is above the target. Example: volume 130
             // against a target of 100 gives 30.
@@ -307,9 +307,9 @@ namespace MAT
             int openCount = 30;
             if (queryHandle != null)
             {
-                // The builder runs for the number of whole days since NavigateMenuItem. The 30
+                // The builder runs for the number of whole days since StartDatum. The 30
                 // applies only when no plan is given.
-                openCount = (DateTime.Now - queryHandle.NavigateMenuItem).Days;
+                openCount = (DateTime.Now - queryHandle.StartDatum).Days;
             }
             LineStream edit = null;
             List<LineStream> openUri = new List<LineStream>();
@@ -318,7 +318,7 @@ namespace MAT
                 SaveDisk = this.userData.ClearDrive,
                 DetachDrive = this.cancelEnabled,
                 SortEmulator = openCount,
-                FreePackage = queryHandle.NavigateMenuItem
+                FreePackage = queryHandle.StartDatum
             };
             // The builder gets a tenth of OrderPackage, but never less than 5. Example: an
             // OrderPackage of 30 gives 3, which is raised to 5.
@@ -334,7 +334,7 @@ namespace MAT
                 edit = sort.FormatLine;
                 // Each plan is closed right after it is built, before the next candidate reuses
                 // the same builder.
-                edit.CloseRegistry();
+                edit.UpdateSummary();
                 openUri.Add(edit);
             }
             queryHandleio.Stop();

@@ -8,32 +8,32 @@ using ObraNex.MAT.Models;
 namespace MAT {
     public class LineStream : TrainingBaseDataModel {
         private TrainingsPlanTab planTab = new TrainingsPlanTab();
-        private Guid colorToken;
-        private Guid containerSet = Guid.Empty;
-        private string userData = "";
-        private string captionLength = "";
+        private Guid id;
+        private Guid ownerID = Guid.Empty;
+        private string name = "";
+        private string beschreibung = "";
         private DialogOptions[] tage;
         private int tageAnzahl = OutlineSettings.SelectWindow(112673);
         private int queryDisposed;
-        private double categoryInstance;
-        private double handlerHandle;
-        private DirectoryService activeQuery;
-        private LineToken sessionEnabled;
+        private double winkel;
+        private double summeWE;
+        private DirectoryService verteilung;
+        private LineToken katVerteilung;
         private bool filterAvailable;
-        private TEMCacheModel childPath;
+        private TEMCacheModel temCache;
         private DayOfWeek startTag = (DayOfWeek)OutlineSettings.SelectWindow(112677);
         private DateTime startDatum = DateTime.Now;
 
         public LineStream() {
-            JoinDevice();
-            DetachServer = Guid.NewGuid();
+            InitTage();
+            ID = Guid.NewGuid();
         }
 
         public LineStream(TrainingCommonDataModel queryHandle, ModelFactory colorToken, Guid containerSet) {
             this.planTab = new TrainingsPlanTab();
-            this.containerSet = Guid.Empty;
-            userData = "";
-            captionLength = "";
+            this.ownerID = Guid.Empty;
+            name = "";
+            beschreibung = "";
             tageAnzahl = OutlineSettings.SelectWindow(112681);
             startTag = (DayOfWeek)OutlineSettings.SelectWindow(112685);
             startDatum = DateTime.Now;
@@ -42,16 +42,16 @@ namespace MAT {
             // The defaults are assigned before loading. If loading fails, the array is sized from
             // the default day count and the requested id is kept as the new plan id.
             if (!initFromDB(containerSet)) {
-                JoinDevice();
-                DetachServer = containerSet;
+                InitTage();
+                ID = containerSet;
             }
         }
 
         public LineStream(LineStream queryHandle, bool colorToken, Guid containerSet = default) {
             this.planTab = new TrainingsPlanTab();
-            this.containerSet = Guid.Empty;
-            userData = "";
-            captionLength = "";
+            this.ownerID = Guid.Empty;
+            name = "";
+            beschreibung = "";
             tageAnzahl = OutlineSettings.SelectWindow(112689);
             startTag = (DayOfWeek)OutlineSettings.SelectWindow(112693);
             startDatum = DateTime.Now;
@@ -63,48 +63,48 @@ namespace MAT {
                     tageAnzahl = OutlineSettings.SelectWindow(112701);
                 }
 
-                JoinDevice();
+                InitTage();
                 return;
             }
 
             this.planTab = new TrainingsPlanTab();
 
-            DetachServer = queryHandle.DetachServer;
-            RebuildFunction = containerSet;
+            ID = queryHandle.ID;
+            OwnerID = containerSet;
 
-            OrderDrive = queryHandle.OrderDrive;
-            SelectNode = queryHandle.SelectNode;
+            Name = queryHandle.Name;
+            Beschreibung = queryHandle.Beschreibung;
 
-            tageAnzahl = queryHandle.SearchProject;
+            tageAnzahl = queryHandle.TageAnzahl;
 
-            startTag = queryHandle.EditAssembly;
-            startDatum = queryHandle.NavigateMenuItem;
+            startTag = queryHandle.StartTag;
+            startDatum = queryHandle.StartDatum;
 
             filterAvailable = queryHandle.ListDisk;
 
-            JoinDevice();
+            InitTage();
 
             // The array was sized from the source's day count just before this loop. If the source
             // array were longer than that, the indexing would throw.
-            for (int a = OutlineSettings.SelectWindow(112705); a < queryHandle.OpenDeployment.Length; a += OutlineSettings.SelectWindow(112713)) {
-                if (queryHandle.OpenDeployment[a] != null) {
+            for (int a = OutlineSettings.SelectWindow(112705); a < queryHandle.Tage.Length; a += OutlineSettings.SelectWindow(112713)) {
+                if (queryHandle.Tage[a] != null) {
                     if (colorToken) {
                         // When the flag is set, each day gets its own copy through Copy.
                         // Otherwise the same day objects are shared between both plans, and
                         // changes show up in both.
-                        tage[a] = queryHandle.OpenDeployment[a].Copy(OutlineSettings.SelectWindow(112709) != 0);
+                        tage[a] = queryHandle.Tage[a].Copy(OutlineSettings.SelectWindow(112709) != 0);
                     } else {
-                        tage[a] = queryHandle.OpenDeployment[a];
+                        tage[a] = queryHandle.Tage[a];
                     }
                 }
             }
 
             // The cached summary fields are only refreshed here and by the other mutators that
-            // call CloseRegistry. Direct writes through the add methods leave them stale.
-            CloseRegistry();
+            // call UpdateSummary. Direct writes through the add methods leave them stale.
+            UpdateSummary();
         }
 
-        public void JoinDevice() {
+        public void InitTage() {
             if (tageAnzahl <= OutlineSettings.SelectWindow(112161)) {
                 tageAnzahl = OutlineSettings.SelectWindow(112165);
             }
@@ -113,7 +113,7 @@ namespace MAT {
             tage = new DialogOptions[tageAnzahl];
         }
 
-        public TrainingsPlanTab FormatLine {
+        public TrainingsPlanTab PlanTab {
             get { return planTab; }
             set { planTab = value; }
         }
@@ -122,59 +122,59 @@ namespace MAT {
         /// Reads refresh the cached id from the ORM row when one exists, so the row is the source
         /// of truth, and the field only matters while there is no row.
         /// </summary>
-        public Guid DetachServer {
+        public Guid ID {
             get {
                 if (planTab != null)
-                    colorToken = planTab.ID;
-                return colorToken;
+                    id = planTab.ID;
+                return id;
             }
             set {
-                colorToken = value;
+                id = value;
                 if (planTab != null)
-                    planTab.ID = colorToken;
+                    planTab.ID = id;
             }
         }
-        public Guid RebuildFunction {
+        public Guid OwnerID {
             get {
                 if (planTab != null)
-                    containerSet = planTab.OwnerID;
-                return containerSet;
+                    ownerID = planTab.OwnerID;
+                return ownerID;
             }
             set {
-                containerSet = value;
+                ownerID = value;
                 if (planTab != null)
-                    planTab.OwnerID = containerSet;
+                    planTab.OwnerID = ownerID;
             }
         }
-        public string OrderDrive {
+        public string Name {
             get {
                 if (planTab != null)
-                    userData = planTab.Name;
-                return userData;
+                    name = planTab.Name;
+                return name;
             }
             set {
-                userData = value;
+                name = value;
                 if (planTab != null)
-                    planTab.Name = userData;
+                    planTab.Name = name;
             }
         }
-        public string SelectNode {
+        public string Beschreibung {
             get {
                 if (planTab != null)
-                    captionLength = planTab.Beschreibung;
-                return captionLength;
+                    beschreibung = planTab.Beschreibung;
+                return beschreibung;
             }
             set {
-                captionLength = value;
+                beschreibung = value;
                 if (planTab != null)
-                    planTab.Beschreibung = captionLength;
+                    planTab.Beschreibung = beschreibung;
             }
         }
         /// <summary>
         /// Values at or below the threshold are clamped. Resizing keeps the first days up to the
         /// smaller of the old and new length, and days past the new length are discarded.
         /// </summary>
-        public int SearchProject {
+        public int TageAnzahl {
             get { return tageAnzahl; }
             set {
                 if (value <= OutlineSettings.SelectWindow(112169)) {
@@ -198,20 +198,20 @@ namespace MAT {
                 }
             }
         }
-        public DialogOptions[] OpenDeployment {
+        public DialogOptions[] Tage {
             get { return tage; }
         }
         /// <summary>
         /// This is derived from the start date every time it is read, so it cannot drift from the
         /// start date.
         /// </summary>
-        public DayOfWeek EditAssembly {
+        public DayOfWeek StartTag {
             get {
                 startTag = startDatum.DayOfWeek;
                 return startTag;
             }
         }
-        public DateTime NavigateMenuItem {
+        public DateTime StartDatum {
             get { return startDatum; }
             set {
                 startDatum = value;
@@ -239,38 +239,38 @@ namespace MAT {
                 return queryDisposed;
             }
         }
-        public double OrderPackage {
-            get { return categoryInstance; }
-            set { categoryInstance = value; }
+        public double Winkel {
+            get { return winkel; }
+            set { winkel = value; }
         }
 
-        public double RegisterConnection {
-            get { return handlerHandle; }
-            set { handlerHandle = value; }
+        public double SummeWE {
+            get { return summeWE; }
+            set { summeWE = value; }
         }
-        public DirectoryService RebuildRegistry {
-            get { return activeQuery; }
-            set { activeQuery = value; }
+        public DirectoryService Verteilung {
+            get { return verteilung; }
+            set { verteilung = value; }
         }
-        public LineToken RemoveOptions {
-            get { return sessionEnabled; }
-            set { sessionEnabled = value; }
+        public LineToken KatVerteilung {
+            get { return katVerteilung; }
+            set { katVerteilung = value; }
         }
 
         public bool ListDisk {
             get { return filterAvailable; }
             set { filterAvailable = value; }
         }
-        public TEMCacheModel HideBitmap {
-            get { return childPath; }
-            set { childPath = value; }
+        public TEMCacheModel TEMCache {
+            get { return temCache; }
+            set { temCache = value; }
         }
 
         /// <summary>
         /// Replaces the whole day entry, null included, rather than merging. It returns the
         /// false-mapped constant when the index is outside the array.
         /// </summary>
-        public bool DisconnectEditor(int tag, DialogOptions option) {
+        public bool SetTag(int tag, DialogOptions option) {
             if (tage == null || tag < OutlineSettings.SelectWindow(112217) ||
                 tage.Length <= tag
             ) { return OutlineSettings.SelectWindow(112221) != 0; }
@@ -279,7 +279,7 @@ namespace MAT {
             return OutlineSettings.SelectWindow(112225) != 0;
         }
 
-        public bool DisconnectEditor(DayOfWeek wochentag, DialogOptions option) {
+        public bool SetTag(DayOfWeek wochentag, DialogOptions option) {
             if (tage == null) { return OutlineSettings.SelectWindow(112229) != 0; }
             // The weekday is turned into a slot offset from the plan's start day. The sum is
             // reduced by the modulus so the offset stays within one week. Because of that, a
@@ -294,7 +294,7 @@ namespace MAT {
             return OutlineSettings.SelectWindow(112249) != 0;
         }
 
-        public bool DisconnectEditor(DateTime datum, DialogOptions option) {
+        public bool SetTag(DateTime datum, DialogOptions option) {
             if (tage == null) { return OutlineSettings.SelectWindow(112253) != 0; }
             // TimeSpan.Days truncates toward zero, so the time of day counts. With a start of
             // Monday 10:00, Wednesday 09:00 gives 1 day 23 hours, so Days is 1 and the entry goes
@@ -312,7 +312,7 @@ namespace MAT {
         /// Merges into the day and creates the day entry on first use. Out-of-range indexes are
         /// rejected without any change.
         /// </summary>
-        public bool OrderRegistry(int tag, TrainingEinheitModel te) {
+        public bool AddToTag(int tag, TrainingEinheitModel te) {
             if (tage == null || tag < OutlineSettings.SelectWindow(112269) ||
                 tage.Length <= tag
             ) { return OutlineSettings.SelectWindow(112273) != 0; }
@@ -324,7 +324,7 @@ namespace MAT {
             return OutlineSettings.SelectWindow(112277) != 0;
         }
 
-        public bool OrderRegistry(int tag, DialogOptions option) {
+        public bool AddToTag(int tag, DialogOptions option) {
             if (tage == null || tag < OutlineSettings.SelectWindow(112281) ||
                 tage.Length <= tag
             ) { return OutlineSettings.SelectWindow(112285) != 0; }
@@ -336,7 +336,7 @@ namespace MAT {
             return OutlineSettings.SelectWindow(112289) != 0;
         }
 
-        public bool OrderRegistry(DayOfWeek wochentag, TrainingEinheitModel te) {
+        public bool AddToTag(DayOfWeek wochentag, TrainingEinheitModel te) {
             if (tage == null) { return OutlineSettings.SelectWindow(112293) != 0; }
             int num = ((int)wochentag + OutlineSettings.SelectWindow(112297) - ModelTools.getDayIndex(startDatum)) %
                       OutlineSettings.SelectWindow(112301);
@@ -351,7 +351,7 @@ namespace MAT {
             return OutlineSettings.SelectWindow(112313) != 0;
         }
 
-        public bool OrderRegistry(DayOfWeek wochentag, DialogOptions option) {
+        public bool AddToTag(DayOfWeek wochentag, DialogOptions option) {
             if (tage == null) { return OutlineSettings.SelectWindow(112317) != 0; }
             int num = ((int)wochentag + OutlineSettings.SelectWindow(112321) - ModelTools.getDayIndex(startDatum)) %
                       OutlineSettings.SelectWindow(112325);
@@ -366,7 +366,7 @@ namespace MAT {
             return OutlineSettings.SelectWindow(112337) != 0;
         }
 
-        public bool OrderRegistry(DateTime datum, TrainingEinheitModel te) {
+        public bool AddToTag(DateTime datum, TrainingEinheitModel te) {
             if (tage == null) { return OutlineSettings.SelectWindow(112341) != 0; }
             int num = (datum - startDatum).Days;
             if (num < OutlineSettings.SelectWindow(112345) || tage.Length <= num)
@@ -379,7 +379,7 @@ namespace MAT {
             return OutlineSettings.SelectWindow(112353) != 0;
         }
 
-        public bool OrderRegistry(DateTime datum, DialogOptions option) {
+        public bool AddToTag(DateTime datum, DialogOptions option) {
             if (tage == null) { return OutlineSettings.SelectWindow(112357) != 0; }
             int num = (datum - startDatum).Days;
             if (num < OutlineSettings.SelectWindow(112361) || tage.Length <= num)
@@ -392,7 +392,7 @@ namespace MAT {
             return OutlineSettings.SelectWindow(112369) != 0;
         }
 
-        public DialogOptions FindOptions(int tag) {
+        public DialogOptions GetTag(int tag) {
             if (tage == null || tag < OutlineSettings.SelectWindow(112373) ||
                 tage.Length <= tag
             ) { return null; }
@@ -400,8 +400,8 @@ namespace MAT {
             return tage[tag];
         }
 
-        public List<TrainingEinheitModel> ClearDrive(int tag) {
-            DialogOptions tOptions = FindOptions(tag);
+        public List<TrainingEinheitModel> GetEinheiten(int tag) {
+            DialogOptions tOptions = GetTag(tag);
 
             if (tOptions != null)
                 return tOptions.Einheiten;
@@ -409,7 +409,7 @@ namespace MAT {
             return null;
         }
 
-        public DialogOptions FindOptions(DayOfWeek wochentag) {
+        public DialogOptions GetTag(DayOfWeek wochentag) {
             if (tage == null) { return null; }
             int num = ((int)wochentag +
                        OutlineSettings.SelectWindow(112377) -
@@ -423,7 +423,7 @@ namespace MAT {
             return tage[num];
         }
 
-        public DialogOptions FindOptions(DateTime datum) {
+        public DialogOptions GetTag(DateTime datum) {
             if (tage == null) { return null; }
             int num = (datum - startDatum).Days;
             if (num < OutlineSettings.SelectWindow(112389) || tage.Length <= num) {
@@ -433,8 +433,8 @@ namespace MAT {
             return tage[num];
         }
 
-        public void ConnectNode(LineStream queryHandle, int colorToken) {
-            if (queryHandle == null || queryHandle.OpenDeployment == null || tage == null)
+        public void MergeAt(LineStream queryHandle, int colorToken) {
+            if (queryHandle == null || queryHandle.Tage == null || tage == null)
                 return;
 
             if (colorToken < OutlineSettings.SelectWindow(112393)) {
@@ -450,7 +450,7 @@ namespace MAT {
             // The copy window ends at the other plan's length plus the offset, and it is clipped
             // to this plan's length. Days of the other plan that would fall past the end of this
             // plan are dropped.
-            int b = queryHandle.OpenDeployment.Length + colorToken;
+            int b = queryHandle.Tage.Length + colorToken;
 
             if (b > tage.Length) {
                 b = tage.Length;
@@ -461,40 +461,40 @@ namespace MAT {
                 // minus the offset. It is merged with Add, so existing sessions in
                 // the target slot are kept.
                 int source = c - colorToken;
-                if (source >= 0 && queryHandle.OpenDeployment[source] != null) {
+                if (source >= 0 && queryHandle.Tage[source] != null) {
                     if (tage[c] == null) {
                         tage[c] = new DialogOptions();
                     }
 
-                    tage[c].Add(queryHandle.OpenDeployment[source]);
+                    tage[c].Add(queryHandle.Tage[source]);
                 }
             }
 
-            CloseRegistry();
+            UpdateSummary();
         }
 
-        public void JoinMethod(LineStream queryHandle) {
-            if (queryHandle == null || queryHandle.OpenDeployment == null || tage == null)
+        public void MergeWeekAligned(LineStream queryHandle) {
+            if (queryHandle == null || queryHandle.Tage == null || tage == null)
                 return;
 
             // The start-date difference is reduced by the modulus, and a negative remainder is
             // shifted back up. The other plan is then placed at a weekday-aligned offset rather
             // than at its absolute date distance.
-            int a = (queryHandle.NavigateMenuItem - startDatum).Days %
+            int a = (queryHandle.StartDatum - startDatum).Days %
                     OutlineSettings.SelectWindow(112413);
 
             if (a < OutlineSettings.SelectWindow(112417)) {
                 a += OutlineSettings.SelectWindow(112421);
             }
 
-            ConnectNode(queryHandle, a);
+            MergeAt(queryHandle, a);
         }
 
         /// <summary>
         /// Returns the first day whose entry matches the session, or the fallback constant when
         /// none does. The match test itself belongs to Contains.
         /// </summary>
-        public int CloseMenuItem(TrainingEinheitModel queryHandle) {
+        public int IndexOfEinheit(TrainingEinheitModel queryHandle) {
             if (tage == null || tage.Length < OutlineSettings.SelectWindow(112425) ||
                 queryHandle == null
             )
@@ -513,7 +513,7 @@ namespace MAT {
         /// <summary>
         /// Compares by reference, so an equal but separate day object is not found.
         /// </summary>
-        public int SelectStub(DialogOptions queryHandle) {
+        public int IndexOfTag(DialogOptions queryHandle) {
             if (tage == null || tage.Length < OutlineSettings.SelectWindow(112445) ||
                 queryHandle == null
             )
@@ -528,19 +528,19 @@ namespace MAT {
             return OutlineSettings.SelectWindow(112461);
         }
 
-        public void CloseRegistry() {
-            DialogOptions a = JoinFunction();
+        public void UpdateSummary() {
+            DialogOptions a = AggregateTage();
 
-            categoryInstance = a.Winkel;
-            handlerHandle = a.SummeWE;
-            activeQuery = a.Verteilung;
-            sessionEnabled = new LineToken(a.CalcKatVerteilung());
+            winkel = a.Winkel;
+            summeWE = a.SummeWE;
+            verteilung = a.Verteilung;
+            katVerteilung = new LineToken(a.CalcKatVerteilung());
         }
 
         /// <summary>
         /// Builds a new aggregate on every call. The plan's day objects are only read.
         /// </summary>
-        public DialogOptions JoinFunction() {
+        public DialogOptions AggregateTage() {
             DialogOptions results = new DialogOptions();
             if (tage != null)
                 if (tage.Length != 0) {
@@ -553,7 +553,7 @@ namespace MAT {
             return results;
         }
 
-        public List<TrainingEinheitModel> UnregisterAssembly() {
+        public List<TrainingEinheitModel> GetAllEinheiten() {
             List<TrainingEinheitModel> tEinheiten = new List<TrainingEinheitModel>();
 
             if (tage != null)
@@ -570,7 +570,7 @@ namespace MAT {
         /// Collects the sessions of days before the given index. The index is exclusive, and it may
         /// exceed the array length.
         /// </summary>
-        public List<TrainingEinheitModel> ClearRegistry(int queryHandle) {
+        public List<TrainingEinheitModel> GetEinheitenBefore(int queryHandle) {
             List<TrainingEinheitModel> tEinheiten = new List<TrainingEinheitModel>();
 
             if (tage == null || tage.Length < OutlineSettings.SelectWindow(112485) ||
@@ -597,7 +597,7 @@ namespace MAT {
         /// Collects the sessions from the given day to the end. A start below the threshold is
         /// clamped first.
         /// </summary>
-        public List<TrainingEinheitModel> ConnectIcon(int queryHandle) {
+        public List<TrainingEinheitModel> GetEinheitenFrom(int queryHandle) {
             List<TrainingEinheitModel> tEinheiten = new List<TrainingEinheitModel>();
 
             if (tage == null ||
@@ -641,7 +641,7 @@ namespace MAT {
                 }
             }
 
-            CloseRegistry();
+            UpdateSummary();
         }
 
         public void FormatActivator(int queryHandle) {
@@ -659,7 +659,7 @@ namespace MAT {
                 }
             }
 
-            CloseRegistry();
+            UpdateSummary();
         }
 
         public override bool initFromDB(Guid id) {
@@ -695,7 +695,7 @@ namespace MAT {
 
             // Plans without list rows get an array of the current default size.
             if (dbList == null || dbList.Count < OutlineSettings.SelectWindow(112557)) {
-                JoinDevice();
+                InitTage();
                 return OutlineSettings.SelectWindow(112561) != 0;
             }
 
@@ -714,18 +714,18 @@ namespace MAT {
             // The day count comes from the highest stored tag, not from the number of rows, so
             // gaps between days survive a reload.
             tageAnzahl = tag + OutlineSettings.SelectWindow(112577);
-            JoinDevice();
+            InitTage();
 
             // The session cache is required to resolve the stored ids into sessions. Without it,
             // loading stops after the array is sized but before it is filled.
-            if (childPath == null) {
+            if (temCache == null) {
                 if (MFactory == null) {
                     return OutlineSettings.SelectWindow(112581) != 0;
                 }
 
-                childPath = MFactory.TrTEMCache;
+                temCache = MFactory.TrTEMCache;
 
-                if (childPath == null) {
+                if (temCache == null) {
                     return OutlineSettings.SelectWindow(112585) != 0;
                 }
             }
@@ -739,7 +739,7 @@ namespace MAT {
             foreach (TrainingsPlanListTab p in dbList) {
                 if (p != null) {
                     if (p.TrainingsEinheitId != Guid.Empty) {
-                        tEinh = childPath.getTrainingEinheitModelById(p.TrainingsEinheitId);
+                        tEinh = temCache.getTrainingEinheitModelById(p.TrainingsEinheitId);
                         if (tEinh != null)
                             tage[p.Tag].Add(tEinh);
                     }
@@ -759,27 +759,27 @@ namespace MAT {
                     }
             }
 
-            CloseRegistry();
+            UpdateSummary();
             return OutlineSettings.SelectWindow(112609) != 0;
         }
 
         public override void syncORMToModel() {
             if (planTab == null) return;
-            colorToken = planTab.ID;
-            captionLength = planTab.Beschreibung;
-            userData = planTab.Name;
-            containerSet = planTab.OwnerID;
+            id = planTab.ID;
+            beschreibung = planTab.Beschreibung;
+            name = planTab.Name;
+            ownerID = planTab.OwnerID;
         }
 
         public override void syncModelToORM() {
             if (planTab == null)
                 planTab = new TrainingsPlanTab();
 
-            planTab.ID = DetachServer;
-            planTab.OwnerID = containerSet;
+            planTab.ID = ID;
+            planTab.OwnerID = ownerID;
 
-            planTab.Name = userData;
-            planTab.Beschreibung = captionLength;
+            planTab.Name = name;
+            planTab.Beschreibung = beschreibung;
         }
 
         public override bool saveToDB() {
@@ -832,7 +832,7 @@ namespace MAT {
                                                 // the ORM row, so the field must be up to date. It
                                                 // is set through the id property or by
                                                 // syncORMToModel.
-                                                tempI.TrainingsPlanID = colorToken;
+                                                tempI.TrainingsPlanID = id;
                                                 tempI.TrainingsEinheitId = p.TEID;
                                                 tempI.Tag = a;
                                                 // The sequence number runs across all days, not per
@@ -853,7 +853,7 @@ namespace MAT {
             // Existing list rows for this plan are removed before the new ones are written, so the
             // stored rows always mirror the current slot contents. The flag passed here also
             // controls whether the linked sessions themselves are removed first.
-            TestBitmap(planTab.ID, OutlineSettings.SelectWindow(112641) != 0);
+            DeletePlanList(planTab.ID, OutlineSettings.SelectWindow(112641) != 0);
 
             // All individual saves are attempted, and the method reports failure if any of them
             // failed.
@@ -872,7 +872,7 @@ namespace MAT {
             return OutlineSettings.SelectWindow(112649) != 0;
         }
 
-        private void TestBitmap(Guid id, bool targ) {
+        private void DeletePlanList(Guid id, bool targ) {
             // This returns early when the provider is missing or does not implement the interface.
             if (!((DatabaseProvider?.TrTDataProvider) is IDBTrTInterface provider)) return;
 
@@ -918,7 +918,7 @@ namespace MAT {
 
             // The list rows, and possibly their sessions, are removed before the plan row itself.
             // The result of deleting the plan is not checked.
-            TestBitmap(planTab.ID, OutlineSettings.SelectWindow(112665) != 0);
+            DeletePlanList(planTab.ID, OutlineSettings.SelectWindow(112665) != 0);
 
             bool resX =
                 DatabaseProvider.TrTDataProvider.deleteTrainingsPlan(planTab.ID);

@@ -103,10 +103,10 @@ namespace MAT
         public bool RebuildFunction(bool showOnlyUnassigned)
         {
             var warningMessage = string.Empty;
-            daysDict = new LineStream() { SearchProject = maxDays, NavigateMenuItem = startPlanningDay };
+            daysDict = new LineStream() { TageAnzahl = maxDays, StartDatum = startPlanningDay };
 
             //Lleno el diccionario con los entrenamientos existentes
-            daysDict.JoinDevice();
+            daysDict.InitTage();
 
             //Se realizo la distribucion pero no habia entrenamientos para distribuir
             if (template is null || template.Einheiten is null || template.Einheiten.Count < 1)
@@ -140,7 +140,7 @@ namespace MAT
                     continue;
                 }
 
-                daysDict.OrderRegistry(training.PlanedDateTime.DayOfWeek, training);
+                daysDict.AddToTag(training.PlanedDateTime.DayOfWeek, training);
             }
 
             // Must run after every movable training has been added, because SummeWE on
@@ -148,7 +148,7 @@ namespace MAT
             baseTemplate.Recalculate(true);
 
             //Cierro el diccionario para que no se pueda modificar durante el algoritmo genetico.
-            daysDict.CloseRegistry();
+            daysDict.UpdateSummary();
 
             //Si no hay dias seleccionados uso los dias por defecto
             if (selectedDays is null || selectedDays.Count < 1)
@@ -167,10 +167,10 @@ namespace MAT
             var day = DayOfWeek.Monday;
 
             //Por cada dia del calendario busco una plantilla para reutilizar o genero una nueva.
-            for (int i = 0; i < daysDict.SearchProject; i++)
+            for (int i = 0; i < daysDict.TageAnzahl; i++)
             {
                 // Index i is a day offset from startPlanningDay, not a weekday.
-                currentTemplate = daysDict.FindOptions(i);
+                currentTemplate = daysDict.GetTag(i);
 
                 //Si hay una plantilla de ese dia debo guardarla y anadir su gradiente a la media
                 if (currentTemplate != null)
@@ -291,11 +291,11 @@ namespace MAT
             foreach (DialogOptions steadyTemplate in bestOrganism)
             {
                 // Each template goes back to the day offset stored in its BatchBuildControl.
-                var failOrganism = daysDict.DisconnectEditor(steadyTemplate.BatchBuildControl, steadyTemplate);
+                var failOrganism = daysDict.SetTag(steadyTemplate.BatchBuildControl, steadyTemplate);
             }
 
             //Cierro el diccionario para que no se pueda modificar afuera del algoritmo
-            daysDict.CloseRegistry();
+            daysDict.UpdateSummary();
 
             return true;
         }

@@ -451,8 +451,8 @@ namespace ObraNex.MAT.Models
         /// <param name="inDB">Ein flag das angibt ob der eingetragene Termin auch in die Dtenbank eingetragen werden soll</param>
         public void addTrainingPlan(LineStream tp, int offset, DateTime startDate, bool inDB)
         {
-            // The plan needs at least seven OpenDeployment slots, otherwise nothing is booked.
-            if (tp == null || tp.OpenDeployment == null || tp.OpenDeployment.Length < 7)
+            // The plan needs at least seven Tage slots, otherwise nothing is booked.
+            if (tp == null || tp.Tage == null || tp.Tage.Length < 7)
                 return;
 
             var currTime = DateTime.Now;
@@ -472,9 +472,9 @@ namespace ObraNex.MAT.Models
             // One week per step. i is the week index into the plan, starting at offset, and
             // currDay is the matching day offset from startDate, so week offset lands on startDate
             // itself.
-            for (int i = offset; i < tp.SearchProject; i += 7, currDay += 7) // tage
+            for (int i = offset; i < tp.TageAnzahl; i += 7, currDay += 7) // tage
             {
-                dop = tp.FindOptions(i);
+                dop = tp.GetTag(i);
                 if(dop == null)
                     continue;
                 options = dop.CopyEinheiten();
@@ -1108,7 +1108,7 @@ namespace ObraNex.MAT.Models
         public LineStream getTrainingPlanFromTo(DateTime from, DateTime to, bool useDB)
         {
             LineStream planUnit = new LineStream();
-            planUnit.RebuildFunction = AthletId;
+            planUnit.OwnerID = AthletId;
 
             // Day count including both ends, taken from whole days between the two times. For
             // example, 1 Mar 00:00 to 7 Mar 23:59 gives 6 + 1 = 7.
@@ -1121,14 +1121,14 @@ namespace ObraNex.MAT.Models
                 return planUnit;
 
             // Terminanzeige auf die Dauer des Trainingsplanes setzen
-            planUnit.SearchProject = rangeLength;
-            planUnit.JoinDevice();
+            planUnit.TageAnzahl = rangeLength;
+            planUnit.InitTage();
 
-            // From here on the day count is the plan's own SearchProject as it stands after
-            // JoinDevice.
-            rangeLength = planUnit.SearchProject;
+            // From here on the day count is the plan's own TageAnzahl as it stands after
+            // InitTage.
+            rangeLength = planUnit.TageAnzahl;
 
-            planUnit.NavigateMenuItem = from;
+            planUnit.StartDatum = from;
 
             if (DatabaseProvider?.TrTDataProvider == null)
                 return planUnit;
@@ -1177,11 +1177,11 @@ namespace ObraNex.MAT.Models
                 if (tem == null)
                     continue;
 
-                bool retVal = planUnit.OrderRegistry(dayNr, tem);
+                bool retVal = planUnit.AddToTag(dayNr, tem);
             }
 
             // Called on every path that reaches the loop, even when no unit was placed.
-            planUnit.CloseRegistry();
+            planUnit.UpdateSummary();
             return planUnit;
         }
 

@@ -388,7 +388,7 @@ namespace ObraNex.MAT.ViewModels {
             var days = (start - _start.Date).Days;
 
             var trainingsRegisterModel = _trainingMainModel.getTPFromTo(_start, end, days);
-            var werteinheitenManuell = trainingsRegisterModel.RegisterConnection;
+            var werteinheitenManuell = trainingsRegisterModel.SummeWE;
             // If manually entered value units already meet the week's target, automatic planning
             // has nothing left to fill.
             if (werteinheitenManuell >= trainingsVorgabe.CombinedWE) {

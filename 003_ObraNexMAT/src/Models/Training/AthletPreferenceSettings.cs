@@ -59,10 +59,10 @@ public class AthletPreferenceSettings
         get
         {
             // The reference plan's description is shown only when a plan is set and its
-            // DetachServer is not Guid.Empty; otherwise a generic text is shown.
-            if (_referencePlan != null && _referencePlan.DetachServer != Guid.Empty)
+            // ID is not Guid.Empty; otherwise a generic text is shown.
+            if (_referencePlan != null && _referencePlan.ID != Guid.Empty)
                 _useRefPlan = MessageBox.Show(Localization.GetString(420, out bool r_b) + ":\n" + _referencePlan.
-                    SelectNode, Localization.GetString(421, out r_b), MessageBoxButton.YesNo, MessageBoxImage
+                    Beschreibung, Localization.GetString(421, out r_b), MessageBoxButton.YesNo, MessageBoxImage
                     .Question) == MessageBoxResult.Yes;
             else
                 _useRefPlan = MessageBox.Show(Localization.GetString(420, out bool l_b) + ":\n" + Localization

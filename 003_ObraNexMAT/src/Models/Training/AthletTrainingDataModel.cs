@@ -293,7 +293,7 @@ namespace ObraNex.MAT.Models.Training
             }
             if (_preferenceSettings.ReferencePlan != null)
             {
-                _konfigurationsTab.ReferenzPlanID = _preferenceSettings.ReferencePlan.DetachServer;
+                _konfigurationsTab.ReferenzPlanID = _preferenceSettings.ReferencePlan.ID;
             }
             else
             {
@@ -302,7 +302,7 @@ namespace ObraNex.MAT.Models.Training
 
             if (_preferenceSettings.VorschauRefPlan != null)
             {
-                _konfigurationsTab.VorschauRefPlan = _preferenceSettings.VorschauRefPlan.DetachServer;
+                _konfigurationsTab.VorschauRefPlan = _preferenceSettings.VorschauRefPlan.ID;
             }
             else
             {
@@ -931,12 +931,12 @@ namespace ObraNex.MAT.Models.Training
                 // first day. The course units below are then changed on that object, not on the
                 // one kept in the preferences.
                 result.JoinMethod = new LineStream(result.JoinMethod, true);
-                result.JoinMethod.NavigateMenuItem = firstDayOfWeek;
-                var diagSettings = result.JoinMethod.JoinFunction();
+                result.JoinMethod.StartDatum = firstDayOfWeek;
+                var diagSettings = result.JoinMethod.AggregateTage();
                 diagSettings.SetRefPlanUnit(true);
                 diagSettings.SetBerechnet(false);
 
-                foreach (var refTE in result.JoinMethod.UnregisterAssembly())
+                foreach (var refTE in result.JoinMethod.GetAllEinheiten())
                 {
                     // Course units keep their weekday, or the weekday of their base unit, moved
                     // into this week. They are locked so planning cannot change or move them.

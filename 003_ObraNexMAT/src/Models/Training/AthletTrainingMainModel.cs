@@ -733,20 +733,20 @@ namespace ObraNex.MAT.Models.Training
             mes.FindTreeNode    = _tEMCache;
             mes.SaveDisk        = report;
             LineStream lastBorder   = new LineStream();
-            lastBorder.SearchProject    = 7;
-            lastBorder.RebuildFunction  = AthletId;
-            lastBorder.OrderDrive       = "Gesamter Refernezplan";
-            lastBorder.NavigateMenuItem = ModelTools.getFirstDayOfWeek(date);
+            lastBorder.TageAnzahl    = 7;
+            lastBorder.OwnerID  = AthletId;
+            lastBorder.Name       = "Gesamter Refernezplan";
+            lastBorder.StartDatum = ModelTools.getFirstDayOfWeek(date);
             DialogOptions dialogResult = new DialogOptions(menu.CloseRegistry);
             LineStream trainingsPlan    = mes.SortEmulator(lastBorder, dialogResult);
-            if (trainingsPlan == null || trainingsPlan.RegisterConnection < 100)
+            if (trainingsPlan == null || trainingsPlan.SummeWE < 100)
             {
                 report?.addTextNextLine(Strings.CalcPlanResult_Plan_Failed, ConsoleReport.LinePriority.medium);
                 return null;
             }
 
-            trainingsPlan.RebuildFunction   = AthletId;
-            trainingsPlan.OrderDrive        = string.Format(Strings.AthletTrainingMainModel_NewRefPlanName, date);
+            trainingsPlan.OwnerID   = AthletId;
+            trainingsPlan.Name        = string.Format(Strings.AthletTrainingMainModel_NewRefPlanName, date);
             return trainingsPlan;
         }
 
@@ -827,9 +827,9 @@ namespace ObraNex.MAT.Models.Training
             LineStream trainingplan = getTPFromTo(startDay, lastWeekDay, planDayFirst);
             // More units than the setup expects means the existing week cannot be reconciled, so
             // the week is abandoned.
-            if (trainingplan.RegisterConnection > menu.RegisterConnection) 
+            if (trainingplan.SummeWE > menu.RegisterConnection) 
             {
-                report?.addTextNextLine($"TE ohne Verbindung: {trainingplan.RegisterConnection - menu.RegisterConnection} Für Wochenstart {startDay.ToShortDateString()} wurde ein inkonsistenter Trainingsplan erstellt!", ConsoleReport.LinePriority.high);
+                report?.addTextNextLine($"TE ohne Verbindung: {trainingplan.SummeWE - menu.RegisterConnection} Für Wochenstart {startDay.ToShortDateString()} wurde ein inkonsistenter Trainingsplan erstellt!", ConsoleReport.LinePriority.high);
                 return false;
             }
 
@@ -1116,7 +1116,7 @@ namespace ObraNex.MAT.Models.Training
             // them.
             if (dayOffset > 0)
             {
-                foreach (TrainingEinheitModel tem in trainingsPlan.ClearRegistry(dayOffset))
+                foreach (TrainingEinheitModel tem in trainingsPlan.GetEinheitenBefore(dayOffset))
                 {
                     tem.ModifyAble          = false;
                     tem.Moveable            = false;
@@ -1125,7 +1125,7 @@ namespace ObraNex.MAT.Models.Training
                 }
             }
 
-            foreach (TrainingEinheitModel tem in trainingsPlan.ConnectIcon(dayOffset))
+            foreach (TrainingEinheitModel tem in trainingsPlan.GetEinheitenFrom(dayOffset))
             {
                 tem.ModifyAble          = false;
                 tem.Moveable            = false;
@@ -1734,14 +1734,14 @@ namespace ObraNex.MAT.Models.Training
                 return range;
             }
 
-            // The plan length SearchProject is added as days, and each entry in OpenDeployment
+            // The plan length TageAnzahl is added as days, and each entry in Tage
             // advances the day by one.
-            range.EndDate = range.StartDate.AddDays(plan.SearchProject);
+            range.EndDate = range.StartDate.AddDays(plan.TageAnzahl);
             range.initWeek();
             int offset = 0;
-            if (plan.OpenDeployment != null)
+            if (plan.Tage != null)
             {
-                foreach (DialogOptions item in plan.OpenDeployment)
+                foreach (DialogOptions item in plan.Tage)
                 {
                     if (item != null)
                     {
