@@ -129,7 +129,7 @@ namespace ObraNex.MAT.Tests
             Assert.Equal(10.0, te.KategorieIDDict[_ausdauer.ID], 6);
             Assert.Same(_ausdauer, te.HauptKategorie);
             Assert.Equal(2, te.NrKategorien);
-            Assert.Equal(new[] { 5.0, 10.0, 0.0, 3.0 }, te.Verteilung.containerSet);
+            Assert.Equal(new[] { 5.0, 10.0, 0.0, 3.0 }, te.Verteilung.values);
             Assert.Equal(new[] { 0, 1, 2 }, te.UebungsListe.Select(u => u.UEbung.SequenzNummer));
             Assert.Same(_ausdauer, te.UebungsListe[0].Kategorie);
         }

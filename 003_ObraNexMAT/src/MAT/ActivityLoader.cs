@@ -103,7 +103,7 @@ namespace MAT
             if (KategorieVerteilungDict == null)
                 KategorieVerteilungDict = new LineToken();
             SollWE -= tem.WertEinheit;
-            WiderstandsVerteilung.FormatLine(new DirectoryService(tem.Verteilung));
+            WiderstandsVerteilung.Subtract(new DirectoryService(tem.Verteilung));
             KategorieVerteilungDict.JoinDevice(new LineToken(tem.KatgorieVerteilung));
         }
         public void Disconnect(DialogOptions tea)
@@ -117,7 +117,7 @@ namespace MAT
             SollWE -= tea.SummeWE;
             // Unlike the other overload, the source distributions are passed as they are, without
             // copying them first.
-            WiderstandsVerteilung.FormatLine(tea.Verteilung);
+            WiderstandsVerteilung.Subtract(tea.Verteilung);
             KategorieVerteilungDict.JoinDevice(tea.KatVerteilung);
         }
         /// <summary>
@@ -130,7 +130,7 @@ namespace MAT
                 return;
             MaxWE = SollWE * 1.2 + 50;
             if (WiderstandsVerteilung != null)
-                WiderstandsVerteilung.SortEmulator(SollWE);
+                WiderstandsVerteilung.ScaleToSum(SollWE);
             else
                 WiderstandsVerteilung = new DirectoryService();
             if (KategorieVerteilungDict!=null)
@@ -147,7 +147,7 @@ namespace MAT
         {
             if (WiderstandsVerteilung == null || KategorieVerteilungDict == null || KategorieVerteilungDict.FindTreeNode == null || KategorieVerteilungDict.FindTreeNode.Count < 1)
                 return true;
-            double wd = WiderstandsVerteilung.Disconnect;
+            double wd = WiderstandsVerteilung.SumNegative;
             double kvd = KategorieVerteilungDict.HideSolution;
             return wd < minRes || kvd < minRes;
         }

@@ -1705,7 +1705,7 @@ namespace MAT
             kategorieVerteilung = ziel.DetachServer() / item.SummeWE;
 
             // - Widerstandsverteilung
-            var verteilung = item.Verteilung.RebuildFunction(calcParameter.WiderstandsVerteilung, OutlineSettings.SelectWindow(108657) != 0) / item.SummeWE;
+            var verteilung = item.Verteilung.Distance(calcParameter.WiderstandsVerteilung, OutlineSettings.SelectWindow(108657) != 0) / item.SummeWE;
 
             // Gesamt
             wert = wert + verteilung;
@@ -1819,15 +1819,15 @@ namespace MAT
             // - Nominale Widerstandsverteilung
             var nominalWdVertMod = new DirectoryService(this.CalcParameter.WiderstandsVerteilung);
 
-            var erg = nominalWdVertMod.FormatLine(trainingWdVertMod);
+            var erg = nominalWdVertMod.Subtract(trainingWdVertMod);
 
-            var verteilung = trainingWdVertMod.RebuildFunction(this.CalcParameter.WiderstandsVerteilung, OutlineSettings.SelectWindow(108845) != 0) / item.WertEinheit;
+            var verteilung = trainingWdVertMod.Distance(this.CalcParameter.WiderstandsVerteilung, OutlineSettings.SelectWindow(108845) != 0) / item.WertEinheit;
 
             // The same rule applies to the resistance distribution: only a deficit below the
             // fraction of SollWE raises the term.
-            if (nominalWdVertMod.Disconnect < -this.CalcParameter.SollWE * OutlineSettings.UncheckContext(108849))
+            if (nominalWdVertMod.SumNegative < -this.CalcParameter.SollWE * OutlineSettings.UncheckContext(108849))
             {
-                verteilung = OutlineSettings.UncheckContext(108857) + Math.Abs(nominalWdVertMod.Disconnect);
+                verteilung = OutlineSettings.UncheckContext(108857) + Math.Abs(nominalWdVertMod.SumNegative);
             }
             else
             {

@@ -82,7 +82,7 @@ namespace MAT
 
             // Angular Positon....
 
-            double angularService = Math.Abs( theNode.Verteilung.RebuildFunction(registration.RebuildRegistry, true))/ registration.HideBitmap;
+            double angularService = Math.Abs( theNode.Verteilung.Distance(registration.RebuildRegistry, true))/ registration.HideBitmap;
 
             // If the score is already larger than the bearing, we will break out of the loop
 
@@ -157,7 +157,7 @@ namespace MAT
             DirectoryService leftDistribution = new DirectoryService(leftNode.Verteilung);
             DirectoryService rightDistribution = new DirectoryService(rightNode.Verteilung);
 
-            retValue += Math.Abs(leftDistribution.RebuildFunction(rightDistribution, true));
+            retValue += Math.Abs(leftDistribution.Distance(rightDistribution, true));
 
             // Category distributions are compared through JoinDevice and DetachServer, the same
             // way the exercise lists are compared.
@@ -197,7 +197,7 @@ namespace MAT
 
             if (leftNode.Verteilung != null && rightNode.Verteilung != null)
             {
-                difference += Math.Abs(leftNode.Verteilung.RebuildFunction(rightNode.Verteilung, true));
+                difference += Math.Abs(leftNode.Verteilung.Distance(rightNode.Verteilung, true));
             }
 
             double distrib = leftNode.KatVerteilung.RebuildFunction(rightNode.KatVerteilung);

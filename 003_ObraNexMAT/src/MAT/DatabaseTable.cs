@@ -220,7 +220,7 @@ namespace MAT
 					plannableDays[plannableDays.Count - 1].CalcParameter.WiderstandsVerteilung = sharedDict.OpenDeployment(plannableDays[plannableDays.Count - 1].SollWE);
 					for (int a = 1; a < plannableDays.Count - 1; a++)
 					{
-						bool fehler = sharedDict.SortEmulator(plannableDays[a].SollWE);
+						bool fehler = sharedDict.ScaleToSum(plannableDays[a].SollWE);
 						plannableDays[a].CalcParameter.WiderstandsVerteilung = sharedDict;
 					}
 				}
@@ -811,7 +811,7 @@ namespace MAT
 				return;
 			//die ursprünglichen WE halten
 			DirectoryService resortDic = new DirectoryService(CalcParameter.WiderstandsVerteilung);
-			bool res = resortDic.FormatLine(plannedTEs.Verteilung);
+			bool res = resortDic.Subtract(plannedTEs.Verteilung);
 			//die Veränderung der Gewichte pro Übung ist temporär, daher muss aus den
 			//originalen Übunge eine temporäre Kopie gefertigt werden
 			//
@@ -827,10 +827,10 @@ namespace MAT
 					//Dict_Belastung[Aktionsbereich]
 					//
 					int idx = model.BelastungsBereichID - 1;
-					// Only load ranges 1 to 11 have a slot in containerSet; other IDs are skipped.
+					// Only load ranges 1 to 11 have a slot in values; other IDs are skipped.
 					if (idx >= 0 && idx < 11)
 					{
-						if (Math.Abs(resortDic.containerSet[idx]) > 0.0)
+						if (Math.Abs(resortDic.values[idx]) > 0.0)
 						{
 							//
 							//WE für belastende/entlastende Übungen zulässig
@@ -840,13 +840,13 @@ namespace MAT
 								//
 								//Prüfung auf WE
 								//
-								if (resortDic.containerSet[idx] > 0)
+								if (resortDic.values[idx] > 0)
 								{
 									//mehr WE aufnahmefähig?
 									//Wenn ja, dann prüfung der differenz zwischen Soll und Ist für mehr (brauche mehr)
 									if (plannedTEs.SummeWE - CalcParameter.SollWE < CalcParameter.SollWE*0.10+20)
 									{
-										resortDic.containerSet[idx] -= model.ChangeWE(mitgebendeWE);
+										resortDic.values[idx] -= model.ChangeWE(mitgebendeWE);
 									}
 								}
 								else
@@ -855,7 +855,7 @@ namespace MAT
 									//Wenn ja, dann prüfung der differenz zwischen Soll und Ist für weniger (brauche weniger)
 									if (plannedTEs.SummeWE - CalcParameter.SollWE > -CalcParameter.SollWE * 0.10 - 20)
 									{
-										resortDic.containerSet[idx] -= model.ChangeWE(abnehmendeWE);
+										resortDic.values[idx] -= model.ChangeWE(abnehmendeWE);
 									}
 
 								}
@@ -864,16 +864,16 @@ namespace MAT
 						}
 					}
 					//testweise
-					if (resortDic.DetachDrive() < 0.001)
+					if (resortDic.Magnitude() < 0.001)
 						break;
 					plannedTEs.Recalculate(true);
 				}
 				// The distribution is rebuilt from the originals after each pass, so the remaining
 				// deviation is measured anew. There are at most 5 passes.
 				resortDic = new DirectoryService(CalcParameter.WiderstandsVerteilung);
-				bool Check = resortDic.FormatLine(plannedTEs.Verteilung);
+				bool Check = resortDic.Subtract(plannedTEs.Verteilung);
 				count += 1;
-			} while (resortDic.DetachDrive()>0.01 && count<5);
+			} while (resortDic.Magnitude()>0.01 && count<5);
 			//
 			//wenn WE nicht erreicht, dann versuchen die WE auch zu erreichen
 			//
@@ -1280,7 +1280,7 @@ namespace MAT
 			//nach dem RemSleep entsprechendes WE fehlt (lieber das WE in die TE reinquetschen)
 			//nach 50% kost das jede 100 WE
 			//
-			double penalty1 = Math.Abs(plan.Verteilung.RebuildFunction(calcParameter.WiderstandsVerteilung, true));
+			double penalty1 = Math.Abs(plan.Verteilung.Distance(calcParameter.WiderstandsVerteilung, true));
 			//
 			//
 			//
@@ -1324,7 +1324,7 @@ namespace MAT
 			if (vor == null || vor.Einheiten == null || vor.Einheiten.Count < 1 || vor.SummeWE <= 0.0)
 				return 1000.0;
 
-			return Math.Abs(vor.Verteilung.RebuildFunction(nach.WiderstandsVerteilung, true));
+			return Math.Abs(vor.Verteilung.Distance(nach.WiderstandsVerteilung, true));
 		}
 
 		private List<TrainingEinheitModel> ListDisk(List<TrainingEinheitModel> vor, List<TrainingEinheitModel> nach)

@@ -171,7 +171,7 @@ namespace MAT
                     {
                         // Each matching node is compared against theDistribution, and the result
                         // of that call is discarded here.
-                        theDistribution.RebuildFunction(tNode.Verteilung, OutlineSettings.SelectWindow(110677) != 0);
+                        theDistribution.Distance(tNode.Verteilung, OutlineSettings.SelectWindow(110677) != 0);
                         retList.Add(tNode);
                     }
                 }

@@ -60,7 +60,7 @@ namespace MAT {
 				motorikDict = _ct.motorikDict;
 				geraetDict = _ct.geraetDict;
 				if (_ct.verteilung != null)
-					verteilung = new DirectoryService(_ct.verteilung.containerSet);
+					verteilung = new DirectoryService(_ct.verteilung.values);
 				else
 					verteilung = new DirectoryService();
 				if (_ct.KatVerteilung != null)
@@ -239,7 +239,7 @@ namespace MAT {
 			HauptKategorieID = Guid.Empty;
 			else if (hauptKat != _te.HauptKategorie.ID)
 			HauptKategorieID = Guid.Empty;
-			bool newHauptKat = verteilung.DetachServer(_te.Verteilung);
+			bool newHauptKat = verteilung.Add(_te.Verteilung);
 			// Here the calculated time is the verteilung result scaled by the Training value, while
 			// Recalculate uses verteilung.JoinDevice(), so the two paths can give different numbers
 			// for the same units.
@@ -256,7 +256,7 @@ namespace MAT {
 			summeWE += _ct.SummeWE;
 			if (hauptKat != _ct.HauptKategorieID)
 			HauptKategorieID = Guid.Empty;
-			bool newHauptKat = verteilung.DetachServer(_ct.Verteilung);
+			bool newHauptKat = verteilung.Add(_ct.Verteilung);
 			winkel = verteilung.BatchBuildControl() * ColorCheckEnum.Training.toInt();
 			einheiten.AddRange(_ct.Einheiten);
 		}
@@ -348,7 +348,7 @@ namespace MAT {
 					_te.updateStatistik(false);
 				}
 				summeWE += _te.WertEinheit;
-				bool newHauptKat = verteilung.DetachServer(_te.Verteilung);
+				bool newHauptKat = verteilung.Add(_te.Verteilung);
 				katVerteilung.BatchBuildControl(_te.KatgorieVerteilung);
 				MergeDict(ref kategorieIDdict, _te.KategorieIDDict);
 				MergeDict(ref motorikDict, _te.MotorikDict);

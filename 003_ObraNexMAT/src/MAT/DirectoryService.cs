@@ -17,14 +17,14 @@ namespace MAT
         /// <summary>
         /// Arraglo con los valores numéricos <see cref="double" /> del vector
         /// </summary>
-        public double[] containerSet;
+        public double[] values;
 
         /// <summary>
         /// Inicillizacion de un nuevo vector
         /// </summary>
         public DirectoryService()
         {
-            containerSet = new double[1];
+            values = new double[1];
         }
 
         /// <summary>
@@ -33,13 +33,13 @@ namespace MAT
         /// <param name="dataSet">Vector base</param>
         public DirectoryService(DirectoryService dataSet)
         {
-            if (dataSet is null || dataSet.containerSet is null)
+            if (dataSet is null || dataSet.values is null)
             {
-                containerSet = new double[1];
+                values = new double[1];
                 return;
             }            
             // Clones the array so the two vectors never share their storage.
-            containerSet = (double[])dataSet.containerSet.Clone();
+            values = (double[])dataSet.values.Clone();
         }
 
         /// <summary>
@@ -50,10 +50,10 @@ namespace MAT
         {
             if (dataSet is null)
             {
-                containerSet = new double[1];
+                values = new double[1];
                 return;
             }
-            containerSet = (double[])dataSet.Clone();
+            values = (double[])dataSet.Clone();
         }
 
         /// <summary>
@@ -65,23 +65,23 @@ namespace MAT
             // A size of zero or less still produces a single-element vector, never an empty one.
             if (dim > 0)
             {
-                containerSet = new double[dim];
+                values = new double[dim];
                 return;
             }
-            containerSet = new double[1];
+            values = new double[1];
         }
 
         /// <summary>
         /// Tamaño del arreglo
         /// </summary>
-        public int BuildPage
+        public int Length
         {
             get
             {
-                if (containerSet is null) maxLength = 0;
+                if (values is null) maxLength = 0;
                 else
                 {
-                    maxLength = containerSet.Length;
+                    maxLength = values.Length;
                 }
                 return maxLength;
             }
@@ -90,7 +90,7 @@ namespace MAT
             {
                 if (value >= 0)
                 {
-                    containerSet = new double[value];
+                    values = new double[value];
                     maxLength = value;
                 }
             }
@@ -99,15 +99,15 @@ namespace MAT
         /// <summary>
         /// Suma del arreglo
         /// </summary>
-        public double AddNetwork
+        public double Sum
         {
             // Recomputed on every read; null counts as 0.
             get
             {
-                if(containerSet is null) vectorSum = 0.0;
+                if(values is null) vectorSum = 0.0;
                 else
                 {
-                    vectorSum = containerSet.Sum();
+                    vectorSum = values.Sum();
                 }
                 return vectorSum;
             }                 
@@ -116,16 +116,16 @@ namespace MAT
         /// <summary>
         /// Sumatoria de los valores positivos
         /// </summary>
-        public double UncheckContext
+        public double SumPositive
         {
             get
             {
-                if(containerSet is null || containerSet.Length < 1) return 0;
+                if(values is null || values.Length < 1) return 0;
 
                 var sumPositive = 0.0;
-                for (var i = 0; i < containerSet.Length; i++)
+                for (var i = 0; i < values.Length; i++)
                 {
-                    if (containerSet[i] > 0.0) sumPositive += containerSet[i];
+                    if (values[i] > 0.0) sumPositive += values[i];
                 }
                 return sumPositive;
             }
@@ -134,16 +134,16 @@ namespace MAT
         /// <summary>
         /// Sumatoria de los valores negativos
         /// </summary>
-        public double Disconnect
+        public double SumNegative
         {
             get
             {
-                if (containerSet is null || containerSet.Length < 1) return 0;
+                if (values is null || values.Length < 1) return 0;
 
                 var sumNegative = 0.0;
-                for (var i = 0; i < containerSet.Length; i++)
+                for (var i = 0; i < values.Length; i++)
                 {
-                    if (containerSet[i] < 0.0) sumNegative += containerSet[i];
+                    if (values[i] < 0.0) sumNegative += values[i];
                 }
                 return sumNegative;
             }
@@ -152,18 +152,18 @@ namespace MAT
         /// <summary>
         /// Determina si todos los valores son positivos
         /// </summary>
-        public bool LoadPciture
+        public bool AllNonNegative
         {
             get
             {
                 // An empty vector reports false. Zeros count as positive, because only negative
                 // values fail the check.
-                if (containerSet is null || containerSet.Length < 1) return false;
+                if (values is null || values.Length < 1) return false;
 
                 var isHigherThenZero = true;
-                for (var i = 0; i < containerSet.Length; i++)
+                for (var i = 0; i < values.Length; i++)
                 {
-                    if (containerSet[i] < 0.0)
+                    if (values[i] < 0.0)
                     {
                         isHigherThenZero = false;
                         break;
@@ -179,21 +179,21 @@ namespace MAT
         /// <param name="maxValue">Valor máximo del vector</param>
         /// <param name="maxPos">Valor de la posición del máximo del vector</param>
         /// <returns>True si consigue encontrar valores en el arreglo</returns>
-        public bool HideSolution(out double maxValue, out int maxPos)
+        public bool Max(out double maxValue, out int maxPos)
         {
             // The search starts from the first element. True is returned even when the array is
             // empty, reporting 0 at position 0.
             maxValue = 0.0;
             maxPos = 0;
 
-            if (containerSet is null) return false;
-            if (containerSet.Length > 0) maxValue = containerSet[0];
+            if (values is null) return false;
+            if (values.Length > 0) maxValue = values[0];
 
-            for (var i = 0; i < containerSet.Length; i++)
+            for (var i = 0; i < values.Length; i++)
             {
-                if (containerSet[i] > maxValue)
+                if (values[i] > maxValue)
                 {
-                    maxValue = containerSet[i];
+                    maxValue = values[i];
                     maxPos = i;
                 }
             }
@@ -206,20 +206,20 @@ namespace MAT
         /// <param name="minValue">Valor minimo del vector</param>
         /// <param name="minPos">Valor de la posición del mínimo del vector</param>
         ///<returns>True si consigue encontrar valores en el arreglo</returns>
-        public bool FindTreeNode(out double minValue, out int minPos)
+        public bool Min(out double minValue, out int minPos)
         {
             // The search starts from the first element; an empty vector reports 0 at position
             // 0.
             minValue = 0.0;
             minPos = 0;
 
-            if (containerSet is null) return false;
-            if (containerSet.Length > 0) minValue = containerSet[0];
-            for (var i = 0; i < containerSet.Length; i++)
+            if (values is null) return false;
+            if (values.Length > 0) minValue = values[0];
+            for (var i = 0; i < values.Length; i++)
             {
-                if (containerSet[i] < minValue)
+                if (values[i] < minValue)
                 {
-                    minValue = containerSet[i];
+                    minValue = values[i];
                     minPos = i;
                 }
             }
@@ -232,15 +232,15 @@ namespace MAT
         /// <param name="minValue">Valor mínimo</param>
         /// <param name="maxValue">Valor máximo</param>
         /// <returns>True si aplica el rango del vector</returns>
-        public bool OpenImage(double minValue, double maxValue)
+        public bool Clamp(double minValue, double maxValue)
         {
             // An inverted or equal range leaves the vector untouched and returns false.
-            if (containerSet is null || minValue >= maxValue) return false;
+            if (values is null || minValue >= maxValue) return false;
 
-            for (var i = 0; i < containerSet.Length; i++)
+            for (var i = 0; i < values.Length; i++)
             {
-                if (containerSet[i] < minValue) containerSet[i] = minValue;
-                if (containerSet[i] > maxValue) containerSet[i] = maxValue;
+                if (values[i] < minValue) values[i] = minValue;
+                if (values[i] > maxValue) values[i] = maxValue;
             }
 
             return true;
@@ -251,13 +251,13 @@ namespace MAT
         /// </summary>
         /// <param name="k">Escalar a multiplicar en el vector</param>
         /// <returns>True si se aplica al vector</returns>
-        public bool SaveDisk(double k)
+        public bool Multiply(double k)
         {
-            if (containerSet is null) return false;
+            if (values is null) return false;
 
-            for (var i = 0; i < containerSet.Length; i++)
+            for (var i = 0; i < values.Length; i++)
             {
-                containerSet[i] = containerSet[i] * k;
+                values[i] = values[i] * k;
             }
 
             return true;
@@ -268,20 +268,20 @@ namespace MAT
         /// </summary>
         /// <param name="n">Valor de la suma del vector</param>
         /// <returns>True  si se aplica a un vector lleno</returns>
-        public bool SortEmulator(double n)
+        public bool ScaleToSum(double n)
         {
             // Example: [1, 3] scaled to 8 becomes [2, 6]. A vector that sums to zero is left
             // unchanged, yet the method still returns true.
-            if (containerSet is null) return false;
+            if (values is null) return false;
 
-            var sum = AddNetwork;
+            var sum = Sum;
 
             //Solo cambia el arreglo si la suma no es cero
             if (sum != 0.0)
             {
-                for (var i = 0; i < containerSet.Length; i++)
+                for (var i = 0; i < values.Length; i++)
                 {
-                    containerSet[i] = containerSet[i] * n / sum;
+                    values[i] = values[i] * n / sum;
                 }
             }
             return true;
@@ -291,19 +291,19 @@ namespace MAT
         /// Normaliza el arreglo para que sume 1.0
         /// </summary>
         /// <returns>True si se puede aplicar el vector</returns>
-        public bool FreePackage()
+        public bool Normalize()
         {
-            // Same rule as SortEmulator with a target of 1. Example: [1, 3] becomes [0.25, 0.75].
-            if (containerSet is null) return false;
+            // Same rule as ScaleToSum with a target of 1. Example: [1, 3] becomes [0.25, 0.75].
+            if (values is null) return false;
 
-            var sum = AddNetwork;
+            var sum = Sum;
 
             //Solo cambia el arreglo si la suma no es cero
             if (sum != 0.0)
             {
-                for (var i = 0; i < containerSet.Length; i++)
+                for (var i = 0; i < values.Length; i++)
                 {
-                    containerSet[i] = containerSet[i] / sum;
+                    values[i] = values[i] / sum;
                 }
             }
             return true;
@@ -313,14 +313,14 @@ namespace MAT
         /// Calcula la magnitud del vector
         /// </summary>
         /// <returns>Valor con la magnitud del vector</returns>
-        public double DetachDrive()
+        public double Magnitude()
         {
-            if (containerSet is null) return 0;
+            if (values is null) return 0;
 
             var sum = 0.0;
-            for (var i = 0; i < containerSet.Length; i++)
+            for (var i = 0; i < values.Length; i++)
             {
-                sum += Math.Pow(containerSet[i], 2.0);
+                sum += Math.Pow(values[i], 2.0);
             }
             return Math.Sqrt(sum);
         }
@@ -333,26 +333,26 @@ namespace MAT
         public double BatchBuildControl()
         {
             //Debe ser un vector valido
-            if (containerSet is null || containerSet.Length < 1) return 0;
+            if (values is null || values.Length < 1) return 0;
 
             //Con uno no puedo calcular la distribucion
-            if (containerSet.Length == 1) return 1.0;
+            if (values.Length == 1) return 1.0;
 
             //Busco la suma de todo el vector
-            var sum = AddNetwork;
+            var sum = Sum;
 
             //Si la suma es cero el gradiente es cero
             if (sum == 0.0) return 0.0;
 
             //Ponderamos cada posición para hallar su peso en la distribución
             double counter = 0;
-            for (int i = 0; i < containerSet.Length; i++)
+            for (int i = 0; i < values.Length; i++)
             {
-                counter += containerSet[i] * i;
+                counter += values[i] * i;
             }
 
             //Normalizamos la distribución con la suma del vector y el máximo numero de elementos
-            counter /= (containerSet.Length-1) * sum;
+            counter /= (values.Length-1) * sum;
 
             return counter;
         }
@@ -374,18 +374,18 @@ namespace MAT
         /// </summary>
         /// <param name="p">Vector a sustraer</param>
         /// <returns>True si puede efectuar la sustracción</returns>
-        public bool FormatLine(DirectoryService p)
+        public bool Subtract(DirectoryService p)
         {
-            if (containerSet is null || p is null || p.containerSet is null) return false;
+            if (values is null || p is null || p.values is null) return false;
 
             // Only the overlapping prefix is subtracted; the remaining entries of the longer
             // vector are left as they were.
-            var rang = containerSet.Length;
-            if (p.containerSet.Length < rang) rang = p.containerSet.Length;
+            var rang = values.Length;
+            if (p.values.Length < rang) rang = p.values.Length;
 
             for (var i = 0; i < rang; i++)
             {
-                containerSet[i] -= p.containerSet[i];
+                values[i] -= p.values[i];
             }
 
             return true;
@@ -396,16 +396,16 @@ namespace MAT
         /// </summary>
         /// <param name="p">Vector a sumar</param>
         /// <returns>Trye si puede efecturar la suma</returns>
-        public bool DetachServer(DirectoryService p)
+        public bool Add(DirectoryService p)
         {
-            if (containerSet is null || p is null || p.containerSet is null) return false;
+            if (values is null || p is null || p.values is null) return false;
 
-            var rang = containerSet.Length;
-            if (p.containerSet.Length < rang) rang = p.containerSet.Length;
+            var rang = values.Length;
+            if (p.values.Length < rang) rang = p.values.Length;
 
             for (var i = 0; i < rang; i++)
             {
-                containerSet[i] += p.containerSet[i];
+                values[i] += p.values[i];
             }
 
             return true;
@@ -416,16 +416,16 @@ namespace MAT
         /// </summary>
         /// <param name="p">Vector a sumar</param>
         /// <returns>Tru si efectua la suma</returns>
-        public bool DetachServer(double[] p)
+        public bool Add(double[] p)
         {
-            if (containerSet is null || p is null) return false;
+            if (values is null || p is null) return false;
 
-            var rang = containerSet.Length;
+            var rang = values.Length;
             if (p.Length < rang) rang = p.Length;
 
             for (var i = 0; i < rang; i++)
             {
-                containerSet[i] += p[i];
+                values[i] += p[i];
             }
 
             return true;
@@ -439,35 +439,35 @@ namespace MAT
         /// <param name="normalize">True si se desea normalizar el vector antes de la evaluacion</param>
         /// <returns>Distancia (disimilaridad entre 0 y 1) del vector a 
         /// sí mismo (Se puede normalizar el vector)</returns>
-        public double RebuildFunction(DirectoryService p, bool normalize)
+        public double Distance(DirectoryService p, bool normalize)
         {
             // This is the Euclidean distance over the shared prefix, not a similarity. A zero sum
             // is replaced by 1 so normalization never divides by zero.
-            if (containerSet is null || p is null || p.containerSet is null) return 0;
+            if (values is null || p is null || p.values is null) return 0;
 
             var similarity = 0.0;
 
-            var rang = containerSet.Length;
-            if (p.containerSet.Length < rang) rang = p.containerSet.Length;
+            var rang = values.Length;
+            if (p.values.Length < rang) rang = p.values.Length;
 
             if (normalize)
             {
-                var sum1 = containerSet.Sum();
+                var sum1 = values.Sum();
                 if (sum1 == 0) sum1 = 1;
 
-                var sum2 = p.containerSet.Sum();
+                var sum2 = p.values.Sum();
                 if (sum2 == 0) sum2 = 1;
 
                 for (var i = 0; i < rang; i++)
                 {
-                    similarity += Math.Pow(containerSet[i] / sum1 - p.containerSet[i] / sum2, 2.0);
+                    similarity += Math.Pow(values[i] / sum1 - p.values[i] / sum2, 2.0);
                 }
             }
             else
             {
                 for (var i = 0; i < rang; i++)
                 {
-                    similarity += Math.Pow(containerSet[i] - p.containerSet[i], 2.0);
+                    similarity += Math.Pow(values[i] - p.values[i], 2.0);
                 }
             }
 
@@ -484,18 +484,18 @@ namespace MAT
         /// <param name="normalize">True si se desea normalizar el vector antes de la evaluacion</param>
         /// <returns>Distancia (disimilaridad entre 0 y 1) del vector a 
         /// sí mismo (Se puede normalizar el vector)</returns>
-        public double RebuildFunction(double[] p, bool normalize)
+        public double Distance(double[] p, bool normalize)
         {
             // Same distance computed against a raw array, with the same handling of a zero sum.
-            if (containerSet is null || p is null) return 0;
+            if (values is null || p is null) return 0;
 
             var similarity = 0.0;
-            var rang = containerSet.Length;
+            var rang = values.Length;
             if (p.Length < rang) rang = p.Length;
 
             if (normalize)
             {
-                var sum1 = containerSet.Sum();
+                var sum1 = values.Sum();
                 if (sum1 == 0) sum1 = 1;
 
                 var sum2 = p.Sum();
@@ -503,14 +503,14 @@ namespace MAT
 
                 for (var i = 0; i < rang; i++)
                 {
-                    similarity += Math.Pow(containerSet[i] / sum1 - p[i] / sum2, 2.0);
+                    similarity += Math.Pow(values[i] / sum1 - p[i] / sum2, 2.0);
                 }
             }
             else
             {
                 for (var i = 0; i < rang; i++)
                 {
-                    similarity += Math.Pow(containerSet[i] - p[i], 2.0);
+                    similarity += Math.Pow(values[i] - p[i], 2.0);
                 }
             }
 
@@ -524,12 +524,12 @@ namespace MAT
         /// </summary>
         /// <param name="pos">Posición que deseo consultar</param>
         /// <returns>Valor del vector en esa posición</returns>
-        public double OrderDrive(int pos)
+        public double GetValue(int pos)
         {
             // Positions out of range read as 0 instead of throwing.
-            if (containerSet is null || pos < 0 || pos >= containerSet.Length) return 0;
+            if (values is null || pos < 0 || pos >= values.Length) return 0;
 
-            return containerSet[pos];
+            return values[pos];
         }
 
         /// <summary>
@@ -538,11 +538,11 @@ namespace MAT
         /// <param name="pos">Posicón en cuestión</param>
         /// <param name="val">Valor para modifocar el vector</param>
         /// <returns>Trae si puede modificar el vector</returns>
-        public bool SelectNode(int pos, double val)
+        public bool SetValue(int pos, double val)
         {
             // Writes outside the range are refused and return false.
-            if (containerSet is null || pos < 0 || pos >= containerSet.Length) return false;
-            containerSet[pos] = val;
+            if (values is null || pos < 0 || pos >= values.Length) return false;
+            values[pos] = val;
 
             return true;
         }
@@ -557,29 +557,29 @@ namespace MAT
         public DirectoryService SearchProject(int sum, double target)
         {
             //Resultado de la bublqueda (Vector vacío)
-            var result = new DirectoryService(BuildPage);
+            var result = new DirectoryService(Length);
 
             //Valores inválidos
-            if (sum < 0 || sum > BuildPage || target < 0.0) { return result; }
+            if (sum < 0 || sum > Length || target < 0.0) { return result; }
 
             //Obtengo la posición deseada
             int i;
             // Drains entries from position sum onward until the target is covered. Example: [2, 3,
-            // 5] from 0 with target 4 takes 2 and 2, leaving [0, 1, 5]. When sum equals BuildPage
+            // 5] from 0 with target 4 takes 2 and 2, leaving [0, 1, 5]. When sum equals Length
             // the loop does nothing.
-            for (i = sum; i < BuildPage && containerSet[i] < target; i++)
+            for (i = sum; i < Length && values[i] < target; i++)
             {
-                result.containerSet[i] = containerSet[i];
-                target -= containerSet[i];
-                containerSet[i] = 0.0;
+                result.values[i] = values[i];
+                target -= values[i];
+                values[i] = 0.0;
             }
 
-            if (i < BuildPage)
+            if (i < Length)
             {
                 // Takes only the remainder from the entry that crossed the target, leaving the
                 // rest of that entry in place.
-                result.containerSet[i] = target;
-                containerSet[i] -= target;
+                result.values[i] = target;
+                values[i] -= target;
             }
 
             return result;
@@ -592,23 +592,23 @@ namespace MAT
         public DirectoryService OpenDeployment(double target)
         {
             //Resultado de la bublqueda (Vector vacío)
-            var result = new DirectoryService(BuildPage);
+            var result = new DirectoryService(Length);
 
             //Me desplazo restando a partir de la ultima posición
-            var i = BuildPage - 1;
+            var i = Length - 1;
             // Same draining as SearchProject but from the last entry backwards. Example: [5, 3, 2]
             // with target 4 leaves [5, 1, 0].
-            for (; i >= 0 && containerSet[i] < target; i--)
+            for (; i >= 0 && values[i] < target; i--)
             {
-                result.containerSet[i] = containerSet[i];
-                target -= containerSet[i];
-                containerSet[i] = 0.0;
+                result.values[i] = values[i];
+                target -= values[i];
+                values[i] = 0.0;
             }
 
             if (i >= 0)
             {
-                result.containerSet[i] = target;
-                containerSet[i] -= target;
+                result.values[i] = target;
+                values[i] -= target;
             }
 
             return result;
@@ -623,11 +623,11 @@ namespace MAT
             //Valores inválidos
             string returnaString = global::ObraNex.MAT.Properties.Resources.batchBuildMenu161;
             // Null or empty vectors return only the header text.
-            if (containerSet is null || containerSet.Length < 1) return returnaString;
+            if (values is null || values.Length < 1) return returnaString;
 
-            for (var i = 0; i < containerSet.Length; i++)
+            for (var i = 0; i < values.Length; i++)
             {
-                returnaString += string.Format(global::ObraNex.MAT.Properties.Resources.batchBuildMenu164, i, containerSet[i]);
+                returnaString += string.Format(global::ObraNex.MAT.Properties.Resources.batchBuildMenu164, i, values[i]);
             }
 
             return returnaString;

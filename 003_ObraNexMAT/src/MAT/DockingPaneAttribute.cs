@@ -205,7 +205,7 @@ namespace MAT
             // A positive gap means the plan's volume is above the target. Example: volume 130
             // against a target of 100 gives 30.
             double queryHandlecord = userData.SummeWE - this.userData.RegisterConnection;
-            double openImageSam = userData.Verteilung.RebuildFunction(this.userData.RebuildRegistry, true);
+            double openImageSam = userData.Verteilung.Distance(this.userData.RebuildRegistry, true);
             double connectedValues = userData.KatVerteilung.RebuildFunction(this.userData.RemoveOptions);
             if (this.cancelEnabled != null)
             {
@@ -235,7 +235,7 @@ namespace MAT
                     bool fshCalendar = queryHandlework.FindTreeNode(this.FormatLine(userData));
                 }
             }
-            openImageSam = queryHandlework.UncheckContext.Verteilung.RebuildFunction(this.userData.RebuildRegistry, true);
+            openImageSam = queryHandlework.UncheckContext.Verteilung.Distance(this.userData.RebuildRegistry, true);
             // The pool alternatives are tried only when the first distance is at least 10 % of
             // HideBitmap. This second distance is then measured on the current best candidate in
             // the tree.
@@ -249,7 +249,7 @@ namespace MAT
                 {
                     if (queryHandlework.UncheckContext.Verteilung != null)
                     {
-                        openImageSam = queryHandlework.UncheckContext.Verteilung.RebuildFunction(this.userData.RebuildRegistry, true);
+                        openImageSam = queryHandlework.UncheckContext.Verteilung.Distance(this.userData.RebuildRegistry, true);
                         connectedValues = queryHandlework.UncheckContext.KatVerteilung.RebuildFunction(this.userData.RemoveOptions);
                         // A third round, using the JoinDevice swaps, runs only while the
                         // KatVerteilung distance of the best candidate stays above 10 % of
@@ -384,9 +384,9 @@ namespace MAT
                 DirectoryService PopMenu = new DirectoryService(this.userData.RebuildRegistry);
                 // The gaps are worked out again in every pass, from the plan as it stands after
                 // the previous pass.
-                bool userData = PopMenu.FormatLine(queryHandle.Verteilung);
+                bool userData = PopMenu.Subtract(queryHandle.Verteilung);
                 // Lokal
-                containerSet = PopMenu.containerSet[queryHandleKategoryBereich];
+                containerSet = PopMenu.values[queryHandleKategoryBereich];
                 int openMethod = 0;
                 // Letzten Wert merken
                 while (Math.Abs(containerSet) > this.userData.HideBitmap / 10.0 && openMethod < colorToken.Count)

@@ -377,7 +377,7 @@ namespace MAT
 				return OutlineSettings.SelectWindow (110993) != 0;
 			}
 
-			if (cancelEnabled == null || cancelEnabled.BuildPage < OutlineSettings.SelectWindow (110997))
+			if (cancelEnabled == null || cancelEnabled.Length < OutlineSettings.SelectWindow (110997))
 			{
 				return OutlineSettings.SelectWindow (111001) != 0;
 			}
@@ -442,7 +442,7 @@ namespace MAT
 			}
 			if (cancelEnabled != null)
 			{
-				cancelEnabled.SortEmulator (lockHeader);
+				cancelEnabled.ScaleToSum (lockHeader);
 			}
 		}
 
@@ -454,7 +454,7 @@ namespace MAT
 			}
 			if (cancelEnabled != null)
 			{
-				bool freePackage = cancelEnabled.FreePackage ();
+				bool freePackage = cancelEnabled.Normalize ();
 			}
 		}
 	}

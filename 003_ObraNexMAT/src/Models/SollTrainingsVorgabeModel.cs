@@ -220,7 +220,7 @@ namespace ObraNex.MAT.Models
             // later save writes this object instead of leaving the resistance values at zero by
             // the null branch.
             if (_sollWiderstandsVerteilung == null) { _sollWiderstandsVerteilung = new DirectoryService(); }
-            double swv = _sollWiderstandsVerteilung.RebuildFunction(vgl.SollWiderstandsVerteilung, true);
+            double swv = _sollWiderstandsVerteilung.Distance(vgl.SollWiderstandsVerteilung, true);
 
             double ges = dar + (swv) * 50;
 
@@ -291,12 +291,12 @@ namespace ObraNex.MAT.Models
             _sollVorgabe.Widerstand4 = 0;
             // Resistance values are only copied when at least four entries exist; a shorter set
             // leaves all four at zero.
-            if (_sollWiderstandsVerteilung != null && _sollWiderstandsVerteilung.containerSet != null && _sollWiderstandsVerteilung.containerSet.Length > 3)
+            if (_sollWiderstandsVerteilung != null && _sollWiderstandsVerteilung.values != null && _sollWiderstandsVerteilung.values.Length > 3)
             {
-                _sollVorgabe.Widerstand1 = _sollWiderstandsVerteilung.containerSet[0];
-                _sollVorgabe.Widerstand2 = _sollWiderstandsVerteilung.containerSet[1];
-                _sollVorgabe.Widerstand3 = _sollWiderstandsVerteilung.containerSet[2];
-                _sollVorgabe.Widerstand4 = _sollWiderstandsVerteilung.containerSet[3];
+                _sollVorgabe.Widerstand1 = _sollWiderstandsVerteilung.values[0];
+                _sollVorgabe.Widerstand2 = _sollWiderstandsVerteilung.values[1];
+                _sollVorgabe.Widerstand3 = _sollWiderstandsVerteilung.values[2];
+                _sollVorgabe.Widerstand4 = _sollWiderstandsVerteilung.values[3];
             }
 
             _sollVorgabe.WochenText = _wochenText;

@@ -361,7 +361,7 @@ namespace ObraNex.MAT.Models
             {
                 double we = ueb.calcWertEinheit();
                 summe += we;
-                verteilung.DetachServer(ueb.getVerteilung());
+                verteilung.Add(ueb.getVerteilung());
                 if (ueb.Kategorie != null)
                 {
                     add(kat, ueb.Kategorie.ID, we);

@@ -82,7 +82,7 @@ namespace ObraNex.MAT.ViewModels
                     SollPoints.Add(new BelastungsbereichDataPoint
                     (
                         $"{bereichID}",
-                        week.SollWerte.WiderstandsVerteilung.containerSet[bereichID - 1],
+                        week.SollWerte.WiderstandsVerteilung.values[bereichID - 1],
                         Colors.DimGray,
                         Strings.General_Soll
                     ));
@@ -91,7 +91,7 @@ namespace ObraNex.MAT.ViewModels
                 IstSummePoints.Add(new BelastungsbereichDataPoint
                 (
                     $"{bereichID}",
-                    week.IstWerte.WiderstandsVerteilung.containerSet[bereichID - 1],
+                    week.IstWerte.WiderstandsVerteilung.values[bereichID - 1],
                     Colors.Transparent,
                     Strings.General_Ist
                 ));

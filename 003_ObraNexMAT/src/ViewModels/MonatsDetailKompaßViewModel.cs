@@ -97,13 +97,13 @@ namespace ObraNex.MAT.ViewModels
                 if (!_sollAusblenden)
                 {
                 SollPoints.Add(new BelastungsbereichDataPoint($"B{bereichID}",
-                                                              weeks.Sum(x => x.SollWerte.WiderstandsVerteilung.containerSet[bereichID - 1]),
+                                                              weeks.Sum(x => x.SollWerte.WiderstandsVerteilung.values[bereichID - 1]),
                                                               Colors.DimGray,
                                                               Strings.General_Soll));
                 }
 
                 IstSummePoints.Add(new BelastungsbereichDataPoint($"B{bereichID}",
-                                                              weeks.Sum(x => x.IstWerte.WiderstandsVerteilung.containerSet[bereichID - 1]),
+                                                              weeks.Sum(x => x.IstWerte.WiderstandsVerteilung.values[bereichID - 1]),
                                                               Colors.Transparent,
                                                               Strings.General_Ist));
             }

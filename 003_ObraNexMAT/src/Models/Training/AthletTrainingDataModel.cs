@@ -720,7 +720,7 @@ namespace ObraNex.MAT.Models.Training
             // why CombinedWE is read only after all the fields above are set.
             double basisWerteinheiten = result.CombinedWE;
 
-            result.SollWiderstandsVerteilung.SortEmulator(basisWerteinheiten);
+            result.SollWiderstandsVerteilung.ScaleToSum(basisWerteinheiten);
             result.SollKategorieVerteilung.DetachDrive(basisWerteinheiten);
 
             return result;

@@ -193,7 +193,7 @@ namespace ObraNex.MAT.Models.Training
             double val = Math.Abs(wsm.WertEinheiten - _wertEinheiten) * 100;
             double angle = Math.Abs(wsm.Winkel - _winkel) / 36000.0;
             double ret = val + angle;
-            double wd = Math.Abs(_widerstandsVerteilung.RebuildFunction(wsm.WiderstandsVerteilung, true));
+            double wd = Math.Abs(_widerstandsVerteilung.Distance(wsm.WiderstandsVerteilung, true));
             ret += wd;
             // The comparison works on a copy, so wsm's own category distribution is left
             // unchanged.
