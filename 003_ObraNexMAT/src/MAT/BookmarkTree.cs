@@ -1178,7 +1178,7 @@ namespace MAT
 
             var server = new ServerTree
             {
-                AddNetwork = OutlineSettings.SelectWindow(108317)
+                MaxSize = OutlineSettings.SelectWindow(108317)
             };
 
             // ViewBitmap removes every unit whose work value exceeds CalcParameter.MaxWE, so
@@ -1201,32 +1201,32 @@ namespace MAT
                     djTraining.Recalculate(OutlineSettings.SelectWindow(108321) != 0);
                     djTraining.Penalty = this.FormatPage(djTraining, this.CalcParameter);
 
-                    server.LoadPciture(djTraining);
+                    server.Insert(djTraining);
                 }
             }
 
-            server.SaveDisk();
+            server.RemoveDuplicates();
 
-            if (server.UncheckContext != null)
+            if (server.FirstNode != null)
             {
                 var more = OutlineSettings.SelectWindow(108325) != 0;
                 var lvl = OutlineSettings.SelectWindow(108329);
 
                 // das ist das Abbruchkriterium, nichts wesentliches gebildet
                 var weGrenze = Math.Min(OutlineSettings.UncheckContext(108333) * this._sollWE, OutlineSettings.UncheckContext(108341));
-                var distance = server.UncheckContext.Penalty;
+                var distance = server.FirstNode.Penalty;
                 // Three conditions bound the expansion: the score must still improve, the best day
                 // must stay below weGrenze, and lvl must stay under its cap, so the number of
                 // levels is bounded even when scores keep falling.
                 while (
                     more
-                    && server.UncheckContext.SummeWE < weGrenze
+                    && server.FirstNode.SummeWE < weGrenze
                     && lvl < OutlineSettings.SelectWindow(108357))
                 {
                     // Every unit in ValidTEs is tried against every candidate that SortEmulator
                     // returns, so the work per level is the candidate count times ValidTEs.Count;
                     // a large ValidTEs list makes each level expensive.
-                    foreach (var actual in server.SortEmulator())
+                    foreach (var actual in server.GetNodes())
                     {
                         foreach (var item in this.ValidTEs)
                         {
@@ -1239,24 +1239,24 @@ namespace MAT
                                 newTrainingToSolve.Add(item);
                                 newTrainingToSolve.Recalculate(OutlineSettings.SelectWindow(108349) != 0);
                                 newTrainingToSolve.Penalty = this.FormatPage(newTrainingToSolve, this.CalcParameter);
-                                var add = server.LoadPciture(newTrainingToSolve);
+                                var add = server.Insert(newTrainingToSolve);
                             }
                         }
                     }
 
-                    server.SaveDisk();
+                    server.RemoveDuplicates();
                     // The search continues only while the best score (DetachDrive) keeps falling;
                     // when a level brings no improvement over the previous best, more becomes
                     // false and the loop ends.
-                    more = distance > server.UncheckContext.Penalty;
-                    distance = server.UncheckContext.Penalty;
+                    more = distance > server.FirstNode.Penalty;
+                    distance = server.FirstNode.Penalty;
                     lvl += OutlineSettings.SelectWindow(108353);
                 }
             }
 
             // FreePackage receives _minN directly, not the JoinMethod property, so the minimum is
             // whatever the field holds, including a value set through the constructor.
-            this.DayTrainings = server.FreePackage(this._minN);
+            this.DayTrainings = server.GetFirstNodes(this._minN);
             if (this.DayTrainings != null && this.DayTrainings.Count > OutlineSettings.SelectWindow(108361))
             {
                 this.BestDayFit = this.DayTrainings.First();
@@ -1432,7 +1432,7 @@ namespace MAT
 
             var server = new ServerTree
             {
-                AddNetwork = OutlineSettings.SelectWindow(108449)
+                MaxSize = OutlineSettings.SelectWindow(108449)
             };
 
             for (int lvl = OutlineSettings.SelectWindow(108453); lvl < alternatives.Count; lvl += OutlineSettings.SelectWindow(108461))
@@ -1454,26 +1454,26 @@ namespace MAT
                     actual.BatchBuildControl = lvl;
                     actual.Penalty = this.FormatPage(actual, this.CalcParameter);
 
-                    var lastIcon = server.LoadPciture(actual);
+                    var lastIcon = server.Insert(actual);
                 }
             }
 
-            var version = server.SaveDisk();
+            var version = server.RemoveDuplicates();
 
-            if (server.UncheckContext == null)
+            if (server.FirstNode == null)
             {
                 return null;
             }
 
             // Etwas gefunden
-            this.BestDayFit = server.UncheckContext;
+            this.BestDayFit = server.FirstNode;
             this.propStoreCount = OutlineSettings.SelectWindow(108465);
 
-            this.DayTrainings = server.FreePackage(this.JoinMethod);
+            this.DayTrainings = server.GetFirstNodes(this.JoinMethod);
             // BatchBuildControl was set to the loop index when each candidate was built, so it
             // maps the winning DialogOptions back to its position in alternatives; this holds only
             // while the server returns candidates built in this call.
-            var actual2 = alternatives[server.UncheckContext.BatchBuildControl];
+            var actual2 = alternatives[server.FirstNode.BatchBuildControl];
 
             return actual2;
         }

@@ -372,7 +372,7 @@ namespace MAT
 				//zweckdienlich (sonst hierdrinn in die Schleife gezogen)
 				int count = 0;
 				ServerTree besterPlan = new ServerTree();
-				besterPlan.AddNetwork = 2;
+				besterPlan.MaxSize = 2;
 				do
 				{
 					oldTEs = DrawRandomDayTEs(RelevantDaysWE);
@@ -389,13 +389,13 @@ namespace MAT
 								trainingPlanDefinition = new DialogOptions(combination);
 								trainingPlanDefinition.Add(plannedTEs);
 								trainingPlanDefinition.Penalty = CalcPenalty(trainingPlanDefinition, CalcParameter);
-								besterPlan.LoadPciture(trainingPlanDefinition);
+								besterPlan.Insert(trainingPlanDefinition);
 							}
 						}
 						else
 						{
 							trainingPlanDefinition.Penalty = CalcPenalty(trainingPlanDefinition, CalcParameter);
-							bool rt = besterPlan.LoadPciture(trainingPlanDefinition);
+							bool rt = besterPlan.Insert(trainingPlanDefinition);
 						}
 					}
 					else
@@ -426,7 +426,7 @@ namespace MAT
 						}
 						else
 							trainingPlanDefinition.Penalty = 120;
-						bool fehlt = besterPlan.LoadPciture(trainingPlanDefinition);
+						bool fehlt = besterPlan.Insert(trainingPlanDefinition);
 					}
 
 					finalTEs = trainingPlanDefinition;
@@ -435,9 +435,9 @@ namespace MAT
 				//
 				//besten Plan aus den Tuples auswählen
 				//
-				int count2 = besterPlan.SaveDisk();
-				if (besterPlan.UncheckContext != null)
-					finalTEs = besterPlan.UncheckContext;
+				int count2 = besterPlan.RemoveDuplicates();
+				if (besterPlan.FirstNode != null)
+					finalTEs = besterPlan.FirstNode;
 			}
 			if (finalTEs != null)
 			{
@@ -1001,7 +1001,7 @@ namespace MAT
 			unWichtigerNulltest.RemoveAll(x => x.SummeWE > CalcParameter.MaxWE);
 			//
 			ServerTree sieger = new ServerTree();
-			sieger.AddNetwork = 2; //ein Sieger muss her
+			sieger.MaxSize = 2; //ein Sieger muss her
 
 			foreach (DialogOptions firstAdd in unWichtigerNulltest)
 			{
@@ -1011,7 +1011,7 @@ namespace MAT
 					firstAdd.Add(plannedTEs); //incl. Start-TEs
 					firstAdd.Recalculate(true);
 					firstAdd.Penalty = CalcPenalty(firstAdd, CalcParameter);
-					bool fehlt = sieger.LoadPciture(firstAdd);
+					bool fehlt = sieger.Insert(firstAdd);
 				}
 			}
 
@@ -1022,7 +1022,7 @@ namespace MAT
 			//
 			bool verschlechterung = true;
 			int counter = 0;
-			DialogOptions bestOption = sieger.UncheckContext;
+			DialogOptions bestOption = sieger.FirstNode;
 			if (bestOption == null)
 				return null;
 			double comparereducedOptions = bestOption.Penalty;
@@ -1044,16 +1044,16 @@ namespace MAT
 							draw.Add(t2);
 							draw.Recalculate(true);
 							draw.Penalty = CalcPenalty(draw, CalcParameter);
-							bool fehlt = sieger.LoadPciture(draw);
+							bool fehlt = sieger.Insert(draw);
 						}
 					}
 				}
-				sieger.SaveDisk();
-				bestOption = sieger.UncheckContext;
+				sieger.RemoveDuplicates();
+				bestOption = sieger.FirstNode;
 				verschlechterung = bestOption.Penalty < lowestStrain;
 				lowestStrain = comparereducedOptions;
 				comparereducedOptions = bestOption.Penalty;
-				unWichtigerNulltest = sieger.SortEmulator();
+				unWichtigerNulltest = sieger.GetNodes();
 				counter += 1;
 			}
 			stopWatch.Stop();
@@ -1137,7 +1137,7 @@ namespace MAT
 			//
 			DeploymentSerializer _null = new DeploymentSerializer(maxes);
 			ServerTree _TuplesList = new ServerTree();
-			_TuplesList.AddNetwork = 2;
+			_TuplesList.MaxSize = 2;
 			//
 			//
 			//

@@ -214,12 +214,12 @@ namespace MAT
             // Gehalten für den Vergleich
             ServerTree queryHandlework = new ServerTree()
             {
-                AddNetwork = 0
+                MaxSize = 0
             };
             // The -10 passed to ChangeOptions is the same value used in every other scoring call
             // in this class. Only FormatLine passes a different value.
             userData.Penalty = ConfigStack.ChangeOptions(userData, -10, this.userData);
-            bool lockHeader = queryHandlework.LoadPciture(userData);
+            bool lockHeader = queryHandlework.Insert(userData);
             // Versuche den Abstand zu verbessern
             // Wenn der Abstand größer/kleiner 10% ist (und z.B. eine alternative HB vorhanden ist und z.B. nicht die Gehzeit)
             if (Math.Abs(queryHandlecord) > this.userData.RegisterConnection * 0.1 + 3.0)
@@ -228,29 +228,29 @@ namespace MAT
                 // it adds combinations through FormatLine.
                 if (queryHandlecord > 3.0)
                 {
-                    bool fshHelp = queryHandlework.FindTreeNode(this.DetachServer(userData));
+                    bool fshHelp = queryHandlework.InsertRange(this.DetachServer(userData));
                 }
                 else
                 {
-                    bool fshCalendar = queryHandlework.FindTreeNode(this.FormatLine(userData));
+                    bool fshCalendar = queryHandlework.InsertRange(this.FormatLine(userData));
                 }
             }
-            openImageSam = queryHandlework.UncheckContext.Verteilung.Distance(this.userData.RebuildRegistry, true);
+            openImageSam = queryHandlework.FirstNode.Verteilung.Distance(this.userData.RebuildRegistry, true);
             // The pool alternatives are tried only when the first distance is at least 10 % of
             // HideBitmap. This second distance is then measured on the current best candidate in
             // the tree.
             if (!(Math.Abs(openImageSam) < this.userData.HideBitmap * 0.1))
             {
-                foreach (DialogOptions formatText in queryHandlework.SortEmulator())
+                foreach (DialogOptions formatText in queryHandlework.GetNodes())
                 {
-                    bool result = queryHandlework.FindTreeNode(this.BatchBuildControl(formatText));
+                    bool result = queryHandlework.InsertRange(this.BatchBuildControl(formatText));
                 }
-                if (queryHandlework.UncheckContext != null)
+                if (queryHandlework.FirstNode != null)
                 {
-                    if (queryHandlework.UncheckContext.Verteilung != null)
+                    if (queryHandlework.FirstNode.Verteilung != null)
                     {
-                        openImageSam = queryHandlework.UncheckContext.Verteilung.Distance(this.userData.RebuildRegistry, true);
-                        connectedValues = queryHandlework.UncheckContext.KatVerteilung.RebuildFunction(this.userData.RemoveOptions);
+                        openImageSam = queryHandlework.FirstNode.Verteilung.Distance(this.userData.RebuildRegistry, true);
+                        connectedValues = queryHandlework.FirstNode.KatVerteilung.RebuildFunction(this.userData.RemoveOptions);
                         // A third round, using the JoinDevice swaps, runs only while the
                         // KatVerteilung distance of the best candidate stays above 10 % of
                         // DisconnectEditor.
@@ -260,20 +260,20 @@ namespace MAT
                             {
                                 this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(341782), connectedValues), ConsoleReport.LinePriority.Additional);
                             }
-                            foreach (DialogOptions queryHandlefCollection in queryHandlework.SortEmulator())
+                            foreach (DialogOptions queryHandlefCollection in queryHandlework.GetNodes())
                             {
-                                bool queryHandleDialog = queryHandlework.FindTreeNode(this.JoinDevice(queryHandlefCollection));
+                                bool queryHandleDialog = queryHandlework.InsertRange(this.JoinDevice(queryHandlefCollection));
                             }
                         }
                     }
                 }
             }
-            int connectedMenu = queryHandlework.SaveDisk();
+            int connectedMenu = queryHandlework.RemoveDuplicates();
             // EditAssembly is called twice to make two separate copies of the same ranked set. The
             // first copy is kept as it is. The second copy is scaled up below, so both the raw and
             // the scaled plans compete in the ranking.
-            List<DialogOptions> queryHandlecalled = this.EditAssembly(queryHandlework.SortEmulator());
-            List<DialogOptions> connectedPlay = this.EditAssembly(queryHandlework.SortEmulator());
+            List<DialogOptions> queryHandlecalled = this.EditAssembly(queryHandlework.GetNodes());
+            List<DialogOptions> connectedPlay = this.EditAssembly(queryHandlework.GetNodes());
             queryHandleio.Stop();
             if (this.cancelEnabled != null)
             {
@@ -458,10 +458,10 @@ namespace MAT
             DialogOptions method = null;
             ServerTree operations = new ServerTree()
             {
-                AddNetwork = 0
+                MaxSize = 0
             };
             queryHandle.Penalty = ConfigStack.ChangeOptions(queryHandle, -10, this.userData);
-            bool keyModifierFlags = operations.LoadPciture(queryHandle);
+            bool keyModifierFlags = operations.Insert(queryHandle);
             // This is a counter for the log only. It starts at 1 and grows by 10 for each
             // candidate.
             int methodBase = 1;
@@ -486,12 +486,12 @@ namespace MAT
                                 method = new DialogOptions(setValue);
                                 method.Add(loadValue);
                                 method.Penalty = ConfigStack.ChangeOptions(method, -10, this.userData);
-                                operations.LoadPciture(method);
+                                operations.Insert(method);
                                 methodBase += 10;
                             }
                             // The tree is ranked after each unit, so the best candidate stays
                             // current before the time check.
-                            int modifyLiveSection = operations.SaveDisk();
+                            int modifyLiveSection = operations.RemoveDuplicates();
                         }
                     }
                 }
@@ -506,12 +506,12 @@ namespace MAT
             }
             if (this.cancelEnabled != null)
             {
-                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342370), methodBase, operations.UncheckContext.Penalty), ConsoleReport.LinePriority.High);
+                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342370), methodBase, operations.FirstNode.Penalty), ConsoleReport.LinePriority.High);
             }
             // A final ranking runs before the candidates are read out, because the loop may have
             // stopped early.
-            methodBase = operations.SaveDisk();
-            containerSet = operations.FreePackage(0);
+            methodBase = operations.RemoveDuplicates();
+            containerSet = operations.GetFirstNodes(0);
             return containerSet;
         }
         /// <summary>
@@ -547,10 +547,10 @@ namespace MAT
             DialogOptions operations = null;
             ServerTree methodBase = new ServerTree()
             {
-                AddNetwork = 0
+                MaxSize = 0
             };
             queryHandle.Penalty = ConfigStack.ChangeOptions(queryHandle, -10, this.userData);
-            methodBase.LoadPciture(queryHandle);
+            methodBase.Insert(queryHandle);
             int methodParameters = 1;
             Stopwatch updateDialog = new Stopwatch();
             updateDialog.Start();
@@ -570,10 +570,10 @@ namespace MAT
                             // Diese Übung soll vorrangig sein
                             operations.Add(loadValue);
                             operations.Penalty = ConfigStack.ChangeOptions(operations, -10, this.userData);
-                            methodBase.LoadPciture(operations);
+                            methodBase.Insert(operations);
                             methodParameters += 10;
                         }
-                        int modifyLiveSection = methodBase.SaveDisk();
+                        int modifyLiveSection = methodBase.RemoveDuplicates();
                     }
                 }
                 if (updateDialog.ElapsedMilliseconds > 10000)
@@ -587,12 +587,12 @@ namespace MAT
             }
             if (this.cancelEnabled != null)
             {
-                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342634), methodParameters, methodBase.UncheckContext.Penalty), ConsoleReport.LinePriority.High);
+                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342634), methodParameters, methodBase.FirstNode.Penalty), ConsoleReport.LinePriority.High);
             }
             // A final ranking runs before the candidates are read out, because the loop may have
             // stopped early.
-            methodParameters = methodBase.SaveDisk();
-            containerSet = methodBase.FreePackage(0);
+            methodParameters = methodBase.RemoveDuplicates();
+            containerSet = methodBase.GetFirstNodes(0);
             return containerSet;
         }
         /// <summary>
@@ -677,9 +677,9 @@ namespace MAT
             }
             ServerTree scoreInfo = new ServerTree()
             {
-                AddNetwork = 0
+                MaxSize = 0
             };
-            scoreInfo.LoadPciture(openIndex);
+            scoreInfo.Insert(openIndex);
             bool scoreValue = true;
             int carriageID = 0;
             int showCarriageInfoRemindDay = 200;
@@ -706,10 +706,10 @@ namespace MAT
                             // score, not with -10.
                             passCarriageButtonNo.Penalty = ConfigStack.ChangeOptions(passCarriageButtonNo, modifyLiveSection * 0.05, this.userData);
                             // Do PLAY
-                            bool sineLine = scoreInfo.LoadPciture(passCarriageButtonNo);
+                            bool sineLine = scoreInfo.Insert(passCarriageButtonNo);
                         }
                     }
-                    int showLastCarriageRemindDay = scoreInfo.SaveDisk();
+                    int showLastCarriageRemindDay = scoreInfo.RemoveDuplicates();
                     setAlternativeTrainingsplanAnzahlneu += showLastCarriageRemindDay;
                     // When one base plan takes more than 2 seconds, the remaining base plans in
                     // this round are skipped.
@@ -722,7 +722,7 @@ namespace MAT
                         break;
                     }
                 }
-                openIndex = scoreInfo.UncheckContext;
+                openIndex = scoreInfo.FirstNode;
                 // Each new best score is compared with the value held in commandValues[0], and
                 // that value lags one round behind modifyLiveSection. A round therefore continues
                 // only while it beats the best from two rounds back. Both values start at the
@@ -732,10 +732,10 @@ namespace MAT
                 modifyLiveSection = openIndex.Penalty;
                 if (this.cancelEnabled != null)
                 {
-                    this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(343231), modifyLiveSection, method.Count, scoreInfo.JoinDevice()), ConsoleReport.LinePriority.Additional);
+                    this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(343231), modifyLiveSection, method.Count, scoreInfo.NodeCount()), ConsoleReport.LinePriority.Additional);
                 }
                 // The next round expands the current ranked set instead of the starting plans.
-                method = scoreInfo.SortEmulator();
+                method = scoreInfo.GetNodes();
                 // The counter moves in steps of 2, so the loop runs at most ceil(methodBase / 2)
                 // rounds.
                 carriageID += 2;
@@ -750,8 +750,8 @@ namespace MAT
             {
                 this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(343530), modifyLiveSection, carriageID, setAlternativeTrainingsplanAnzahlneu), ConsoleReport.LinePriority.Additional);
             }
-            scoreInfo.SaveDisk();
-            containerSet = scoreInfo.FreePackage(0);
+            scoreInfo.RemoveDuplicates();
+            containerSet = scoreInfo.GetFirstNodes(0);
             return containerSet;
         }
         /// <summary>
@@ -782,19 +782,19 @@ namespace MAT
             }
             ServerTree setValue = new ServerTree()
             {
-                AddNetwork = 0
+                MaxSize = 0
             };
             queryHandle.Penalty = ConfigStack.ChangeOptions(queryHandle, -10, this.userData);
-            bool method = setValue.LoadPciture(queryHandle);
+            bool method = setValue.Insert(queryHandle);
             DialogOptions modifyLiveSection = new DialogOptions(queryHandle);
             modifyLiveSection.JoinMethod();
             modifyLiveSection.Penalty = ConfigStack.ChangeOptions(modifyLiveSection, -10, this.userData);
-            setValue.LoadPciture(modifyLiveSection);
+            setValue.Insert(modifyLiveSection);
             // If the plan still reaches the target after JoinMethod, no further removal is
             // searched.
             if (modifyLiveSection.SummeWE >= this.userData.RegisterConnection)
             {
-                containerSet = setValue.FreePackage(0);
+                containerSet = setValue.GetFirstNodes(0);
                 return containerSet;
             }
             DialogOptions passCarriagePosition = new DialogOptions(queryHandle);
@@ -823,7 +823,7 @@ namespace MAT
             }
             // Danach analysieren.
             passCarriagePosition.Penalty = ConfigStack.ChangeOptions(passCarriagePosition, -10, this.userData);
-            bool showCarriageInfoRemind = setValue.LoadPciture(passCarriagePosition);
+            bool showCarriageInfoRemind = setValue.Insert(passCarriagePosition);
             passButtonBooleanToBoolean = new List<DialogOptions>();
             passButtonBooleanToBoolean.Add(passCarriagePosition);
             int showCarriageInfoRemindDay = 0;
@@ -871,8 +871,8 @@ namespace MAT
             foreach (DialogOptions showLastCarriageRemindDay in passButtonBooleanToBoolean)
             {
                 showLastCarriageRemindDay.Penalty = ConfigStack.ChangeOptions(showLastCarriageRemindDay, -10, this.userData);
-                // HideSolution is used here instead of LoadPciture for adding to the tree.
-                bool showCarriageInfoReminder = setValue.HideSolution(showLastCarriageRemindDay);
+                // InsertDistinct is used here instead of Insert for adding to the tree.
+                bool showCarriageInfoReminder = setValue.InsertDistinct(showLastCarriageRemindDay);
                 if (ShowCarriageInfoRemind.ElapsedMilliseconds > 10000)
                 {
                     if (this.cancelEnabled != null)
@@ -882,12 +882,12 @@ namespace MAT
                     break;
                 }
             }
-            int ShowCarriageInfoReminderText = setValue.SaveDisk();
+            int ShowCarriageInfoReminderText = setValue.RemoveDuplicates();
             if (this.cancelEnabled != null)
             {
-                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(343694), passButtonBooleanToBoolean.Count, setValue.UncheckContext.Penalty), ConsoleReport.LinePriority.High);
+                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(343694), passButtonBooleanToBoolean.Count, setValue.FirstNode.Penalty), ConsoleReport.LinePriority.High);
             }
-            containerSet = setValue.FreePackage(0);
+            containerSet = setValue.GetFirstNodes(0);
             return containerSet;
         }
         /// <summary>

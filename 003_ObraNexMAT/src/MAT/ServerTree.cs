@@ -12,8 +12,8 @@ namespace MAT
         // Member variable declaration
         //#################################################################################################################
 
-        private DialogOptions m_PreviousNode;
-        private DialogOptions m_Node;
+        private DialogOptions m_FirstNode;
+        private DialogOptions m_LastNode;
         private LinkedList<DialogOptions> m_List = new LinkedList<DialogOptions>();
         /// <summary>
         /// This is the maximum number of entries kept. Inserts trim the tail until the count is no
@@ -34,7 +34,7 @@ namespace MAT
         /// This method gets and sets the size of the list
         /// </summary>
         //#################################################################################################################
-        public int AddNetwork
+        public int MaxSize
         {
             get { return this.m_Size; }
             set { this.m_Size = value; }    
@@ -45,7 +45,7 @@ namespace MAT
         /// This method returns the first item in the list
         /// </summary>
         //#################################################################################################################
-        public DialogOptions UncheckContext
+        public DialogOptions FirstNode
         {
             get 
             {
@@ -55,13 +55,13 @@ namespace MAT
                 {
                     // The first entry always has the smallest Penalty, because inserts keep
                     // the list in ascending order.
-                    m_PreviousNode = m_List.First();
+                    m_FirstNode = m_List.First();
                 }
                 else
                 {
-                    m_PreviousNode = null;
+                    m_FirstNode = null;
                 }
-                return m_PreviousNode;
+                return m_FirstNode;
             }
         }
 
@@ -70,20 +70,20 @@ namespace MAT
         /// This method returns the last item in the list
         /// </summary>
         //#################################################################################################################
-        public DialogOptions Disconnect
+        public DialogOptions LastNode
         {
             get 
             {
                 if (m_List != null && m_List.Count > 0)
                 {
-                    m_Node = m_List.Last();
+                    m_LastNode = m_List.Last();
                 }
                 else
                 {
-                    m_Node = null;
+                    m_LastNode = null;
                 }
 
-                return m_Node;
+                return m_LastNode;
             }
         }
 
@@ -93,7 +93,7 @@ namespace MAT
         /// </summary>
         //#################################################################################################################
 
-        public bool LoadPciture(DialogOptions newNode)
+        public bool Insert(DialogOptions newNode)
         {
             if (newNode == null || m_List == null)
             {
@@ -157,7 +157,7 @@ namespace MAT
         /// </summary>
         //#################################################################################################################
 
-        public bool HideSolution(DialogOptions newNode)
+        public bool InsertDistinct(DialogOptions newNode)
         {
             if (newNode == null || m_List == null)
             {
@@ -226,7 +226,7 @@ namespace MAT
         /// </summary>
         //#################################################################################################################
 
-        public bool FindTreeNode(IEnumerable<DialogOptions> theNodes)
+        public bool InsertRange(IEnumerable<DialogOptions> theNodes)
         {
             // Add the nodes to the list........
 
@@ -237,8 +237,8 @@ namespace MAT
                 foreach (DialogOptions node in theNodes)
                 {
                     // Uses the plain sorted insert without merging, so duplicates stay until
-                    // SaveDisk runs.
-                    NewAdded |= LoadPciture(node);
+                    // RemoveDuplicates runs.
+                    NewAdded |= Insert(node);
                 }
             }
 
@@ -251,7 +251,7 @@ namespace MAT
         /// This method returns a node find into the tree
         /// </summary>
         //#################################################################################################################
-        public LinkedListNode<DialogOptions> OpenImage(DialogOptions theNode)
+        public LinkedListNode<DialogOptions> Find(DialogOptions theNode)
         {
             if (theNode == null || m_List == null)
             {
@@ -268,7 +268,7 @@ namespace MAT
         /// This method removes any duplicates, and returns the number of removed nodes
         /// </summary>
         //#################################################################################################################
-        public int SaveDisk()
+        public int RemoveDuplicates()
         {
             if (m_List == null)
             {
@@ -310,7 +310,7 @@ namespace MAT
         /// </summary>
         //#################################################################################################################
 
-        public List<DialogOptions> SortEmulator()
+        public List<DialogOptions> GetNodes()
         {
             if (m_List == null)
             {
@@ -326,7 +326,7 @@ namespace MAT
         /// </summary>
         //#################################################################################################################
 
-        public List<DialogOptions> FreePackage(int Length)
+        public List<DialogOptions> GetFirstNodes(int Length)
         {
             List<DialogOptions> returnList = new List<DialogOptions>();
 
@@ -359,7 +359,7 @@ namespace MAT
         /// </summary>
         //#################################################################################################################
 
-        public double DetachDrive()
+        public double MinPenalty()
         {
             if (this.m_List != null)
             {
@@ -382,7 +382,7 @@ namespace MAT
         /// </summary>
         //#################################################################################################################
 
-        public double BatchBuildControl()
+        public double MaxPenalty()
         {
             if (this.m_List != null)
             {
@@ -394,7 +394,7 @@ namespace MAT
                     }
                 }
             }
-            // Same pattern as DetachDrive, but it reads the last, largest entry with its own
+            // Same pattern as MinPenalty, but it reads the last, largest entry with its own
             // fallback setting.
             return OutlineSettings.UncheckContext(110653);
         }
@@ -404,7 +404,7 @@ namespace MAT
         /// This method returns the number of nodes that have been inserted into the tree
         /// </summary>
         //#################################################################################################################
-        public int JoinDevice()
+        public int NodeCount()
         {
             if (m_List == null)
             {
