@@ -118,15 +118,15 @@ namespace MAT
             // to both paths.
             StreamHelper openImage = new StreamHelper
             {
-                SaveDisk = this.userData.FindOptions,
-                SortEmulator = 50,
-                DetachDrive = this.cancelEnabled
+                SelectedDays = this.userData.FindOptions,
+                MaxTrainingPerDay = 50,
+                Console = this.cancelEnabled
             };
             if (queryHandle != null)
             {
-                openImage.FreePackage = queryHandle.StartDatum;
+                openImage.StartPlanningDay = queryHandle.StartDatum;
             }
-            openImage.BatchBuildControl = this.userData.UnregisterAssembly * 0.1;
+            openImage.ExpectedGradient = this.userData.UnregisterAssembly * 0.1;
             // If the merged plan already reaches the target volume, the candidate search is
             // skipped and this plan is built as it stands.
             if (queryHandleio.SummeWE >= this.userData.RegisterConnection)
@@ -136,9 +136,9 @@ namespace MAT
                 {
                     this.cancelEnabled.addTextNextLine(GroupSettings.BatchBuildMenu(341253), ConsoleReport.LinePriority.Medium);
                 }
-                openImage.JoinDevice = queryHandleio;
-                openImage.RebuildFunction(true);
-                return openImage.FormatLine;
+                openImage.Template = queryHandleio;
+                openImage.Distribute(true);
+                return openImage.DaysDict;
             }
             DialogOptions containerSet = null;
             if (this.cancelEnabled != null)
@@ -157,13 +157,13 @@ namespace MAT
             // the result.
             containerSet = DetachDrive(SetContent);
             // Diese Lösung muss noch bis zum Ende verbessert werden
-            openImage.JoinDevice = containerSet;
+            openImage.Template = containerSet;
             if (this.cancelEnabled != null)
             {
                 this.cancelEnabled.addTextNextLine(GroupSettings.BatchBuildMenu(341390), ConsoleReport.LinePriority.Medium);
             }
-            bool connectedMenu = openImage.RebuildFunction(true);
-            return openImage.FormatLine;
+            bool connectedMenu = openImage.Distribute(true);
+            return openImage.DaysDict;
         }
         /// <summary>
         /// Führt den eigentlichen Vergleich der Trainingsbelege mit den Plänen aus und sucht den besten Plan heraus.
@@ -315,23 +315,23 @@ namespace MAT
             List<LineStream> openUri = new List<LineStream>();
             StreamHelper sort = new StreamHelper
             {
-                SaveDisk = this.userData.ClearDrive,
-                DetachDrive = this.cancelEnabled,
-                SortEmulator = openCount,
-                FreePackage = queryHandle.StartDatum
+                SelectedDays = this.userData.ClearDrive,
+                Console = this.cancelEnabled,
+                MaxTrainingPerDay = openCount,
+                StartPlanningDay = queryHandle.StartDatum
             };
             // The builder gets a tenth of OrderPackage, but never less than 5. Example: an
             // OrderPackage of 30 gives 3, which is raised to 5.
-            sort.BatchBuildControl = this.userData.OrderPackage / 10.0;
-            if (sort.BatchBuildControl < 5)
+            sort.ExpectedGradient = this.userData.OrderPackage / 10.0;
+            if (sort.ExpectedGradient < 5)
             {
-                sort.BatchBuildControl = 5;
+                sort.ExpectedGradient = 5;
             }
             foreach (DialogOptions queryHandleisoC in openImagetest)
             {
-                sort.JoinDevice = queryHandleisoC;
-                bool loadPicture = sort.RebuildFunction(true);
-                edit = sort.FormatLine;
+                sort.Template = queryHandleisoC;
+                bool loadPicture = sort.Distribute(true);
+                edit = sort.DaysDict;
                 // Each plan is closed right after it is built, before the next candidate reuses
                 // the same builder.
                 edit.UpdateSummary();

@@ -21,28 +21,28 @@ namespace MAT
         private int maxDays;
         private DateTime startPlanningDay;
         /// <summary>
-        /// Lower bound on how much a day template may already hold before SearchProject skips it;
+        /// Lower bound on how much a day template may already hold before DistributeUniformly skips it;
         /// it also sets the divisor that turns the remaining load into a count of days needed.
         /// </summary>
-        private double batchTriggerRatio = 0.01;
+        private double expectedGradient = 0.01;
         private string logText = string.Empty;
         private static Random randomGenerator = new Random();
 
         /// <summary>
-        /// Number of calendar days in the period, counted from FreePackage; the constructor sets it
+        /// Number of calendar days in the period, counted from StartPlanningDay; the constructor sets it
         /// to 7.
         /// </summary>
-        public int OpenImage { get => maxDays; set => maxDays = value; }
+        public int MaxDays { get => maxDays; set => maxDays = value; }
 
         /// <summary>
         /// Obtiene o establece los dias en los que deseo que se realice la distribucion uniforme
         /// </summary>
-        public List<DayOfWeek> SaveDisk { get => selectedDays; set => selectedDays = new List<DayOfWeek>(value); }
+        public List<DayOfWeek> SelectedDays { get => selectedDays; set => selectedDays = new List<DayOfWeek>(value); }
 
         /// <summary>
         /// Obtiene o establece el numero maximo de entrenamientos por dia
         /// </summary>
-        public int SortEmulator { get => maxTrainingPerDay;
+        public int MaxTrainingPerDay { get => maxTrainingPerDay;
             // Any value below 1 is stored as 1, so at least one training per day is always
             // allowed.
             set
@@ -58,32 +58,32 @@ namespace MAT
         /// <summary>
         /// Obtiene o establece la fecha de poner los entrenbamientos
         /// </summary>
-        public DateTime FreePackage { get => startPlanningDay; set => startPlanningDay = value; }
+        public DateTime StartPlanningDay { get => startPlanningDay; set => startPlanningDay = value; }
 
         /// <summary>
         /// Obtiene o estable la consola para anotar los registros
         /// </summary>
-            public ConsoleReport DetachDrive { get => console; set => console = value; }
+            public ConsoleReport Console { get => console; set => console = value; }
 
         /// <summary>
         /// Obtiene o establece la magnitud esperada del gradiente
         /// </summary>
-        public double BatchBuildControl { get => batchTriggerRatio; set => batchTriggerRatio = value; }
+        public double ExpectedGradient { get => expectedGradient; set => expectedGradient = value; }
 
         /// <summary>
         /// Obtiene o establece la plantilla con los entrenamiento
         /// </summary>
-        public DialogOptions JoinDevice { get => template; set => template = value; }
+        public DialogOptions Template { get => template; set => template = value; }
 
         /// <summary>
         /// Obtiene o establece el diccionario de los días en los que puedo colocar entrenamientos y su importancia
         /// </summary>
-        public LineStream FormatLine { get => daysDict; set => daysDict = value; }
+        public LineStream DaysDict { get => daysDict; set => daysDict = value; }
 
         /// <summary>
         /// Obtiene o establece el texto generado por el algoritmo
         /// </summary>
-        public string DetachServer { get => logText; set => logText = value; }
+        public string LogText { get => logText; set => logText = value; }
 
 
         /// <summary>
@@ -100,7 +100,7 @@ namespace MAT
         /// has been written back into the day registry. The registry is rebuilt on every call, so
         /// earlier results are not kept.
         /// </summary>
-        public bool RebuildFunction(bool showOnlyUnassigned)
+        public bool Distribute(bool showOnlyUnassigned)
         {
             var warningMessage = string.Empty;
             daysDict = new LineStream() { TageAnzahl = maxDays, StartDatum = startPlanningDay };
@@ -155,7 +155,7 @@ namespace MAT
             {
                 // An empty or null selection falls back to Monday, Wednesday and Friday. The loop
                 // below relies on selectedDays not being null.
-                OrderDrive();
+                SetDefaultDays();
             }
 
             //Calculo la media de duración de los entrenamientos existentes
@@ -205,10 +205,10 @@ namespace MAT
             }
 
             // Guards the division on the next line against zero and negative values.
-            if (batchTriggerRatio <= 0.0) { batchTriggerRatio = 0.01; }
+            if (expectedGradient <= 0.0) { expectedGradient = 0.01; }
             // Example: a new load of 0.05, an existing load of 0.02 and a ratio of 0.01 give
             // Ceiling(3.0) = 3 days needed.
-            var weeksNeed = (int)Math.Ceiling((baseTemplate.SummeWE - averageGradient) / batchTriggerRatio);
+            var weeksNeed = (int)Math.Ceiling((baseTemplate.SummeWE - averageGradient) / expectedGradient);
             var daysFree = dayTemplates.Count;
 
             //No hay dias suficientes para los entrenamientos
@@ -227,8 +227,8 @@ namespace MAT
             stopWatch.Start();
             // Both lists start as deep copies of the day templates, so the result is still valid
             // when neither search branch finds a better layout.
-            var bestOrganism = SelectNode(dayTemplates);
-            var newOrganism = SelectNode(dayTemplates);
+            var bestOrganism = DeepCopy(dayTemplates);
+            var newOrganism = DeepCopy(dayTemplates);
 
             var trainings = new List<TrainingEinheitModel>(baseTemplate.Einheiten);
 
@@ -242,11 +242,11 @@ namespace MAT
                 for (var i = 0; i < 100; i++)
                 {
                     // Shuffles the list in place on each pass, so the greedy placement in
-                    // SearchProject produces a different layout every time.
-                    EditAssembly(trainings);
+                    // DistributeUniformly produces a different layout every time.
+                    Shuffle(trainings);
 
-                    newOrganism = SearchProject(dayTemplates, trainings);
-                    evalAct = NavigateMenuItem(newOrganism);
+                    newOrganism = DistributeUniformly(dayTemplates, trainings);
+                    evalAct = Evaluate(newOrganism);
 
                     if (evalAct < evalMin)
                     {
@@ -258,13 +258,13 @@ namespace MAT
             }
             else//Busco la mejor solucion posible con repetición
             {
-                // A null result from OpenDeployment, which happens when there are no day
+                // A null result from BuildAllDistributions, which happens when there are no day
                 // templates, is treated as no candidates.
-                foreach(var organism in OpenDeployment(newOrganism,trainings) ?? new List<List<DialogOptions>>())
+                foreach(var organism in BuildAllDistributions(newOrganism,trainings) ?? new List<List<DialogOptions>>())
                 {
                     if(organism is null) { continue; }
 
-                    evalAct = NavigateMenuItem(organism);
+                    evalAct = Evaluate(organism);
 
                     if (evalAct < evalMin)
                     {
@@ -303,7 +303,7 @@ namespace MAT
         /// <summary>
         /// Habilita el registro de plantillas en los días por defecto
         /// </summary>
-        private void OrderDrive()
+        private void SetDefaultDays()
         {
             selectedDays = new List<DayOfWeek>();
 
@@ -317,7 +317,7 @@ namespace MAT
         /// </summary>
         /// <param name="dataSet">Lista con plantillas</param>
         /// <returns>Copia en orden de las plantillas existentes</returns>
-        private List<DialogOptions> SelectNode(List<DialogOptions> dataSet)
+        private List<DialogOptions> DeepCopy(List<DialogOptions> dataSet)
         {
             // Null entries are dropped, so the copy can be shorter than the source list and its
             // indices may not line up with it.
@@ -338,9 +338,9 @@ namespace MAT
         /// <param name="baseOrganism">Organismo en el que se ponen los entrenamientos</param>
         /// <param name="trainings">Lista de entrenamientos a distribuir</param>
         /// <returns>Organismo con los entrenamientos distribuidos</returns>
-        private List<DialogOptions> SearchProject(List<DialogOptions> baseOrganism, List<TrainingEinheitModel> trainings)
+        private List<DialogOptions> DistributeUniformly(List<DialogOptions> baseOrganism, List<TrainingEinheitModel> trainings)
         {
-            var newOrganism = SelectNode(baseOrganism);
+            var newOrganism = DeepCopy(baseOrganism);
 
             int dayIndex = 0;
             int countDays = 0;
@@ -351,10 +351,10 @@ namespace MAT
 
                 countDays = 0;
 
-                // Skips days whose load is above batchTriggerRatio or that already hold
+                // Skips days whose load is above expectedGradient or that already hold
                 // maxTrainingPerDay trainings, and wraps around the list.
                 // After one full lap with no free day, the training is not placed.
-                while (countDays < newOrganism.Count && (newOrganism[dayIndex].SummeWE > batchTriggerRatio || newOrganism[dayIndex].Einheiten.Count >= maxTrainingPerDay))
+                while (countDays < newOrganism.Count && (newOrganism[dayIndex].SummeWE > expectedGradient || newOrganism[dayIndex].Einheiten.Count >= maxTrainingPerDay))
                 {
                     dayIndex = (dayIndex + 1) % newOrganism.Count;
                     countDays++;
@@ -378,7 +378,7 @@ namespace MAT
         /// <param name="baseOrganism">Organismo de plantillas al que se le quiere anadir entremanietos</param>
         /// <param name="trainings">Lista de entremanietos que se quiere distribuir</param>
         /// <returns>Lisa de nuevo organimossiHabilitado con los entrenos distribuidos en todas las formas posibles</returns>
-        private List<List<DialogOptions>> OpenDeployment(List<DialogOptions> baseOrganism, List<TrainingEinheitModel> trainings)
+        private List<List<DialogOptions>> BuildAllDistributions(List<DialogOptions> baseOrganism, List<TrainingEinheitModel> trainings)
         {
             // Returns null rather than an empty list; the caller handles this with ??.
             if (baseOrganism is null || baseOrganism.Count < 1) return null;
@@ -441,7 +441,7 @@ namespace MAT
         /// entrenamientos más dificiles al principio 
         /// </summary>
         /// <param name="dataSet">Array de entrenos que quiero mezclar</param>
-        private void EditAssembly(List<TrainingEinheitModel> dataSet)
+        private void Shuffle(List<TrainingEinheitModel> dataSet)
         {
             // This is a Fisher–Yates shuffle done in place. Lists with zero or one element are
             // left unchanged.
@@ -466,7 +466,7 @@ namespace MAT
         /// </summary>
         /// <param name="dataSet">Lista de plantillas que quiero evaluar</param>
         /// <returns>Resultado de evaluar la lista de plantillas</returns>
-        private double NavigateMenuItem(List<DialogOptions> dataSet)
+        private double Evaluate(List<DialogOptions> dataSet)
         {
             // A lower score is better. Empty input returns the maximum value so it can never be
             // chosen as the best layout.
