@@ -19,7 +19,7 @@ namespace MAT
         /// </summary>
         //#################################################################################################################
 
-        public static double ChangeOptions(DialogOptions theNode, double bearingToken, MenuItemStack registration)
+        public static double CalcPenalty(DialogOptions theNode, double limit, MenuItemStack registration)
         {
             //  If any of the members are null, then we cant use the function on these two objects
 
@@ -75,7 +75,7 @@ namespace MAT
 
             // If the score is already larger than the bearing, we will break out of the loop
 
-            if ( difference > bearingToken)
+            if ( difference > limit)
             {
                 return difference;
             }
@@ -88,7 +88,7 @@ namespace MAT
 
             difference += angularService;
 
-            if ( difference > bearingToken)
+            if ( difference > limit)
             {
                 return difference;
             }
@@ -115,7 +115,7 @@ namespace MAT
             double stoppageServices = theNode.TestBitmap();
 
             // Stoppage and domain terms are added unconditionally after the last early exit, so
-            // the final score can exceed bearingToken.
+            // the final score can exceed limit.
             difference += stoppageServices * OutlineSettings.UncheckContext(110785);
 
             double domainServices = theNode.SumPenaltyAllreadyUsed(OutlineSettings.SelectWindow(110793) != 0);
@@ -133,7 +133,7 @@ namespace MAT
         /// </summary>
         //#################################################################################################################
 
-        public static double BatchBuildMenu(TrainingEinheitModel leftNode, TrainingEinheitModel rightNode)
+        public static double CalcTEDifference(TrainingEinheitModel leftNode, TrainingEinheitModel rightNode)
         {
             //  If any of the members are null, then we cant use the function on these two objects
 
@@ -177,7 +177,7 @@ namespace MAT
         /// This method Returns the difference between these two nodes....
         /// </summary>
         //#################################################################################################################
-        public static double SelectWindow(DialogOptions leftNode, DialogOptions rightNode)
+        public static double CalcPlanDifference(DialogOptions leftNode, DialogOptions rightNode)
         {
             if (leftNode == null || rightNode == null)
             {
@@ -211,7 +211,7 @@ namespace MAT
         /// This method compares two TrainingEinheitModel objects by their main category...
         /// </summary>
         //#################################################################################################################
-        public static int BuildPage(TrainingEinheitModel lNode, TrainingEinheitModel rNode)
+        public static int CompareByHauptKategorie(TrainingEinheitModel lNode, TrainingEinheitModel rNode)
         {
             if( null == lNode || lNode.HauptKategorie == null)
             {

@@ -537,7 +537,7 @@ namespace MAT {
 		public void UpdateTreeNode() {
 			if (einheiten == null || einheiten.Count < 1) return;
 			ClearDrive();
-			einheiten.Sort(ConfigStack.BuildPage);
+			einheiten.Sort(ConfigStack.CompareByHauptKategorie);
 		}
 
 		public void SortByWinkel() {

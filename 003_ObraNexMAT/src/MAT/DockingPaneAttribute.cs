@@ -216,9 +216,9 @@ namespace MAT
             {
                 MaxSize = 0
             };
-            // The -10 passed to ChangeOptions is the same value used in every other scoring call
+            // The -10 passed to CalcPenalty is the same value used in every other scoring call
             // in this class. Only FormatLine passes a different value.
-            userData.Penalty = ConfigStack.ChangeOptions(userData, -10, this.userData);
+            userData.Penalty = ConfigStack.CalcPenalty(userData, -10, this.userData);
             bool lockHeader = queryHandlework.Insert(userData);
             // Versuche den Abstand zu verbessern
             // Wenn der Abstand größer/kleiner 10% ist (und z.B. eine alternative HB vorhanden ist und z.B. nicht die Gehzeit)
@@ -285,7 +285,7 @@ namespace MAT
                 this.DetachDrive(componentValid);
                 componentValid.Recalculate();
                 // Each scaled copy is scored again, because scaling changes its volumes.
-                componentValid.Penalty = ConfigStack.ChangeOptions(componentValid, -10, this.userData);
+                componentValid.Penalty = ConfigStack.CalcPenalty(componentValid, -10, this.userData);
             }
             queryHandlecalled.AddRange(connectedPlay);
             // Die neuen Einheiten sollen vorrangig sein
@@ -460,7 +460,7 @@ namespace MAT
             {
                 MaxSize = 0
             };
-            queryHandle.Penalty = ConfigStack.ChangeOptions(queryHandle, -10, this.userData);
+            queryHandle.Penalty = ConfigStack.CalcPenalty(queryHandle, -10, this.userData);
             bool keyModifierFlags = operations.Insert(queryHandle);
             // This is a counter for the log only. It starts at 1 and grows by 10 for each
             // candidate.
@@ -485,7 +485,7 @@ namespace MAT
                             {
                                 method = new DialogOptions(setValue);
                                 method.Add(loadValue);
-                                method.Penalty = ConfigStack.ChangeOptions(method, -10, this.userData);
+                                method.Penalty = ConfigStack.CalcPenalty(method, -10, this.userData);
                                 operations.Insert(method);
                                 methodBase += 10;
                             }
@@ -549,7 +549,7 @@ namespace MAT
             {
                 MaxSize = 0
             };
-            queryHandle.Penalty = ConfigStack.ChangeOptions(queryHandle, -10, this.userData);
+            queryHandle.Penalty = ConfigStack.CalcPenalty(queryHandle, -10, this.userData);
             methodBase.Insert(queryHandle);
             int methodParameters = 1;
             Stopwatch updateDialog = new Stopwatch();
@@ -569,7 +569,7 @@ namespace MAT
                             operations = new DialogOptions(method);
                             // Diese Übung soll vorrangig sein
                             operations.Add(loadValue);
-                            operations.Penalty = ConfigStack.ChangeOptions(operations, -10, this.userData);
+                            operations.Penalty = ConfigStack.CalcPenalty(operations, -10, this.userData);
                             methodBase.Insert(operations);
                             methodParameters += 10;
                         }
@@ -666,8 +666,8 @@ namespace MAT
             }
             DialogOptions openIndex = new DialogOptions(queryHandle);
             // The starting score is kept twice. The first copy is compared against in the next
-            // round, and the second feeds the 5 % value passed to ChangeOptions.
-            openIndex.Penalty = ConfigStack.ChangeOptions(queryHandle, -10, this.userData);
+            // round, and the second feeds the 5 % value passed to CalcPenalty.
+            openIndex.Penalty = ConfigStack.CalcPenalty(queryHandle, -10, this.userData);
             // testNeue
             double modifyLiveSection = openIndex.Penalty;
             double[] commandValues = new double[] { openIndex.Penalty };
@@ -704,7 +704,7 @@ namespace MAT
                             passCarriageButtonNo.Add(passCarriageButtonBoolean);
                             // The new candidates are scored with 5 % of the previous round's best
                             // score, not with -10.
-                            passCarriageButtonNo.Penalty = ConfigStack.ChangeOptions(passCarriageButtonNo, modifyLiveSection * 0.05, this.userData);
+                            passCarriageButtonNo.Penalty = ConfigStack.CalcPenalty(passCarriageButtonNo, modifyLiveSection * 0.05, this.userData);
                             // Do PLAY
                             bool sineLine = scoreInfo.Insert(passCarriageButtonNo);
                         }
@@ -784,11 +784,11 @@ namespace MAT
             {
                 MaxSize = 0
             };
-            queryHandle.Penalty = ConfigStack.ChangeOptions(queryHandle, -10, this.userData);
+            queryHandle.Penalty = ConfigStack.CalcPenalty(queryHandle, -10, this.userData);
             bool method = setValue.Insert(queryHandle);
             DialogOptions modifyLiveSection = new DialogOptions(queryHandle);
             modifyLiveSection.JoinMethod();
-            modifyLiveSection.Penalty = ConfigStack.ChangeOptions(modifyLiveSection, -10, this.userData);
+            modifyLiveSection.Penalty = ConfigStack.CalcPenalty(modifyLiveSection, -10, this.userData);
             setValue.Insert(modifyLiveSection);
             // If the plan still reaches the target after JoinMethod, no further removal is
             // searched.
@@ -822,7 +822,7 @@ namespace MAT
                 passCarriageButtonNo -= CarriageSliderPosition;
             }
             // Danach analysieren.
-            passCarriagePosition.Penalty = ConfigStack.ChangeOptions(passCarriagePosition, -10, this.userData);
+            passCarriagePosition.Penalty = ConfigStack.CalcPenalty(passCarriagePosition, -10, this.userData);
             bool showCarriageInfoRemind = setValue.Insert(passCarriagePosition);
             passButtonBooleanToBoolean = new List<DialogOptions>();
             passButtonBooleanToBoolean.Add(passCarriagePosition);
@@ -870,7 +870,7 @@ namespace MAT
             ShowCarriageInfoRemind.Restart();
             foreach (DialogOptions showLastCarriageRemindDay in passButtonBooleanToBoolean)
             {
-                showLastCarriageRemindDay.Penalty = ConfigStack.ChangeOptions(showLastCarriageRemindDay, -10, this.userData);
+                showLastCarriageRemindDay.Penalty = ConfigStack.CalcPenalty(showLastCarriageRemindDay, -10, this.userData);
                 // InsertDistinct is used here instead of Insert for adding to the tree.
                 bool showCarriageInfoReminder = setValue.InsertDistinct(showLastCarriageRemindDay);
                 if (ShowCarriageInfoRemind.ElapsedMilliseconds > 10000)
