@@ -39,16 +39,16 @@ namespace MAT
                 init();
             else
             {
-                SollWE = batchSP.RegisterConnection;
+                SollWE = batchSP.CombinedWE;
                 // The ceiling is 20 % above the target plus a fixed 50. Example: target 100 gives
                 // 170, target 0 gives 50.
-                MaxWE = batchSP.RegisterConnection * 1.2 + 50;
-                if (batchSP.RebuildRegistry != null)
-                    WiderstandsVerteilung = new DirectoryService(batchSP.RebuildRegistry);
+                MaxWE = batchSP.CombinedWE * 1.2 + 50;
+                if (batchSP.WiderstandsVerteilung != null)
+                    WiderstandsVerteilung = new DirectoryService(batchSP.WiderstandsVerteilung);
                 else
                     WiderstandsVerteilung = new DirectoryService();
-                if (batchSP.RemoveOptions != null)
-                    KategorieVerteilungDict = new LineToken(batchSP.RemoveOptions);
+                if (batchSP.KategorieVerteilung != null)
+                    KategorieVerteilungDict = new LineToken(batchSP.KategorieVerteilung);
                 else
                     KategorieVerteilungDict = new LineToken();
             }
@@ -62,14 +62,14 @@ namespace MAT
             ActivityLoader ret = new ActivityLoader();
             if (batchSP == null)
                 return ret;
-            ret.SollWE = batchSP.RegisterConnection;
-            ret.MaxWE = batchSP.RegisterConnection * 1.2 + 50;
-            if (batchSP.RebuildRegistry != null)
-                ret.WiderstandsVerteilung = new DirectoryService(batchSP.RebuildRegistry);
+            ret.SollWE = batchSP.CombinedWE;
+            ret.MaxWE = batchSP.CombinedWE * 1.2 + 50;
+            if (batchSP.WiderstandsVerteilung != null)
+                ret.WiderstandsVerteilung = new DirectoryService(batchSP.WiderstandsVerteilung);
             else
                 ret.WiderstandsVerteilung = new DirectoryService();
-            if (batchSP.RemoveOptions != null)
-                ret.KategorieVerteilungDict = new LineToken(batchSP.RemoveOptions);
+            if (batchSP.KategorieVerteilung != null)
+                ret.KategorieVerteilungDict = new LineToken(batchSP.KategorieVerteilung);
             else
                 ret.KategorieVerteilungDict = new LineToken();
             return ret;

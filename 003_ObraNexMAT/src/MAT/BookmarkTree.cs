@@ -745,14 +745,14 @@ namespace MAT
             this.CalcParameter.LoadPciture();
 
             // Sammlung der potentiell erlaubten TEs
-            this.AllowedTEs = setupData.CloseMenuItem;
+            this.AllowedTEs = setupData.FilteredTEs;
             this.BackupTEs = setupData.BackupTEs;
 
             // Restriktionen im Stammkatalog
             // Kategorie
             this.KategorieID = Guid.Empty;
             Guid kategorieID;
-            var hasKategorieRestrictions = this.ClearRegistry(settings, setupData.JoinFunction, out kategorieID);
+            var hasKategorieRestrictions = this.ClearRegistry(settings, setupData.SollVorgabe, out kategorieID);
             if (hasKategorieRestrictions)
             {
                 this.KategorieID = kategorieID;
@@ -763,7 +763,7 @@ namespace MAT
 
             // Motorik
             this.MotorikIDs = null;
-            var motorikIDs = this.UnregisterAssembly(settings, setupData.JoinFunction);
+            var motorikIDs = this.UnregisterAssembly(settings, setupData.SollVorgabe);
             // A motor-skill list that contains Guid.Empty counts as no restriction.
             if (motorikIDs != null && !motorikIDs.Contains(Guid.Empty))
             {
@@ -787,7 +787,7 @@ namespace MAT
 
             // Geräte
             this.DeviceIDs = null;
-            var deviceTypeIDs = this.CloseRegistry(settings, setupData.JoinFunction);
+            var deviceTypeIDs = this.CloseRegistry(settings, setupData.SollVorgabe);
             if (deviceTypeIDs != null && !deviceTypeIDs.Contains(Guid.Empty))
             {
                 this.HasDeviceRestriction = OutlineSettings.SelectWindow(108045) != 0;
@@ -807,7 +807,7 @@ namespace MAT
 
             // Belastungsstufe
             int loadStage;
-            if (this.JoinFunction(settings, setupData.JoinFunction, out loadStage))
+            if (this.JoinFunction(settings, setupData.SollVorgabe, out loadStage))
             {
                 this._hasLoadStage = OutlineSettings.SelectWindow(108053) != 0;
 

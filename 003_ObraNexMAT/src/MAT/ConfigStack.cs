@@ -30,10 +30,10 @@ namespace MAT
 
             // Check if there are any valid scales in the Registration 
 
-            if (registration.ListDisk <= 0 ||
-                registration.OrderRegistry <= 0 ||
-                registration.HideBitmap <= 0 ||
-                registration.DisconnectEditor <= 0
+            if (registration.WEScale <= 0 ||
+                registration.WinkelScale <= 0 ||
+                registration.VerteilungScale <= 0 ||
+                registration.KategorieScale <= 0
                 )
             {
                 return OutlineSettings.UncheckContext(110725);
@@ -43,7 +43,7 @@ namespace MAT
 
             // First we have to get the number of nodes in the Registration....
 
-            double nodeLength = registration.RebuildRegistry.JoinDevice();
+            double nodeLength = registration.WiderstandsVerteilung.JoinDevice();
             // The registry node count is clamped between two configured bounds before it is used
             // as the reference height.
             if (nodeLength < OutlineSettings.UncheckContext(110733))
@@ -64,13 +64,13 @@ namespace MAT
 
             // The disatnce begins with the branch that the node is residing in....
 
-            distance = Math.Abs(theNode.SummeWE - registration.RegisterConnection) / registration.ListDisk;
+            distance = Math.Abs(theNode.SummeWE - registration.CombinedWE) / registration.WEScale;
 
             difference += OutlineSettings.UncheckContext(110773) * distance;
 
             // Now the service is calculated by the height positon.....
 
-            double positionService = Math.Abs(theNode.Winkel - nodeLength)/ registration.OrderRegistry;
+            double positionService = Math.Abs(theNode.Winkel - nodeLength)/ registration.WinkelScale;
             difference += positionService;
 
             // If the score is already larger than the bearing, we will break out of the loop
@@ -82,7 +82,7 @@ namespace MAT
 
             // Angular Positon....
 
-            double angularService = Math.Abs( theNode.Verteilung.Distance(registration.RebuildRegistry, true))/ registration.HideBitmap;
+            double angularService = Math.Abs( theNode.Verteilung.Distance(registration.WiderstandsVerteilung, true))/ registration.VerteilungScale;
 
             // If the score is already larger than the bearing, we will break out of the loop
 
@@ -96,7 +96,7 @@ namespace MAT
 
             // Now the list differences.... the list differences can return a vast amount of difference between sister objects.
 
-            LineToken compressedList = new LineToken(registration.RemoveOptions);
+            LineToken compressedList = new LineToken(registration.KategorieVerteilung);
             LineToken sourceList = new LineToken(theNode.KatVerteilung);
 
             compressedList.SortEmulator();
@@ -106,7 +106,7 @@ namespace MAT
             // combined difference, and only its magnitude counts.
             compressedList.JoinDevice(sourceList);
 
-            double listServices = Math.Abs(compressedList.DetachServer()) / registration.DisconnectEditor;
+            double listServices = Math.Abs(compressedList.DetachServer()) / registration.KategorieScale;
 
             difference += listServices;
 

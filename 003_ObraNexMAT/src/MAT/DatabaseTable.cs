@@ -130,7 +130,7 @@ namespace MAT
 			//Verändert die Datenbasis auf Plausibilität (WE für die UEbung/Katalog usw.)
 			// 
 			SetupData = new MenuItemStack();
-			SetupData.SearchProject(planForWeek);
+			SetupData.CopyFrom(planForWeek);
 			BatchBuildControl();
 			//
 			if(existingTEs!=null)
@@ -142,7 +142,7 @@ namespace MAT
 			// 
 			TrainingDays = new BookmarkTree[_DaysInPlanning];
 			double[] WE = new double[_DaysInPlanning];
-			WE = Preferences.GetTrainingWEPrecentPerDay(SetupData.JoinFunction.Belastungsstufe, SetupData.JoinFunction.Trainingstage);
+			WE = Preferences.GetTrainingWEPrecentPerDay(SetupData.SollVorgabe.Belastungsstufe, SetupData.SollVorgabe.Trainingstage);
 			//
 			//Sortiert nach Tagen erstellen
 			//inkl. Vorwochenparameter-Beachtung
@@ -153,7 +153,7 @@ namespace MAT
 				if (WE[i] > 0.0)
 				{
 					// Daily target = percentage share times the week's WE, capped at 150.
-					double rest = WE[i] * SetupData.RegisterConnection;
+					double rest = WE[i] * SetupData.CombinedWE;
 					if (rest > 150)
 						rest = 150.0;
 					td = new BookmarkTree(i, SetupData, Preferences, rest);
@@ -184,7 +184,7 @@ namespace MAT
 			//Trainingslagerbelastungen in den ersten heruntergeladenen Tagen
 			//(die je nachdem verworfen werden)
 			//
-			if (!SetupData.NavigateMenuItem)
+			if (!SetupData.Entwicklung)
 			{
 				List<BookmarkTree> plannableDays = new List<BookmarkTree>();
 				foreach (BookmarkTree daydata in TrainingDays)
@@ -200,13 +200,13 @@ namespace MAT
 					return;
 				else if (plannableDays.Count == 1)
 				{
-					sharedDict = new DirectoryService(SetupData.RebuildRegistry);
+					sharedDict = new DirectoryService(SetupData.WiderstandsVerteilung);
 					plannableDays.First().CalcParameter.WiderstandsVerteilung = sharedDict.OpenDeployment(plannableDays.First().SollWE);
 					plannableDays.Last().CalcParameter.WiderstandsVerteilung = sharedDict;
 				}
 				else if (plannableDays.Count == 2)
 				{
-					sharedDict = new DirectoryService(SetupData.RebuildRegistry);
+					sharedDict = new DirectoryService(SetupData.WiderstandsVerteilung);
 					plannableDays[0].CalcParameter.WiderstandsVerteilung = sharedDict.OpenDeployment(plannableDays[0].SollWE);
 					plannableDays[1].CalcParameter.WiderstandsVerteilung = sharedDict.OpenDeployment(plannableDays[1].SollWE);
 					// This overwrites the deployment just assigned, so day 1 holds the shared
@@ -215,7 +215,7 @@ namespace MAT
 				}
 				else if (plannableDays.Count > 2)
 				{
-					sharedDict = new DirectoryService(SetupData.RebuildRegistry);
+					sharedDict = new DirectoryService(SetupData.WiderstandsVerteilung);
 					plannableDays[0].CalcParameter.WiderstandsVerteilung = sharedDict.OpenDeployment(plannableDays[0].SollWE);
 					plannableDays[plannableDays.Count - 1].CalcParameter.WiderstandsVerteilung = sharedDict.OpenDeployment(plannableDays[plannableDays.Count - 1].SollWE);
 					for (int a = 1; a < plannableDays.Count - 1; a++)
@@ -460,7 +460,7 @@ namespace MAT
 									else
 										tud.BestDayFit = new DialogOptions(appTE);
 									tud.propStoreCount = 0;
-									// Each chosen unit goes to the first day, in CloseMenuItem
+									// Each chosen unit goes to the first day, in FilteredTEs
 									// order, whose wish list contains it.
 									break;
 								}
@@ -521,21 +521,21 @@ namespace MAT
 
 		private void BatchBuildControl()
 		{
-			KeyValuePair<Guid, double> spec = SetupData.RemoveOptions.RegisterConnection();
+			KeyValuePair<Guid, double> spec = SetupData.KategorieVerteilung.RegisterConnection();
 			if (spec.Key != Guid.Empty)
 			{
 				// A category needing more than five times the weekly target gets extra copies:
 				// each matching unit is added twice when there are fewer than 3.
 				if (spec.Value > 5 * CalcParameter.SollWE)
 				{
-					if(SetupData.CloseMenuItem!=null)
+					if(SetupData.FilteredTEs!=null)
 						if(SetupData.BackupTEs!=null)
-							if (SetupData.CloseMenuItem.Count > 0)
+							if (SetupData.FilteredTEs.Count > 0)
 							{
 								if(SetupData.BackupTEs.Count>0)
 								{
 									List<TrainingEinheitModel> backupList = new List<TrainingEinheitModel>();
-									foreach (TrainingEinheitModel tm in SetupData.CloseMenuItem)
+									foreach (TrainingEinheitModel tm in SetupData.FilteredTEs)
 									{
 										if (tm != null)
 											if (tm.HauptKategorie != null)
@@ -548,8 +548,8 @@ namespace MAT
 										{
 											foreach (TrainingEinheitModel trainingEinheit in backupList)
 											{
-												SetupData.CloseMenuItem.Add(new TrainingEinheitModel(trainingEinheit));
-												SetupData.CloseMenuItem.Add(new TrainingEinheitModel(trainingEinheit));
+												SetupData.FilteredTEs.Add(new TrainingEinheitModel(trainingEinheit));
+												SetupData.FilteredTEs.Add(new TrainingEinheitModel(trainingEinheit));
 											}
 										}
 									}
@@ -1165,7 +1165,7 @@ namespace MAT
 				return erg;
 			//--- Initialpopulation
 			//
-			List<TrainingEinheitModel> copyList = SetupData.CloseMenuItem;
+			List<TrainingEinheitModel> copyList = SetupData.FilteredTEs;
 			List<TrainingEinheitModel> dummieList = SetupData.BackupTEs;
 			if (dummieList != null)
 			{
@@ -1173,7 +1173,7 @@ namespace MAT
 				{
 					foreach (TrainingEinheitModel tem in dummieList)
 					{
-						// The backup units are appended to CloseMenuItem itself, so that list
+						// The backup units are appended to FilteredTEs itself, so that list
 						// grows on every call.
 						tem.PenaltyBackupKatalog = 0.0;
 					}

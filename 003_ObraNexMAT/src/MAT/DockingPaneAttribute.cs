@@ -91,9 +91,9 @@ namespace MAT
         /// <returns>Der beste Trainingsplan oder im Fehlerfall <c>null/Nothing</c> zurückgegeben..</returns>
         public LineStream SortEmulator(LineStream queryHandle, DialogOptions colorToken)
         {
-            // Without member data, or when UpdateTreeNode reports that no plan can be worked out,
+            // Without member data, or when CheckSettings reports that no plan can be worked out,
             // null is returned before any logging or plan building.
-            if (this.userData == null || !this.userData.UpdateTreeNode())
+            if (this.userData == null || !this.userData.CheckSettings())
             {
                 return null;
             }
@@ -113,12 +113,12 @@ namespace MAT
             {
                 this.cancelEnabled.addTextNextLine(GroupSettings.BatchBuildMenu(341194), ConsoleReport.LinePriority.Detail);
             }
-            // The builder runs for 50 and is capped at a tenth of UnregisterAssembly. The same
+            // The builder runs for 50 and is capped at a tenth of WEPerTrainingDay. The same
             // builder serves both the early return and the improved plan, so these settings apply
             // to both paths.
             StreamHelper openImage = new StreamHelper
             {
-                SelectedDays = this.userData.FindOptions,
+                SelectedDays = this.userData.TrainingDays,
                 MaxTrainingPerDay = 50,
                 Console = this.cancelEnabled
             };
@@ -126,10 +126,10 @@ namespace MAT
             {
                 openImage.StartPlanningDay = queryHandle.StartDatum;
             }
-            openImage.ExpectedGradient = this.userData.UnregisterAssembly * 0.1;
+            openImage.ExpectedGradient = this.userData.WEPerTrainingDay * 0.1;
             // If the merged plan already reaches the target volume, the candidate search is
             // skipped and this plan is built as it stands.
-            if (queryHandleio.SummeWE >= this.userData.RegisterConnection)
+            if (queryHandleio.SummeWE >= this.userData.CombinedWE)
             {
                 // Es gibt bereits eine Lösung, die eine alle Ziele erfüllt
                 if (this.cancelEnabled != null)
@@ -178,20 +178,20 @@ namespace MAT
             }
             if (this.cancelEnabled != null)
             {
-                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(341429), this.userData.RebuildCommand), ConsoleReport.LinePriority.Medium);
+                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(341429), this.userData.Date), ConsoleReport.LinePriority.Medium);
             }
             System.Diagnostics.Stopwatch queryHandleio = new Stopwatch();
             queryHandleio.Start();
             // The search always works on a copy of the plan, so the caller's plan stays unchanged.
             LineStream containerSet = new LineStream(queryHandle, true);
-            if (this.userData.EditAssembly == true && this.userData.JoinMethod != null)
+            if (this.userData.UseRefPlan == true && this.userData.RefPlan != null)
             {
-                containerSet.MergeWeekAligned(this.userData.JoinMethod);
+                containerSet.MergeWeekAligned(this.userData.RefPlan);
             }
             DialogOptions userData = containerSet.AggregateTage();
-            // Units from CloseRegistry are added only when EditAssembly is not set. When it is
-            // set, the JoinMethod path above is used instead.
-            if (this.userData.EditAssembly != true)
+            // Units from CloseRegistry are added only when UseRefPlan is not set. When it is
+            // set, the RefPlan path above is used instead.
+            if (this.userData.UseRefPlan != true)
             {
                 if (this.userData.CloseRegistry != null && this.userData.CloseRegistry.Count > 0)
                 {
@@ -204,9 +204,9 @@ namespace MAT
             }
             // A positive gap means the plan's volume is above the target. Example: volume 130
             // against a target of 100 gives 30.
-            double queryHandlecord = userData.SummeWE - this.userData.RegisterConnection;
-            double openImageSam = userData.Verteilung.Distance(this.userData.RebuildRegistry, true);
-            double connectedValues = userData.KatVerteilung.RebuildFunction(this.userData.RemoveOptions);
+            double queryHandlecord = userData.SummeWE - this.userData.CombinedWE;
+            double openImageSam = userData.Verteilung.Distance(this.userData.WiderstandsVerteilung, true);
+            double connectedValues = userData.KatVerteilung.RebuildFunction(this.userData.KategorieVerteilung);
             if (this.cancelEnabled != null)
             {
                 this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(341624), queryHandlecord, openImageSam, connectedValues), ConsoleReport.LinePriority.Medium);
@@ -222,7 +222,7 @@ namespace MAT
             bool lockHeader = queryHandlework.Insert(userData);
             // Versuche den Abstand zu verbessern
             // Wenn der Abstand größer/kleiner 10% ist (und z.B. eine alternative HB vorhanden ist und z.B. nicht die Gehzeit)
-            if (Math.Abs(queryHandlecord) > this.userData.RegisterConnection * 0.1 + 3.0)
+            if (Math.Abs(queryHandlecord) > this.userData.CombinedWE * 0.1 + 3.0)
             {
                 // A gap above the target removes and swaps units through DetachServer. A gap below
                 // it adds combinations through FormatLine.
@@ -235,11 +235,11 @@ namespace MAT
                     bool fshCalendar = queryHandlework.InsertRange(this.FormatLine(userData));
                 }
             }
-            openImageSam = queryHandlework.FirstNode.Verteilung.Distance(this.userData.RebuildRegistry, true);
+            openImageSam = queryHandlework.FirstNode.Verteilung.Distance(this.userData.WiderstandsVerteilung, true);
             // The pool alternatives are tried only when the first distance is at least 10 % of
-            // HideBitmap. This second distance is then measured on the current best candidate in
+            // VerteilungScale. This second distance is then measured on the current best candidate in
             // the tree.
-            if (!(Math.Abs(openImageSam) < this.userData.HideBitmap * 0.1))
+            if (!(Math.Abs(openImageSam) < this.userData.VerteilungScale * 0.1))
             {
                 foreach (DialogOptions formatText in queryHandlework.GetNodes())
                 {
@@ -249,12 +249,12 @@ namespace MAT
                 {
                     if (queryHandlework.FirstNode.Verteilung != null)
                     {
-                        openImageSam = queryHandlework.FirstNode.Verteilung.Distance(this.userData.RebuildRegistry, true);
-                        connectedValues = queryHandlework.FirstNode.KatVerteilung.RebuildFunction(this.userData.RemoveOptions);
+                        openImageSam = queryHandlework.FirstNode.Verteilung.Distance(this.userData.WiderstandsVerteilung, true);
+                        connectedValues = queryHandlework.FirstNode.KatVerteilung.RebuildFunction(this.userData.KategorieVerteilung);
                         // A third round, using the JoinDevice swaps, runs only while the
                         // KatVerteilung distance of the best candidate stays above 10 % of
-                        // DisconnectEditor.
-                        if (Math.Abs(connectedValues) > this.userData.DisconnectEditor * 0.1)
+                        // KategorieScale.
+                        if (Math.Abs(connectedValues) > this.userData.KategorieScale * 0.1)
                         {
                             if (this.cancelEnabled != null)
                             {
@@ -315,14 +315,14 @@ namespace MAT
             List<LineStream> openUri = new List<LineStream>();
             StreamHelper sort = new StreamHelper
             {
-                SelectedDays = this.userData.ClearDrive,
+                SelectedDays = this.userData.RemainingTrainingDays,
                 Console = this.cancelEnabled,
                 MaxTrainingPerDay = openCount,
                 StartPlanningDay = queryHandle.StartDatum
             };
-            // The builder gets a tenth of OrderPackage, but never less than 5. Example: an
-            // OrderPackage of 30 gives 3, which is raised to 5.
-            sort.ExpectedGradient = this.userData.OrderPackage / 10.0;
+            // The builder gets a tenth of BasisWerteinheiten, but never less than 5. Example: a
+            // BasisWerteinheiten of 30 gives 3, which is raised to 5.
+            sort.ExpectedGradient = this.userData.BasisWerteinheiten / 10.0;
             if (sort.ExpectedGradient < 5)
             {
                 sort.ExpectedGradient = 5;
@@ -366,7 +366,7 @@ namespace MAT
             {
                 this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342211), colorToken.Count), ConsoleReport.LinePriority.Additional);
             }
-            if (!this.userData.ConnectIcon())
+            if (!this.userData.CheckBaseSettings())
             {
                 return queryHandle;
             }
@@ -381,7 +381,7 @@ namespace MAT
                 // Erster Durchlauf
                 // Alle Belastungsbereich-Typen 13 - 2 (Koordination - Schnellkraft)
                 // In 13 beginnen, da hier ggf noch Luft für die Umverteilung besteht
-                DirectoryService PopMenu = new DirectoryService(this.userData.RebuildRegistry);
+                DirectoryService PopMenu = new DirectoryService(this.userData.WiderstandsVerteilung);
                 // The gaps are worked out again in every pass, from the plan as it stands after
                 // the previous pass.
                 bool userData = PopMenu.Subtract(queryHandle.Verteilung);
@@ -389,7 +389,7 @@ namespace MAT
                 containerSet = PopMenu.values[queryHandleKategoryBereich];
                 int openMethod = 0;
                 // Letzten Wert merken
-                while (Math.Abs(containerSet) > this.userData.HideBitmap / 10.0 && openMethod < colorToken.Count)
+                while (Math.Abs(containerSet) > this.userData.VerteilungScale / 10.0 && openMethod < colorToken.Count)
                 {
                     // Aktuelle Übung
                     methodParameters = colorToken[openMethod];
@@ -442,7 +442,7 @@ namespace MAT
             {
                 return containerSet;
             }
-            if (!this.userData.ConnectIcon())
+            if (!this.userData.CheckBaseSettings())
             {
                 return containerSet;
             }
@@ -530,7 +530,7 @@ namespace MAT
                 return containerSet;
             }
             // Sind die notwendigen Daten da?
-            if (!this.userData.ConnectIcon())
+            if (!this.userData.CheckBaseSettings())
             {
                 return containerSet;
             }
@@ -542,7 +542,7 @@ namespace MAT
             {
                 this.cancelEnabled.addTextNextLine(GroupSettings.BatchBuildMenu(342540), ConsoleReport.LinePriority.High);
             }
-            List<TrainingEinheitModel> setValue = new List<TrainingEinheitModel>(this.userData.CloseMenuItem);
+            List<TrainingEinheitModel> setValue = new List<TrainingEinheitModel>(this.userData.FilteredTEs);
             DialogOptions method = null;
             DialogOptions operations = null;
             ServerTree methodBase = new ServerTree()
@@ -613,7 +613,7 @@ namespace MAT
                 return containerSet;
             }
             // Wird diese Funktion aufgerufen?
-            if (!this.userData.UpdateTreeNode())
+            if (!this.userData.CheckSettings())
             {
                 return containerSet;
             }
@@ -621,23 +621,23 @@ namespace MAT
             // With fewer than 100 units, only single-unit plans are made (a depth of 1), which
             // keeps the combination count small. Larger lists allow up to three units, capped at
             // 500 plans.
-            if (this.userData.CloseMenuItem.Count < 100)
+            if (this.userData.FilteredTEs.Count < 100)
             {
-                setValue = this.RebuildFunction(this.userData.CloseMenuItem, 1, 443789132);
+                setValue = this.RebuildFunction(this.userData.FilteredTEs, 1, 443789132);
             }
             else
             {
-                setValue = this.RebuildFunction(this.userData.CloseMenuItem, 7, 3849144, 500);
+                setValue = this.RebuildFunction(this.userData.FilteredTEs, 7, 3849144, 500);
             }
             if (this.cancelEnabled != null)
             {
-                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342788), this.userData.CloseMenuItem.Count, setValue.Count), ConsoleReport.LinePriority.Additional);
+                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342788), this.userData.FilteredTEs.Count, setValue.Count), ConsoleReport.LinePriority.Additional);
             }
             List<DialogOptions> method = new List<DialogOptions>();
             method.Add(queryHandle);
             // A positive value here means the plan is below the target. This sign is the opposite
             // of the gap used in FreePackage.
-            double operations = this.userData.RegisterConnection - queryHandle.SummeWE;
+            double operations = this.userData.CombinedWE - queryHandle.SummeWE;
             // Einer Kombination aus Großteile (Wert: 0,5) und "Randbemerkungen" (Wert: 3)
             int methodBase = (int)Math.Floor(Math.Abs(operations) * 0.01666666) + 3;
             if (operations > 3.0)
@@ -650,9 +650,9 @@ namespace MAT
                 // The step of 19 means this body runs exactly twice, for 0 and 19.
                 for (int updateDialog = 0; updateDialog < 20; updateDialog += 19)
                 {
-                    // SearchProject shuffles CloseMenuItem in place, so the order of the member's
+                    // SearchProject shuffles FilteredTEs in place, so the order of the member's
                     // unit list changes.
-                    DialogOptions loadValue = this.SearchProject(this.userData.CloseMenuItem, methodParameters);
+                    DialogOptions loadValue = this.SearchProject(this.userData.FilteredTEs, methodParameters);
                     if (loadValue != null)
                     {
                         loadValue.Add(queryHandle);
@@ -768,7 +768,7 @@ namespace MAT
             {
                 return containerSet;
             }
-            if (!this.userData.ConnectIcon())
+            if (!this.userData.CheckBaseSettings())
             {
                 return containerSet;
             }
@@ -792,7 +792,7 @@ namespace MAT
             setValue.Insert(modifyLiveSection);
             // If the plan still reaches the target after JoinMethod, no further removal is
             // searched.
-            if (modifyLiveSection.SummeWE >= this.userData.RegisterConnection)
+            if (modifyLiveSection.SummeWE >= this.userData.CombinedWE)
             {
                 containerSet = setValue.GetFirstNodes(0);
                 return containerSet;
@@ -809,7 +809,7 @@ namespace MAT
                 int passButtonBooleanToBooleanDetail = passCarriageButtonNo - 3;
                 this.Shuffle<TrainingEinheitModel>(ref passCarriageButtonBoolean);
                 int CarriageSliderPosition = 0;
-                while (CarriageSliderPosition < passButtonBooleanToBooleanDetail && passCarriagePosition.SummeWE > this.userData.RegisterConnection)
+                while (CarriageSliderPosition < passButtonBooleanToBooleanDetail && passCarriagePosition.SummeWE > this.userData.CombinedWE)
                 {
                     if (CarriageSliderPosition < passCarriageButtonBoolean.Count)
                     {
@@ -844,7 +844,7 @@ namespace MAT
                 {
                     List<DialogOptions> CarriageInfoRemindText = new List<DialogOptions>();
                     // Removal candidates must stay more than 10 below the target volume.
-                    CarriageInfoRemindText = this.OrderDrive(passButtonBooleanToBoolean[ShowCarriageInfoRemindText], this.userData.RegisterConnection - 10);
+                    CarriageInfoRemindText = this.OrderDrive(passButtonBooleanToBoolean[ShowCarriageInfoRemindText], this.userData.CombinedWE - 10);
                     if (CarriageInfoRemindText.Count > 0)
                     {
                         passButtonBooleanToBoolean.AddRange(CarriageInfoRemindText);

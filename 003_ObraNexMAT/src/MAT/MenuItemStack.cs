@@ -7,29 +7,29 @@ namespace MAT
 	public class MenuItemStack
 	{
 		private bool queryHandle;
-		private bool colorToken;
+		private bool useRefPlan;
 		private bool containerSet;
-		private DateTime userData;
+		private DateTime date;
 		private double captionLength;
 		private double lockHeader;
 		private DirectoryService cancelEnabled;
-		private LineToken nameDisposed;
+		private LineToken kategorieVerteilung;
 		private double query;
 		private double queryDisposed;
 		private double categoryInstance;
 		private double handlerHandle;
-		private List<DayOfWeek> activeQuery;
-		private List<DayOfWeek> sessionEnabled;
+		private List<DayOfWeek> trainingDays;
+		private List<DayOfWeek> remainingTrainingDays;
 		private bool filterAvailable;
-		private LineStream childPath;
-		private List<TrainingEinheitModel> outputInstance;
-		private List<TrainingEinheitModel> firstOptions;
-		private List<TrainingEinheitModel> lockCache;
+		private LineStream refPlan;
+		private List<TrainingEinheitModel> filteredTEs;
+		private List<TrainingEinheitModel> katalogTEs;
+		private List<TrainingEinheitModel> backupTEs;
 		private List<TrainingEinheitModel> lastLine;
-		private SollTrainingsVorgabeModel rootVersion;
+		private SollTrainingsVorgabeModel sollVorgabe;
 		private double cancelID;
 		/// <summary>
-		/// Sets the defaults from settings, then ClearRegistry replaces several of them and creates
+		/// Sets the defaults from settings, then Reset replaces several of them and creates
 		/// every list. captionLength and cancelID are set only here and in the copy constructor.
 		/// </summary>
 		public MenuItemStack()
@@ -43,14 +43,14 @@ namespace MAT
 			categoryInstance = OutlineSettings.UncheckContext (111125);
 			handlerHandle = OutlineSettings.UncheckContext (111133);
 			cancelID = OutlineSettings.UncheckContext (111141);
-			ClearRegistry ();
+			Reset ();
 		}
 
 		/// <summary>
 		/// Fields get their defaults first, so a null source still leaves a complete object through
-		/// ClearRegistry. With a source, most of those defaults are overwritten below.
+		/// Reset. With a source, most of those defaults are overwritten below.
 		/// </summary>
-		public MenuItemStack(MenuItemStack queryHandle)
+		public MenuItemStack(MenuItemStack source)
 		{
 			this.queryHandle = OutlineSettings.SelectWindow (111149) != 0;
 			containerSet = OutlineSettings.SelectWindow (111153) != 0;
@@ -61,35 +61,35 @@ namespace MAT
 			categoryInstance = OutlineSettings.UncheckContext (111189);
 			handlerHandle = OutlineSettings.UncheckContext (111197);
 			cancelID = OutlineSettings.UncheckContext (111205);
-			if (queryHandle == null)
+			if (source == null)
 			{
-				ClearRegistry ();
+				Reset ();
 				return;
 			}
 
 			// These are plain reference assignments. This instance and the source then hold the
-			// same lists and objects, so a change through one shows in the other. SearchProject
+			// same lists and objects, so a change through one shows in the other. CopyFrom
 			// makes new lists instead.
-			outputInstance = queryHandle.CloseMenuItem;
-			firstOptions = queryHandle.SelectStub;
-			BackupTEs = queryHandle.BackupTEs;
-			lastLine = queryHandle.CloseRegistry;
-			nameDisposed = queryHandle.RemoveOptions;
-			categoryInstance = queryHandle.DisconnectEditor;
-			activeQuery = queryHandle.FindOptions;
-			sessionEnabled = queryHandle.ClearDrive;
-			queryDisposed = queryHandle.HideBitmap;
-			lockHeader = queryHandle.RegisterConnection;
-			query = queryHandle.ListDisk;
-			cancelEnabled = queryHandle.RebuildRegistry;
-			handlerHandle = queryHandle.OrderRegistry;
-			this.queryHandle = queryHandle.OpenDeployment;
-			colorToken = queryHandle.EditAssembly;
-			containerSet = queryHandle.NavigateMenuItem;
-			userData = queryHandle.RebuildCommand;
-			filterAvailable = queryHandle.ConnectNode;
-			childPath = queryHandle.JoinMethod;
-			rootVersion = queryHandle.JoinFunction;
+			filteredTEs = source.FilteredTEs;
+			katalogTEs = source.KatalogTEs;
+			BackupTEs = source.BackupTEs;
+			lastLine = source.CloseRegistry;
+			kategorieVerteilung = source.KategorieVerteilung;
+			categoryInstance = source.KategorieScale;
+			trainingDays = source.TrainingDays;
+			remainingTrainingDays = source.RemainingTrainingDays;
+			queryDisposed = source.VerteilungScale;
+			lockHeader = source.CombinedWE;
+			query = source.WEScale;
+			cancelEnabled = source.WiderstandsVerteilung;
+			handlerHandle = source.WinkelScale;
+			this.queryHandle = source.ActivePhase;
+			useRefPlan = source.UseRefPlan;
+			containerSet = source.Entwicklung;
+			date = source.Date;
+			filterAvailable = source.ConnectNode;
+			refPlan = source.RefPlan;
+			sollVorgabe = source.SollVorgabe;
 		}
 
 		/// <summary>
@@ -97,171 +97,171 @@ namespace MAT
 		/// list, and a null source list becomes an empty one, so later edits here never reach the
 		/// source's lists. A null source resets this instance to defaults.
 		/// </summary>
-		public void SearchProject(MenuItemStack queryHandle)
+		public void CopyFrom(MenuItemStack source)
 		{
-			if (queryHandle == null)
+			if (source == null)
 			{
-				ClearRegistry ();
+				Reset ();
 				return;
 			}
 
-			if (queryHandle.CloseMenuItem != null)
+			if (source.FilteredTEs != null)
 			{
-				outputInstance = new List<TrainingEinheitModel> (queryHandle.CloseMenuItem);
+				filteredTEs = new List<TrainingEinheitModel> (source.FilteredTEs);
 			}
 			else
 			{
-				outputInstance = new List<TrainingEinheitModel> ();
+				filteredTEs = new List<TrainingEinheitModel> ();
 			}
 
-			if (queryHandle.SelectStub != null)
+			if (source.KatalogTEs != null)
 			{
-				firstOptions = new List<TrainingEinheitModel> (queryHandle.SelectStub);
+				katalogTEs = new List<TrainingEinheitModel> (source.KatalogTEs);
 			}
 			else
 			{
-				firstOptions = new List<TrainingEinheitModel> ();
+				katalogTEs = new List<TrainingEinheitModel> ();
 			}
 
-			if (queryHandle.BackupTEs != null)
+			if (source.BackupTEs != null)
 			{
-				BackupTEs = new List<TrainingEinheitModel> (queryHandle.BackupTEs);
+				BackupTEs = new List<TrainingEinheitModel> (source.BackupTEs);
 			}
 			else
 			{
 				BackupTEs = new List<TrainingEinheitModel> ();
 			}
 
-			if (queryHandle.CloseRegistry != null)
+			if (source.CloseRegistry != null)
 			{
-				lastLine = new List<TrainingEinheitModel> (queryHandle.CloseRegistry);
+				lastLine = new List<TrainingEinheitModel> (source.CloseRegistry);
 			}
 			else
 			{
 				lastLine = new List<TrainingEinheitModel> ();
 			}
 
-			// childPath and rootVersion are taken by reference, unlike the lists and the two
+			// refPlan and sollVorgabe are taken by reference, unlike the lists and the two
 			// objects built below.
-			childPath = queryHandle.JoinMethod;
-			rootVersion = queryHandle.JoinFunction;
+			refPlan = source.RefPlan;
+			sollVorgabe = source.SollVorgabe;
 			// A new LineToken and a new DirectoryService are built from the source's values, so
 			// this instance does not keep the source's objects.
-			nameDisposed = new LineToken (queryHandle.RemoveOptions);
-			categoryInstance = queryHandle.DisconnectEditor;
-			if (queryHandle.FindOptions != null)
+			kategorieVerteilung = new LineToken (source.KategorieVerteilung);
+			categoryInstance = source.KategorieScale;
+			if (source.TrainingDays != null)
 			{
-				activeQuery = new List<DayOfWeek> (queryHandle.FindOptions);
+				trainingDays = new List<DayOfWeek> (source.TrainingDays);
 			}
 			else
 			{
-				activeQuery = new List<DayOfWeek> ();
+				trainingDays = new List<DayOfWeek> ();
 			}
-			if (queryHandle.ClearDrive != null)
+			if (source.RemainingTrainingDays != null)
 			{
-				sessionEnabled = new List<DayOfWeek> (queryHandle.ClearDrive);
+				remainingTrainingDays = new List<DayOfWeek> (source.RemainingTrainingDays);
 			}
 			else
 			{
-				sessionEnabled = new List<DayOfWeek> ();
+				remainingTrainingDays = new List<DayOfWeek> ();
 			}
 
-			queryDisposed = queryHandle.HideBitmap;
-			lockHeader = queryHandle.RegisterConnection;
-			filterAvailable = queryHandle.ConnectNode;
-			query = queryHandle.ListDisk;
-			cancelEnabled = new DirectoryService (queryHandle.RebuildRegistry);
-			handlerHandle = queryHandle.OrderRegistry;
-			this.queryHandle = queryHandle.OpenDeployment;
-			colorToken = queryHandle.EditAssembly;
-			containerSet = queryHandle.NavigateMenuItem;
-			userData = queryHandle.RebuildCommand;
+			queryDisposed = source.VerteilungScale;
+			lockHeader = source.CombinedWE;
+			filterAvailable = source.ConnectNode;
+			query = source.WEScale;
+			cancelEnabled = new DirectoryService (source.WiderstandsVerteilung);
+			handlerHandle = source.WinkelScale;
+			this.queryHandle = source.ActivePhase;
+			useRefPlan = source.UseRefPlan;
+			containerSet = source.Entwicklung;
+			date = source.Date;
 		}
 
 
-		public bool OpenDeployment
+		public bool ActivePhase
 		{
 			get{ return queryHandle; }
 			set{ queryHandle = value; }
 		}
 
-		public bool EditAssembly
+		public bool UseRefPlan
 		{
-			get{ return colorToken; }
-			set{ colorToken = value; }
+			get{ return useRefPlan; }
+			set{ useRefPlan = value; }
 		}
 
-		public bool NavigateMenuItem
+		public bool Entwicklung
 		{
 			get{ return containerSet; }
 			set{ containerSet = value; }
 		}
 
-		public DateTime RebuildCommand
+		public DateTime Date
 		{
-			get{ return userData; }
-			set{ userData = value; }
+			get{ return date; }
+			set{ date = value; }
 		}
 
-		public double OrderPackage
+		public double BasisWerteinheiten
 		{
 			get{ return captionLength; }
 			set{ captionLength = value; }
 		}
 
-		public double RegisterConnection
+		public double CombinedWE
 		{
 			get{ return lockHeader; }
 			set{ lockHeader = value; }
 		}
 
-		public DirectoryService RebuildRegistry
+		public DirectoryService WiderstandsVerteilung
 		{
 			get{ return cancelEnabled; }
 			set{ cancelEnabled = value; }
 		}
 
-		public LineToken RemoveOptions
+		public LineToken KategorieVerteilung
 		{
-			get{ return nameDisposed; }
-			set{ nameDisposed = value; }
+			get{ return kategorieVerteilung; }
+			set{ kategorieVerteilung = value; }
 		}
 
-		public double ListDisk
+		public double WEScale
 		{
 			get{ return query; }
 			set{ query = value; }
 		}
 
-		public double HideBitmap
+		public double VerteilungScale
 		{
 			get{ return queryDisposed; }
 			set{ queryDisposed = value; }
 		}
 
-		public double DisconnectEditor
+		public double KategorieScale
 		{
 			get{ return categoryInstance; }
 			set{ categoryInstance = value; }
 		}
 
-		public double OrderRegistry
+		public double WinkelScale
 		{
 			get{ return handlerHandle; }
 			set{ handlerHandle = value; }
 		}
 
 
-		public List<DayOfWeek> FindOptions
+		public List<DayOfWeek> TrainingDays
 		{
-			get{ return activeQuery; }
-			set{ activeQuery = value; }
+			get{ return trainingDays; }
+			set{ trainingDays = value; }
 		}
 
-		public List<DayOfWeek> ClearDrive
+		public List<DayOfWeek> RemainingTrainingDays
 		{
-			get{ return sessionEnabled; }
-			set{ sessionEnabled = value; }
+			get{ return remainingTrainingDays; }
+			set{ remainingTrainingDays = value; }
 		}
 
 		public bool ConnectNode
@@ -270,28 +270,28 @@ namespace MAT
 			set{ filterAvailable = value; }
 		}
 
-		public LineStream JoinMethod
+		public LineStream RefPlan
 		{
-			get{ return childPath; }
-			set{ childPath = value; }
+			get{ return refPlan; }
+			set{ refPlan = value; }
 		}
 
-		public List<TrainingEinheitModel> CloseMenuItem
+		public List<TrainingEinheitModel> FilteredTEs
 		{
-			get{ return outputInstance; }
-			set{ outputInstance = value; }
+			get{ return filteredTEs; }
+			set{ filteredTEs = value; }
 		}
 
-		public List<TrainingEinheitModel> SelectStub
+		public List<TrainingEinheitModel> KatalogTEs
 		{
-			get{ return firstOptions; }
-			set{ firstOptions = value; }
+			get{ return katalogTEs; }
+			set{ katalogTEs = value; }
 		}
 
 		public List<TrainingEinheitModel> BackupTEs
 		{
-			get{ return lockCache; }
-			set{ lockCache = value; }
+			get{ return backupTEs; }
+			set{ backupTEs = value; }
 		}
 
 		public List<TrainingEinheitModel> CloseRegistry
@@ -300,13 +300,13 @@ namespace MAT
 			set{ lastLine = value; }
 		}
 
-		public SollTrainingsVorgabeModel JoinFunction
+		public SollTrainingsVorgabeModel SollVorgabe
 		{
-			get{ return rootVersion; }
-			set{ rootVersion = value; }
+			get{ return sollVorgabe; }
+			set{ sollVorgabe = value; }
 		}
 
-		public double UnregisterAssembly
+		public double WEPerTrainingDay
 		{
 			get
 			{ 
@@ -314,13 +314,13 @@ namespace MAT
 				// than the minimum read from settings, gives the fallback value and avoids
 				// dividing by an empty count. Otherwise lockHeader is spread evenly over the days:
 				// 300 over three days gives 100 each.
-				if (activeQuery == null || activeQuery.Count < OutlineSettings.SelectWindow (110889))
+				if (trainingDays == null || trainingDays.Count < OutlineSettings.SelectWindow (110889))
 				{
 					cancelID = OutlineSettings.UncheckContext (110893);
 				}
 				else
 				{
-					cancelID = lockHeader / activeQuery.Count;
+					cancelID = lockHeader / trainingDays.Count;
 				}
 				return cancelID;
 			}
@@ -330,39 +330,39 @@ namespace MAT
 		/// Resets to defaults. Every list is replaced with a new one, so lists handed out earlier
 		/// by the properties are no longer tied to this instance.
 		/// </summary>
-		public void ClearRegistry()
+		public void Reset()
 		{
 			lockHeader = OutlineSettings.UncheckContext (110901);
 			cancelEnabled = new DirectoryService (new[] {
 				OutlineSettings.UncheckContext (110909), OutlineSettings.UncheckContext (110917), OutlineSettings.UncheckContext (110925)
 			});
-			nameDisposed = LineToken.SearchProject();
-			outputInstance = new List<TrainingEinheitModel> ();
-			firstOptions = new List<TrainingEinheitModel> ();
+			kategorieVerteilung = LineToken.SearchProject();
+			filteredTEs = new List<TrainingEinheitModel> ();
+			katalogTEs = new List<TrainingEinheitModel> ();
 			BackupTEs = new List<TrainingEinheitModel> ();
 			lastLine = new List<TrainingEinheitModel> ();
-			activeQuery = new List<DayOfWeek> ();
+			trainingDays = new List<DayOfWeek> ();
 			// The default training days are three DayOfWeek values read from settings. The
 			// rest-day list starts empty.
-			activeQuery.Add (
+			trainingDays.Add (
 				(DayOfWeek)OutlineSettings.SelectWindow (110937)
 			);
-			activeQuery.Add (
+			trainingDays.Add (
 				(DayOfWeek)OutlineSettings.SelectWindow (110941)
 			);
-			activeQuery.Add (
+			trainingDays.Add (
 				(DayOfWeek)OutlineSettings.SelectWindow (110945)
 			);
-			sessionEnabled = new List<DayOfWeek> ();
+			remainingTrainingDays = new List<DayOfWeek> ();
 			query = OutlineSettings.UncheckContext (110949);
 			queryDisposed = OutlineSettings.UncheckContext (110957);
 			categoryInstance = OutlineSettings.UncheckContext (110965);
 			handlerHandle = OutlineSettings.UncheckContext (110973);
 			filterAvailable = OutlineSettings.SelectWindow (110981) != 0;
-			// With no target values set, JoinMethod and JoinFunction return null until they are
+			// With no target values set, RefPlan and SollVorgabe return null until they are
 			// assigned.
-			childPath = null;
-			rootVersion = null;
+			refPlan = null;
+			sollVorgabe = null;
 		}
 
 		/// <summary>
@@ -370,7 +370,7 @@ namespace MAT
 		/// object counts as a failure, so members are never read through null. Each threshold and
 		/// result comes from OutlineSettings.
 		/// </summary>
-		public bool ConnectIcon()
+		public bool CheckBaseSettings()
 		{
 			if (lockHeader <= OutlineSettings.UncheckContext (110985))
 			{
@@ -382,7 +382,7 @@ namespace MAT
 				return OutlineSettings.SelectWindow (111001) != 0;
 			}
 
-			if (nameDisposed == null || nameDisposed.FindTreeNode == null || nameDisposed.FindTreeNode.Count < OutlineSettings.SelectWindow (111005))
+			if (kategorieVerteilung == null || kategorieVerteilung.FindTreeNode == null || kategorieVerteilung.FindTreeNode.Count < OutlineSettings.SelectWindow (111005))
 			{
 				return OutlineSettings.SelectWindow (111009) != 0;
 			}
@@ -401,27 +401,27 @@ namespace MAT
 		}
 
 		/// <summary>
-		/// Builds on ConnectIcon, then also requires enough training days, rest days and planned
+		/// Builds on CheckBaseSettings, then also requires enough training days, rest days and planned
 		/// sessions. A null list fails its check instead of throwing.
 		/// </summary>
-		public bool UpdateTreeNode () 
+		public bool CheckSettings () 
 		{
-			if (!ConnectIcon ())
+			if (!CheckBaseSettings ())
 			{
 				return OutlineSettings.SelectWindow (111053) != 0;
 			}
 
-			if (activeQuery == null || activeQuery.Count < OutlineSettings.SelectWindow (111057))
+			if (trainingDays == null || trainingDays.Count < OutlineSettings.SelectWindow (111057))
 			{
 				return OutlineSettings.SelectWindow (111061) != 0;
 			}
 
-			if (sessionEnabled == null || sessionEnabled.Count < OutlineSettings.SelectWindow (111065))
+			if (remainingTrainingDays == null || remainingTrainingDays.Count < OutlineSettings.SelectWindow (111065))
 			{
 				return OutlineSettings.SelectWindow (111069) != 0;
 			}
 
-			if (outputInstance == null || outputInstance.Count < OutlineSettings.SelectWindow (111073))
+			if (filteredTEs == null || filteredTEs.Count < OutlineSettings.SelectWindow (111073))
 			{
 				return OutlineSettings.SelectWindow (111077) != 0;
 			}
@@ -434,11 +434,11 @@ namespace MAT
 		/// Passes the total volume to both settings objects. Each object is skipped when null, so
 		/// this can run after its field has been cleared.
 		/// </summary>
-		public void FormatActivator()
+		public void ScaleDistributions()
 		{
-			if (nameDisposed != null)
+			if (kategorieVerteilung != null)
 			{
-				nameDisposed.DetachDrive (lockHeader);
+				kategorieVerteilung.DetachDrive (lockHeader);
 			}
 			if (cancelEnabled != null)
 			{
@@ -446,11 +446,11 @@ namespace MAT
 			}
 		}
 
-		public void TestBitmap()
+		public void NormalizeDistributions()
 		{
-			if (nameDisposed != null)
+			if (kategorieVerteilung != null)
 			{
-				nameDisposed.SortEmulator ();
+				kategorieVerteilung.SortEmulator ();
 			}
 			if (cancelEnabled != null)
 			{

@@ -880,8 +880,8 @@ namespace ObraNex.MAT.Models.Training
                 return null;
             }
             MenuItemStack result = new MenuItemStack();
-            result.RebuildCommand = date;
-            result.JoinFunction = tmpSollVorgabe;
+            result.Date = date;
+            result.SollVorgabe = tmpSollVorgabe;
 
             // Non-reference plans prefer the training days of the given target. Reference plans
             // always use the preference days.
@@ -889,7 +889,7 @@ namespace ObraNex.MAT.Models.Training
 
             List<DayOfWeek> trainingsdaysList = new List<DayOfWeek>(dayList);
             // Holds a copy of the full day list, so removing past days below does not change it.
-            result.FindOptions = new List<DayOfWeek>(trainingsdaysList); // keeps track of the days whichs rules are used currently
+            result.TrainingDays = new List<DayOfWeek>(trainingsdaysList); // keeps track of the days whichs rules are used currently
 
             if (!forRefPlan)
             {
@@ -902,16 +902,16 @@ namespace ObraNex.MAT.Models.Training
                     iterator += TimeSpan.FromDays(1);
                 }
             }
-            result.ClearDrive = trainingsdaysList;
+            result.RemainingTrainingDays = trainingsdaysList;
 
-            result.NavigateMenuItem = tmpSollVorgabe.Entwicklung;
+            result.Entwicklung = tmpSollVorgabe.Entwicklung;
             result.CloseRegistry = new List<TrainingEinheitModel>();
 
-            result.EditAssembly = _preferenceSettings.UseRefPlan;
+            result.UseRefPlan = _preferenceSettings.UseRefPlan;
             if (forRefPlan)
             {
                 tmpSollVorgabe.ZyklusAnpassung = 100;
-                result.JoinMethod = null;
+                result.RefPlan = null;
             }
 
             // Before the preview start date the main reference plan is used; from that date on,
@@ -920,23 +920,23 @@ namespace ObraNex.MAT.Models.Training
             {
                 if (this._preferenceSettings.VorschauStartDate > date)
                 {
-                    result.JoinMethod = this._preferenceSettings.ReferencePlan;
+                    result.RefPlan = this._preferenceSettings.ReferencePlan;
                 }
                 else
                 {
-                    result.JoinMethod = this._preferenceSettings.VorschauRefPlan;
+                    result.RefPlan = this._preferenceSettings.VorschauRefPlan;
                 }
                 DateTime firstDayOfWeek = date.getFirstDayOfWeek();
                 // Works on a new LineStream built from the chosen plan and moved to this week's
                 // first day. The course units below are then changed on that object, not on the
                 // one kept in the preferences.
-                result.JoinMethod = new LineStream(result.JoinMethod, true);
-                result.JoinMethod.StartDatum = firstDayOfWeek;
-                var diagSettings = result.JoinMethod.AggregateTage();
+                result.RefPlan = new LineStream(result.RefPlan, true);
+                result.RefPlan.StartDatum = firstDayOfWeek;
+                var diagSettings = result.RefPlan.AggregateTage();
                 diagSettings.SetRefPlanUnit(true);
                 diagSettings.SetBerechnet(false);
 
-                foreach (var refTE in result.JoinMethod.GetAllEinheiten())
+                foreach (var refTE in result.RefPlan.GetAllEinheiten())
                 {
                     // Course units keep their weekday, or the weekday of their base unit, moved
                     // into this week. They are locked so planning cannot change or move them.
@@ -956,31 +956,31 @@ namespace ObraNex.MAT.Models.Training
                 }
             }
 
-            result.OrderPackage = tmpSollVorgabe.BasisWerteinheiten;
-            result.RegisterConnection = tmpSollVorgabe.CombinedWE;
-            result.RemoveOptions = new LineToken(tmpSollVorgabe.SollKategorieVerteilung);
-            result.RebuildRegistry = new DirectoryService(tmpSollVorgabe.SollWiderstandsVerteilung);
-            result.FormatActivator();
+            result.BasisWerteinheiten = tmpSollVorgabe.BasisWerteinheiten;
+            result.CombinedWE = tmpSollVorgabe.CombinedWE;
+            result.KategorieVerteilung = new LineToken(tmpSollVorgabe.SollKategorieVerteilung);
+            result.WiderstandsVerteilung = new DirectoryService(tmpSollVorgabe.SollWiderstandsVerteilung);
+            result.ScaleDistributions();
 
             if (_preferenceSettings.Ziel != null)
             {
-                result.SelectStub = this.getTEMsByCatalogID(_preferenceSettings.Ziel.ID, false);
+                result.KatalogTEs = this.getTEMsByCatalogID(_preferenceSettings.Ziel.ID, false);
             }
             else
             {
-                result.SelectStub = this.getTEMsByCatalogID(Guid.Empty, false);
+                result.KatalogTEs = this.getTEMsByCatalogID(Guid.Empty, false);
             }
 
             // Hard filtering runs before the deep copy, so the copies already exclude units the
             // athlete cannot do.
-            result.CloseMenuItem = TrainingModelTools.createDeepTEListCopy(getHardFilteredTEs(result.SelectStub));
+            result.FilteredTEs = TrainingModelTools.createDeepTEListCopy(getHardFilteredTEs(result.KatalogTEs));
 
             List<TrainingEinheitModel> backupTEList = this.getTEMsByCatalogID(new Guid(BackupTemplateID), false);
             result.BackupTEs = TrainingModelTools.createDeepTEListCopy(getHardFilteredTEs(backupTEList));
 
             // Planning flags are reset on all three lists, so no unit starts out computed, movable
             // or required.
-            foreach (var te in result.SelectStub)
+            foreach (var te in result.KatalogTEs)
             {
                 te.Berechnet = false;
                 te.Moveable = false;
@@ -989,7 +989,7 @@ namespace ObraNex.MAT.Models.Training
                 te.Wettkampf = false;
             }
 
-            foreach (var te in result.CloseMenuItem)
+            foreach (var te in result.FilteredTEs)
             {
                 te.Berechnet = false;
                 te.Moveable = false;
@@ -1009,11 +1009,11 @@ namespace ObraNex.MAT.Models.Training
 
             if (tmpSollVorgabe.ActivePhase)
             {
-                result.OpenDeployment = true;
+                result.ActivePhase = true;
             }
             else
             {
-                result.OpenDeployment = false;
+                result.ActivePhase = false;
             }
 
             return result;

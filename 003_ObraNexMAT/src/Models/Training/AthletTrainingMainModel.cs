@@ -720,13 +720,13 @@ namespace ObraNex.MAT.Models.Training
             }
             //Wenn die Verbindungen fehlen, stimmt die Datenbank auf dem Server höchst wahrscheinlich nicht und es ist durch 
             //Daten auf der Datenbank verständlich der falsche Trainingsplan entstanden.
-            if (menu.RegisterConnection < 100)
+            if (menu.CombinedWE < 100)
             {
                 report?.addTextNextLine(Strings.CalcPlanResult_Plan_ProblemWithServer, ConsoleReport.LinePriority.medium);
                 return null;
             }
 
-            report?.addTextNextLine($"Einstellungen Mengenstrukturen:{menu.SelectStub.Count}, Länge:{menu.CloseMenuItem.Count}", ConsoleReport.LinePriority.verbose);
+            report?.addTextNextLine($"Einstellungen Mengenstrukturen:{menu.KatalogTEs.Count}, Länge:{menu.FilteredTEs.Count}", ConsoleReport.LinePriority.verbose);
             DockingPaneAttribute mes = new DockingPaneAttribute();
             mes.HideSolution    = menu;
             mes.OpenImage       = 1;
@@ -799,27 +799,27 @@ namespace ObraNex.MAT.Models.Training
             // is overwritten.
             if(sv == null)
             {
-                if (menu.JoinFunction != null)
+                if (menu.SollVorgabe != null)
                 {
-                    menu.JoinFunction.saveToDB();
+                    menu.SollVorgabe.saveToDB();
                 }
             }
             else
             {
-                if(menu.JoinFunction != null)
+                if(menu.SollVorgabe != null)
                 {
-                    menu.JoinFunction.ID = sv.ID;
-                    bool ergSave = menu.JoinFunction.saveToDB();
+                    menu.SollVorgabe.ID = sv.ID;
+                    bool ergSave = menu.SollVorgabe.saveToDB();
                 }
             }
 
-            if ( menu.RegisterConnection < 100)
+            if ( menu.CombinedWE < 100)
             {
                 report?.addTextNextLine(Strings.CalcPlanResult_Week_ProblemWithServer, ConsoleReport.LinePriority.high);
                 return false;
             }
 
-            report?.addTextNextLine($"Einstellungen Mengenstrukturen:{menu.SelectStub.Count}, Länge:{menu.CloseMenuItem.Count}", ConsoleReport.LinePriority.verbose);
+            report?.addTextNextLine($"Einstellungen Mengenstrukturen:{menu.KatalogTEs.Count}, Länge:{menu.FilteredTEs.Count}", ConsoleReport.LinePriority.verbose);
 
             // Calculated units from the working day to the week's end are removed on the UI thread
             // before the remaining plan is read back.
@@ -827,9 +827,9 @@ namespace ObraNex.MAT.Models.Training
             LineStream trainingplan = getTPFromTo(startDay, lastWeekDay, planDayFirst);
             // More units than the setup expects means the existing week cannot be reconciled, so
             // the week is abandoned.
-            if (trainingplan.SummeWE > menu.RegisterConnection) 
+            if (trainingplan.SummeWE > menu.CombinedWE) 
             {
-                report?.addTextNextLine($"TE ohne Verbindung: {trainingplan.SummeWE - menu.RegisterConnection} Für Wochenstart {startDay.ToShortDateString()} wurde ein inkonsistenter Trainingsplan erstellt!", ConsoleReport.LinePriority.high);
+                report?.addTextNextLine($"TE ohne Verbindung: {trainingplan.SummeWE - menu.CombinedWE} Für Wochenstart {startDay.ToShortDateString()} wurde ein inkonsistenter Trainingsplan erstellt!", ConsoleReport.LinePriority.high);
                 return false;
             }
 
@@ -840,7 +840,7 @@ namespace ObraNex.MAT.Models.Training
             if (_athletTrainingData.PreferenceSettings != null && _athletTrainingData.PreferenceSettings.UebungsVarianz == 0)
             {
                 //bekommt die eigentliche Woche
-                updateTimePenalty(menu.CloseMenuItem, date);
+                updateTimePenalty(menu.FilteredTEs, date);
                 for (int i = 1; i < 5; i += 2)
                 {
                     //Die folgenden Wochen
