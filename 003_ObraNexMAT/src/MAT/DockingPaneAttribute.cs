@@ -13,7 +13,7 @@ namespace MAT
     public class DockingPaneAttribute
     {
         public const int queryHandle = 7;
-        private MenuItemStack userData;
+        private MenuItemStack setupData;
         private const double colorToken = 30;
         /// <summary>
         /// Für den Erzeugungszytklus der zuref.
@@ -24,31 +24,31 @@ namespace MAT
         /// <summary>
         /// Die eingehenden Trainingsbelege für den Algorithums.
         /// </summary>
-        public MenuItemStack HideSolution
+        public MenuItemStack SetupData
         {
             get
             {
-                return this.userData;
+                return this.setupData;
             }
             set
             {
-                this.userData = value;
+                this.setupData = value;
             }
         }
-        private TEMCacheModel captionLength;
+        private TEMCacheModel temCache;
         /// <summary>
         /// Die Sammlung der eingehenden Daten.
         /// Wird benutzt, um Szenarios zu vergleichen.
         /// </summary>
-        public TEMCacheModel FindTreeNode
+        public TEMCacheModel TEMCache
         {
             get
             {
-                return this.captionLength;
+                return this.temCache;
             }
             set
             {
-                this.captionLength = value;
+                this.temCache = value;
             }
         }
         private int lockHeader = 200;
@@ -66,19 +66,19 @@ namespace MAT
                 this.lockHeader = value;
             }
         }
-        private ConsoleReport cancelEnabled;
+        private ConsoleReport report;
         /// <summary>
         /// Alle Status-, Fehler- und sonstige Mitteilungen werden darüber protokolliert.
         /// </summary>
-        public ConsoleReport SaveDisk
+        public ConsoleReport Report
         {
             get
             {
-                return this.cancelEnabled;
+                return this.report;
             }
             set
             {
-                this.cancelEnabled = value;
+                this.report = value;
             }
         }
         #endregion
@@ -89,78 +89,78 @@ namespace MAT
         /// Falls eine Verarbeitung nicht möglich ist, wird <c>null/Nothing</c> zurückgegebend.
         /// </summary>
         /// <returns>Der beste Trainingsplan oder im Fehlerfall <c>null/Nothing</c> zurückgegeben..</returns>
-        public LineStream SortEmulator(LineStream queryHandle, DialogOptions colorToken)
+        public LineStream FindBestPlan(LineStream plan, DialogOptions additionalTEs)
         {
             // Without member data, or when CheckSettings reports that no plan can be worked out,
             // null is returned before any logging or plan building.
-            if (this.userData == null || !this.userData.CheckSettings())
+            if (this.setupData == null || !this.setupData.CheckSettings())
             {
                 return null;
             }
             // The working plan starts as a copy of the given plan, or as an empty plan when none
-            // is given, and then receives the colorToken units.
+            // is given, and then receives the additionalTEs units.
             DialogOptions queryHandleio = null;
-            if (queryHandle != null)
+            if (plan != null)
             {
-                queryHandleio = queryHandle.AggregateTage();
+                queryHandleio = plan.AggregateTage();
             }
             else
             {
                 queryHandleio = new DialogOptions();
             }
-            queryHandleio.Add(colorToken);
-            if (this.cancelEnabled != null)
+            queryHandleio.Add(additionalTEs);
+            if (this.report != null)
             {
-                this.cancelEnabled.addTextNextLine(GroupSettings.BatchBuildMenu(341194), ConsoleReport.LinePriority.Detail);
+                this.report.addTextNextLine(GroupSettings.BatchBuildMenu(341194), ConsoleReport.LinePriority.Detail);
             }
             // The builder runs for 50 and is capped at a tenth of WEPerTrainingDay. The same
             // builder serves both the early return and the improved plan, so these settings apply
             // to both paths.
             StreamHelper openImage = new StreamHelper
             {
-                SelectedDays = this.userData.TrainingDays,
+                SelectedDays = this.setupData.TrainingDays,
                 MaxTrainingPerDay = 50,
-                Console = this.cancelEnabled
+                Console = this.report
             };
-            if (queryHandle != null)
+            if (plan != null)
             {
-                openImage.StartPlanningDay = queryHandle.StartDatum;
+                openImage.StartPlanningDay = plan.StartDatum;
             }
-            openImage.ExpectedGradient = this.userData.WEPerTrainingDay * 0.1;
+            openImage.ExpectedGradient = this.setupData.WEPerTrainingDay * 0.1;
             // If the merged plan already reaches the target volume, the candidate search is
             // skipped and this plan is built as it stands.
-            if (queryHandleio.SummeWE >= this.userData.CombinedWE)
+            if (queryHandleio.SummeWE >= this.setupData.CombinedWE)
             {
                 // Es gibt bereits eine Lösung, die eine alle Ziele erfüllt
-                if (this.cancelEnabled != null)
+                if (this.report != null)
                 {
-                    this.cancelEnabled.addTextNextLine(GroupSettings.BatchBuildMenu(341253), ConsoleReport.LinePriority.Medium);
+                    this.report.addTextNextLine(GroupSettings.BatchBuildMenu(341253), ConsoleReport.LinePriority.Medium);
                 }
                 openImage.Template = queryHandleio;
                 openImage.Distribute(true);
                 return openImage.DaysDict;
             }
             DialogOptions containerSet = null;
-            if (this.cancelEnabled != null)
+            if (this.report != null)
             {
-                this.cancelEnabled.addTextNextLine(GroupSettings.BatchBuildMenu(341326), ConsoleReport.LinePriority.Medium);
+                this.report.addTextNextLine(GroupSettings.BatchBuildMenu(341326), ConsoleReport.LinePriority.Medium);
             }
-            // FormatLine returns its candidates ranked best first, so First() takes the best of
+            // AddCombinations returns its candidates ranked best first, so First() takes the best of
             // them. The list is never empty, because the ranking tree always receives the start
             // plan.
-            DialogOptions SetContent = FormatLine(queryHandleio).First();
-            if (this.cancelEnabled != null)
+            DialogOptions SetContent = AddCombinations(queryHandleio).First();
+            if (this.report != null)
             {
-                this.cancelEnabled.addTextNextLine(GroupSettings.BatchBuildMenu(341359), ConsoleReport.LinePriority.Medium);
+                this.report.addTextNextLine(GroupSettings.BatchBuildMenu(341359), ConsoleReport.LinePriority.Medium);
             }
             // The chosen candidate is scaled up toward the volume targets before it is built into
             // the result.
-            containerSet = DetachDrive(SetContent);
+            containerSet = ScaleUp(SetContent);
             // Diese Lösung muss noch bis zum Ende verbessert werden
             openImage.Template = containerSet;
-            if (this.cancelEnabled != null)
+            if (this.report != null)
             {
-                this.cancelEnabled.addTextNextLine(GroupSettings.BatchBuildMenu(341390), ConsoleReport.LinePriority.Medium);
+                this.report.addTextNextLine(GroupSettings.BatchBuildMenu(341390), ConsoleReport.LinePriority.Medium);
             }
             bool connectedMenu = openImage.Distribute(true);
             return openImage.DaysDict;
@@ -170,46 +170,46 @@ namespace MAT
         /// Dies ist die eigentlich Haupt-Funktion des Ermittlungs-Algorithmus.
         /// </summary>
         /// <returns>Eine Sammlung aller erstellbaren Pläne.</returns>
-        public LineStream FreePackage(LineStream queryHandle)
+        public LineStream ImprovePlan(LineStream plan)
         {
-            if (this.userData == null || queryHandle == null)
+            if (this.setupData == null || plan == null)
             {
-                return queryHandle;
+                return plan;
             }
-            if (this.cancelEnabled != null)
+            if (this.report != null)
             {
-                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(341429), this.userData.Date), ConsoleReport.LinePriority.Medium);
+                this.report.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(341429), this.setupData.Date), ConsoleReport.LinePriority.Medium);
             }
             System.Diagnostics.Stopwatch queryHandleio = new Stopwatch();
             queryHandleio.Start();
             // The search always works on a copy of the plan, so the caller's plan stays unchanged.
-            LineStream containerSet = new LineStream(queryHandle, true);
-            if (this.userData.UseRefPlan == true && this.userData.RefPlan != null)
+            LineStream containerSet = new LineStream(plan, true);
+            if (this.setupData.UseRefPlan == true && this.setupData.RefPlan != null)
             {
-                containerSet.MergeWeekAligned(this.userData.RefPlan);
+                containerSet.MergeWeekAligned(this.setupData.RefPlan);
             }
             DialogOptions userData = containerSet.AggregateTage();
             // Units from CloseRegistry are added only when UseRefPlan is not set. When it is
             // set, the RefPlan path above is used instead.
-            if (this.userData.UseRefPlan != true)
+            if (this.setupData.UseRefPlan != true)
             {
-                if (this.userData.CloseRegistry != null && this.userData.CloseRegistry.Count > 0)
+                if (this.setupData.CloseRegistry != null && this.setupData.CloseRegistry.Count > 0)
                 {
-                    userData.Add(this.userData.CloseRegistry);
+                    userData.Add(this.setupData.CloseRegistry);
                 }
             }
-            if (this.cancelEnabled != null)
+            if (this.report != null)
             {
-                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(341482), queryHandle.SummeWE, userData.SummeWE), ConsoleReport.LinePriority.Medium);
+                this.report.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(341482), plan.SummeWE, userData.SummeWE), ConsoleReport.LinePriority.Medium);
             }
             // A positive gap means the plan's volume is above the target. Example: volume 130
             // against a target of 100 gives 30.
-            double queryHandlecord = userData.SummeWE - this.userData.CombinedWE;
-            double openImageSam = userData.Verteilung.Distance(this.userData.WiderstandsVerteilung, true);
-            double connectedValues = userData.KatVerteilung.RebuildFunction(this.userData.KategorieVerteilung);
-            if (this.cancelEnabled != null)
+            double queryHandlecord = userData.SummeWE - this.setupData.CombinedWE;
+            double openImageSam = userData.Verteilung.Distance(this.setupData.WiderstandsVerteilung, true);
+            double connectedValues = userData.KatVerteilung.RebuildFunction(this.setupData.KategorieVerteilung);
+            if (this.report != null)
             {
-                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(341624), queryHandlecord, openImageSam, connectedValues), ConsoleReport.LinePriority.Medium);
+                this.report.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(341624), queryHandlecord, openImageSam, connectedValues), ConsoleReport.LinePriority.Medium);
             }
             // Gehalten für den Vergleich
             ServerTree queryHandlework = new ServerTree()
@@ -217,75 +217,75 @@ namespace MAT
                 MaxSize = 0
             };
             // The -10 passed to CalcPenalty is the same value used in every other scoring call
-            // in this class. Only FormatLine passes a different value.
-            userData.Penalty = ConfigStack.CalcPenalty(userData, -10, this.userData);
+            // in this class. Only AddCombinations passes a different value.
+            userData.Penalty = ConfigStack.CalcPenalty(userData, -10, this.setupData);
             bool lockHeader = queryHandlework.Insert(userData);
             // Versuche den Abstand zu verbessern
             // Wenn der Abstand größer/kleiner 10% ist (und z.B. eine alternative HB vorhanden ist und z.B. nicht die Gehzeit)
-            if (Math.Abs(queryHandlecord) > this.userData.CombinedWE * 0.1 + 3.0)
+            if (Math.Abs(queryHandlecord) > this.setupData.CombinedWE * 0.1 + 3.0)
             {
-                // A gap above the target removes and swaps units through DetachServer. A gap below
-                // it adds combinations through FormatLine.
+                // A gap above the target removes and swaps units through ReducePlan. A gap below
+                // it adds combinations through AddCombinations.
                 if (queryHandlecord > 3.0)
                 {
-                    bool fshHelp = queryHandlework.InsertRange(this.DetachServer(userData));
+                    bool fshHelp = queryHandlework.InsertRange(this.ReducePlan(userData));
                 }
                 else
                 {
-                    bool fshCalendar = queryHandlework.InsertRange(this.FormatLine(userData));
+                    bool fshCalendar = queryHandlework.InsertRange(this.AddCombinations(userData));
                 }
             }
-            openImageSam = queryHandlework.FirstNode.Verteilung.Distance(this.userData.WiderstandsVerteilung, true);
+            openImageSam = queryHandlework.FirstNode.Verteilung.Distance(this.setupData.WiderstandsVerteilung, true);
             // The pool alternatives are tried only when the first distance is at least 10 % of
             // VerteilungScale. This second distance is then measured on the current best candidate in
             // the tree.
-            if (!(Math.Abs(openImageSam) < this.userData.VerteilungScale * 0.1))
+            if (!(Math.Abs(openImageSam) < this.setupData.VerteilungScale * 0.1))
             {
                 foreach (DialogOptions formatText in queryHandlework.GetNodes())
                 {
-                    bool result = queryHandlework.InsertRange(this.BatchBuildControl(formatText));
+                    bool result = queryHandlework.InsertRange(this.ReplaceWithPoolTEs(formatText));
                 }
                 if (queryHandlework.FirstNode != null)
                 {
                     if (queryHandlework.FirstNode.Verteilung != null)
                     {
-                        openImageSam = queryHandlework.FirstNode.Verteilung.Distance(this.userData.WiderstandsVerteilung, true);
-                        connectedValues = queryHandlework.FirstNode.KatVerteilung.RebuildFunction(this.userData.KategorieVerteilung);
-                        // A third round, using the JoinDevice swaps, runs only while the
+                        openImageSam = queryHandlework.FirstNode.Verteilung.Distance(this.setupData.WiderstandsVerteilung, true);
+                        connectedValues = queryHandlework.FirstNode.KatVerteilung.RebuildFunction(this.setupData.KategorieVerteilung);
+                        // A third round, using the ReplaceWithFilteredTEs swaps, runs only while the
                         // KatVerteilung distance of the best candidate stays above 10 % of
                         // KategorieScale.
-                        if (Math.Abs(connectedValues) > this.userData.KategorieScale * 0.1)
+                        if (Math.Abs(connectedValues) > this.setupData.KategorieScale * 0.1)
                         {
-                            if (this.cancelEnabled != null)
+                            if (this.report != null)
                             {
-                                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(341782), connectedValues), ConsoleReport.LinePriority.Additional);
+                                this.report.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(341782), connectedValues), ConsoleReport.LinePriority.Additional);
                             }
                             foreach (DialogOptions queryHandlefCollection in queryHandlework.GetNodes())
                             {
-                                bool queryHandleDialog = queryHandlework.InsertRange(this.JoinDevice(queryHandlefCollection));
+                                bool queryHandleDialog = queryHandlework.InsertRange(this.ReplaceWithFilteredTEs(queryHandlefCollection));
                             }
                         }
                     }
                 }
             }
             int connectedMenu = queryHandlework.RemoveDuplicates();
-            // EditAssembly is called twice to make two separate copies of the same ranked set. The
+            // CopyPlans is called twice to make two separate copies of the same ranked set. The
             // first copy is kept as it is. The second copy is scaled up below, so both the raw and
             // the scaled plans compete in the ranking.
-            List<DialogOptions> queryHandlecalled = this.EditAssembly(queryHandlework.GetNodes());
-            List<DialogOptions> connectedPlay = this.EditAssembly(queryHandlework.GetNodes());
+            List<DialogOptions> queryHandlecalled = this.CopyPlans(queryHandlework.GetNodes());
+            List<DialogOptions> connectedPlay = this.CopyPlans(queryHandlework.GetNodes());
             queryHandleio.Stop();
-            if (this.cancelEnabled != null)
+            if (this.report != null)
             {
-                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(341893), queryHandlecalled.Count, queryHandlecalled.First().Penalty, queryHandleio.ElapsedMilliseconds), ConsoleReport.LinePriority.Detail);
+                this.report.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(341893), queryHandlecalled.Count, queryHandlecalled.First().Penalty, queryHandleio.ElapsedMilliseconds), ConsoleReport.LinePriority.Detail);
             }
             queryHandleio.Restart();
             foreach (DialogOptions componentValid in connectedPlay)
             {
-                this.DetachDrive(componentValid);
+                this.ScaleUp(componentValid);
                 componentValid.Recalculate();
                 // Each scaled copy is scored again, because scaling changes its volumes.
-                componentValid.Penalty = ConfigStack.CalcPenalty(componentValid, -10, this.userData);
+                componentValid.Penalty = ConfigStack.CalcPenalty(componentValid, -10, this.setupData);
             }
             queryHandlecalled.AddRange(connectedPlay);
             // Die neuen Einheiten sollen vorrangig sein
@@ -299,30 +299,30 @@ namespace MAT
             }
             List<DialogOptions> openImagetest = queryHandlecalled.GetRange(0, openIndex);
             openImagetest[0].Recalculate();
-            if (this.cancelEnabled != null)
+            if (this.report != null)
             {
-                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342041), openImagetest.First().Penalty, queryHandleio.ElapsedMilliseconds), ConsoleReport.LinePriority.Detail);
+                this.report.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342041), openImagetest.First().Penalty, queryHandleio.ElapsedMilliseconds), ConsoleReport.LinePriority.Detail);
             }
             queryHandleio.Restart();
             int openCount = 30;
-            if (queryHandle != null)
+            if (plan != null)
             {
                 // The builder runs for the number of whole days since StartDatum. The 30
                 // applies only when no plan is given.
-                openCount = (DateTime.Now - queryHandle.StartDatum).Days;
+                openCount = (DateTime.Now - plan.StartDatum).Days;
             }
             LineStream edit = null;
             List<LineStream> openUri = new List<LineStream>();
             StreamHelper sort = new StreamHelper
             {
-                SelectedDays = this.userData.RemainingTrainingDays,
-                Console = this.cancelEnabled,
+                SelectedDays = this.setupData.RemainingTrainingDays,
+                Console = this.report,
                 MaxTrainingPerDay = openCount,
-                StartPlanningDay = queryHandle.StartDatum
+                StartPlanningDay = plan.StartDatum
             };
             // The builder gets a tenth of BasisWerteinheiten, but never less than 5. Example: a
             // BasisWerteinheiten of 30 gives 3, which is raised to 5.
-            sort.ExpectedGradient = this.userData.BasisWerteinheiten / 10.0;
+            sort.ExpectedGradient = this.setupData.BasisWerteinheiten / 10.0;
             if (sort.ExpectedGradient < 5)
             {
                 sort.ExpectedGradient = 5;
@@ -338,9 +338,9 @@ namespace MAT
                 openUri.Add(edit);
             }
             queryHandleio.Stop();
-            if (this.cancelEnabled != null)
+            if (this.report != null)
             {
-                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342146), queryHandleio.ElapsedMilliseconds), ConsoleReport.LinePriority.Detail);
+                this.report.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342146), queryHandleio.ElapsedMilliseconds), ConsoleReport.LinePriority.Detail);
             }
             return openUri[0];
         }
@@ -349,26 +349,26 @@ namespace MAT
         /// Der Trainingsplan wird "hochskaliert".
         /// Nur die Trainingsumfänge (Wiederholungen/Gewicht) werden angehoben.
         /// </summary>
-        /// <param name="queryHandle">Der Trainingsplan.</param>
+        /// <param name="plan">Der Trainingsplan.</param>
         /// <returns>Der Trainingsplan mit verbesserten Trainingsumfängen.</returns>
-        private DialogOptions DetachDrive(DialogOptions queryHandle)
+        private DialogOptions ScaleUp(DialogOptions plan)
         {
-            if (queryHandle == null || this.userData == null)
+            if (plan == null || this.setupData == null)
             {
-                return queryHandle;
+                return plan;
             }
-            List<UEbungModel> colorToken = queryHandle.FindOptions(true);
+            List<UEbungModel> colorToken = plan.FindOptions(true);
             if (colorToken == null)
             {
-                return queryHandle;
+                return plan;
             }
-            if (this.cancelEnabled != null)
+            if (this.report != null)
             {
-                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342211), colorToken.Count), ConsoleReport.LinePriority.Additional);
+                this.report.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342211), colorToken.Count), ConsoleReport.LinePriority.Additional);
             }
-            if (!this.userData.CheckBaseSettings())
+            if (!this.setupData.CheckBaseSettings())
             {
-                return queryHandle;
+                return plan;
             }
             double containerSet = 0.0;
             double SetContent = 0.0;
@@ -381,15 +381,15 @@ namespace MAT
                 // Erster Durchlauf
                 // Alle Belastungsbereich-Typen 13 - 2 (Koordination - Schnellkraft)
                 // In 13 beginnen, da hier ggf noch Luft für die Umverteilung besteht
-                DirectoryService PopMenu = new DirectoryService(this.userData.WiderstandsVerteilung);
+                DirectoryService PopMenu = new DirectoryService(this.setupData.WiderstandsVerteilung);
                 // The gaps are worked out again in every pass, from the plan as it stands after
                 // the previous pass.
-                bool userData = PopMenu.Subtract(queryHandle.Verteilung);
+                bool userData = PopMenu.Subtract(plan.Verteilung);
                 // Lokal
                 containerSet = PopMenu.values[queryHandleKategoryBereich];
                 int openMethod = 0;
                 // Letzten Wert merken
-                while (Math.Abs(containerSet) > this.userData.VerteilungScale / 10.0 && openMethod < colorToken.Count)
+                while (Math.Abs(containerSet) > this.setupData.VerteilungScale / 10.0 && openMethod < colorToken.Count)
                 {
                     // Aktuelle Übung
                     methodParameters = colorToken[openMethod];
@@ -423,11 +423,11 @@ namespace MAT
                 }
                 // The plan totals are worked out again after each pass, so the next pass sees the
                 // updated values.
-                queryHandle.Recalculate();
+                plan.Recalculate();
             }
             // Bei der Verteilung zu viel übrig?
-            queryHandle.Recalculate();
-            return queryHandle;
+            plan.Recalculate();
+            return plan;
         }
         /// <summary>
         /// This builds candidates by replacing each modifiable unit that is not required with every
@@ -435,24 +435,24 @@ namespace MAT
         /// work stops after the first unit that ends past 10 seconds, and the ranked candidates are
         /// returned. Missing data or an empty plan returns an empty list.
         /// </summary>
-        private List<DialogOptions> BatchBuildControl(DialogOptions queryHandle)
+        private List<DialogOptions> ReplaceWithPoolTEs(DialogOptions plan)
         {
             List<DialogOptions> containerSet = new List<DialogOptions>();
-            if (queryHandle == null || this.userData == null)
+            if (plan == null || this.setupData == null)
             {
                 return containerSet;
             }
-            if (!this.userData.CheckBaseSettings())
+            if (!this.setupData.CheckBaseSettings())
             {
                 return containerSet;
             }
-            if (queryHandle.Einheiten == null || queryHandle.Einheiten.Count < 1)
+            if (plan.Einheiten == null || plan.Einheiten.Count < 1)
             {
                 return containerSet;
             }
-            if (this.cancelEnabled != null)
+            if (this.report != null)
             {
-                this.cancelEnabled.addTextNextLine(GroupSettings.BatchBuildMenu(342284), ConsoleReport.LinePriority.High);
+                this.report.addTextNextLine(GroupSettings.BatchBuildMenu(342284), ConsoleReport.LinePriority.High);
             }
             DialogOptions setValue = null;
             DialogOptions method = null;
@@ -460,14 +460,14 @@ namespace MAT
             {
                 MaxSize = 0
             };
-            queryHandle.Penalty = ConfigStack.CalcPenalty(queryHandle, -10, this.userData);
-            bool keyModifierFlags = operations.Insert(queryHandle);
+            plan.Penalty = ConfigStack.CalcPenalty(plan, -10, this.setupData);
+            bool keyModifierFlags = operations.Insert(plan);
             // This is a counter for the log only. It starts at 1 and grows by 10 for each
             // candidate.
             int methodBase = 1;
             Stopwatch methodParameters = new Stopwatch();
             methodParameters.Start();
-            foreach (TrainingEinheitModel updateDialog in queryHandle.Einheiten)
+            foreach (TrainingEinheitModel updateDialog in plan.Einheiten)
             {
                 if (updateDialog.ModifyAble && !updateDialog.MustInclude)
                 {
@@ -478,14 +478,14 @@ namespace MAT
                         {
                             // The unit is removed once, and each pool entry is then added to a
                             // fresh copy of this reduced plan.
-                            setValue = new DialogOptions(queryHandle);
+                            setValue = new DialogOptions(plan);
                             setValue.Remove(updateDialog);
                             method = null;
                             foreach (TrainingEinheitModel loadValue in openIndex)
                             {
                                 method = new DialogOptions(setValue);
                                 method.Add(loadValue);
-                                method.Penalty = ConfigStack.CalcPenalty(method, -10, this.userData);
+                                method.Penalty = ConfigStack.CalcPenalty(method, -10, this.setupData);
                                 operations.Insert(method);
                                 methodBase += 10;
                             }
@@ -497,16 +497,16 @@ namespace MAT
                 }
                 if (methodParameters.ElapsedMilliseconds > 10000)
                 {
-                    if (this.cancelEnabled != null)
+                    if (this.report != null)
                     {
-                        this.cancelEnabled.addTextNextLine(GroupSettings.BatchBuildMenu(342327), ConsoleReport.LinePriority.High);
+                        this.report.addTextNextLine(GroupSettings.BatchBuildMenu(342327), ConsoleReport.LinePriority.High);
                     }
                     break;
                 }
             }
-            if (this.cancelEnabled != null)
+            if (this.report != null)
             {
-                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342370), methodBase, operations.FirstNode.Penalty), ConsoleReport.LinePriority.High);
+                this.report.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342370), methodBase, operations.FirstNode.Penalty), ConsoleReport.LinePriority.High);
             }
             // A final ranking runs before the candidates are read out, because the loop may have
             // stopped early.
@@ -519,48 +519,48 @@ namespace MAT
         /// die sich am Schlecht eines vorhandenen Trainingsplans angelehnt sind.
         /// Diese Person bestehen nur aus Poolübungen (ohne Millionen.
         /// </summary>
-        /// <param name="queryHandle">Der Trainingsplan.</param>
+        /// <param name="plan">Der Trainingsplan.</param>
         /// <returns>Eine Kandidaten-Menge.</returns>
-        private List<DialogOptions> JoinDevice(DialogOptions queryHandle)
+        private List<DialogOptions> ReplaceWithFilteredTEs(DialogOptions plan)
         {
             // Der zu verbessernde Kandidat.
             List<DialogOptions> containerSet = new List<DialogOptions>();
-            if (queryHandle == null || this.userData == null)
+            if (plan == null || this.setupData == null)
             {
                 return containerSet;
             }
             // Sind die notwendigen Daten da?
-            if (!this.userData.CheckBaseSettings())
+            if (!this.setupData.CheckBaseSettings())
             {
                 return containerSet;
             }
-            if (queryHandle.Einheiten == null || queryHandle.Einheiten.Count < 1)
+            if (plan.Einheiten == null || plan.Einheiten.Count < 1)
             {
                 return containerSet;
             }
-            if (this.cancelEnabled != null)
+            if (this.report != null)
             {
-                this.cancelEnabled.addTextNextLine(GroupSettings.BatchBuildMenu(342540), ConsoleReport.LinePriority.High);
+                this.report.addTextNextLine(GroupSettings.BatchBuildMenu(342540), ConsoleReport.LinePriority.High);
             }
-            List<TrainingEinheitModel> setValue = new List<TrainingEinheitModel>(this.userData.FilteredTEs);
+            List<TrainingEinheitModel> setValue = new List<TrainingEinheitModel>(this.setupData.FilteredTEs);
             DialogOptions method = null;
             DialogOptions operations = null;
             ServerTree methodBase = new ServerTree()
             {
                 MaxSize = 0
             };
-            queryHandle.Penalty = ConfigStack.CalcPenalty(queryHandle, -10, this.userData);
-            methodBase.Insert(queryHandle);
+            plan.Penalty = ConfigStack.CalcPenalty(plan, -10, this.setupData);
+            methodBase.Insert(plan);
             int methodParameters = 1;
             Stopwatch updateDialog = new Stopwatch();
             updateDialog.Start();
-            foreach (TrainingEinheitModel openIndex in queryHandle.Einheiten)
+            foreach (TrainingEinheitModel openIndex in plan.Einheiten)
             {
                 if (openIndex.ModifyAble && !openIndex.MustInclude && setValue != null)
                 {
                     if (setValue.Count > 0)
                     {
-                        method = new DialogOptions(queryHandle);
+                        method = new DialogOptions(plan);
                         method.Remove(openIndex);
                         // Hier werden die Kandidatenpläne gesammelt
                         operations = null;
@@ -569,7 +569,7 @@ namespace MAT
                             operations = new DialogOptions(method);
                             // Diese Übung soll vorrangig sein
                             operations.Add(loadValue);
-                            operations.Penalty = ConfigStack.CalcPenalty(operations, -10, this.userData);
+                            operations.Penalty = ConfigStack.CalcPenalty(operations, -10, this.setupData);
                             methodBase.Insert(operations);
                             methodParameters += 10;
                         }
@@ -578,16 +578,16 @@ namespace MAT
                 }
                 if (updateDialog.ElapsedMilliseconds > 10000)
                 {
-                    if (this.cancelEnabled != null)
+                    if (this.report != null)
                     {
-                        this.cancelEnabled.addTextNextLine(GroupSettings.BatchBuildMenu(342589), ConsoleReport.LinePriority.High);
+                        this.report.addTextNextLine(GroupSettings.BatchBuildMenu(342589), ConsoleReport.LinePriority.High);
                     }
                     break;
                 }
             }
-            if (this.cancelEnabled != null)
+            if (this.report != null)
             {
-                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342634), methodParameters, methodBase.FirstNode.Penalty), ConsoleReport.LinePriority.High);
+                this.report.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342634), methodParameters, methodBase.FirstNode.Penalty), ConsoleReport.LinePriority.High);
             }
             // A final ranking runs before the candidates are read out, because the loop may have
             // stopped early.
@@ -601,19 +601,19 @@ namespace MAT
         /// Dieses Feature liefert gute Ergebnisse, wenn der Trainingsplan noch qualitativ nachgebessert werden soll.
         /// Die Random-Variante "SearchPlanProject" alternativen Trainingsplan über Zufallsalgorithmus erstellen.
         /// </summary>
-        /// <param name="queryHandle">Der Trainingsplan.</param>
+        /// <param name="plan">Der Trainingsplan.</param>
         /// <returns>Eine Kandidaten-Menge.</returns>
-        private List<DialogOptions> FormatLine(DialogOptions queryHandle)
+        private List<DialogOptions> AddCombinations(DialogOptions plan)
         {
             // Kantidatenpläne
             List<DialogOptions> containerSet = new List<DialogOptions>();
             // Alle notwendigen Objekte müssen verfügbar sein
-            if (queryHandle == null || this.userData == null)
+            if (plan == null || this.setupData == null)
             {
                 return containerSet;
             }
             // Wird diese Funktion aufgerufen?
-            if (!this.userData.CheckSettings())
+            if (!this.setupData.CheckSettings())
             {
                 return containerSet;
             }
@@ -621,59 +621,59 @@ namespace MAT
             // With fewer than 100 units, only single-unit plans are made (a depth of 1), which
             // keeps the combination count small. Larger lists allow up to three units, capped at
             // 500 plans.
-            if (this.userData.FilteredTEs.Count < 100)
+            if (this.setupData.FilteredTEs.Count < 100)
             {
-                setValue = this.RebuildFunction(this.userData.FilteredTEs, 1, 443789132);
+                setValue = this.BuildCombinations(this.setupData.FilteredTEs, 1, 443789132);
             }
             else
             {
-                setValue = this.RebuildFunction(this.userData.FilteredTEs, 7, 3849144, 500);
+                setValue = this.BuildCombinations(this.setupData.FilteredTEs, 7, 3849144, 500);
             }
-            if (this.cancelEnabled != null)
+            if (this.report != null)
             {
-                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342788), this.userData.FilteredTEs.Count, setValue.Count), ConsoleReport.LinePriority.Additional);
+                this.report.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342788), this.setupData.FilteredTEs.Count, setValue.Count), ConsoleReport.LinePriority.Additional);
             }
             List<DialogOptions> method = new List<DialogOptions>();
-            method.Add(queryHandle);
+            method.Add(plan);
             // A positive value here means the plan is below the target. This sign is the opposite
-            // of the gap used in FreePackage.
-            double operations = this.userData.CombinedWE - queryHandle.SummeWE;
+            // of the gap used in ImprovePlan.
+            double operations = this.setupData.CombinedWE - plan.SummeWE;
             // Einer Kombination aus Großteile (Wert: 0,5) und "Randbemerkungen" (Wert: 3)
             int methodBase = (int)Math.Floor(Math.Abs(operations) * 0.01666666) + 3;
             if (operations > 3.0)
             {
-                if (this.cancelEnabled != null)
+                if (this.report != null)
                 {
-                    this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342938), operations), ConsoleReport.LinePriority.Additional);
+                    this.report.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(342938), operations), ConsoleReport.LinePriority.Additional);
                 }
                 double methodParameters = operations - 3.0;
                 // The step of 19 means this body runs exactly twice, for 0 and 19.
                 for (int updateDialog = 0; updateDialog < 20; updateDialog += 19)
                 {
-                    // SearchProject shuffles FilteredTEs in place, so the order of the member's
+                    // DrawRandomTEs shuffles FilteredTEs in place, so the order of the member's
                     // unit list changes.
-                    DialogOptions loadValue = this.SearchProject(this.userData.FilteredTEs, methodParameters);
+                    DialogOptions loadValue = this.DrawRandomTEs(this.setupData.FilteredTEs, methodParameters);
                     if (loadValue != null)
                     {
-                        loadValue.Add(queryHandle);
+                        loadValue.Add(plan);
                         method.Add(loadValue);
                     }
                 }
             }
-            if (this.cancelEnabled != null)
+            if (this.report != null)
             {
-                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(343080), method.Count), ConsoleReport.LinePriority.Additional);
+                this.report.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(343080), method.Count), ConsoleReport.LinePriority.Additional);
             }
-            DialogOptions openIndex = new DialogOptions(queryHandle);
+            DialogOptions openIndex = new DialogOptions(plan);
             // The starting score is kept twice. The first copy is compared against in the next
             // round, and the second feeds the 5 % value passed to CalcPenalty.
-            openIndex.Penalty = ConfigStack.CalcPenalty(queryHandle, -10, this.userData);
+            openIndex.Penalty = ConfigStack.CalcPenalty(plan, -10, this.setupData);
             // testNeue
             double modifyLiveSection = openIndex.Penalty;
             double[] commandValues = new double[] { openIndex.Penalty };
-            if (this.cancelEnabled != null)
+            if (this.report != null)
             {
-                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(343141), modifyLiveSection), ConsoleReport.LinePriority.Additional);
+                this.report.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(343141), modifyLiveSection), ConsoleReport.LinePriority.Additional);
             }
             ServerTree scoreInfo = new ServerTree()
             {
@@ -704,7 +704,7 @@ namespace MAT
                             passCarriageButtonNo.Add(passCarriageButtonBoolean);
                             // The new candidates are scored with 5 % of the previous round's best
                             // score, not with -10.
-                            passCarriageButtonNo.Penalty = ConfigStack.CalcPenalty(passCarriageButtonNo, modifyLiveSection * 0.05, this.userData);
+                            passCarriageButtonNo.Penalty = ConfigStack.CalcPenalty(passCarriageButtonNo, modifyLiveSection * 0.05, this.setupData);
                             // Do PLAY
                             bool sineLine = scoreInfo.Insert(passCarriageButtonNo);
                         }
@@ -715,9 +715,9 @@ namespace MAT
                     // this round are skipped.
                     if (showCarriageInfoReminder.ElapsedMilliseconds > 2000)
                     {
-                        if (this.cancelEnabled != null)
+                        if (this.report != null)
                         {
-                            this.cancelEnabled.addTextNextLine(GroupSettings.BatchBuildMenu(343214), ConsoleReport.LinePriority.Additional);
+                            this.report.addTextNextLine(GroupSettings.BatchBuildMenu(343214), ConsoleReport.LinePriority.Additional);
                         }
                         break;
                     }
@@ -730,9 +730,9 @@ namespace MAT
                 scoreValue = openIndex.Penalty < commandValues[0];
                 commandValues[0] = modifyLiveSection;
                 modifyLiveSection = openIndex.Penalty;
-                if (this.cancelEnabled != null)
+                if (this.report != null)
                 {
-                    this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(343231), modifyLiveSection, method.Count, scoreInfo.NodeCount()), ConsoleReport.LinePriority.Additional);
+                    this.report.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(343231), modifyLiveSection, method.Count, scoreInfo.NodeCount()), ConsoleReport.LinePriority.Additional);
                 }
                 // The next round expands the current ranked set instead of the starting plans.
                 method = scoreInfo.GetNodes();
@@ -742,13 +742,13 @@ namespace MAT
                 showCarriageInfoRemindDay = 10000 + carriageID * 10000;
             }
             showCarriageInfoRemind.Stop();
-            if (!scoreValue && this.cancelEnabled != null)
+            if (!scoreValue && this.report != null)
             {
-                this.cancelEnabled.addTextNextLine(GroupSettings.BatchBuildMenu(343423), ConsoleReport.LinePriority.Additional);
+                this.report.addTextNextLine(GroupSettings.BatchBuildMenu(343423), ConsoleReport.LinePriority.Additional);
             }
-            if (this.cancelEnabled != null)
+            if (this.report != null)
             {
-                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(343530), modifyLiveSection, carriageID, setAlternativeTrainingsplanAnzahlneu), ConsoleReport.LinePriority.Additional);
+                this.report.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(343530), modifyLiveSection, carriageID, setAlternativeTrainingsplanAnzahlneu), ConsoleReport.LinePriority.Additional);
             }
             scoreInfo.RemoveDuplicates();
             containerSet = scoreInfo.GetFirstNodes(0);
@@ -759,45 +759,45 @@ namespace MAT
         /// Es wird versucht, indem einzelne Übungen ausgetauscht bzw. wenn möglich hinzufügend, den qualitativen Wert
         /// des Trainingsplans zu erhöhen.
         /// </summary>
-        /// <param name="queryHandle">Der Trainingsplan.</param>
+        /// <param name="plan">Der Trainingsplan.</param>
         /// <returns>Eine Kandidaten-Menge.</returns>
-        private List<DialogOptions> DetachServer(DialogOptions queryHandle)
+        private List<DialogOptions> ReducePlan(DialogOptions plan)
         {
             List<DialogOptions> containerSet = new List<DialogOptions>();
-            if (queryHandle == null || this.userData == null)
+            if (plan == null || this.setupData == null)
             {
                 return containerSet;
             }
-            if (!this.userData.CheckBaseSettings())
+            if (!this.setupData.CheckBaseSettings())
             {
                 return containerSet;
             }
-            if (queryHandle.Einheiten == null || queryHandle.Einheiten.Count < 1)
+            if (plan.Einheiten == null || plan.Einheiten.Count < 1)
             {
                 return containerSet;
             }
-            if (this.cancelEnabled != null)
+            if (this.report != null)
             {
-                this.cancelEnabled.addTextNextLine(GroupSettings.BatchBuildMenu(343647), ConsoleReport.LinePriority.High);
+                this.report.addTextNextLine(GroupSettings.BatchBuildMenu(343647), ConsoleReport.LinePriority.High);
             }
             ServerTree setValue = new ServerTree()
             {
                 MaxSize = 0
             };
-            queryHandle.Penalty = ConfigStack.CalcPenalty(queryHandle, -10, this.userData);
-            bool method = setValue.Insert(queryHandle);
-            DialogOptions modifyLiveSection = new DialogOptions(queryHandle);
+            plan.Penalty = ConfigStack.CalcPenalty(plan, -10, this.setupData);
+            bool method = setValue.Insert(plan);
+            DialogOptions modifyLiveSection = new DialogOptions(plan);
             modifyLiveSection.JoinMethod();
-            modifyLiveSection.Penalty = ConfigStack.CalcPenalty(modifyLiveSection, -10, this.userData);
+            modifyLiveSection.Penalty = ConfigStack.CalcPenalty(modifyLiveSection, -10, this.setupData);
             setValue.Insert(modifyLiveSection);
             // If the plan still reaches the target after JoinMethod, no further removal is
             // searched.
-            if (modifyLiveSection.SummeWE >= this.userData.CombinedWE)
+            if (modifyLiveSection.SummeWE >= this.setupData.CombinedWE)
             {
                 containerSet = setValue.GetFirstNodes(0);
                 return containerSet;
             }
-            DialogOptions passCarriagePosition = new DialogOptions(queryHandle);
+            DialogOptions passCarriagePosition = new DialogOptions(plan);
             List<TrainingEinheitModel> passCarriageButtonBoolean = passCarriagePosition.AttachSelection();
             int passCarriageButtonNo = passCarriageButtonBoolean.Count;
             // Entfernen
@@ -809,7 +809,7 @@ namespace MAT
                 int passButtonBooleanToBooleanDetail = passCarriageButtonNo - 3;
                 this.Shuffle<TrainingEinheitModel>(ref passCarriageButtonBoolean);
                 int CarriageSliderPosition = 0;
-                while (CarriageSliderPosition < passButtonBooleanToBooleanDetail && passCarriagePosition.SummeWE > this.userData.CombinedWE)
+                while (CarriageSliderPosition < passButtonBooleanToBooleanDetail && passCarriagePosition.SummeWE > this.setupData.CombinedWE)
                 {
                     if (CarriageSliderPosition < passCarriageButtonBoolean.Count)
                     {
@@ -822,7 +822,7 @@ namespace MAT
                 passCarriageButtonNo -= CarriageSliderPosition;
             }
             // Danach analysieren.
-            passCarriagePosition.Penalty = ConfigStack.CalcPenalty(passCarriagePosition, -10, this.userData);
+            passCarriagePosition.Penalty = ConfigStack.CalcPenalty(passCarriagePosition, -10, this.setupData);
             bool showCarriageInfoRemind = setValue.Insert(passCarriagePosition);
             passButtonBooleanToBoolean = new List<DialogOptions>();
             passButtonBooleanToBoolean.Add(passCarriagePosition);
@@ -844,7 +844,7 @@ namespace MAT
                 {
                     List<DialogOptions> CarriageInfoRemindText = new List<DialogOptions>();
                     // Removal candidates must stay more than 10 below the target volume.
-                    CarriageInfoRemindText = this.OrderDrive(passButtonBooleanToBoolean[ShowCarriageInfoRemindText], this.userData.CombinedWE - 10);
+                    CarriageInfoRemindText = this.BuildReducedPlans(passButtonBooleanToBoolean[ShowCarriageInfoRemindText], this.setupData.CombinedWE - 10);
                     if (CarriageInfoRemindText.Count > 0)
                     {
                         passButtonBooleanToBoolean.AddRange(CarriageInfoRemindText);
@@ -860,9 +860,9 @@ namespace MAT
                 }
                 if (ShowCarriageInfoRemind.ElapsedMilliseconds > 10000)
                 {
-                    if (this.cancelEnabled != null)
+                    if (this.report != null)
                     {
-                        this.cancelEnabled.addTextNextLine(GroupSettings.BatchBuildMenu(342327), ConsoleReport.LinePriority.High);
+                        this.report.addTextNextLine(GroupSettings.BatchBuildMenu(342327), ConsoleReport.LinePriority.High);
                     }
                     break;
                 }
@@ -870,22 +870,22 @@ namespace MAT
             ShowCarriageInfoRemind.Restart();
             foreach (DialogOptions showLastCarriageRemindDay in passButtonBooleanToBoolean)
             {
-                showLastCarriageRemindDay.Penalty = ConfigStack.CalcPenalty(showLastCarriageRemindDay, -10, this.userData);
+                showLastCarriageRemindDay.Penalty = ConfigStack.CalcPenalty(showLastCarriageRemindDay, -10, this.setupData);
                 // InsertDistinct is used here instead of Insert for adding to the tree.
                 bool showCarriageInfoReminder = setValue.InsertDistinct(showLastCarriageRemindDay);
                 if (ShowCarriageInfoRemind.ElapsedMilliseconds > 10000)
                 {
-                    if (this.cancelEnabled != null)
+                    if (this.report != null)
                     {
-                        this.cancelEnabled.addTextNextLine(GroupSettings.BatchBuildMenu(342327), ConsoleReport.LinePriority.High);
+                        this.report.addTextNextLine(GroupSettings.BatchBuildMenu(342327), ConsoleReport.LinePriority.High);
                     }
                     break;
                 }
             }
             int ShowCarriageInfoReminderText = setValue.RemoveDuplicates();
-            if (this.cancelEnabled != null)
+            if (this.report != null)
             {
-                this.cancelEnabled.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(343694), passButtonBooleanToBoolean.Count, setValue.FirstNode.Penalty), ConsoleReport.LinePriority.High);
+                this.report.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(343694), passButtonBooleanToBoolean.Count, setValue.FirstNode.Penalty), ConsoleReport.LinePriority.High);
             }
             containerSet = setValue.GetFirstNodes(0);
             return containerSet;
@@ -893,75 +893,75 @@ namespace MAT
         /// <summary>
         /// Erstellt in Abhängigkeit von der Länge der Liste der gesammelten Trainingsbelege verschieden viele Kandidaten-Gleim.
         /// </summary>
-        /// <param name="queryHandle">Der Trainingsplan.</param>
-        /// <param name="colorToken">Anzahl der Phasen.s</param>
-        /// <param name="containerSet">Maximale Laufzeit in Millisekunden.</param>
-        /// <param name="userData">Maximale Anzahl der zu erstellenden Trainingspläne. Hierdurch kann konfiguriert werden, wieviel Zeit die zuref benötigen soll.</param>
-        private List<DialogOptions> RebuildFunction(List<TrainingEinheitModel> queryHandle, int colorToken, int containerSet, int userData = 1000)
+        /// <param name="tes">Der Trainingsplan.</param>
+        /// <param name="maxSize">Anzahl der Phasen.s</param>
+        /// <param name="maxMilliseconds">Maximale Laufzeit in Millisekunden.</param>
+        /// <param name="maxCount">Maximale Anzahl der zu erstellenden Trainingspläne. Hierdurch kann konfiguriert werden, wieviel Zeit die zuref benötigen soll.</param>
+        private List<DialogOptions> BuildCombinations(List<TrainingEinheitModel> tes, int maxSize, int maxMilliseconds, int maxCount = 1000)
         {
             // Wird der Algorithmus abgebrochen weil die Wartezeit für die Ermittlung um ist?
             DateTime openImage = DateTime.Now;
-            if (containerSet < 10)
+            if (maxMilliseconds < 10)
             {
-                containerSet = 10;
+                maxMilliseconds = 10;
             }
             List<DialogOptions> setValue = new List<DialogOptions>();
-            if (queryHandle == null || colorToken < 1)
+            if (tes == null || maxSize < 1)
             {
                 return setValue;
             }
             int method = 0;
             DialogOptions operations;
             // Also Anzahl 1, 2 und 3: Pläne, die aus einer, zwei oder drei Übungen bestehen
-            foreach (TrainingEinheitModel methodParameters in queryHandle)
+            foreach (TrainingEinheitModel methodParameters in tes)
             {
                 operations = new DialogOptions(methodParameters);
                 setValue.Add(operations);
                 method++;
             }
-            if (colorToken == 1)
+            if (maxSize == 1)
             {
                 return setValue;
             }
             // The single-unit plans are always returned in full, even when they already exceed the
             // limit.
-            if (openImage.AddMilliseconds(containerSet) < DateTime.Now || method > userData)
+            if (openImage.AddMilliseconds(maxMilliseconds) < DateTime.Now || method > maxCount)
             {
                 return setValue;
             }
             DialogOptions openIndex = null;
-            for (int methodBase = 0; methodBase < queryHandle.Count; methodBase += 1)
+            for (int methodBase = 0; methodBase < tes.Count; methodBase += 1)
             {
-                for (int modifyLiveSection = methodBase + 1; modifyLiveSection < queryHandle.Count; modifyLiveSection += 2)
+                for (int modifyLiveSection = methodBase + 1; modifyLiveSection < tes.Count; modifyLiveSection += 2)
                 {
-                    openIndex = new DialogOptions(queryHandle[methodBase]);
-                    openIndex.Add(queryHandle[modifyLiveSection]);
+                    openIndex = new DialogOptions(tes[methodBase]);
+                    openIndex.Add(tes[modifyLiveSection]);
                     setValue.Add(openIndex);
                     method++;
                 }
-                if (openImage.AddMilliseconds(containerSet) < DateTime.Now || method > userData)
+                if (openImage.AddMilliseconds(maxMilliseconds) < DateTime.Now || method > maxCount)
                 {
                     break;
                 }
             }
-            if (colorToken == 2 || method > userData)
+            if (maxSize == 2 || method > maxCount)
             {
                 return setValue;
             }
-            for (int commandValues = 0; commandValues < queryHandle.Count; commandValues += 1)
+            for (int commandValues = 0; commandValues < tes.Count; commandValues += 1)
             {
-                for (int passCarriagePosition = commandValues + 1; passCarriagePosition < queryHandle.Count; passCarriagePosition += 2)
+                for (int passCarriagePosition = commandValues + 1; passCarriagePosition < tes.Count; passCarriagePosition += 2)
                 {
                     // The third index steps by 3, so only some of the triples are built.
-                    for (int passCarriageButtonBoolean = passCarriagePosition + 1; passCarriageButtonBoolean < queryHandle.Count; passCarriageButtonBoolean += 3)
+                    for (int passCarriageButtonBoolean = passCarriagePosition + 1; passCarriageButtonBoolean < tes.Count; passCarriageButtonBoolean += 3)
                     {
-                        openIndex = new DialogOptions(queryHandle[commandValues]);
-                        openIndex.Add(queryHandle[passCarriagePosition]);
-                        openIndex.Add(queryHandle[passCarriageButtonBoolean]);
+                        openIndex = new DialogOptions(tes[commandValues]);
+                        openIndex.Add(tes[passCarriagePosition]);
+                        openIndex.Add(tes[passCarriageButtonBoolean]);
                         setValue.Add(openIndex);
                         method++;
                     }
-                    if (openImage.AddMilliseconds(containerSet) < DateTime.Now || method > userData)
+                    if (openImage.AddMilliseconds(maxMilliseconds) < DateTime.Now || method > maxCount)
                     {
                         break;
                     }
@@ -972,26 +972,26 @@ namespace MAT
         /// <summary>
         /// Erstellt eine Anzahl von Kandidaten, die in ihrer Summe die Wunsch-Trainingsumfänge (<c>tvr</c>) ausgeben.
         /// </summary>
-        /// <param name="queryHandle">Der Trainingsplan.</param>
-        /// <param name="colorToken">Die Wunsch-Trainingsumfänge.</param>
+        /// <param name="plan">Der Trainingsplan.</param>
+        /// <param name="minWE">Die Wunsch-Trainingsumfänge.</param>
         /// <returns>Die nächste Phasen von Trainingsplänen.</returns>
-        private List<DialogOptions> OrderDrive(DialogOptions queryHandle, double colorToken)
+        private List<DialogOptions> BuildReducedPlans(DialogOptions plan, double minWE)
         {
             List<DialogOptions> containerSet = new List<DialogOptions>();
-            if (queryHandle == null || queryHandle.Einheiten == null || queryHandle.Einheiten.Count < 1)
+            if (plan == null || plan.Einheiten == null || plan.Einheiten.Count < 1)
             {
                 return containerSet;
             }
             DialogOptions setValue = null;
-            foreach (TrainingEinheitModel method in queryHandle.Einheiten)
+            foreach (TrainingEinheitModel method in plan.Einheiten)
             {
                 if (method != null && method.ModifyAble)
                 {
                     if (!method.MustInclude)
                     {
-                        setValue = new DialogOptions(queryHandle);
+                        setValue = new DialogOptions(plan);
                         setValue.Remove(method);
-                        if (setValue.SummeWE > colorToken && setValue.Einheiten != null)
+                        if (setValue.SummeWE > minWE && setValue.Einheiten != null)
                         {
                             if (setValue.Einheiten.Count > 0)
                             {
@@ -1004,7 +1004,7 @@ namespace MAT
             return containerSet;
         }
         /// <summary>
-        /// Einer Unter-Funktion der <seealso cref="DetachDrive"/>.
+        /// Einer Unter-Funktion der <seealso cref="ScaleUp"/>.
         /// Modifiziert den Parameter der Werteinheit-Umfänge der Übung, die im Parameter übergeben wird.
         /// </summary>
         /// <param name="uebung">Die zu modifizierende Übung.</param>
@@ -1045,22 +1045,22 @@ namespace MAT
             return true;
         }
         /// <summary>
-        /// This builds one plan from random units of the list until it reaches colorToken or holds
+        /// This builds one plan from random units of the list until it reaches targetWE or holds
         /// 10 units. A null list returns null. A gap of zero or less, or fewer than 3 units,
         /// returns an empty plan. The list is reordered in place.
         /// </summary>
-        private DialogOptions SearchProject(List<TrainingEinheitModel> queryHandle, double colorToken)
+        private DialogOptions DrawRandomTEs(List<TrainingEinheitModel> tes, double targetWE)
         {
-            if (queryHandle == null)
+            if (tes == null)
             {
                 return null;
             }
             DialogOptions containerSet = new DialogOptions();
-            if (colorToken <= 0.0 || queryHandle.Count < 3)
+            if (targetWE <= 0.0 || tes.Count < 3)
             {
                 return containerSet;
             }
-            int setValue = queryHandle.Count;
+            int setValue = tes.Count;
             int method = 0;
             TrainingEinheitModel modifyLiveSection = null;
             // Because the index steps by 2, only every second position takes part in a random swap
@@ -1069,20 +1069,20 @@ namespace MAT
             {
                 setValue -= 2;
                 method = random.Next(setValue + 1);
-                modifyLiveSection = queryHandle[method];
-                queryHandle[method] = queryHandle[setValue];
-                queryHandle[setValue] = modifyLiveSection;
+                modifyLiveSection = tes[method];
+                tes[method] = tes[setValue];
+                tes[setValue] = modifyLiveSection;
             }
             int operations = 0;
             int methodBase = 0;
             // Units are taken from every second position, wrapping to 0. Example: with 5 units the
             // order is 0, 2, 4, 0, 2. The same unit can therefore be added more than once.
-            while (containerSet.SummeWE < colorToken && methodBase < 10)
+            while (containerSet.SummeWE < targetWE && methodBase < 10)
             {
-                containerSet.Add(queryHandle[operations]);
+                containerSet.Add(tes[operations]);
                 operations += 2;
                 methodBase += 1;
-                if (operations >= queryHandle.Count)
+                if (operations >= tes.Count)
                 {
                     operations = 0;
                 }
@@ -1091,7 +1091,7 @@ namespace MAT
         }
         /// <summary>
         /// This randomly reorders the list in place with the same stepping-by-2 swap used in
-        /// SearchProject. Lists with fewer than 2 entries are left untouched.
+        /// DrawRandomTEs. Lists with fewer than 2 entries are left untouched.
         /// </summary>
         private void Shuffle<T>(ref List<T> list)
         {
@@ -1117,16 +1117,16 @@ namespace MAT
         /// non-modifiable units are shared, not copied, and course units are marked Berechnet on
         /// the shared instance. Null plans are skipped. A null or empty list gives an empty list.
         /// </summary>
-        private List<DialogOptions> EditAssembly(List<DialogOptions> queryHandle)
+        private List<DialogOptions> CopyPlans(List<DialogOptions> plans)
         {
             // Einige Informationen gehen verloren, aber es geht ohne Reflection
             List<DialogOptions> containerSet = new List<DialogOptions>();
-            if (queryHandle == null || queryHandle.Count < 1)
+            if (plans == null || plans.Count < 1)
             {
                 return containerSet;
             }
             DialogOptions setValue = null;
-            foreach (DialogOptions method in queryHandle)
+            foreach (DialogOptions method in plans)
             {
                 setValue = null;
                 if (method != null)

@@ -728,17 +728,17 @@ namespace ObraNex.MAT.Models.Training
 
             report?.addTextNextLine($"Einstellungen Mengenstrukturen:{menu.KatalogTEs.Count}, Länge:{menu.FilteredTEs.Count}", ConsoleReport.LinePriority.verbose);
             DockingPaneAttribute mes = new DockingPaneAttribute();
-            mes.HideSolution    = menu;
+            mes.SetupData    = menu;
             mes.OpenImage       = 1;
-            mes.FindTreeNode    = _tEMCache;
-            mes.SaveDisk        = report;
+            mes.TEMCache    = _tEMCache;
+            mes.Report        = report;
             LineStream lastBorder   = new LineStream();
             lastBorder.TageAnzahl    = 7;
             lastBorder.OwnerID  = AthletId;
             lastBorder.Name       = "Gesamter Refernezplan";
             lastBorder.StartDatum = ModelTools.getFirstDayOfWeek(date);
             DialogOptions dialogResult = new DialogOptions(menu.CloseRegistry);
-            LineStream trainingsPlan    = mes.SortEmulator(lastBorder, dialogResult);
+            LineStream trainingsPlan    = mes.FindBestPlan(lastBorder, dialogResult);
             if (trainingsPlan == null || trainingsPlan.SummeWE < 100)
             {
                 report?.addTextNextLine(Strings.CalcPlanResult_Plan_Failed, ConsoleReport.LinePriority.medium);
