@@ -204,7 +204,7 @@ namespace MAT
             this.Preferences = settings;
             // The result of the setup is not kept; whether the calculation is ready can only be
             // seen from CalcParameter and the flags.
-            bool check = this.SelectStub(setupData, settings, sollWE);
+            bool check = this.InitCalculation(setupData, settings, sollWE);
         }
 
         /// <summary>
@@ -481,7 +481,7 @@ namespace MAT
                 if (value != null)
                 {
                     // An empty or null list clears both the hand-entered units and the template,
-                    // and FormatActivator then copies from a null template.
+                    // and SearchDayTrainings then copies from a null template.
                     if (value.Count > OutlineSettings.SelectWindow(107985))
                     {
                         // Hand-entered units are marked, and a template day is built from them,
@@ -644,7 +644,7 @@ namespace MAT
         /// Gets the day training count.
         /// Anzahl der DayTrainings in der Liste der Vorschläge
         /// </summary>
-        public int ConnectNode
+        public int DayTrainingCount
         {
             get
             {
@@ -665,7 +665,7 @@ namespace MAT
         /// Gets or sets the min n.
         /// Wieviele TEs müssen minimal im DayTraining vorkommen
         /// </summary>
-        public int JoinMethod
+        public int MinN
         {
             get
             {
@@ -688,7 +688,7 @@ namespace MAT
         /// <summary>
         /// Gets or sets the order registry.
         /// </summary>
-        public int CloseMenuItem
+        public int Order
         {
             get
             {
@@ -720,7 +720,7 @@ namespace MAT
         /// <returns>
         /// Erfolg
         /// </returns>
-        public bool SelectStub(MenuItemStack setupData, AthletPreferenceSettings settings, double sollWE)
+        public bool InitCalculation(MenuItemStack setupData, AthletPreferenceSettings settings, double sollWE)
         {
             // No calculation is set up without data, without settings, or with an invalid day; the
             // tree then keeps its earlier state.
@@ -752,7 +752,7 @@ namespace MAT
             // Kategorie
             this.KategorieID = Guid.Empty;
             Guid kategorieID;
-            var hasKategorieRestrictions = this.ClearRegistry(settings, setupData.SollVorgabe, out kategorieID);
+            var hasKategorieRestrictions = this.TryGetKategorieID(settings, setupData.SollVorgabe, out kategorieID);
             if (hasKategorieRestrictions)
             {
                 this.KategorieID = kategorieID;
@@ -763,7 +763,7 @@ namespace MAT
 
             // Motorik
             this.MotorikIDs = null;
-            var motorikIDs = this.UnregisterAssembly(settings, setupData.SollVorgabe);
+            var motorikIDs = this.GetMotorikIDs(settings, setupData.SollVorgabe);
             // A motor-skill list that contains Guid.Empty counts as no restriction.
             if (motorikIDs != null && !motorikIDs.Contains(Guid.Empty))
             {
@@ -787,7 +787,7 @@ namespace MAT
 
             // Geräte
             this.DeviceIDs = null;
-            var deviceTypeIDs = this.CloseRegistry(settings, setupData.SollVorgabe);
+            var deviceTypeIDs = this.GetDeviceIDs(settings, setupData.SollVorgabe);
             if (deviceTypeIDs != null && !deviceTypeIDs.Contains(Guid.Empty))
             {
                 this.HasDeviceRestriction = OutlineSettings.SelectWindow(108045) != 0;
@@ -798,7 +798,7 @@ namespace MAT
             {
                 this.HasDeviceRestriction = OutlineSettings.SelectWindow(108049) != 0;
                 // Without a device restriction, the athlete's general devices are still stored,
-                // but JoinAssembly applies them only when HasDeviceRestriction is set.
+                // but ApplyDeviceRestriction applies them only when HasDeviceRestriction is set.
                 if (settings.GeräteIDs != null)
                 {
                     this.DeviceIDs = settings.GeräteIDs.ToArray();
@@ -807,7 +807,7 @@ namespace MAT
 
             // Belastungsstufe
             int loadStage;
-            if (this.JoinFunction(settings, setupData.SollVorgabe, out loadStage))
+            if (this.TryGetBelastungsstufe(settings, setupData.SollVorgabe, out loadStage))
             {
                 this._hasLoadStage = OutlineSettings.SelectWindow(108053) != 0;
 
@@ -821,8 +821,8 @@ namespace MAT
             }
 
             // The order must be computed after all restriction flags are set, because
-            // SplitAssembly reads them.
-            this._orderRegistry = this.SplitAssembly();
+            // DetermineOrder reads them.
+            this._orderRegistry = this.DetermineOrder();
             return OutlineSettings.SelectWindow(108065) != 0;
         }
 
@@ -832,7 +832,7 @@ namespace MAT
         /// <param name="settings">Die Athletenvorgaben.</param>
         /// <param name="dayDescription">The day description.</param>
         /// <returns>Null - wenn nicht gefunden.</returns>
-        private IReadOnlyCollection<Guid> CloseRegistry(AthletPreferenceSettings settings, SollTrainingsVorgabeModel dayDescription)
+        private IReadOnlyCollection<Guid> GetDeviceIDs(AthletPreferenceSettings settings, SollTrainingsVorgabeModel dayDescription)
         {
             if (dayDescription.GerätIDs != null)
             {
@@ -880,7 +880,7 @@ namespace MAT
         /// <returns>
         /// Die Belastungsstufe ist bekannt
         /// </returns>
-        private bool JoinFunction(AthletPreferenceSettings settings, SollTrainingsVorgabeModel dayDescription, out int value)
+        private bool TryGetBelastungsstufe(AthletPreferenceSettings settings, SollTrainingsVorgabeModel dayDescription, out int value)
         {
             // zunächst die Sollbelastung aus den WB ermitteln
             if (dayDescription.Belastungsstufe != null)
@@ -918,7 +918,7 @@ namespace MAT
         /// <param name="settings">Die Athletenvorgaben.</param>
         /// <param name="trainingsVorgabe">Die Trainingsvorgabe.</param>
         /// <returns>Null - wenn nicht gefunden.</returns>
-        private IReadOnlyCollection<Guid> UnregisterAssembly(AthletPreferenceSettings settings, SollTrainingsVorgabeModel trainingsVorgabe)
+        private IReadOnlyCollection<Guid> GetMotorikIDs(AthletPreferenceSettings settings, SollTrainingsVorgabeModel trainingsVorgabe)
         {
             if (trainingsVorgabe.MotorikIDs != null)
             {
@@ -960,7 +960,7 @@ namespace MAT
         /// <param name="trainingsVorgabe">Die Trainingsvorgabe.</param>
         /// <param name="kategorieID">Die Kategorie-ID.</param>
         /// <returns>Die Kategorie-ID ist bekannt</returns>
-        private bool ClearRegistry(AthletPreferenceSettings settings, SollTrainingsVorgabeModel trainingsVorgabe, out Guid kategorieID)
+        private bool TryGetKategorieID(AthletPreferenceSettings settings, SollTrainingsVorgabeModel trainingsVorgabe, out Guid kategorieID)
         {
             if (trainingsVorgabe.KategorieIDs != null)
             {
@@ -1003,7 +1003,7 @@ namespace MAT
         /// <summary>
         /// Erzeugt ein DayTraining fuer die weitere Kalkulation.
         /// </summary>
-        public void ConnectIcon()
+        public void CreateDayTraining()
         {
             this.DayTrainings = new List<DialogOptions>();
 
@@ -1026,7 +1026,7 @@ namespace MAT
         /// <summary>
         /// In dieser Stufe werden die in Frage kommenden TEs ermittelt.
         /// </summary>
-        public void UpdateTreeNode()
+        public void DetermineValidTEs()
         {
             List<TrainingEinheitModel> backupTEs = null;
             if (this.HasKategorieRestriction)
@@ -1034,13 +1034,13 @@ namespace MAT
                 if (this.HasMotorikRestriction)
                 {
                     // Zunaechst die erste Liste aufbauen
-                    this.ValidTEs = this.ReduceImage(this.ExtractIcon(this.AllowedTEs, OutlineSettings.UncheckContext(108133)), OutlineSettings.UncheckContext(108141));
+                    this.ValidTEs = this.FilterByMotorik(this.FilterByKategorie(this.AllowedTEs, OutlineSettings.UncheckContext(108133)), OutlineSettings.UncheckContext(108141));
                     // If the category and motor-skill filter leaves too few units, units from the
                     // backup catalogue are added and carry PenaltyBackupKatalog, which
-                    // RegisterPath adds to their score.
+                    // EvaluateTE adds to their score.
                     if (this.ValidTEs.Count < OutlineSettings.SelectWindow(108149))
                     {
-                        backupTEs = this.ReduceImage(this.ExtractIcon(this.BackupTEs, OutlineSettings.UncheckContext(108153)), OutlineSettings.UncheckContext(108161));
+                        backupTEs = this.FilterByMotorik(this.FilterByKategorie(this.BackupTEs, OutlineSettings.UncheckContext(108153)), OutlineSettings.UncheckContext(108161));
                         foreach (var x in backupTEs)
                         {
                             x.PenaltyBackupKatalog = OutlineSettings.UncheckContext(108169);
@@ -1053,7 +1053,7 @@ namespace MAT
                     // category alone are added, so some units may appear twice in ValidTEs.
                     if (this.ValidTEs.Count < OutlineSettings.SelectWindow(108177))
                     {
-                        backupTEs = this.ExtractIcon(this.AllowedTEs, OutlineSettings.UncheckContext(108181));
+                        backupTEs = this.FilterByKategorie(this.AllowedTEs, OutlineSettings.UncheckContext(108181));
                         if (backupTEs.Count > OutlineSettings.SelectWindow(108189))
                         {
                             this.ValidTEs.AddRange(backupTEs);
@@ -1068,10 +1068,10 @@ namespace MAT
             if (this.HasKategorieRestriction && !this.HasMotorikRestriction)
             {
                 // Zunaechst die erste Liste aufbauen
-                this.ValidTEs = this.ExtractIcon(this.AllowedTEs, OutlineSettings.UncheckContext(108193));
+                this.ValidTEs = this.FilterByKategorie(this.AllowedTEs, OutlineSettings.UncheckContext(108193));
                 if (this.ValidTEs.Count < OutlineSettings.SelectWindow(108201))
                 {
-                    backupTEs = this.ExtractIcon(this.BackupTEs, OutlineSettings.UncheckContext(108205));
+                    backupTEs = this.FilterByKategorie(this.BackupTEs, OutlineSettings.UncheckContext(108205));
                     foreach (var x in backupTEs)
                     {
                         x.PenaltyBackupKatalog = OutlineSettings.UncheckContext(108213);
@@ -1082,7 +1082,7 @@ namespace MAT
 
                 if (this.ValidTEs.Count < OutlineSettings.SelectWindow(108221))
                 {
-                    backupTEs = this.ExtractIcon(this.AllowedTEs, OutlineSettings.UncheckContext(108225));
+                    backupTEs = this.FilterByKategorie(this.AllowedTEs, OutlineSettings.UncheckContext(108225));
                     if (backupTEs.Count > OutlineSettings.SelectWindow(108233))
                     {
                         this.ValidTEs.AddRange(backupTEs);
@@ -1095,10 +1095,10 @@ namespace MAT
                 if (!this.HasKategorieRestriction)
                 {
                     // Zunaechst die erste Liste aufbauen
-                    this.ValidTEs = this.ReduceImage(this.AllowedTEs, OutlineSettings.UncheckContext(108237));
+                    this.ValidTEs = this.FilterByMotorik(this.AllowedTEs, OutlineSettings.UncheckContext(108237));
                     if (this.ValidTEs.Count < OutlineSettings.SelectWindow(108245))
                     {
-                        backupTEs = this.ReduceImage(this.BackupTEs, OutlineSettings.UncheckContext(108249));
+                        backupTEs = this.FilterByMotorik(this.BackupTEs, OutlineSettings.UncheckContext(108249));
                         foreach (var x in backupTEs)
                         {
                             x.PenaltyBackupKatalog = OutlineSettings.UncheckContext(108257);
@@ -1109,7 +1109,7 @@ namespace MAT
 
                     if (this.ValidTEs.Count < OutlineSettings.SelectWindow(108265))
                     {
-                        backupTEs = this.ReduceImage(this.AllowedTEs, OutlineSettings.UncheckContext(108269));
+                        backupTEs = this.FilterByMotorik(this.AllowedTEs, OutlineSettings.UncheckContext(108269));
                         if (backupTEs.Count > OutlineSettings.SelectWindow(108277))
                         {
                             this.ValidTEs.AddRange(backupTEs);
@@ -1141,7 +1141,7 @@ namespace MAT
         /// </summary>
         /// <param name="n">Die Ebene der Suche.</param>
         /// <returns>True - wenn die Suche durchgefuehrt wurde, sonst FALSE.</returns>
-        public bool FormatActivator(int n)
+        public bool SearchDayTrainings(int n)
         {
             if (!this.IsPlanable || this.CalcParameter == null)
             {
@@ -1160,9 +1160,9 @@ namespace MAT
                 this.DayTrainings.Add(this.BestDayFit);
             }
 
-            // The search only runs for a valid order (CloseMenuItem) and only while the search
+            // The search only runs for a valid order (Order) and only while the search
             // level n does not exceed this day's index.
-            if (this.CloseMenuItem < OutlineSettings.SelectWindow(108297) || n > this._day)
+            if (this.Order < OutlineSettings.SelectWindow(108297) || n > this._day)
             {
                 return OutlineSettings.SelectWindow(108301) != 0;
             }
@@ -1174,17 +1174,17 @@ namespace MAT
                 return OutlineSettings.SelectWindow(108313) != 0;
             }
 
-            this.UpdateTreeNode();
+            this.DetermineValidTEs();
 
             var server = new ServerTree
             {
                 MaxSize = OutlineSettings.SelectWindow(108317)
             };
 
-            // ViewBitmap removes every unit whose work value exceeds CalcParameter.MaxWE, so
+            // ExceedsMaxWE removes every unit whose work value exceeds CalcParameter.MaxWE, so
             // neither the first level nor any later expansion can contain a single unit that alone
             // overshoots the maximum.
-            this.ValidTEs.RemoveAll(this.ViewBitmap);
+            this.ValidTEs.RemoveAll(this.ExceedsMaxWE);
 
             DialogOptions djTraining = null;
 
@@ -1199,7 +1199,7 @@ namespace MAT
                 {
                     djTraining.Add(item);
                     djTraining.Recalculate(OutlineSettings.SelectWindow(108321) != 0);
-                    djTraining.Penalty = this.FormatPage(djTraining, this.CalcParameter);
+                    djTraining.Penalty = this.EvaluateDayTraining(djTraining, this.CalcParameter);
 
                     server.Insert(djTraining);
                 }
@@ -1238,7 +1238,7 @@ namespace MAT
                             {
                                 newTrainingToSolve.Add(item);
                                 newTrainingToSolve.Recalculate(OutlineSettings.SelectWindow(108349) != 0);
-                                newTrainingToSolve.Penalty = this.FormatPage(newTrainingToSolve, this.CalcParameter);
+                                newTrainingToSolve.Penalty = this.EvaluateDayTraining(newTrainingToSolve, this.CalcParameter);
                                 var add = server.Insert(newTrainingToSolve);
                             }
                         }
@@ -1254,7 +1254,7 @@ namespace MAT
                 }
             }
 
-            // FreePackage receives _minN directly, not the JoinMethod property, so the minimum is
+            // GetFirstNodes receives _minN directly, not the MinN property, so the minimum is
             // whatever the field holds, including a value set through the constructor.
             this.DayTrainings = server.GetFirstNodes(this._minN);
             if (this.DayTrainings != null && this.DayTrainings.Count > OutlineSettings.SelectWindow(108361))
@@ -1276,16 +1276,16 @@ namespace MAT
         /// </summary>
         /// <param name="n">Die Ebene der Suche.</param>
         /// <returns>True - wenn die Wunschliste gebildet wurde, sonst FALSE.</returns>
-        public bool TestBitmap(int n)
+        public bool BuildWishList(int n)
         {
             this.WishListTEs = new List<TrainingEinheitModel>();
 
-            if (this.CloseMenuItem < OutlineSettings.SelectWindow(108373) || n > this._day)
+            if (this.Order < OutlineSettings.SelectWindow(108373) || n > this._day)
             {
                 return OutlineSettings.SelectWindow(108377) != 0;
             }
 
-            this.UpdateTreeNode();
+            this.DetermineValidTEs();
 
             if (this.BestDayFit != null)
             {
@@ -1322,7 +1322,7 @@ namespace MAT
                 {
                     foreach (var te in this.ValidTEs)
                     {
-                        var erg = this.RegisterPath(te);
+                        var erg = this.EvaluateTE(te);
                         var x = new KeyValuePair<double, TrainingEinheitModel>(erg, te);
                         teSelect.Add(x);
                     }
@@ -1359,7 +1359,7 @@ namespace MAT
         /// </summary>
         /// <param name="item">Das Item.</param>
         /// <returns><c>true</c> - wenn Aenderungen vorgenommen wurden.</returns>
-        public bool JoinAssembly(DialogOptions item)
+        public bool ApplyDeviceRestriction(DialogOptions item)
         {
             if (item == null || (item.Einheiten == null || item.Einheiten.Count < OutlineSettings.SelectWindow(108433)))
             {
@@ -1403,7 +1403,7 @@ namespace MAT
         /// <param name="alternatives">Die Alternativen ueber die gesucht wird.</param>
         /// <param name="day">Der aktuell zu verwendende Tag der Woche.</param>
         /// <returns>Die TE des besten Vorschlags oder Null.</returns>
-        public TrainingEinheitModel ClearServer(List<TrainingEinheitModel> alternatives, int day)
+        public TrainingEinheitModel FindBestTE(List<TrainingEinheitModel> alternatives, int day)
         {
             if (day > this.Day)
             {
@@ -1452,7 +1452,7 @@ namespace MAT
                     // The loop index is stored on the candidate so that the winner can later be
                     // resolved to alternatives[index].
                     actual.BatchBuildControl = lvl;
-                    actual.Penalty = this.FormatPage(actual, this.CalcParameter);
+                    actual.Penalty = this.EvaluateDayTraining(actual, this.CalcParameter);
 
                     var lastIcon = server.Insert(actual);
                 }
@@ -1469,7 +1469,7 @@ namespace MAT
             this.BestDayFit = server.FirstNode;
             this.propStoreCount = OutlineSettings.SelectWindow(108465);
 
-            this.DayTrainings = server.GetFirstNodes(this.JoinMethod);
+            this.DayTrainings = server.GetFirstNodes(this.MinN);
             // BatchBuildControl was set to the loop index when each candidate was built, so it
             // maps the winning DialogOptions back to its position in alternatives; this holds only
             // while the server returns candidates built in this call.
@@ -1484,7 +1484,7 @@ namespace MAT
         /// <returns>
         /// <c>true</c> - wenn das naechste DayTraining gefunden wurde.
         /// </returns>
-        public bool ToggleDomain()
+        public bool MoveToNextDayTraining()
         {
             if (this.DayTrainings == null || this.DayTrainings.Count < OutlineSettings.SelectWindow(108469))
             {
@@ -1510,7 +1510,7 @@ namespace MAT
         /// <returns>
         /// <c>true</c> - wenn das erste DayTraining gefunden wurde. Sollte in der Regel der Fall sein.
         /// </returns>
-        public bool ShowPciture()
+        public bool MoveToFirstDayTraining()
         {
             if (this.DayTrainings == null || this.DayTrainings.Count < OutlineSettings.SelectWindow(108493))
             {
@@ -1526,7 +1526,7 @@ namespace MAT
         /// <summary>
         /// Generiert die day trainings.
         /// </summary>
-        public void FormatAddin()
+        public void GenerateDayTrainings()
         {
             this.DayTrainings = new List<DialogOptions>();
             if (this.BestDayFit != null)
@@ -1545,7 +1545,7 @@ namespace MAT
         /// <param name="normierterEintrag">Die zu filternden TEs.</param>
         /// <param name="prozent">Mindestanteil der Motorikarten.</param>
         /// <returns>Die gefilterten TEs.</returns>
-        private List<TrainingEinheitModel> ReduceImage(List<TrainingEinheitModel> normierterEintrag, double prozent = 0.45)
+        private List<TrainingEinheitModel> FilterByMotorik(List<TrainingEinheitModel> normierterEintrag, double prozent = 0.45)
         {
             var result = new List<TrainingEinheitModel>();
 
@@ -1599,7 +1599,7 @@ namespace MAT
         /// <param name="normierterEintrag">Die zu filternden TEs.</param>
         /// <param name="prozent">Mindestanteil der Kategorie.</param>
         /// <returns>Die gefilterten TEs.</returns>
-        private List<TrainingEinheitModel> ExtractIcon(List<TrainingEinheitModel> normierterEintrag, double prozent = 0.6)
+        private List<TrainingEinheitModel> FilterByKategorie(List<TrainingEinheitModel> normierterEintrag, double prozent = 0.6)
         {
             var result = new List<TrainingEinheitModel>();
 
@@ -1645,7 +1645,7 @@ namespace MAT
         /// <param name="item">Das zu analysierende Objekt.</param>
         /// <param name="calcParameter">Die beschreibenden Parameter.</param>
         /// <returns>Der kalkulierte Wert.</returns>
-        private double FormatPage(DialogOptions item, ActivityLoader calcParameter)
+        private double EvaluateDayTraining(DialogOptions item, ActivityLoader calcParameter)
         {
             if (item == null || (item.Einheiten == null || (item.Einheiten.Count < OutlineSettings.SelectWindow(108557) || (item.SummeWE < OutlineSettings.UncheckContext(108561) || calcParameter == null || this.SollWE <= OutlineSettings.UncheckContext(108569)))))
             {
@@ -1714,17 +1714,17 @@ namespace MAT
 
             // The order value decides how the motor-skill share and the category deviation are
             // weighted in the final score.
-            if (this.CloseMenuItem == OutlineSettings.SelectWindow(108673))
+            if (this.Order == OutlineSettings.SelectWindow(108673))
             {
                 return wert + asAnteil;
             }
 
-            if (this.CloseMenuItem == OutlineSettings.SelectWindow(108677))
+            if (this.Order == OutlineSettings.SelectWindow(108677))
             {
                 return wert + kategorieVerteilung + (asAnteil / OutlineSettings.UncheckContext(108681));
             }
 
-            if (this.CloseMenuItem == OutlineSettings.SelectWindow(108689))
+            if (this.Order == OutlineSettings.SelectWindow(108689))
             {
                 return wert + ((asAnteil + kategorieVerteilung) * OutlineSettings.UncheckContext(108693));
             }
@@ -1738,7 +1738,7 @@ namespace MAT
         /// </summary>
         /// <param name="item">Das zu analysierende Objekt.</param>
         /// <returns>Der kalkulierte Wert.</returns>
-        public double RegisterPath(TrainingEinheitModel item)
+        public double EvaluateTE(TrainingEinheitModel item)
         {
             if (item == null || (item.WertEinheit < OutlineSettings.UncheckContext(108709) || (this.CalcParameter == null || this.SollWE <= OutlineSettings.UncheckContext(108717))))
             {
@@ -1779,7 +1779,7 @@ namespace MAT
             {
                 foreach (var id in this.MotorikIDs)
                 {
-                    // MotorikDict is read without a null check here, unlike in ReduceImage.
+                    // MotorikDict is read without a null check here, unlike in FilterByMotorik.
                     if (item.MotorikDict.ContainsKey(id))
                     {
                         kSum += item.MotorikDict[id];
@@ -1840,17 +1840,17 @@ namespace MAT
             wert = wert + (item.PenaltyBackupKatalog * OutlineSettings.UncheckContext(108873));
 
             // je nach Einstellung:
-            if (this.CloseMenuItem == OutlineSettings.SelectWindow(108881))
+            if (this.Order == OutlineSettings.SelectWindow(108881))
             {
                 return wert + (OutlineSettings.UncheckContext(108885) * asAnteil);
             }
 
-            if (this.CloseMenuItem == OutlineSettings.SelectWindow(108893))
+            if (this.Order == OutlineSettings.SelectWindow(108893))
             {
                 return wert + (OutlineSettings.UncheckContext(108897) * kategorieVerteilung) + (asAnteil / OutlineSettings.UncheckContext(108905));
             }
 
-            if (this.CloseMenuItem == OutlineSettings.SelectWindow(108913))
+            if (this.Order == OutlineSettings.SelectWindow(108913))
             {
                 return wert + ((kategorieVerteilung + asAnteil) * OutlineSettings.UncheckContext(108917));
             }
@@ -1862,7 +1862,7 @@ namespace MAT
         /// Selection des aktuell angezeigten TE.
         /// </summary>
         /// <returns>Die gewaehlte TE.</returns>
-        public TrainingEinheitModel AttachSelection()
+        public TrainingEinheitModel GetCurrentTE()
         {
             if (this.WishListTEs == null || this.WishListTEs.Count < OutlineSettings.SelectWindow(109049))
             {
@@ -1884,7 +1884,7 @@ namespace MAT
         /// <returns>
         /// Die aktuelle TrainingEinheit oder Null.
         /// </returns>
-        public TrainingEinheitModel DisconnectForm()
+        public TrainingEinheitModel MoveToNextTE()
         {
             if (this.WishListTEs == null || this.WishListTEs.Count < OutlineSettings.SelectWindow(109057))
             {
@@ -1920,7 +1920,7 @@ namespace MAT
         /// <returns>
         /// Die naechste TrainingEinheit.
         /// </returns>
-        public TrainingEinheitModel NavigatePath()
+        public TrainingEinheitModel MoveToRandomTE()
         {
             if (this.WishListTEs == null || this.WishListTEs.Count < OutlineSettings.SelectWindow(109081))
             {
@@ -1939,7 +1939,7 @@ namespace MAT
         /// <returns>
         /// 0 ... ungueltig
         /// </returns>
-        private int SplitAssembly()
+        private int DetermineOrder()
         {
             var erg = OutlineSettings.SelectWindow(109085);
 
@@ -1983,7 +1983,7 @@ namespace MAT
         /// <returns>
         /// Das Ergebnis der Ermittlung.
         /// </returns>
-        public string SaveControl()
+        public string DescribeState()
         {
             // _day is counted from 0; the offset and the modulus map it onto DayOfWeek, the same
             // mapping the restriction lookups use.
@@ -2024,7 +2024,7 @@ namespace MAT
         /// </summary>
         /// <param name="item">Die TE.</param>
         /// <returns><c>true</c> - wenn die TE zu entfernen ist.</returns>
-        private bool ViewBitmap(TrainingEinheitModel item)
+        private bool ExceedsMaxWE(TrainingEinheitModel item)
         {
             // CalcParameter must be set before this check, otherwise it fails.
             return item.WertEinheit > this.CalcParameter.MaxWE;

@@ -241,9 +241,9 @@ namespace MAT
 			{
 				//Scheduler-Anzeige löschen
 				//
-				td.ConnectIcon();
+				td.CreateDayTraining();
 
-				bool ready = td.TestBitmap(tageWE);
+				bool ready = td.BuildWishList(tageWE);
 				tageWE += 0;
 			}
 
@@ -296,7 +296,7 @@ namespace MAT
 							//schaue von hinten nach vorne in der sortierten TEListe nach einer Trainingseinheit
 							if (td.FehlendeWE > TrainingEinheit.UVGruppe - count && newTEs.Count > 0)
 							{
-								actTE = td.ClearServer(newTEs, _FirstPlanDay);
+								actTE = td.FindBestTE(newTEs, _FirstPlanDay);
 								if (actTE!=null)
 									newTEs.Remove(actTE);
 							}
@@ -337,7 +337,7 @@ namespace MAT
 			foreach (BookmarkTree td in TrainingDays)
 			{
 				if (td.BestDayFit != null)
-					td.JoinAssembly(td.BestDayFit);
+					td.ApplyDeviceRestriction(td.BestDayFit);
 			}
 			LineStream newModel = BuildWeekPlan();
 			newModel.UpdateSummary();
@@ -347,7 +347,7 @@ namespace MAT
 		}
 		private DialogOptions AssignWishListTEs(DialogOptions plannedTEs)
 		{
-			List<BookmarkTree> RelevantDaysMaxWE = TrainingDays.OrderByDescending(x => x.CloseMenuItem).ToList();
+			List<BookmarkTree> RelevantDaysMaxWE = TrainingDays.OrderByDescending(x => x.Order).ToList();
 			List<BookmarkTree> RelevantDaysWE = new List<BookmarkTree>();
 			long allete = 1;
 			foreach (BookmarkTree td in RelevantDaysMaxWE)
@@ -454,7 +454,7 @@ namespace MAT
 							if (appTE != null)
 								if (tud.WishListTEs.Contains(appTE))
 								{
-									tud.FormatAddin();
+									tud.GenerateDayTrainings();
 									if (tud.BestDayFit != null)
 										tud.BestDayFit.Add(appTE);
 									else
@@ -613,7 +613,7 @@ namespace MAT
 							if(wa.BestDayFit.Einheiten.Count>0)
 								pool.Add(wa);
 			}
-			List<BookmarkTree> filledList = pool.OrderByDescending(x => x.ConnectNode).ToList();
+			List<BookmarkTree> filledList = pool.OrderByDescending(x => x.DayTrainingCount).ToList();
 
 			List<TrainingEinheitModel> steps = null;
 			bool success = false;
@@ -724,7 +724,7 @@ namespace MAT
 			{
 				BookmarkTree tageTE = RelevantDaysMaxWE[i];
 				//
-				if (tageTE.ToggleDomain())
+				if (tageTE.MoveToNextDayTraining())
 					return false;
 
 				// The last day is not advanced, so the variant counter wraps on the earlier days
@@ -732,7 +732,7 @@ namespace MAT
 				if (i >= RelevantDaysMaxWE.Count - 1)
 					return true;
 
-				tageTE.ShowPciture();
+				tageTE.MoveToFirstDayTraining();
 			}
 			return true;
 		}
@@ -1083,7 +1083,7 @@ namespace MAT
 								ActivityLoader test = new ActivityLoader(CalcParameter);
 								//kann eine bestimmte TE zufällig aus der Gruppe als Ergänzung 
 								//auf dem aktuellen Tag in diesem Durchlauf geplant werden?
-								TrainingEinheitModel randomModel = tageTE.DisconnectForm();
+								TrainingEinheitModel randomModel = tageTE.MoveToNextTE();
 								//müsste dann ja eigentlich 100% raus kommen
 								//
 								next = true;
