@@ -126,13 +126,13 @@ namespace MAT {
                 vorherig = vorherigerTest.Results;
                 vergleich = true;
             }
-            // A lockHeader below 300 sets only the first entry and ends the calculation, with no
+            // A trainingskapazitaet below 300 sets only the first entry and ends the calculation, with no
             // normalisation.
-            if (aktuell != null && aktuell.lockHeader < 300) {
+            if (aktuell != null && aktuell.trainingskapazitaet < 300) {
                 ergebnis[0] = 1;
                 return;
             }
-            double wert = aktuell.queryDisposed;
+            double wert = aktuell.meanGradient;
             // Category 0 clamps the value to 0.5 to 10, then maps it linearly. Example: 5 gives 5
             // × 30.81 − 92.74 = 61.31. Other categories clamp to 0 to 5. Example: 2 gives 2 ×
             // 37.82 − 4.34 = 71.30.
@@ -189,7 +189,7 @@ namespace MAT {
             for (int i = OutlineSettings.SelectWindow(4468); i < OutlineSettings.SelectWindow(4476); i += OutlineSettings.SelectWindow(4472)) {
                 ergebnis[i] = verteilung[i];
             }
-            double index = (double)aktuell.colorToken;
+            double index = (double)aktuell.muskelstatus;
             if (index < OutlineSettings.UncheckContext(4480)) {
                 ergebnis[OutlineSettings.SelectWindow(4488)] = OutlineSettings.UncheckContext(4492);
             }
@@ -197,13 +197,13 @@ namespace MAT {
                 ergebnis[OutlineSettings.SelectWindow(4508)] = ergebnis[OutlineSettings.SelectWindow(4512)] / OutlineSettings.UncheckContext(4516);
             }
             if (index > OutlineSettings.UncheckContext(4524)) {
-                if (aktuell.containerSet < OutlineSettings.UncheckContext(4532) && aktuell.userData < OutlineSettings.UncheckContext(4540)) {
+                if (aktuell.spannungsfaehigkeit < OutlineSettings.UncheckContext(4532) && aktuell.aktivierungsfaehigkeit < OutlineSettings.UncheckContext(4540)) {
                     ergebnis[OutlineSettings.SelectWindow(4548)] += OutlineSettings.UncheckContext(4552);
                 }
             }
-            if (aktuell.containerSet > OutlineSettings.UncheckContext(4560)) {
-                if (aktuell.colorToken < OutlineSettings.UncheckContext(4568)) {
-                    if (aktuell.userData < OutlineSettings.UncheckContext(4576)) {
+            if (aktuell.spannungsfaehigkeit > OutlineSettings.UncheckContext(4560)) {
+                if (aktuell.muskelstatus < OutlineSettings.UncheckContext(4568)) {
+                    if (aktuell.aktivierungsfaehigkeit < OutlineSettings.UncheckContext(4576)) {
                         ergebnis[OutlineSettings.SelectWindow(4584)] += OutlineSettings.UncheckContext(4588);
                     }
                 }
@@ -224,40 +224,40 @@ namespace MAT {
                 return;
             }
             if (vorherig != null) {
-                double differenz = aktuell.colorToken - vorherig.colorToken;
-                if (aktuell.lockHeader > OutlineSettings.UncheckContext(4676)) {
-                    if (aktuell.lockHeader < OutlineSettings.UncheckContext(4684) && differenz < OutlineSettings.UncheckContext(4692)) {
+                double differenz = aktuell.muskelstatus - vorherig.muskelstatus;
+                if (aktuell.trainingskapazitaet > OutlineSettings.UncheckContext(4676)) {
+                    if (aktuell.trainingskapazitaet < OutlineSettings.UncheckContext(4684) && differenz < OutlineSettings.UncheckContext(4692)) {
                         ergebnis[OutlineSettings.SelectWindow(4700)] = OutlineSettings.UncheckContext(4704);
                     }
                 }
-                if (aktuell.lockHeader > OutlineSettings.UncheckContext(4712) && differenz > OutlineSettings.UncheckContext(4720)) {
+                if (aktuell.trainingskapazitaet > OutlineSettings.UncheckContext(4712) && differenz > OutlineSettings.UncheckContext(4720)) {
                     ergebnis[OutlineSettings.SelectWindow(4728)] += OutlineSettings.UncheckContext(4732);
                 }
                 // Here the results are read again through both tests. This assumes the previous
                 // test's Results are not null.
-                if (aktuellerTest.Results.queryDisposed - vorherigerTest.Results.queryDisposed > OutlineSettings.UncheckContext(4740)) {
+                if (aktuellerTest.Results.meanGradient - vorherigerTest.Results.meanGradient > OutlineSettings.UncheckContext(4740)) {
                     if (ergebnis[OutlineSettings.SelectWindow(4748)] < OutlineSettings.UncheckContext(4752)) {
                         ergebnis[OutlineSettings.SelectWindow(4760)] += OutlineSettings.UncheckContext(4764);
                     }
                 }
-                if (aktuellerTest.Results.queryDisposed - vorherigerTest.Results.queryDisposed < OutlineSettings.UncheckContext(4772)) {
+                if (aktuellerTest.Results.meanGradient - vorherigerTest.Results.meanGradient < OutlineSettings.UncheckContext(4772)) {
                     ergebnis[OutlineSettings.SelectWindow(4780)] += OutlineSettings.UncheckContext(4784);
                 }
-                double indexDifferenz = (double)(aktuell.colorToken - vorherig.colorToken);
+                double indexDifferenz = (double)(aktuell.muskelstatus - vorherig.muskelstatus);
                 if (indexDifferenz < OutlineSettings.UncheckContext(4792)) {
                     ergebnis[OutlineSettings.SelectWindow(4800)] += ergebnis[OutlineSettings.SelectWindow(4804)];
                     ergebnis[OutlineSettings.SelectWindow(4808)] += ergebnis[OutlineSettings.SelectWindow(4812)];
                     ergebnis[OutlineSettings.SelectWindow(4816)] = OutlineSettings.UncheckContext(4820);
                 }
                 if (indexDifferenz > OutlineSettings.UncheckContext(4828)) {
-                    if (aktuell.lockHeader > OutlineSettings.UncheckContext(4836)) {
+                    if (aktuell.trainingskapazitaet > OutlineSettings.UncheckContext(4836)) {
                         ergebnis[OutlineSettings.SelectWindow(4844)] += OutlineSettings.UncheckContext(4848);
                     }
                 }
                 ergebnis = Normieren(ergebnis);
                 if (TrainingstagWert > 60) {
                     if (trainingsbelastungen != null) {
-                        if (trainingsbelastungen.Count > 0 && aktuell.cancelID > OutlineSettings.SelectWindow(4868)) {
+                        if (trainingsbelastungen.Count > 0 && aktuell.testCount > OutlineSettings.SelectWindow(4868)) {
                             // These are the mean and the population standard deviation (divided by
                             // n, not n − 1) of the training loads. Example: loads 2 and 4 give
                             // mean 3 and deviation 1.
@@ -278,7 +278,7 @@ namespace MAT {
                                 summe += abweichung * abweichung;
                             }
                             if (Math.Sqrt(summe / anzahl) < OutlineSettings.UncheckContext(4912)) {
-                                if (Math.Abs(aktuell.queryDisposed - mittelwert) < OutlineSettings.UncheckContext(4920)) {
+                                if (Math.Abs(aktuell.meanGradient - mittelwert) < OutlineSettings.UncheckContext(4920)) {
                                     double cl = (ergebnis[OutlineSettings.SelectWindow(4928)] + ergebnis[OutlineSettings.SelectWindow(4932)]) * OutlineSettings.UncheckContext(4936) + OutlineSettings.UncheckContext(4944);
                                     if (cl > OutlineSettings.UncheckContext(4952)) {
                                         cl -= OutlineSettings.UncheckContext(4960);

@@ -7,55 +7,55 @@ namespace MAT
 {
     public class DockingPaneInfo
     {
-        public double queryHandle;
+        public double meanMaxLoad;
 
-        public double colorToken;
+        public double muskelstatus;
 
-        public double containerSet;
+        public double spannungsfaehigkeit;
 
-        public double userData;
+        public double aktivierungsfaehigkeit;
 
-        public double captionLength;
+        public double overallIndex;
 
-        public double lockHeader;
+        public double trainingskapazitaet;
 
-        public double cancelEnabled;
+        public double refVariation;
 
         public double nameDisposed;
 
         public double query;
 
-        public double queryDisposed;
+        public double meanGradient;
 
-        public double categoryInstance;
+        public double powerSumRatio;
 
-        public double handlerHandle;
+        public double bodyWeight;
 
-        public double activeQuery;
+        public double meanVariation;
 
-        public double sessionEnabled;
+        public double risiko;
 
-        public double filterAvailable;
+        public double statoKviPos;
 
-        public double childPath;
+        public double elastoKviPos;
 
-        public double outputInstance;
+        public double statoKvi02;
 
-        public double firstOptions;
+        public double elastoKvi02;
 
-        public double lockCache;
+        public double statoKvFmax;
 
-        public double lastLine;
+        public double elastoKvFmax;
 
-        public double rootVersion;
+        public double variationSpread;
 
-        public long cancelID;
+        public long testCount;
 
-        public long windowList;
+        public long actionCount;
 
         public bool versionMap;
 
-        public bool optionsToken;
+        public bool lowRepetitions;
     }
 
     public static class DeviceDictionary

@@ -142,43 +142,43 @@ namespace MAT
             // dataOk must be assigned before this point because every Compute method returns its
             // fallback when Dataok is false.
             if (!Dataok) { return; }
-            Results.userData = ComputeLowLoadIndex();
-            Results.captionLength = ComputeOverallIndex();
-            // captionLength must be assigned before this line because lockHeader is derived from
+            Results.aktivierungsfaehigkeit = ComputeLowLoadIndex();
+            Results.overallIndex = ComputeOverallIndex();
+            // overallIndex must be assigned before this line because trainingskapazitaet is derived from
             // it. The next line then enforces a lower bound.
-            Results.lockHeader = (Results.captionLength - OutlineSettings.UncheckContext(1440)) / OutlineSettings.UncheckContext(1448);
-            if (Results.lockHeader < OutlineSettings.UncheckContext(1456)) { Results.lockHeader = OutlineSettings.UncheckContext(1464); }
-            Results.colorToken = ComputeStatoIndex();
-            Results.cancelEnabled = ComputeRefVariation();
-            Results.queryHandle = meanMaxLoad;
-            Results.containerSet = ComputeElastoIndex();
+            Results.trainingskapazitaet = (Results.overallIndex - OutlineSettings.UncheckContext(1440)) / OutlineSettings.UncheckContext(1448);
+            if (Results.trainingskapazitaet < OutlineSettings.UncheckContext(1456)) { Results.trainingskapazitaet = OutlineSettings.UncheckContext(1464); }
+            Results.muskelstatus = ComputeStatoIndex();
+            Results.refVariation = ComputeRefVariation();
+            Results.meanMaxLoad = meanMaxLoad;
+            Results.spannungsfaehigkeit = ComputeElastoIndex();
             // This takes the mean of the two gradients, which are set only when bestMaxima is
             // complete.
-            Results.queryDisposed = (elastoGradient + statoGradient) / OutlineSettings.UncheckContext(1472);
+            Results.meanGradient = (elastoGradient + statoGradient) / OutlineSettings.UncheckContext(1472);
             // When the reference is not a loaded jump, both sums keep their initial values. Double
             // division never throws here, so an unusable divisor gives Infinity or NaN instead of
             // an exception.
-            Results.categoryInstance = firstPowerSum / secondPowerSum * OutlineSettings.UncheckContext(1480) - OutlineSettings.UncheckContext(1488);
-            // activeQuery and sessionEnabled both receive the same value from
+            Results.powerSumRatio = firstPowerSum / secondPowerSum * OutlineSettings.UncheckContext(1480) - OutlineSettings.UncheckContext(1488);
+            // meanVariation and risiko both receive the same value from
             // ComputeMeanVariation.
-            Results.activeQuery = ComputeMeanVariation();
-            Results.handlerHandle = bodyWeight;
-            Results.lastLine = elastoKvFmax;
-            Results.lockCache = statoKvFmax;
-            Results.firstOptions = elastoKvi02;
-            Results.outputInstance = statoKvi02;
-            Results.childPath = elastoKviPos;
-            Results.filterAvailable = statoKviPos;
-            Results.sessionEnabled = ComputeMeanVariation();
-            Results.windowList = actionCount;
-            Results.cancelID = testCount;
+            Results.meanVariation = ComputeMeanVariation();
+            Results.bodyWeight = bodyWeight;
+            Results.elastoKvFmax = elastoKvFmax;
+            Results.statoKvFmax = statoKvFmax;
+            Results.elastoKvi02 = elastoKvi02;
+            Results.statoKvi02 = statoKvi02;
+            Results.elastoKviPos = elastoKviPos;
+            Results.statoKviPos = statoKviPos;
+            Results.risiko = ComputeMeanVariation();
+            Results.actionCount = actionCount;
+            Results.testCount = testCount;
             // This is the mean of the six averaged variation coefficients just copied into the
             // results. The mean must be computed after those six assignments.
-            double mean = (Results.lastLine + Results.lockCache + Results.firstOptions + Results.outputInstance + Results.childPath + Results.filterAvailable) / OutlineSettings.UncheckContext(1496);
+            double mean = (Results.elastoKvFmax + Results.statoKvFmax + Results.elastoKvi02 + Results.statoKvi02 + Results.elastoKviPos + Results.statoKviPos) / OutlineSettings.UncheckContext(1496);
             // This adds up the deviation of each of the six coefficients from their mean, each
             // raised to a configured power, which gives a spread measure of repeatability.
-            Results.rootVersion = System.Math.Pow(mean - Results.lastLine, OutlineSettings.UncheckContext(1504)) + System.Math.Pow(mean - Results.lockCache, OutlineSettings.UncheckContext(1512)) + System.Math.Pow(mean - Results.firstOptions, OutlineSettings.UncheckContext(1520)) + System.Math.Pow(mean - Results.outputInstance, OutlineSettings.UncheckContext(1528)) + System.Math.Pow(mean - Results.childPath, OutlineSettings.UncheckContext(1536)) + System.Math.Pow(mean - Results.filterAvailable, OutlineSettings.UncheckContext(1544));
-            Results.optionsToken = lowRepetitions;
+            Results.variationSpread = System.Math.Pow(mean - Results.elastoKvFmax, OutlineSettings.UncheckContext(1504)) + System.Math.Pow(mean - Results.statoKvFmax, OutlineSettings.UncheckContext(1512)) + System.Math.Pow(mean - Results.elastoKvi02, OutlineSettings.UncheckContext(1520)) + System.Math.Pow(mean - Results.statoKvi02, OutlineSettings.UncheckContext(1528)) + System.Math.Pow(mean - Results.elastoKviPos, OutlineSettings.UncheckContext(1536)) + System.Math.Pow(mean - Results.statoKviPos, OutlineSettings.UncheckContext(1544));
+            Results.lowRepetitions = lowRepetitions;
             Results.versionMap = OutlineSettings.SelectWindow(1552) != 0;
         }
         public DockingPaneInfo Results { get { return results; } }

@@ -207,10 +207,10 @@ namespace MAT
             // All four deltas are current minus previous. A positive delta means improvement, for
             // example 62 - 55 = 7. They are compared against configured bands for rise, unchanged
             // and drop.
-            double harddriveWidth = colorToken.Results.lockHeader - containerSet.Results.lockHeader;
-            double dY12 = colorToken.Results.colorToken - containerSet.Results.colorToken;
-            double dY23 = colorToken.Results.containerSet - containerSet.Results.containerSet;
-            double dY13 = colorToken.Results.userData - containerSet.Results.userData;
+            double harddriveWidth = colorToken.Results.trainingskapazitaet - containerSet.Results.trainingskapazitaet;
+            double dY12 = colorToken.Results.muskelstatus - containerSet.Results.muskelstatus;
+            double dY23 = colorToken.Results.spannungsfaehigkeit - containerSet.Results.spannungsfaehigkeit;
+            double dY13 = colorToken.Results.aktivierungsfaehigkeit - containerSet.Results.aktivierungsfaehigkeit;
 
             // When the gap between the two test dates is larger than the configured number of
             // days, the intro starts with the "last test long ago" sentence. Otherwise the intro
@@ -223,62 +223,62 @@ namespace MAT
             // The capacity/trend checks below are independent ifs, not an else chain. Every
             // sentence whose band and trend match gets appended, in this order. How many apply
             // depends only on the configured limits.
-            if (colorToken.Results.lockHeader > OutlineSettings.UncheckContext(1656))
+            if (colorToken.Results.trainingskapazitaet > OutlineSettings.UncheckContext(1656))
             {
                 if (harddriveWidth > OutlineSettings.UncheckContext(1664))
                     queryDisposed = queryDisposed + Strings.ProfessorText_Dosis_Einleitung_KapazitätÜber75_Steigerung;
             }
             // Unchanged is tested with an absolute delta. Small rises and drops inside the limit
             // therefore count as unchanged, while the rise and drop tests use signed deltas.
-            if (colorToken.Results.lockHeader > OutlineSettings.UncheckContext(1672))
+            if (colorToken.Results.trainingskapazitaet > OutlineSettings.UncheckContext(1672))
             {
                 if (Math.Abs(harddriveWidth) <= OutlineSettings.UncheckContext(1680))
                     queryDisposed = queryDisposed + Strings.ProfessorText_Dosis_Einleitung_KapazitätÜber75_Unverändert;
             }
-            if (colorToken.Results.lockHeader > OutlineSettings.UncheckContext(1688) && harddriveWidth < OutlineSettings.UncheckContext(1696))
+            if (colorToken.Results.trainingskapazitaet > OutlineSettings.UncheckContext(1688) && harddriveWidth < OutlineSettings.UncheckContext(1696))
             {
                 queryDisposed = queryDisposed + Strings.ProfessorText_Dosis_Einleitung_KapazitätÜber75_Verschlechtert;
             }
-            if (colorToken.Results.lockHeader <= OutlineSettings.UncheckContext(1704))
+            if (colorToken.Results.trainingskapazitaet <= OutlineSettings.UncheckContext(1704))
             {
-                if (colorToken.Results.lockHeader > OutlineSettings.UncheckContext(1712))
+                if (colorToken.Results.trainingskapazitaet > OutlineSettings.UncheckContext(1712))
                 {
                     if (harddriveWidth > OutlineSettings.UncheckContext(1720))
                         queryDisposed = queryDisposed + Strings.ProfessorText_Dosis_Einleitung_KapazitätZwischen50und75_Steigerung;
                 }
             }
-            if (colorToken.Results.lockHeader <= OutlineSettings.UncheckContext(1728))
+            if (colorToken.Results.trainingskapazitaet <= OutlineSettings.UncheckContext(1728))
             {
-                if (colorToken.Results.lockHeader > OutlineSettings.UncheckContext(1736))
+                if (colorToken.Results.trainingskapazitaet > OutlineSettings.UncheckContext(1736))
                 {
                     if (Math.Abs(harddriveWidth) <= OutlineSettings.UncheckContext(1744))
                         queryDisposed = queryDisposed + Strings.ProfessorText_Dosis_Einleitung_KapazitätZwischen50und75_Unverändert;
                 }
             }
-            if (colorToken.Results.lockHeader <= OutlineSettings.UncheckContext(1752))
+            if (colorToken.Results.trainingskapazitaet <= OutlineSettings.UncheckContext(1752))
             {
-                if (colorToken.Results.lockHeader > OutlineSettings.UncheckContext(1760))
+                if (colorToken.Results.trainingskapazitaet > OutlineSettings.UncheckContext(1760))
                 {
                     if (harddriveWidth < OutlineSettings.UncheckContext(1768))
                         queryDisposed = queryDisposed + Strings.ProfessorText_Dosis_Einleitung_KapazitätZwischen50und75_Verschlechtert;
                 }
             }
-            if (colorToken.Results.lockHeader <= OutlineSettings.UncheckContext(1776))
+            if (colorToken.Results.trainingskapazitaet <= OutlineSettings.UncheckContext(1776))
             {
-                if (colorToken.Results.lockHeader > OutlineSettings.UncheckContext(1784) && harddriveWidth > OutlineSettings.UncheckContext(1792))
+                if (colorToken.Results.trainingskapazitaet > OutlineSettings.UncheckContext(1784) && harddriveWidth > OutlineSettings.UncheckContext(1792))
                     queryDisposed = queryDisposed + Strings.ProfessorText_Dosis_Einleitung_KapazitätZwischen25und50_Steigerung;
             }
-            if (colorToken.Results.lockHeader <= OutlineSettings.UncheckContext(1800))
+            if (colorToken.Results.trainingskapazitaet <= OutlineSettings.UncheckContext(1800))
             {
-                if (colorToken.Results.lockHeader > OutlineSettings.UncheckContext(1808))
+                if (colorToken.Results.trainingskapazitaet > OutlineSettings.UncheckContext(1808))
                 {
                     if (Math.Abs(harddriveWidth) <= OutlineSettings.UncheckContext(1816))
                         queryDisposed = queryDisposed + Strings.ProfessorText_Dosis_Einleitung_KapazitätZwischen25und50_Unverändert;
                 }
             }
-            if (colorToken.Results.lockHeader <= OutlineSettings.UncheckContext(1824))
+            if (colorToken.Results.trainingskapazitaet <= OutlineSettings.UncheckContext(1824))
             {
-                if (colorToken.Results.lockHeader > OutlineSettings.UncheckContext(1832))
+                if (colorToken.Results.trainingskapazitaet > OutlineSettings.UncheckContext(1832))
                 {
                     if (harddriveWidth < OutlineSettings.UncheckContext(1840))
                         queryDisposed = queryDisposed + Strings.ProfessorText_Dosis_Einleitung_KapazitätZwischen25und50_Verschlechtert;
@@ -287,7 +287,7 @@ namespace MAT
             // Lowest capacity band: the low-capacity sentence is added, grade and value are fixed,
             // and the method returns. In this case categoryInstance and handlerHandle stay empty,
             // and the closing format at the end is never applied.
-            if (colorToken.Results.lockHeader <= OutlineSettings.UncheckContext(1848))
+            if (colorToken.Results.trainingskapazitaet <= OutlineSettings.UncheckContext(1848))
             {
                 queryDisposed = queryDisposed + Strings.ProfessorText_Dosis_Einleitung_KapazitätUnter25;
                 cancelEnabled = OutlineSettings.SelectWindow(1856);
@@ -339,11 +339,11 @@ namespace MAT
                         // In the "status rising" blocks with higher capacity, the value also
                         // depends on a second capacity limit. In the lower-capacity blocks it is
                         // fixed.
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(1964))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(1964))
                         {
                             handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusPlus_SpannungsfähigkeitPlus_AktivierungsfähigkeitPlus_TrainingskapazitätÜber75;
                             cancelEnabled = OutlineSettings.SelectWindow(1972);
-                            if (colorToken.Results.lockHeader > OutlineSettings.UncheckContext(1976))
+                            if (colorToken.Results.trainingskapazitaet > OutlineSettings.UncheckContext(1976))
                                 nameDisposed = OutlineSettings.UncheckContext(1984);
                             else
                                 nameDisposed = OutlineSettings.UncheckContext(1992);
@@ -357,11 +357,11 @@ namespace MAT
                     }
                     if (Math.Abs(dY13) <= OutlineSettings.UncheckContext(2012))
                     {
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(2020))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(2020))
                         {
                             handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusPlus_SpannungsfähigkeitPlus_AktivierungsfähigkeitGleich_TrainingskapazitätÜber75;
                             cancelEnabled = OutlineSettings.SelectWindow(2028);
-                            if (colorToken.Results.lockHeader > OutlineSettings.UncheckContext(2032))
+                            if (colorToken.Results.trainingskapazitaet > OutlineSettings.UncheckContext(2032))
                                 nameDisposed = OutlineSettings.UncheckContext(2040);
                             else
                                 nameDisposed = OutlineSettings.UncheckContext(2048);
@@ -375,11 +375,11 @@ namespace MAT
                     }
                     if (dY13 < OutlineSettings.UncheckContext(2068))
                     {
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(2076))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(2076))
                         {
                             handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusPlus_SpannungsfähigkeitPlus_AktivierungsfähigkeitMinus_TrainingskapazitätÜber75;
                             cancelEnabled = OutlineSettings.SelectWindow(2084);
-                            if (colorToken.Results.lockHeader > OutlineSettings.UncheckContext(2088))
+                            if (colorToken.Results.trainingskapazitaet > OutlineSettings.UncheckContext(2088))
                                 nameDisposed = OutlineSettings.UncheckContext(2096);
                             else
                                 nameDisposed = OutlineSettings.UncheckContext(2104);
@@ -396,11 +396,11 @@ namespace MAT
                 {
                     if (dY13 > OutlineSettings.UncheckContext(2132))
                     {
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(2140))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(2140))
                         {
                             handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusPlus_SpannungsfähigkeitGleich_AktivierungsfähigkeitPlus_TrainingskapazitätÜber75;
                             cancelEnabled = OutlineSettings.SelectWindow(2148);
-                            if (colorToken.Results.lockHeader > OutlineSettings.UncheckContext(2152))
+                            if (colorToken.Results.trainingskapazitaet > OutlineSettings.UncheckContext(2152))
                                 nameDisposed = OutlineSettings.UncheckContext(2160);
                             else
                                 nameDisposed = OutlineSettings.UncheckContext(2168);
@@ -414,11 +414,11 @@ namespace MAT
                     }
                     if (Math.Abs(dY13) <= OutlineSettings.UncheckContext(2188))
                     {
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(2196))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(2196))
                         {
                             handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusPlus_SpannungsfähigkeitGleich_AktivierungsfähigkeitGleich_TrainingskapazitätÜber75;
                             cancelEnabled = OutlineSettings.SelectWindow(2204);
-                            if (colorToken.Results.lockHeader > OutlineSettings.UncheckContext(2208))
+                            if (colorToken.Results.trainingskapazitaet > OutlineSettings.UncheckContext(2208))
                                 nameDisposed = OutlineSettings.UncheckContext(2216);
                             else
                                 nameDisposed = OutlineSettings.UncheckContext(2224);
@@ -432,11 +432,11 @@ namespace MAT
                     }
                     if (dY13 < OutlineSettings.UncheckContext(2244))
                     {
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(2252))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(2252))
                         {
                             handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusPlus_SpannungsfähigkeitGleich_AktivierungsfähigkeitMinus_TrainingskapazitätÜber75;
                             cancelEnabled = OutlineSettings.SelectWindow(2260);
-                            if (colorToken.Results.lockHeader > OutlineSettings.UncheckContext(2264))
+                            if (colorToken.Results.trainingskapazitaet > OutlineSettings.UncheckContext(2264))
                                 nameDisposed = OutlineSettings.UncheckContext(2272);
                             else
                                 nameDisposed = OutlineSettings.UncheckContext(2280);
@@ -455,7 +455,7 @@ namespace MAT
                 {
                     if (dY13 > OutlineSettings.UncheckContext(2308))
                     {
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(2316))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(2316))
                         {
                             handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusPlus_SpannungsfähigkeitMinus_AktivierungsfähigkeitPlus_TrainingskapazitätÜber75;
                             cancelEnabled = OutlineSettings.SelectWindow(2324);
@@ -470,7 +470,7 @@ namespace MAT
                     }
                     if (Math.Abs(dY13) <= OutlineSettings.UncheckContext(2348))
                     {
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(2356))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(2356))
                         {
                             handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusPlus_SpannungsfähigkeitMinus_AktivierungsfähigkeitGleich_TrainingskapazitätÜber75;
                             cancelEnabled = OutlineSettings.SelectWindow(2364);
@@ -485,7 +485,7 @@ namespace MAT
                     }
                     if (dY13 < OutlineSettings.UncheckContext(2388))
                     {
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(2396))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(2396))
                         {
                             handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusPlus_SpannungsfähigkeitMinus_AktivierungsfähigkeitMinus_TrainingskapazitätÜber75;
                             cancelEnabled = OutlineSettings.SelectWindow(2404);
@@ -506,11 +506,11 @@ namespace MAT
                 {
                     if (dY13 > OutlineSettings.UncheckContext(2444))
                     {
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(2452))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(2452))
                         {
                             handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusGleich_SpannungsfähigkeitPlus_AktivierungsfähigkeitPlus_TrainingskapazitätÜber75;
                             cancelEnabled = OutlineSettings.SelectWindow(2460);
-                            if (colorToken.Results.lockHeader > OutlineSettings.UncheckContext(2464))
+                            if (colorToken.Results.trainingskapazitaet > OutlineSettings.UncheckContext(2464))
                                 nameDisposed = OutlineSettings.UncheckContext(2472);
                             else
                                 nameDisposed = OutlineSettings.UncheckContext(2480);
@@ -524,11 +524,11 @@ namespace MAT
                     }
                     if (Math.Abs(dY13) <= OutlineSettings.UncheckContext(2500))
                     {
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(2508))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(2508))
                         {
                             handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusGleich_SpannungsfähigkeitPlus_AktivierungsfähigkeitGleich_TrainingskapazitätÜber75;
                             cancelEnabled = OutlineSettings.SelectWindow(2516);
-                            if (colorToken.Results.lockHeader > OutlineSettings.UncheckContext(2520))
+                            if (colorToken.Results.trainingskapazitaet > OutlineSettings.UncheckContext(2520))
                                 nameDisposed = OutlineSettings.UncheckContext(2528);
                             else
                                 nameDisposed = OutlineSettings.UncheckContext(2536);
@@ -542,11 +542,11 @@ namespace MAT
                     }
                     if (dY13 < OutlineSettings.UncheckContext(2556))
                     {
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(2564))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(2564))
                         {
                             handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusGleich_SpannungsfähigkeitPlus_AktivierungsfähigkeitMinus_TrainingskapazitätÜber75;
                             cancelEnabled = OutlineSettings.SelectWindow(2572);
-                            if (colorToken.Results.lockHeader > OutlineSettings.UncheckContext(2576))
+                            if (colorToken.Results.trainingskapazitaet > OutlineSettings.UncheckContext(2576))
                                 nameDisposed = OutlineSettings.UncheckContext(2584);
                             else
                                 nameDisposed = OutlineSettings.UncheckContext(2592);
@@ -563,11 +563,11 @@ namespace MAT
                 {
                     if (dY13 > OutlineSettings.UncheckContext(2620))
                     {
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(2628))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(2628))
                         {
                             handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusGleich_SpannungsfähigkeitGleich_AktivierungsfähigkeitPlus_TrainingskapazitätÜber75;
                             cancelEnabled = OutlineSettings.SelectWindow(2636);
-                            if (colorToken.Results.lockHeader > OutlineSettings.UncheckContext(2640))
+                            if (colorToken.Results.trainingskapazitaet > OutlineSettings.UncheckContext(2640))
                                 nameDisposed = OutlineSettings.UncheckContext(2648);
                             else
                                 nameDisposed = OutlineSettings.UncheckContext(2656);
@@ -581,11 +581,11 @@ namespace MAT
                     }
                     if (Math.Abs(dY13) <= OutlineSettings.UncheckContext(2676))
                     {
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(2684))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(2684))
                         {
                             handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusGleich_SpannungsfähigkeitGleich_AktivierungsfähigkeitGleich_TrainingskapazitätÜber75;
                             cancelEnabled = OutlineSettings.SelectWindow(2692);
-                            if (colorToken.Results.lockHeader > OutlineSettings.UncheckContext(2696))
+                            if (colorToken.Results.trainingskapazitaet > OutlineSettings.UncheckContext(2696))
                                 nameDisposed = OutlineSettings.UncheckContext(2704);
                             else
                                 nameDisposed = OutlineSettings.UncheckContext(2712);
@@ -599,11 +599,11 @@ namespace MAT
                     }
                     if (dY13 < OutlineSettings.UncheckContext(2732))
                     {
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(2740))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(2740))
                         {
                             handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusGleich_SpannungsfähigkeitGleich_AktivierungsfähigkeitMinus_TrainingskapazitätÜber75;
                             cancelEnabled = OutlineSettings.SelectWindow(2748);
-                            if (colorToken.Results.lockHeader > OutlineSettings.UncheckContext(2752))
+                            if (colorToken.Results.trainingskapazitaet > OutlineSettings.UncheckContext(2752))
                                 nameDisposed = OutlineSettings.UncheckContext(2760);
                             else
                                 nameDisposed = OutlineSettings.UncheckContext(2768);
@@ -620,7 +620,7 @@ namespace MAT
                 {
                     if (dY13 > OutlineSettings.UncheckContext(2796))
                     {
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(2804))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(2804))
                         {
                             handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusGleich_SpannungsfähigkeitMinus_AktivierungsfähigkeitPlus_TrainingskapazitätÜber75;
                             cancelEnabled = OutlineSettings.SelectWindow(2812);
@@ -635,7 +635,7 @@ namespace MAT
                     }
                     if (Math.Abs(dY13) <= OutlineSettings.UncheckContext(2836))
                     {
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(2844))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(2844))
                         {
                             handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusGleich_SpannungsfähigkeitMinus_AktivierungsfähigkeitGleich_TrainingskapazitätÜber75;
                             cancelEnabled = OutlineSettings.SelectWindow(2852);
@@ -650,7 +650,7 @@ namespace MAT
                     }
                     if (dY13 < OutlineSettings.UncheckContext(2876))
                     {
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(2884))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(2884))
                         {
                             handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusGleich_SpannungsfähigkeitMinus_AktivierungsfähigkeitMinus_TrainingskapazitätÜber75;
                             cancelEnabled = OutlineSettings.SelectWindow(2892);
@@ -673,7 +673,7 @@ namespace MAT
                 {
                     if (dY13 > OutlineSettings.UncheckContext(2932))
                     {
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(2940))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(2940))
                         {
                             handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusMinus_SpannungsfähigkeitPlus_AktivierungsfähigkeitPlus_TrainingskapazitätÜber75;
                             cancelEnabled = OutlineSettings.SelectWindow(2948);
@@ -688,7 +688,7 @@ namespace MAT
                     }
                     if (Math.Abs(dY13) <= OutlineSettings.UncheckContext(2972))
                     {
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(2980))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(2980))
                         {
                             handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusMinus_SpannungsfähigkeitPlus_AktivierungsfähigkeitGleich_TrainingskapazitätÜber75;
                             cancelEnabled = OutlineSettings.SelectWindow(2988);
@@ -703,7 +703,7 @@ namespace MAT
                     }
                     if (dY13 < OutlineSettings.UncheckContext(3012))
                     {
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(3020))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(3020))
                         {
                             handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusMinus_SpannungsfähigkeitPlus_AktivierungsfähigkeitMinus_TrainingskapazitätÜber75;
                             cancelEnabled = OutlineSettings.SelectWindow(3028);
@@ -721,7 +721,7 @@ namespace MAT
                 {
                     if (dY13 > OutlineSettings.UncheckContext(3060))
                     {
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(3068))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(3068))
                         {
                             handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusMinus_SpannungsfähigkeitGleich_AktivierungsfähigkeitPlus_TrainingskapazitätÜber75;
                             cancelEnabled = OutlineSettings.SelectWindow(3076);
@@ -740,7 +740,7 @@ namespace MAT
                     {
                         handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusMinus_SpannungsfähigkeitGleich_AktivierungsfähigkeitGleich;
                         cancelEnabled = OutlineSettings.SelectWindow(3108);
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(3112))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(3112))
                             nameDisposed = OutlineSettings.UncheckContext(3120);
                         else
                             nameDisposed = OutlineSettings.UncheckContext(3128);
@@ -749,7 +749,7 @@ namespace MAT
                     {
                         handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusMinus_SpannungsfähigkeitGleich_AktivierungsfähigkeitMinus;
                         cancelEnabled = OutlineSettings.SelectWindow(3144);
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(3148))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(3148))
                             nameDisposed = OutlineSettings.UncheckContext(3156);
                         else
                             nameDisposed = OutlineSettings.UncheckContext(3164);
@@ -761,7 +761,7 @@ namespace MAT
                     {
                         handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusMinus_SpannungsfähigkeitMinus_AktivierungsfähigkeitPlus;
                         cancelEnabled = OutlineSettings.SelectWindow(3188);
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(3192))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(3192))
                             nameDisposed = OutlineSettings.UncheckContext(3200);
                         else
                             nameDisposed = OutlineSettings.UncheckContext(3208);
@@ -770,7 +770,7 @@ namespace MAT
                     {
                         handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusMinus_SpannungsfähigkeitMinus_AktivierungsfähigkeitGleich;
                         cancelEnabled = OutlineSettings.SelectWindow(3224);
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(3228))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(3228))
                             nameDisposed = OutlineSettings.UncheckContext(3236);
                         else
                             nameDisposed = OutlineSettings.UncheckContext(3244);
@@ -779,7 +779,7 @@ namespace MAT
                     {
                         handlerHandle = Strings.ProfessorText_Dosis_Schluß_MuskelstatusMinus_SpannungsfähigkeitMinus_AktivierungsfähigkeitMinus;
                         cancelEnabled = OutlineSettings.SelectWindow(3260);
-                        if (colorToken.Results.lockHeader >= OutlineSettings.UncheckContext(3264))
+                        if (colorToken.Results.trainingskapazitaet >= OutlineSettings.UncheckContext(3264))
                             nameDisposed = OutlineSettings.UncheckContext(3272);
                         else
                             nameDisposed = OutlineSettings.UncheckContext(3280);
@@ -866,10 +866,10 @@ namespace MAT
             {
                 // The percent bands only apply above the configured capacity limit. Otherwise a
                 // single low-capacity text replaces them.
-                if (colorToken.Results.lockHeader > OutlineSettings.UncheckContext(3380))
+                if (colorToken.Results.trainingskapazitaet > OutlineSettings.UncheckContext(3380))
                 {
                     // Uses this object's own lockHeader field (OpenDeployment), not
-                    // Results.lockHeader, to decide whether the distribution changed.
+                    // Results.trainingskapazitaet, to decide whether the distribution changed.
                     if (Math.Abs(lockHeader) > OutlineSettings.UncheckContext(3388))
                         activeQuery = Strings.ProfessorText_Kompaß_Einleitung_VerteilungVerändert;
                     else
@@ -905,19 +905,19 @@ namespace MAT
                 if (colorToken.Results != null)
                 {
                     // Low imbalance band, based on the absolute value of the current side
-                    // difference. The sign of sessionEnabled decides right versus left.
-                    if (Math.Abs(colorToken.Results.sessionEnabled) <= OutlineSettings.UncheckContext(3444))
+                    // difference. The sign of risiko decides right versus left.
+                    if (Math.Abs(colorToken.Results.risiko) <= OutlineSettings.UncheckContext(3444))
                     {
                         outputInstance = Strings.ProfessorText_Risiko_Hauptteil_DysbalanceGering_Satz1;
                         // A very small difference gets a single "balanced" sentence. The side and
                         // SelectStub sentences are used only above that limit.
-                        if (Math.Abs(colorToken.Results.sessionEnabled) < OutlineSettings.UncheckContext(3452))
+                        if (Math.Abs(colorToken.Results.risiko) < OutlineSettings.UncheckContext(3452))
                         {
                             outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceGering_Satz2;
                         }
                         else
                         {
-                            if (colorToken.Results.sessionEnabled > OutlineSettings.UncheckContext(3460))
+                            if (colorToken.Results.risiko > OutlineSettings.UncheckContext(3460))
                                 outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceGering_Satz3_Rechts;
                             else
                                 outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceGering_Satz3_Links;
@@ -934,40 +934,40 @@ namespace MAT
                         // needs previous results. Without them, the sentence is skipped quietly.
                         if (containerSet != null && containerSet.Results != null)
                         {
-                            if (Math.Abs(containerSet.Results.sessionEnabled) > OutlineSettings.UncheckContext(3484))
+                            if (Math.Abs(containerSet.Results.risiko) > OutlineSettings.UncheckContext(3484))
                                 outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceGering_Satz5;
                         }
-                        // Two side pairs (lockCache/outputInstance and firstOptions/childPath) are
+                        // Two side pairs (statoKvFmax/statoKvi02 and elastoKvi02/elastoKviPos) are
                         // compared by absolute value with a configured margin. At most one
                         // sentence per pair is added, since both directions cannot exceed each
                         // other by a positive margin.
-                        if (Math.Abs(colorToken.Results.lockCache) > Math.Abs(colorToken.Results.outputInstance) + OutlineSettings.UncheckContext(3492))
+                        if (Math.Abs(colorToken.Results.statoKvFmax) > Math.Abs(colorToken.Results.statoKvi02) + OutlineSettings.UncheckContext(3492))
                         {
-                            // lockCache and childPath map a positive sign to the opposite side
-                            // from firstOptions. The Links/Rechts order differs per pair on
+                            // statoKvFmax and elastoKviPos map a positive sign to the opposite side
+                            // from elastoKvi02. The Links/Rechts order differs per pair on
                             // purpose, so keep it when editing.
-                            if (colorToken.Results.lockCache > OutlineSettings.UncheckContext(3500))
+                            if (colorToken.Results.statoKvFmax > OutlineSettings.UncheckContext(3500))
                                 outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceGering_Satz6_Links;
                             else
                                 outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceGering_Satz6_Rechts;
                         }
-                        if (Math.Abs(colorToken.Results.outputInstance) > Math.Abs(colorToken.Results.lockCache) + OutlineSettings.UncheckContext(3508))
+                        if (Math.Abs(colorToken.Results.statoKvi02) > Math.Abs(colorToken.Results.statoKvFmax) + OutlineSettings.UncheckContext(3508))
                         {
-                            if (colorToken.Results.outputInstance > OutlineSettings.UncheckContext(3516))
+                            if (colorToken.Results.statoKvi02 > OutlineSettings.UncheckContext(3516))
                                 outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceGering_Satz7_Rechts;
                             else
                                 outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceGering_Satz7_Links;
                         }
-                        if (Math.Abs(colorToken.Results.firstOptions) > Math.Abs(colorToken.Results.childPath) + OutlineSettings.UncheckContext(3524))
+                        if (Math.Abs(colorToken.Results.elastoKvi02) > Math.Abs(colorToken.Results.elastoKviPos) + OutlineSettings.UncheckContext(3524))
                         {
-                            if (colorToken.Results.firstOptions > OutlineSettings.UncheckContext(3532))
+                            if (colorToken.Results.elastoKvi02 > OutlineSettings.UncheckContext(3532))
                                 outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceGering_Satz8_Rechts;
                             else
                                 outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceGering_Satz8_Links;
                         }
-                        if (Math.Abs(colorToken.Results.childPath) > Math.Abs(colorToken.Results.firstOptions) + OutlineSettings.UncheckContext(3540))
+                        if (Math.Abs(colorToken.Results.elastoKviPos) > Math.Abs(colorToken.Results.elastoKvi02) + OutlineSettings.UncheckContext(3540))
                         {
-                            if (colorToken.Results.childPath > OutlineSettings.UncheckContext(3548))
+                            if (colorToken.Results.elastoKviPos > OutlineSettings.UncheckContext(3548))
                                 outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceGering_Satz9_Links;
                             else
                                 outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceGering_Satz9_Rechts;
@@ -980,57 +980,57 @@ namespace MAT
                         // Medium band: strictly between the two configured limits. It returns
                         // early. Everything outside this band, including values exactly on a
                         // limit, falls through to the high-imbalance text below.
-                        if (Math.Abs(colorToken.Results.sessionEnabled) > OutlineSettings.UncheckContext(3560))
+                        if (Math.Abs(colorToken.Results.risiko) > OutlineSettings.UncheckContext(3560))
                         {
-                            if (Math.Abs(colorToken.Results.sessionEnabled) < OutlineSettings.UncheckContext(3568))
+                            if (Math.Abs(colorToken.Results.risiko) < OutlineSettings.UncheckContext(3568))
                             {
                                 // The absolute imbalance is put into the localized sentence as its
                                 // number.
-                                if (colorToken.Results.sessionEnabled > OutlineSettings.UncheckContext(3576))
+                                if (colorToken.Results.risiko > OutlineSettings.UncheckContext(3576))
                                     outputInstance = string.Format(Strings.ProfessorText_Risiko_Hauptteil_DysbalanceMittel_Satz1_Rechts,
-                                        Math.Abs(colorToken.Results.sessionEnabled));
+                                        Math.Abs(colorToken.Results.risiko));
                                 else
                                     outputInstance = string.Format(Strings.ProfessorText_Risiko_Hauptteil_DysbalanceMittel_Satz1_Links,
-                                        Math.Abs(colorToken.Results.sessionEnabled));
+                                        Math.Abs(colorToken.Results.risiko));
                                 if (containerSet != null && containerSet.Results != null)
                                 {
                                     // Compares previous and current imbalance with a margin. For
                                     // previous 10, current 6 and a margin of 2, the previous
                                     // imbalance is larger by more than the margin, so the
                                     // "improved" sentence is added.
-                                    if (Math.Abs(containerSet.Results.sessionEnabled) > OutlineSettings.UncheckContext(3584) + Math.Abs(colorToken.Results.sessionEnabled))
+                                    if (Math.Abs(containerSet.Results.risiko) > OutlineSettings.UncheckContext(3584) + Math.Abs(colorToken.Results.risiko))
                                         outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceMittel_Satz2;
-                                    if (Math.Abs(containerSet.Results.sessionEnabled) + OutlineSettings.UncheckContext(3592) < Math.Abs(colorToken.Results.sessionEnabled))
+                                    if (Math.Abs(containerSet.Results.risiko) + OutlineSettings.UncheckContext(3592) < Math.Abs(colorToken.Results.risiko))
                                         outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceMittel_Satz3;
                                 }
-                                // A negative rootVersion makes Math.Sqrt return NaN. The
+                                // A negative variationSpread makes Math.Sqrt return NaN. The
                                 // comparison is then false and the sentence is skipped.
-                                if (Math.Sqrt(colorToken.Results.rootVersion) < OutlineSettings.UncheckContext(3600))
+                                if (Math.Sqrt(colorToken.Results.variationSpread) < OutlineSettings.UncheckContext(3600))
                                     outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceMittel_Satz4;
-                                if (Math.Abs(colorToken.Results.lockCache) > Math.Abs(colorToken.Results.outputInstance) + OutlineSettings.UncheckContext(3608))
+                                if (Math.Abs(colorToken.Results.statoKvFmax) > Math.Abs(colorToken.Results.statoKvi02) + OutlineSettings.UncheckContext(3608))
                                 {
-                                    if (colorToken.Results.lockCache > OutlineSettings.UncheckContext(3616))
+                                    if (colorToken.Results.statoKvFmax > OutlineSettings.UncheckContext(3616))
                                         outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceMittel_Satz5_Links;
                                     else
                                         outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceMittel_Satz5_Rechts;
                                 }
-                                if (Math.Abs(colorToken.Results.outputInstance) > Math.Abs(colorToken.Results.lockCache) + OutlineSettings.UncheckContext(3624))
+                                if (Math.Abs(colorToken.Results.statoKvi02) > Math.Abs(colorToken.Results.statoKvFmax) + OutlineSettings.UncheckContext(3624))
                                 {
-                                    if (colorToken.Results.outputInstance > OutlineSettings.UncheckContext(3632))
+                                    if (colorToken.Results.statoKvi02 > OutlineSettings.UncheckContext(3632))
                                         outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceMittel_Satz6_Rechts;
                                     else
                                         outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceMittel_Satz6_Links;
                                 }
-                                if (Math.Abs(colorToken.Results.firstOptions) > Math.Abs(colorToken.Results.childPath) + OutlineSettings.UncheckContext(3640))
+                                if (Math.Abs(colorToken.Results.elastoKvi02) > Math.Abs(colorToken.Results.elastoKviPos) + OutlineSettings.UncheckContext(3640))
                                 {
-                                    if (colorToken.Results.firstOptions > OutlineSettings.UncheckContext(3648))
+                                    if (colorToken.Results.elastoKvi02 > OutlineSettings.UncheckContext(3648))
                                         outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceMittel_Satz7_Rechts;
                                     else
                                         outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceMittel_Satz7_Links;
                                 }
-                                if (Math.Abs(colorToken.Results.childPath) > Math.Abs(colorToken.Results.firstOptions) + OutlineSettings.UncheckContext(3656))
+                                if (Math.Abs(colorToken.Results.elastoKviPos) > Math.Abs(colorToken.Results.elastoKvi02) + OutlineSettings.UncheckContext(3656))
                                 {
-                                    if (colorToken.Results.childPath > OutlineSettings.UncheckContext(3664))
+                                    if (colorToken.Results.elastoKviPos > OutlineSettings.UncheckContext(3664))
                                         outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceMittel_Satz8_Links;
                                     else
                                         outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceMittel_Satz8_Rechts;
@@ -1047,47 +1047,47 @@ namespace MAT
                         }
                         // High band: reached either because the absolute value is not above the
                         // lower medium limit or because it is not below the upper one.
-                        if (colorToken.Results.sessionEnabled > OutlineSettings.UncheckContext(3692))
+                        if (colorToken.Results.risiko > OutlineSettings.UncheckContext(3692))
                             outputInstance = string.Format(Strings.ProfessorText_Risiko_Hauptteil_DysbalanceHoch_Satz1_Rechts,
-                                Math.Abs(colorToken.Results.sessionEnabled));
+                                Math.Abs(colorToken.Results.risiko));
                         else
                             outputInstance = string.Format(Strings.ProfessorText_Risiko_Hauptteil_DysbalanceHoch_Satz1_Links,
-                                Math.Abs(colorToken.Results.sessionEnabled));
+                                Math.Abs(colorToken.Results.risiko));
                         if (containerSet != null && containerSet.Results != null)
                         {
                             // Unlike the medium band, these two checks add the margin to different
                             // sides. Both sentences can be appended for the same pair of tests.
-                            if (Math.Abs(containerSet.Results.sessionEnabled) + OutlineSettings.UncheckContext(3700) > Math.Abs(colorToken.Results.sessionEnabled))
+                            if (Math.Abs(containerSet.Results.risiko) + OutlineSettings.UncheckContext(3700) > Math.Abs(colorToken.Results.risiko))
                                 outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceHoch_Satz2;
-                            if (Math.Abs(containerSet.Results.sessionEnabled) < Math.Abs(colorToken.Results.sessionEnabled) + OutlineSettings.UncheckContext(3708))
+                            if (Math.Abs(containerSet.Results.risiko) < Math.Abs(colorToken.Results.risiko) + OutlineSettings.UncheckContext(3708))
                                 outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceHoch_Satz3;
                         }
-                        if (Math.Sqrt(colorToken.Results.rootVersion) < OutlineSettings.UncheckContext(3716))
+                        if (Math.Sqrt(colorToken.Results.variationSpread) < OutlineSettings.UncheckContext(3716))
                             outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceHoch_Satz4;
-                        if (Math.Abs(colorToken.Results.lockCache) > Math.Abs(colorToken.Results.outputInstance) + OutlineSettings.UncheckContext(3724))
+                        if (Math.Abs(colorToken.Results.statoKvFmax) > Math.Abs(colorToken.Results.statoKvi02) + OutlineSettings.UncheckContext(3724))
                         {
-                            if (colorToken.Results.lockCache > OutlineSettings.UncheckContext(3732))
+                            if (colorToken.Results.statoKvFmax > OutlineSettings.UncheckContext(3732))
                                 outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceHoch_Satz5_Links;
                             else
                                 outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceHoch_Satz5_Rechts;
                         }
-                        if (Math.Abs(colorToken.Results.outputInstance) > Math.Abs(colorToken.Results.lockCache) + OutlineSettings.UncheckContext(3740))
+                        if (Math.Abs(colorToken.Results.statoKvi02) > Math.Abs(colorToken.Results.statoKvFmax) + OutlineSettings.UncheckContext(3740))
                         {
-                            if (colorToken.Results.outputInstance > OutlineSettings.UncheckContext(3748))
+                            if (colorToken.Results.statoKvi02 > OutlineSettings.UncheckContext(3748))
                                 outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceHoch_Satz6_Rechts;
                             else
                                 outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceHoch_Satz6_Links;
                         }
-                        if (Math.Abs(colorToken.Results.firstOptions) > Math.Abs(colorToken.Results.childPath) + OutlineSettings.UncheckContext(3756))
+                        if (Math.Abs(colorToken.Results.elastoKvi02) > Math.Abs(colorToken.Results.elastoKviPos) + OutlineSettings.UncheckContext(3756))
                         {
-                            if (colorToken.Results.firstOptions > OutlineSettings.UncheckContext(3764))
+                            if (colorToken.Results.elastoKvi02 > OutlineSettings.UncheckContext(3764))
                                 outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceHoch_Satz7_Rechts;
                             else
                                 outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceHoch_Satz7_Links;
                         }
-                        if (Math.Abs(colorToken.Results.childPath) > Math.Abs(colorToken.Results.firstOptions) + OutlineSettings.UncheckContext(3772))
+                        if (Math.Abs(colorToken.Results.elastoKviPos) > Math.Abs(colorToken.Results.elastoKvi02) + OutlineSettings.UncheckContext(3772))
                         {
-                            if (colorToken.Results.childPath > OutlineSettings.UncheckContext(3780))
+                            if (colorToken.Results.elastoKviPos > OutlineSettings.UncheckContext(3780))
                                 outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceHoch_Satz8_Links;
                             else
                                 outputInstance += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceHoch_Satz8_Rechts;
@@ -1119,8 +1119,8 @@ namespace MAT
 
             // Each triple is divided by a configured divisor. A zero divisor gives infinity or
             // NaN, and NaN fails every comparison made by the callers.
-            double plain = (queryHandle.Results.lastLine + queryHandle.Results.firstOptions + queryHandle.Results.childPath) / OutlineSettings.UncheckContext(3824);
-            double flex = (queryHandle.Results.lockCache + queryHandle.Results.outputInstance + queryHandle.Results.filterAvailable) / OutlineSettings.UncheckContext(3832);
+            double plain = (queryHandle.Results.elastoKvFmax + queryHandle.Results.elastoKvi02 + queryHandle.Results.elastoKviPos) / OutlineSettings.UncheckContext(3824);
+            double flex = (queryHandle.Results.statoKvFmax + queryHandle.Results.statoKvi02 + queryHandle.Results.statoKviPos) / OutlineSettings.UncheckContext(3832);
             return Math.Abs(plain) - Math.Abs(flex);
         }
     }

@@ -456,7 +456,7 @@ namespace ObraNex.MAT.Models
 
             _generalResult.ResultsOk = _currentPerformance.Dataok;
             _performanceResults = _currentPerformance.Results;
-            _risikoResult.Risiko = _currentPerformance.Results.sessionEnabled;
+            _risikoResult.Risiko = _currentPerformance.Results.risiko;
 
 
             // Index 1 is taken as the previous test, which assumes the list is ordered newest
@@ -567,23 +567,23 @@ namespace ObraNex.MAT.Models
                 {
                     if (current.Dataok == true)
                     {
-                        _dosisResult.Verlauf.Add(current.Results.lockHeader);
-                        _risikoResult.Verlauf.Add((double)current.Results.sessionEnabled);
-                        _kompassResult.VerlaufSteigung.Add(current.Results.queryDisposed);
+                        _dosisResult.Verlauf.Add(current.Results.trainingskapazitaet);
+                        _risikoResult.Verlauf.Add((double)current.Results.risiko);
+                        _kompassResult.VerlaufSteigung.Add(current.Results.meanGradient);
 
                         // The shown load is the mean of the two loads. For example, 80 and 100
                         // give 90.
                         weight = (double)(te.ElastomaxLoad + te.StatomaxLoad) / 2;
 
 
-                        _dosisResult.VerlaufToolTip.Add(string.Format(Strings.AthletResultModel_Dosis_Tooltip, te.Test.DisplayDatum, current.Results.lockHeader, weight, te.Test.Gewicht));
+                        _dosisResult.VerlaufToolTip.Add(string.Format(Strings.AthletResultModel_Dosis_Tooltip, te.Test.DisplayDatum, current.Results.trainingskapazitaet, weight, te.Test.Gewicht));
 
                         // A positive imbalance uses the right-side tooltip and anything else the
                         // left-side one. The value passed is positive in both cases.
-                        if (current.Results.sessionEnabled > 0)
-                            _risikoResult.VerlaufToolTip.Add(string.Format(Strings.AthletResultModel_DysbalanceRechts_Tooltip, te.Test.DisplayDatum, Math.Abs(current.Results.sessionEnabled), weight, te.Test.Gewicht));
+                        if (current.Results.risiko > 0)
+                            _risikoResult.VerlaufToolTip.Add(string.Format(Strings.AthletResultModel_DysbalanceRechts_Tooltip, te.Test.DisplayDatum, Math.Abs(current.Results.risiko), weight, te.Test.Gewicht));
                         else
-                            _risikoResult.VerlaufToolTip.Add(string.Format(Strings.AthletResultModel_DysbalanceLinks_Tooltip, te.Test.DisplayDatum, -current.Results.sessionEnabled, weight, te.Test.Gewicht));
+                            _risikoResult.VerlaufToolTip.Add(string.Format(Strings.AthletResultModel_DysbalanceLinks_Tooltip, te.Test.DisplayDatum, -current.Results.risiko, weight, te.Test.Gewicht));
 
                         // Compares references. ChartMark stays -1 if the current test produced no
                         // valid point.
@@ -610,13 +610,13 @@ namespace ObraNex.MAT.Models
                         var dataM = context.GesamtTage;
 
                         // The strength value is (5 − (d[2] + d[5])) × 4. For example, d[2] = 1.5
-                        // and d[5] = 2 give 6. When lockHeader is 1 or less it is forced to 0 and
+                        // and d[5] = 2 give 6. When trainingskapazitaet is 1 or less it is forced to 0 and
                         // the no-training tooltip is used.
                         if (dataM != null && dataM.Length > 5)
                         {
                             kraft = (5.0 - (dataM[2] + dataM[5])) * 4;
 
-                            if (current.Results.lockHeader > 1)
+                            if (current.Results.trainingskapazitaet > 1)
                             {
                                 _kompassResult.VerlaufToolTip.Add(string.Format(Strings.AthletResultModel_Kompass_Tooltip, te.Test.DisplayDatum, kraft, weight, te.Test.Gewicht));
                             }
@@ -665,7 +665,7 @@ namespace ObraNex.MAT.Models
                 return;
             }
 
-            _athletState.BelastungsreserveNeu = _performanceResults.lockHeader;
+            _athletState.BelastungsreserveNeu = _performanceResults.trainingskapazitaet;
             _athletState.BelastungsreserveAlt = 0.0;
           
 
@@ -678,7 +678,7 @@ namespace ObraNex.MAT.Models
                 _athletState.FirstTest = false;
                 if(_prevPerformance.Results != null)
                 {
-                    _athletState.BelastungsreserveAlt = _prevPerformance.Results.lockHeader;
+                    _athletState.BelastungsreserveAlt = _prevPerformance.Results.trainingskapazitaet;
                 }
             }
 

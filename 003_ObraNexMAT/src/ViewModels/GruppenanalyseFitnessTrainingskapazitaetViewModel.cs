@@ -50,7 +50,7 @@ namespace ObraNex.MAT.ViewModels
                 {
                     // A missing result or a negative one is charted as 0, which keeps the colour
                     // fraction at or above zero.
-                    var value = Math.Max(0.0, x.PerformanceResults?.lockHeader ?? 0.0);
+                    var value = Math.Max(0.0, x.PerformanceResults?.trainingskapazitaet ?? 0.0);
                     var dataPoint = new FitnessDataPoint(string.Format(Strings.GruppenanalyseFitnessTrainingskapazitaetViewModel_DataPoint_Name, GruppenanalyseViewModel.ShortenFirstName(x.AthletDataM.AthletPerson.FirstName), x.AthletDataM.AthletPerson.LastName, x.CurrentTestActions?.Test.Datum.ToString(Strings.GruppenanalyseFitnessTrainingskapazitaetViewModel_TestDatum_Format) ?? Strings.GruppenanalyseFitnessTrainingskapazitaetViewModel_TestDatum_KeinTest), value, x.CurrentTestActions?.Test.Datum.ToString(Strings.GruppenanalyseFitnessTrainingskapazitaetViewModel_TestDatum_Format) ?? Strings.GruppenanalyseFitnessTrainingskapazitaetViewModel_TestDatum_KeinTest, GetColor(value));
                     dataPoint.TestDatum = x.CurrentTestActions?.Test.Datum.ToString(Strings.GruppenanalyseFitnessTrainingskapazitaetViewModel_TestDatum_Format) ?? Strings.GruppenanalyseFitnessTrainingskapazitaetViewModel_TestDatum_KeinTest;
                     return dataPoint;

@@ -134,9 +134,9 @@ namespace ObraNex.MAT.ViewModels
             if (athletResultModel.KompassResult.DistributionResults != null)
             {
                 // Endurance is the share left after the last two distribution slots; with 0.10 and
-                // 0.15 it is (1 - 0.25) * 100 = 75. Too few slots or lockHeader of 0 give the
+                // 0.15 it is (1 - 0.25) * 100 = 75. Too few slots or trainingskapazitaet of 0 give the
                 // middle value 50.
-                if (athletResultModel.KompassResult.DistributionResults.Length >= 8 && athletResultModel.PerformanceResults.lockHeader > 0)
+                if (athletResultModel.KompassResult.DistributionResults.Length >= 8 && athletResultModel.PerformanceResults.trainingskapazitaet > 0)
                 {
                     compassRes.Ausdauer = ((1.0 - (athletResultModel.KompassResult.DistributionResults[6] + athletResultModel.KompassResult.DistributionResults[7])) * 100.0);
                 }

@@ -72,22 +72,22 @@ namespace ObraNex.MAT.ViewModels
                 tempAthResModel.CurrentTestId = testaction.Test.TestExecutedID;
                 
                 if (tempAthResModel.GeneralResult?.ResultsOk == true && tempAthResModel.PerformanceResults != null) {
-                    // The series are shifted and scaled by 1.25. For example, a colorToken of 80
+                    // The series are shifted and scaled by 1.25. For example, a muskelstatus of 80
                     // plots as (80 - 40) * 1.25 = 50. colors needs at least four entries, because
                     // indices 1 to 3 are used.
                     points.Add(new FitnessViewModel.MyDataPoint(Strings.ResultDosisViewModel_Diagramm_Series_Muskelstatus,
                         testaction.Test.Datum,
-                        (tempAthResModel.PerformanceResults.colorToken - 40) * 1.25,
+                        (tempAthResModel.PerformanceResults.muskelstatus - 40) * 1.25,
                         colors[1], 
                         Strings.ResultDosisViewModel_Diagramm_Series_Muskelstatus_Description));
                     points.Add(new FitnessViewModel.MyDataPoint(Strings.ResultDosisViewModel_Diagramm_Series_Spannungsfähigkeit,
                         testaction.Test.Datum,
-                        (tempAthResModel.PerformanceResults.containerSet - 50) * 1.25,
+                        (tempAthResModel.PerformanceResults.spannungsfaehigkeit - 50) * 1.25,
                         colors[2], 
                         Strings.ResultDosisViewModel_Diagramm_Series_Spannungsfähigkeit_Description));
                     points.Add(new FitnessViewModel.MyDataPoint(Strings.ResultDosisViewModel_Diagramm_Series_Aktivierungsfähigkeit,
                         testaction.Test.Datum,
-                        (tempAthResModel.PerformanceResults.userData - 10) * 1.25,
+                        (tempAthResModel.PerformanceResults.aktivierungsfaehigkeit - 10) * 1.25,
                         colors[3], 
                         Strings.ResultDosisViewModel_Diagramm_Series_Aktivierungsfähigkeit_Description));
                 }
@@ -210,7 +210,7 @@ namespace ObraNex.MAT.ViewModels
 
             result.BelastungActiv = true;
             // A negative reserve is shown as 0, so the reserve is never below zero.
-            result.Belastungsreserve = Math.Max(0, athletResultModel.PerformanceResults.lockHeader);
+            result.Belastungsreserve = Math.Max(0, athletResultModel.PerformanceResults.trainingskapazitaet);
             result.ChartMarker = athletResultModel.DosisResult.ChartMark;
             result.DeltaWeight = athletResultModel.DosisResult.WeightText;
 

@@ -59,18 +59,18 @@ namespace ObraNex.MAT.ViewModels
                     // plots as 5.5. colors needs at least three entries.
                     points.Add(new FitnessViewModel.MyDataPoint(Strings.ResultRiscViewModel_Diagramm_Series_Startimpuls,
                         testaction.Test.Datum,
-                        (tempAthResModel.PerformanceResults.firstOptions +
-                         tempAthResModel.PerformanceResults.outputInstance) / 10.0,
+                        (tempAthResModel.PerformanceResults.elastoKvi02 +
+                         tempAthResModel.PerformanceResults.statoKvi02) / 10.0,
                         colors[0], null));
                     points.Add(new FitnessViewModel.MyDataPoint(Strings.ResultRiscViewModel_Diagramm_Series_Gesamtimpuls,
                         testaction.Test.Datum,
-                        (tempAthResModel.PerformanceResults.childPath +
-                         tempAthResModel.PerformanceResults.filterAvailable) / 10.0,
+                        (tempAthResModel.PerformanceResults.elastoKviPos +
+                         tempAthResModel.PerformanceResults.statoKviPos) / 10.0,
                         colors[1], null));
                     points.Add(new FitnessViewModel.MyDataPoint(Strings.ResultRiscViewModel_Diagramm_Series_Maximalkraft,
                         testaction.Test.Datum,
-                        (tempAthResModel.PerformanceResults.lastLine +
-                         tempAthResModel.PerformanceResults.lockCache) / 10.0,
+                        (tempAthResModel.PerformanceResults.elastoKvFmax +
+                         tempAthResModel.PerformanceResults.statoKvFmax) / 10.0,
                         colors[2], null));
                 }
             }

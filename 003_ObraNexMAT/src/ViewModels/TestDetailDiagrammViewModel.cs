@@ -93,7 +93,7 @@ namespace ObraNex.MAT.ViewModels
                     {
                         DiagramHeader.Subtitle = MldAction.AllParameters[_loadedJumpParameterIndex].Name + "/" + 
                             MldAction.AllParameters[_loadedJumpParameterIndex].Unit + " - " + 
-                            (performanceResults != null ? String.Format(Strings.TestDetailDiagrammViewModel_LoadedJump_Subtitle_Details, performanceResults.queryDisposed, performanceResults.categoryInstance) : String.Empty);
+                            (performanceResults != null ? String.Format(Strings.TestDetailDiagrammViewModel_LoadedJump_Subtitle_Details, performanceResults.meanGradient, performanceResults.powerSumRatio) : String.Empty);
 
                         foreach (var action in filtered)
                             Points.Add(new TestDetailDiagrammDataPoint(String.Format("{0}%", LoadedJumpTestModule.GetLaststufeGerundet(action.LastinProzent)), action.ArrayData[_loadedJumpParameterIndex], action.Ausfuehrung.ToString()));

@@ -60,7 +60,7 @@ namespace ObraNex.MAT.ViewModels
                 GewichtText = Strings.TestMainViewModel_Gewicht_Default;
                 // The "#" format drops all decimals and shows nothing for a value of zero. For
                 // example, 123.6 becomes "124".
-                if (AthletResultM?.PerformanceResults != null) Trainingskapazitaet = AthletResultM.PerformanceResults.lockHeader.ToString("#");
+                if (AthletResultM?.PerformanceResults != null) Trainingskapazitaet = AthletResultM.PerformanceResults.trainingskapazitaet.ToString("#");
                 if (AthletDataM.Tests == null)
                 {
                     WeightText = Strings.TestMainViewModel_WeightText_Default;

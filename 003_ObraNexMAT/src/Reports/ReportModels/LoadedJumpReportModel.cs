@@ -88,9 +88,9 @@ namespace ObraNex.MAT.Reports.ReportModels
                 Trainingsempfehlung = Strings.LoadedJumpReportModel_EmptyValue;
 
             // Results, its PerformanceResults and DosisResult must be set before this call.
-            // lockHeader is clamped to the range 0..2 before formatting, e.g. 5 prints as 2 and -1
+            // trainingskapazitaet is clamped to the range 0..2 before formatting, e.g. 5 prints as 2 and -1
             // prints as 0.
-            TrainingskapazitaetHeader = string.Format(Strings.LoadedJumpReportModel_Trainingskapazität, Math.Max(0, Math.Min(2, Results.PerformanceResults.lockHeader)));
+            TrainingskapazitaetHeader = string.Format(Strings.LoadedJumpReportModel_Trainingskapazität, Math.Max(0, Math.Min(2, Results.PerformanceResults.trainingskapazitaet)));
             TrainingskapazitaetText = Results.DosisResult.ProfessorText;
 
             MldTest preTest = _athletData.getTestBefor(_reportTest);
