@@ -488,44 +488,44 @@ namespace ObraNex.MAT.Models
         private void updateProfessor()
         {
             OutlineEventArgs professorResults = new OutlineEventArgs();
-            professorResults.RebuildFunction = _currentPerformance;
-            professorResults.OrderDrive = _prevPerformance;
-            professorResults.SelectNode = 0;
+            professorResults.CurrentPerformance = _currentPerformance;
+            professorResults.PrevPerformance = _prevPerformance;
+            professorResults.GenderID = 0;
 
             if (_athletDataM != null && _athletDataM.AthletPerson != null)
             {
-                professorResults.SelectNode = _athletDataM.AthletPerson.GenderID;
+                professorResults.GenderID = _athletDataM.AthletPerson.GenderID;
             }            
             
-            professorResults.SearchProject = _kompassResult.DistributionResults;
+            professorResults.DistributionResults = _kompassResult.DistributionResults;
             
             // The trend step is the difference between the last two Kompass progress values. For
             // example, [12, 20] gives 8. With fewer than two points it is 0.
             if(_kompassResult.Verlauf != null && _kompassResult.Verlauf.Count > 1)
             {
                 var c = _kompassResult.Verlauf.Count - 1;
-                professorResults.OpenDeployment = _kompassResult.Verlauf[c] - _kompassResult.Verlauf[c - 1];
+                professorResults.KompassTrend = _kompassResult.Verlauf[c] - _kompassResult.Verlauf[c - 1];
             }
             else
             {
-                professorResults.OpenDeployment = 0;
+                professorResults.KompassTrend = 0;
             }
 
-            professorResults.ClearDrive();
+            professorResults.BuildTexts();
 
-            _dosisResult.ProfessorText = professorResults.OrderPackage + Environment.NewLine + professorResults.RegisterConnection + Environment.NewLine + professorResults.RebuildRegistry;
-            _dosisResult.BelastungsEmpfehlung = professorResults.EditAssembly;
-            _dosisResult.TrainingsAnpassung = professorResults.NavigateMenuItem;
+            _dosisResult.ProfessorText = professorResults.DosisEinleitung + Environment.NewLine + professorResults.DosisHauptteil + Environment.NewLine + professorResults.DosisSchluss;
+            _dosisResult.BelastungsEmpfehlung = professorResults.BelastungsEmpfehlung;
+            _dosisResult.TrainingsAnpassung = professorResults.TrainingsAnpassung;
 
-            _kompassResult.ProfessorText = professorResults.RemoveOptions + Environment.NewLine + Environment.NewLine + Environment.NewLine + 
-                                            professorResults.ListDisk + Environment.NewLine + Environment.NewLine + Environment.NewLine + 
-                                            professorResults.HideBitmap;
+            _kompassResult.ProfessorText = professorResults.KompassEinleitung + Environment.NewLine + Environment.NewLine + Environment.NewLine + 
+                                            professorResults.KompassHauptteil + Environment.NewLine + Environment.NewLine + Environment.NewLine + 
+                                            professorResults.KompassSchluss;
 
-            _risikoResult.ProfessorText = professorResults.DisconnectEditor + Environment.NewLine + Environment.NewLine + Environment.NewLine + 
-                                            professorResults.OrderRegistry + Environment.NewLine + Environment.NewLine + Environment.NewLine + 
-                                            professorResults.FindOptions;
+            _risikoResult.ProfessorText = professorResults.RisikoEinleitung + Environment.NewLine + Environment.NewLine + Environment.NewLine + 
+                                            professorResults.RisikoHauptteil + Environment.NewLine + Environment.NewLine + Environment.NewLine + 
+                                            professorResults.RisikoSchluss;
 
-            _risikoResult.RisikoStatus = professorResults.RebuildCommand;
+            _risikoResult.RisikoStatus = professorResults.RisikoStatus;
         }
 
         /// <summary>
