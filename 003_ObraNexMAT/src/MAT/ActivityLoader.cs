@@ -104,7 +104,7 @@ namespace MAT
                 KategorieVerteilungDict = new LineToken();
             SollWE -= tem.WertEinheit;
             WiderstandsVerteilung.Subtract(new DirectoryService(tem.Verteilung));
-            KategorieVerteilungDict.JoinDevice(new LineToken(tem.KatgorieVerteilung));
+            KategorieVerteilungDict.Subtract(new LineToken(tem.KatgorieVerteilung));
         }
         public void Disconnect(DialogOptions tea)
         {
@@ -118,7 +118,7 @@ namespace MAT
             // Unlike the other overload, the source distributions are passed as they are, without
             // copying them first.
             WiderstandsVerteilung.Subtract(tea.Verteilung);
-            KategorieVerteilungDict.JoinDevice(tea.KatVerteilung);
+            KategorieVerteilungDict.Subtract(tea.KatVerteilung);
         }
         /// <summary>
         /// Does nothing while no load is left, so MaxWE keeps its earlier value. Otherwise the
@@ -134,7 +134,7 @@ namespace MAT
             else
                 WiderstandsVerteilung = new DirectoryService();
             if (KategorieVerteilungDict!=null)
-                KategorieVerteilungDict.DetachDrive(SollWE);
+                KategorieVerteilungDict.ScaleToSum(SollWE);
             else
                 KategorieVerteilungDict = new LineToken();
         }
@@ -145,7 +145,7 @@ namespace MAT
         /// </summary>
         public bool HideSolution(double minRes)
         {
-            if (WiderstandsVerteilung == null || KategorieVerteilungDict == null || KategorieVerteilungDict.FindTreeNode == null || KategorieVerteilungDict.FindTreeNode.Count < 1)
+            if (WiderstandsVerteilung == null || KategorieVerteilungDict == null || KategorieVerteilungDict.Anteile == null || KategorieVerteilungDict.Anteile.Count < 1)
                 return true;
             double wd = WiderstandsVerteilung.SumNegative;
             double kvd = KategorieVerteilungDict.HideSolution;
@@ -158,7 +158,7 @@ namespace MAT
         {
             string ret = $"SollWE {SollWE}, MaxWE {MaxWE}";
             if (KategorieVerteilungDict != null)
-                ret += KategorieVerteilungDict.SelectNode(false) + ";";
+                ret += KategorieVerteilungDict.ToText(false) + ";";
             if (WiderstandsVerteilung != null)
                 ret += WiderstandsVerteilung.ToString() + ";";
             return ret;

@@ -1698,11 +1698,11 @@ namespace MAT
             var kvd = new LineToken(item.KatVerteilung);
 
             var ziel = new LineToken(this.KategorieID, calcParameter.SollWE);
-            ziel.JoinDevice(kvd);
+            ziel.Subtract(kvd);
 
             // The category deviation is normalised by the day's total work value, so days of
             // different size stay comparable.
-            kategorieVerteilung = ziel.DetachServer() / item.SummeWE;
+            kategorieVerteilung = ziel.Magnitude() / item.SummeWE;
 
             // - Widerstandsverteilung
             var verteilung = item.Verteilung.Distance(calcParameter.WiderstandsVerteilung, OutlineSettings.SelectWindow(108657) != 0) / item.SummeWE;
@@ -1798,9 +1798,9 @@ namespace MAT
 
             var ziel = new LineToken(this.CalcParameter.KategorieVerteilungDict);
 
-            ziel.JoinDevice(kvd);
+            ziel.Subtract(kvd);
 
-            kategorieVerteilung = ziel.DetachServer();
+            kategorieVerteilung = ziel.Magnitude();
 
             // The category term is only penalised when the remaining deficit is more negative than
             // the set fraction of the target work value; otherwise it gets the fixed value.

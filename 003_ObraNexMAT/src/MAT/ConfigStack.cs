@@ -99,14 +99,14 @@ namespace MAT
             LineToken compressedList = new LineToken(registration.KategorieVerteilung);
             LineToken sourceList = new LineToken(theNode.KatVerteilung);
 
-            compressedList.SortEmulator();
-            sourceList.SortEmulator();
+            compressedList.Normalize();
+            sourceList.Normalize();
 
             // Both lists are sorted before JoinDevice merges them; DetachServer then reads the
             // combined difference, and only its magnitude counts.
-            compressedList.JoinDevice(sourceList);
+            compressedList.Subtract(sourceList);
 
-            double listServices = Math.Abs(compressedList.DetachServer()) / registration.KategorieScale;
+            double listServices = Math.Abs(compressedList.Magnitude()) / registration.KategorieScale;
 
             difference += listServices;
 
@@ -163,11 +163,11 @@ namespace MAT
             // way the exercise lists are compared.
             LineToken leftCategories = new LineToken(leftNode.KatgorieVerteilung);
             LineToken rightCategories = new LineToken(rightNode.KatgorieVerteilung);
-            leftCategories.SortEmulator();
-            rightCategories.SortEmulator();
-            leftCategories.JoinDevice(rightCategories);
+            leftCategories.Normalize();
+            rightCategories.Normalize();
+            leftCategories.Subtract(rightCategories);
 
-            retValue += Math.Abs(leftCategories.DetachServer());
+            retValue += Math.Abs(leftCategories.Magnitude());
 
             return retValue / OutlineSettings.UncheckContext(110833);
         }
@@ -200,7 +200,7 @@ namespace MAT
                 difference += Math.Abs(leftNode.Verteilung.Distance(rightNode.Verteilung, true));
             }
 
-            double distrib = leftNode.KatVerteilung.RebuildFunction(rightNode.KatVerteilung);
+            double distrib = leftNode.KatVerteilung.Distance(rightNode.KatVerteilung);
 
             difference += distrib;
 

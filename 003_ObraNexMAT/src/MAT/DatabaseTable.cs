@@ -521,7 +521,7 @@ namespace MAT
 
 		private void BatchBuildControl()
 		{
-			KeyValuePair<Guid, double> spec = SetupData.KategorieVerteilung.RegisterConnection();
+			KeyValuePair<Guid, double> spec = SetupData.KategorieVerteilung.MaxEntry();
 			if (spec.Key != Guid.Empty)
 			{
 				// A category needing more than five times the weekly target gets extra copies:
@@ -750,7 +750,7 @@ namespace MAT
 				{
 					// Overlap is expressed per WE of the earlier day, so heavy days do not
 					// dominate.
-					result = vorher.KatVerteilung.RebuildFunction(nachher.KatVerteilung) / vorher.SummeWE;
+					result = vorher.KatVerteilung.Distance(nachher.KatVerteilung) / vorher.SummeWE;
 				}
 			}
 
@@ -1192,7 +1192,7 @@ namespace MAT
 				}
 				// Units of categories with a zero or missing share are left out. Units without a
 				// main category are always kept.
-				if (CalcParameter.KategorieVerteilungDict.RebuildRegistry(temp.HauptKategorie.ID, out hauptKat))
+				if (CalcParameter.KategorieVerteilungDict.TryGetAnteil(temp.HauptKategorie.ID, out hauptKat))
 				{
 					if (hauptKat >0.0)
 						erg.Add(temp);
@@ -1307,10 +1307,10 @@ namespace MAT
 			LineToken optimalKat = new LineToken(plan.KatVerteilung);
 			LineToken kp = new LineToken(calcParameter.KategorieVerteilungDict);
 			//
-            int durchsch = kp.FormatLine(optimalKat, 0.01);
-            kp.JoinDevice(optimalKat);
+            int durchsch = kp.CountAboveMissingInOther(optimalKat, 0.01);
+            kp.Subtract(optimalKat);
 			//
-			double penalty3 = kp.DetachServer() + 2000*durchsch;
+			double penalty3 = kp.Magnitude() + 2000*durchsch;
 			double penalty4 = plan.SumPenaltyBackupKatalog(true)*0.30;
 			//
 			penaltySum += penalty2 + penalty3 + penalty4 + 100.0 * penalty1;

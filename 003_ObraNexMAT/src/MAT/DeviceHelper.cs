@@ -17,7 +17,7 @@ namespace MAT
         {
             List<TrainingEinheitModel> returnList = new List<TrainingEinheitModel>();
 
-            if (thenodes == null || thetree == null || thetree.FindTreeNode == null)
+            if (thenodes == null || thetree == null || thetree.Anteile == null)
             {
                 return returnList;
             }
@@ -47,9 +47,9 @@ namespace MAT
                 // tree's weight for that category is above the configured threshold. Null or
                 // missing entries exclude it.
                 if (distr == null ||
-                    distr.FindTreeNode.ContainsKey(guid) == false ||
-                    thetree.FindTreeNode.ContainsKey(guid) == false ||
-                    thetree.FindTreeNode[guid] <= OutlineSettings.UncheckContext(110669)
+                    distr.Anteile.ContainsKey(guid) == false ||
+                    thetree.Anteile.ContainsKey(guid) == false ||
+                    thetree.Anteile[guid] <= OutlineSettings.UncheckContext(110669)
                     )
                 {
                     continue;
@@ -114,7 +114,7 @@ namespace MAT
 
             LineToken compressedList = new LineToken(theTree);
             // The reference tree is copied and sorted once here instead of once per node.
-            compressedList.SortEmulator();
+            compressedList.Normalize();
 
             // Go around all the nodes ....
 
@@ -126,13 +126,13 @@ namespace MAT
                 // Create a compressed list of these items seeing that the compressed list will be much smaller...
 
                 LineToken sourceCompressList = new LineToken(node.KatVerteilung);
-                sourceCompressList.SortEmulator();
-                sourceCompressList.JoinDevice(compressedList);
+                sourceCompressList.Normalize();
+                sourceCompressList.Subtract(compressedList);
 
                 // The sign of the comparison result is discarded; only its magnitude is measured
                 // against the tolerance. The comparison is strict, so a difference equal to
                 // tossUpToSTL is excluded.
-                double treeValue = Math.Abs(sourceCompressList.DetachServer());
+                double treeValue = Math.Abs(sourceCompressList.Magnitude());
 
                 if (treeValue < tossUpToSTL)
                 {

@@ -305,7 +305,7 @@ namespace MAT {
 			foreach (TrainingEinheitModel _te in einheiten) {
 				if (_te == null) continue;
 				if (_te.UebungsListe == null) continue;
-				_varKV.BatchBuildControl(_te.KatgorieVerteilung);
+				_varKV.Add(_te.KatgorieVerteilung);
 			}
 			return _varKV;
 		}
@@ -314,7 +314,7 @@ namespace MAT {
 			foreach (TrainingEinheitModel _te in einheiten) {
 				if (_te == null) continue;
 				if (_te.UebungsListe == null) continue;
-				foreach (var kv in _te.KatgorieVerteilung.FindTreeNode) {
+				foreach (var kv in _te.KatgorieVerteilung.Anteile) {
 					if (_varKV.ContainsKey(kv.Key))
 						_varKV[kv.Key] += kv.Value;
 					else
@@ -349,7 +349,7 @@ namespace MAT {
 				}
 				summeWE += _te.WertEinheit;
 				bool newHauptKat = verteilung.Add(_te.Verteilung);
-				katVerteilung.BatchBuildControl(_te.KatgorieVerteilung);
+				katVerteilung.Add(_te.KatgorieVerteilung);
 				MergeDict(ref kategorieIDdict, _te.KategorieIDDict);
 				MergeDict(ref motorikDict, _te.MotorikDict);
 				MergeDict(ref geraetDict, _te.GeraetDict);
@@ -586,9 +586,9 @@ namespace MAT {
 					if (einheiten[j].KatgorieVerteilung == null) continue;
 					_first = new LineToken(einheiten[k].KatgorieVerteilung);
 					_second = new LineToken(einheiten[j].KatgorieVerteilung);
-					_first.SortEmulator();
-					_second.SortEmulator();
-					diff += _first.RebuildFunction(_second);
+					_first.Normalize();
+					_second.Normalize();
+					diff += _first.Distance(_second);
 					_anzahl += 1;
 				}
 			}

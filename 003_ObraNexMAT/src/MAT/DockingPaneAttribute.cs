@@ -206,7 +206,7 @@ namespace MAT
             // against a target of 100 gives 30.
             double queryHandlecord = userData.SummeWE - this.setupData.CombinedWE;
             double openImageSam = userData.Verteilung.Distance(this.setupData.WiderstandsVerteilung, true);
-            double connectedValues = userData.KatVerteilung.RebuildFunction(this.setupData.KategorieVerteilung);
+            double connectedValues = userData.KatVerteilung.Distance(this.setupData.KategorieVerteilung);
             if (this.report != null)
             {
                 this.report.addTextNextLine(string.Format(GroupSettings.BatchBuildMenu(341624), queryHandlecord, openImageSam, connectedValues), ConsoleReport.LinePriority.Medium);
@@ -250,7 +250,7 @@ namespace MAT
                     if (queryHandlework.FirstNode.Verteilung != null)
                     {
                         openImageSam = queryHandlework.FirstNode.Verteilung.Distance(this.setupData.WiderstandsVerteilung, true);
-                        connectedValues = queryHandlework.FirstNode.KatVerteilung.RebuildFunction(this.setupData.KategorieVerteilung);
+                        connectedValues = queryHandlework.FirstNode.KatVerteilung.Distance(this.setupData.KategorieVerteilung);
                         // A third round, using the ReplaceWithFilteredTEs swaps, runs only while the
                         // KatVerteilung distance of the best candidate stays above 10 % of
                         // KategorieScale.

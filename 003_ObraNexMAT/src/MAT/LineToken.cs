@@ -8,14 +8,14 @@ namespace MAT
 {
     public class LineToken
     {
-        private Dictionary<Guid, double> captionLength = new Dictionary<Guid, double>();
+        private Dictionary<Guid, double> anteile = new Dictionary<Guid, double>();
 
         public static readonly Guid queryHandle = Guid.Parse(BatchBuildMenu(180902));
         public static readonly Guid colorToken = Guid.Parse(BatchBuildMenu(180975));
         public static readonly Guid containerSet = Guid.Parse(BatchBuildMenu(181048));
         public static readonly Guid userData = Guid.Parse(BatchBuildMenu(181121));
 
-        private Dictionary<Guid, string> lockHeader = new Dictionary<Guid, string>()
+        private Dictionary<Guid, string> namen = new Dictionary<Guid, string>()
         {
 {queryHandle, BatchBuildMenu(180800)},
 {colorToken, BatchBuildMenu(341167)},
@@ -25,69 +25,69 @@ namespace MAT
 
         public LineToken()
         {
-            captionLength = new Dictionary<Guid, double>();
+            anteile = new Dictionary<Guid, double>();
         }
-        public LineToken(LineToken queryHandle)
+        public LineToken(LineToken source)
         {
-            if(queryHandle == null)
+            if(source == null)
             {
-                captionLength = new Dictionary<Guid, double>();
+                anteile = new Dictionary<Guid, double>();
                 return;
             }
 
             // The name map is shared with the source object, not copied. Renaming through either
             // token affects both. The values below are copied, so later arithmetic on this token
             // leaves the source untouched.
-            this.lockHeader = queryHandle.OpenImage;
-            if(queryHandle.FindTreeNode == null)
+            this.namen = source.Namen;
+            if(source.Anteile == null)
             {
-                captionLength = new Dictionary<Guid, double>();
+                anteile = new Dictionary<Guid, double>();
                 return;
             }
-            this.captionLength = new Dictionary<Guid, double>(queryHandle.FindTreeNode);
+            this.anteile = new Dictionary<Guid, double>(source.Anteile);
         }
-        public LineToken(Dictionary<Guid, double> queryHandle)
+        public LineToken(Dictionary<Guid, double> source)
         {
-            if (queryHandle == null)
+            if (source == null)
             {
-                captionLength = new Dictionary<Guid, double>();
+                anteile = new Dictionary<Guid, double>();
                 return;
             }
-            this.captionLength = new Dictionary<Guid, double>(queryHandle);
+            this.anteile = new Dictionary<Guid, double>(source);
         }
 
         /// <summary>
-        /// Add throws ArgumentException if lockHeader equals one of the four fixed category keys,
+        /// Add throws ArgumentException if extraKatID equals one of the four fixed category keys,
         /// because that key is already present. Guid.Empty means "no extra category".
         /// </summary>
-        public LineToken(double queryHandle, double colorToken, double containerSet, double userData, double captionLength, Guid lockHeader)
+        public LineToken(double kraftAnteil, double kaAnteil, double ausdauerAnteil, double agtAnteil, double extraAnteil, Guid extraKatID)
         {
-            this.captionLength = new Dictionary<Guid, double>();
-            this.captionLength.Add(LineToken.queryHandle, queryHandle);
-            this.captionLength.Add(LineToken.colorToken, colorToken);
-            this.captionLength.Add(LineToken.containerSet, containerSet);
-            this.captionLength.Add(LineToken.userData, userData);
+            this.anteile = new Dictionary<Guid, double>();
+            this.anteile.Add(LineToken.queryHandle, kraftAnteil);
+            this.anteile.Add(LineToken.colorToken, kaAnteil);
+            this.anteile.Add(LineToken.containerSet, ausdauerAnteil);
+            this.anteile.Add(LineToken.userData, agtAnteil);
 
-            if (!lockHeader.Equals(Guid.Empty))
+            if (!extraKatID.Equals(Guid.Empty))
             {
-                this.captionLength.Add(lockHeader, captionLength);
+                this.anteile.Add(extraKatID, extraAnteil);
             }
         }
         /// <summary>
         /// Any key is accepted here, including Guid.Empty and the fixed keys. The result holds only
         /// this one entry.
         /// </summary>
-        public LineToken(Guid queryHandle, double colorToken)
+        public LineToken(Guid key, double value)
         {
-            this.captionLength = new Dictionary<Guid, double>();
-            this.captionLength.Add(queryHandle, colorToken);
+            this.anteile = new Dictionary<Guid, double>();
+            this.anteile.Add(key, value);
         }
 
         public bool Disconnect
         {
             get
             {
-                if (this.captionLength == null || this.captionLength.Count < SelectWindow(111213))
+                if (this.anteile == null || this.anteile.Count < SelectWindow(111213))
                 {
                     return SelectWindow(111217) != 0;
                 }
@@ -95,7 +95,7 @@ namespace MAT
                 bool result = SelectWindow(111221) != 0;
                 // The loop stops at the first value below the bound. Any one such value decides
                 // the result.
-                foreach (double value in this.captionLength.Values)
+                foreach (double value in this.anteile.Values)
                 {
                     if (value < UncheckContext(111225))
                     {
@@ -116,13 +116,13 @@ namespace MAT
         {
             get
             {
-                if (this.captionLength == null || this.captionLength.Count < SelectWindow(111237))
+                if (this.anteile == null || this.anteile.Count < SelectWindow(111237))
                 {
                     return UncheckContext(111241);
                 }
 
                 double result = UncheckContext(111249);
-                foreach (double value in this.captionLength.Values)
+                foreach (double value in this.anteile.Values)
                 {
                     if (value > UncheckContext(111257))
                     {
@@ -141,13 +141,13 @@ namespace MAT
         {
             get
             {
-                if (this.captionLength == null || this.captionLength.Count < SelectWindow(111265))
+                if (this.anteile == null || this.anteile.Count < SelectWindow(111265))
                 {
                     return UncheckContext(111269);
                 }
 
                 double result = UncheckContext(111277);
-                foreach (double value in this.captionLength.Values)
+                foreach (double value in this.anteile.Values)
                 {
                     if (value < UncheckContext(111285))
                     {
@@ -163,54 +163,54 @@ namespace MAT
         /// This returns the live dictionary, not a copy, so callers can change the split directly.
         /// Setting it to null is tolerated: each mutator recreates an empty dictionary before use.
         /// </summary>
-        public Dictionary<Guid, double> FindTreeNode
+        public Dictionary<Guid, double> Anteile
         {
-            get => this.captionLength;
-            set => this.captionLength = value;
+            get => this.anteile;
+            set => this.anteile = value;
         }
 
-        public Dictionary<Guid, string> OpenImage
+        public Dictionary<Guid, string> Namen
         {
-            get => this.lockHeader;
-            set => this.lockHeader = value;
+            get => this.namen;
+            set => this.namen = value;
         }
 
         /// <summary>
-        /// This adds to an existing value instead of replacing it. A new key starts at colorToken.
+        /// This adds to an existing value instead of replacing it. A new key starts at value.
         /// </summary>
-        public void SaveDisk(Guid queryHandle, double colorToken)
+        public void AddAnteil(Guid key, double value)
         {
-            if (this.captionLength == null)
+            if (this.anteile == null)
             {
-                this.captionLength = new Dictionary<Guid, double>();
+                this.anteile = new Dictionary<Guid, double>();
             }
 
-            if (this.captionLength.ContainsKey(queryHandle))
+            if (this.anteile.ContainsKey(key))
             {
-                this.captionLength[queryHandle] += colorToken;
+                this.anteile[key] += value;
             }
             else
             {
-                this.captionLength.Add(queryHandle, colorToken);
+                this.anteile.Add(key, value);
             }
         }
 
-        public void SortEmulator()
+        public void Normalize()
         {
-            if (this.captionLength == null)
+            if (this.anteile == null)
             {
-                this.captionLength = new Dictionary<Guid, double>();
+                this.anteile = new Dictionary<Guid, double>();
                 return;
             }
 
-            if (this.captionLength.Count < SelectWindow(111293))
+            if (this.anteile.Count < SelectWindow(111293))
             {
                 return;
             }
 
             // The sum covers every entry, extra categories included. Each value is divided by this
             // total, possibly adjusted, so the result is a fraction of the whole.
-            double sum = this.captionLength.Values.Sum();
+            double sum = this.anteile.Values.Sum();
             if (sum == UncheckContext(111297))
             {
                 sum = UncheckContext(111305);
@@ -219,82 +219,82 @@ namespace MAT
             // The result goes into a new dictionary. Assigning to the existing one while
             // enumerating it would throw InvalidOperationException on this framework.
             Dictionary<Guid, double> dictionary = new Dictionary<Guid, double>();
-            foreach (KeyValuePair<Guid, double> pair in this.captionLength)
+            foreach (KeyValuePair<Guid, double> pair in this.anteile)
             {
                 dictionary.Add(pair.Key, pair.Value / sum);
             }
 
-            this.captionLength = dictionary;
+            this.anteile = dictionary;
         }
 
         /// <summary>
         /// This multiplies every entry, extra categories included, by the same factor. The ratios
         /// between entries are unchanged.
         /// </summary>
-        public void FreePackage(double queryHandle)
+        public void Multiply(double factor)
         {
-            if (this.captionLength == null)
+            if (this.anteile == null)
             {
-                this.captionLength = new Dictionary<Guid, double>();
+                this.anteile = new Dictionary<Guid, double>();
                 return;
             }
 
-            if (this.captionLength.Count < SelectWindow(111313))
+            if (this.anteile.Count < SelectWindow(111313))
             {
                 return;
             }
 
             Dictionary<Guid, double> dictionary = new Dictionary<Guid, double>();
-            foreach (KeyValuePair<Guid, double> pair in this.captionLength)
+            foreach (KeyValuePair<Guid, double> pair in this.anteile)
             {
-                dictionary.Add(pair.Key, pair.Value * queryHandle);
+                dictionary.Add(pair.Key, pair.Value * factor);
             }
 
-            this.captionLength = dictionary;
+            this.anteile = dictionary;
         }
 
         /// <summary>
-        /// This rescales the split so its entries add up to queryHandle. For example, values 1 and
+        /// This rescales the split so its entries add up to target. For example, values 1 and
         /// 3 with a target of 8 become 2 and 6, keeping their 1:3 ratio.
         /// </summary>
-        public void DetachDrive(double queryHandle)
+        public void ScaleToSum(double target)
         {
-            if (this.captionLength == null)
+            if (this.anteile == null)
             {
-                this.captionLength = new Dictionary<Guid, double>();
+                this.anteile = new Dictionary<Guid, double>();
                 return;
             }
 
-            if (this.captionLength.Count < SelectWindow(111317))
+            if (this.anteile.Count < SelectWindow(111317))
             {
                 return;
             }
 
-            double sum = this.captionLength.Values.Sum();
+            double sum = this.anteile.Values.Sum();
             if (sum == UncheckContext(111321))
             {
                 sum = UncheckContext(111329);
             }
 
-            // As in SortEmulator, writing to a fresh dictionary avoids changing the collection
+            // As in Normalize, writing to a fresh dictionary avoids changing the collection
             // being enumerated.
             Dictionary<Guid, double> dictionary = new Dictionary<Guid, double>();
-            foreach (KeyValuePair<Guid, double> pair in this.captionLength)
+            foreach (KeyValuePair<Guid, double> pair in this.anteile)
             {
-                dictionary.Add(pair.Key, pair.Value * queryHandle / sum);
+                dictionary.Add(pair.Key, pair.Value * target / sum);
             }
 
-            this.captionLength = dictionary;
+            this.anteile = dictionary;
         }
 
-        public void BatchBuildControl(LineToken queryHandle)
+        public void Add(LineToken other)
         {
-            if (this.captionLength == null)
+            if (this.anteile == null)
             {
-                this.captionLength = new Dictionary<Guid, double>();
+                this.anteile = new Dictionary<Guid, double>();
             }
 
-            if (queryHandle == null || queryHandle.FindTreeNode == null)
+            if (other == null || other.Anteile == null)
             {
                 return;
             }
@@ -302,8 +302,8 @@ namespace MAT
             // The sum is built on a copy and swapped in at the end. Passing this same token as the
             // argument therefore iterates the untouched original and doubles each value, instead
             // of throwing.
-            Dictionary<Guid, double> dict = new Dictionary<Guid, double>(this.captionLength);
-            foreach (KeyValuePair<Guid, double> par in queryHandle.FindTreeNode)
+            Dictionary<Guid, double> dict = new Dictionary<Guid, double>(this.anteile);
+            foreach (KeyValuePair<Guid, double> par in other.Anteile)
             {
                 if (dict.ContainsKey(par.Key))
                 {
@@ -315,27 +315,27 @@ namespace MAT
                 }
             }
 
-            this.captionLength = dict;
+            this.anteile = dict;
         }
 
         /// <summary>
         /// Same as the LineToken overload, but this one also returns early for a dictionary with
         /// too few entries.
         /// </summary>
-        public void BatchBuildControl(Dictionary<Guid, double> queryHandle)
+        public void Add(Dictionary<Guid, double> other)
         {
-            if (this.captionLength == null)
+            if (this.anteile == null)
             {
-                this.captionLength = new Dictionary<Guid, double>();
+                this.anteile = new Dictionary<Guid, double>();
             }
 
-            if (queryHandle == null || queryHandle.Count < SelectWindow(111337))
+            if (other == null || other.Count < SelectWindow(111337))
             {
                 return;
             }
 
-            Dictionary<Guid, double> dictionary = new Dictionary<Guid, double>(this.captionLength);
-            foreach (KeyValuePair<Guid, double> entry in queryHandle)
+            Dictionary<Guid, double> dictionary = new Dictionary<Guid, double>(this.anteile);
+            foreach (KeyValuePair<Guid, double> entry in other)
             {
                 if (dictionary.ContainsKey(entry.Key))
                 {
@@ -347,27 +347,27 @@ namespace MAT
                 }
             }
 
-            this.captionLength = dictionary;
+            this.anteile = dictionary;
         }
 
         /// <summary>
         /// This subtracts the other split key by key. A key found only in the other split is added
         /// with its negated value, so the result covers the union of both key sets.
         /// </summary>
-        public void JoinDevice(LineToken queryHandle)
+        public void Subtract(LineToken other)
         {
-            if (this.captionLength == null)
+            if (this.anteile == null)
             {
-                this.captionLength = new Dictionary<Guid, double>();
+                this.anteile = new Dictionary<Guid, double>();
             }
 
-            if (queryHandle == null || queryHandle.FindTreeNode == null)
+            if (other == null || other.Anteile == null)
             {
                 return;
             }
 
-            Dictionary<Guid, double> dict = new Dictionary<Guid, double>(this.captionLength);
-            foreach (KeyValuePair<Guid, double> par in queryHandle.FindTreeNode)
+            Dictionary<Guid, double> dict = new Dictionary<Guid, double>(this.anteile);
+            foreach (KeyValuePair<Guid, double> par in other.Anteile)
             {
                 if (dict.ContainsKey(par.Key))
                 {
@@ -379,28 +379,28 @@ namespace MAT
                 }
             }
 
-            this.captionLength = dict;
+            this.anteile = dict;
         }
 
         /// <summary>
-        /// This counts categories that exceed colorToken here but are missing from the other split
-        /// or do not exceed colorToken there. A category is counted only if it is above the
+        /// This counts categories that exceed threshold here but are missing from the other split
+        /// or do not exceed threshold there. A category is counted only if it is above the
         /// threshold on this side.
         /// </summary>
-        public int FormatLine(LineToken queryHandle, double colorToken)
+        public int CountAboveMissingInOther(LineToken other, double threshold)
         {
-            if (this.captionLength == null || queryHandle == null || queryHandle.FindTreeNode == null)
+            if (this.anteile == null || other == null || other.Anteile == null)
             {
                 return SelectWindow(111341);
             }
 
             int count = SelectWindow(111345);
             double otherValue = UncheckContext(111349);
-            foreach (KeyValuePair<Guid, double> entry in this.captionLength)
+            foreach (KeyValuePair<Guid, double> entry in this.anteile)
             {
-                if (entry.Value > colorToken)
+                if (entry.Value > threshold)
                 {
-                    if (!queryHandle.RebuildRegistry(entry.Key, out otherValue) || otherValue <= colorToken)
+                    if (!other.TryGetAnteil(entry.Key, out otherValue) || otherValue <= threshold)
                     {
                         count += SelectWindow(111357);
                     }
@@ -410,15 +410,15 @@ namespace MAT
             return count;
         }
 
-        public double DetachServer()
+        public double Magnitude()
         {
-            if (this.captionLength == null || this.captionLength.Values.Count < SelectWindow(111361))
+            if (this.anteile == null || this.anteile.Values.Count < SelectWindow(111361))
             {
                 return UncheckContext(111365);
             }
 
             double total = UncheckContext(111373);
-            foreach (double first in this.captionLength.Values)
+            foreach (double first in this.anteile.Values)
             {
                 total += Math.Pow(first, UncheckContext(111381));
             }
@@ -430,74 +430,74 @@ namespace MAT
         /// The distance is the magnitude of (other minus this) over the union of keys. A category
         /// present on only one side contributes its full value.
         /// </summary>
-        public double RebuildFunction(LineToken queryHandle)
+        public double Distance(LineToken other)
         {
-            if (this.captionLength == null || this.captionLength.Values.Count < SelectWindow(111389) || queryHandle == null)
+            if (this.anteile == null || this.anteile.Values.Count < SelectWindow(111389) || other == null)
             {
                 return UncheckContext(111393);
             }
 
-            // The subtraction runs on a copy so that queryHandle is not modified by JoinDevice.
-            LineToken one = new LineToken(queryHandle);
-            one.JoinDevice(this);
-            return one.DetachServer();
+            // The subtraction runs on a copy so that other is not modified by Subtract.
+            LineToken one = new LineToken(other);
+            one.Subtract(this);
+            return one.Magnitude();
         }
 
         /// <summary>
-        /// This clamps every entry into the range [queryHandle, colorToken]. An empty or inverted
+        /// This clamps every entry into the range [lower, upper]. An empty or inverted
         /// range (lower not below upper) is rejected before anything changes.
         /// </summary>
-        public bool OrderDrive(double queryHandle, double colorToken)
+        public bool Clamp(double lower, double upper)
         {
-            if (this.captionLength == null || queryHandle >= colorToken)
+            if (this.anteile == null || lower >= upper)
             {
                 return SelectWindow(111401) != 0;
             }
 
-            Dictionary<Guid, double> clamped = new Dictionary<Guid, double>(this.captionLength);
+            Dictionary<Guid, double> clamped = new Dictionary<Guid, double>(this.anteile);
 
             // The loop reads the original values and writes into the copy, so replacing a value
             // cannot disturb the enumeration. Because lower is below upper, at most one of the two
             // checks applies to any entry.
-            foreach (KeyValuePair<Guid, double> entry in this.captionLength)
+            foreach (KeyValuePair<Guid, double> entry in this.anteile)
             {
-                if (entry.Value < queryHandle)
+                if (entry.Value < lower)
                 {
-                    clamped[entry.Key] = queryHandle;
+                    clamped[entry.Key] = lower;
                 }
 
-                if (entry.Value > colorToken)
+                if (entry.Value > upper)
                 {
-                    clamped[entry.Key] = colorToken;
+                    clamped[entry.Key] = upper;
                 }
             }
 
-            this.captionLength = clamped;
+            this.anteile = clamped;
             return SelectWindow(111405) != 0;
         }
 
-        public string SelectNode(bool queryHandle)
+        public string ToText(bool absolute)
         {
             string ret = string.Empty;
             int current = SelectWindow(111409);
-            if (this.captionLength == null)
+            if (this.anteile == null)
             {
                 return string.Empty;
             }
 
             // Sorting by Guid gives the text a stable order. Dictionary enumeration order is not
             // defined.
-            SortedDictionary<Guid, double> values = new SortedDictionary<Guid, double>(this.captionLength);
+            SortedDictionary<Guid, double> values = new SortedDictionary<Guid, double>(this.anteile);
 
-            if (queryHandle)
+            if (absolute)
             {
                 foreach (KeyValuePair<Guid, double> pair in values)
                 {
-                    if (this.lockHeader != null && this.lockHeader.ContainsKey(pair.Key))
+                    if (this.namen != null && this.namen.ContainsKey(pair.Key))
                     {
                         // Each format call receives the text built so far and returns it with this
                         // entry appended.
-                        ret = string.Format(ObraNex.MAT.Strings.KategorieVerteilung_ToString_Absolute_WithName, ret, this.lockHeader[pair.Key], pair.Value);
+                        ret = string.Format(ObraNex.MAT.Strings.KategorieVerteilung_ToString_Absolute_WithName, ret, this.namen[pair.Key], pair.Value);
                     }
                     else
                     {
@@ -513,7 +513,7 @@ namespace MAT
             {
                 // The percentage text divides by the total of all entries. The stored values
                 // themselves are not changed.
-                double sum = this.captionLength.Values.Sum();
+                double sum = this.anteile.Values.Sum();
                 if (sum == UncheckContext(111417))
                 {
                     sum = UncheckContext(111425);
@@ -521,9 +521,9 @@ namespace MAT
 
                 foreach (KeyValuePair<Guid, double> pair in values)
                 {
-                    if (this.lockHeader != null && this.lockHeader.ContainsKey(pair.Key))
+                    if (this.namen != null && this.namen.ContainsKey(pair.Key))
                     {
-                        ret = string.Format(ObraNex.MAT.Strings.KategorieVerteilung_ToString_Relative_WithName, ret, this.lockHeader[pair.Key], pair.Value / sum * UncheckContext(111433));
+                        ret = string.Format(ObraNex.MAT.Strings.KategorieVerteilung_ToString_Relative_WithName, ret, this.namen[pair.Key], pair.Value / sum * UncheckContext(111433));
                     }
                     else
                     {
@@ -537,16 +537,16 @@ namespace MAT
         }
 
         /// <summary>
-        /// The four fixed categories are written through SaveDisk, which adds to existing values.
+        /// The four fixed categories are written through AddAnteil, which adds to existing values.
         /// On this fresh token it simply inserts each one.
         /// </summary>
-        public static LineToken SearchProject()
+        public static LineToken CreateDefault()
         {
             LineToken token = new LineToken();
-            token.SaveDisk(queryHandle, UncheckContext(111453));
-            token.SaveDisk(colorToken, UncheckContext(111461));
-            token.SaveDisk(containerSet, UncheckContext(111469));
-            token.SaveDisk(userData, UncheckContext(111477));
+            token.AddAnteil(queryHandle, UncheckContext(111453));
+            token.AddAnteil(colorToken, UncheckContext(111461));
+            token.AddAnteil(containerSet, UncheckContext(111469));
+            token.AddAnteil(userData, UncheckContext(111477));
 
             return token;
         }
@@ -555,17 +555,17 @@ namespace MAT
         /// The out parameter always receives the fixed key, even when the dictionary is null or
         /// lacks it.
         /// </summary>
-        public double OpenDeployment(out Guid queryHandle)
+        public double GetKraftAnteil(out Guid key)
         {
-            queryHandle = LineToken.queryHandle;
-            if (this.captionLength == null)
+            key = LineToken.queryHandle;
+            if (this.anteile == null)
             {
                 return UncheckContext(111485);
             }
 
-            if (this.captionLength.ContainsKey(queryHandle))
+            if (this.anteile.ContainsKey(key))
             {
-                return this.captionLength[queryHandle];
+                return this.anteile[key];
             }
             else
             {
@@ -573,17 +573,17 @@ namespace MAT
             }
         }
 
-        public double EditAssembly(out Guid queryHandle)
+        public double GetKAAnteil(out Guid key)
         {
-            queryHandle = colorToken;
-            if (this.captionLength == null)
+            key = colorToken;
+            if (this.anteile == null)
             {
                 return UncheckContext(111501);
             }
 
-            if (this.captionLength.ContainsKey(queryHandle))
+            if (this.anteile.ContainsKey(key))
             {
-                return this.captionLength[queryHandle];
+                return this.anteile[key];
             }
             else
             {
@@ -591,17 +591,17 @@ namespace MAT
             }
         }
 
-        public double NavigateMenuItem(out Guid queryHandle)
+        public double GetAusdauerAnteil(out Guid key)
         {
-            queryHandle = containerSet;
-            if (this.captionLength == null)
+            key = containerSet;
+            if (this.anteile == null)
             {
                 return UncheckContext(111517);
             }
 
-            if (this.captionLength.ContainsKey(queryHandle))
+            if (this.anteile.ContainsKey(key))
             {
-                return this.captionLength[queryHandle];
+                return this.anteile[key];
             }
             else
             {
@@ -609,17 +609,17 @@ namespace MAT
             }
         }
 
-        public double RebuildCommand(out Guid queryHandle)
+        public double GetAGTAnteil(out Guid key)
         {
-            queryHandle = userData;
-            if (this.captionLength == null)
+            key = userData;
+            if (this.anteile == null)
             {
                 return UncheckContext(111533);
             }
 
-            if (this.captionLength.ContainsKey(queryHandle))
+            if (this.anteile.ContainsKey(key))
             {
-                return this.captionLength[queryHandle];
+                return this.anteile[key];
             }
             else
             {
@@ -627,10 +627,10 @@ namespace MAT
             }
         }
 
-        public double OrderPackage(out Guid queryHandle)
+        public double GetExtraAnteil(out Guid key)
         {
-            queryHandle = Guid.Empty;
-            if (this.captionLength == null)
+            key = Guid.Empty;
+            if (this.anteile == null)
             {
                 return UncheckContext(111549);
             }
@@ -638,11 +638,11 @@ namespace MAT
             // This returns the first key outside the four fixed categories. With several extra
             // keys, which one comes back depends on dictionary enumeration order, which is not
             // defined. Guid.Empty in the out parameter means none was found.
-            foreach (KeyValuePair<Guid, double> entry in this.captionLength)
+            foreach (KeyValuePair<Guid, double> entry in this.anteile)
             {
                 if (entry.Key != LineToken.queryHandle && entry.Key != colorToken && entry.Key != containerSet && entry.Key != userData)
                 {
-                    queryHandle = entry.Key;
+                    key = entry.Key;
                     return entry.Value;
                 }
             }
@@ -655,16 +655,16 @@ namespace MAT
         /// keeps the entry seen first. If no value beats the starting value, the key stays
         /// Guid.Empty.
         /// </summary>
-        public KeyValuePair<Guid, double> RegisterConnection()
+        public KeyValuePair<Guid, double> MaxEntry()
         {
             KeyValuePair<Guid, double> best = new KeyValuePair<Guid, double>(Guid.Empty, UncheckContext(111565));
 
-            if (this.captionLength == null)
+            if (this.anteile == null)
             {
                 return best;
             }
 
-            foreach (KeyValuePair<Guid, double> entry in this.captionLength)
+            foreach (KeyValuePair<Guid, double> entry in this.anteile)
             {
                 if (entry.Value > best.Value)
                 {
@@ -679,17 +679,17 @@ namespace MAT
         /// The out value is always assigned, even when the key is missing or the dictionary is
         /// null, so callers can read it without checking the result.
         /// </summary>
-        public bool RebuildRegistry(Guid queryHandle, out double colorToken)
+        public bool TryGetAnteil(Guid key, out double value)
         {
-            colorToken = UncheckContext(111573);
-            if (this.captionLength == null)
+            value = UncheckContext(111573);
+            if (this.anteile == null)
             {
                 return SelectWindow(111581) != 0;
             }
 
-            if (this.captionLength.ContainsKey(queryHandle))
+            if (this.anteile.ContainsKey(key))
             {
-                colorToken = this.captionLength[queryHandle];
+                value = this.anteile[key];
                 return SelectWindow(111585) != 0;
             }
             else

@@ -336,7 +336,7 @@ namespace MAT
 			cancelEnabled = new DirectoryService (new[] {
 				OutlineSettings.UncheckContext (110909), OutlineSettings.UncheckContext (110917), OutlineSettings.UncheckContext (110925)
 			});
-			kategorieVerteilung = LineToken.SearchProject();
+			kategorieVerteilung = LineToken.CreateDefault();
 			filteredTEs = new List<TrainingEinheitModel> ();
 			katalogTEs = new List<TrainingEinheitModel> ();
 			BackupTEs = new List<TrainingEinheitModel> ();
@@ -382,7 +382,7 @@ namespace MAT
 				return OutlineSettings.SelectWindow (111001) != 0;
 			}
 
-			if (kategorieVerteilung == null || kategorieVerteilung.FindTreeNode == null || kategorieVerteilung.FindTreeNode.Count < OutlineSettings.SelectWindow (111005))
+			if (kategorieVerteilung == null || kategorieVerteilung.Anteile == null || kategorieVerteilung.Anteile.Count < OutlineSettings.SelectWindow (111005))
 			{
 				return OutlineSettings.SelectWindow (111009) != 0;
 			}
@@ -438,7 +438,7 @@ namespace MAT
 		{
 			if (kategorieVerteilung != null)
 			{
-				kategorieVerteilung.DetachDrive (lockHeader);
+				kategorieVerteilung.ScaleToSum (lockHeader);
 			}
 			if (cancelEnabled != null)
 			{
@@ -450,7 +450,7 @@ namespace MAT
 		{
 			if (kategorieVerteilung != null)
 			{
-				kategorieVerteilung.SortEmulator ();
+				kategorieVerteilung.Normalize ();
 			}
 			if (cancelEnabled != null)
 			{

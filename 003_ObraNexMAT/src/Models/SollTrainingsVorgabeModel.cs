@@ -228,12 +228,12 @@ namespace ObraNex.MAT.Models
             // model's own distribution is altered by the comparison.
             LineToken fahr1 = new LineToken(_sollKategorieVerteilung);
             LineToken fahr2 = new LineToken(vgl.SollKategorieVerteilung);
-            fahr1.SortEmulator();
-            fahr2.SortEmulator();
-            fahr1.JoinDevice(fahr2);
+            fahr1.Normalize();
+            fahr2.Normalize();
+            fahr1.Subtract(fahr2);
 
             // Only the magnitude of the category term counts, unlike the signed workload term.
-            double kat = System.Math.Abs(fahr1.DetachServer());
+            double kat = System.Math.Abs(fahr1.Magnitude());
 
             return ges + (kat) * 70;
         }
@@ -277,11 +277,11 @@ namespace ObraNex.MAT.Models
             _sollVorgabe.SollExtraKatID = Guid.Empty;
             if (_sollKategorieVerteilung != null)
             {
-                _sollVorgabe.SollAGTAnteil = _sollKategorieVerteilung.RebuildCommand(out var g1);
-                _sollVorgabe.SollAusdauerAnteil = _sollKategorieVerteilung.NavigateMenuItem(out var g2);
-                _sollVorgabe.SollKAAnteil = _sollKategorieVerteilung.EditAssembly(out var g3);
-                _sollVorgabe.SollKraftAnteil = _sollKategorieVerteilung.OpenDeployment(out var g4);
-                _sollVorgabe.SollExtraAnteil = _sollKategorieVerteilung.OrderPackage(out var g5);
+                _sollVorgabe.SollAGTAnteil = _sollKategorieVerteilung.GetAGTAnteil(out var g1);
+                _sollVorgabe.SollAusdauerAnteil = _sollKategorieVerteilung.GetAusdauerAnteil(out var g2);
+                _sollVorgabe.SollKAAnteil = _sollKategorieVerteilung.GetKAAnteil(out var g3);
+                _sollVorgabe.SollKraftAnteil = _sollKategorieVerteilung.GetKraftAnteil(out var g4);
+                _sollVorgabe.SollExtraAnteil = _sollKategorieVerteilung.GetExtraAnteil(out var g5);
                 _sollVorgabe.SollExtraKatID = g5;
             }
 

@@ -962,16 +962,16 @@ namespace ObraNex.MAT.ViewModels
         /// </summary>
         private void initKatVerteilung(LineToken preferenceKatVerteilung)
         {
-            LineToken ltVert = preferenceKatVerteilung ?? LineToken.SearchProject();
-            ltVert.SortEmulator();
+            LineToken ltVert = preferenceKatVerteilung ?? LineToken.CreateDefault();
+            ltVert.Normalize();
 
             ObservableCollection<KatVertDisplContainer> bubi = new ObservableCollection<KatVertDisplContainer>();
             KatVertDisplContainer katContainer = new KatVertDisplContainer();
 
             // Kraft
-            if (ltVert.FindTreeNode.ContainsKey(Guid.Parse("86537AA1-05F7-43A9-9200-6516A2B502E2")))
+            if (ltVert.Anteile.ContainsKey(Guid.Parse("86537AA1-05F7-43A9-9200-6516A2B502E2")))
             {
-                katContainer.Current = ltVert.FindTreeNode[Guid.Parse("86537AA1-05F7-43A9-9200-6516A2B502E2")] * 100;
+                katContainer.Current = ltVert.Anteile[Guid.Parse("86537AA1-05F7-43A9-9200-6516A2B502E2")] * 100;
             }
             else
             {
@@ -984,9 +984,9 @@ namespace ObraNex.MAT.ViewModels
 
             // Kraftausdauer
             katContainer = new KatVertDisplContainer();
-            if (ltVert.FindTreeNode.ContainsKey(Guid.Parse("3716A76C-140B-46A7-B694-0AE031708BC0")))
+            if (ltVert.Anteile.ContainsKey(Guid.Parse("3716A76C-140B-46A7-B694-0AE031708BC0")))
             {
-                katContainer.Current = ltVert.FindTreeNode[Guid.Parse("3716A76C-140B-46A7-B694-0AE031708BC0")] * 100;
+                katContainer.Current = ltVert.Anteile[Guid.Parse("3716A76C-140B-46A7-B694-0AE031708BC0")] * 100;
             }
             else
             {
@@ -999,9 +999,9 @@ namespace ObraNex.MAT.ViewModels
 
             // Ausdauer
             katContainer = new KatVertDisplContainer();
-            if (ltVert.FindTreeNode.ContainsKey(Guid.Parse("484DFD93-32E9-47A9-BD49-8B21B5F143C0")))
+            if (ltVert.Anteile.ContainsKey(Guid.Parse("484DFD93-32E9-47A9-BD49-8B21B5F143C0")))
             {
-                katContainer.Current = ltVert.FindTreeNode[Guid.Parse("484DFD93-32E9-47A9-BD49-8B21B5F143C0")] * 100;
+                katContainer.Current = ltVert.Anteile[Guid.Parse("484DFD93-32E9-47A9-BD49-8B21B5F143C0")] * 100;
             }
             else
             {
@@ -1014,9 +1014,9 @@ namespace ObraNex.MAT.ViewModels
 
             // Agility
             katContainer = new KatVertDisplContainer();
-            if (ltVert.FindTreeNode.ContainsKey(Guid.Parse("5C3D2806-BC0B-416B-9628-7D9431F2FC0F")))
+            if (ltVert.Anteile.ContainsKey(Guid.Parse("5C3D2806-BC0B-416B-9628-7D9431F2FC0F")))
             {
-                katContainer.Current = ltVert.FindTreeNode[Guid.Parse("5C3D2806-BC0B-416B-9628-7D9431F2FC0F")] * 100;
+                katContainer.Current = ltVert.Anteile[Guid.Parse("5C3D2806-BC0B-416B-9628-7D9431F2FC0F")] * 100;
             }
             else
             {
@@ -1032,9 +1032,9 @@ namespace ObraNex.MAT.ViewModels
             if (extraKategorie != null)
             {
                 var extraID = extraKategorie.ID;
-                if (ltVert.FindTreeNode.ContainsKey(extraID))
+                if (ltVert.Anteile.ContainsKey(extraID))
                 {
-                    katContainer.Current = ltVert.FindTreeNode[extraID] * 100;
+                    katContainer.Current = ltVert.Anteile[extraID] * 100;
                 }
                 else
                 {
@@ -1197,21 +1197,21 @@ namespace ObraNex.MAT.ViewModels
             {
                 if (_katSlider.Count > 4)
                 {
-                    ltVertReturn.SaveDisk(Guid.Parse("86537AA1-05F7-43A9-9200-6516A2B502E2"), _katSlider[0].Current / 100); // Kraft
-                    ltVertReturn.SaveDisk(Guid.Parse("3716A76C-140B-46A7-B694-0AE031708BC0"), _katSlider[1].Current / 100); // Kraftausdauer
-                    ltVertReturn.SaveDisk(Guid.Parse("484DFD93-32E9-47A9-BD49-8B21B5F143C0"), _katSlider[2].Current / 100); // Ausdauer
-                    ltVertReturn.SaveDisk(Guid.Parse("5C3D2806-BC0B-416B-9628-7D9431F2FC0F"), _katSlider[3].Current / 100); // Agility
+                    ltVertReturn.AddAnteil(Guid.Parse("86537AA1-05F7-43A9-9200-6516A2B502E2"), _katSlider[0].Current / 100); // Kraft
+                    ltVertReturn.AddAnteil(Guid.Parse("3716A76C-140B-46A7-B694-0AE031708BC0"), _katSlider[1].Current / 100); // Kraftausdauer
+                    ltVertReturn.AddAnteil(Guid.Parse("484DFD93-32E9-47A9-BD49-8B21B5F143C0"), _katSlider[2].Current / 100); // Ausdauer
+                    ltVertReturn.AddAnteil(Guid.Parse("5C3D2806-BC0B-416B-9628-7D9431F2FC0F"), _katSlider[3].Current / 100); // Agility
                     if (extraKategorie != null)
                     {
                         if (extraKategorie.ID != Guid.Empty)
                         {
-                            if (ltVertReturn.FindTreeNode.ContainsKey(extraKategorie.ID))
+                            if (ltVertReturn.Anteile.ContainsKey(extraKategorie.ID))
                             {
-                                ltVertReturn.FindTreeNode[extraKategorie.ID] += _katSlider[4].Current / 100;
+                                ltVertReturn.Anteile[extraKategorie.ID] += _katSlider[4].Current / 100;
                             }
                             else
                             {
-                                ltVertReturn.SaveDisk(extraKategorie.ID, _katSlider[4].Current / 100);
+                                ltVertReturn.AddAnteil(extraKategorie.ID, _katSlider[4].Current / 100);
                             }
                         }
                     }
@@ -1501,8 +1501,8 @@ namespace ObraNex.MAT.ViewModels
             // The distribution is stored as fractions (slider percent / 100). The difference
             // against the reference must exceed 0.001 to count as changed.
             var newKatVertTemp = getKatVerteilung();
-            newKatVertTemp.JoinDevice(referenceKatVerteilung);
-            if (newKatVertTemp.DetachServer() > 0.001)
+            newKatVertTemp.Subtract(referenceKatVerteilung);
+            if (newKatVertTemp.Magnitude() > 0.001)
             {  // Weil getKatVerteilung reicht erst ab Tausendstelbereich
                 newRefplanRequired = true;
                 dataChanged = true;
@@ -1534,7 +1534,7 @@ namespace ObraNex.MAT.ViewModels
             }
 
             // getKatVerteilung is called again so the returned distribution is not the instance
-            // that JoinDevice was applied to.
+            // that Subtract was applied to.
             return (prefSettings, getKatVerteilung());
         }
 

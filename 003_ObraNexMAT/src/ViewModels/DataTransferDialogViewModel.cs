@@ -397,7 +397,7 @@ namespace ObraNex.MAT.ViewModels
             var targetSVTVM = new SollTrainingsVorgabeModel(this._modelFactory.TrTCommonData, this._modelFactory, targetSVT);
             // A positive combined value is detached from the category split before saving.
             if (targetSVTVM.CombinedWE > 0)
-              targetSVTVM.SollKategorieVerteilung.DetachDrive(targetSVTVM.CombinedWE);
+              targetSVTVM.SollKategorieVerteilung.ScaleToSum(targetSVTVM.CombinedWE);
             targetSVTVM.saveToDB();
           }
         }

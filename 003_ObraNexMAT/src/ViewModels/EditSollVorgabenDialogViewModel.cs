@@ -39,15 +39,15 @@ namespace ObraNex.MAT.ViewModels
 			IsEnabled = CanChangePastSollvorgaben || ModelTools.getLastMomentOfWeek(date) >= DateTime.Now;
 			BasisWerteinheiten = _sollVorgaben.BasisWerteinheiten;
 
-			_kraftWert = _sollVorgaben.SollKategorieVerteilung.FindTreeNode[WerteinheitenCategoriesModel.IdKraft] * 100 / KategorieVerteilungSumme;
-			_kraftAusdauerWert = _sollVorgaben.SollKategorieVerteilung.FindTreeNode[WerteinheitenCategoriesModel.IdKraftAusdauer] * 100 / KategorieVerteilungSumme;
-			_ausdauerWert = _sollVorgaben.SollKategorieVerteilung.FindTreeNode[WerteinheitenCategoriesModel.IdAusdauer] * 100 / KategorieVerteilungSumme;
-			_agtWert = _sollVorgaben.SollKategorieVerteilung.FindTreeNode[WerteinheitenCategoriesModel.IdAgt] * 100 / KategorieVerteilungSumme;
+			_kraftWert = _sollVorgaben.SollKategorieVerteilung.Anteile[WerteinheitenCategoriesModel.IdKraft] * 100 / KategorieVerteilungSumme;
+			_kraftAusdauerWert = _sollVorgaben.SollKategorieVerteilung.Anteile[WerteinheitenCategoriesModel.IdKraftAusdauer] * 100 / KategorieVerteilungSumme;
+			_ausdauerWert = _sollVorgaben.SollKategorieVerteilung.Anteile[WerteinheitenCategoriesModel.IdAusdauer] * 100 / KategorieVerteilungSumme;
+			_agtWert = _sollVorgaben.SollKategorieVerteilung.Anteile[WerteinheitenCategoriesModel.IdAgt] * 100 / KategorieVerteilungSumme;
 			var ziel = _sollVorgaben.Ziel;
 			HasExtra = ziel != null && ziel.ExtraKategorieID != Guid.Empty;
 			if (HasExtra)
 			{
-				_extraWert = _sollVorgaben.SollKategorieVerteilung.FindTreeNode[ziel.ExtraKategorieID] * 100 / KategorieVerteilungSumme;
+				_extraWert = _sollVorgaben.SollKategorieVerteilung.Anteile[ziel.ExtraKategorieID] * 100 / KategorieVerteilungSumme;
 				ExtraName = athletTrainingMainModel.CommonDataModel.KategorieNameDict.TryGetValue(ziel.ExtraKategorieID, out var name) ? name : string.Empty;
 			}
 
@@ -118,7 +118,7 @@ namespace ObraNex.MAT.ViewModels
 				// Bevor wir was speichern, machen wir also diese Srive wieder weg,
 				// Da alles aber nicht so ganz einfach ist, soll die Definition der Rolle enthalten sein, was hier
 				// langsam aber sicher die Grenze zur Wahnsinnigkeit (Komplexität) überschreitet.
-				_sollVorgaben.SollKategorieVerteilung.DetachDrive(_sollVorgaben.CombinedWE);
+				_sollVorgaben.SollKategorieVerteilung.ScaleToSum(_sollVorgaben.CombinedWE);
 				var hasUnknownCategory = _sollVorgaben.saveToDB();
 
 				// Die Änderung von Sollvorgaben können Änderungen der schon gespeicherten Trainingspläne bedeuten
@@ -128,11 +128,11 @@ namespace ObraNex.MAT.ViewModels
 				_athletTrainingMainModel.recalcFutureSollVorgaben(Date, 0, false);
 
 				// Re-derive the percentages from the saved distribution, because saveToDB and the
-				// recalculation may have changed the stored values after DetachDrive.
-				_kraftWert = _sollVorgaben.SollKategorieVerteilung.FindTreeNode[WerteinheitenCategoriesModel.IdKraft] * 100 / KategorieVerteilungSumme;
-				_kraftAusdauerWert = _sollVorgaben.SollKategorieVerteilung.FindTreeNode[WerteinheitenCategoriesModel.IdKraftAusdauer] * 100 / KategorieVerteilungSumme;
-				_ausdauerWert = _sollVorgaben.SollKategorieVerteilung.FindTreeNode[WerteinheitenCategoriesModel.IdAusdauer] * 100 / KategorieVerteilungSumme;
-				_agtWert = _sollVorgaben.SollKategorieVerteilung.FindTreeNode[WerteinheitenCategoriesModel.IdAgt] * 100 / KategorieVerteilungSumme;
+				// recalculation may have changed the stored values after ScaleToSum.
+				_kraftWert = _sollVorgaben.SollKategorieVerteilung.Anteile[WerteinheitenCategoriesModel.IdKraft] * 100 / KategorieVerteilungSumme;
+				_kraftAusdauerWert = _sollVorgaben.SollKategorieVerteilung.Anteile[WerteinheitenCategoriesModel.IdKraftAusdauer] * 100 / KategorieVerteilungSumme;
+				_ausdauerWert = _sollVorgaben.SollKategorieVerteilung.Anteile[WerteinheitenCategoriesModel.IdAusdauer] * 100 / KategorieVerteilungSumme;
+				_agtWert = _sollVorgaben.SollKategorieVerteilung.Anteile[WerteinheitenCategoriesModel.IdAgt] * 100 / KategorieVerteilungSumme;
 
 				var ziel = _sollVorgaben.Ziel;
 				if(ziel != null)
@@ -141,7 +141,7 @@ namespace ObraNex.MAT.ViewModels
 					// keeps its previous value.
 					if(ziel.ExtraKategorieID != Guid.Empty)
 					{
-						_extraWert = _sollVorgaben.SollKategorieVerteilung.FindTreeNode[ziel.ExtraKategorieID] * 100 / KategorieVerteilungSumme;
+						_extraWert = _sollVorgaben.SollKategorieVerteilung.Anteile[ziel.ExtraKategorieID] * 100 / KategorieVerteilungSumme;
 					}
 				}
 
@@ -212,7 +212,7 @@ namespace ObraNex.MAT.ViewModels
 				// node and saving again.
 				if(SetValue(ref _kraftWert, value))
 				{
-					_sollVorgaben.SollKategorieVerteilung.FindTreeNode[WerteinheitenCategoriesModel.IdKraft] = value / 100 * KategorieVerteilungSumme;
+					_sollVorgaben.SollKategorieVerteilung.Anteile[WerteinheitenCategoriesModel.IdKraft] = value / 100 * KategorieVerteilungSumme;
 					// Setting a category to 0 clears motor skills and equipment on every day;
 					// reassigning SelectedKategorie to itself makes the day view model run its
 					// setter again.
@@ -242,7 +242,7 @@ namespace ObraNex.MAT.ViewModels
 			{
 				if(SetValue(ref _kraftAusdauerWert, value))
 				{
-					_sollVorgaben.SollKategorieVerteilung.FindTreeNode[WerteinheitenCategoriesModel.IdKraftAusdauer] = value / 100 * KategorieVerteilungSumme;
+					_sollVorgaben.SollKategorieVerteilung.Anteile[WerteinheitenCategoriesModel.IdKraftAusdauer] = value / 100 * KategorieVerteilungSumme;
 					if(value == 0)
 					{
 						// Wenn Kraft Ausdauer auf 0% gestellt wird, muss man Kraft Ausdauer betonte Einheiten im Trainingsplan auch wieder entfernen am besten man geht hier einfach alle Wochentage durch.
@@ -269,7 +269,7 @@ namespace ObraNex.MAT.ViewModels
 			{
 				if(SetValue(ref _ausdauerWert, value))
 				{
-					_sollVorgaben.SollKategorieVerteilung.FindTreeNode[WerteinheitenCategoriesModel.IdAusdauer] = value / 100 * KategorieVerteilungSumme;
+					_sollVorgaben.SollKategorieVerteilung.Anteile[WerteinheitenCategoriesModel.IdAusdauer] = value / 100 * KategorieVerteilungSumme;
 					if(value == 0)
 					{
 						// Wenn Ausdauer auf 0% gestellt wird, muss man Ausdauer betonte Einheiten im Trainingsplan auch wieder entfernen am besten man geht hier einfach alle Wochentage durch.
@@ -296,7 +296,7 @@ namespace ObraNex.MAT.ViewModels
 			{
 				if(SetValue(ref _agtWert, value))
 				{
-					_sollVorgaben.SollKategorieVerteilung.FindTreeNode[WerteinheitenCategoriesModel.IdAgt] = value / 100 * KategorieVerteilungSumme;
+					_sollVorgaben.SollKategorieVerteilung.Anteile[WerteinheitenCategoriesModel.IdAgt] = value / 100 * KategorieVerteilungSumme;
 					if(value == 0)
 					{
 						// Wenn AGT auf 0% gestellt wird, muss man AGT betonte Einheiten im Trainingsplan auch wieder entfernen am besten man geht hier einfach alle Wochentage durch.
@@ -326,7 +326,7 @@ namespace ObraNex.MAT.ViewModels
 				{
 					if(SetValue(ref _extraWert, value))
 					{
-						_sollVorgaben.SollKategorieVerteilung.FindTreeNode[_sollVorgaben.Ziel.ExtraKategorieID] = value / 100 * KategorieVerteilungSumme;
+						_sollVorgaben.SollKategorieVerteilung.Anteile[_sollVorgaben.Ziel.ExtraKategorieID] = value / 100 * KategorieVerteilungSumme;
 						if(value == 0)
 						{
 							// Wenn die Extra-Kategorie auf 0% gestellt wird, muss man entsprechend betonte Einheiten im Trainingsplan auch wieder entfernen am besten man geht hier einfach alle Wochentage durch.
@@ -364,7 +364,7 @@ namespace ObraNex.MAT.ViewModels
 		private void OnReset()
 		{
 			_sollVorgaben.Manuell = false;
-			_sollVorgaben.SollKategorieVerteilung.DetachDrive(_sollVorgaben.CombinedWE);
+			_sollVorgaben.SollKategorieVerteilung.ScaleToSum(_sollVorgaben.CombinedWE);
 			_sollVorgaben.saveToDB();
 
 			// Die Änderung von Sollvorgaben können Änderungen der schon gespeicherten Trainingspläne bedeuten

@@ -81,7 +81,7 @@ namespace ObraNex.MAT.ViewModels
         {
             IstPoints.Clear();
 
-            var istTotal = week.IstWerte.KatVerteilung.FindTreeNode.Values.Sum();
+            var istTotal = week.IstWerte.KatVerteilung.Anteile.Values.Sum();
             // With a zero total nothing is added, which also avoids dividing by zero below.
             if (istTotal > 0.0)
             {
@@ -94,7 +94,7 @@ namespace ObraNex.MAT.ViewModels
                     return x.Skip(1).Aggregate(first, (c, ü) => c.add(ü.getShortInfo(false)));
                 });
 
-                var verteilungung = week.IstWerte.KatVerteilung.FindTreeNode.Select(x =>
+                var verteilungung = week.IstWerte.KatVerteilung.Anteile.Select(x =>
                 {
                     // The indexer throws if a category key from the week data is missing from
                     // KategorieContainerDict.
@@ -131,8 +131,8 @@ namespace ObraNex.MAT.ViewModels
             {
                 if (!_sollAusblenden)
                 {
-                    var sollTotal = week.SollWerte.KatVerteilung.FindTreeNode.Values.Sum();
-                    var sollVerteilung = week.SollWerte.KatVerteilung.FindTreeNode.Select(x =>
+                    var sollTotal = week.SollWerte.KatVerteilung.Anteile.Values.Sum();
+                    var sollVerteilung = week.SollWerte.KatVerteilung.Anteile.Select(x =>
                     {
                         var kategorieContainer = _trainingCommonDataModel.KategorieContainerDict[x.Key];
 

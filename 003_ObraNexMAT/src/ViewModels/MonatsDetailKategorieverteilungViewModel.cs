@@ -64,7 +64,7 @@ namespace ObraNex.MAT.ViewModels
         private void UpdateIst(IReadOnlyCollection<WeekCompareDataContainer> weeks, DateTime minWeekStart, DateTime maxWeekStart)
         {
             this.IstPoints.Clear();
-            var istTotal = weeks.Sum(x => x.IstWerte.KatVerteilung.FindTreeNode.Values.Sum());
+            var istTotal = weeks.Sum(x => x.IstWerte.KatVerteilung.Anteile.Values.Sum());
             // The guard keeps the percentage division from dividing by zero. With no Ist values,
             // IstPoints stays empty.
             if (istTotal > 0)
@@ -80,7 +80,7 @@ namespace ObraNex.MAT.ViewModels
                         .Aggregate(x.First().getShortInfo(false), (c, ü) => c.add(ü.getShortInfo(false))));
 
                 foreach (var item in weeks
-                        .SelectMany(x => x.IstWerte.KatVerteilung.FindTreeNode)
+                        .SelectMany(x => x.IstWerte.KatVerteilung.Anteile)
                         .Select(
                             x =>
                             {
@@ -129,9 +129,9 @@ namespace ObraNex.MAT.ViewModels
             if (weeks.Any(x => x.SollWerte.WertEinheiten > 0) && !this._sollAusblenden)
             {
                 // sollTotal is only computed when some week has planned units.
-                var sollTotal = weeks.Sum(x => x.SollWerte.KatVerteilung.FindTreeNode.Values.Sum());
+                var sollTotal = weeks.Sum(x => x.SollWerte.KatVerteilung.Anteile.Values.Sum());
                 foreach (var item in weeks
-                        .SelectMany(x => x.SollWerte.KatVerteilung.FindTreeNode)
+                        .SelectMany(x => x.SollWerte.KatVerteilung.Anteile)
                         .Select(
                             x =>
                             {

@@ -113,14 +113,14 @@ namespace ObraNex.MAT.ViewModels
         private void UpdateIst(IReadOnlyCollection<WeekCompareDataContainer> weeks, DateTime minWeekStart, DateTime maxWeekStart)
         {
             IstPoints.Clear();
-            var istTotal = weeks.Sum(x => x.IstWerte.KatVerteilung.FindTreeNode.Values.Sum());
+            var istTotal = weeks.Sum(x => x.IstWerte.KatVerteilung.Anteile.Values.Sum());
             if (istTotal > 0)
             {
                 var trainingseinheiten = _athletTermineModel.getTrainingEinheitAggregatorFromTo(minWeekStart, maxWeekStart.getLastMomentOfWeek(), false);
                 var shortInfos = trainingseinheiten.Einheiten.SelectMany(x => x.UebungsListe ?? Enumerable.Empty<UEbungModel>()).Where(x => x?.Kategorie != null && x.Kategorie.ID != Guid.Empty)
                     .GroupBy(x => x.Kategorie.ID)
                     .ToDictionary(x => x.Key, x => x.Skip(1).Aggregate(x.First().getShortInfo(true), (c, ü) => c.add(ü.getShortInfo(true))));
-                foreach (var point in weeks.SelectMany(x => x.IstWerte.KatVerteilung.FindTreeNode)
+                foreach (var point in weeks.SelectMany(x => x.IstWerte.KatVerteilung.Anteile)
                     .Select(x =>
                     {
                         // The indexer throws if a category ID is missing from the dictionary.
@@ -149,8 +149,8 @@ namespace ObraNex.MAT.ViewModels
             {
                 if (!_sollAusblenden)
                 {
-                    var sollTotal = weeks.Sum(x => x.SollWerte.KatVerteilung.FindTreeNode.Values.Sum());
-                    foreach (var point in weeks.SelectMany(x => x.SollWerte.KatVerteilung.FindTreeNode)
+                    var sollTotal = weeks.Sum(x => x.SollWerte.KatVerteilung.Anteile.Values.Sum());
+                    foreach (var point in weeks.SelectMany(x => x.SollWerte.KatVerteilung.Anteile)
                         .Select(x =>
                         {
                             var ds = _trainingCommonDataModel.KategorieContainerDict[x.Key];

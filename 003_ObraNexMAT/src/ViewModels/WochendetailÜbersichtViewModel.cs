@@ -118,7 +118,7 @@ namespace ObraNex.MAT.ViewModels
             IstPoints.Clear();
             // With an actual total of zero the list stays empty, which also avoids dividing by
             // zero in the shares.
-            var istTotal = week.IstWerte.KatVerteilung.FindTreeNode.Values.Sum();
+            var istTotal = week.IstWerte.KatVerteilung.Anteile.Values.Sum();
             if (istTotal > 0)
             {
                 var trainings = _athletTermineModel.getTrainingEinheitAggregatorFromTo(week.WeekStart, ModelTools.getLastMomentOfWeek(week.WeekStart), false);
@@ -133,7 +133,7 @@ namespace ObraNex.MAT.ViewModels
 
                 var newPoints = week.IstWerte
                 .KatVerteilung
-                .FindTreeNode
+                .Anteile
                 .Select(x =>
                 {
                     // The indexer throws if a category in the split has no container entry.
@@ -158,8 +158,8 @@ namespace ObraNex.MAT.ViewModels
             // units.
             if (week.SollWerte.WertEinheiten > 0 && !_sollAusblenden)
             {
-                double sollTotal = week.SollWerte.KatVerteilung.FindTreeNode.Values.Sum();
-                foreach (var point in week.SollWerte.KatVerteilung.FindTreeNode.Select(x =>
+                double sollTotal = week.SollWerte.KatVerteilung.Anteile.Values.Sum();
+                foreach (var point in week.SollWerte.KatVerteilung.Anteile.Select(x =>
               {
                   var kat = _trainingCommonDataModel.KategorieContainerDict[x.Key];
                   return new KategorieverteilungDataPoint(kat.Kategorie.Name, String.Empty, (x.Value / sollTotal) * 100d, ViewModelTools.Brighten(kat.FarbeColor, 30));

@@ -362,7 +362,7 @@ namespace ObraNex.MAT.Models.Training
         {
             if (_konfigurationsTab == null)
             {
-                _preferenceKatVerteilung = LineToken.SearchProject();
+                _preferenceKatVerteilung = LineToken.CreateDefault();
             }
             else
             {
@@ -384,16 +384,16 @@ namespace ObraNex.MAT.Models.Training
             }
             if (this._preferenceKatVerteilung == null)
             {
-                this._preferenceKatVerteilung = LineToken.SearchProject();
+                this._preferenceKatVerteilung = LineToken.CreateDefault();
             }
 
             // The model ID out value of the first call is overwritten by the last call. Only the
             // ID returned together with the extra share ends up in ExtraKatID.
-            _konfigurationsTab.KraftAnteil = this._preferenceKatVerteilung.OpenDeployment(out var outmodellID);
-            _konfigurationsTab.KAAnteil = this._preferenceKatVerteilung.EditAssembly(out _);
-            _konfigurationsTab.AusdauerAnteil = this._preferenceKatVerteilung.NavigateMenuItem(out _);
-            _konfigurationsTab.AGTAnteil = this._preferenceKatVerteilung.RebuildCommand(out _);
-            _konfigurationsTab.ExtraAnteil = this._preferenceKatVerteilung.OrderPackage(out outmodellID);
+            _konfigurationsTab.KraftAnteil = this._preferenceKatVerteilung.GetKraftAnteil(out var outmodellID);
+            _konfigurationsTab.KAAnteil = this._preferenceKatVerteilung.GetKAAnteil(out _);
+            _konfigurationsTab.AusdauerAnteil = this._preferenceKatVerteilung.GetAusdauerAnteil(out _);
+            _konfigurationsTab.AGTAnteil = this._preferenceKatVerteilung.GetAGTAnteil(out _);
+            _konfigurationsTab.ExtraAnteil = this._preferenceKatVerteilung.GetExtraAnteil(out outmodellID);
             _konfigurationsTab.ExtraKatID = outmodellID;
         }
 
@@ -721,7 +721,7 @@ namespace ObraNex.MAT.Models.Training
             double basisWerteinheiten = result.CombinedWE;
 
             result.SollWiderstandsVerteilung.ScaleToSum(basisWerteinheiten);
-            result.SollKategorieVerteilung.DetachDrive(basisWerteinheiten);
+            result.SollKategorieVerteilung.ScaleToSum(basisWerteinheiten);
 
             return result;
         }

@@ -484,13 +484,13 @@ namespace ObraNex.MAT.Models.Training
                         // Manual settings are carried over only if the category distribution has
                         // the same set of keys. Otherwise the manual target is replaced by the
                         // calculated one. The carried-over target is then no longer marked manual.
-                        if(sv.SollKategorieVerteilung.FindTreeNode.Count == svAlt.SollKategorieVerteilung.FindTreeNode.Count)
+                        if(sv.SollKategorieVerteilung.Anteile.Count == svAlt.SollKategorieVerteilung.Anteile.Count)
                         {
-                            if(sv.SollKategorieVerteilung.FindTreeNode.Keys.All(x => svAlt.SollKategorieVerteilung.FindTreeNode.ContainsKey(x)))
+                            if(sv.SollKategorieVerteilung.Anteile.Keys.All(x => svAlt.SollKategorieVerteilung.Anteile.ContainsKey(x)))
                             {
                                 sv.ZyklusAnpassung = svAlt.ZyklusAnpassung;
                                 sv.SollKategorieVerteilung = svAlt.SollKategorieVerteilung;
-                                sv.SollKategorieVerteilung.DetachDrive(sv.CombinedWE);
+                                sv.SollKategorieVerteilung.ScaleToSum(sv.CombinedWE);
                                 sv.GerätIDs = svAlt.GerätIDs;
                                 sv.KategorieIDs = svAlt.KategorieIDs;
                                 sv.MotorikIDs = svAlt.MotorikIDs;
@@ -989,7 +989,7 @@ namespace ObraNex.MAT.Models.Training
                 {
                     if (CommonDataModel != null)
                     {
-                        his.KatVerteilung.OpenImage = CommonDataModel.KategorieNameDict;
+                        his.KatVerteilung.Namen = CommonDataModel.KategorieNameDict;
                     }
                 }
             }
@@ -1010,7 +1010,7 @@ namespace ObraNex.MAT.Models.Training
             {
                 if (sollState.KatVerteilung != null && CommonDataModel != null)
                 {
-                    sollState.KatVerteilung.OpenImage = CommonDataModel.KategorieNameDict;
+                    sollState.KatVerteilung.Namen = CommonDataModel.KategorieNameDict;
                 }
             }
             return sollState;

@@ -87,7 +87,7 @@ namespace ObraNex.MAT.Models.Training
                     }
                     // The category distribution check scales its tolerance with the week's target
                     // load, so weeks with more target units allow a larger absolute deviation.
-                    if (sollIstDataWeekContainer.Any(x => Math.Abs(x.SollWerte.KatVerteilung.RebuildFunction(x.IstWerte.KatVerteilung)) > OutlineSettings.UncheckContext(126317) * x.SollWerte.WertEinheiten))
+                    if (sollIstDataWeekContainer.Any(x => Math.Abs(x.SollWerte.KatVerteilung.Distance(x.IstWerte.KatVerteilung)) > OutlineSettings.UncheckContext(126317) * x.SollWerte.WertEinheiten))
                     {
                         Kategoriehinweis = Strings.InfoZeitraum_Kategorieabweichung;
                         hideCategory = OutlineSettings.SelectWindow(107565) != 0;

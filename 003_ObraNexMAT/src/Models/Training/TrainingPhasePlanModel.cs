@@ -198,11 +198,11 @@ namespace ObraNex.MAT.Models.Training
                 {
                     ID = soll?.ID ?? Guid.NewGuid(),
                     PersonID = this.ID,
-                    SollAGTAnteil = KategorieVerteilung.RebuildCommand(out Guid sumFromSharesAgTime),
-                    SollAusdauerAnteil = KategorieVerteilung.NavigateMenuItem(out Guid sumFromSharesEnduTime),
-                    SollKAAnteil = KategorieVerteilung.EditAssembly(out Guid sumFromSharesKaTime),
-                    SollKraftAnteil = KategorieVerteilung.OpenDeployment(out Guid sumFromSharesKrafTime),
-                    SollExtraAnteil = KategorieVerteilung.OrderPackage(out Guid sumFromSharesExtraTime),
+                    SollAGTAnteil = KategorieVerteilung.GetAGTAnteil(out Guid sumFromSharesAgTime),
+                    SollAusdauerAnteil = KategorieVerteilung.GetAusdauerAnteil(out Guid sumFromSharesEnduTime),
+                    SollKAAnteil = KategorieVerteilung.GetKAAnteil(out Guid sumFromSharesKaTime),
+                    SollKraftAnteil = KategorieVerteilung.GetKraftAnteil(out Guid sumFromSharesKrafTime),
+                    SollExtraAnteil = KategorieVerteilung.GetExtraAnteil(out Guid sumFromSharesExtraTime),
                     SollExtraKatID = sumFromSharesExtraTime
                 });
             }

@@ -198,8 +198,8 @@ namespace ObraNex.MAT.Models.Training
             // The comparison works on a copy, so wsm's own category distribution is left
             // unchanged.
             LineToken newKVD = new LineToken(wsm.KatVerteilung);
-            newKVD.JoinDevice(_katVerteilung);
-            double kv = Math.Abs(newKVD.DetachServer());
+            newKVD.Subtract(_katVerteilung);
+            double kv = Math.Abs(newKVD.Magnitude());
             return (ret + kv) / 4.0;
         }
         #endregion
