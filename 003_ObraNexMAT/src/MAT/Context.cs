@@ -154,35 +154,35 @@ namespace MAT {
                 wert = (wert * 37.82) - 4.34;
             }
             ViewConverter basis = new ViewConverter(OutlineSettings.SelectWindow(4236), OutlineSettings.UncheckContext(4240), OutlineSettings.UncheckContext(4248));
-            if (wert < basis.AddNetwork) {
-                wert = basis.AddNetwork;
+            if (wert < basis.MinValue) {
+                wert = basis.MinValue;
             }
-            if (wert > basis.UncheckContext) {
-                wert = basis.UncheckContext;
+            if (wert > basis.MaxValue) {
+                wert = basis.MaxValue;
             }
             // With tolerance, two shifted copies below and above the value are combined in place
             // of a single value.
             if (mitToleranz) {
                 ViewConverter unten = new ViewConverter(OutlineSettings.SelectWindow(4256), OutlineSettings.UncheckContext(4260), OutlineSettings.UncheckContext(4268));
                 ViewConverter oben = new ViewConverter(OutlineSettings.SelectWindow(4276), OutlineSettings.UncheckContext(4280), OutlineSettings.UncheckContext(4288));
-                unten.HideSolution(wert - OutlineSettings.UncheckContext(4296), OutlineSettings.UncheckContext(4304), OutlineSettings.UncheckContext(4312));
-                oben.HideSolution(wert + OutlineSettings.UncheckContext(4320), OutlineSettings.UncheckContext(4328), OutlineSettings.UncheckContext(4336));
-                basis.SaveDisk(unten);
-                basis.SaveDisk(oben);
+                unten.FillNormalDistribution(wert - OutlineSettings.UncheckContext(4296), OutlineSettings.UncheckContext(4304), OutlineSettings.UncheckContext(4312));
+                oben.FillNormalDistribution(wert + OutlineSettings.UncheckContext(4320), OutlineSettings.UncheckContext(4328), OutlineSettings.UncheckContext(4336));
+                basis.Add(unten);
+                basis.Add(oben);
             } else {
-                basis.HideSolution(wert, OutlineSettings.UncheckContext(4344), OutlineSettings.UncheckContext(4352));
+                basis.FillNormalDistribution(wert, OutlineSettings.UncheckContext(4344), OutlineSettings.UncheckContext(4352));
             }
             ViewConverter zweite = new ViewConverter(OutlineSettings.SelectWindow(4360), OutlineSettings.UncheckContext(4364), OutlineSettings.UncheckContext(4372));
             wert = OutlineSettings.UncheckContext(4380);
-            zweite.HideSolution(wert, OutlineSettings.UncheckContext(4388), OutlineSettings.UncheckContext(4396));
+            zweite.FillNormalDistribution(wert, OutlineSettings.UncheckContext(4388), OutlineSettings.UncheckContext(4396));
             ViewConverter dritte = new ViewConverter(OutlineSettings.SelectWindow(4404), OutlineSettings.UncheckContext(4408), OutlineSettings.UncheckContext(4416));
-            dritte.HideSolution(TrainingstagWert, OutlineSettings.UncheckContext(4424), OutlineSettings.UncheckContext(4432));
+            dritte.FillNormalDistribution(TrainingstagWert, OutlineSettings.UncheckContext(4424), OutlineSettings.UncheckContext(4432));
             ViewConverter gesamt = new ViewConverter(OutlineSettings.SelectWindow(4440), OutlineSettings.UncheckContext(4444), OutlineSettings.UncheckContext(4452));
-            gesamt.SaveDisk(basis);
-            gesamt.SaveDisk(zweite);
-            gesamt.SaveDisk(dritte);
-            gesamt.OpenImage();
-            double[] verteilung = gesamt.SortEmulator(OutlineSettings.SelectWindow(4460));
+            gesamt.Add(basis);
+            gesamt.Add(zweite);
+            gesamt.Add(dritte);
+            gesamt.Normalize();
+            double[] verteilung = gesamt.Bin(OutlineSettings.SelectWindow(4460));
             if (verteilung == null || verteilung.Length < OutlineSettings.SelectWindow(4464)) {
                 return;
             }

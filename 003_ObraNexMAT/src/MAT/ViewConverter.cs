@@ -25,25 +25,25 @@ namespace MAT
             }
         }
 
-        public double[] BuildPage
+        public double[] Values
         {
             get { return this.values; }
             set { this.values = value; }
         }
 
-        public double AddNetwork
+        public double MinValue
         {
             get { return this.minValue; }
             set { this.minValue = value; }
         }
 
-        public double UncheckContext
+        public double MaxValue
         {
             get { return this.maxValue; }
             set { this.maxValue = value; }
         }
 
-        public int Disconnect
+        public int Length
         {
             get
             {
@@ -55,7 +55,7 @@ namespace MAT
             }
         }
 
-        public double LoadPciture
+        public double Sum
         {
             get
             {
@@ -72,7 +72,7 @@ namespace MAT
             }
         }
 
-        public double[] HideSolution(double mean, double sd, double area = 1)
+        public double[] FillNormalDistribution(double mean, double sd, double area = 1)
         {
             if ((this.values != null) && (this.values.Length > 0))
             {
@@ -97,7 +97,7 @@ namespace MAT
             return this.values;
         }
 
-        public double[] FindTreeNode(double factor, double offset)
+        public double[] ScaleAndShift(double factor, double offset)
         {
             if (this.values != null)
             {
@@ -109,7 +109,7 @@ namespace MAT
             return this.values;
         }
 
-        public double[] OpenImage()
+        public double[] Normalize()
         {
             if (values != null)
             {
@@ -131,9 +131,9 @@ namespace MAT
             return values;
         }
 
-        public double[] SaveDisk(ViewConverter source)
+        public double[] Add(ViewConverter source)
         {
-            int size = source.Disconnect;
+            int size = source.Length;
             if (this.values != null)
             {
                 if (size > 0)
@@ -145,7 +145,7 @@ namespace MAT
                         min_size = size;
 
                     int i;
-                    double[] new_values = source.BuildPage;
+                    double[] new_values = source.Values;
                     for (i = 0; i < min_size; i++)
                     {
                         this.values[i] = this.values[i] + new_values[i];
@@ -155,7 +155,7 @@ namespace MAT
             return this.values;
         }
 
-        public double[] SortEmulator(int binSize)
+        public double[] Bin(int binSize)
         {
             double[] result = null;
             if ((this.values == null) || (this.values.Length < 2))
@@ -194,10 +194,10 @@ namespace MAT
             }
             return result;
         }
-        public string FreePackage(int binSize)
+        public string BinsToString(int binSize)
         {
             string result = String.Empty;
-            double[] data = SortEmulator(binSize);
+            double[] data = Bin(binSize);
             if (data != null)
             {
                 if (data.Length > 0)
