@@ -57,7 +57,7 @@ namespace MAT
         /// Does the same as the MenuItemStack constructor, but goes through the default constructor
         /// first, so a null input yields a zeroed instance.
         /// </summary>
-        public static ActivityLoader AddNetwork(MenuItemStack batchSP)
+        public static ActivityLoader Create(MenuItemStack batchSP)
         {
             ActivityLoader ret = new ActivityLoader();
             if (batchSP == null)
@@ -94,7 +94,7 @@ namespace MAT
         /// Lazily recreates null distributions before subtracting, so this works on an instance
         /// whose properties were set to null. SollWE may go below zero.
         /// </summary>
-        public void Disconnect(ObraNex.MAT.Models.TrainingEinheitModel tem)
+        public void Subtract(ObraNex.MAT.Models.TrainingEinheitModel tem)
         {
             if (tem == null)
                 return;
@@ -106,7 +106,7 @@ namespace MAT
             WiderstandsVerteilung.Subtract(new DirectoryService(tem.Verteilung));
             KategorieVerteilungDict.Subtract(new LineToken(tem.KatgorieVerteilung));
         }
-        public void Disconnect(DialogOptions tea)
+        public void Subtract(DialogOptions tea)
         {
             if (tea == null)
                 return;
@@ -124,7 +124,7 @@ namespace MAT
         /// Does nothing while no load is left, so MaxWE keeps its earlier value. Otherwise the
         /// ceiling and both distributions are recomputed from the remaining SollWE.
         /// </summary>
-        public void LoadPciture()
+        public void ScaleToSollWE()
         {
             if (SollWE <= 0)
                 return;
@@ -143,7 +143,7 @@ namespace MAT
         /// Missing or empty distributions count as true. Otherwise returns true when either
         /// distribution value is below minRes.
         /// </summary>
-        public bool HideSolution(double minRes)
+        public bool AnyBelow(double minRes)
         {
             if (WiderstandsVerteilung == null || KategorieVerteilungDict == null || KategorieVerteilungDict.Anteile == null || KategorieVerteilungDict.Anteile.Count < 1)
                 return true;
@@ -154,7 +154,7 @@ namespace MAT
         /// <summary>
         /// Debug summary. The category part is appended directly after MaxWE with no separator.
         /// </summary>
-        public string FindTreeNode()
+        public string ToDebugString()
         {
             string ret = $"SollWE {SollWE}, MaxWE {MaxWE}";
             if (KategorieVerteilungDict != null)

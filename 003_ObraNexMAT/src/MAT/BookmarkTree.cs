@@ -739,10 +739,10 @@ namespace MAT
 
             // The calculation parameters must exist before the category distribution is assigned
             // below.
-            this.CalcParameter = ActivityLoader.AddNetwork(setupData);
+            this.CalcParameter = ActivityLoader.Create(setupData);
             this.CalcParameter.SollWE = sollWE;
 
-            this.CalcParameter.LoadPciture();
+            this.CalcParameter.ScaleToSollWE();
 
             // Sammlung der potentiell erlaubten TEs
             this.AllowedTEs = setupData.FilteredTEs;

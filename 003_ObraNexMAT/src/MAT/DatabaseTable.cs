@@ -124,7 +124,7 @@ namespace MAT
 				return;
 
 			//Belastungsparameter
-			CalcParameter = ActivityLoader.AddNetwork(planForWeek);
+			CalcParameter = ActivityLoader.Create(planForWeek);
 			Preferences = new AthletPreferenceSettings(forAthlet);
 			//
 			//Verändert die Datenbasis auf Plausibilität (WE für die UEbung/Katalog usw.)
@@ -1096,11 +1096,11 @@ namespace MAT
 									//0.10 Streuung nehmen
 									newTEs.Add(randomModel);
 									newTEs.Recalculate(true);
-									test.Disconnect(newTEs);
+									test.Subtract(newTEs);
 									// Another unit for the same day is drawn while the plan stays
 									// within -15% of the target. This runs at most 20 times, or
 									// until the wish-list index is back at its start.
-									next = test.HideSolution(-0.15 * CalcParameter.SollWE);
+									next = test.AnyBelow(-0.15 * CalcParameter.SollWE);
 								}
 								endless = endless + 1;
 							} while (endless<20 && next && (tageTE.WishListIndex != aktIdx));
