@@ -13,7 +13,7 @@ namespace MAT
         }
         //  This is a public static method that returns a list of TrainingEinheitModel objects.
 
-        public static List<TrainingEinheitModel> ChangeOptions(IEnumerable<TrainingEinheitModel> thenodes, LineToken thetree, bool considerNullCategories)
+        public static List<TrainingEinheitModel> FilterByHauptKategorie(IEnumerable<TrainingEinheitModel> thenodes, LineToken thetree, bool considerNullCategories)
         {
             List<TrainingEinheitModel> returnList = new List<TrainingEinheitModel>();
 
@@ -71,7 +71,7 @@ namespace MAT
         /// </summary>
         //#################################################################################################################
 
-        public static List<TrainingEinheitModel> BatchBuildMenu(IEnumerable<TrainingEinheitModel> thenodes, bool TheEntwicklung)
+        public static List<TrainingEinheitModel> FilterByEntwicklung(IEnumerable<TrainingEinheitModel> thenodes, bool TheEntwicklung)
         {
             List<TrainingEinheitModel> returnList = new List<TrainingEinheitModel>();
 
@@ -103,7 +103,7 @@ namespace MAT
         /// </summary>
         //#################################################################################################################
 
-        public static List<DialogOptions> SelectWindow(IEnumerable<DialogOptions> modelNodes, LineToken theTree, double tossUpToSTL)
+        public static List<DialogOptions> FilterByKatVerteilung(IEnumerable<DialogOptions> modelNodes, LineToken theTree, double tossUpToSTL)
         {
             List<DialogOptions> returnList = new List<DialogOptions>();
 
@@ -150,7 +150,7 @@ namespace MAT
         /// </summary>
         //#################################################################################################################
 
-        public static List<DialogOptions> BuildPage(IEnumerable<DialogOptions> theNodes, DirectoryService theDistribution, double height, double theHeight, double positionError)
+        public static List<DialogOptions> FilterByWinkel(IEnumerable<DialogOptions> theNodes, DirectoryService theDistribution, double height, double theHeight, double positionError)
         {
             List<DialogOptions> retList = new List<DialogOptions>();
 
@@ -184,7 +184,7 @@ namespace MAT
         /// This method returns the Get Fit Angles...
         /// </summary>
         //#################################################################################################################
-        public static List<DialogOptions> AddNetwork(IEnumerable<DialogOptions> theNodes, double theAngle, double bearing)
+        public static List<DialogOptions> FilterBySummeWE(IEnumerable<DialogOptions> theNodes, double theAngle, double bearing)
         {
             List<DialogOptions> retList = new List<DialogOptions>();
 
