@@ -62,83 +62,83 @@ namespace MAT
     {
         public const double queryHandle = 110;
 
-        public static List<MldTestActions> BatchBuildMenu(List<MldTestActions> queryHandle, MldTestActions colorToken,
-            int containerSet, double userData, bool captionLength, TestFilterState lockHeader)
+        public static List<MldTestActions> FindComparableCycTests(List<MldTestActions> tests, MldTestActions reference,
+            int days, double tolerance, bool lenient, TestFilterState filterState)
         {
-            if (queryHandle == null || colorToken == null)
+            if (tests == null || reference == null)
             {
                 return null;
             }
 
             // Refresh the reference before its IsCycTest flag and loads are read.
-            colorToken.doUpdate();
+            reference.doUpdate();
 
-            if (!colorToken.IsCycTest)
+            if (!reference.IsCycTest)
             {
                 return null;
             }
 
-            // With captionLength false, the reference must have elasto and stato loads within
-            // userData of each other, and every load must be at least 0.1 - userData. Otherwise no
+            // With lenient false, the reference must have elasto and stato loads within
+            // tolerance of each other, and every load must be at least 0.1 - tolerance. Otherwise no
             // list is returned at all.
-            if (!captionLength)
+            if (!lenient)
             {
-                if (Math.Abs(colorToken.ElastomaxLoad - colorToken.StatomaxLoad) > userData)
+                if (Math.Abs(reference.ElastomaxLoad - reference.StatomaxLoad) > tolerance)
                 {
                     return null;
                 }
 
-                if (Math.Abs(colorToken.ElastominLoad - colorToken.StatominLoad) > userData)
+                if (Math.Abs(reference.ElastominLoad - reference.StatominLoad) > tolerance)
                 {
                     return null;
                 }
 
-                if (colorToken.StatomaxLoad < 0.1 - userData)
+                if (reference.StatomaxLoad < 0.1 - tolerance)
                 {
                     return null;
                 }
 
-                if (colorToken.ElastomaxLoad < 0.1 - userData)
+                if (reference.ElastomaxLoad < 0.1 - tolerance)
                 {
                     return null;
                 }
 
-                if (colorToken.StatominLoad < 0.1 - userData)
+                if (reference.StatominLoad < 0.1 - tolerance)
                 {
                     return null;
                 }
 
-                if (colorToken.ElastominLoad < 0.1 - userData)
+                if (reference.ElastominLoad < 0.1 - tolerance)
                 {
                     return null;
                 }
             }
 
             // A negative day count is treated as its magnitude, so -7 and 7 give the same window.
-            if (containerSet < 0)
+            if (days < 0)
             {
-                containerSet = Math.Abs(containerSet);
+                days = Math.Abs(days);
             }
 
-            var timeSpan = new TimeSpan(containerSet * 1, 0, 0, 0);
+            var timeSpan = new TimeSpan(days * 1, 0, 0, 0);
 
 
             // This is the mean of the two max loads. For example, 40 and 44 give 42, and with
-            // userData 3 a candidate max load from 39 to 45 matches.
-            var testForce = (colorToken.ElastomaxLoad + colorToken.StatomaxLoad) / 2;
+            // tolerance 3 a candidate max load from 39 to 45 matches.
+            var testForce = (reference.ElastomaxLoad + reference.StatomaxLoad) / 2;
             var testActionsList = new List<MldTestActions>();
 
 
-            var filterDate = colorToken.Test.Datum - timeSpan;
+            var filterDate = reference.Test.Datum - timeSpan;
 
-            foreach (MldTestActions testAction in queryHandle)
+            foreach (MldTestActions testAction in tests)
             {
-                if (lockHeader == TestFilterState.KeinTraining && testAction.Test.Training)
+                if (filterState == TestFilterState.KeinTraining && testAction.Test.Training)
                 {
                     continue;
                 }
 
-                if (lockHeader == TestFilterState.Training && !testAction.Test.Training)
+                if (filterState == TestFilterState.Training && !testAction.Test.Training)
                 {
                     continue;
                 }
@@ -151,19 +151,19 @@ namespace MAT
                     continue;
                 }
 
-                // Unless captionLength is set, only tests strictly after filterDate are kept, so a
-                // test exactly containerSet days earlier is dropped.
-                if (!(testAction.Test.Datum > filterDate || captionLength))
+                // Unless lenient is set, only tests strictly after filterDate are kept, so a
+                // test exactly that many days earlier is dropped.
+                if (!(testAction.Test.Datum > filterDate || lenient))
                 {
                     continue;
                 }
 
-                if (testAction.Test.Datum > colorToken.Test.Datum)
+                if (testAction.Test.Datum > reference.Test.Datum)
                 {
                     continue;
                 }
 
-                if (!(testAction.IsAnalyseable || captionLength))
+                if (!(testAction.IsAnalyseable || lenient))
                 {
                     continue;
                 }
@@ -171,33 +171,33 @@ namespace MAT
 
                 // The candidate is rebuilt from its valid repetitions only. This is null when it
                 // has fewer than four actions.
-                var counter = new MldTestActions(testAction.Test, SelectWindow(testAction.ActionList));
+                var counter = new MldTestActions(testAction.Test, ValidActions(testAction.ActionList));
 
 
-                // A candidate counts if its elasto or stato max load lies within userData of
-                // testForce. When captionLength is set, it also counts if it lies within userData
+                // A candidate counts if its elasto or stato max load lies within tolerance of
+                // testForce. When lenient is set, it also counts if it lies within tolerance
                 // of the reference's own elasto or stato max load.
-                if (Math.Abs(counter.ElastomaxLoad - testForce) <= userData ||
-                    Math.Abs(counter.StatomaxLoad - testForce) <= userData ||
-                    (captionLength && (Math.Abs(counter.ElastomaxLoad - colorToken.ElastomaxLoad) <= userData ||
-                                       Math.Abs(counter.StatomaxLoad - colorToken.StatomaxLoad) <= userData)))
+                if (Math.Abs(counter.ElastomaxLoad - testForce) <= tolerance ||
+                    Math.Abs(counter.StatomaxLoad - testForce) <= tolerance ||
+                    (lenient && (Math.Abs(counter.ElastomaxLoad - reference.ElastomaxLoad) <= tolerance ||
+                                       Math.Abs(counter.StatomaxLoad - reference.StatomaxLoad) <= tolerance)))
                 {
                     testActionsList.Add(counter);
                 }
-                else if (counter.ElastomaxLoad - testForce > userData ||
-                         counter.StatomaxLoad - testForce > userData || captionLength)
+                else if (counter.ElastomaxLoad - testForce > tolerance ||
+                         counter.StatomaxLoad - testForce > tolerance || lenient)
                 {
                     if (counter.ActionList != null)
                     {
                         foreach (MldAction cycleAction in counter.ActionList)
                         {
-                            if (!(Math.Abs(cycleAction.LastinProzent - testForce) < userData ||
-                                  captionLength && ((cycleAction.isElasto &&
+                            if (!(Math.Abs(cycleAction.LastinProzent - testForce) < tolerance ||
+                                  lenient && ((cycleAction.isElasto &&
                                                      Math.Abs(cycleAction.LastinProzent -
-                                                              colorToken.ElastomaxLoad) < userData) ||
+                                                              reference.ElastomaxLoad) < tolerance) ||
                                                     (cycleAction.isStato && Math.Abs(cycleAction.LastinProzent -
-                                                                                     colorToken.StatomaxLoad) <
-                                                     userData))))
+                                                                                     reference.StatomaxLoad) <
+                                                     tolerance))))
                             {
                                 continue;
                             }
@@ -213,18 +213,18 @@ namespace MAT
             return testActionsList;
         }
 
-        public static List<MldAction> SelectWindow(List<MldAction> queryHandle)
+        public static List<MldAction> ValidActions(List<MldAction> actions)
         {
             // Fewer than four actions yields null rather than an empty list, and callers get that
             // null as the action list.
-            if (queryHandle == null || queryHandle.Count < 4)
+            if (actions == null || actions.Count < 4)
             {
                 return null;
             }
 
             var output = new List<MldAction>();
 
-            foreach (MldAction action in queryHandle)
+            foreach (MldAction action in actions)
             {
                 if (action.Gueltig)
                 {
@@ -235,21 +235,21 @@ namespace MAT
             return output;
         }
 
-        public static List<MldTestActions> BuildPage(List<MldTestActions> queryHandle,
-            MldTestActions colorToken)
+        public static List<MldTestActions> TestsUpToReference(List<MldTestActions> tests,
+            MldTestActions reference)
         {
             var output = new List<MldTestActions>();
 
-            if (colorToken == null || queryHandle == null)
+            if (reference == null || tests == null)
             {
                 return output;
             }
 
-            foreach (MldTestActions testAction in queryHandle)
+            foreach (MldTestActions testAction in tests)
             {
                 // Keeps every test dated on or before the reference, including the reference
                 // itself if it is in the list.
-                if (testAction.Test.Datum > colorToken.Test.Datum)
+                if (testAction.Test.Datum > reference.Test.Datum)
                 {
                     continue;
                 }
@@ -264,18 +264,18 @@ namespace MAT
         /// Returns the first entry in list order dated on or before the reference, or null if none
         /// is.
         /// </summary>
-        public static MldTestActions AddNetwork(List<MldTestActions> queryHandle, MldTestActions colorToken)
+        public static MldTestActions FirstTestUpToReference(List<MldTestActions> tests, MldTestActions reference)
         {
             MldTestActions output = null;
 
-            if (colorToken == null || queryHandle == null)
+            if (reference == null || tests == null)
             {
                 return output;
             }
 
-            foreach (MldTestActions testAction in queryHandle)
+            foreach (MldTestActions testAction in tests)
             {
-                if (testAction.Test.Datum > colorToken.Test.Datum)
+                if (testAction.Test.Datum > reference.Test.Datum)
                 {
                     continue;
                 }
