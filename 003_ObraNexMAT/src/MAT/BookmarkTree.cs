@@ -1195,7 +1195,7 @@ namespace MAT
                 djTraining = new DialogOptions(this._templateDayTraining);
 
                 // Einfuegen des Trainings
-                if (!djTraining.RegisterPath(item))
+                if (!djTraining.IsNewBasisEinheit(item))
                 {
                     djTraining.Add(item);
                     djTraining.Recalculate(OutlineSettings.SelectWindow(108321) != 0);
@@ -1302,9 +1302,9 @@ namespace MAT
 
                         foreach (var te in this.ValidTEs)
                         {
-                            // If any valid unit is reported by RegisterPath on the best day, the
+                            // If any valid unit is reported by IsNewBasisEinheit on the best day, the
                             // method returns without a wish list.
-                            if (this.BestDayFit.RegisterPath(te))
+                            if (this.BestDayFit.IsNewBasisEinheit(te))
                             {
                                 return OutlineSettings.SelectWindow(108397) != 0;
                             }

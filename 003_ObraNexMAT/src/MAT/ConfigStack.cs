@@ -112,7 +112,7 @@ namespace MAT
 
             // We now need to Calculate the held stoppages..
 
-            double stoppageServices = theNode.TestBitmap();
+            double stoppageServices = theNode.CountDuplicates();
 
             // Stoppage and domain terms are added unconditionally after the last early exit, so
             // the final score can exceed limit.

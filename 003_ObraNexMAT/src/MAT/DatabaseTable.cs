@@ -806,7 +806,7 @@ namespace MAT
 			if (plannedTEs == null)
 				return;
 			
-			List<UEbungModel> unscheduledModels = plannedTEs.FindOptions(true);
+			List<UEbungModel> unscheduledModels = plannedTEs.GetUebungenModifyAble(true);
 			if (unscheduledModels == null || unscheduledModels.Count<1)
 				return;
 			//die ursprünglichen WE halten
@@ -1006,7 +1006,7 @@ namespace MAT
 			foreach (DialogOptions firstAdd in unWichtigerNulltest)
 			{
 				//Nicht voll belegte Plätze oder leere Plätze stehen für nichtbelegte Pausen derselben Art 
-				if (firstAdd.SplitAssembly(plannedTEs) <= 0)
+				if (firstAdd.CountSameBasisEinheitPairs(plannedTEs) <= 0)
 				{
 					firstAdd.Add(plannedTEs); //incl. Start-TEs
 					firstAdd.Recalculate(true);
@@ -1090,7 +1090,7 @@ namespace MAT
 								if (randomModel == null)
 									break;
 
-								if (!newTEs.RegisterPath(randomModel))
+								if (!newTEs.IsNewBasisEinheit(randomModel))
 								{
 									//auch auf die Summe hören, wenn eine TE dazu kommt
 									//0.10 Streuung nehmen

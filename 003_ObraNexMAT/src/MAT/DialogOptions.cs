@@ -309,7 +309,7 @@ namespace MAT {
 			}
 			return _varKV;
 		}
-		public Dictionary<Guid, double> ListDisk() {
+		public Dictionary<Guid, double> CalcKategorieDict() {
 			Dictionary<Guid, double> _varKV = new Dictionary<Guid, double>();
 			foreach (TrainingEinheitModel _te in einheiten) {
 				if (_te == null) continue;
@@ -383,7 +383,7 @@ namespace MAT {
 			}
 		}
 
-		public List<UEbungModel> OrderRegistry(bool _berechnet) {
+		public List<UEbungModel> GetUebungenBerechnet(bool _berechnet) {
 			List<UEbungModel> _varUeb = new List<UEbungModel>();
 			if (einheiten == null || einheiten.Count < 1)
 				return _varUeb;
@@ -400,7 +400,7 @@ namespace MAT {
 			}
 			return _varUeb;
 		}
-		public List<UEbungModel> FindOptions(bool _editable) {
+		public List<UEbungModel> GetUebungenModifyAble(bool _editable) {
 			List<UEbungModel> _varUeb = new List<UEbungModel>();
 			if (einheiten == null || einheiten.Count < 1)
 				return _varUeb;
@@ -418,7 +418,7 @@ namespace MAT {
 			}
 			return _varUeb;
 		}
-		public void ClearDrive() {
+		public void RemoveWithoutTrainingsEinheit() {
 			if (einheiten == null || einheiten.Count < 1) return;
 			List<TrainingEinheitModel> _clean = new List<TrainingEinheitModel>();
 			foreach (TrainingEinheitModel _te in einheiten) {
@@ -432,7 +432,7 @@ namespace MAT {
 		/// True when both lists have the same length and every non-null unit here is also in the
 		/// other list; duplicates are not counted, so [a,a] matches [a,b].
 		/// </summary>
-		public bool ConnectNode(DialogOptions _ct) {
+		public bool HasSameEinheiten(DialogOptions _ct) {
 			if (_ct == null)
 				return false;
 			if (_ct.Einheiten == null) {
@@ -452,7 +452,7 @@ namespace MAT {
 			}
 			return true;
 		}
-		public void JoinMethod() {
+		public void RemoveBerechnet() {
 			if (einheiten == null) return;
 			List<TrainingEinheitModel> newCol = new List<TrainingEinheitModel>();
 			foreach (TrainingEinheitModel _te in einheiten) {
@@ -463,7 +463,7 @@ namespace MAT {
 			einheiten = newCol;
 			Recalculate(false);
 		}
-		public void CloseMenuItem() {
+		public void RemoveNotBerechnet() {
 			if (einheiten == null) return;
 			List<TrainingEinheitModel> newCol = new List<TrainingEinheitModel>();
 			foreach (TrainingEinheitModel _te in einheiten) {
@@ -523,12 +523,12 @@ namespace MAT {
 		}
 
 		/// <summary>
-		/// ClearDrive runs first, so units with a null TrainingsEinheit are dropped before the
+		/// RemoveWithoutTrainingsEinheit runs first, so units with a null TrainingsEinheit are dropped before the
 		/// comparer reads its ID.
 		/// </summary>
 		public void SortByTrainingsEinheitID() {
 			if (einheiten == null || einheiten.Count < 1) return;
-			ClearDrive();
+			RemoveWithoutTrainingsEinheit();
 			einheiten.Sort(delegate (TrainingEinheitModel _te1, TrainingEinheitModel _te2) {
 				return _te1.TrainingsEinheit.ID.CompareTo(_te2.TrainingsEinheit.ID);
 			});
@@ -536,13 +536,13 @@ namespace MAT {
 
 		public void UpdateTreeNode() {
 			if (einheiten == null || einheiten.Count < 1) return;
-			ClearDrive();
+			RemoveWithoutTrainingsEinheit();
 			einheiten.Sort(ConfigStack.CompareByHauptKategorie);
 		}
 
 		public void SortByWinkel() {
 			if (einheiten == null || einheiten.Count < 1) return;
-			ClearDrive();
+			RemoveWithoutTrainingsEinheit();
 			einheiten.Sort(delegate (TrainingEinheitModel _te1, TrainingEinheitModel _te2) {
 				return _te1.Winkel.CompareTo(_te2.Winkel);
 			});
@@ -552,7 +552,7 @@ namespace MAT {
 		/// Counts every equal-TEID pair: n copies of one unit give n*(n-1)/2 pairs, and each pair
 		/// whose first unit has Kurs adds the White value as well. Null entries would throw here.
 		/// </summary>
-		public int TestBitmap() {
+		public int CountDuplicates() {
 			if (einheiten == null || einheiten.Count < 1) return 0;
 			int _anzahl = 0;
 			for (int i = 0; i < einheiten.Count; i++) {
@@ -572,7 +572,7 @@ namespace MAT {
 		/// Sorted copies are compared so that the originals keep their order; with fewer than two
 		/// usable units the result is 0.
 		/// </summary>
-		public double JoinAssembly() {
+		public double MeanKatVerteilungDistance() {
 			if (einheiten == null || einheiten.Count < 1) return ColorCheckEnum.Training.toInt();
 			LineToken _first = null;
 			LineToken _second = null;
@@ -658,7 +658,7 @@ namespace MAT {
 		/// <summary>
 		/// Same sum as SumPenaltyGeneral without averaging.
 		/// </summary>
-		public double ReduceImage() {
+		public double TotalPenaltyGeneral() {
 			double diff = ColorCheckEnum.Training.toInt();
 			if (einheiten == null || einheiten.Count < 1) return diff;
 
@@ -681,7 +681,7 @@ namespace MAT {
 		/// True when the two lists differ in length, or differ in TrainingsEinheit at the same
 		/// position; order matters.
 		/// </summary>
-		public bool FormatPage(DialogOptions _ct) {
+		public bool DiffersByPosition(DialogOptions _ct) {
 			if (_ct == null || _ct.einheiten == null || einheiten == null)
 				return false;
 			if (einheiten.Count != _ct.Einheiten.Count)
@@ -699,7 +699,7 @@ namespace MAT {
 		/// True only if no unit here shares the candidate's BasisEinheitID; false for an empty
 		/// group.
 		/// </summary>
-		public bool RegisterPath(TrainingEinheitModel _te) {
+		public bool IsNewBasisEinheit(TrainingEinheitModel _te) {
 			if (_te == null || einheiten == null || einheiten.Count < 1) return false;
 			foreach (TrainingEinheitModel _te2 in einheiten) {
 				if(_te2 != null) {
@@ -714,7 +714,7 @@ namespace MAT {
 			if (einheiten == null) return new List<TrainingEinheitModel>();
 			return new List<TrainingEinheitModel>(einheiten);
 		}
-		public List<TrainingEinheitModel> AttachSelection() {
+		public List<TrainingEinheitModel> GetModifyAbleOptionalEinheiten() {
 			List<TrainingEinheitModel> _new = new List<TrainingEinheitModel>();
 			if (einheiten == null) return _new;
 			foreach (TrainingEinheitModel _te in einheiten) {
@@ -728,7 +728,7 @@ namespace MAT {
 			if (einheiten == null || _te == null) return false;
 			return einheiten.Contains(_te);
 		}
-		public int NavigatePath(DialogOptions _ct) {
+		public int CountCommonEinheiten(DialogOptions _ct) {
 			if (einheiten == null || _ct == null) return 0;
 			if (einheiten.Count < 1 || _ct.einheiten.Count < 1) return 0;
 			int _anzahl = 0;
@@ -744,7 +744,7 @@ namespace MAT {
 		/// Counts all cross pairs with an equal BasisEinheitID, so two matching units on each side
 		/// give 4.
 		/// </summary>
-		public int SplitAssembly(DialogOptions _ct) {
+		public int CountSameBasisEinheitPairs(DialogOptions _ct) {
 			if (_ct == null || _ct.Einheiten == null || _ct.Einheiten.Count < 1 || einheiten == null || einheiten.Count < 1) return 0;
 			int _gleich = 0;
 			foreach (TrainingEinheitModel _te in einheiten) {

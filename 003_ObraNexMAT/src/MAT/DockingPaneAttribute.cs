@@ -357,7 +357,7 @@ namespace MAT
             {
                 return plan;
             }
-            List<UEbungModel> colorToken = plan.FindOptions(true);
+            List<UEbungModel> colorToken = plan.GetUebungenModifyAble(true);
             if (colorToken == null)
             {
                 return plan;
@@ -787,10 +787,10 @@ namespace MAT
             plan.Penalty = ConfigStack.CalcPenalty(plan, -10, this.setupData);
             bool method = setValue.Insert(plan);
             DialogOptions modifyLiveSection = new DialogOptions(plan);
-            modifyLiveSection.JoinMethod();
+            modifyLiveSection.RemoveBerechnet();
             modifyLiveSection.Penalty = ConfigStack.CalcPenalty(modifyLiveSection, -10, this.setupData);
             setValue.Insert(modifyLiveSection);
-            // If the plan still reaches the target after JoinMethod, no further removal is
+            // If the plan still reaches the target after RemoveBerechnet, no further removal is
             // searched.
             if (modifyLiveSection.SummeWE >= this.setupData.CombinedWE)
             {
@@ -798,7 +798,7 @@ namespace MAT
                 return containerSet;
             }
             DialogOptions passCarriagePosition = new DialogOptions(plan);
-            List<TrainingEinheitModel> passCarriageButtonBoolean = passCarriagePosition.AttachSelection();
+            List<TrainingEinheitModel> passCarriageButtonBoolean = passCarriagePosition.GetModifyAbleOptionalEinheiten();
             int passCarriageButtonNo = passCarriageButtonBoolean.Count;
             // Entfernen
             List<DialogOptions> passButtonBooleanToBoolean;

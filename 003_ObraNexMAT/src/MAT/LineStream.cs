@@ -623,7 +623,7 @@ namespace MAT {
         }
 
         /// <summary>
-        /// Applies JoinMethod to each day from the index onward and then refreshes the cached
+        /// Applies RemoveBerechnet to each day from the index onward and then refreshes the cached
         /// summaries. Indexes out of range do nothing.
         /// </summary>
         public void UpdateTreeNode(int queryHandle) {
@@ -637,7 +637,7 @@ namespace MAT {
             for (int a = queryHandle; a < tage.Length; a += OutlineSettings.SelectWindow(112529)) {
                 tOptions = tage[a];
                 if (tOptions != null) {
-                    tOptions.JoinMethod();
+                    tOptions.RemoveBerechnet();
                 }
             }
 
@@ -655,7 +655,7 @@ namespace MAT {
             for (int a = queryHandle; a < tage.Length; a += OutlineSettings.SelectWindow(112537)) {
                 tOptions = tage[a];
                 if (tOptions != null) {
-                    tOptions.CloseMenuItem();
+                    tOptions.RemoveNotBerechnet();
                 }
             }
 

@@ -200,7 +200,7 @@ namespace MAT
             else
             {
                 // Check if this node is equal to the previous node...
-                if (lln.Value.ConnectNode(newNode))
+                if (lln.Value.HasSameEinheiten(newNode))
                 {
                     return true;
                 }
@@ -286,7 +286,7 @@ namespace MAT
                     // Next, so a run of mergeable entries collapses into its first entry. Only
                     // adjacent pairs are compared, so equal entries separated by a non-matching
                     // one both remain.
-                    if (first.Value.ConnectNode(first.Next.Value))
+                    if (first.Value.HasSameEinheiten(first.Next.Value))
                     {
                         m_List.Remove(first.Next);
                         reductionNumber += 1;

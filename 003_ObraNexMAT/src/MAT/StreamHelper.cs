@@ -510,7 +510,7 @@ namespace MAT
             foreach (var node in dataSet)
             {
                 if (node is null) continue;
-                trainingsAvg += node.JoinAssembly();
+                trainingsAvg += node.MeanKatVerteilungDistance();
             }
 
             // Values of 1 or less are raised to 1 so the reciprocal stays finite and is at most 1.
