@@ -105,6 +105,22 @@ namespace ObraNex.MAT.Tests
         }
 
         [Fact]
+        public void ATimedAppointmentEndingAtMidnightMadeAllDayCoversOnlyItsFirstDay()
+        {
+            // Built without its constructor, whose weak-event registration Mono's WindowsBase lacks.
+            var stored = new Termin { ID = Guid.NewGuid(), Anfang = new DateTime(2024, 5, 3, 18, 0, 0), Ende = new DateTime(2024, 5, 4) };
+            var detail = (AllgemeinerTerminDetailViewModel)FormatterServices.GetUninitializedObject(typeof(AllgemeinerTerminDetailViewModel));
+            void Set(string field, object value) => typeof(AllgemeinerTerminDetailViewModel).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(detail, value);
+            Set("_termin", stored);
+            Set("_terminViewModel", new TerminViewModel { ID = stored.ID, Anfang = stored.Anfang, Ende = stored.Ende });
+            Set("_trainingViewModel", new Planner().GetTransparentProxy());
+
+            detail.IsAllDay = true;
+
+            Assert.Equal((new DateTime(2024, 5, 3), new DateTime(2024, 5, 4)), (stored.Anfang, stored.Ende));
+        }
+
+        [Fact]
         public void ClearingTheFuturePlanDeletesItsCalculatedUnitsInTheDatabase()
         {
             var table = new TrainingTable();

@@ -180,10 +180,11 @@ namespace ObraNex.MAT.ViewModels
                 {
                     if (value)
                     {
-                        // Start and end snap to midnight; the end is never earlier than the
-                        // start's date.
+                        // Start and end snap to midnight; the end is the last day the stored
+                        // end covers (an end at 00:00 closes the day before), never earlier than
+                        // the start's date.
                         Anfang = Anfang.Date;
-                        Ende = Anfang.Date > _termin.Ende.Date ? Anfang.Date : _termin.Ende.Date;
+                        Ende = Anfang.Date > _termin.Ende.AddTicks(-1).Date ? Anfang.Date : _termin.Ende.AddTicks(-1).Date;
                     }
 
                     RaisePropertiesChanged(nameof(IsNotAllDay));

@@ -483,7 +483,7 @@ namespace ObraNex.MAT.Models.Training
                     {
                         // Manual settings are carried over only if the category distribution has
                         // the same set of keys. Otherwise the manual target is replaced by the
-                        // calculated one. The carried-over target is then no longer marked manual.
+                        // calculated one. The carried-over target stays manual until a reset.
                         if(sv.SollKategorieVerteilung.Anteile.Count == svAlt.SollKategorieVerteilung.Anteile.Count)
                         {
                             if(sv.SollKategorieVerteilung.Anteile.Keys.All(x => svAlt.SollKategorieVerteilung.Anteile.ContainsKey(x)))
@@ -496,7 +496,7 @@ namespace ObraNex.MAT.Models.Training
                                 sv.MotorikIDs = svAlt.MotorikIDs;
                                 sv.Trainingstage = svAlt.Trainingstage;
                                 sv.Belastungsstufe = svAlt.Belastungsstufe;
-                                sv.Manuell = false;
+                                sv.Manuell = svAlt.Manuell;
                             }
                         }
                     }
