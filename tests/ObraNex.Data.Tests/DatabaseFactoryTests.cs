@@ -49,5 +49,15 @@ namespace ObraNex.Data.Tests
             // With both server keys set, SQL Server is chosen.
             Assert.IsType<MATDataProviderSQLServer>(_factory.CreateDatabaseFromConfiguration().Item1);
         }
+
+        [Fact]
+        public void SettingIsNullWhenTheDatabaseCannotBeOpened()
+        {
+            var (_, ceTrt) = _factory.CreateDatabase(null, Path.Combine(Path.GetTempPath(), "missing.sdf"));
+            var (_, sqlTrt) = _factory.CreateDatabase("SQLServer", "Data Source=127.0.0.1,1;Connect Timeout=1");
+
+            Assert.Null(((ISettingsProvider)ceTrt).GetSettingsValue("Version"));
+            Assert.Null(((ISettingsProvider)sqlTrt).GetSettingsValue("Version"));
+        }
     }
 }

@@ -299,10 +299,9 @@ namespace ObraNex.Data.DBInterface
             // never changes the open or closed state of the shared _dBconn.
             using (SqlCeConnection conn = new(ConnectionString))
             {
-                conn.Open();
-
                 try
                 {
+                    conn.Open();
                     using (SqlCeCommand command = new(query, conn))
                     {
                         command.Parameters.AddWithValue("@Key", key);

@@ -109,9 +109,9 @@ namespace ObraNex.Data.DBInterface
         {
             using (SqlConnection connection = new SqlConnection(ConnectionString))
             {
-                connection.Open();
                 try
                 {
+                    connection.Open();
                     using (SqlCommand cmd = new SqlCommand("SELECT \"Cyc.Settings\".\"Value\" AS \"Value\" FROM \"Cyc.Settings\" WHERE \"Key\" = @Key", connection))
                     {
                         cmd.Parameters.AddWithValue("@Key", key);
