@@ -539,7 +539,7 @@ namespace ObraNex.MAT.ViewModels
 
             if (_registrationModel != null)
             {
-                var person = _registrationModel.AthletData ?? new AthletPersonDataModel();
+                var person = _registrationModel.AthletData ??= new AthletPersonDataModel();
 
                 person.FirstName = _firstName;
                 person.LastName = _lastName;
