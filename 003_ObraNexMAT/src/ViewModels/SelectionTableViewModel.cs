@@ -369,10 +369,10 @@ namespace ObraNex.MAT.ViewModels
             if(vm.NeueSprache != null)
             {
                 _mFactory.GlobalModel.SettingsProvider.SetSettingsValue(App.SETLANGUAGEAFTERRESTART, vm.NeueSprache.Code);
-                // The language code is also written as the whole content of the config file next
-                // to the entry assembly. Without an entry assembly the path falls back to the
-                // working directory.
-                File.WriteAllText(Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly()?.Location) ?? string.Empty, "SP-Sport.MAT.exe.config"), vm.NeueSprache.Code);
+                // The language code is also written as the whole content of the active
+                // translation file, which the next start reads before the settings. Without an
+                // entry assembly the path falls back to the working directory.
+                File.WriteAllText(Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly()?.Location) ?? string.Empty, "Translations", "active_translation.txt"), vm.NeueSprache.Code);
             }
         }
 
