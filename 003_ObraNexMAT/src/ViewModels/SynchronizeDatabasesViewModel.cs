@@ -195,20 +195,19 @@ namespace ObraNex.MAT.ViewModels
                     }
 
                     // With exactly one sub group under the new group it is selected automatically,
-                    // and that setter refreshes both panes; otherwise the sub group selection is
-                    // left as it is.
+                    // and that setter refreshes both panes; otherwise all sub groups are chosen.
                     if (SubGroups.Count() == 1)
                     {
                         SelectedSubGroup = SubGroups.Single();
                     }
                     else
                     {
-                        // The flag is read before AllSubGroups is cleared, because a selected
-                        // group clears any "all sub groups" choice; the panes are refreshed only
-                        // when that flag was on, since otherwise the athlete lists already match
-                        // the current group and sub group.
+                        // The flag is read before AllSubGroups is set, because switching it on
+                        // clears the sub group and that setter refreshes both panes; the panes are
+                        // refreshed here only when the flag was on already, since the setter then
+                        // does nothing.
                         var allSubGroups = _allSubGroups;
-                        AllSubGroups = false;
+                        AllSubGroups = true;
                         if (allSubGroups)
                         {
                             LeftPane.RefreshAthletes(_selectedGroup, _selectedSubGroup);
