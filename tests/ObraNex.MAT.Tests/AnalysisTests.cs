@@ -111,6 +111,16 @@ namespace ObraNex.MAT.Tests
         }
 
         [Fact]
+        public void BaseJump_TodoAsksForTheTwoLegJumpThatIsStillMissing()
+        {
+            var stato = new MldAction { Ausfuehrung = MldAction.ExecutionTypeEnum.stato, Gueltig = true };
+
+            var todo = new BaseJumpTestSuite(null, null).GetTodo(new MldTestActions(new MldTest(), new List<MldAction> { stato })).ToDoText;
+
+            Assert.Equal(new[] { string.Format(Strings.BaseJumpTestSuite_Todo_BeidbeinigElasto, 1), string.Format(Strings.BaseJumpTestSuite_Todo_Links, 1), string.Format(Strings.BaseJumpTestSuite_Todo_Rechts, 1) }, todo);
+        }
+
+        [Fact]
         public void TrainingReportWithoutDetails_FindsItsLayoutResources()
         {
             var report = new TerminListeReportOhneDetails();

@@ -25,11 +25,11 @@ namespace ObraNex.MAT.Models {
 
             // An entry is added only when no valid attempt exists, so the formatted count (1 -
             // zhl) is always 1. A null action list counts as zero, so all four entries appear.
-            var zhl = aktliste?.Count(x => x.Ausfuehrung == MldAction.ExecutionTypeEnum.stato && x.Gueltig) ?? 0;
+            var zhl = aktliste?.Count(x => x.Ausfuehrung == MldAction.ExecutionTypeEnum.elasto && x.Gueltig) ?? 0;
             if (zhl < 1)
                 l.Add(String.Format(Strings.BaseJumpTestSuite_Todo_BeidbeinigElasto, 1 - zhl));
 
-            zhl = aktliste?.Count(x => x.Ausfuehrung == MldAction.ExecutionTypeEnum.elasto && x.Gueltig) ?? 0;
+            zhl = aktliste?.Count(x => x.Ausfuehrung == MldAction.ExecutionTypeEnum.stato && x.Gueltig) ?? 0;
             if (zhl < 1)
                 l.Add(String.Format(Strings.BaseJumpTestSuite_Todo_BeidbeinigStato, 1 - zhl));
 
