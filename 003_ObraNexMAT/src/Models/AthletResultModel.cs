@@ -216,9 +216,10 @@ namespace ObraNex.MAT.Models
             set
             {
                 _trainingTarget = value;
+                updateVerlauf();
                 updateDistribution();
                 updateProfessor();
-                updateVerlauf();
+                updateAthletState();
             }
         }
 
