@@ -284,7 +284,7 @@ namespace ObraNex.MAT.ViewModels
         [ParameterIndex(17)]
         public string Pmax_abs { get; set; } = string.Empty;
 
-        [ParameterIndex(19)]
+        [ParameterIndex(74)]
         public string BremsleistungRelativ { get; set; } = string.Empty;
 
         /// <summary>
