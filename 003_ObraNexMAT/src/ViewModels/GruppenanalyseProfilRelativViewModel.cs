@@ -123,7 +123,7 @@ namespace ObraNex.MAT.ViewModels
                         {
                             new ProfilDataPoint(x.Name, x.Serie, relativeValue <= 100 ? relativeValue : 100, x.Last, x.Unit)
                                 {
-                                    Value2 = relativeValue >= 100 ? relativeValue : 200, RealValue = relativeValue, TestDatum = x.TestDatum
+                                    Value2 = relativeValue >= 100 ? relativeValue : 100, RealValue = relativeValue, TestDatum = x.TestDatum
                                 }
                         }
                         : Enumerable.Empty<ProfilDataPoint>();
