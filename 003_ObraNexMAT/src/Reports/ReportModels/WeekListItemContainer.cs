@@ -24,7 +24,9 @@ namespace ObraNex.MAT.Reports.ReportModels
             Name = trainingMainModel?.AthletData.AthletPerson.LastName + ", " + trainingMainModel?.AthletData.AthletPerson.FirstName;
             // Week number counts weeks starting Monday, with week 1 being the first week with four
             // days in the new year (CalendarWeekRule.FirstFourDayWeek), as in the other week views.
-            Datum = string.Format("{0} (KW: {1})", From, System.Globalization.CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(From, System.Globalization.CalendarWeekRule.FirstFourDayWeek, DayOfWeek.Monday));
+            // Monday to Wednesday count as the Thursday of their week, so a week at the end of
+            // December that belongs to the new year is week 1 rather than 53.
+            Datum = string.Format("{0} (KW: {1})", From, System.Globalization.CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(From.DayOfWeek >= DayOfWeek.Monday && From.DayOfWeek <= DayOfWeek.Wednesday ? From.AddDays(3) : From, System.Globalization.CalendarWeekRule.FirstFourDayWeek, DayOfWeek.Monday));
             DayList = new List<DayListItemContainer>();
             TrainingEinheitList = new List<TEDescriptionContainer>();
 
