@@ -130,5 +130,15 @@ namespace ObraNex.MAT.Tests
                 provider.closeMeasureProvider();
             }
         }
+
+        [Fact]
+        public void MaximalForceUpdateAfterTheEndReachesNoCallback()
+        {
+            // EndMaximalkraftmessung has dropped the callback; the algorithm's update, queued on the
+            // thread pool before its stop, arrives afterwards.
+            var mm = new MeasureModel();
+            var update = typeof(MeasureModel).GetMethod("MaximalkraftAlgorithm_UpdateEvent", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.Null(Record.Exception(() => update.Invoke(mm, new object[] { null, new UpdateEventArgs(UpdateEventArgs.UpdateEventType.TimeEvent, 0, 0) })));
+        }
     }
 }

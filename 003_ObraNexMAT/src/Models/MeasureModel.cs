@@ -304,10 +304,10 @@ namespace ObraNex.MAT.Models
                                         loops++;
                                         Thread.Sleep(500);
                                     }
-                                    // Running is set only if the sample count reached 10 while
-                                    // fewer than three waits had been used. Otherwise the chain is
-                                    // left open and noData is returned.
-                                    _running = loops < 3;
+                                    // Running is set if the sample count reached 10 within the
+                                    // three waits. Otherwise the chain is left open and noData is
+                                    // returned.
+                                    _running = measureProvider.getOperatedSamples() >= 10;
                                     if (_running)
                                     {
                                         _lastError = ResultEnum.ok;
@@ -973,18 +973,18 @@ namespace ObraNex.MAT.Models
         }
 
         /// <summary>
-        /// Uses the callback without a null check. Running means a sample value in DoubleData, and
+        /// Skips the callback when it is null. Running means a sample value in DoubleData, and
         /// update means the result is ready.
         /// </summary>
         private void MaximalkraftAlgorithm_UpdateEvent(object sender, UpdateEventArgs e)
         {
             if (e.EventType == UpdateEventArgs.UpdateEventType.TimeEvent)
             {
-                _maximalkraftCallback.Invoke(CallBackMessage.update, ScannerStateType.Forcetriggeron, e.DoubleData);
+                _maximalkraftCallback?.Invoke(CallBackMessage.update, ScannerStateType.Forcetriggeron, e.DoubleData);
             }
             else if (e.EventType == UpdateEventArgs.UpdateEventType.DataEvent)
             {
-                _maximalkraftCallback.Invoke(CallBackMessage.update, ScannerStateType.Done, 0);
+                _maximalkraftCallback?.Invoke(CallBackMessage.update, ScannerStateType.Done, 0);
             }
 
         }
@@ -1060,7 +1060,7 @@ namespace ObraNex.MAT.Models
             }
             // Done is reported even when no result could be built. Callers have to check
             // MaximalkraftResult for null.
-            _maximalkraftCallback.Invoke(CallBackMessage.done, ScannerStateType.Done, 0);
+            _maximalkraftCallback?.Invoke(CallBackMessage.done, ScannerStateType.Done, 0);
 
         }
         private JumpMeasureCallBack _maximalkraftCallback;
