@@ -7,6 +7,7 @@ using System.Threading;
 using ObraNex.Data.DBInterface;
 using ObraNex.Data.ORM;
 using ObraNex.MAT.Models;
+using ObraNex.MAT.ViewModels;
 using ObraNex.Measure;
 using Xunit;
 
@@ -139,6 +140,19 @@ namespace ObraNex.MAT.Tests
             var mm = new MeasureModel();
             var update = typeof(MeasureModel).GetMethod("MaximalkraftAlgorithm_UpdateEvent", BindingFlags.NonPublic | BindingFlags.Instance);
             Assert.Null(Record.Exception(() => update.Invoke(mm, new object[] { null, new UpdateEventArgs(UpdateEventArgs.UpdateEventType.TimeEvent, 0, 0) })));
+        }
+
+        [Fact]
+        public void DropJumpExecutionChoiceStoresItsDropHeight()
+        {
+            // A both-legged drop jump gets the both-legged choice at 40 cm: the choice then matches it.
+            var action = new MldAction { ExecutedActionID = Guid.NewGuid(), Ausfuehrung = MldAction.ExecutionTypeEnum.unbekannt };
+            var test = new MldTestActions(new MldTest { TestExecutedID = Guid.NewGuid(), TestSuiteID = CycDBConstants.DropJump }, new List<MldAction> { action });
+            var data = new AthletDataModel { Tests = new List<MldTest> { test.Test }, TestActions = new List<MldTestActions> { test } };
+            var choice = new AusfuehrungViewModel(CycDBConstants.DropJump, MldAction.ExecutionTypeEnum.unbekannt, 40, new TestDescriptionModel { AthletDataM = data }, null);
+            choice.ApplyTo(action);
+            Assert.Equal(40, action.ArrayData[22]);
+            Assert.True(choice.Matches(action));
         }
     }
 }

@@ -69,7 +69,7 @@ namespace ObraNex.MAT.ViewModels
             _athletTestDescriptionModel.AthletDataM.setActionExecutionType(action.ExecutedActionID, action.Ausfuehrung, false);
             // Drop-jump options carry the target drop height in slot 22; isometric options carry
             // the knee angle in slot 23. Both the array and the stored value are updated.
-            if (_ausfuehrung == MldAction.ExecutionTypeEnum.reaktiv)
+            if (_testSuiteID == CycDBConstants.DropJump)
             {
                 action.ArrayData[22] = _parameter;
                 _athletTestDescriptionModel.AthletDataM.SetSollabsprunghoehe(action.ExecutedActionID, _parameter);
