@@ -254,5 +254,18 @@ namespace ObraNex.MAT.Tests
 
             Assert.Equal(new DateTimeRange(monday, monday.AddDays(4)), interval);
         }
+
+        [Fact]
+        public void AnEarlierStaticJumpAtTheTopLoadBoundsTheStatoMaxSlotsOnTheirOwnStride()
+        {
+            var earlier = new MldAction { Ausfuehrung = MldAction.ExecutionTypeEnum.stato, LastinProzent = 100 };
+            earlier.ArrayData[2] = 30;
+            var current = new MldTestActions(null, new List<MldAction>()) { StatomaxLoad = 100 };
+            var bounds = new global::MAT.ProjectCollection();
+
+            bounds.Linie_Berechnen(new List<MldTestActions> { new MldTestActions(null, new List<MldAction> { earlier }) }, current, 5);
+
+            Assert.Equal((30.0, 30.0), (bounds.StatoMaxUntergrenze.ArrayData[2], bounds.StatoMaxObergrenze.ArrayData[2]));
+        }
     }
 }

@@ -209,8 +209,8 @@ namespace MAT {
                         }
                         if (action.Ausfuehrung == MldAction.ExecutionTypeEnum.stato) {
                             if (Math.Abs(action.LastinProzent - maximum) < offset) {
-                                // Stato max uses indices 6, 7 and 8.
-                                for (int i = 6; i < 9; i++) {
+                                // Stato max uses indices 2, 5 and 8.
+                                for (int i = 2; i < 9; i += 3) {
                                     if (statoMaxUntergrenze.ArrayData[i] > action.ArrayData[i]) {
                                         statoMaxUntergrenze.ArrayData[i] = action.ArrayData[i];
                                     }
