@@ -1055,11 +1055,12 @@ namespace MAT
                                 Math.Abs(currentPerformance.Results.risiko));
                         if (prevPerformance != null && prevPerformance.Results != null)
                         {
-                            // Unlike the medium band, these two checks add the margin to different
-                            // sides. Both sentences can be appended for the same pair of tests.
-                            if (Math.Abs(prevPerformance.Results.risiko) + OutlineSettings.UncheckContext(3700) > Math.Abs(currentPerformance.Results.risiko))
+                            // As in the medium band, the "improved" sentence needs the previous
+                            // imbalance to be larger by more than the margin, the "worsened" one
+                            // the current imbalance; at most one of them is appended.
+                            if (Math.Abs(prevPerformance.Results.risiko) > OutlineSettings.UncheckContext(3700) + Math.Abs(currentPerformance.Results.risiko))
                                 risikoHauptteil += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceHoch_Satz2;
-                            if (Math.Abs(prevPerformance.Results.risiko) < Math.Abs(currentPerformance.Results.risiko) + OutlineSettings.UncheckContext(3708))
+                            if (Math.Abs(prevPerformance.Results.risiko) + OutlineSettings.UncheckContext(3708) < Math.Abs(currentPerformance.Results.risiko))
                                 risikoHauptteil += Strings.ProfessorText_Risiko_Hauptteil_DysbalanceHoch_Satz3;
                         }
                         if (Math.Sqrt(currentPerformance.Results.variationSpread) < OutlineSettings.UncheckContext(3716))
