@@ -235,9 +235,10 @@ namespace MAT
             var evalAct= 0.0;
             var evalMin= Double.MaxValue;
 
-            // Exhaustive search builds days^trainings layouts. Example: 10 days and 9 trainings
-            // give 10^9, which is above the limit, so 100 random shuffles are scored instead.
-            if (Math.Pow(dayTemplates.Count, trainings.Count) > 999999999.0) //Si hay demasiadas combinaciones, pruebo distribuciones aleatorias
+            // Exhaustive search builds days^trainings layouts and holds them all in memory at once.
+            // Example: 6 days and 10 trainings give 6^10, about 60 million, which is above the
+            // limit, so 100 random shuffles are scored instead.
+            if (Math.Pow(dayTemplates.Count, trainings.Count) > 99999.0) //Si hay demasiadas combinaciones, pruebo distribuciones aleatorias
             {
                 for (var i = 0; i < 100; i++)
                 {
