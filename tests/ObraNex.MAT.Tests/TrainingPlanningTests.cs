@@ -254,5 +254,19 @@ namespace ObraNex.MAT.Tests
 
             Assert.Equal(new DateTimeRange(monday, monday.AddDays(4)), interval);
         }
+
+        [Fact]
+        public void ChangingASpeedFrequencyExerciseChangesItsUnitsByWhatItReturns()
+        {
+            var exercise = new UEbungModel(null, null, new UEbung { ID = Guid.NewGuid(), WertEinheit1 = 40, WertEinheit2 = 10 })
+            {
+                Kategorie = new Kategorien { WertEinheitType = Defines.WERTEINHEIT_TYPE_Spped_Frequency },
+                Belastungsbereich = new Belastungsbereich { WertEinheitDivisor = 1, WertEinheit1Max = 100, WertEinheit2Max = 100 }
+            };
+
+            var change = exercise.ChangeWE(5);
+
+            Assert.Equal((5.0, 15.0), (change, exercise.Werteinheit));
+        }
     }
 }
