@@ -55,9 +55,9 @@ namespace ObraNex.MAT.ViewModels
 
                     await Task.Run(() =>
                     {
-                        // FileMode.CreateNew throws if the file already exists, so an earlier archive
-                        // is never overwritten; that exception is shown and the dialog stays open.
-                        using (var fileWritter = File.Open(_fileName, FileMode.CreateNew))
+                        // FileMode.Create replaces an existing file; the save dialog asks before
+                        // one is picked.
+                        using (var fileWritter = File.Open(_fileName, FileMode.Create))
                         using (var targetArchive = new ZipArchive(fileWritter, ZipArchiveMode.Create))
                         {
                             ExportService.WriteObjectToZipAsJson(targetArchive, "targetDefinition.json", new[] { ExportService.CreateExportTargetDefinition(selectedTarget) });
