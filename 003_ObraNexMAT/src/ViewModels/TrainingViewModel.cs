@@ -1674,7 +1674,7 @@ namespace ObraNex.MAT.ViewModels
 
                 if (lastTest is not null)
                 {
-                    bool proceedToSearchFurther = false;
+                    bool proceedToSearchFurther = true;
                     var testAction = _trainingMainModel.AthletData.getTestAction(lastTest.TestExecutedID);
                     DateTime date;
                     if (testAction is not null)
@@ -1696,14 +1696,14 @@ namespace ObraNex.MAT.ViewModels
                                 InfoFooter = Strings.TrainingViewModel_InfoFooter;
                                 LastTestDate = GetDauer(date.Date);
                                 TestSuite = _allTestSuites.TryGetValue(lastTest.TestSuiteID, out var ts) ? ts : string.Empty;
-                                proceedToSearchFurther = true;
+                                proceedToSearchFurther = false;
                             }
                         }
                     }
 
-                    // The search through earlier tests runs only after the latest test was
+                    // The search through earlier tests runs only when the latest test was not
                     // accepted. It stops at the first earlier test younger than 70 days with valid
-                    // data and overwrites the texts with it. Earlier tests that fail are skipped.
+                    // data and shows it in the texts. Earlier tests that fail are skipped.
                     // Running out of earlier tests shows the no-evaluable-test texts.
                     if (proceedToSearchFurther)
                     {
