@@ -267,5 +267,19 @@ namespace ObraNex.MAT.Tests
 
             Assert.Equal((30.0, 30.0), (bounds.StatoMaxUntergrenze.ArrayData[2], bounds.StatoMaxObergrenze.ArrayData[2]));
         }
+
+        [Fact]
+        public void ChangingASpeedFrequencyExerciseChangesItsUnitsByWhatItReturns()
+        {
+            var exercise = new UEbungModel(null, null, new UEbung { ID = Guid.NewGuid(), WertEinheit1 = 40, WertEinheit2 = 10 })
+            {
+                Kategorie = new Kategorien { WertEinheitType = Defines.WERTEINHEIT_TYPE_Spped_Frequency },
+                Belastungsbereich = new Belastungsbereich { WertEinheitDivisor = 1, WertEinheit1Max = 100, WertEinheit2Max = 100 }
+            };
+
+            var change = exercise.ChangeWE(5);
+
+            Assert.Equal((5.0, 15.0), (change, exercise.Werteinheit));
+        }
     }
 }
