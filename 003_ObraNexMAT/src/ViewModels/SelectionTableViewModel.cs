@@ -370,9 +370,12 @@ namespace ObraNex.MAT.ViewModels
             {
                 _mFactory.GlobalModel.SettingsProvider.SetSettingsValue(App.SETLANGUAGEAFTERRESTART, vm.NeueSprache.Code);
                 // The language code is also written as the whole content of the active
-                // translation file, which the next start reads before the settings. Without an
-                // entry assembly the path falls back to the working directory.
-                File.WriteAllText(Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly()?.Location) ?? string.Empty, "Translations", "active_translation.txt"), vm.NeueSprache.Code);
+                // translation file, which the next start reads before the settings; its folder is
+                // made when missing. Without an entry assembly the path falls back to the working
+                // directory.
+                var activeTranslationPath = Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly()?.Location) ?? string.Empty, "Translations", "active_translation.txt");
+                Directory.CreateDirectory(Path.GetDirectoryName(activeTranslationPath));
+                File.WriteAllText(activeTranslationPath, vm.NeueSprache.Code);
             }
         }
 
