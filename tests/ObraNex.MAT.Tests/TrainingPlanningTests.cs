@@ -268,18 +268,20 @@ namespace ObraNex.MAT.Tests
             Assert.Equal((30.0, 30.0), (bounds.StatoMaxUntergrenze.ArrayData[2], bounds.StatoMaxObergrenze.ArrayData[2]));
         }
 
-        [Fact]
-        public void ChangingASpeedFrequencyExerciseChangesItsUnitsByWhatItReturns()
+        [Theory]
+        [InlineData(Defines.WERTEINHEIT_TYPE_Spped_Frequency, 15.0)]
+        [InlineData(Defines.WERTEINHEIT_TYPE_Weight_Number, 45.0)]
+        public void ChangingAnExerciseChangesItsUnitsByWhatItReturns(int valueType, double units)
         {
-            var exercise = new UEbungModel(null, null, new UEbung { ID = Guid.NewGuid(), WertEinheit1 = 40, WertEinheit2 = 10 })
+            var exercise = new UEbungModel(null, null, new UEbung { ID = Guid.NewGuid(), WertEinheit1 = 40, WertEinheit2 = 10, ZusatzEingabeNum = 1 })
             {
-                Kategorie = new Kategorien { WertEinheitType = Defines.WERTEINHEIT_TYPE_Spped_Frequency },
+                Kategorie = new Kategorien { WertEinheitType = valueType },
                 Belastungsbereich = new Belastungsbereich { WertEinheitDivisor = 1, WertEinheit1Max = 100, WertEinheit2Max = 100 }
             };
 
             var change = exercise.ChangeWE(5);
 
-            Assert.Equal((5.0, 15.0), (change, exercise.Werteinheit));
+            Assert.Equal((5.0, units), (change, exercise.Werteinheit));
         }
     }
 }

@@ -636,10 +636,11 @@ namespace ObraNex.MAT.Models
             if (weType <= 0)
                 return 0.0;
 
-            // The weight frequency types adjust WertEinheit1; the speed frequency type adjusts
-            // WertEinheit2, from which its units are computed.
+            // The weight types adjust WertEinheit1; the speed types adjust WertEinheit2, from
+            // which their units are computed.
             if (weType == Defines.WERTEINHEIT_TYPE_Weight_Frequency ||
-                weType == Defines.WERTEINHEIT_TYPE_Weight_Spped_Frequency)
+                weType == Defines.WERTEINHEIT_TYPE_Weight_Spped_Frequency ||
+                weType == Defines.WERTEINHEIT_TYPE_Weight_Number)
             {
                 alter = _uEbung.WertEinheit1;
                 _uEbung.WertEinheit1 += value;
@@ -654,7 +655,6 @@ namespace ObraNex.MAT.Models
                 return (_uEbung.WertEinheit1 - alter) / weDivisor;
             }
             if (weType == Defines.WERTEINHEIT_TYPE_Spped_Frequency ||
-                weType == Defines.WERTEINHEIT_TYPE_Weight_Number ||
                 weType == Defines.WERTEINHEIT_TYPE_Speed_Number)
             {
                 alter = _uEbung.WertEinheit2;
@@ -701,13 +701,13 @@ namespace ObraNex.MAT.Models
                 return 0.0;
 
             if (weType == Defines.WERTEINHEIT_TYPE_Weight_Frequency ||
-                weType == Defines.WERTEINHEIT_TYPE_Weight_Spped_Frequency)
+                weType == Defines.WERTEINHEIT_TYPE_Weight_Spped_Frequency ||
+                weType == Defines.WERTEINHEIT_TYPE_Weight_Number)
             {
                 // Example: 90 against a default of 80 gives 10, and 2 with divisor 5.
                 rueckgabe = _uEbung.WertEinheit1 - _belastungsbereich.WertEinheit1Default;
             }
             if (weType == Defines.WERTEINHEIT_TYPE_Spped_Frequency ||
-                weType == Defines.WERTEINHEIT_TYPE_Weight_Number ||
                 weType == Defines.WERTEINHEIT_TYPE_Speed_Number)
             {
                 rueckgabe = _uEbung.WertEinheit2 - _belastungsbereich.WertEinheit2Default;
