@@ -1105,10 +1105,11 @@ namespace ObraNex.MAT.ViewModels
                                                        x.TerminType == TerminModel.IS_KALENDERTERMIN ||
                                                        x.TerminType == TerminModel.IS_TRANSFER ||
                                                        x.TerminType == TerminModel.IS_TRAINING)).ToArray();
-            // This set is taken before the new view models are added. It holds all phases and
-            // every view model whose appointment is no longer in the loaded list.
+            // This set is taken before the new view models are added. It holds every view model,
+            // phases aside, whose appointment is no longer in the loaded list; shown phases stay,
+            // since missing does not add them again.
             var terminsOutOfDate = Termine
-                .Where(x => x.IsPhase || existingTermineInTerminList.ContainsKey(x.ID) == false).ToArray();
+                .Where(x => !x.IsPhase && existingTermineInTerminList.ContainsKey(x.ID) == false).ToArray();
             foreach (var termin in missing)
             {
                 Termine.Add(new TerminViewModel(termin, AspectSelectionVM, _tEMChache));
