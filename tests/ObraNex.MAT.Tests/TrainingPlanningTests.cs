@@ -165,13 +165,14 @@ namespace ObraNex.MAT.Tests
             var table = new TrainingTable { Refuses = nameof(IDBTrTInterface.updateTrainingsEinheit) };
             var unit = Unit(table);
             var dialog = new EditTrainingseinheitenvorlageDialogViewModel(unit, new TrainingCommonDataModel { ZielDefinitionDict = new Dictionary<Guid, ZielDefinition>() },
-                table.TrTDataProvider, new TEMCacheModel(), new Dictionary<Guid, Trainingseinheit>());
+                table.TrTDataProvider, new TEMCacheModel(), new Dictionary<Guid, Trainingseinheit>()) { Name = "Schnellkraft" };
             var window = new Closer();
 
             dialog.OkCommand.Execute(window);
 
             Assert.False(window.Closed);
             Assert.False(table.Called(nameof(IDBTrTInterface.getTEPoolIDsForID), unit.TEID));
+            Assert.Equal("Kraft", unit.TrainingsEinheit.Name);
         }
 
         [Fact]

@@ -53,7 +53,9 @@ namespace ObraNex.MAT.ViewModels
             CancelCommand = new DelegateCommand<IClosable>(x => x.Close());
             OkCommand = new DelegateCommand<IClosable>(x =>
             {
-
+                var vorher = (trainingseinheit.TrainingsEinheit.Name, trainingseinheit.TrainingsEinheit.Beschreibung, trainingseinheit.Effektivierung, trainingseinheit.PlanedDateTime,
+                    trainingseinheit.TrainingsEinheit.Kurs, trainingseinheit.Anfaenger, trainingseinheit.Wettkampf, trainingseinheit.ZieleList);
+                bool werkstatt = false;
                 try
                 {
                     // Fields are written back only on OK, so Cancel leaves the model untouched;
@@ -70,7 +72,7 @@ namespace ObraNex.MAT.ViewModels
 
                     // If this save reports failure, the pooled copies are not updated and the
                     // dialog stays open.
-                    bool werkstatt = trainingseinheit.saveToDB(false);
+                    werkstatt = trainingseinheit.saveToDB(false);
                     if (!werkstatt)
                         return;
 
@@ -89,6 +91,14 @@ namespace ObraNex.MAT.ViewModels
                 catch (Exception e)
                 {
                     Log.Error(e, Strings.EditTrainingseinheitenvorlageVM_SaveDataLog, trainingseinheit.TEID);
+                }
+                finally
+                {
+                    // A save that failed puts the model's values back, so Cancel leaves them as
+                    // they were before OK.
+                    if (!werkstatt)
+                        (trainingseinheit.TrainingsEinheit.Name, trainingseinheit.TrainingsEinheit.Beschreibung, trainingseinheit.Effektivierung, trainingseinheit.PlanedDateTime,
+                            trainingseinheit.TrainingsEinheit.Kurs, trainingseinheit.Anfaenger, trainingseinheit.Wettkampf, trainingseinheit.ZieleList) = vorher;
                 }
             }, 
             x => !string.IsNullOrWhiteSpace(_name) &&
