@@ -13,7 +13,7 @@ using Xunit;
 
 namespace ObraNex.MAT.Tests
 {
-    /// <summary>A user table behind IDBMATInterface: GetUsers and CreateUser work, every other member throws.</summary>
+    /// <summary>A user table behind IDBMATInterface: GetUsers and CreateUser work, the user dialog's link lists are empty, every other member throws.</summary>
     internal class UserTable : RealProxy
     {
         public readonly List<User> Users = new List<User>();
@@ -39,6 +39,10 @@ namespace ObraNex.MAT.Tests
                     var a = call.InArgs;
                     Users.Add(NewUser((string)a[0], (string)a[1], (UserRole)a[2], (bool)a[3]));
                     result = Users.Last().ID;
+                    break;
+                case nameof(IDBMATInterface.getGroups): case nameof(IDBMATInterface.getSubGroups): case nameof(IDBMATInterface.getAthlets):
+                case nameof(IDBMATInterface.GetAllGroupLinks): case nameof(IDBMATInterface.GetAllSubGroupLinks): case nameof(IDBMATInterface.GetAllPersonLinks):
+                    result = Activator.CreateInstance(typeof(List<>).MakeGenericType(((MethodInfo)call.MethodBase).ReturnType.GetGenericArguments()));
                     break;
                 default:
                     throw new NotImplementedException(call.MethodName);
@@ -98,6 +102,15 @@ namespace ObraNex.MAT.Tests
             _users.IsLoginEnabled = true;
             Assert.True(_users.IsAdministrator);
         }
+
+        [Fact]
+        public void UserDialog_ANewUserWithATakenNameReportsThatItIsNotSaved()
+        {
+            var newUser = new MAT.ViewModels.NewUserViewModel("anna", _table.Database, new MAT.Services.LinkableItemCreationService(_table.Database));
+
+            Assert.False(newUser.Save());
+            Assert.Single(_table.Users);
+        }
     }
 
     public class TrainingEinheitModelTests
@@ -130,6 +143,7 @@ namespace ObraNex.MAT.Tests
             Assert.Same(_ausdauer, te.HauptKategorie);
             Assert.Equal(2, te.NrKategorien);
             Assert.Equal(new[] { 5.0, 10.0, 0.0, 3.0 }, te.Verteilung.values);
+            Assert.Equal(19.0 / 54, te.Winkel, 6);
             Assert.Equal(new[] { 0, 1, 2 }, te.UebungsListe.Select(u => u.UEbung.SequenzNummer));
             Assert.Same(_ausdauer, te.UebungsListe[0].Kategorie);
         }

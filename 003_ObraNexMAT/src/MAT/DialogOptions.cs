@@ -240,9 +240,8 @@ namespace MAT {
 			else if (hauptKat != _te.HauptKategorie.ID)
 			HauptKategorieID = Guid.Empty;
 			bool newHauptKat = verteilung.Add(_te.Verteilung);
-			// Here the calculated time is the verteilung result scaled by the Training value, while
-			// Recalculate uses verteilung.JoinDevice(), so the two paths can give different numbers
-			// for the same units.
+			// Here the calculated time is the verteilung result scaled by the Training value (1),
+			// the same number that Recalculate takes from verteilung.JoinDevice().
 			winkel = verteilung.BatchBuildControl() * ColorCheckEnum.Training.toInt();
 			einheiten.Add(_te);
 		}

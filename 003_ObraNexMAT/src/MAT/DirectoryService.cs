@@ -364,9 +364,9 @@ namespace MAT
         /// el vector de importancias en el de distribucion ideal</returns>
         public double JoinDevice()
         {
-            // Doubles the centre of mass, so a symmetric vector scores 1.0 and a vector weighted
-            // towards the end scores up to 2.0.
-            return BatchBuildControl() * 2;
+            // The centre of mass, so a symmetric vector scores 0.5 and a vector weighted towards
+            // the end scores up to 1.0.
+            return BatchBuildControl();
         }
 
         /// <summary>

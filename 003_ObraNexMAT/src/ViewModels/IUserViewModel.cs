@@ -11,6 +11,6 @@ namespace ObraNex.MAT.ViewModels
         string Name { get; }
         IReadOnlyList<ILinkableItemViewModel> LinkableItems { get; }
         void Delete();
-        void Save();
+        bool Save();
     }
 }

@@ -21,6 +21,7 @@ namespace ObraNex.MAT.ViewModels
         private string _password;
         private UserRole _role;
         private IReadOnlyList<ILinkableItemViewModel> _linkableItems;
+        private bool _created;
 
         public NewUserViewModel(string name, IDBMATInterface database, LinkableItemCreationService linkableItemCreationService)
         {
@@ -37,14 +38,17 @@ namespace ObraNex.MAT.ViewModels
             
         }
 
-        public void Save()
+        public bool Save()
         {
-            // A duplicate name is only logged and the user is skipped, so the dialog still closes
-            // as if saved.
+            // A user that an earlier save of the dialog created is not created again.
+            if (_created)
+                return true;
+            // A duplicate name is logged and the user is not created, which Save reports, so the
+            // dialog stays open with the input.
             if(_database.GetUsers().Any(x => x.Name == _name))
             {
                 Serilog.Log.Warning(Strings.UserViewModel_PersonalBereitsEingelogt_Message_Ausgabe, _name);
-                return;
+                return false;
             }
             // A Kunde user stores one linked person as its person ID, the first linked item or
             // Guid.Empty; other roles store their links as separate items.
@@ -64,6 +68,7 @@ namespace ObraNex.MAT.ViewModels
                     }
                 }
             }
+            return _created = true;
         }
 
         public string Name

@@ -87,11 +87,14 @@ namespace ObraNex.MAT.ViewModels
                 {
                     user.Delete();
                 }
+                // A user that could not be saved keeps the dialog open with its input.
+                var allSaved = true;
                 foreach (var user in Users)
                 {
-                    user.Save();
+                    allSaved &= user.Save();
                 }
-                x.Close();
+                if (allSaved)
+                    x.Close();
             });
         }
 

@@ -33,14 +33,14 @@ namespace ObraNex.MAT.ViewModels
             _database.DeleteUser(_id);
         }
 
-        public void Save()
+        public bool Save()
         {
-            // A name held by another user ID is only logged and this user is skipped; keeping its
-            // own name is allowed.
+            // A name held by another user ID is logged and this user is not saved, which Save
+            // reports; keeping its own name is allowed.
             if (_database.GetUsers().Any(x => x.Name == _name && (x.ID != _id)))
             {
                 Serilog.Log.Warning(Strings.UserViewModel_NameBereitsVergeben_Message_Ausgabe, _name, _id);
-                return;
+                return false;
             }
             // Only Kunde users store a person ID; other roles always write Guid.Empty and save
             // their links per item.
@@ -52,6 +52,7 @@ namespace ObraNex.MAT.ViewModels
                     item.Save(_id, _database);
                 }
             }
+            return true;
         }
 
         public string Name
