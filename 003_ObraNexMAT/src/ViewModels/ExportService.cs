@@ -506,7 +506,9 @@ namespace ObraNex.MAT.ViewModels
 
                                 return Enumerable.Empty<ExportAppointment>();
                             })),
-                            gruppeTermine.SelectMany(x =>
+                            gruppeTermine
+                            .Where(x => !ausgeblendeteGruppentermine.Contains(x.ID))
+                            .SelectMany(x =>
                             {
                                 if (x.TerminType == (int)DorraTiaAT_AppointmentType.PhaseType)
                                 {
