@@ -24,13 +24,13 @@ namespace ObraNex.MAT.Tests
             var day = new DateTime(2024, 5, 20);
             var current = Test(CycDBConstants.LoadedJump, day);
             var basis = Test(CycDBConstants.BaseJump, day.AddDays(-10));
-            var older = Test(CycDBConstants.LoadedJump, day.AddDays(-30));
+            var older = Test(CycDBConstants.LoadedJump, day.AddDays(-100));
             var data = new AthletDataModel
             {
                 TestActions = new List<MldTestActions>
                 {
                     Test(CycDBConstants.LoadedJump, day.AddDays(1)), current, Test(CycDBConstants.DropJump, day.AddDays(-5)),
-                    older, basis, Test(CycDBConstants.Isometric, day.AddDays(-2)), Test(CycDBConstants.LoadedJump, day.AddDays(-100)),
+                    older, basis, Test(CycDBConstants.Isometric, day.AddDays(-2)), Test(CycDBConstants.LoadedJump, day.AddDays(-400)),
                 },
             };
             var result = new AthletResultModel { AthletDataM = data };

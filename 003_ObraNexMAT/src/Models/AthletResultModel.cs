@@ -319,10 +319,10 @@ namespace ObraNex.MAT.Models
 
         /// <summary>
         /// A reactive jump counts when it lies on or before the current test date and no more than
-        /// 6 days per look-back unit before it. For example, DefaultLookBackMonths = 3 (or -3,
-        /// because of Math.Abs) gives an 18-day window. It also has to pass FilterTest.
+        /// DefaultLookBackMonths months before it. For example, DefaultLookBackMonths = 3 (or -3,
+        /// because of Math.Abs) gives a three-month window. It also has to pass FilterTest.
         /// </summary>
-        private bool IsReaktivJumpInRange(MldTestActions x) => x.Test.IsReaktivJump && x.Test.Datum <= CurrentTestActions.Test.Datum &&x.Test.Datum >= CurrentTestActions.Test.Datum - TimeSpan.FromDays(6 * Math.Abs(AthletDataM.DefaultLookBackMonths)) && FilterTest(x);
+        private bool IsReaktivJumpInRange(MldTestActions x) => x.Test.IsReaktivJump && x.Test.Datum <= CurrentTestActions.Test.Datum &&x.Test.Datum >= CurrentTestActions.Test.Datum.AddMonths(-Math.Abs(AthletDataM.DefaultLookBackMonths)) && FilterTest(x);
 
         /// <summary>
         /// With the filter Alle every test passes. Training passes only tests with Training
@@ -348,13 +348,13 @@ namespace ObraNex.MAT.Models
         /// <summary>
         /// Uses the same date window and filter as IsReaktivJumpInRange, but for isometric tests.
         /// </summary>
-        private bool IsIsometricTestInRange(MldTestActions x) => x.Test.IsIsometricTest && x.Test.Datum <= CurrentTestActions.Test.Datum && x.Test.Datum >= CurrentTestActions.Test.Datum - TimeSpan.FromDays(6 * Math.Abs(AthletDataM.DefaultLookBackMonths)) && FilterTest(x);
+        private bool IsIsometricTestInRange(MldTestActions x) => x.Test.IsIsometricTest && x.Test.Datum <= CurrentTestActions.Test.Datum && x.Test.Datum >= CurrentTestActions.Test.Datum.AddMonths(-Math.Abs(AthletDataM.DefaultLookBackMonths)) && FilterTest(x);
 
         /// <summary>
         /// Uses the same date window and filter as IsReaktivJumpInRange, but for loaded and base
         /// jumps, the tests MemoryScope evaluates.
         /// </summary>
-        private bool IsJumpInRange(MldTestActions x) => (x.Test.IsLoadedJump || x.Test.IsBaseJump) && x.Test.Datum <= CurrentTestActions.Test.Datum && x.Test.Datum >= CurrentTestActions.Test.Datum - TimeSpan.FromDays(6 * Math.Abs(AthletDataM.DefaultLookBackMonths)) && FilterTest(x);
+        private bool IsJumpInRange(MldTestActions x) => (x.Test.IsLoadedJump || x.Test.IsBaseJump) && x.Test.Datum <= CurrentTestActions.Test.Datum && x.Test.Datum >= CurrentTestActions.Test.Datum.AddMonths(-Math.Abs(AthletDataM.DefaultLookBackMonths)) && FilterTest(x);
 
         /// <summary>
         /// The athlete's tests of the current test's kind (isometric, reactive jump, or loaded and
