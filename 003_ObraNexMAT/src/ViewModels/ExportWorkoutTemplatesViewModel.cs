@@ -40,9 +40,9 @@ namespace ObraNex.MAT.ViewModels
 
                 try
                 {
-                    // Single throws when no target or several targets carry the selected name, because
-                    // targets are matched by display name rather than by ID.
-                    var selectedTarget = targets.Single(y => y.Value.Name == _selectedTarget).Value;
+                    // Targets are matched by display name rather than by ID; of several targets with
+                    // the selected name, which the list shows alike, the first is exported.
+                    var selectedTarget = targets.First(y => y.Value.Name == _selectedTarget).Value;
                     var workoutTemplateIDs = modelFactory.GlobalModel.TrTDataProvider.getTEIDForZiel(selectedTarget.ID);
                     var workouts = modelFactory.GlobalModel.TrTDataProvider.getTrainingsEinheit(true);
                     var linksBetweenWorkoutAndTargetDefiniton = modelFactory.GlobalModel.TrTDataProvider.GetAllZielTELinks();
